@@ -1,0 +1,26 @@
+using CommonAI.Zone;
+
+namespace HerosCommon.Plugins.Skills
+{
+    /// <summary>
+    /// Looks up one fixed skill template by ID, whatever the skill info or unit.
+    /// </summary>
+    [SkillType("魔射手", "必杀技")]
+    public class Skill_FURY_MSS : UnitSkill
+    {
+        // SkillData
+        public static int SK_MSS_必杀_ = 300000;
+        // SkillCatgory
+        public static int CT_MSS_必杀_ = 300000;
+
+        /// <summary>
+        /// The category is the same number as the template ID.
+        /// </summary>
+        public override int SkillCatgory { get { return CT_MSS_必杀_; } }
+        public override SkillTemplate Init(HerosUnitSkillInfo info, VirtualUnit unit)
+        {
+            SkillTemplate template = HerosBattleSkill.GetSkillTemplate(SK_MSS_必杀_);
+            return template;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+//拍卖行搜索类csv
+public class AuctionSearchCsv : AuctionSearchCsvRaw
+{
+}

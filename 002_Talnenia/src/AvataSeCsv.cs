@@ -1,0 +1,4 @@
+//头像相关csv
+public class AvataSeCsv : AvataSeCsvRaw
+{
+}

@@ -1,0 +1,4 @@
+//副本奖励相关csv
+public class DropCsv : DropCsvRaw
+{
+}

@@ -1,0 +1,9 @@
+public class EverGuardCsv : EverGuardCsvRaw
+{
+	/// <summary>
+	/// Adds nothing to EverGuardCsvRaw.
+	/// </summary>
+	public EverGuardCsv ()
+	{
+	}
+}

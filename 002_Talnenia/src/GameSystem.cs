@@ -1,0 +1,389 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using Talnenia.Net;
+using Talnenia;
+
+/// <summary>
+/// Keeps every game subsystem in one table and fans per-frame updates, pause, quit and network
+/// events out to each of them. One instance lives across scene loads.
+/// </summary>
+public class GameSystem : MFMonoBehaviour
+{
+    static System.Reflection.Assembly mscorlib;
+    System.Collections.IDictionaryEnumerator ide = null;
+    System.Collections.Hashtable mSystemsHash = new System.Collections.Hashtable();
+    static GameSystem m_Instance = null;
+    public static GameSystem GetInstance()
+    {
+        return m_Instance;
+    }
+    protected override void MFAwake()
+    {
+        base.MFAwake();
+        // The static entry points all use this instance, so MFAwake must run before InitSystem or
+        // any handler is called.
+        m_Instance = this;
+        UnityEngine.Object.DontDestroyOnLoad(gameObject);
+        if (mscorlib == null)
+        {
+            // This assembly is the one StartSystem scans for subsystem types. It is cached once
+            // and shared by every instance.
+            mscorlib = typeof(GameSystemBase).Assembly;
+        }
+    }
+    protected override void MFOnDestroy()
+    {
+        // Subsystems get their quit notice before the table is cleared and before the assembly
+        // reference is dropped.
+        StopSystem();
+        if (mscorlib != null)
+        {
+            mscorlib = null;
+        }
+    }
+    void Update()
+    {
+        if (mSystemsHash == null || mSystemsHash.Count == 0)
+        {
+            return;
+        }
+        // Hashtable order is not defined, so subsystems must not depend on running their Loop
+        // before or after one another.
+        ide = mSystemsHash.GetEnumerator();
+        while (ide.MoveNext())
+        {
+            ((GameSystemBase)ide.Entry.Value).Loop();
+        }
+
+    }
+    void OnApplicationPause()
+    {
+        foreach (GameSystemBase item in mSystemsHash.Values)
+        {
+            item.OnApplicationPause();
+        }
+    }
+
+    /// <summary>
+    /// Picks up only direct subclasses of GameSystemBase; a class that derives from another
+    /// subsystem is never created. Each type is created and initialised once and keyed by its full
+    /// type name.
+    /// </summary>
+    private void StartSystem()
+    {
+        foreach (var item in mscorlib.GetTypes())
+        {
+            if (item.BaseType == typeof(GameSystemBase))
+            {
+                GameSystemBase gsb = (GameSystemBase)Activator.CreateInstance(item);
+                gsb.Init();
+                // Indexer assignment replaces an entry with the same name, so calling InitSystem
+                // twice replaces the whole set with new instances.
+                mSystemsHash[item.ToString()] = gsb;
+            }
+        }
+    }
+    private void StopSystem()
+    {
+        // Every subsystem gets OnApplicationQuit first; only after that is the table emptied.
+        foreach (GameSystemBase item in mSystemsHash.Values)
+        {
+            GameSystemBase gsb = item;
+            gsb.OnApplicationQuit();
+        }
+
+        foreach (GameSystemBase item in mSystemsHash.Values)
+        {
+            GameSystemBase gsb = item;
+            gsb = null;
+        }
+        mSystemsHash.Clear();
+    }
+
+
+    /// <summary>
+    /// 初始化系统
+    /// </summary>
+    public static void InitSystem()
+    {
+        m_Instance.StartSystem();
+    }
+
+    /// <summary>
+    /// 卸载系统
+    /// </summary>
+    public static void UnitSystem()
+    {
+        m_Instance.StopSystem();
+    }
+
+    /// <summary>
+    /// 根据type取数据
+    /// </summary>
+    /// <typeparam name="T"></typeparam>
+    /// <returns></returns>
+    public static GameSystemBase GetGameSystem<T>()
+    {
+        // The key matches the one StartSystem stores, so T must be a direct subclass of
+        // GameSystemBase. An unknown type returns null, because the Hashtable indexer yields null
+        // for a missing key.
+        string type = typeof(T).ToString();
+
+        return (GameSystemBase)m_Instance.mSystemsHash[type];
+    }
+    public static bool OpenGameSystem(UIData data, ref string errorcode)
+    {
+        // Only the first subsystem whose id matches gets the open request. Returns false when no
+        // subsystem has that id.
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            if (gsb.GetSysID() == data.SysId)
+            {
+                return gsb.Open(data,ref errorcode);
+            }
+        }
+        return false;
+    }
+    /// <summary>
+    /// These static fields are shared by every lookup and broadcast below.
+    /// </summary>
+    static System.Collections.IDictionaryEnumerator gsbEnumerator = null;
+    static GameSystemBase gsb = null;
+    /// <summary>
+    /// Linear search by system id; returns null when no subsystem matches.
+    /// </summary>
+    public static GameSystemBase GetGameSystem(uint SysId)
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            if (gsb.GetSysID() == SysId)
+            {
+                return gsb;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Every subsystem receives every protocol and decides for itself whether to act on it.
+    /// </summary>
+    public static void RecvDataEventHandler(Protocol protocol)
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            gsb.RecvDataEventHandler(protocol);
+        }
+    }
+    public static void ConnectEventHandler()
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            gsb.ConnectEventHandler();
+        }
+    }
+
+    public static void DisconnectEventHandler()
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            gsb.DisconnectEventHandler();
+        }
+    }
+    public static void ErrorEventHandler(Int32 errorCode)
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            gsb.ErrorEventHandler(errorCode);
+        }
+    }
+
+    public static void OnOption()
+    {
+        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        while (gsbEnumerator.MoveNext())
+        {
+            gsb = (GameSystemBase)gsbEnumerator.Value;
+            gsb.OnOption();
+        }
+    }
+    #region GetSystems
+    /// <summary>
+    /// Typed shortcuts. Each returns null if that type was never registered by StartSystem.
+    /// </summary>
+    public TaskSystem GetTaskSystem()
+    {
+        return (TaskSystem)GetGameSystem<TaskSystem>();
+    }
+
+    public FeedBackSystem GetFeedBackSystem()
+    {
+        return (FeedBackSystem)GetGameSystem<FeedBackSystem>();
+    }
+
+    public RegionUISystem GetRegionUISystem()
+    {
+        return (RegionUISystem)GetGameSystem<RegionUISystem>();
+    }
+
+    public StorySystem GetStorySystem()
+    {
+        return (StorySystem)GetGameSystem<StorySystem>();
+    }
+
+    public FBSystem GetFBSystem()
+    {
+        return (FBSystem)GetGameSystem<FBSystem>();
+    }
+
+    public InventorySystem GetInventorySystem()
+    {
+        return (InventorySystem)GetGameSystem<InventorySystem>();
+    }
+
+    public SkillSystem GetSkillSystem()
+    {
+        return (SkillSystem)GetGameSystem<SkillSystem>();
+    }
+
+    public LookUpCharactorSystem GetLookUpCharactorSystem()
+    {
+        return (LookUpCharactorSystem)GetGameSystem<LookUpCharactorSystem>();
+    }
+
+    public MailSystem GetMailSystem()
+    {
+        return (MailSystem)GetGameSystem<MailSystem>();
+    }
+    public CharacterSystem GetCharacterSystem()
+    {
+        return (CharacterSystem)GetGameSystem<CharacterSystem>();
+    }
+    public FightingSpiritSystem GetFightingSpiritSystem()
+    {
+        return (FightingSpiritSystem)GetGameSystem<FightingSpiritSystem>();
+    }
+    public FriendsSystem GetFriendsSystem()
+    {
+        return (FriendsSystem)GetGameSystem<FriendsSystem>();
+    }
+    public StoreSystem GetShopSystem()
+    {
+        return (StoreSystem)GetGameSystem<StoreSystem>();
+    }
+
+    public HonorShopSystem GetHonorShopSystem()
+    {
+        return (HonorShopSystem)GetGameSystem<HonorShopSystem>();
+    }
+
+    public StrengthenSystem GetStrengthenSystem()
+    {
+        return (StrengthenSystem)GetGameSystem<StrengthenSystem>();
+    }
+
+    public WaySystem GetWaySystem()
+    {
+        return (WaySystem)GetGameSystem<WaySystem>();
+    }
+
+
+
+    public GemSystem GetGemSystem()
+    {
+        return (GemSystem)GetGameSystem<GemSystem>();
+    }
+
+    public SophisticationSystem GetSophonSystem()
+    {
+        return (SophisticationSystem)GetGameSystem<SophisticationSystem>();
+    }
+
+    public FashionSystem GetFashionSystem()
+    {
+        return (FashionSystem)GetGameSystem<FashionSystem>();
+    }
+
+    public BattleSystem GetBattleSystem()
+    {
+        return (BattleSystem)GetGameSystem<BattleSystem>();
+    }
+
+    public TeamSystem GetTeamSystem()
+    {
+        return (TeamSystem)GetGameSystem<TeamSystem>();
+    }
+
+    public GuildSystem GetGuildSystem()
+    {
+        return (GuildSystem)GetGameSystem<GuildSystem>();
+    }
+
+    public EndlessDefenceSystem GetEndlessDefenceSystem()
+    {
+        return (EndlessDefenceSystem)GetGameSystem<EndlessDefenceSystem>();
+    }
+
+    public GoldExchangeSystem GetGoldExchangeSystem()
+    {
+        return (GoldExchangeSystem)GetGameSystem<GoldExchangeSystem>();
+    }
+
+    public HonorSystem GetHonorSystem()
+    {
+        return (HonorSystem)GetGameSystem<HonorSystem>();
+    }
+
+    public DailyTaskSystem GetDailyTaskSystem()
+    {
+        return (DailyTaskSystem)GetGameSystem<DailyTaskSystem>();
+    }
+
+    public DailyActivitySystem GetDailyActivitySystem()
+    {
+        return (DailyActivitySystem)GetGameSystem<DailyActivitySystem>();
+    }
+
+    public GuideSystem GetGuideSystem()
+    {
+        return (GuideSystem)GetGameSystem<GuideSystem>();
+    }
+
+    public MallSystem GetMallSystem()
+    {
+        return (MallSystem)GetGameSystem<MallSystem>();
+    }
+
+    public OnlineCumulativeSystem GetOnlineCumulativeSystem()
+    {
+        return (OnlineCumulativeSystem)GetGameSystem<OnlineCumulativeSystem>();
+    }
+
+    public AuctionHouseSystem GetAuctionHouseSystem()
+    {
+        return (AuctionHouseSystem)GetGameSystem<AuctionHouseSystem>();
+    }
+
+    public RecordSystem GetRecordSystem()
+    {
+        return (RecordSystem)GetGameSystem<RecordSystem>();
+    }
+
+	public SignSystem GetSignSystem()
+	{
+		return (SignSystem)GetGameSystem<SignSystem>();
+	}
+    #endregion
+}

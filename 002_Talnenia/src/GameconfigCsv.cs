@@ -1,0 +1,9 @@
+public class GameconfigCsv : GameConfigCsvRaw
+{
+	/// <summary>
+	/// Adds nothing to its raw base.
+	/// </summary>
+	public GameconfigCsv ()
+	{
+	}
+}

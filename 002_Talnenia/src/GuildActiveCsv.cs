@@ -1,0 +1,13 @@
+//公会活动类型csv
+public class GuildActiveCsv : GuildActiveCsvRaw
+{	
+	public GuildActiveCsv()
+	{
+		
+	}
+	
+	public void init()
+	{
+		
+	}
+}

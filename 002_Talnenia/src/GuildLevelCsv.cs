@@ -1,0 +1,4 @@
+//公会等级信息csv
+public class GuildLevelCsv : GuildLevelCsvRaw
+{
+}

@@ -1,0 +1,18 @@
+using CommonUI.UI;
+using CommonUI.Node;
+using CommonUI.UI.Alert;
+using CommonUI.Font;
+using CommonUI.Gemo;
+
+/// <summary>
+/// Adds nothing to the base class, so root must still be assigned before Init.
+/// </summary>
+public class MFUIForge : MFUIEquipment
+{
+    
+    
+    public MFUIForge()
+    {
+       
+    }
+}

@@ -1,0 +1,116 @@
+using UnityEngine;
+using CommonUI.Node;
+using CommonUI.UI;
+using CommonUI.Editor.UI;
+using CommonUI.Editor;
+
+
+public class MFUIStartGamePanel : MFUIFormBase
+{
+    private LoadingAnim mLoadingAnim;  //开场动画
+    private UETextButton BtnClose; //块击区域
+
+    private UERoot mRoot;
+    private bool mHasFindCompment = false;
+    #region UI组件命名（减少GC）
+
+    private string BTNCLOSE = "quanpingdianjiquyu";
+
+
+    #endregion
+    public MFUIStartGamePanel()
+    {
+        LoadFile();
+    }
+
+    public override uint GetID()
+    {
+        return 0x50060001; 
+    }
+    private void LoadFile()
+    {
+        mRoot = UIEditor.Instance.CreateFromFile("/ui_edit/xml/denglu/denglu0.gui.xml") as UERoot;
+        AddChild(mRoot);
+
+        Init();
+    }
+
+    protected override void FindCompment()
+    {
+       this.BtnClose = mRoot.GetUI(BTNCLOSE) as UETextButton;
+
+        mHasFindCompment = true;
+    }
+
+    public override void Init()
+    {
+        if (!mHasFindCompment)
+        {
+            FindCompment();
+        }
+        BtnClose.OnTouchClick = OnClick_Close;
+
+  
+        // Needs a scene object named RL_LoadingAnim that has a LoadingAnim component; otherwise
+        // this throws.
+        mLoadingAnim = GameObject.Find("RL_LoadingAnim").GetComponent<LoadingAnim>();
+        mLoadingAnim.InitAnim();
+    }
+
+    public override void UnInit()
+    {
+        BtnClose.OnTouchClick = null;
+        BtnClose = null;
+        mLoadingAnim = null;
+    }
+    public override void Dispose()
+    {
+        UnInit();
+        Destory();
+        base.Dispose();
+    }
+    private void Destory()
+    {
+    }
+
+    //动态UI
+    public override bool IsDynamicUI()
+    {
+        return true;
+    }
+    ///是否全屏
+    public override bool IsFullScreen()
+    {
+        return true;
+    }
+
+    protected override void CloseSelf()
+    {
+        MFUIMgr.CloseUIPanel(GetID());
+    }
+
+   
+
+    /// <summary>
+    /// 进入游戏按键
+    /// </summary>
+    private void OnClick_Close(DisplayNode sender)
+    {      
+        // Hides the scene object named zimu, if there is one, before the enter animation plays.
+        GameObject mTCObj = GameObject.Find("zimu");
+        if (mTCObj != null)
+        {
+            mTCObj.SetActive(false);
+        }
+        mTCObj = null;
+        mLoadingAnim.PlayEnterLoginAnim(new AnimCallBack(HandlePlayEnterLoginAnim));
+    }
+    private void HandlePlayEnterLoginAnim()
+    {
+        // Runs only after the enter animation finishes, so the screen switches once the animation
+        // is done.
+        GameLogic.Instance.QuitMPQ();
+        GameLogic.Instance.EnterRegist(false, false);
+        CloseSelf();
+    }
+}

@@ -1,0 +1,6 @@
+public class MathConfigCsv : MathConfigCsvRaw
+{
+	public MathConfigCsv ()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class MoneyLadyCsv : MoneyLadyCsvRaw
+{
+	public MoneyLadyCsv ()
+	{
+	}
+}

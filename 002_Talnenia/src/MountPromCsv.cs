@@ -1,0 +1,6 @@
+public class MountPromCsv : MountPromCsvRaw
+{
+	public MountPromCsv ()
+	{
+	}
+}

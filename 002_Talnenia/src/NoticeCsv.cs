@@ -1,0 +1,9 @@
+public class NoticeCsv : NoticeCsvRaw
+{
+	/// <summary>
+	/// 弹窗跳转NPC
+	/// </summary>
+	public NoticeCsv ()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+//NPC
+public class NpcCsv : NpCsvRaw
+{
+	public NpcCsv ()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class OpenFunCsv : OpenFunCsvRaw
+{
+	public OpenFunCsv ()
+	{
+	}
+}

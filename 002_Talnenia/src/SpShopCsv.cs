@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Shop row. It adds nothing to the generated raw fields.
+/// </summary>
+public class SpShopCsv : PShopCsvRaw {
+}

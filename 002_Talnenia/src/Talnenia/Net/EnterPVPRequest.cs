@@ -1,0 +1,41 @@
+using System;
+
+namespace Talnenia.Net
+{
+    /// <summary>
+    /// 进入PVP结束
+    /// </summary>
+    [Serializable]
+    public class EnterPVPRequest : Protocol
+    {
+
+
+        public EnterPVPRequest()
+            : base()
+        {
+
+        }
+        public override ushort MessageId()
+        {
+            return 9990;
+        }
+
+        /// <summary>
+        /// Empty body; only the message id is sent.
+        /// </summary>
+        public override byte[] toBytes()
+        {
+            FieldStream fs = new FieldStream();
+            return fs.toBytes();
+        }
+
+
+        public override int parseBytes(byte[] bytes, int begin)
+        {
+            if (bytes == null) return 0;
+            FieldStream fs = new FieldStream(bytes, 0);
+
+            return fs.currentPos();
+        }
+    }
+}

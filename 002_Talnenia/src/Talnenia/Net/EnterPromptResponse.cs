@@ -1,0 +1,42 @@
+using System;
+
+namespace Talnenia.Net
+{
+    [Serializable]
+    public class EnterPromptResponse : Protocol
+    {
+        public int levelId;
+
+        public EnterPromptResponse()
+            : base()
+        {
+
+        }
+
+        public override ushort MessageId()
+        {
+            return 9989;
+        }
+
+        public override byte[] toBytes()
+        {
+            FieldStream fs = new FieldStream();
+
+            return fs.toBytes();
+        }
+
+
+        /// <summary>
+        /// Reads levelId with no Success check.
+        /// </summary>
+        public override int parseBytes(byte[] bytes, int begin)
+        {
+            if (bytes == null) return 0;
+            FieldStream fs = new FieldStream(bytes, 0);
+
+            levelId = fs.readInt();
+
+            return fs.currentPos();
+        }
+    }
+}

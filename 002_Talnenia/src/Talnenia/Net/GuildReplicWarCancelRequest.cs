@@ -1,0 +1,25 @@
+namespace Talnenia.Net
+{
+    using System;
+
+    [Serializable]
+    public class GuildReplicWarCancelRequest : Protocol
+    {
+        public override ushort MessageId()
+        {
+            return 10610;
+        }
+
+        public override byte[] toBytes()
+        {
+            FieldStream stream = new FieldStream();
+
+            return stream.toBytes();
+        }
+
+        public override int parseBytes(byte[] bytes, int begin)
+        {
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Talnenia.Net
+{
+    using System;
+
+    [Serializable]
+    public class GuildSettingInfoRequest : Protocol
+    {
+        public GuildSettingInfoRequest()
+        {
+        }
+        public override ushort MessageId()
+        {
+            return 10582;
+        }
+
+        public override byte[] toBytes()
+        {
+            FieldStream stream = new FieldStream();
+
+            return stream.toBytes();
+        }
+
+        public override int parseBytes(byte[] bytes, int begin)
+        {
+            return 0;
+        }
+    }
+}

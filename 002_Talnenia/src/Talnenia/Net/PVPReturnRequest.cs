@@ -1,0 +1,41 @@
+using System;
+
+namespace Talnenia.Net
+{
+    /// <summary>
+    /// PVP结束逃跑
+    /// </summary>
+    [Serializable]
+    public class PVPReturnRequest : Protocol
+    {
+        public PVPReturnRequest()
+            : base()
+        {
+
+        }
+
+        public override ushort MessageId()
+        {
+            return 10000;
+        }
+
+        /// <summary>
+        /// Empty body; only the message id is sent.
+        /// </summary>
+        public override byte[] toBytes()
+        {
+            FieldStream fs = new FieldStream();
+
+            return fs.toBytes();
+        }
+
+
+        public override int parseBytes(byte[] bytes, int begin)
+        {
+            if (bytes == null) return 0;
+            FieldStream fs = new FieldStream(bytes, 0);
+
+            return fs.currentPos();
+        }
+    }
+}

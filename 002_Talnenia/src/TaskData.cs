@@ -1,0 +1,7 @@
+public class TaskData {
+		/// <summary>
+		/// Has no fields or behavior.
+		/// </summary>
+		public TaskData () {
+		}
+}

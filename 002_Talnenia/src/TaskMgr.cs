@@ -1,0 +1,14 @@
+using GYMNet;
+using Talnenia;
+using MuGame;
+using UnityEngine;
+
+/// <summary>
+/// Has no members.
+/// </summary>
+public class TaskMgr
+{
+    public TaskMgr() 
+    {
+    }
+}
