@@ -1,4 +1,3 @@
-using Talnenia.Utils;
 using System.Collections.Generic;
 using Talnenia.Net;
 

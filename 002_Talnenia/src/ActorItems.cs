@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CommonAI.ZoneClient;
 using HerosCommon.Plugins;
-using CommonAI.ZManage;
-using CommonAI.NetPacket;
 using CommonAI.Zone;
 using CommonAI.Zone.Helper;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using CommonAI.Zone;
 using CommonAI.ZoneClient;
 using HerosCommon.Plugins;
-using CommonAI.NetPacket;
-using CommonAI.NetPacket.Encoder;
 
 /// <summary>
 /// Wraps one skill state for the HUD. SkillIndex is the button slot: 0 is the basic attack and 5 is

@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using HotfixScripts.Game.Message.Public;
 
 /// <summary>
 /// One of the player's own auctions, read in wire order and ending with the bidder's name.

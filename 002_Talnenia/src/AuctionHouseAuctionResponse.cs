@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using HotfixScripts.Game.Message.Public;
 
 /// <summary>
 /// Reply to an auction listing; on a successful opt it carries the new auction's id, item, time id,

@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using HotfixScripts.Game.Message.Public;
 
 /// <summary>
 /// One entry in the bidding list, read field by field in wire order.

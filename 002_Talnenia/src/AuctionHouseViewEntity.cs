@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using HotfixScripts.Game.Message.Public;
 
 /// <summary>
 /// One listing on the browse page; ownerFlag sits between the time id and the offer.

@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using LoginSystemAPI;
 using CommonUI.Node;
 
 /// <summary>

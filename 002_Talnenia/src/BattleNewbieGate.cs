@@ -3,7 +3,6 @@ using UnityEngine;
 using BattleTemplate;
 using CommonAI.Zone;
 using Talnenia.Net;
-using UnityAPI;
 
 public class BattleNewbieGate : BattleInit
 {		

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Talnenia.Lang;
 using Talnenia.Net;
 using CommonUI.UI;
 using TALMERA;

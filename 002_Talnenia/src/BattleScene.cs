@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HerosCommon.Plugins.FS;
 using HerosCommon;
 using JsonFx.Json;
 

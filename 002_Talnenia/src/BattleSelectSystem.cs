@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using LoginSystemAPI;
 using CommonUI.Node;
 using UnityEngine;
 using Talnenia.Net;

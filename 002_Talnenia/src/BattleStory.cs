@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using CommonAI.Graph;
 using UnityEngine;
 using Assets.Scripts.Game.Story.Base;
 using CommonAI.Zone.ZoneEditor;
 using CommonUI.UI;
 using CommonAI.ZoneClient;
-using Assets.Scripts.Game.Story.Command;
 using CommonUI.Editor.UI;
 using CommonLang;
 

@@ -6,11 +6,8 @@ using CommonAI;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Battle;
-using CommonAI.Zone.EventTrigger;
 using CommonAI.Zone.Unit;
-using CommonAI.Zone.MultiState;
 using CommonLang;
-using CommonLang.Util.TimeToRun;
 using HerosCommon.Plugins;
 using Talnenia.Net;
 

@@ -5,14 +5,10 @@ using CommonAI;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Battle;
-using CommonAI.Zone.EventTrigger;
 using CommonAI.Zone.Unit;
-using CommonAI.Zone.MultiState;
 using CommonLang;
-using CommonLang.Util.TimeToRun;
 using HerosCommon.Plugins;
 using Talnenia.Net;
-using Talnenia.Net.Connector;
 using BTemplate = CommonAI.Zone.SkillTemplate;
 
 /// <summary>

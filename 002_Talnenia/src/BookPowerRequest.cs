@@ -1,4 +1,3 @@
-using CommonMPQ;
 using Talnenia.Net;
 
 public class BookPowerRequest:Protocol

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CommonUI.Node;
-using CommonMPQ;
 using Talnenia.Net;
 
 public class BookPowerItemInfo:Parserable

@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Display;
 using CommonUI.Text;
 using CommonUI.Layout;
-using CommonUI.Properties;
 using CommonUI.Cell.Game;
 
 /// <summary>

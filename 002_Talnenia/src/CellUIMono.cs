@@ -7,7 +7,6 @@ using CommonUI.Text;
 using CommonUI.Layout;
 using CommonUI.Gemo;
 using UnityEngine;
-using CommonUI.Properties;
 using CommonUI.Action;
 using CommonUI.Cell.Game;
 

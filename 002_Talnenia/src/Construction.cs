@@ -1,11 +1,9 @@
 using UnityEngine;
-using CmdEditor;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Instance;
 using CommonUI_Unity3D.Impl;
 using CustomAPI;
-using SupportClient;
 
 /// <summary>
 /// Shows the resolved BundlePath values on screen so a run's data, script and resource paths can be

@@ -1,20 +1,12 @@
 using CommonUI;
 using CommonUI.Gemo;
-using CommonUI.Config;
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.Timer;
-using CommonUI.Input;
 using CommonUI.Action;
 using CommonUI.Event;
 using CommonUI.Editor.UI;
-using CommonUI.Tip;
-using CommonUI.Event.EventList;
 
 using Talnenia.Net;
-using Talnenia.Game.Event;
-using HeroesCommon.Graphic;
-using HeroesCommon.Controller;
 
 using System.Collections.Generic;
 

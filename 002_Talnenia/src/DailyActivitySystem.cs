@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Talnenia.Net;
-using Ionic.Zlib;
 
 /// <summary>
 /// Game system for the daily activity screen: sends the info and treasure box requests and forwards

@@ -6,9 +6,7 @@ using CommonUI.Gemo;
 
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
-using hee;
 
-using hero.data;
 
 /// <summary>
 /// One row of the daily task list, showing the task name, status badges and a reward icon.

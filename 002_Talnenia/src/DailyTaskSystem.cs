@@ -1,6 +1,3 @@
-using hee;
-using server;
-using CoolPlay;
 using CommonUI.Editor;
 
 

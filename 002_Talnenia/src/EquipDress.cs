@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using Talnenia.Utils;
 using System.Collections.Generic;
 using System;
 

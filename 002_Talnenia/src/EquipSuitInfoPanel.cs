@@ -10,7 +10,6 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Action;
 using CommonUI.Display;
-using MobileCommon;
 
 /// <summary>
 /// Suit tooltip listing up to six parts and a list of set bonuses; parts and bonuses not yet earned

@@ -4,7 +4,6 @@ using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Action;
 using CommonUI.Gemo;
-using CommonUI.Tween;
 using CommonUI_Unity3D.Impl;
 
 /// <summary>

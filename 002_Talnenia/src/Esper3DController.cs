@@ -2,14 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Rendering.DeferredLighting;
-using Rendering.DeferredLighting.Core;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Action;
 using CommonUI.Gemo;
-using CommonUI.Tween;
 using CommonUI_Unity3D.Impl;
 
 /// <summary>

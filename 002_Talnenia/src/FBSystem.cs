@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonUI.Node;
-using Protocol;
 using UnityEngine;
 
 /// <summary>

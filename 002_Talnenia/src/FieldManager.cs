@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using CommonAI;
-using CommonAI.RTS;
 using CommonAI.Zone;
 using CommonNetwork;
 using CommonUI;

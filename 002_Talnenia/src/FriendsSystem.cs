@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Talnenia.Net;
 using Talnenia;
-using CommonLang.Lang;
-using Globals;
 
 /// <summary>
 /// Sends the friend-related requests, shows a loading overlay while each is pending, and passes

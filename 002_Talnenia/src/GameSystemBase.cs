@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Talnenia.Net;
-using HeroesCommon.OperationCode;
 using UnityEngine;
 
 public interface IOption

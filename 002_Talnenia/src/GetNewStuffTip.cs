@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
-using CommonUI.Color;
-using CommonUI.Action.Transition;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Cell.Game;

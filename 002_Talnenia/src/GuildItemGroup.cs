@@ -1,14 +1,10 @@
 using UnityEngine;
 
-using CEngine;
-using CEngine.GUI;
-using CEngine.Event;
 
 using Talnenia.Net;
 
 using CommonUI;
 
-using GM2DGame;
 
 using CommonUI.UI;
 using CommonUI.Node;

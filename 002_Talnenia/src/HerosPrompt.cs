@@ -3,7 +3,6 @@ using CommonUI;
 using CommonUI.Action;
 using UnityEngine;
 using CommonAI;
-using UnityEngine.Rendering;
 using HotWirter;
 using Exceler;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DotNet4;
 
 using System.Collections;
 using System.Collections.Generic;

@@ -6,13 +6,10 @@ using System.Linq;
 using Talnenia.Net;
 
 using CommonUI;
-using CommonUI.UIEffect;
 using CommonUI.Sound;
 
-using CommonUI.TutorialSystem;
 
 using UnityEngine;
-using CommonUI.AchievementEventSystem;
 
 /// <summary>
 /// Client-side owner of backpack and worn-gear state. It routes inventory server messages into

@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using MobileCommon;
 using UnityEngine;
 
 /// <summary>

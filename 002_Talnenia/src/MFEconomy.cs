@@ -6,7 +6,6 @@ using CommonUI.Action;
 using CommonUI.Layout;
 using CommonUI.Gemo;
 using CommonUI.Loader;
-using MFDELEGATE;
 using CommonUI.Editor;
 
 /// <summary>

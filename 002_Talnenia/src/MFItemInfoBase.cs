@@ -2,7 +2,6 @@ using UnityEngine;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Display;
-using CommonUI.Transitions;
 using CommonUI.Action;
 using CommonUI.Layout;
 using CommonUI.Editor;

@@ -8,11 +8,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.Display.Text;
-using Net.Client;
-using Common;
-using Client.Turnbase.Main;
-using Client.LivingMap;
-using CommonUI.Compment;
 
 /// <summary>
 /// 弹出窗口与提示界面

@@ -1,9 +1,7 @@
 using JsonFx.Json;
 using UnityEngine;
-using CommonLang.Mem;
 using CommonLang.Xml;
 using CommonNetwork;
-using CommonMPQ;
 using Talnenia.Net;
 using CommonUI;
 using CommonUI.Node;
@@ -11,8 +9,6 @@ using CommonUI.UI;
 using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonUI.Container;
-using CommonUI.Tween;
-using CommonUI.TiledMap;
 using CommonUI.Editor.UI;
 
 

@@ -2,13 +2,11 @@ using UnityEngine;
 using System.Collections.Generic;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using CommonClient;
 using CommonAI;
 using System;
 using CommonUI.Gemo;
 using CommonUI.Action;
 using CommonUI.Node;
-using CommonUI.Timeline;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 

@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CommonUI.Editor.UI;
-using CommonClient;
 using CommonAI;
 using System;
 using CommonUI.Gemo;
 using CommonUI.Action;
 using CommonUI.Node;
-using CommonUI.Timeline;
 using CommonUI.Sound;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;

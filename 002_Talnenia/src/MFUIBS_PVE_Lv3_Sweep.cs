@@ -2,7 +2,6 @@ using CommonUI;
 using CommonLang;
 using CommonUI.UI;
 using CommonUI.Animation;
-using CommonUI.AI;
 using Talnenia;
 using Talnenia.Net;
 using CommonUI.Editor;

@@ -6,8 +6,6 @@ using CommonUI.Node;
 using GameData;
 using Talnenia.Net;
 using CommonUI.Action;
-using CommonUI.Common;
-using Talnenia.Net.CommonLang;
 
 /*可转硅5孔master*/
 public class MFUIBaptizePanel : MFUIEquipment

@@ -1,5 +1,4 @@
 using CommonUI.Action;
-using CommonUI.Action.Transition;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
@@ -7,8 +6,6 @@ using UnityEngine;
 using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Gemo;
-using HLogicSystem;
-using CommonUI.MyTool;
 using CommonUI.Cell.Game;
 
 /// <summary>

@@ -3,17 +3,11 @@ using System.Collections.Generic;
 using CommonUI.Action;
 using CommonUI.Animation;
 using CommonUI.Editor;
-using CommonUI.Editor.Sprite;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
-using CommonUI.Particle;
 using CommonUI.UI;
-using Mogo.Util;
-using CommonTools.Mono;
 using UnityEngine;
-using GameLoader.Utils.Timer;
-using GameLoader.Utils;
 
 
 

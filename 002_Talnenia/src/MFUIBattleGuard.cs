@@ -1,7 +1,6 @@
 using CommonUI.UI;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using CommonUI.Render.FX;
 
 /// <summary>
 /// Overlay for the defence mode showing the current wave and the remaining enemy count; its layout

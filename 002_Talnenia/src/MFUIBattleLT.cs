@@ -4,20 +4,10 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
 using CommonUI.Gemo;
-using CommonUI.Scene;
 using CommonUI.Node;
 using CommonUI.UI;
 using CommonUI.Action;
 using CommonAI;
-using CommonAI.Resource;
-using CommonAI.Event;
-using CommonAI.Data;
-using CommonAI.Entry;
-using CommonAI.MapActor;
-using CommonAI.MapState;
-using CommonAI.Utility;
-using CommonAI.Part;
-using CommonAI.Unit;
 
 /// <summary>
 /// Teammate panel: one cloned row per teammate plus chat bubbles that hide after a few seconds.

@@ -9,7 +9,6 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.System;
 using CommonUI.UI;
-using MFUILib.Form;
 
 /// <summary>
 /// HUD form for a PvP match; built entirely in the constructor, so every control lookup in later

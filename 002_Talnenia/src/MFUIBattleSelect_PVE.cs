@@ -3,7 +3,6 @@ using CommonUI;
 using CommonLang;
 using CommonUI.UI;
 using CommonUI.Animation;
-using CommonUI.AI;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;

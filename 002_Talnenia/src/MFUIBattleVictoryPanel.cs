@@ -6,11 +6,9 @@ using CommonUI.UI;
 using UnityEngine;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using CommonNetwork.Packet.Tcp;
 using CommonUI.Sound;
 using CommonUI.Gemo;
 using CommonUI.Action;
-using CommonNetwork.Packet.Tcp.Msg;
 
 /// <summary>
 /// Result screen after a won battle: the portrait drops in, then time, HP and combo scores count up

@@ -4,10 +4,8 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using Data;
 using GameData;
 using MFSystem;
-using UnityEngine.Events;
 using CommonUI;
 
 public class MFUICharacterGroupNew : MFUIFormBase, IGuideComponent

@@ -10,7 +10,6 @@ using CommonUI.Node;
 using CommonUI.UI;
 using Game;
 using MFUISystem;
-using Network.Convert;
 using Talnenia.Net;
 
 /// <summary>

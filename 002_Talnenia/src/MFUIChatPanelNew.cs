@@ -10,11 +10,7 @@ using CommonUI.UI;
 using CommonUI.Node;
 using Talnenia.Net;
 using System.Security.Policy;
-using Google.ProtocolBuffers;
-using HedgehogTeam.EasyTouch;
 using CommonUI.Gemo;
-using Debuger;
-using USpeak;
 
 public class MFUIChatPanelNew : MFUIFormBase
 {

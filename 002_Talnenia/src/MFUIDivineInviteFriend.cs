@@ -6,7 +6,6 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.Gemo;
-using CommonClient;
 using CommonAI;
 
 public class MFUIDivineInviteFriend : MFUIFormBase

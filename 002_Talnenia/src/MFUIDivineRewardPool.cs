@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CommonUI.Editor.UI;
-using CommonUI.Assets.Image;
 using CommonUI.Gemo;
 using CommonUI.Node;
 

@@ -1,23 +1,11 @@
 using UnityEngine;
 using CommonUI.Action;
-using CommonUI.Canvace;
-using CommonUI.Colour;
-using CommonUI.Common;
-using CommonUI.CSBinaryParser;
-using CommonUI.Decorator;
 using CommonUI.Display;
-using CommonUI.DragDrop;
 using CommonUI.Editor.UI;
 using CommonUI.Event;
 using CommonUI.Font;
-using CommonUI.GLGraphicsPath;
 using CommonUI.Gemo;
-using CommonUI.Listener;
-using CommonUI.Math;
 using CommonUI.Node;
-using CommonUI.OperatorControl;
-using CommonUI.Overloaded;
-using CommonUI.ResourcesContentManager;
 using CommonUI.UI;
 using Talnenia.Net;
 

@@ -1,4 +1,3 @@
-using PathologicalGames;
 using CommonUI.Editor.UI;
 using CommonUI.Action;
 using CommonUI.Editor;

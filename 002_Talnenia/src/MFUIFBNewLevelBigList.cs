@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using MFDefine;
 using Talnenia.Net;
 
 

@@ -9,7 +9,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Editor;
 
 using Talnenia.Net;
-using Talnenia.Collection;
 
 /// <summary>
 /// 好友消息界面

@@ -9,7 +9,6 @@ using CommonUI.Editor.UI;
 
 using Talnenia;
 using Talnenia.Net;
-using CommonUI.Graphic.Material;
 
 /// <summary>
 /// Friend list panel of the social screen. Ten pooled row canvases are recycled by the scroll pan

@@ -1,10 +1,8 @@
 using Talnenia.Net;
-using CommonNetEvent;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using Debuger;
 using System.Collections.Generic;
 using UnityEngine;
 

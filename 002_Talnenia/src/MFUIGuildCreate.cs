@@ -3,12 +3,10 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using CommonUI.Animate;
 
 using System.Collections.Generic;
 
 using Talnenia.Net;
-using Common.Data;
 
 /// <summary>
 /// Guild creation dialog: name input checked by the server, notice text, and the creation cost read

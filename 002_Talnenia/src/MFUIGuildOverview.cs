@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using CommonUI.Scene;
 using CommonUI.Display;
 using CommonUI.Node;
 using CommonUI.Action;

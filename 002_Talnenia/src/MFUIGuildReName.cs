@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using CommonUI.UI;
-using CommonUI.UI.Container;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using Talnenia.Net;

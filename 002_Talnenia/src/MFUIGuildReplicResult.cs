@@ -5,10 +5,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using Common.ClientResource;
-using Common.Data;
 using Talnenia.Net;
-using Common.Import;
 using CommonLang;
 
 

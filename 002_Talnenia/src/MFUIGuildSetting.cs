@@ -1,6 +1,5 @@
 using UnityEngine;
 using CommonUI.UI;
-using CommonUI.UI.Container;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using Talnenia.Net;

@@ -1,16 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using CEngine;
-using CEngine.GUI;
-using CEngine.Event;
 using System;
 
 using Talnenia.Net;
 using CommonUI;
 using CommonLang;
 
-using GM2DGame;
 
 using CommonUI.UI;
 using CommonUI.Node;

@@ -8,7 +8,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Event;
 using CommonUI.Action;
-using CommonUI.Input;
 using CommonUI.Display;
 using CommonLang;
 using Talnenia.Net;

@@ -9,7 +9,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Event;
 using CommonUI.Action;
-using CommonUI.Input;
 using CommonUI.Display;
 
 /// <summary>

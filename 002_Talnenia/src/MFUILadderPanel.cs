@@ -2,7 +2,6 @@ using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
-using CommonUI.Line;
 using CommonUI.Node;
 using CommonUI.UI;
 using System;

@@ -4,7 +4,6 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
 using CommonUI.Editor.UI;
-using CommonUI.Resource;
 using CommonUI.Editor;
 using CommonUI.Sound;
 

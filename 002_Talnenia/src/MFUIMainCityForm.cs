@@ -2,8 +2,6 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
-using CommonUI.Display.FrameAnimation;
-using CommonUI.Properties;
 using CommonUI.Text;
 using CommonUI.Filter;
 using UnityEngine;

@@ -1,22 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.LogicObj;
-using GameCmd;
 using CommonLang;
-using Games.GameModes;
-using MFSelectObject;
-using Games.SceneObjs;
 using Common.ClientConfig;
-using CommonSky;
-using Game.UI.StateMachine;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Display;
 using CommonUI.Node;
 using CommonUI.UI;
-using MFSystem.UI;
 
 /// <summary>
 /// 主界面底部中间栏

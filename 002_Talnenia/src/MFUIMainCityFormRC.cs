@@ -1,15 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.LogicObj;
-using GameCmd;
 using CommonLang;
-using Games.GameModes;
-using MFSelectObject;
-using Games.SceneObjs;
 using Common.ClientConfig;
-using CommonSky;
-using Game.UI.StateMachine;
 using CommonUI.Action;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
@@ -17,7 +9,6 @@ using CommonUI.Gemo;
 using CommonUI.Display;
 using CommonUI.Node;
 using CommonUI.UI;
-using MFSystem.UI;
 
 /// <summary>
 /// 主界面右侧

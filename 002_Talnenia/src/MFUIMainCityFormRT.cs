@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using CommonLang.Csv;
 using CommonUI.Editor;
-using CommonUI.Editor.Loader;
 using CommonUI.Editor.UI;
-using CommonUI.Config;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Gemo;

@@ -6,10 +6,8 @@ using CommonUI.UI;
 using UnityEngine;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using CommonNetwork.Packet.Tcp;
 using CommonUI.Gemo;
 using CommonUI.Action;
-using CommonNetwork.Packet.Tcp.Msg;
 
 /// <summary>
 /// Melee round result screen: kill, hit and gold counts tick up after the portrait drop-in,

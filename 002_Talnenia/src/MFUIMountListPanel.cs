@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonUI.UI;
-using CommonUI.Control;
 using CommonUI.Display;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;

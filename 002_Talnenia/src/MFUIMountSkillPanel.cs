@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CommonUI.Display;
 using CommonUI.UI;
-using CommonUI.Timers;
 using CommonUI.Node;
 using CommonUI.Editor;
 using DWORD = System.UInt32;

@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using Talnenia.Net;
 using CommonLang;
-using TextIdLang;
 
 /// <summary>
 /// Centered popup that tells the player the remaining cooldown or penalty time after leaving a PVP

@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using Talnenia.Net;
 using CommonLang;
-using TextIdLang;
 
 /// <summary>
 /// Matchmaking panel with two timers: elapsed wait time counting up, and a pre-entry countdown

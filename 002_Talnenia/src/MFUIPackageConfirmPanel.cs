@@ -5,11 +5,8 @@ using CommonUI;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
-using CommonUI.IO;
 using CommonUI.Node;
-using CommonUI.Renderer;
 using CommonUI.Sound;
-using CommonUI.Style;
 using CommonUI.UI;
 
 /// <summary>

@@ -1,11 +1,9 @@
 using Talnenia.Net;
-using CommonNetEvent;
 using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using Debuger;
 using UnityEngine;
 
 /// <summary>

@@ -8,11 +8,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.Action;
-using CommonUI.Shape;
-using Talnenia.Language;
-using Talnenia.Protocol;
-using Talnenia.SystemLog;
-using Globals;
 
 /// <summary>
 /// 推荐好友

@@ -1,8 +1,4 @@
 using CommonUI;
-using UIForm;
-using Talnenia.Core;
-using Talnenia.Config;
-using Talnenia.DataCenter;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.UI;

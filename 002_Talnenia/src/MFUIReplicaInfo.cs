@@ -4,10 +4,7 @@ using CommonUI.Node;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using Talnenia;
-using Talnenia.Config;
-using Talnenia.DataCenter;
 using Talnenia.Net;
-using UIForm;
 using System.Collections.Generic;
 
 /// <summary>

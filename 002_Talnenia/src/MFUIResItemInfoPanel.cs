@@ -4,13 +4,10 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Display;
 using CommonUI.Action;
-using CommonUI.Transitions;
 using CommonUI.Editor.UI;
 using CommonUI.Layout;
-using CommonUI.Net;
 using CommonUI.Editor;
 using CommonUI.Gemo;
-using MFDELEGATE;
 using MFUISystem;
 
 /// <summary>

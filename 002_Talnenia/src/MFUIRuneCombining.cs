@@ -1,12 +1,9 @@
 using System.Collections.Generic;
-using HutongGames.PlayMaker;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Gemo;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
-using Oblevik.Blocks;
-using Text;
 
 /// <summary>
 /// Gem combining panel: lists the player's gems in rows of ROW and can narrow the list to gems the

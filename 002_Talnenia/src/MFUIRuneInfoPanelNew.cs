@@ -3,11 +3,8 @@ using CommonUI.Action;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
-using CommonUI.IO;
 using CommonUI.Node;
-using CommonUI.Renderer;
 using CommonUI.Sound;
-using CommonUI.Style;
 using CommonUI.UI;
 public class MFUIRuneInfoPanelNew : MFUIItemInfoPanelNew
 {

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HutongGames.PlayMaker;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Gemo;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using Text;
-using Oblevik.Blocks;
 using Talnenia.Net;
-using Common.Input;
-using Tutorial;
 
 /// <summary>
 /// Socketing panel: shows the chosen equipment's TOTAL_HOLE gem sockets beside a gem pack in rows

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonUI.UI;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
-using CommonUI.UI.BaseStruct;
 
 /// <summary>
 /// Settings tab with four fixed toggles; each writes straight into the shared option data and then

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonUI.UI;
-using Util;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
 

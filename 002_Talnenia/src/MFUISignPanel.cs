@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CommonUI.Gemo;
 using CommonUI.Display;
-using CommonUI.Display.Border;
-using Talnenia.Logger;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.Action;

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using Talnenia.Net;
-using CommonUI.Request;
 using CommonUI.UI;
 using CommonUI.Editor.UI;
 using CommonUI.Display;

@@ -2,9 +2,7 @@ using CommonUI.Editor;
 using CommonUI.Node;
 using CommonUI.Action;
 using CommonUI.UI;
-using CommonUI.Config;
 using System;
-using CommonUI.Editor.Loader;
 using CommonUI.Editor.UI;
 
 /// <summary>

@@ -5,12 +5,10 @@ using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Action;
 using CommonUI.Node;
-using CommonUI.Animate;
 using CommonUI.Gemo;
 using CommonUI.Event;
 using CommonUI.Sound;
 using Talnenia.Net;
-using CFClient;
 using CommonLang;
 
 /// <summary>

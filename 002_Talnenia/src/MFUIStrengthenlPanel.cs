@@ -10,9 +10,7 @@ using UnityEngine;
 using CommonLang;
 using GameState = MFFrameState.GameState;
 using Talnenia.Net;
-using CommonUI.Tool;
 using CommonUI.Action;
-using ExtendUI;
 
 /// <summary>
 /// Full-screen equipment screen that hosts one sub-panel per tab inside the content canvas and a

@@ -7,8 +7,6 @@ using CommonUI.Display;
 using CommonUI.Node;
 using CommonUI.UI;
 using CommonUI.Action;
-using HerosEditor.Win.View.UI;
-using Talnenia.Character;
 
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using hero.data;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;

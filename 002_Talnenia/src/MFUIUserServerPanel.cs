@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Talnenia.Net;
 using CommonUI.Action;
-using CommonUI.Index;
-using Talnenia.Net.CharacterService;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Talnenia.Net;
-using Talnenia.Builder;
 
 /// <summary>
 /// 坐骑类

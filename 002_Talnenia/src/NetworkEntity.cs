@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonLang.Factroy;
 
 /// <summary>
 /// Owns the network state machine plus the retry counter and the cooldown that the reconnect state

@@ -1,5 +1,4 @@
 using Talnenia.Net;
-using UnityAPI;
 
 public class NewbieGateSystem : GameSystemBase
 {

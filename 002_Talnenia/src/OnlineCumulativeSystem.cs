@@ -1,6 +1,5 @@
 using System;
 using Talnenia.Net;
-using UnityAPI;
 using CommonLang;
 
 

@@ -4,7 +4,6 @@ using System.IO;
 using CommonLang.Xml;
 using System.Xml;
 using UnityEngine;
-using UnityEngine.Rendering;
 /// <summary>
 /// Owns the single options instance: it loads and saves it locally and sends the sync flag to the
 /// server when it changes.

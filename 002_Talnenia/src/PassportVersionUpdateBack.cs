@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Xml.Serialization;
-using DotNet4;
 /// <summary>
 /// 版本验证返回
 /// </summary>

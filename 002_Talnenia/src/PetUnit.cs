@@ -5,7 +5,6 @@ using BattleRes;
 using CommonAI.Zone;
 using CommonAI.Zone.UnitInfo;
 using CommonAI.Zone.Helper;
-using CommonAI.Zone.UnitInfo.UnitActionTemplate;
 using BattleTemplate;
 using HerosCommon.BattleMessage;
 using CommonAI.ZoneClient;

@@ -3,8 +3,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using CommonUI;
-using CommonAI.Utilities;
-using CommonMPQ;
 using JsonFx.Json;
 using CommonUI.Node;
 

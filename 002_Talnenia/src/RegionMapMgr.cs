@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MuGame;
 using System.Collections;
 using UnityEngine;
-using MinigIM;
 /// <summary>
 /// Holds the current map's scene data and works out which portal character to head for next. Portal
 /// characters are the rows of npcCsvMap whose npcType is 4.

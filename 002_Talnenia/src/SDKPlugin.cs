@@ -2,7 +2,6 @@ using System.Collections;
 using System.Xml;
 using UnityEngine;
 using System.Collections.Generic;
-using DotNet4;
 using Talnenia.Net;
 using CommonLang;
 /// <summary>

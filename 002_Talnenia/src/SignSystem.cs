@@ -1,8 +1,6 @@
 using UnityEngine;
 using CommonUI.Gemo;
 using CommonUI.Display;
-using CommonUI.Display.Border;
-using Talnenia.Logger;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.Action;

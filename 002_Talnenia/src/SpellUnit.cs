@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using CommonAI.RTS;
 using CommonAI.Zone;
 using CommonAI.ZoneClient;
-using Debuger;
 
 public class SpellUnit : CellBase			//釋放法術	(法彈光圈之類會集中在一起的)
 {												// spell

@@ -4,12 +4,9 @@ using CommonUI.Display;
 using CommonUI.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
-using CommonUI.Effect;
 using CommonUI.Action;
-using CommonUI.Animate;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
-using CommonUtils;
 
 /// <summary>
 /// One goods slot: shows a clone of the template and sends a single-item purchase after the player

@@ -1,6 +1,5 @@
 using System;
 using CommonLang;
-using CommonUtils;
 using UnityEngine;
 using Talnenia.Net;
 

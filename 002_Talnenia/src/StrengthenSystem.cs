@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Talnenia.Net;
 using Object = UnityEngine.Object;
 using CommonUI.Gemo;
-using XMLAnalysis;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

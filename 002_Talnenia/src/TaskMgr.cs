@@ -1,4 +1,3 @@
-using GYMNet;
 using Talnenia;
 using MuGame;
 using UnityEngine;

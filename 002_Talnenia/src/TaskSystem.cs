@@ -3,7 +3,6 @@ using Talnenia.Net;
 
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using CommonUI.Style;
 
 using RichTextHtml;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Talnenia.Net;
-using Talnenia.Character;
-using CommonUI.Crossbones.Action;
 using CommonUI.Sound;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using CommonAI.Zone;
 using CommonAI.ZoneClient;
-using CommonAI.RTS;
-using Debuger;
 
 #region unit
 

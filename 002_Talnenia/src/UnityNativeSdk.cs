@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Runtime.InteropServices;
 using CommonLang;
-using DotNet4;
 
 using System.Collections;
 using Talnenia.Net;

@@ -1,5 +1,4 @@
 using CommonAI.Zone;
-using CommonAI.Zone.Instance.Script;
 using CommonAI.ZoneClient;
 using CommonAI.ZoneServer;
 using CommonAIClient.Client;

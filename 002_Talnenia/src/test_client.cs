@@ -1,14 +1,11 @@
 using UnityEngine;
-using CmdEditor;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Instance.Component.Action;
 using CommonAI.ZoneClient;
 using CommonAIClient.Client;
 using CommonUI_Unity3D.Impl;
 using CustomAPI;
-using SupportClient;
 /// <summary>
 /// Local battle test: plays sceneID through BattleLocalPlay, adds one unit at the first start
 /// region and passes it to the client in a LockActorEvent.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Heros.Story;
-using Heros.Resource;
 public class test_null : MonoBehaviour {
     /// <summary>
     /// Passed to LoadStreamScene; it is null unless set elsewhere before the button is pressed.

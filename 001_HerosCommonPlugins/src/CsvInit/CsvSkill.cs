@@ -4,7 +4,6 @@ using CommonLang.IO;
 using CommonLang.Log;
 using System;
 using System.Collections.Generic;
-using XmlConfig;
 
 namespace HerosCommon.Plugins.CsvInit
 {

@@ -1,9 +1,7 @@
-using CommonAI.Zone.AIControl.Manager;
 using CommonAI.Zone.Instance;
 using CommonLang.IO;
 using CommonLang.Log;
 using System;
-using XmlConfig;
 
 namespace HerosCommon.Plugins.CsvInit
 {

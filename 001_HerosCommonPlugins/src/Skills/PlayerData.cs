@@ -3,7 +3,6 @@ using CommonLang;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using HerosCommon.Plugins;
-using HerosCommon.Plugins.ActionEvent ;
 using HerosCommon.Plugins.Skills;
 
 namespace HerosCommon.Plugins.Skills

@@ -6,8 +6,6 @@ using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using CommonUI.Utils;
-using CommonBase;
 using UnityEngine;
 namespace CommonUI
 {

@@ -5,8 +5,6 @@ using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using CommonUI.Utils;
-using CommonBase;
 namespace CommonUI
 {
     /// <summary>

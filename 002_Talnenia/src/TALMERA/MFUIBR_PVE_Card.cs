@@ -4,7 +4,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.Sound;
 using CommonUI.UI;
-using Drama;
 using System;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ namespace XMainClient
     using CommonUI.Editor.UI;
     using CommonUI.Gemo;
     using CommonUI.Node;
-    using CommonUI.Tween;
     using CommonUI.UI;
 
     /// <summary>

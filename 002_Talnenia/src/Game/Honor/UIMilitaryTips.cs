@@ -6,7 +6,6 @@ using CommonUI.UI;
 using CommonUI.Gemo;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
-using MFUI.WidgetModel;
 
 namespace Game.Honor
 {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Talnenia.Net;
-using Talnenia.Lang;
-using Talnenia.Mpq;
-using Talnenia.AI;
-using DataHandlers;
 
 namespace Talnenia.Net
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Sockets;
-using Talnenia.IO;
 using System.Collections.Generic;
 using Talnenia.Net;
 

@@ -1,5 +1,4 @@
 using System.Net.Sockets;
-using Talnenia.IO;
 
 namespace Talnenia.Net
 {

@@ -1,5 +1,4 @@
 using System;
-using Ionic.Zlib;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

@@ -1,5 +1,4 @@
 using System;
-using Assets.CustomDataType;
 
 namespace Talnenia.Net
 {

@@ -1,4 +1,3 @@
-using Talnenia.Logger;
 using UnityEngine;
 
 namespace Talnenia.Net

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Talnenia.Logger;
 using UnityEngine;
 
 namespace Talnenia.Net

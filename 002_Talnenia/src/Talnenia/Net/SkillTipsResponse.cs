@@ -1,5 +1,4 @@
 using System;
-using Talnenia.Logger;
 using UnityEngine;
 
 namespace Talnenia.Net

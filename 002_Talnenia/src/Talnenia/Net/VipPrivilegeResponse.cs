@@ -1,5 +1,4 @@
 using System;
-using Assets.CustomDataType;
 using System.Collections.Generic;
 
 namespace Talnenia.Net

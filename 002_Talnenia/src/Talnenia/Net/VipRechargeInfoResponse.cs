@@ -1,7 +1,5 @@
 using System;
-using Assets.CustomDataType;
 using System.Collections.Generic;
-using Assets.Script.Serialize;
 
 namespace Talnenia.Net
 {

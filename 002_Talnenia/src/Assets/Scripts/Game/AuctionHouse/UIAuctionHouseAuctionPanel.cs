@@ -7,7 +7,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
 using Game.Guild.Overview;
-using HotfixScripts.Game.Message.Public;
 
 namespace Assets.Scripts.Game.AuctionHouse
 {

@@ -1,4 +1,3 @@
-using Game.UI.UIComment;
 using CommonUI.UI;
 using UnityEngine;
 using CommonUI;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Assets.Scripts.Game.BattleGuide;
-using Assets.Scripts.Game.BattleGuide.GuideObj;
 namespace Assets.Scripts.Game.BattleGuide.Action
 {
     public class BeginGuideAction : StoryAction

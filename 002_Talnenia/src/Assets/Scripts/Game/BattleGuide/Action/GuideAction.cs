@@ -1,4 +1,3 @@
-using Game.UI.UIComment;
 using CommonUI.UI;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
 using CommonUI;
-using Game.UI.UIComment;
 using Assets.Scripts.Game.Story.Base;
 using Game.UI;
-using GameStruct;
-using Game.Mode;
 
 using Assets.Scripts.Game.BattleGuide.Action;
 using Assets.Scripts.Game.BattleGuide.Action.BattleAction;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Talnenia.Net;
-using Debuger;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Editor;
@@ -12,7 +11,6 @@ using CommonUI.Node;
 using CommonUI.Res;
 using CommonUI.UI;
 using UnityEngine;
-using SocketClient.common;
 
 namespace Assets.Scripts.Game.Soul.Entity
 {

@@ -8,12 +8,8 @@ using CommonUI.Layout;
 using Talnenia.Net;
 using CommonUI.Event;
 using CommonUI.Display;
-using Game.Logic;
-using AssetPipeline;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using Game.Data;
-using Game.View;
 namespace Assets.Scripts.Game.Soul.Entity
 {
     public class UISoulDialogPage : MaskScreenUI

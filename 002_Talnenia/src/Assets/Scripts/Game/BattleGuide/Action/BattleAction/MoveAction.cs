@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Assets.Scripts.Game.BattleGuide;
-using Assets.Scripts.Game.BattleGuide.GuideObj;
 using Assets.Scripts.Game.BattleGuide.Action;
 namespace Assets.Scripts.Game.BattleGuide.Action.BattleAction
 {
