@@ -1,0 +1,445 @@
+// Stand-in for Unity's GameObject (UnityEngine); not the engine.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// A node of the scene: a Transform, a list of components, active flag, tag and layer.
+    /// Objects made by the code are in the scene; objects that Resources.Load hands out are assets (not in the scene).
+    /// </summary>
+    public sealed partial class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal bool m_ActiveSelf = true;
+        internal bool m_DontDestroyOnLoad;
+        internal bool m_IsAsset;
+        internal bool m_DestroyScheduled;
+        private Transform m_Transform;
+
+        public GameObject() : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name) : this(name, false)
+        {
+        }
+
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (Type t in components)
+            {
+                AddComponent(t);
+            }
+        }
+
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            m_IsAsset = asset;
+            m_Transform = new Transform();
+            m_Transform.m_GameObject = this;
+            m_Components.Add(m_Transform);
+            if (!asset)
+            {
+                Engine.RegisterRoot(this);
+            }
+        }
+
+        public string tag { get; set; } = "Untagged";
+
+        public int layer { get; set; }
+
+        public bool isStatic { get; set; }
+
+        public Transform transform { get { return m_Transform; } }
+
+        public GameObject gameObject { get { return this; } }
+
+        public bool activeSelf { get { return m_ActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_Destroyed || m_IsAsset) return false;
+                Transform t = m_Transform;
+                while (t != null)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                    t = t.m_Parent;
+                }
+                return true;
+            }
+        }
+
+        /// <summary>Unity 3 name of activeSelf/SetActive.</summary>
+        public bool active
+        {
+            get { return activeInHierarchy; }
+            set { SetActive(value); }
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value) return;
+            bool wasActive = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool isActive = activeInHierarchy;
+            if (wasActive != isActive)
+            {
+                Engine.OnHierarchyActiveChanged(this, isActive);
+            }
+        }
+
+        public void SetActiveRecursively(bool state)
+        {
+            foreach (Transform t in m_Transform.Descendants(true))
+            {
+                t.m_GameObject.SetActive(state);
+            }
+        }
+
+        public bool CompareTag(string t) { return tag == t; }
+
+        // ---- components ----
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (componentType == typeof(Transform)) return m_Transform;
+            Component c = Engine.CreateComponentInstance(componentType);
+            Attach(c);
+            Engine.ComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>Unity 4's AddComponent by class name.</summary>
+        public Component AddComponent(string className)
+        {
+            Type t = Engine.FindType(className);
+            if (t == null)
+            {
+                Debug.LogError("AddComponent: no class named " + className);
+                return null;
+            }
+            return AddComponent(t);
+        }
+
+        internal void Attach(Component c)
+        {
+            c.m_GameObject = this;
+            m_Components.Add(c);
+            // RequireComponent: add what the class asks for.
+            foreach (RequireComponent rc in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type rt in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                {
+                    if (rt != null && GetComponent(rt) == null)
+                    {
+                        AddComponent(rt);
+                    }
+                }
+            }
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            }
+            return null;
+        }
+
+        public T GetComponent<T>()
+        {
+            Component c = GetComponent(typeof(T));
+            return c == null ? default(T) : (T)(object)c;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && c.GetType().Name == type) return c;
+            }
+            return null;
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) list.Add(c);
+            }
+            return list.ToArray();
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && c is T) list.Add((T)(object)c);
+            }
+            return list.ToArray();
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            foreach (Transform t in m_Transform.Descendants(true))
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                Component c = t.m_GameObject.GetComponent(type);
+                if (c != null) return c;
+            }
+            return null;
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            Component c = GetComponentInChildren(typeof(T), includeInactive);
+            return c == null ? default(T) : (T)(object)c;
+        }
+
+        public Component[] GetComponentsInChildren(Type type)
+        {
+            return GetComponentsInChildren(type, false);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            List<Component> list = new List<Component>();
+            foreach (Transform t in m_Transform.Descendants(true))
+            {
+                if (!includeInactive && !t.m_GameObject.activeInHierarchy && !m_IsAsset) continue;
+                list.AddRange(t.m_GameObject.GetComponents(type));
+            }
+            return list.ToArray();
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> list = new List<T>();
+            foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive))
+            {
+                list.Add((T)(object)c);
+            }
+            return list.ToArray();
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            Transform t = m_Transform;
+            while (t != null)
+            {
+                Component c = t.m_GameObject.GetComponent(type);
+                if (c != null) return c;
+                t = t.m_Parent;
+            }
+            return null;
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            Component c = GetComponentInParent(typeof(T));
+            return c == null ? default(T) : (T)(object)c;
+        }
+
+        public T[] GetComponentsInParent<T>()
+        {
+            List<T> list = new List<T>();
+            Transform t = m_Transform;
+            while (t != null)
+            {
+                list.AddRange(t.m_GameObject.GetComponents<T>());
+                t = t.m_Parent;
+            }
+            return list.ToArray();
+        }
+
+        // ---- shortcuts of the old API ----
+
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+
+        public Animation animation { get { return GetComponent<Animation>(); } }
+
+        public Camera camera { get { return GetComponent<Camera>(); } }
+
+        public Collider collider { get { return GetComponent<Collider>(); } }
+
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+
+        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+
+        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+
+        public GUIText guiText { get { return GetComponent<GUIText>(); } }
+
+        // ---- messages ----
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (c is MonoBehaviour && !c.m_Destroyed)
+                {
+                    received |= Engine.InvokeMessage(c, methodName, value, true);
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
+            }
+        }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            Transform t = m_Transform;
+            while (t != null)
+            {
+                t.m_GameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+                t = t.m_Parent;
+            }
+        }
+
+        public void BroadcastMessage(string methodName)
+        {
+            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter)
+        {
+            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+        }
+
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            foreach (Transform t in m_Transform.Descendants(true))
+            {
+                if (t.m_GameObject.activeInHierarchy)
+                {
+                    t.m_GameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+                }
+            }
+        }
+
+        // ---- find ----
+
+        /// <summary>Finds an active scene object by name, or by path "a/b/c" ("/a/b" = from a root).</summary>
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (name.IndexOf('/') >= 0)
+            {
+                bool fromRoot = name.StartsWith("/");
+                string path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                string first = slash < 0 ? path : path.Substring(0, slash);
+                string rest = slash < 0 ? null : path.Substring(slash + 1);
+                foreach (GameObject go in Engine.AllSceneGameObjects())
+                {
+                    if (go.name != first || !go.activeInHierarchy) continue;
+                    if (fromRoot && go.transform.parent != null) continue;
+                    if (rest == null) return go;
+                    Transform found = go.transform.Find(rest);
+                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+                }
+                return null;
+            }
+            foreach (GameObject go in Engine.AllSceneGameObjects())
+            {
+                if (go.name == name && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            foreach (GameObject go in Engine.AllSceneGameObjects())
+            {
+                if (go.tag == tag && go.activeInHierarchy) return go;
+            }
+            return null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> list = new List<GameObject>();
+            foreach (GameObject go in Engine.AllSceneGameObjects())
+            {
+                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
+            }
+            return list.ToArray();
+        }
+
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            GameObject go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>();
+            go.AddComponent<MeshRenderer>();
+            return go;
+        }
+    }
+
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public enum PrimitiveType
+    {
+        Sphere = 0,
+        Capsule = 1,
+        Cylinder = 2,
+        Cube = 3,
+        Plane = 4,
+        Quad = 5
+    }
+}
