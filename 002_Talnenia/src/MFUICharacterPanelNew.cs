@@ -158,7 +158,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	public override void Init()
     {
 		Talnenia.Net.CharacterInitInfoNotify cIN = GameData.Instance.m_Data_CharacterInfo;
-		((UILabel)((UECompment)mRootCharacter).GetUI("Role_ZDLSZ")).Text = RoleDataManager.getInstance().GetCombatByType(0).ToString();
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("Role_ZDLSZ")).Text = RoleDataManager.getInstance().GetCombatByType(0).ToString();
 		this.AddDataListener();
 		this.RefreshCharacterInfo();
 		this.InitFashionInfo ();
@@ -491,9 +491,9 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	{
 		UELabel zdls = mRootCharacter.GetUI("Role_ZDLSZ") as UELabel;
 		mScoreHelper.SetScore(zdls, RoleDataManager.getInstance().GetCombatByType(0));
-		((UILabel)((UECompment)mRootCharacter).GetUI("Role_LVSZ")).Text = RoleDataManager.getInstance().characterInfo.lvl.ToString();
-		((UILabel)((UECompment)mRootCharacter).GetUI("ID")).Text = RoleDataManager.getInstance().characterInfo.name;
-		UILabel mLBVip = ((UECompment)mRootCharacter).GetUI("vipdj") as UELabel;
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("Role_LVSZ")).Text = RoleDataManager.getInstance().characterInfo.lvl.ToString();
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("ID")).Text = RoleDataManager.getInstance().characterInfo.name;
+		CommonUI.UI.UILabel mLBVip = ((UECompment)mRootCharacter).GetUI("vipdj") as UELabel;
 		mLBVip.Text = (int)RoleDataManager.getInstance().characterInfo.vipLvl + "";
 	}
 

@@ -267,8 +267,8 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 	{
 		mRoleId = info.roleID;
 		mWork = info.prof;
-		((UILabel)((UELabel)mRoot.GetUI("ID"))).Text = info.roleName;
-		((UILabel)((UELabel)mRoot.GetUI("zhandoulishuzhi"))).Text = info.ability.ToString();
+		((CommonUI.UI.UILabel)((UELabel)mRoot.GetUI("ID"))).Text = info.roleName;
+		((CommonUI.UI.UILabel)((UELabel)mRoot.GetUI("zhandoulishuzhi"))).Text = info.ability.ToString();
 		UELabel noTitleLabel = mRoot.GetUI("chenghao") as UELabel;
 		UELabel titleLabel = mRoot.GetUI("chenghao1") as UELabel;
 		// A titleId of zero or below means no title, so the placeholder label shows instead.
@@ -276,8 +276,8 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 		{
 			noTitleLabel.Visible = false;
 			Title title = new Title(info.titleId);
-			((UILabel)titleLabel).SetTextColor(TextConstant.GetColorByItemLv((byte)title.color));
-			((UILabel)titleLabel).Text = title.name;
+			((CommonUI.UI.UILabel)titleLabel).SetTextColor(TextConstant.GetColorByItemLv((byte)title.color));
+			((CommonUI.UI.UILabel)titleLabel).Text = title.name;
 			titleLabel.Visible = true;
 		}
 		else
@@ -294,7 +294,7 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 		if (info.factionName != string.Empty)
 		{
 			factionLabel.Visible = true;
-			((UILabel)factionLabel).Text = info.factionName;
+			((CommonUI.UI.UILabel)factionLabel).Text = info.factionName;
 		}
 		else
 		{

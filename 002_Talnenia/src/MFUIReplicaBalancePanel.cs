@@ -229,7 +229,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
                 GoodItemBase gib = list[i].GetItemBaseByType();
                 itemCanvas.AddChild(itemNode);
                 UELabel label = cnv.GetUI("daojushuliang") as UELabel;
-                ((UILabel)label).SetTextColor(TextConstant.GetColorByItemLv(list[i].GetItemBaseByType().qLvl));
+                ((CommonUI.UI.UILabel)label).SetTextColor(TextConstant.GetColorByItemLv(list[i].GetItemBaseByType().qLvl));
 
                 // Items with ptype 6 are shown as currency name plus "x" and the denomination, and
                 // get no tap handler. Other items show their name and open the info box when
@@ -241,13 +241,13 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
                     {
                         string coin = TextConstant.GetEconmicNameByType(gib.ctype);
                         coin += "x" + economicItem.denomination;
-                        ((UILabel)label).Text = coin;
+                        ((CommonUI.UI.UILabel)label).Text = coin;
                     }
                 }
                 else
                 {
                     itemNode.OnTouchClick = OnClickItem;
-                    ((UILabel)label).Text = gib.name;
+                    ((CommonUI.UI.UILabel)label).Text = gib.name;
                 }            
             } 
         }
@@ -304,7 +304,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
             itemCanvas.RemoveAllChildren(true);
             itemCanvas.AddChild(itemNode);
             UELabel label = mRoot.GetUI("mvp_name") as UELabel;
-            ((UILabel)label).SetTextColor(TextConstant.GetColorByItemLv(itemList[i].GetItemBaseByType().qLvl));
+            ((CommonUI.UI.UILabel)label).SetTextColor(TextConstant.GetColorByItemLv(itemList[i].GetItemBaseByType().qLvl));
 
             if (gib.ptype == 6)
             {
@@ -313,13 +313,13 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
                 {
                     string coin = TextConstant.GetEconmicNameByType(gib.ctype);
                     coin += "x" + economicItem.denomination;
-                    ((UILabel)label).Text = coin;
+                    ((CommonUI.UI.UILabel)label).Text = coin;
                 }
             }
             else
             {
                 itemNode.OnTouchClick = OnClickItem;
-                ((UILabel)label).Text = gib.name;
+                ((CommonUI.UI.UILabel)label).Text = gib.name;
             }
         }
     }

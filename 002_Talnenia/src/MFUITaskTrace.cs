@@ -122,26 +122,26 @@ public class MFUITaskTrace : MFUIFormBase
 					traceFormat = ItemManager.getInstance.gameDictMap.getValue("npcTaskTrace", "gameDictMap1").getValue(task.status, "gameDictMap2");
 					break;
 				}
-				((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng1"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskType", "gameDictMap1").getValue((int)task.type, "gameDictMap2");
-				((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng"))).Text = task.name;
+				((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng1"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskType", "gameDictMap1").getValue((int)task.type, "gameDictMap2");
+				((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng"))).Text = task.name;
 				// The rich text helper targets the box set here, so the set call must come before
 				// SetHtmlRichText.
 				RichTextHtml.RichTextHtmlInstents.setUETextBoxHtml(((UICompment)traceItem).GetUI("renwutiaojian1") as UETextBoxHtml);
 				RichTextHtml.RichTextHtmlInstents.SetHtmlRichText(traceText, string.Empty, string.Empty, string.Empty, false);
 				if (task.status == 2 || task.status == 4)
 				{
-					((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng2"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskStatus", "gameDictMap1").getValue((int)task.status, "gameDictMap2");
+					((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng2"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskStatus", "gameDictMap1").getValue((int)task.status, "gameDictMap2");
 				}
 				if (task.status == 3)
 				{
-					((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).Text = task.stage + "/" + task.target[2];
+					((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).Text = task.stage + "/" + task.target[2];
 					// For target kind "4" with a target id from 1009 to 1012, the progress text is
 					// forced to "0/1" instead of stage/target.
 					if (task.target[0].Equals("4") && int.Parse(task.target[1]) >= 1009 && int.Parse(task.target[1]) <= 1012)
 					{
-						((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).Text = "0/1";
+						((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).Text = "0/1";
 					}
-					((UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).SetTextColor(TextConstant.COLOR_GREEN);
+					((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwujindu"))).SetTextColor(TextConstant.COLOR_GREEN);
 				}
 				this.mTaskTraceList.Add(traceItem);
 				template.Parent.AddChild(traceItem);

@@ -25,6 +25,10 @@ namespace UnityEngine
         {
         }
 
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap)
+        {
+        }
+
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             base.width = width;
