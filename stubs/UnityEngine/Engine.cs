@@ -360,7 +360,7 @@ namespace UnityEngine
                     if (n == 0 && found == null) found = m;
                     if (n == 1 && oneArg == null) oneArg = m;
                 }
-                if (found != null || oneArg != null) break;
+                if (found != null || (allowOneArg && oneArg != null)) break;
             }
             MethodInfo result = allowOneArg ? (oneArg ?? found) : found;
             s_MethodCache[key] = result;
@@ -487,6 +487,18 @@ namespace UnityEngine
             if (co.m_Stack.Count == 0)
             {
                 Finish(co);
+                // coroutines that yielded this one go on in the same frame
+                if (!s_InEndOfFrame)
+                {
+                    foreach (Coroutine waiter in s_Coroutines.ToArray())
+                    {
+                        if (ReferenceEquals(waiter.m_Wait, co) && !waiter.m_Done && !waiter.m_Owner.m_Destroyed
+                            && waiter.m_WaitFrame < Time.frameCount)
+                        {
+                            Advance(waiter);
+                        }
+                    }
+                }
             }
         }
 
