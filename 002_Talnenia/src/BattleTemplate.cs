@@ -4,8 +4,6 @@ using CommonAI.Zone.Unit;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Battle;
 using CommonLang.IO;
-using CommonLang.Util;
-using CommonLang.Event;
 using CommonLang.Protocol;
 using HerosCommon.Plugins;
 

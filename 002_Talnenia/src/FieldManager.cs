@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using CommonAI;
 using CommonAI.Zone;
-using CommonNetwork;
 using CommonUI;
 using CommonUI.UI;
 

@@ -13,7 +13,6 @@ using CommonUI.Editor;
 using CommonHeros;
 using CommonLang;
 using CommonAI;
-using CommonNetwork;
 
 /// <summary>
 /// Activity level list screen: one scroll cell per row of the activity table, merged with the

@@ -1,7 +1,6 @@
 using JsonFx.Json;
 using UnityEngine;
 using CommonLang.Xml;
-using CommonNetwork;
 using Talnenia.Net;
 using CommonUI;
 using CommonUI.Node;

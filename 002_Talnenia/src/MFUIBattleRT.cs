@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNetwork;
 using CommonAI.ZoneClient;
 using CommonUI.Action;
 using CommonUI.Display;

@@ -8,7 +8,6 @@ using CommonUI.Node;
 using CommonUI.Graph;
 
 using CommonUI.Editor.UI;
-using CommonNetwork;
 using Talnenia.Net;
 using CommonUI.UI.FontEngine;
 

@@ -11,7 +11,6 @@ using CommonUI.Res;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using MFHeroLang;
-using CommonNetwork;
 using MFSystem;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Talnenia.Net;
-using CommonNetwork;
 using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;

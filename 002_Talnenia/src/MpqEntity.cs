@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using FastBuf;
 using GCGame;
 using GCGame.Table;
-using CommonNetwork.NetConfig;
-using CommonNetwork.NetImplement;
 
 /// <summary>
 /// Runs the startup loading pipeline one stage at a time. MpqEvent reads and writes mAssetsState

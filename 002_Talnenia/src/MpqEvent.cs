@@ -2,8 +2,6 @@ using Engine.Utility;
 using GCGame.Table;
 using FastBuf;
 using GCGame;
-using CommonNetwork.NetConfig;
-using CommonNetwork.NetImplement;
 
 /// <summary>
 /// A state that drives MpqEntity through its AssetsState stages. Each finished stage changes to

@@ -2,7 +2,6 @@ using System;
 using Talnenia.Net;
 using CommonNetwork.Net;
 
-using CommonNetwork.Sockets;
 using CommonLang.Protocol;
 
 /// <summary>

@@ -170,7 +170,7 @@ namespace CommonLang.Xml
             }
             foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
-                if (field.IsNotSerialized)
+                if (field.IsDefined(typeof(NonSerializedAttribute), false))
                 {
                     continue;
                 }
@@ -234,7 +234,7 @@ namespace CommonLang.Xml
                     continue;
                 }
                 FieldInfo field = type.GetField(XmlConvert.DecodeName(e.Name), BindingFlags.Instance | BindingFlags.Public);
-                if (field == null || field.IsInitOnly || field.IsNotSerialized)
+                if (field == null || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false))
                 {
                     continue;
                 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using CommonLang.Protocol;
 using CommonNetwork.Net;
-using CommonNetwork.Sockets;
 using CommonAI;
 using CommonAIClient.Client;
 using RoomService.Net.BsClient;
