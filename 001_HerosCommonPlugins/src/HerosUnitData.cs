@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CommonLang;
 using CommonLang.IO;
 using CommonLang.Log;
-using CommonLang.Struct;
 using CommonLang.Property;
 using CommonLang.IO.Attribute;
 

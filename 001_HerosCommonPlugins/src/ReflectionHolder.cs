@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using CommonLang;
 using CommonLang.Log;
-using CommonLang.Struct;
-using CommonLang.Script;
 using CommonLang.Property;
 using CommonLang.Concurrent;
 

@@ -4,7 +4,6 @@ using CommonAI.Zone.AIControl;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.Map;
 using CommonLang.Log;
-using CommonLang.Utils;
 using CommonLang;
 
 using CommonAI.ZoneClient;
