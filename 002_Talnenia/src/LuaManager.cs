@@ -58,6 +58,49 @@ public class LuaManager : IStoryManager
         return data;
     }
 
+    /// <summary>
+    /// Reads the attributes of a story's XML file into xmlList, which getAttributes serves. The
+    /// element named xmlNode is read, or the root element when xmlNode is empty; its attributes and
+    /// the text of its child elements become entries. A missing or broken file leaves xmlList empty.
+    /// </summary>
+    protected void loadXML(string xmlFile, string xmlNode)
+    {
+        xmlList = new Dictionary<string, string>();
+        byte[] data = loadFileToByte(xmlFile);
+        if (data == null)
+        {
+            return;
+        }
+        try
+        {
+            System.Xml.XmlDocument doc = CommonLang.Xml.XmlUtil.FromString(converter.GetString(data).TrimStart('\uFEFF'));
+            System.Xml.XmlElement node = doc.DocumentElement;
+            if (!string.IsNullOrEmpty(xmlNode) && node.Name != xmlNode)
+            {
+                node = doc.GetElementsByTagName(xmlNode).Item(0) as System.Xml.XmlElement;
+            }
+            if (node == null)
+            {
+                return;
+            }
+            foreach (System.Xml.XmlAttribute attr in node.Attributes)
+            {
+                xmlList[attr.Name] = attr.Value;
+            }
+            foreach (System.Xml.XmlNode child in node.ChildNodes)
+            {
+                if (child is System.Xml.XmlElement)
+                {
+                    xmlList[child.Name] = child.InnerText;
+                }
+            }
+        }
+        catch (Exception e)
+        {
+            Debuger.LogWarning("LuaManager loadXML " + xmlFile + ": " + e.Message);
+        }
+    }
+
     public virtual void Update()
     {
     }
