@@ -1,4 +1,3 @@
-using Talnenia.Net.Protocol;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

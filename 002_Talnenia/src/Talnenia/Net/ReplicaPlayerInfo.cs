@@ -7,7 +7,7 @@ namespace Talnenia.Net
     /// layout field by field.
     /// </summary>
     [Serializable]
-    public class ReplicaPlayerInfo : Talnenia.Parserable
+    public class ReplicaPlayerInfo : Talnenia.Net.Parserable
     {
         //是否MVP 0-否 1-是
         public byte isMVP;

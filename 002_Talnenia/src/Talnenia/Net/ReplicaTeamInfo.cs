@@ -7,7 +7,7 @@ namespace Talnenia.Net
      * 组队副本玩家信息 
      */
     [Serializable]
-    public class ReplicaTeamInfo : Talnenia.Parserable
+    public class ReplicaTeamInfo : Talnenia.Net.Parserable
     {
         //是否MVP 0-否 1-是
         public byte isMVP;

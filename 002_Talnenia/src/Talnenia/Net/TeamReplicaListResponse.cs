@@ -7,7 +7,7 @@ namespace Talnenia.Net
     /// One dungeon entry: id, grade, then the two one-byte counters num and resetNum.
     /// </summary>
     [Serializable]
-    public class ReplicaNetInfo : Talnenia.Parserable
+    public class ReplicaNetInfo : Talnenia.Net.Parserable
     {
         public int id;
 
