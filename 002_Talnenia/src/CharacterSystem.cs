@@ -79,28 +79,28 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
     {
         switch (protocol.MessageId())
         {
-            case (ushort)MessageId.CHARACTER_INIT_INFO_NOTIFY_4353:
+            case (ushort)MessageID.CHARACTER_INIT_INFO_NOTIFY_4353:
                 HandleCharacterInitInfoNotify((CharacterInitInfoNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_ABILITY_NOTIFY_4355:
+            case (ushort)MessageID.CHARACTER_ABILITY_NOTIFY_4355:
                 HandleCharacterAbilityNotify((CharacterAbilityNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_LEVELUP_NOTIFY_4357:
+            case (ushort)MessageID.CHARACTER_LEVELUP_NOTIFY_4357:
                 HandleCharacterLevelUpNotify((CharacterLevelUpNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_EXP_NOTIFY_4359:
+            case (ushort)MessageID.CHARACTER_EXP_NOTIFY_4359:
                 HandleCharacterExpNotify((CharacterExpNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_MONEY_NOTIFY_4361:
+            case (ushort)MessageID.CHARACTER_MONEY_NOTIFY_4361:
                 HandleCharacterMoneyNotify((CharacterMoneyNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_VIT_NOTIFY_4369:
+            case (ushort)MessageID.CHARACTER_VIT_NOTIFY_4369:
                 HandleCharacterVitNotify((CharacterVitNotify)protocol);
                 break;
-            case (ushort)MessageId.CHARACTER_INFOR_RESPONSE_4371:
+            case (ushort)MessageID.CHARACTER_INFOR_RESPONSE_4371:
                 HandleCharacterInfoResponse((CharacterInfoResponse)protocol);
                 break;
-            case (ushort)MessageId.EQUIP_TITLE_RESPONSE_4405:
+            case (ushort)MessageID.EQUIP_TITLE_RESPONSE_4405:
                 EquipTitleResponse equipResponse = (EquipTitleResponse)protocol;
                 // The loading indicator is hidden and the server message shown whether or not
                 // equipping succeeded; local title state changes only on success.
@@ -111,13 +111,13 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
                 MFUIAlertManager.ShowLoadings(false, false);
                 HerosPrompt.Prompt(equipResponse.message);
                 break;
-            case (ushort)MessageId.CHARACTER_TITLELIST_RESPONSE_4403:
+            case (ushort)MessageID.CHARACTER_TITLELIST_RESPONSE_4403:
                 HandleCharacterTitleList((CharacterTitleListResponse)protocol);
                 break;
-            case (ushort)MessageId.GETNEWTITLE_RESPONSE_4417:
+            case (ushort)MessageID.GETNEWTITLE_RESPONSE_4417:
                 HandleGetNewTitle ((GetNewTitleResponse)protocol);
                 break;
-            case (ushort)MessageId.RECEIVEITEMPROMPT_RESPONSE_4945:
+            case (ushort)MessageID.RECEIVEITEMPROMPT_RESPONSE_4945:
                 ReceiveItemPromptResponse itemResponse = (ReceiveItemPromptResponse)protocol;
                 ShowItemValueEffect(itemResponse.infoList);
                 break;

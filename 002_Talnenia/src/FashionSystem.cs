@@ -48,19 +48,19 @@ public class FashionSystem : GameSystemBase
     {
         switch (protocol.MessageId())
         {
-            case (uint)Talnenia.Net.MessageType.FashionEquipResponse:
+            case (ushort)Talnenia.Net.MessageType.FashionEquipResponse:
                 HandleFashionEquipResponse(protocol as FashionEquipResponse);
                 break;
-            case (uint)Talnenia.Net.MessageType.FashionUnequipResponse:
+            case (ushort)Talnenia.Net.MessageType.FashionUnequipResponse:
                 HandleFashionUnequipResponse(protocol as FashionUnequipResponse);
                 break;
-            case (uint)Talnenia.Net.MessageType.FashionInfoNotify:
+            case (ushort)Talnenia.Net.MessageType.FashionInfoNotify:
                 HandleFashionInfoNotify(protocol as FashionInfoNotify);
                 break;
-            case (uint)Talnenia.Net.MessageType.FashionBuyResponse:
+            case (ushort)Talnenia.Net.MessageType.FashionBuyResponse:
                 HandleFashionBuyResponse(protocol as FashionBuyResponse);
                 break;
-            case (uint)Talnenia.Net.MessageType.FasionExpireNotify:
+            case (ushort)Talnenia.Net.MessageType.FasionExpireNotify:
                 HandleFasionExpireNotify(protocol as FasionExpireNotify);
                 break;
             default:
@@ -218,7 +218,7 @@ public class FashionSystem : GameSystemBase
         HerosPrompt.Prompt(protocol.messageData);
     }
 
-    private void HandleFasionExpireNotify(global::Talnenia.Net.FasionExpireNotify protocol)
+    private void HandleFasionExpireNotify(FasionExpireNotify protocol)
     {
         // Expiry sets the period to -1. UpdateAvatarInfo skips outfits with that period. Only the
         // worn-outfit branch rebuilds the avatar and notifies listeners.
@@ -292,7 +292,7 @@ public class FashionSystem : GameSystemBase
     public void RequestFashionItem(short index)
     {
         m_TempPackElement = GetSelectedInventoryFashion(index);
-        Talnenia.Net.FashionEquipRequest request = new Talnenia.Net.FashionEquipRequest();
+        FashionEquipRequest request = new FashionEquipRequest();
         request.index = index;
         NetModule.SendProtocol(request);
     }

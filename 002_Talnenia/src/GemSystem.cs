@@ -88,27 +88,27 @@ public class GemSystem : GameSystemBase
     {
         switch (protocol.MessageId())
         {
-            case (ushort)MessageId.SMSG_GEM_SYNTHESIS_RESPONSE:
+            case (ushort)MessageID.SMSG_GEM_SYNTHESIS_RESPONSE:
                 GemSynthesisResponse(protocol);
                 break;
-            case (ushort)MessageId.SMSG_GEM_INFO_RESPONSE:
+            case (ushort)MessageID.SMSG_GEM_INFO_RESPONSE:
                 GemInfoResponse(protocol);
                 break;
-            case (ushort)MessageId.SMSG_GEM_UNLOAD_RESPONSE:
+            case (ushort)MessageID.SMSG_GEM_UNLOAD_RESPONSE:
                 GemUnloadResponse(protocol);
                 break;
-            case (ushort)MessageId.SMSG_GEM_MOSAIC_RESPONSE:
+            case (ushort)MessageID.SMSG_GEM_MOSAIC_RESPONSE:
                 GemMosaicResponse(protocol);
                 break;
-            case (ushort)MessageId.SMSG_GEM_VIEW_RESPONSE:
+            case (ushort)MessageID.SMSG_GEM_VIEW_RESPONSE:
                 GemViewResponse(protocol);
                 break;
-            case (ushort)MessageId.SMSG_UNLOCK_INVENTORY_SLOT_RESPONSE:
+            case (ushort)MessageID.SMSG_UNLOCK_INVENTORY_SLOT_RESPONSE:
                 GemPackUnlockResponse(protocol);
                 break;
             // A level-up may reach the open level of locked holes, so this reply moves them into
             // the open list.
-            case (ushort)MessageId.SMSG_LEVEL_UP_RESPONSE:
+            case (ushort)MessageID.SMSG_LEVEL_UP_RESPONSE:
                 OpenLockHole();
                 break;
         }

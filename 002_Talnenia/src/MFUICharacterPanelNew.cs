@@ -502,7 +502,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		Talnenia.Net.CharacterEquipmentNotify eN = GameData.Instance.m_Data_Equip;
 		for (int i = 0; i < eN.equipDataList.Count; i++)
 		{
-			Talnenia.Net.ItemBaseNetData equip = eN.equipDataList[i];
+			ItemBaseNetData equip = eN.equipDataList[i];
 		}
 
 		foreach (ItemBase equipInfo in RoleDataManager.getInstance().GetEquipData().Values)

@@ -574,7 +574,7 @@ public class MountsSystem : GameSystemBase
             if (mount.mountEffectCityMap.ContainsKey(color))
             {
                 int avataId = mount.mountEffectCityMap[color];
-                ADictionary<int, AvatarSE> dict = ItemManager.getInstance.avataSeMap;
+                ADictionary<int, AvataSeCsv> dict = ItemManager.getInstance.avataSeMap;
 
                 if (dict.ContainsKey(avataId))
                 {

@@ -1,6 +1,3 @@
-using Assets.Scripts.Protocol;
-using Assets.Scripts.Protocols;
-using Assets.Scripts.Utils;
 using Talnenia.Net;
 using System;
 using System.Collections.Generic;

@@ -89,7 +89,7 @@ public class OptionsSystem : GameSystemBase
         UInt16 hProtocolId = protocol.MessageId();
         switch (hProtocolId)
         {
-            case (ushort)MessageId.OPTION_UPDATE_RESP:
+            case (ushort)MessageID.OPTION_UPDATE_RESP:
                 this.OnGameOptionUpdateResponse(protocol);
                 break;
         }

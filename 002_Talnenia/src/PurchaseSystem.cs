@@ -30,7 +30,7 @@ public class PurchaseSystem : GameSystemBase
 		switch (protocol .MessageId())
         {
             //主动购买
-            case ProtocolId.PURCHASE_PARM_RSP:
+            case ProtocolID.PURCHASE_PARM_RSP:
                 {
                     //取消菊花
                     MFUIAlertManager.ShowLoadings(false, false, 10.0f, null);
@@ -56,7 +56,7 @@ public class PurchaseSystem : GameSystemBase
                 }
 
             //购买结果
-            case ProtocolId.TRANSACTION_RECEIPT_RSP:
+            case ProtocolID.TRANSACTION_RECEIPT_RSP:
                 {
                     // The store transaction is finished only after the server confirms the
                     // receipt; on failure it is left open.

@@ -89,28 +89,28 @@ public partial class RegionMapSystem : GameSystemBase
     {
         switch (protocol.MessageId())
         {
-            case (short)RegionPlayerActID.EnterMapResponse:
+            case (ushort)RegionPlayerActID.EnterMapResponse:
                 HandleEnterMapResponse(protocol);
                 break;
-            case (short)RegionPlayerActID.MapPlayerSyncResponse:
+            case (ushort)RegionPlayerActID.MapPlayerSyncResponse:
                 {
                     MapPlayerSyncResponse response = (MapPlayerSyncResponse)protocol;
                     HandleMapPlayerSyncResponse(response);
                 }
                 break;
-            case (short)RegionPlayerActID.MapPlayerSyncInfoResponse:
+            case (ushort)RegionPlayerActID.MapPlayerSyncInfoResponse:
                 {
                     MapPlayerSyncInfoResponse response = (MapPlayerSyncInfoResponse)protocol;
                     HandleMapPlayerSyncInfoResponse(response);
                 }
                 break;
-            case (short)RegionPlayerActID.ChangeMapResponse:
+            case (ushort)RegionPlayerActID.ChangeMapResponse:
                 {
                     PreChangeMapResponse response = (PreChangeMapResponse)protocol;
                     HandleChangeMapResponse(response);
                 }
                 break;
-            case (short)MsgID.GlobalMsgResponse:
+            case (ushort)MsgID.GlobalMsgResponse:
                 {
                     GlobalChatResponse response = (GlobalChatResponse)protocol;
                     ReceiveChatMsg(response);

@@ -91,14 +91,14 @@ public class VIPSystem : GameSystemBase, IFeedBack
     {
         switch (protocol.MessageId())
         {
-            case (ushort)MessageId.SMSG_RECHARGE_SUCCESS_RESPONSE:
+            case (ushort)MessageID.SMSG_RECHARGE_SUCCESS_RESPONSE:
                 RechargeSuccessResponse successResponse = (RechargeSuccessResponse)protocol;
                 if (OnRechargeSuccess != null)
                 {
                     OnRechargeSuccess(successResponse.info);
                 }
                 break;
-            case (ushort)MessageId.SMSG_VIP_RECHARGE_INFO_RESPONSE:
+            case (ushort)MessageID.SMSG_VIP_RECHARGE_INFO_RESPONSE:
                 // A failed info reply still hides the loading overlay but does not notify
                 // listeners.
                 MFUIAlertManager.ShowLoadings(false);
@@ -108,7 +108,7 @@ public class VIPSystem : GameSystemBase, IFeedBack
                     OnRechargeInfoData(infoResponse.infoList);
                 }
                 break;
-            case (ushort)MessageId.SMSG_VIP_LV_UPDATE_RESPONSE:
+            case (ushort)MessageID.SMSG_VIP_LV_UPDATE_RESPONSE:
                 VipLvUpdateResponse updateResponse = (VipLvUpdateResponse)protocol;
                 // The VIP level is written to both character stores and to the player's VIP data
                 // so they stay in step.

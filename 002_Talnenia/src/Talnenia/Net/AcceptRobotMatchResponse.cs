@@ -9,6 +9,10 @@ namespace Talnenia.Net
     public class AcceptRobotMatchResponse : Protocol
     {
         /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 10035;
+        /// <summary>
         /// 错误码
         /// </summary>
         public Message message;

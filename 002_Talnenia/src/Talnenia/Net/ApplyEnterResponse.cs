@@ -6,6 +6,10 @@ namespace Talnenia.Net
     public class ApplyEnterResponse : Protocol
     {
         /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 9985;
+        /// <summary>
         /// 匹配成功返回关卡id
         /// </summary>
         public int levelId;

@@ -6,6 +6,10 @@ namespace Talnenia.Net
     public class CancelWaitResponse : Protocol
     {
         /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 9987;
+        /// <summary>
         /// 弹出提示
         /// </summary>
         public Message message;

@@ -5,6 +5,10 @@ namespace Talnenia.Net
     [Serializable]
     public class EnterPromptResponse : Protocol
     {
+        /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 9989;
         public int levelId;
 
         public EnterPromptResponse()

@@ -9,6 +9,10 @@ namespace Talnenia.Net
     public class ExitMatchResponse : Protocol
     {
         /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 10025;
+        /// <summary>
         /// 提示消息
         /// </summary>
         public Message message;

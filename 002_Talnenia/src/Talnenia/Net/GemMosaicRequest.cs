@@ -17,7 +17,7 @@ namespace Talnenia.Net
 
         public override UInt16 MessageId()
         {
-            return (UInt16)Talnenia.Net.MessageId.CMSG_GEM_MOSAIC_REQUEST;
+            return (UInt16)Talnenia.Net.MessageID.CMSG_GEM_MOSAIC_REQUEST;
         }
 
         public override byte[] toBytes()

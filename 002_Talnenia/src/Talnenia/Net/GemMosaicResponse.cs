@@ -19,7 +19,7 @@ namespace Talnenia.Net
 
         public override UInt16 MessageId()
         {
-            return (UInt16)Talnenia.Net.MessageId.SMSG_GEM_MOSAIC_RESPONSE;
+            return (UInt16)Talnenia.Net.MessageID.SMSG_GEM_MOSAIC_RESPONSE;
         }
 
         public override byte[] toBytes()

@@ -9,6 +9,10 @@ namespace Talnenia.Net
     public class MatchTimeoutResponse : Protocol
     {
         /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 10033;
+        /// <summary>
         /// 关卡Id
         /// </summary>
         public int levelId;

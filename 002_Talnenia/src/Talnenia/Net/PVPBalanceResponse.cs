@@ -43,7 +43,7 @@ namespace Talnenia.Net
         /// Wire order: result, honor, time, selfScore, otherScore, then red players and blue
         /// players, each list led by a byte count, so at most 255 per team.
         /// </summary>
-        public override void parserBytes(CommonNetwork.FieldStream stream)
+        public override void parserBytes(FieldStream stream)
         {
             result = stream.readByte();
             honor = stream.readInt();
@@ -72,7 +72,7 @@ namespace Talnenia.Net
             }
         }
 
-        public override void toBytes(CommonNetwork.FieldStream stream)
+        public override void toBytes(FieldStream stream)
         {
 
         }
@@ -106,7 +106,7 @@ namespace Talnenia.Net
         /// The read order leaves out isMvp, which toBytes writes after line, so the two methods do
         /// not mirror each other.
         /// </summary>
-        public override void parserBytes(CommonNetwork.FieldStream stream)
+        public override void parserBytes(FieldStream stream)
         {
             id = stream.readLong();
             line = stream.readByte();
@@ -121,7 +121,7 @@ namespace Talnenia.Net
         }
 
 
-        public override void toBytes(CommonNetwork.FieldStream stream)
+        public override void toBytes(FieldStream stream)
         {
             stream.writeLong(id);
             stream.writeByte(line);
@@ -144,6 +144,10 @@ namespace Talnenia.Net
     [Serializable]
     public class PVPBalanceResponse : Protocol
     {
+        /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 9993;
         public string message;
         public short messageCode;
         public BattleBalanceData balanceInfo = new BattleBalanceData();

@@ -8,6 +8,10 @@ namespace Talnenia.Net
     [Serializable]
     public class PVPInfoResponse : Protocol
     {
+        /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 10009;
         public byte isOpen;//3 新玩家 1 开启
         /// <summary>
         /// 当前Pvp人数 -1 则没有结果

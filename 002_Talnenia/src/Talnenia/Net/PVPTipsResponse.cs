@@ -8,6 +8,10 @@ namespace Talnenia.Net
     [Serializable]
     public class PVPTipsResponse : Protocol
     {
+        /// <summary>
+        /// The id MessageId() returns, as a constant for switch labels.
+        /// </summary>
+        public const ushort MessageID = 10037;
         public string name;
         /// <summary>
         /// 1今天次数已用完 2 等级不足

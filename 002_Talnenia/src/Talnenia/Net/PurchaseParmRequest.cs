@@ -14,7 +14,7 @@ namespace Talnenia.Net
 
             public override ushort MessageId()
             {
-                return ProtocolId.PURCHASE_PARM_REQ;
+                return ProtocolID.PURCHASE_PARM_REQ;
             }
 
             public override byte[] toBytes()

@@ -29,7 +29,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return ProtocolId.PURCHASE_PARM_RSP;
+            return ProtocolID.PURCHASE_PARM_RSP;
         }
 
         public override int parseBytes(byte[] bytes, int begin)

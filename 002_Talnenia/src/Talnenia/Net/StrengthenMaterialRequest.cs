@@ -32,7 +32,7 @@ namespace Talnenia.Net
 
         public override UInt16 MessageId()
         {
-            return 4896;
+            return 0x1332;
         }
 
         /// <summary>

@@ -30,7 +30,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 4897;
+            return 0x1333;
         }
 
         public override int parseBytes(byte[] bytes, int begin)

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Talnenia.Net 
 {
     /*!
-     * 结算副本 enum = 10035
+     * 结算副本 enum = 0x2127 (10035 is AcceptRobotMatchResponse)
      */
 
     [Serializable]
@@ -33,7 +33,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return (ushort)10035;
+            return (ushort)0x2127;
         }
 
         /// <summary>

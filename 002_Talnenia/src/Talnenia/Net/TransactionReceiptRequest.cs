@@ -21,7 +21,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return ProtocolId.TRANSACTION_RECEIPT_REQ;
+            return ProtocolID.TRANSACTION_RECEIPT_REQ;
         }
 
         public override byte[] toBytes()

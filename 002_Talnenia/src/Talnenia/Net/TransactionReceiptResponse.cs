@@ -15,7 +15,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return ProtocolId.TRANSACTION_RECEIPT_RSP;
+            return ProtocolID.TRANSACTION_RECEIPT_RSP;
         }
 
         public override byte[] toBytes()
