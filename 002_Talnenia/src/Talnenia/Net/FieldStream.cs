@@ -139,6 +139,15 @@ namespace Talnenia.Net
             return s;
         }
 
+        /// <summary>
+        /// Reads a string in place of the caller's current value; the current value plays no
+        /// part in the read.
+        /// </summary>
+        public string readString(string current)
+        {
+            return readString();
+        }
+
         #endregion
 
         #region write

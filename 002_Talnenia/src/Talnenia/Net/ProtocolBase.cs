@@ -50,6 +50,14 @@ namespace Talnenia.Net
         }
 
         /// <summary>
+        /// A deep copy of this message (header included), see SerializeHelper.Clone.
+        /// </summary>
+        public T Clone<T>() where T : Protocol
+        {
+            return SerializeHelper.Clone((T)this);
+        }
+
+        /// <summary>
         /// True when the server answered with option 0.
         /// </summary>
         public virtual bool Success
