@@ -4,7 +4,6 @@ using UnityEngine;
 
 using CommonUI.Action;
 using CommonUI.Animation;
-using CommonUI.Debuger;
 using CommonUI.Display;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;

@@ -1,5 +1,4 @@
 using CommonUI;
-using CommonUI.Debuger;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Event;

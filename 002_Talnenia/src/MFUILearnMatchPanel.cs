@@ -11,7 +11,6 @@ using CommonLang;
 using UnityEngine;
 
 
-using Debuger = UnityEngine.Debug;
 /// <summary>
 /// Countdown pop-up before a practice battle: ticks once per second from mWaitTime and closes
 /// itself when it reaches zero or when OK is pressed.
