@@ -33,7 +33,7 @@ public class BattleEditorRun : MonoBehaviour, IDevice
     #region Net
 
     public string NetDriver = "CommonNetwork.Sockets.NetSession";
-    public string IP = "192.168.1.147:35000:60000";
+    public string IP = ProjectSystem.BATTLE_EDITOR_IP;
     public string UUID = "89899";
     public string ROOMID = "10001";
     public string FORCE = "0";

@@ -480,12 +480,12 @@ public class FashionSystem : GameSystemBase
             }
             else
             {
-                if (x.itemProp.ptype == (int)Talnenia.GameConstant.ITEM_TYPE.EQUIP)
+                if (x.itemProp.ptype == (int)ItemBase.ItemType.EQUIP)
                 {
                     return -1;
                 }
 
-                if (y.itemProp.ptype == (int)Talnenia.GameConstant.ITEM_TYPE.EQUIP)
+                if (y.itemProp.ptype == (int)ItemBase.ItemType.EQUIP)
                 {
                     return 1;
                 }

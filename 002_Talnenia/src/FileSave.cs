@@ -12,7 +12,7 @@ public class FileSave
 {
 	private string VOICE_LOCAL_FILE_PATH = ProjectSystem.BaseStreamingAssets;
 
-	private string test_voice_path = "http://203.0.113.10:8080/Voice/upload";	// 测试地址
+	private string test_voice_path = ProjectSystem.VOICE_URL;	// 测试地址
 	private string VOICE_SERVER_FILE_PATH = "http://voice.example/upload";
 	
 	public Action<bool> callback;

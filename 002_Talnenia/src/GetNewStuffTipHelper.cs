@@ -41,7 +41,7 @@ public class GetNewStuffTipHelper
         {
             return;
         }
-        if (item.getItemType() != (int)EitemType.eItem_Equip)
+        if (item.getItemType() != (int)ItemBase.ItemType.EQUIP)
         {
             return;
         }

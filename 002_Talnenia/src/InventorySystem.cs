@@ -1014,7 +1014,7 @@ public class InventorySystem : GameSystemBase, IFeedBack
 	public void CheckRecommondEquip() {
 		RoleDataManager.getInstance ().recommendEquip ();
 		foreach (PackData pd in RoleDataManager.getInstance ().GetPackList()) {
-			if (pd.mItem.getItemType () == (int)ItemBase.ItemTypeEnum.Equip) {
+			if (pd.mItem.getItemType () == (int)ItemBase.ItemType.EQUIP) {
 				EquipItem ei = pd.mItem as EquipItem;
 				if (ei.getEquipProf () != RoleDataManager.getInstance ().characterInfo.prof && ei.getEquipProf () != 0) {
 					pd.mItem.showMask = true;
@@ -1022,7 +1022,7 @@ public class InventorySystem : GameSystemBase, IFeedBack
 					pd.mItem.showMask = false;
 				}
 			}
-            else if (pd.mItem.getItemType() == (int)ItemBase.ItemTypeEnum.Dress)
+            else if (pd.mItem.getItemType() == (int)ItemBase.ItemType.DRESS)
             {
                 EquipDress ed = pd.mItem as EquipDress;
                 if (ed.getTips().prof != RoleDataManager.getInstance().characterInfo.prof && ed.getTips().prof != 0)

@@ -380,7 +380,7 @@ public class MFUICharacterBagPanel : CommonUI.Node.DisplayNode
                         item.ShowMask(mPackDataTemp.mItem.showMask);
                         if (PageType != MFUICharacterPanelNew.PageType.eFashion)
                         {
-                            if (mPackDataTemp.mItem.getItemType() == (int) eItemType.Equip)
+                            if (mPackDataTemp.mItem.getItemType() == (int) ItemBase.ItemType.EQUIP)
                             {
                                 EquipItem equipItem = mPackDataTemp.mItem as EquipItem;
                                 if (equipItem.getIdentify() == 0)
@@ -404,7 +404,7 @@ public class MFUICharacterBagPanel : CommonUI.Node.DisplayNode
                         }
                         else
                         {
-                            if (mPackDataTemp.mItem.getItemType() == (int) eItemType.Dress)
+                            if (mPackDataTemp.mItem.getItemType() == (int) ItemBase.ItemType.DRESS)
                             {
                                 item.EnableChildren = false;
                                 item.OnTouchClick = OnItemClick;

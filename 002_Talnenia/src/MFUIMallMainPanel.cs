@@ -375,7 +375,7 @@ public class MFUIMallMainPanel : MFUIFormBase
 			MFUIFashionTipsPanel item = panel as MFUIFashionTipsPanel;
 			item.SetRenewBtnShow(false);
 		}
-		if(data.itemSnap.getItemType() == (int)ITEM_TYPE.FASHION)
+		if(data.itemSnap.getItemType() == (int)ItemBase.ItemType.DRESS)
 		{
 			panel.SetType(MFItemInfoBase.PanelType.eBuyAndTryOn, OnBtnBuyClick, OnBtnTryOnClick);
 		}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Item colours (quality), from white upwards.
+/// </summary>
+public enum ItemChipNetColor
+{
+    White = 1,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where an item shown in chat comes from.
+/// </summary>
+public enum ItemFromType
+{
+    EquipFrom = 0,
+    BagFrom,
+    FashoonFrom,
+}

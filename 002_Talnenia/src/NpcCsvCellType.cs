@@ -1,0 +1,11 @@
+/// <summary>
+/// Kind of NPC in npc.csv (npcType).
+/// </summary>
+public enum NpcCsvCellType
+{
+    Null = 0,
+    SceneNpc,
+    GatewayNpc,
+    ObjectNpc,
+    AvatarNpc,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// When an opened function's button is created (openFun.csv openFunBirth).
+/// </summary>
+public enum OpenFunBirth
+{
+    Null = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Login channel of the SDK in use.
+/// </summary>
+public enum SDKChannel
+{
+    None = 0,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a scene in scene.csv (sceneType).
+/// </summary>
+public enum SceneCsvCellType
+{
+    Null = 0,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Look of a skill icon in the skill tree.
+/// </summary>
+public enum SkillIconStatus
+{
+    GRAY = 0,
+    LEARNABLE,
+    ACTIVATED,
+    ENLIGHTENED,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Which skill snapshot button (left or right) an action comes from.
+/// </summary>
+public enum SnapShotType
+{
+    LEFT_SNAPSHOT = 0,
+    RIGHT_SNAPSHOT,
+}

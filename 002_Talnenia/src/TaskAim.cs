@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of task target.
+/// </summary>
+public enum TaskAim
+{
+    ACT_TASK = 1,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Weather of a region.
+/// </summary>
+public enum WeatherType
+{
+    None = 0,
+}

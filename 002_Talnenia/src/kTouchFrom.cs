@@ -1,0 +1,14 @@
+/// <summary>
+/// Where a player name was touched, deciding the menu of actions offered (the server echoes it back).
+/// </summary>
+public enum kTouchFrom
+{
+    kGameWorld = 0,
+    kChatRoom,
+    kChatRoomFriend,
+    kSocial,
+    kGuild,
+    kRank,
+    kRankKF,
+    kGameRoleSetRightClick,
+}
