@@ -912,7 +912,7 @@ public class GuildSystem : GameSystemBase
 
     public void OpenApoointRuakUI(long roleId, string roleName)
     {
-        MFUIGuildAppointRank.Play(roleId, roleName);
+        CommonUI.MFUIGuildAppointRank.Play(roleId, roleName);
     }
 
     public void ReqAppointGuildRank(long roleId, byte rankId)

@@ -105,7 +105,7 @@ public class MFUIChatBtnGoodsPanelNew : MFUIFormBase
             mGoodsList.Add(dress);
         }
 
-        Dictionary<kEquipPos, ItemBase> equipmentInfo = RoleDataManager.getInstance().GetEquipData();
+        Dictionary<int, ItemBase> equipmentInfo = RoleDataManager.getInstance().GetEquipData();
         foreach (ItemBase i in equipmentInfo.Values)
         {
             EquipItem equipItem = i as EquipItem;

@@ -1,0 +1,11 @@
+/// <summary>
+/// Which ranking a column header set belongs to.
+/// </summary>
+public enum kRankFuncId
+{
+    kLevelId = 0,
+    kBattleId,
+    kStandingId,
+    kGuildLvId,
+    kGuildStId,
+}
