@@ -127,7 +127,7 @@ public class LocalVoiceFileMgr
 	
 	string calculateMD5Hash(string input)
     {
-        MD5 md5 = new MD5CryptoServiceProvider();
+        System.Security.Cryptography.MD5 md5 = new MD5CryptoServiceProvider();
         // ASCII turns every non-ASCII character into '?', so names differing only in such
         // characters map to the same file.
         byte[] md5bytedate = System.Text.Encoding.ASCII.GetBytes(input);

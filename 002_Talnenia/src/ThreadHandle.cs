@@ -1,0 +1,4 @@
+/// <summary>
+/// Work run by an MFThread.
+/// </summary>
+public delegate void ThreadHandle();
