@@ -1,0 +1,423 @@
+// Stand-in for CommonUI's widgets (CommonUI.UI): canvas, label, image box, buttons, toggle, input, text boxes, gauge; they hold their text, colour and value.
+using System;
+using System.Collections.Generic;
+using CommonUI.Display;
+using CommonUI.Display.Text;
+using CommonUI.Events;
+using CommonUI.Gemo;
+using CommonUI.Layout;
+using CommonUI.Node;
+
+namespace CommonUI.UI
+{
+    public partial class UICanvas : UICompment
+    {
+        public UICanvas()
+        {
+        }
+
+        public UICanvas(string name)
+            : base(name)
+        {
+        }
+    }
+
+    /// <summary>A text label (CommonUI's own, not NGUI's).</summary>
+    public partial class UILabel : UICompment
+    {
+        protected string mText = string.Empty;
+        protected uint mTextColor = 0xFFFFFFFF;
+
+        public UILabel()
+        {
+        }
+
+        public UILabel(string text)
+        {
+            mText = text ?? string.Empty;
+        }
+
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; }
+        }
+
+        /// <summary>Text colour as 0xRRGGBBAA.</summary>
+        public uint FontColor
+        {
+            get { return mTextColor; }
+            set { mTextColor = value; }
+        }
+
+        public int FontSize { get; set; }
+
+        public void SetTextColor(uint rgba)
+        {
+            mTextColor = rgba;
+        }
+
+        public void SetFontSize(int size)
+        {
+            FontSize = size;
+        }
+
+        /// <summary>Width the text would take: an estimate of the font size per character.</summary>
+        public float GetContentWidth()
+        {
+            int size = FontSize > 0 ? FontSize : 20;
+            return mText.Length * size * 0.6f;
+        }
+
+        public void SetTextAnchor(Anchor anchor)
+        {
+        }
+
+        public void MakePixelPerfect()
+        {
+        }
+
+        public override string DumpText()
+        {
+            return mText;
+        }
+    }
+
+    public partial class UIImageBox : UICompment
+    {
+        protected bool mPlaying;
+
+        public UIImageBox()
+        {
+        }
+
+        public bool IsPlayAnimation
+        {
+            get { return mPlaying; }
+        }
+
+        public void SetDrawSize(float w, float h)
+        {
+            setSize(w, h);
+        }
+
+        /// <summary>Plays an image animation (not drawn): the finish callback is called at once.</summary>
+        public void PlayAnimate(int index, int loop, Action<DisplayNode> onFinish = null)
+        {
+            mPlaying = loop <= 0;
+            if (onFinish != null && loop > 0)
+            {
+                onFinish(this);
+            }
+        }
+
+        public void StopAnimate(bool reset = false)
+        {
+            mPlaying = false;
+        }
+    }
+
+    public partial class UITextButton : UICompment
+    {
+        protected string mText = string.Empty;
+        protected uint mTextColor = 0xFFFFFFFF;
+
+        public UITextButton()
+        {
+            TouchScale = 1f;
+        }
+
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; }
+        }
+
+        public uint FontColor
+        {
+            get { return mTextColor; }
+            set { mTextColor = value; }
+        }
+
+        public int FontSize { get; set; }
+
+        public void SetButtonText(string text)
+        {
+            Text = text;
+        }
+
+        public void SetFontColor(uint rgba)
+        {
+            mTextColor = rgba;
+        }
+
+        public void SetTextColor(uint rgba)
+        {
+            mTextColor = rgba;
+        }
+
+        public void SetButtonTextSize(int size)
+        {
+            FontSize = size;
+        }
+
+        public void SetButtonLayout(UILayout normal, UILayout down = null)
+        {
+            mUILayout = normal;
+        }
+
+        public void SetButtonBounds(Rectangle2D bounds)
+        {
+            if (bounds != null)
+            {
+                setSize(bounds.width, bounds.height);
+            }
+        }
+
+        public override void TouchClick(MFTouch touch)
+        {
+            if (Disable)
+            {
+                return;
+            }
+            base.TouchClick(touch);
+        }
+
+        public override string DumpText()
+        {
+            return mText;
+        }
+    }
+
+    /// <summary>A button that switches between selected and not on each click.</summary>
+    public partial class UIToggleButton : UITextButton
+    {
+        public bool IsSelect { get; set; }
+
+        public override void TouchClick(MFTouch touch)
+        {
+            if (Disable)
+            {
+                return;
+            }
+            IsSelect = !IsSelect;
+            base.TouchClick(touch);
+        }
+
+        public override string DumpText()
+        {
+            return (IsSelect ? "[x] " : "[ ] ") + mText;
+        }
+    }
+
+    /// <summary>A text input; the console's text command sets its text and calls OnInputFinishCallBack.</summary>
+    public partial class UITextInput : UICompment
+    {
+        public enum KeyBoardType
+        {
+            Default = 0,
+            InputTypeNumber = 1,
+            Number = 1,
+            INTEGER = 1,
+            Password = 2,
+        }
+
+        public delegate void InputFinishHandler(string text);
+
+        public delegate bool ValidatorHandler(string text);
+
+        protected string mText = string.Empty;
+
+        public InputFinishHandler OnInputFinishCallBack;
+
+        public ValidatorHandler OnValidator;
+
+        public KeyBoardType InputType { get; set; }
+
+        /// <summary>0 = no limit.</summary>
+        public int MaxLength { get; set; }
+
+        public bool MutlipleLine { get; set; }
+
+        public bool IsShowText { get; private set; }
+
+        public uint FontColor { get; set; }
+
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; }
+        }
+
+        public void ShowText(bool show)
+        {
+            IsShowText = show;
+        }
+
+        public void SetTextAnchor(Anchor anchor)
+        {
+        }
+
+        /// <summary>Typing finished: the text is cut to MaxLength, checked by OnValidator, kept, and OnInputFinishCallBack is called.</summary>
+        public bool FinishInput(string text)
+        {
+            text = text ?? string.Empty;
+            if (MaxLength > 0 && text.Length > MaxLength)
+            {
+                text = text.Substring(0, MaxLength);
+            }
+            if (OnValidator != null && !OnValidator(text))
+            {
+                return false;
+            }
+            Text = text;
+            if (OnInputFinishCallBack != null)
+            {
+                OnInputFinishCallBack(text);
+            }
+            return true;
+        }
+
+        public override string DumpText()
+        {
+            return InputType == KeyBoardType.Password ? new string('*', mText.Length) : mText;
+        }
+    }
+
+    public partial class UITextBox : UICompment
+    {
+        protected string mText = string.Empty;
+
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; }
+        }
+
+        public uint FontColor { get; set; }
+
+        public override string DumpText()
+        {
+            return mText;
+        }
+    }
+
+    /// <summary>A text box showing an HTML-like rich text; holds the text (tags kept) in its RichTextLayer.</summary>
+    public partial class UITextBoxHtml : UICompment
+    {
+        protected RichTextLayer mLayer = new RichTextLayer(100f, RichTextAnchor.alignCenterWithNextLine);
+
+        public int DefualtTextSize { get; set; }
+
+        public uint DefaultTextColor { get; set; }
+
+        public RichTextLayer RichTextLayer
+        {
+            get { return mLayer; }
+            set { mLayer = value; }
+        }
+
+        public virtual string Text
+        {
+            get { return mLayer.Text; }
+            set { mLayer.SetString(value); }
+        }
+
+        public void SetHtmlText(string html)
+        {
+            mLayer.SetString(html);
+        }
+
+        protected override void OnCloned(DisplayNode source)
+        {
+            base.OnCloned(source);
+            mLayer = mLayer.Clone();
+        }
+
+        public override string DumpText()
+        {
+            return mLayer.Text;
+        }
+    }
+
+    /// <summary>A bar filled by Percent (0..1).</summary>
+    public partial class UIGauge : UICompment
+    {
+        public enum GAUGE_TYPE
+        {
+            HORIZONTAL_LEFT_TO_RIGHT = 0,
+            HORIZONTAL_RIGHT_TO_LEFT = 1,
+            VERTICAL_TOP_TO_BOTTOM = 2,
+            VERTICAL_BOTTOM_TO_TOP = 3,
+        }
+
+        public enum GAUGE_ORIENTATION
+        {
+            HORIZONTAL = 0,
+            VERTICAL = 1,
+        }
+
+        protected float mPercent;
+        protected string mText = string.Empty;
+
+        public GAUGE_TYPE GaugeType { get; set; }
+
+        public GAUGE_ORIENTATION Orientation { get; set; }
+
+        public float Percent
+        {
+            get { return mPercent; }
+            set { mPercent = value < 0 ? 0 : (value > 1 ? 1 : value); }
+        }
+
+        /// <summary>Second (preview) fill, 0..1.</summary>
+        public float PWPercent { get; private set; }
+
+        public virtual string Text
+        {
+            get { return mText; }
+            set { mText = value ?? string.Empty; }
+        }
+
+        public void SetPWPercent(float p)
+        {
+            PWPercent = p;
+        }
+
+        public void SetPTLayer(UILayout layout)
+        {
+        }
+
+        public void SetPWLayer(UILayout layout)
+        {
+        }
+
+        public override string DumpText()
+        {
+            return ((int)Math.Round(mPercent * 100)) + "%" + (mText.Length > 0 ? " " + mText : string.Empty);
+        }
+    }
+
+    public partial class UIRichTextField : UICompment
+    {
+        protected RichTextLayer mLayer = new RichTextLayer(100f, RichTextAnchor.alignCenterWithNextLine);
+
+        public RichTextLayer RichTextLayer
+        {
+            get { return mLayer; }
+            set { mLayer = value; }
+        }
+
+        public override string DumpText()
+        {
+            return mLayer.Text;
+        }
+    }
+
+    public partial class UITextField : UILabel
+    {
+        public void SetAnchor(Anchor anchor)
+        {
+        }
+    }
+}

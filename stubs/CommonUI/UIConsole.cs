@@ -1,0 +1,222 @@
+// Stand-in for CommonUI's renderer and touch input: a text dump of the visible UI tree and calls that tap / type into a node found by name.
+//
+// Calls for the start (host/):
+//   CommonUI.UIDriver.Update(float dt)         once per frame: runs every stage's frame (actions advance, finish callbacks fire).
+//   CommonUI.UIConsole.Dump()                  text of the visible tree of every stage (one node a line, indented).
+//   CommonUI.UIConsole.Tap(string name)        a click (begin, end, click) on the front-most visible node of that name.
+//   CommonUI.UIConsole.Text(string name, string value)   types into an input (then its finish callback runs) or sets a label's text.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using CommonUI.Display;
+using CommonUI.Node;
+using CommonUI.UI;
+
+namespace CommonUI
+{
+    /// <summary>The frame entry point of the UI: call Update(dt) once per frame.</summary>
+    public static partial class UIDriver
+    {
+        private static long sFrame;
+
+        /// <summary>Frames run so far.</summary>
+        public static long Frame
+        {
+            get { return sFrame; }
+        }
+
+        /// <summary>
+        /// One frame of the UI: sets Driver.Instance.DeltaTimeSEC, lets the bound canvas update (the game's
+        /// canvas runs its stage), then runs the frame of every stage not yet run this frame.
+        /// </summary>
+        public static void Update(float dt)
+        {
+            sFrame++;
+            Driver.Instance.DeltaTimeSEC = dt;
+            Canvas canvas = Driver.Instance.BoundCanvas;
+            if (canvas != null)
+            {
+                canvas.onUpdate();
+            }
+            foreach (DisplayStage stage in DisplayStage.Stages)
+            {
+                if (stage.LastFrame != sFrame && !stage.IsDispose)
+                {
+                    stage.OnUpdate(dt);
+                }
+            }
+        }
+    }
+
+    /// <summary>In place of drawing and touch: dump the visible tree, tap and type into nodes by name.</summary>
+    public static partial class UIConsole
+    {
+        /// <summary>The visible tree of every live stage.</summary>
+        public static string Dump()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (DisplayStage stage in DisplayStage.Stages)
+            {
+                DumpNode(stage, 0, sb);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>The visible tree under one node: "Type name 'text' [flags]", two spaces of indent a level.</summary>
+        public static string Dump(DisplayNode root)
+        {
+            StringBuilder sb = new StringBuilder();
+            DumpNode(root, 0, sb);
+            return sb.ToString();
+        }
+
+        private static void DumpNode(DisplayNode node, int depth, StringBuilder sb)
+        {
+            if (node == null || !node.Visible || node.IsDispose)
+            {
+                return;
+            }
+            sb.Append(' ', depth * 2);
+            sb.Append(node.GetType().Name);
+            if (!string.IsNullOrEmpty(node.Name))
+            {
+                sb.Append(' ').Append(node.Name);
+            }
+            string text = node.DumpText();
+            if (!string.IsNullOrEmpty(text))
+            {
+                sb.Append(" '").Append(text.Replace("\n", "\\n")).Append('\'');
+            }
+            if (!node.Enable || node.Disable)
+            {
+                sb.Append(" [disabled]");
+            }
+            sb.Append('\n');
+            for (int i = 0; i < node.NumChildren; i++)
+            {
+                DumpNode(node.GetChildAt(i), depth + 1, sb);
+            }
+        }
+
+        /// <summary>The front-most visible node of that name in all stages (null when none).</summary>
+        public static DisplayNode Find(string name)
+        {
+            DisplayNode found = null;
+            foreach (DisplayStage stage in DisplayStage.Stages)
+            {
+                DisplayNode n = FindLast(stage, name);
+                if (n != null)
+                {
+                    found = n;
+                }
+            }
+            return found;
+        }
+
+        private static DisplayNode FindLast(DisplayNode node, string name)
+        {
+            if (node == null || !node.Visible || node.IsDispose)
+            {
+                return null;
+            }
+            for (int i = node.NumChildren - 1; i >= 0; i--)
+            {
+                DisplayNode n = FindLast(node.GetChildAt(i), name);
+                if (n != null)
+                {
+                    return n;
+                }
+            }
+            return node.Name == name ? node : null;
+        }
+
+        /// <summary>
+        /// A click on the front-most visible node of that name, through its stage (which may swallow it).
+        /// Returns what happened, for the console.
+        /// </summary>
+        public static string Tap(string name)
+        {
+            DisplayNode node = Find(name);
+            if (node == null)
+            {
+                return "no visible node '" + name + "'";
+            }
+            for (DisplayNode n = node; n != null; n = n.Parent)
+            {
+                if (!n.Enable)
+                {
+                    return "'" + name + "' does not take touches (Enable is false on " + n + ")";
+                }
+                if (n != node && !n.EnableChildren)
+                {
+                    return "'" + name + "' does not take touches (EnableChildren is false on " + n + ")";
+                }
+            }
+            if (node.Disable)
+            {
+                return "'" + name + "' is disabled";
+            }
+            DisplayStage stage = null;
+            for (DisplayNode n = node; n != null; n = n.Parent)
+            {
+                if (n is DisplayStage)
+                {
+                    stage = (DisplayStage)n;
+                }
+            }
+            bool taken = stage != null ? stage.DeliverClick(node) : DeliverDirect(node);
+            return taken ? "tapped " + node : "the stage kept the touch from " + node;
+        }
+
+        private static bool DeliverDirect(DisplayNode node)
+        {
+            CommonUI.Events.MFTouch touch = new CommonUI.Events.MFTouch();
+            node.TouchBegin(touch);
+            node.TouchEnd(touch);
+            node.TouchClick(touch);
+            return true;
+        }
+
+        /// <summary>
+        /// Types value into the visible input of that name (its OnValidator and OnInputFinishCallBack run),
+        /// or sets the text of a label, button or text box of that name.
+        /// </summary>
+        public static string Text(string name, string value)
+        {
+            DisplayNode node = Find(name);
+            if (node == null)
+            {
+                return "no visible node '" + name + "'";
+            }
+            if (node is UITextInput)
+            {
+                UITextInput input = (UITextInput)node;
+                Driver.Instance.OpenIME(input);
+                bool ok = input.FinishInput(value);
+                Driver.Instance.CloseIME();
+                return ok ? "typed into " + node : "the input refused '" + value + "'";
+            }
+            if (node is UILabel)
+            {
+                ((UILabel)node).Text = value;
+            }
+            else if (node is UITextButton)
+            {
+                ((UITextButton)node).Text = value;
+            }
+            else if (node is UITextBox)
+            {
+                ((UITextBox)node).Text = value;
+            }
+            else if (node is UITextBoxHtml)
+            {
+                ((UITextBoxHtml)node).Text = value;
+            }
+            else
+            {
+                return node + " holds no text";
+            }
+            return "set the text of " + node;
+        }
+    }
+}
