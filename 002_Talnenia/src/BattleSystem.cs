@@ -1,5 +1,4 @@
 using System;
-using CommonUI.BoardUI;
 using Hero;
 using CommonNetImpl;
 using NetProcess.NetCallBackCs;

@@ -1,4 +1,5 @@
 using Assets.Scripts.Game.Story.Base;
+using CommonUI.UI;
 
 /// <summary>
 /// Shows text on the Tip layer; the step never completes here.

@@ -238,7 +238,7 @@ public class BuyBuffPanel : MaskLayerUI
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = showDuration;
-        action.TransitionsType = CommonUI.Transitions.Linear.TransitionsType.EASE_OUT_BOUNCE;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_BOUNCE;
         mRoot.AddAction(action);
     }
 
@@ -251,7 +251,7 @@ public class BuyBuffPanel : MaskLayerUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = hideDuration;
-        action.TransitionsType = CommonUI.Transitions.Linear.TransitionsType.EASE_IN_BOUNCE;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_BOUNCE;
         // HideCallBack runs only after the shrink animation finishes, so the panel stays on stage
         // while it plays.
         action.ActionFinishCallBack = HideCallBack;

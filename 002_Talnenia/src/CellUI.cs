@@ -3,7 +3,6 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
-using CommonUI.Text;
 using CommonUI.Layout;
 using CommonUI.Cell.Game;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Talnenia.Net;
 using UnityEngine;
+using CommonUI.UI;
 
 /// <summary>
 /// 新版人物系统.

@@ -3,7 +3,6 @@ using CommonUI.Gemo;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
-using CommonUI.Event;
 using CommonUI.Editor.UI;
 
 using Talnenia.Net;

@@ -1,5 +1,4 @@
 using CommonUI.Node;
-using CommonUI.Event;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Gemo;
@@ -182,7 +181,7 @@ public class EquipInfoPanel : MFItemInfoBase
          scaleAction1.ScaleX = 1f;
          scaleAction1.ScaleY = 1f;
          scaleAction1.Duration=showDuration;
-         scaleAction1.TransitionsType = CommonUI.Tween.TransitionsType.BACK_OUT;
+         scaleAction1.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_OUT;
          scaleAction1.ActionFinishCallBack=ShowCallBack;
          mRoot.AddAction(scaleAction1);
     }
@@ -202,7 +201,7 @@ public class EquipInfoPanel : MFItemInfoBase
          scaleAction1.ScaleX = 0.1f;
          scaleAction1.ScaleY = 0.1f;
          scaleAction1.Duration = hideDuration;
-         scaleAction1.TransitionsType = CommonUI.Tween.TransitionsType.BACK_IN;
+         scaleAction1.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_IN;
          scaleAction1.ActionFinishCallBack=HideCallBack;
          mRoot.AddAction(scaleAction1);
     }

@@ -5,11 +5,7 @@
 	using Talnenia.Net;
 	using CommonUI;
 	using CommonUI.Display;
-	using CommonUI.Animation;
 	using CommonUI.UI;
-	using CommonUI.Filter;
-	using CommonUI.Editor.Animation;
-	using CommonUI.Editor.Filter;
 	using CommonUI.Editor.UI;
 	using CommonUI.Layout;
 	using GrabbingMessageText;
@@ -19,7 +15,6 @@
 	using CommonUI.Node;
 	using CommonUI.Events;
 	using CommonUI.Gemo;
-	using CommonUI.Audio;
 
 	public class GesturesLayer : DisplayNode
 	{

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommonUI.Display;
 using CommonUI.UI;
 using CommonUI.Gemo;
-using CommonUI.FileManage;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Layout;

@@ -88,7 +88,7 @@ public class MFUIAccumulativeRechargePanel : MaskScreenUI
 		spacl.ScaleX = 1.0f;
         spacl.ScaleY = 1.0f;
         spacl.Duration = 0.4f;
-        spacl.TransitionsType = ActionTransitionsType.ELASTICINOUT;
+        spacl.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTICINOUT;
         mRoot.AddAction(spacl);
     }
     public override void Hide()
@@ -99,7 +99,7 @@ public class MFUIAccumulativeRechargePanel : MaskScreenUI
         spacl.ScaleX = 0.1f;
         spacl.ScaleY = 0.1f;
         spacl.Duration = 0.3f;
-        spacl.TransitionsType = ActionTransitionsType.BACKIN;
+        spacl.TransitionsType = (int)CommonUI.Action.TransitionsType.BACKIN;
         spacl.ActionFinishCallBack = HideCallBack;
 
         mRoot.AddAction(spacl);

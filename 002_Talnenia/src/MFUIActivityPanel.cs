@@ -97,7 +97,7 @@ public class MFUIActivityPanel : MaskScreenUI
             ScaleY = 1,
             Duration = 0.4f,
             ActionFinishCallBack = ShowCallBack,
-            TransitionsType = AstarPath.TransitionType.easeOutBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack,
         };
         mRoot.AddAction(scaleBiggerAction);
     }
@@ -113,7 +113,7 @@ public class MFUIActivityPanel : MaskScreenUI
             ScaleX = 0.1f,
             ScaleY = 0.1f,
             Duration = 0.3f,
-            TransitionsType = AstarPath.TransitionType.easeInBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack,
             ActionFinishCallBack = HideCallBack,
         };
         mRoot.AddAction(scaleAction);

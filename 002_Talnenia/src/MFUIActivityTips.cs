@@ -78,7 +78,7 @@ public class MFUIActivityTips : MaskLayerUI
             ScaleX = 1,
             ScaleY = 1,
             Duration = 0.4f,
-            TransitionsType = AstarPath.TransitionType.easeOutBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack,
         };
         mRoot.AddAction(scaleBiggerAction);
     }
@@ -94,7 +94,7 @@ public class MFUIActivityTips : MaskLayerUI
             ScaleX = 0.1f,
             ScaleY = 0.1f,
             Duration = 0.3f,
-            TransitionsType = AstarPath.TransitionType.easeInBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack,
             ActionFinishCallBack = HideCallBack,
         };
         mRoot.AddAction(scaleAction);

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using CommonUI.Action;
-using CommonUI.Animation;
-using CommonUI.Debuger;
 using CommonUI.Display;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using CommonUI.Script;
 using CommonUI.Sound;
 using CommonUI.UI;
 using CommonLang;
@@ -327,7 +324,7 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
         action.TargetY = -220f;
         action.TargetX = 0f;
         action.Duration = 0.5f;
-        action.TransitionsType = Transitions.Type.EaseInOutQuad;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseInOutQuad;
         action.ActionFinishCallBack = HeadMoveEnd;
         mImg_Head.AddAction(action);
     }

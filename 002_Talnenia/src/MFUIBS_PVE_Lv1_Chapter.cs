@@ -8,7 +8,6 @@ using CommonUI.Node;
 using CommonUI.UI;
 using CommonUI.Action;
 using CommonUI.Gemo;
-using CommonUI.Container;
 using CommonUI.Editor.UI;
 
 

@@ -436,7 +436,7 @@ public class MFUIBS_PVE_Lv2 : MFUIBattleSelectPanel
         scale.ScaleX = 1f;
         scale.ScaleY = 1f;
         scale.Duration = 0.2f;
-        scale.TransitionsType = CommonUI.Tween.TransitionAction.TransitionsType.Linear;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
         mRoot.AddAction(scale);
 
         mRoot.Alpha = 0f;
@@ -466,7 +466,7 @@ public class MFUIBS_PVE_Lv2 : MFUIBattleSelectPanel
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = 0.2f;
-        scale.TransitionsType = CommonUI.Tween.TransitionAction.TransitionsType.Linear;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
         mRoot.AddAction(scale);
 
         mRoot.Alpha = 1f;

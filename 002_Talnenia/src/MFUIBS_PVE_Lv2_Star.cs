@@ -276,7 +276,7 @@ public class MFUIBS_PVE_Lv2_Star
             action.TargetX = cvs.X;
             action.TargetY = cvs.Y + 5f;
             action.Duration = 0.6f;
-            action.TransitionsType = ActionTransitionsType.SINE_EASE_IN_OUT;
+            action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_EASE_IN_OUT;
             action.ActionFinishCallBack = OnUpFinish;
             cvs.AddAction(action);
         }
@@ -292,7 +292,7 @@ public class MFUIBS_PVE_Lv2_Star
             action.TargetX = cvs.X;
             action.TargetY = cvs.Y + 7f;
             action.Duration = 1f;
-            action.TransitionsType = ActionTransitionsType.SINE_EASE_IN_OUT;
+            action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_EASE_IN_OUT;
             action.ActionFinishCallBack = OnMiddleFinish;
             cvs.AddAction(action);
         }
@@ -309,7 +309,7 @@ public class MFUIBS_PVE_Lv2_Star
             action.TargetX = cvs.X;
             action.TargetY = cvs.Y - 5f;
             action.Duration = 0.6f;
-            action.TransitionsType = ActionTransitionsType.SINE_EASE_IN_OUT;
+            action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_EASE_IN_OUT;
             action.ActionFinishCallBack = OnTopFinish;
             cvs.AddAction(action);
         }

@@ -1,7 +1,6 @@
 using CommonUI;
 using CommonLang;
 using CommonUI.UI;
-using CommonUI.Animation;
 using Talnenia;
 using Talnenia.Net;
 using CommonUI.Editor;

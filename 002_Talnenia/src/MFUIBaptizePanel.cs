@@ -6,6 +6,7 @@ using CommonUI.Node;
 using GameData;
 using Talnenia.Net;
 using CommonUI.Action;
+using CommonUI.Editor;
 
 /*可转硅5孔master*/
 public class MFUIBaptizePanel : MFUIEquipment

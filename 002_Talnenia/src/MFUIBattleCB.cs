@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonUI.Action;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
@@ -331,7 +330,7 @@ public class MFUIBattleCB : MFUIFormBase
         action.TargetY = y;
         // Takes 0.75 seconds with quadratic easing in and out.
         action.Duration = 0.75f;
-        action.TransitionsType = Transitions.EASE_IN_OUT_QUAD;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_OUT_QUAD;
         cvs.AddAction(action);
     }
 }

@@ -1,5 +1,4 @@
 using CommonUI.Action;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;

@@ -81,7 +81,7 @@ public class MFUIBattleOptions : MaskLayerUI
         action.ScaleX = 1f;
         action.ScaleY = 1f;
         action.Duration = 0.4f;
-        action.TransitionsType = TransitionsType.EaseOutElastic;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseOutElastic;
         mRoot.AddAction(action);
     }
 
@@ -93,7 +93,7 @@ public class MFUIBattleOptions : MaskLayerUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = TransitionsType.EaseOutSine;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseOutSine;
         action.ActionFinishCallBack += HideCallBack;
         mRoot.AddAction(action);
     }

@@ -7,7 +7,6 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
-using CommonUI.System;
 using CommonUI.UI;
 
 /// <summary>

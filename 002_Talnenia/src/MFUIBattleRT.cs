@@ -164,7 +164,7 @@ public class MFUIBattleRT : MFUIFormBase
         ma.TargetX = x;
         ma.TargetY = cvs.Y;
         ma.Duration = 0.75f;
-        ma.TransitionsType = (int)TransitionsType.easeIn;
+        ma.TransitionsType = (int)CommonUI.Action.TransitionsType.easeIn;
         cvs.AddAction(ma);
     }
 

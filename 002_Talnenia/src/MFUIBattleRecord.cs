@@ -121,7 +121,7 @@ public class MFUIBattleRecord : MaskScreenUI
         scale.ScaleX = 1f;
         scale.ScaleY = 1f;
         scale.Duration = 0.4f;
-        scale.TransitionsType = (int)TransitionsType.easeOutBack;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack;
         mRoot.AddAction(scale);
     }
 
@@ -133,7 +133,7 @@ public class MFUIBattleRecord : MaskScreenUI
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = 0.3f;
-        scale.TransitionsType = (int)TransitionsType.easeInBack;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack;
         // The panel is hidden only after the shrink has finished, so the animation stays visible.
         scale.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(scale);

@@ -4,6 +4,7 @@ using MFUISystem;
 using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
+using CommonUI.Node;
 
 /// <summary>
 /// Revive dialog shown when the player dies in battle: a per-second countdown, the item cost and
@@ -102,7 +103,7 @@ public class MFUIBattleRelive : MaskScreenUI {
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = 0.2f;
-        action.TransitionsType = CommonUI.Action.TransitionsType.EASE_IN;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN;
         mRoot.AddAction(action);
     }
 
@@ -121,7 +122,7 @@ public class MFUIBattleRelive : MaskScreenUI {
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = CommonUI.Action.TransitionsType.EASE_IN;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
         // Resets the digit counter so the next showing counts down from 9 again.

@@ -1,14 +1,11 @@
 using CommonUI;
-using CommonUI.Debuger;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using CommonUI.Event;
 using CommonUI.Node;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Gemo;
 using CommonUI.UI;
-using CommonUI.Script;
 
 /// <summary>
 /// Base for battle result screens. It registers each panel with the battle result system during

@@ -3,7 +3,6 @@ using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
-using CommonUI.Event;
 using CommonUI.Gemo;
 using MFUISystem;
 using CommonUI.Editor.UI;

@@ -2,7 +2,6 @@ using System;
 using CommonUI;
 using CommonLang;
 using CommonUI.UI;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;

@@ -188,7 +188,7 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
         scaleAction.ScaleX = 1.0f;
         scaleAction.ScaleY = 1.0f;
         scaleAction.Duration = showDuration;
-        scaleAction.TransitionsType = CommonUI.Action.TransType.EASE_OUT_BACK;
+        scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_BACK;
         mRoot.AddAction(scaleAction);
 
     }
@@ -417,7 +417,7 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
         move.TargetY = -220.0f;
         move.TargetX = 0.0f;
         move.Duration = 1.5f;
-        move.TransitionsType = TransType.EASE_OUT_BOUNCE;
+        move.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_BOUNCE;
         move.ActionFinishCallBack = OnFinish;
         mHead.AddAction(move);
     }

@@ -204,7 +204,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
         opAni.ScaleX = 1.0f;
         opAni.ScaleY = 1.0f;
         opAni.Duration = 0.4f;
-        opAni.TransitionsType = CommonUI.Action.TransitionsType.kActionTransitionElasticOut;
+        opAni.TransitionsType = (int)CommonUI.Action.TransitionsType.kActionTransitionElasticOut;
         mRoot.AddAction(opAni); 
     }
 
@@ -217,7 +217,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
         opAni.ScaleX = 0.1f;
         opAni.ScaleY = 0.1f;
         opAni.Duration = 0.3f;
-        opAni.TransitionsType = CommonUI.Action.TransitionsType.kActionTransitionBackIn;
+        opAni.TransitionsType = (int)CommonUI.Action.TransitionsType.kActionTransitionBackIn;
         // Closing waits for the 0.3 second shrink to finish, so the panel stays on screen until
         // the animation ends.
         opAni.ActionFinishCallBack = A =>

@@ -783,7 +783,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 		mScaleAction.ScaleX = 1f;
 		mScaleAction.ScaleY = 1f;
 		mScaleAction.Duration = 0.4f;
-		mScaleAction.TransitionsType = Transitions.TRANS_EXPONENTIAL_EASE_OUT;
+		mScaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TRANS_EXPONENTIAL_EASE_OUT;
 		mRoot.AddAction(mScaleAction);
 	}
 	
@@ -799,7 +799,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 		mScaleAction.ScaleX = 0.1f;
 		mScaleAction.ScaleY = 0.1f;
 		mScaleAction.Duration = 0.3f;
-		mScaleAction.TransitionsType = Transitions.TRANS_EXPONENTIAL_EASE_IN;
+		mScaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TRANS_EXPONENTIAL_EASE_IN;
 		mScaleAction.ActionFinishCallBack = (CommonUI.Action.IActionCompment A) => { this.HideCallBack(A); };
 		mRoot.AddAction(mScaleAction);
 	}

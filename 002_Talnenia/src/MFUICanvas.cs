@@ -4,8 +4,8 @@ using CommonUI.Events;
 using CommonUI.Layout;
 using CommonUI.Display;
 using CommonUI.Display.Text;
-using CommonUI.Tpl;
 using UnityEngine;
+using CommonUI.Node;
 
 internal class MFUICanvas : CommonUI.Display.Canvas
 {

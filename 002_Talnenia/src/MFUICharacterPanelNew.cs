@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Node;
-using CommonUI.ObjectPool;
 using CommonUI.UI;
 using UnityEngine;
 using Talnenia.Net;

@@ -245,7 +245,7 @@ public class MFUICharacterPropertyPanel : MaskLayerUI
         se.ScaleX = 1;
         se.ScaleY = 1;
         se.Duration = showDuration;
-        se.TransitionsType = DirectorTransition.TransitionSpeed.BACKOUT;
+        se.TransitionsType = (int)CommonUI.Action.TransitionsType.BACKOUT;
         mRoot.AddAction(se);
     }
 
@@ -259,7 +259,7 @@ public class MFUICharacterPropertyPanel : MaskLayerUI
         se.ScaleX = 0.1f;
         se.ScaleY = 0.1f;
         se.Duration = hideDuration;
-        se.TransitionsType = DirectorTransition.TransitionSpeed.BACKIN;
+        se.TransitionsType = (int)CommonUI.Action.TransitionsType.BACKIN;
         se.ActionFinishCallBack = this.HideCallBack;
         mRoot.AddAction(se);
     }

@@ -11,6 +11,7 @@ using CommonUI.UI;
 using Game;
 using MFUISystem;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// Panel listing the player's titles in a horizontal scroll list, with effect, bonuses and how to

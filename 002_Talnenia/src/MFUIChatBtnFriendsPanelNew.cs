@@ -8,6 +8,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
+using CommonUI.Editor;
 
 /// <summary>
 /// Popup listing the player's friends for the chat screen; a tap outside the given rectangle closes

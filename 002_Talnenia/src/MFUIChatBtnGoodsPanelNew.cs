@@ -8,6 +8,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CommonUI.Display.Text;
 using CommonUI.Editor.UI;
-using CommonUI.Utility;
 using UnityEngine;
 using CommonUI.Action;
 using CommonUI.UI;
@@ -11,6 +10,7 @@ using CommonUI.Node;
 using Talnenia.Net;
 using System.Security.Policy;
 using CommonUI.Gemo;
+using CommonUI.Editor;
 
 public class MFUIChatPanelNew : MFUIFormBase
 {

@@ -6,6 +6,7 @@ using CommonUI.UI;
 using Game;
 using MFUISystem;
 using RichTextHtml;
+using CommonUI.Editor;
 
 /// <summary>
 /// Popup that shows one fragment stack, how many are held and needed, and the item they combine
@@ -68,7 +69,7 @@ public class MFUIChipComposePanel : MaskLayerUI
 		scaleAction.ScaleX = 1f;
 		scaleAction.ScaleY = 1f;
 		scaleAction.Duration = 0.4f;
-		scaleAction.TransitionsType = TransitionType.Bounce;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Bounce;
 		mRoot.AddAction(scaleAction);
 	}
 
@@ -80,7 +81,7 @@ public class MFUIChipComposePanel : MaskLayerUI
 		scaleAction.ScaleX = 0.1f;
 		scaleAction.ScaleY = 0.1f;
 		scaleAction.Duration = 0.3f;
-		scaleAction.TransitionsType = TransitionType.Back;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Back;
 		scaleAction.ActionFinishCallBack = HideCallBack;
 		mRoot.AddAction(scaleAction);
 	}

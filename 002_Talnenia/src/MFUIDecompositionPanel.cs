@@ -5,6 +5,7 @@ using CommonUI.Node;
 using CommonUI.UI;
 using Game;
 using MFUISystem;
+using CommonUI.Editor;
 
 /// <summary>
 /// Popup for one-click breakdown of equipment, with toggles Checked1 to Checked5 for the grades to
@@ -119,7 +120,7 @@ public class MFUIDecompositionPanel : MaskLayerUI
 		scaleAction.ScaleX = 1f;
 		scaleAction.ScaleY = 1f;
 		scaleAction.Duration = 0.4f;
-		scaleAction.TransitionsType = TransitionType.Bounce;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Bounce;
 		mRoot.AddAction(scaleAction);
 	}
 
@@ -132,7 +133,7 @@ public class MFUIDecompositionPanel : MaskLayerUI
 		scaleAction.ScaleX = 0.1f;
 		scaleAction.ScaleY = 0.1f;
 		scaleAction.Duration = 0.3f;
-		scaleAction.TransitionsType = TransitionType.Back;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Back;
 		scaleAction.ActionFinishCallBack = HideCallBack;
 		mRoot.AddAction(scaleAction);
 	}

@@ -262,7 +262,7 @@ public class MFUIDivineInviteFriend : MFUIFormBase
         InteractAction.ScaleX = 0.1f;
         InteractAction.ScaleY = 0.1f;
         InteractAction.Duration = 0.3f;
-        InteractAction.TransitionsType = ScaleAction.TransitionType.Back_EaseIn;
+        InteractAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Back_EaseIn;
         InteractAction.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(InteractAction);
     }
@@ -275,7 +275,7 @@ public class MFUIDivineInviteFriend : MFUIFormBase
         InteractAction.ScaleX = 1;
         InteractAction.ScaleY = 1;
         InteractAction.Duration = showDuration;
-        InteractAction.TransitionsType = ScaleAction.TransitionType.Back_EaseOut;
+        InteractAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Back_EaseOut;
         InteractAction.ActionFinishCallBack = ShowCallBack;
         mRoot.AddAction(InteractAction);
     }

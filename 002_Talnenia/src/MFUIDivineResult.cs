@@ -11,6 +11,7 @@ using CommonUI.Layout;
 using CommonUI.Node;
 using CommonUI.Sound;
 using CommonUI.UI;
+using CommonUI.Editor;
 
 public class MFUIDivineResult : MaskScreenUI
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
-using CommonUI.Event;
-using CommonUI.Font;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;

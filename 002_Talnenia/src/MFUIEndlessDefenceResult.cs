@@ -2,8 +2,6 @@ using UnityEngine;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
-using CommonUI.Event;
-using CommonUI.Font;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;

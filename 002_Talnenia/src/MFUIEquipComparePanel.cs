@@ -214,7 +214,7 @@ public class MFUIEquipComparePanel : MaskLayerUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = showDuration;
-        action.TransitionsType = ACTION_TRANSITIONS_TYPE.BACK_EASEOUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_EASEOUT;
         mRoot.AddAction(action);
     }
 
@@ -226,7 +226,7 @@ public class MFUIEquipComparePanel : MaskLayerUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = hideDuration;
-        action.TransitionsType = ACTION_TRANSITIONS_TYPE.EXPONENTIAL_EASEIN;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EXPONENTIAL_EASEIN;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -383,7 +383,7 @@ public class MFUIEquipExtractionPanel : MaskScreenUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = 0.4f;
-        action.TransitionsType = (int)ActionDef.TransitionsType.LINEAR;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.LINEAR;
         action.ActionFinishCallBack = this.ShowCallBack;
         mRoot.AddAction(action);
     }
@@ -400,7 +400,7 @@ public class MFUIEquipExtractionPanel : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = (int)ActionDef.TransitionsType.EASE_IN_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_OUT;
         action.ActionFinishCallBack = this.HideCallBack;
         mRoot.AddAction(action);
     }

@@ -1,8 +1,6 @@
 using System;
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.UI.Alert;
-using CommonUI.Font;
 using System.Collections.Generic;
 using CommonUI.Editor.UI;
 

@@ -53,7 +53,7 @@ public class MFUIEudemonsAbyssPanel : MaskScreenUI
             ScaleY = 1,
             Duration = 0.4f,
             ActionFinishCallBack = ShowCallBack,
-            TransitionsType = AstarPath.TransitionType.easeOutBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack,
         };
         mRoot.AddAction(scaleBiggerAction);
     }
@@ -67,7 +67,7 @@ public class MFUIEudemonsAbyssPanel : MaskScreenUI
             ScaleX = 0.1f,
             ScaleY = 0.1f,
             Duration = 0.3f,
-            TransitionsType = AstarPath.TransitionType.easeInBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack,
             ActionFinishCallBack = HideCallBack,
         };
         mRoot.AddAction(scaleAction);

@@ -5,6 +5,7 @@ using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
+using CommonUI.Editor;
 
 /// <summary>
 /// Show FB info in mini fight station.

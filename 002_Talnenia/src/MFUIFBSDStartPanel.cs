@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 
 using CommonUI.UI;
-using CommonUI.UI.Component;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
@@ -364,7 +363,7 @@ public class MFUIFBSDStartPanel : MaskLayerUI
         act.ScaleX = 1;
         act.ScaleY = 1;
         act.Duration = showDuration;
-        act.TransitionsType = ScaleAction.TransitionsFunc.shake;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.shake;
         mRoot.AddAction(act);
     }
 
@@ -376,7 +375,7 @@ public class MFUIFBSDStartPanel : MaskLayerUI
         act.ScaleX = 0.1f;
         act.ScaleY = 0.1f;
         act.Duration = hideDuration;
-        act.TransitionsType = ScaleAction.TransitionsFunc.easeIn;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.easeIn;
         // Any teardown after the shrink animation happens in HideCallBack, not immediately when
         // Hide is called.
         act.ActionFinishCallBack = HideCallBack;

@@ -5,6 +5,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Show Star award info on the UI screen.

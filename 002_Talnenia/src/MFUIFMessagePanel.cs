@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CommonUI.Gemo;
-using CommonUI.Animation;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
 
 using Talnenia.Net;
+using CommonUI.UI;
 
 /// <summary>
 /// 好友消息界面

@@ -1,6 +1,5 @@
 using CommonUI.Action;
 using CommonUI.Gemo;
-using CommonUI.MotionAction.Effect;
 using CommonUI.Node;
 using CommonUI.UI;
 using System.Collections.Generic;
@@ -128,7 +127,7 @@ public class MFUIFashionRenewPanelNew : MaskScreenUI
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = 0.4f;
-        action.TransitionsType = GTween.Easing.TransitionType.Elastic_EaseOut;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Elastic_EaseOut;
         mRoot.AddAction(action);
     }
 
@@ -143,7 +142,7 @@ public class MFUIFashionRenewPanelNew : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = GTween.Easing.TransitionType.Back_EaseIn;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Back_EaseIn;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -9,6 +9,7 @@ using CommonUI.Node;
 using TALMERA;
 using MFUI.Bag;
 using UnityEngine;
+using CommonUI.Editor;
 
 public class MFUIFashionTipsPanel : MFItemInfoBase
 {
@@ -584,7 +585,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
         action.ScaleY = 1.0f;
         action.Duration = showDuration;
         action.ActionFinishCallBack = new ActionBase.ActionFinishHandler(ShowCallBack);
-        action.TransitionsType = (int)TweenBase.TransitionType.FADE_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.FADE_OUT;
         mRoot.AddAction(action);
     }
 
@@ -603,7 +604,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = hideDuration;
-        action.TransitionsType = (int)TweenBase.TransitionType.JAUNT_IN;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.JAUNT_IN;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

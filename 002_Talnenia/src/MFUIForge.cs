@@ -1,7 +1,5 @@
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.UI.Alert;
-using CommonUI.Font;
 using CommonUI.Gemo;
 
 /// <summary>

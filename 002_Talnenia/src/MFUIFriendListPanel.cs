@@ -64,7 +64,7 @@ public class MFUIFriendListPanel : MFUIFormBase
         t_action.ScaleX = 1f;
         t_action.ScaleY = 1f;
         t_action.Duration = showDuration;
-        t_action.TransitionsType = (int)(ActionManager.TransitionsType.EASE_BACKOUT);
+        t_action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_BACKOUT;
         mRoot.AddAction(t_action);
     }
     #endregion
@@ -81,7 +81,7 @@ public class MFUIFriendListPanel : MFUIFormBase
         t_action.ScaleX = 0.1f;
         t_action.ScaleY = 0.1f;
         t_action.Duration = hideDuration;
-        t_action.TransitionsType = (int)(ActionManager.TransitionsType.EASE_BACKIN);
+        t_action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_BACKIN;
         t_action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(t_action);
     }

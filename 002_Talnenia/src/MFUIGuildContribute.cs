@@ -5,6 +5,7 @@ using CommonUI.Node;
 using CommonUI.UI;
 using System.Collections.Generic;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Donates a chosen count of one fixed item, limited by the guild's remaining donation allowance.

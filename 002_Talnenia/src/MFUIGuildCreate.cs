@@ -7,6 +7,7 @@ using CommonUI.UI;
 using System.Collections.Generic;
 
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// Guild creation dialog: name input checked by the server, notice text, and the creation cost read

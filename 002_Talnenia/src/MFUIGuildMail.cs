@@ -6,6 +6,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Composes a guild mail with title and body and sends it either to leaders or to all members.
@@ -193,7 +194,7 @@ public class MFUIGuildMail : MFUIFormBase
 		scaleAction.ScaleX = 1f;
 		scaleAction.ScaleY = 1f;
 		scaleAction.Duration = this.showDuration;
-		scaleAction.TransitionsType = TransitionType.EASE_OUT_ELASTIC;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_ELASTIC;
 		this.mRoot.AddAction(scaleAction);
 	}
 
@@ -204,7 +205,7 @@ public class MFUIGuildMail : MFUIFormBase
 		scaleAction.ScaleX = 0.1f;
 		scaleAction.ScaleY = 0.1f;
 		scaleAction.Duration = this.hideDuration;
-		scaleAction.TransitionsType = TransitionType.EASE_IN_ELASTIC;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_ELASTIC;
 		// The form is only finished after the scale-out ends and HideCallBack runs.
 		scaleAction.ActionFinishCallBack = new ActionBase.ActionFinishHandler(this.HideCallBack);
 		this.mRoot.AddAction(scaleAction);

@@ -5,12 +5,11 @@ using CommonUI.UI;
 using CommonUI.Gemo;
 using CommonUI.Action;
 using CommonUI.Node;
-using CommonUI.Graph;
 
 using CommonUI.Editor.UI;
 using CommonNetwork;
 using Talnenia.Net;
-using CommonUI.UI.FontEngine;
+using CommonUI.Editor;
 
 
 

@@ -7,6 +7,7 @@ using CommonUI.Action;
 using CommonUI.UI;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 
 // 公会概览界面

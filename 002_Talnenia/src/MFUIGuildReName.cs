@@ -5,6 +5,7 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// Rename dialog: shows the configured cost, verifies the typed name with the server, then submits

@@ -7,6 +7,7 @@ using CommonUI.Node;
 using CommonUI.UI;
 using Talnenia.Net;
 using CommonLang;
+using CommonUI.Editor;
 
 
 /// <summary>

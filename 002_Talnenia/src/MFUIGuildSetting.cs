@@ -3,6 +3,7 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// Join-rule dialog: approval toggle plus minimum level and combat power, each applied only while

@@ -13,6 +13,7 @@ using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
 using CommonUI.Gemo;
+using CommonUI.Editor;
 
 /// <summary>
 /// Guild shop screen. Rows are pooled: a fixed set of two-slot groups is handed to the scroll pane

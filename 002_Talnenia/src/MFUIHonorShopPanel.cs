@@ -93,7 +93,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
         scale.ScaleX = 1.0f;
         scale.ScaleY = 1.0f;
         scale.Duration = 0.4f;
-        scale.TransitionsType = CommonUI.TransitionType.TT_BACK_OUT;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_BACK_OUT;
         mRoot.AddAction(scale);
     }
     public override void Hide()
@@ -104,7 +104,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = 0.3f;
-        scale.TransitionsType = CommonUI.TransitionType.TT_BACK_IN;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_BACK_IN;
         // The panel only closes once the shrink animation finishes, so Hide itself leaves the
         // panel attached.
         scale.ActionFinishCallBack = HideCallBack;

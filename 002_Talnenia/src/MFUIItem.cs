@@ -2,7 +2,6 @@ using System;
 using CommonUI.Display;
 using CommonUI.UI;
 using CommonUI.Gemo;
-using CommonUI.FileManage;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Layout;

@@ -669,7 +669,7 @@ public class MFUIItemInfoPanelNew : MFItemInfoBase
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = showDuration;
-        action.TransitionsType = Transitions.Type.EASE_IN_OUT_EXPO;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_OUT_EXPO;
         action.ActionFinishCallBack = ShowCallBack;
         mRoot.AddAction(action);
     }
@@ -691,7 +691,7 @@ public class MFUIItemInfoPanelNew : MFItemInfoBase
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = hideDuration;
-        action.TransitionsType = Transitions.Type.EASE_IN_OUT_BACK;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_OUT_BACK;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

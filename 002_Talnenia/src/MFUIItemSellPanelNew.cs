@@ -307,7 +307,7 @@ public class MFUIItemSellPanelNew: MaskLayerUI
         scale.ScaleX = 1;
         scale.ScaleY = 1;
         scale.Duration = showDuration;
-        scale.TransitionsType = CommonUI.Action.ETransitionsType.BackEaseOut;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseOut;
         mRoot.AddAction(scale);
     }
 
@@ -320,7 +320,7 @@ public class MFUIItemSellPanelNew: MaskLayerUI
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = hideDuration;
-        scale.TransitionsType = CommonUI.Action.ETransitionsType.BackEaseIn;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseIn;
         // HideCallBack runs only after the shrink animation has finished.
         scale.ActionFinishCallBack = HideCallBack;
 

@@ -151,7 +151,7 @@ public class MFUIItemShowPanel: MaskLayerUI
         scale.ScaleX = 1;
         scale.ScaleY = 1;
         scale.Duration = showDuration;
-        scale.TransitionsType = CommonUI.Action.ETransitionsType.BackEaseOut;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseOut;
         scale.ActionFinishCallBack = ShowCallBack;
         mRoot.AddAction(scale);
     }
@@ -165,7 +165,7 @@ public class MFUIItemShowPanel: MaskLayerUI
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = hideDuration;
-        scale.TransitionsType = CommonUI.Action.ETransitionsType.BackEaseIn;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseIn;
         scale.ActionFinishCallBack = HideCallBack;
 
         mRoot.AddAction(scale);

@@ -6,7 +6,6 @@ using CommonUI.Node;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
-using CommonUI.Event;
 using CommonUI.Action;
 using CommonUI.Display;
 using CommonLang;
@@ -72,7 +71,7 @@ public class MFUILadderExplainPanel : MaskScreenUI
         scale.ScaleX = 1.0f;
         scale.ScaleY = 1.0f;
         scale.Duration = 0.4f;
-        scale.TransitionsType = (int)ActionTransitionsType.ELASTIC_OUT;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_OUT;
         ((CommonUI.Action.ActionNode)mRoot).AddAction(scale);
     }
 
@@ -89,7 +88,7 @@ public class MFUILadderExplainPanel : MaskScreenUI
         scale.ScaleX = 0.1f;
         scale.ScaleY = 0.1f;
         scale.Duration = 0.3f;
-        scale.TransitionsType = (int)ActionTransitionsType.ELASTIC_IN;
+        scale.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_IN;
         scale.ActionFinishCallBack = HideCallBack;
         ((CommonUI.Action.ActionNode)mRoot).AddAction(scale);
     }

@@ -7,7 +7,6 @@ using CommonUI.Node;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
-using CommonUI.Event;
 using CommonUI.Action;
 using CommonUI.Display;
 
@@ -88,7 +87,7 @@ public class MFUILadderFixedResult : MaskScreenUI
         mm.TargetY = -249.0f;
         mm.TargetX = -194.0f;
         mm.Duration = 1.5f;
-        mm.TransitionsType = (int)ActionTransitionsType.SINE_OUT;
+        mm.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_OUT;
         ((ActionNode)mHeadImg).AddAction(mm);
     }
 

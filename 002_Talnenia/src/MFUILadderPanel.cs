@@ -6,6 +6,7 @@ using CommonUI.Node;
 using CommonUI.UI;
 using System;
 using System.Collections.Generic;
+using CommonUI.Editor;
 
 /// <summary>
 /// Ladder mode window. The constructor builds the whole panel from a layout file, wires handlers,
@@ -100,7 +101,7 @@ public class MFUILadderPanel : MaskScreenUI
 		scaleAction.ScaleX = 1f;
 		scaleAction.ScaleY = 1f;
 		scaleAction.Duration = 0.4f;
-		scaleAction.TransitionsType = TransitionsType.Back;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Back;
 		this.mRoot.AddAction(scaleAction);
 	}
 
@@ -112,7 +113,7 @@ public class MFUILadderPanel : MaskScreenUI
 		scaleAction.ScaleX = 0.1f;
 		scaleAction.ScaleY = 0.1f;
 		scaleAction.Duration = 0.3f;
-		scaleAction.TransitionsType = TransitionsType.Quintic;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Quintic;
 		// The panel closes only when the shrink animation finishes, so the window stays up for the
 		// 0.3 seconds it takes to scale down.
 		scaleAction.ActionFinishCallBack = new ActionBase.ActionFinishHandler(this.HideCallBack);

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CommonUI.Display;
-using CommonUI.Device;
-using CommonUI.Message;
 using Talnenia.Net;
 using CommonUI.Gemo;
 using CommonUI.Node;
@@ -96,7 +94,7 @@ public class MFUILadderResult:MaskScreenUI
 		mAction.TargetY = -249;
 		mAction.TargetX = -194;
 		mAction.Duration = 1.5f;
-		mAction.TransitionsType = DGTweenType.easeOutCubic;
+		mAction.TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutCubic;
 		mHead.AddAction(mAction);
 	}
 	

@@ -1,12 +1,11 @@
 using UnityEngine;
 using Talnenia.Net;
 using CommonUI.Display;
-using CommonUI.Device;
 using CommonUI.Action;
-using CommonUI.Message;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
 using CommonUI.UI;
+using CommonUI.Node;
 
 
 /// <summary>
@@ -80,7 +79,7 @@ public class MFUILearnBalancePanel: MaskScreenUI
 		mAction.TargetY = -249;
 		mAction.TargetX = -194;
 		mAction.Duration = 1.5f;
-		mAction.TransitionsType = DGTweenType.easeOutCubic;
+		mAction.TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutCubic;
 		mHead.AddAction(mAction);
 	}	
 	

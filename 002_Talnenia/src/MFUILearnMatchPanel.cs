@@ -167,7 +167,7 @@ public class MFUILearnMatchPanel : MaskScreenUI
         showAction.ScaleX = 1.0f;
         showAction.ScaleY = 1.0f;
         showAction.Duration = 0.2f;
-        showAction.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        showAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         mRoot.AddAction(showAction);
     }
 
@@ -179,7 +179,7 @@ public class MFUILearnMatchPanel : MaskScreenUI
         showAction.ScaleX = 0.1f;
         showAction.ScaleY = 0.1f;
         showAction.Duration = 0.3f;
-        showAction.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        showAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         // The panel is closed only after the shrink animation finishes, so it stays on screen
         // until then.
         showAction.ActionFinishCallBack = this.HideCallBack;

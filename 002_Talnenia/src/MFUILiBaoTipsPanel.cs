@@ -193,7 +193,7 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = 0.2f;
-        action.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         mRoot.AddAction(action);
     }
     /// <summary>
@@ -207,7 +207,7 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

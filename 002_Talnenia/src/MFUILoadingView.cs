@@ -8,7 +8,6 @@ using CommonUI.UI;
 using CommonUI.Loader;
 using CommonUI.Editor;
 using CommonUI.Gemo;
-using CommonUI.Event;
 
 using FrameWork.UIReference;
 

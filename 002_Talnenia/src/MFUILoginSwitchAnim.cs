@@ -46,7 +46,7 @@ public class MFUILoginSwitchAnim
         moveAction.TargetY = mTo.y;
 		moveAction.Duration = mTime;
         moveAction.ActionFinishCallBack = HandleHorizontalCallback;
-		moveAction.TransitionsType = Transitions.EaseOut;
+		moveAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseOut;
 		mCan.AddAction(moveAction);
     }
 

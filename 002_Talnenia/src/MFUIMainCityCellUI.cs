@@ -2,7 +2,6 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
-using CommonUI.Text;
 
 public class MFUIMainCityCellUI : MFUIFormBase
 {

@@ -2,9 +2,8 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.Display;
-using CommonUI.Text;
-using CommonUI.Filter;
 using UnityEngine;
+using CommonUI.Layout;
 
 
 

@@ -9,6 +9,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
+using CommonUI.Editor;
 
 
 /// <summary>
@@ -297,7 +298,7 @@ public class MFUIMainCityFormLC : MFUIMainCityFormData
 		a.TargetY = endPos.y;
 		a.Duration = 0.5f;
 		a.ActionFinishCallBack = HandleHorizontalCallback;
-		a.TransitionsType = ActionTween.TransitionsType.EASE_TWEEN;
+		a.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_TWEEN;
 		CanPanelRoot.AddAction(a);
 	}
 

@@ -10,6 +10,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
+using CommonUI.Editor;
 
 /// <summary>
 /// Top-left main-screen panel showing level, VIP level, combat power, stamina gauge, portrait and

@@ -1,24 +1,10 @@
 using System.Collections.Generic;
 
 using CommonUI;
-using CommonUI.Animation;
-using CommonUI.Animation.Timeline;
-using CommonUI.Audio;
-using CommonUI.Base;
-using CommonUI.Editor.Event;
 using CommonUI.Editor.UI;
-using CommonUI.Font;
 using CommonUI.Gemo;
-using CommonUI.MoviePlay;
 using CommonUI.Node;
-using CommonUI.Objects;
-using CommonUI.Render;
-using CommonUI.Render.Batch;
-using CommonUI.Render.Unity;
-using CommonUI.ResManage;
-using CommonUI.Trajectory;
 using CommonUI.UI;
-using CommonUI.Utility;
 
 using Talnenia.Net;
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using Assets.Scripts.Game.BattleGuide;
 using Assets.Scripts.Game.Soul;
 using CommonUI.Editor.UI;
+using CommonUI.UI;
 
 /// <summary>
 /// Owns every panel opened by id, keyed first by layer and then by panel id, and keeps per-layer

@@ -252,7 +252,7 @@ public class MFUIMarqueePanel : MFUIFormBase
                     // Every message takes 15 seconds whatever its length, so longer text moves
                     // faster.
                     move.Duration = 15f;
-                    move.TransitionsType = CommonUI.Action.Transitions.ActionTransitionsType.Linear;
+                    move.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
                     // On finish this comes back to callback, which pulls the next message and
                     // forms the scroll loop.
                     move.ActionFinishCallBack = callback;

@@ -7,7 +7,6 @@ using CommonUI.Layout;
 using CommonUI.Display;
 using CommonUI.Gemo;
 using CommonUI.Events;
-using CommonUI.Res;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using MFHeroLang;

@@ -7,6 +7,7 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
+using CommonUI.UI;
 using stResInfo = System.Collections.Generic.Dictionary<int, int>;
 
 /// <summary>

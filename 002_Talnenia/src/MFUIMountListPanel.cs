@@ -5,7 +5,6 @@ using CommonUI.Display;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using CommonUI.Event;
 using CommonUI.Gemo;
 using CommonLang;
 

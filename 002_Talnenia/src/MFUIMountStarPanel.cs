@@ -7,6 +7,7 @@ using CommonUI.Gemo;
 using Talnenia;
 using CommonUI.Node;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 public class MFUIMountStarPanel : MFUIFormBase
 {

@@ -64,7 +64,7 @@ public class MFUIMurlocsPanel : MaskScreenUI
         act.ScaleY = 1.0f;
         act.Duration = 0.4f;
         act.ActionFinishCallBack = ShowCallBack;
-        act.TransitionsType = (int)ActionTransitionType.BackOut;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.BackOut;
         mRoot.AddAction(act);
     }
 
@@ -76,7 +76,7 @@ public class MFUIMurlocsPanel : MaskScreenUI
         act.ScaleX = 0.1f;
         act.ScaleY = 0.1f;
         act.Duration = 0.3f;
-        act.TransitionsType = (int)ActionTransitionType.BackIn;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.BackIn;
         act.ActionFinishCallBack = this.HideCallBack;
         mRoot.AddAction(act);
     }

@@ -90,7 +90,7 @@ public class MFUIMurlocsResult : MaskScreenUI
         act.TargetY = -220;
         act.TargetX = 0;
         act.Duration = 1.5f;
-        act.TransitionsType = (int)CommonUI.Action.ActionTransitionType.BounceOut;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.BounceOut;
         head.AddAction(act);
     }
 

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using UnityEngine;
-using CommonUI.Event;
 using Talnenia.Net;
+using CommonUI.UI;
 
 public class MFUINpcDialogPanel : MFUIFormBaseFun
 {

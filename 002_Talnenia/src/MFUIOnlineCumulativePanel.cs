@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Node;
 using UnityEngine;
 using Talnenia.Net;
-using CommonUI.Event;
 using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonLang;
@@ -180,7 +179,7 @@ public class MFUIOnlineCumulativePanel : MaskScreenUI
 		action.ScaleX = 1f;
 		action.ScaleY = 1f;
 		action.Duration = 0.4f;
-		action.TransitionsType = CommonAction.SpringOut;
+		action.TransitionsType = (int)CommonUI.Action.TransitionsType.SpringOut;
 		mRoot.AddAction(action);
 	}
 	
@@ -192,7 +191,7 @@ public class MFUIOnlineCumulativePanel : MaskScreenUI
 		action.ScaleX = 0.1f;
 		action.ScaleY = 0.1f;
 		action.Duration = 0.3f;
-		action.TransitionsType = CommonAction.SpringIn;
+		action.TransitionsType = (int)CommonUI.Action.TransitionsType.SpringIn;
 		// The panel is closed only after the shrink animation finishes.
 		action.ActionFinishCallBack = HideCallBack;
 		mRoot.AddAction(action);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.Text;
 using CommonUI.Action;
 using Talnenia.Net;
 using Talnenia.Ui;
@@ -661,7 +660,7 @@ public class MFUIOperActivityPanel : MaskScreenUI, ChangeListener
         tempA.ScaleX = 1.0f;
         tempA.ScaleY = 1.0f;
         tempA.Duration = 0.4f;
-        tempA.TransitionsType = (int)ActionTransitions.CIRCOUT;
+        tempA.TransitionsType = (int)CommonUI.Action.TransitionsType.CIRCOUT;
         mRoot.AddAction(tempA);
     }
 
@@ -674,7 +673,7 @@ public class MFUIOperActivityPanel : MaskScreenUI, ChangeListener
         tempA.ScaleX = 0.1f;
         tempA.ScaleY = 0.1f;
         tempA.Duration = 0.3f;
-        tempA.TransitionsType = (int)ActionTransitions.EASEIN;
+        tempA.TransitionsType = (int)CommonUI.Action.TransitionsType.EASEIN;
         // The panel closes itself only after the 0.3 s shrink finishes.
         tempA.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(tempA);

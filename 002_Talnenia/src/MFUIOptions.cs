@@ -485,7 +485,7 @@ public class MFUIOptions : MaskScreenUI
         act.ScaleX = 1.0f;
         act.ScaleY = 1.0f;
         act.Duration = 0.4f;
-        act.TransitionsType = TransitionsType.EaseOutBack;       
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseOutBack;       
         mRoot.AddAction(act);
     }
 	public override void Hide ()
@@ -496,7 +496,7 @@ public class MFUIOptions : MaskScreenUI
         act.ScaleX = 0.1f;
         act.ScaleY = 0.1f;
         act.Duration = 0.3f;
-        act.TransitionsType = TransitionsType.EaseInCubic;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.EaseInCubic;
 
         // CloseSelf runs only after the shrink animation completes.
         act.ActionFinishCallBack = (A) => { HideCallBack(A);};

@@ -161,7 +161,7 @@ public class MFUIPVPEnterPanel : MaskScreenUI {
         scaleAct.ScaleX = 1.0f;
         scaleAct.ScaleY = 1.0f;
         scaleAct.Duration = 0.2f;
-        scaleAct.TransitionsType = (int)ScaleAction.TransitionState.BACK_IN;
+        scaleAct.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_IN;
         mRoot.AddAction(scaleAct);
     }
 
@@ -174,7 +174,7 @@ public class MFUIPVPEnterPanel : MaskScreenUI {
         scaleAct.ScaleX = 0.1f;
         scaleAct.ScaleY = 0.1f;
         scaleAct.Duration = 0.3f;
-        scaleAct.TransitionsType = (int)ScaleAction.TransitionState.BACK_IN;
+        scaleAct.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_IN;
         scaleAct.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(scaleAct);
     }

@@ -84,7 +84,7 @@ public class MFUIPVPPanel : MaskScreenUI {
         scaleAct.ScaleX = 1.0f;
         scaleAct.ScaleY = 1.0f;
         scaleAct.Duration = 0.4f;
-        scaleAct.TransitionsType = (int)ScaleAction.TransitionState.ELASTIC_OUT;
+        scaleAct.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_OUT;
         mRoot.AddAction(scaleAct);
     }
 
@@ -96,7 +96,7 @@ public class MFUIPVPPanel : MaskScreenUI {
         scaleAct.ScaleX = 0.1f;
         scaleAct.ScaleY = 0.1f;
         scaleAct.Duration = 0.3f;
-        scaleAct.TransitionsType = (int)ScaleAction.TransitionState.BACK_IN;
+        scaleAct.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_IN;
         scaleAct.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(scaleAct);
     }

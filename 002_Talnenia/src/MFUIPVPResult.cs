@@ -5,6 +5,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using CommonLang;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// End-of-match result screen: shows win, lose or draw, team scores and per-player stats, then

@@ -5,6 +5,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using Talnenia.Net;
 using CommonLang;
+using CommonUI.Editor;
 
 /// <summary>
 /// Centered popup that tells the player the remaining cooldown or penalty time after leaving a PVP
@@ -135,7 +136,7 @@ public class MFUIPVPTipsPanel : MaskLayerUI
 		scale.ScaleX = 1f;
 		scale.ScaleY = 1f;
 		scale.Duration = 0.4f;
-		scale.TransitionsType = (int)Transitions.TransitionType.BackEaseOut;
+		scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseOut;
 		mRoot.AddAction(scale);
 	}
 
@@ -147,7 +148,7 @@ public class MFUIPVPTipsPanel : MaskLayerUI
 		scale.ScaleX = 0.1f;
 		scale.ScaleY = 0.1f;
 		scale.Duration = 0.3f;
-		scale.TransitionsType = (int)Transitions.TransitionType.BackEaseIn;
+		scale.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseIn;
 		// HideCallBack runs once the shrink animation has finished.
 		scale.ActionFinishCallBack = HideCallBack;
 		mRoot.AddAction(scale);

@@ -5,6 +5,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using Talnenia.Net;
 using CommonLang;
+using CommonUI.Editor;
 
 /// <summary>
 /// Matchmaking panel with two timers: elapsed wait time counting up, and a pre-entry countdown
@@ -212,7 +213,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 		myAction.TargetY = pos.y;
 		
 		myAction.Duration = 0.75f;
-		myAction.TransitionsType = (int)Transitions.TransitionType.ExpoEaseIn;
+		myAction.TransitionsType = (int)CommonUI.Action.TransitionsType.ExpoEaseIn;
 		
 		mRoot.AddAction(myAction);
 	}

@@ -2,6 +2,7 @@ using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Small panel that counts the next stamina refill down once per real-time second and swaps to the

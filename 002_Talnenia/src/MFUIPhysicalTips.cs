@@ -3,6 +3,7 @@ using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Popup for buying stamina: remaining daily buys, next price, and both the next-point and the
@@ -279,7 +280,7 @@ public class MFUIPhysicalTips : MaskScreenUI
         action.ScaleY = 1.0f;
 
         action.Duration = 0.4f;
-        action.TransitionsType = Transitions.Type.ELASTIC_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_OUT;
         mRoot.AddAction(action);
     }
 
@@ -295,7 +296,7 @@ public class MFUIPhysicalTips : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = Transitions.Type.EASE_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

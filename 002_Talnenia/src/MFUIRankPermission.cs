@@ -5,6 +5,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// Shows, per rank, whether each of six guild management rights is granted, with a detail popup

@@ -286,7 +286,7 @@ public class MFUIRecommFriendsPanel : MaskScreenUI
         scaleAction.ScaleX = 1.0f;
         scaleAction.ScaleY = 1.0f;
         scaleAction.Duration = 0.4f;
-        scaleAction.TransitionsType = ACTION_TRANSITIONS_TYPE.ELASTIC_EASEOUT;
+        scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_EASEOUT;
         scaleAction.ActionFinishCallBack = ShowCallBack;
         mRoot.AddAction(scaleAction);
 
@@ -303,7 +303,7 @@ public class MFUIRecommFriendsPanel : MaskScreenUI
         scaleAction.ScaleX = 0.1f;
         scaleAction.ScaleY = 0.1f;
         scaleAction.Duration = 0.3f;
-        scaleAction.TransitionsType = ACTION_TRANSITIONS_TYPE.ELASTIC_INOUT;
+        scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_INOUT;
         scaleAction.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(scaleAction);
 

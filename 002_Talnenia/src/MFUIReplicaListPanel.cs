@@ -99,7 +99,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
         actIn.ScaleX = 1;
         actIn.ScaleY = 1;
         actIn.Duration = .4f;
-        actIn.TransitionsType = (int)ActionQuadratic.EaseType.EASE_OUT;
+        actIn.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT;
 
         mRoot.AddAction(actIn);
     }
@@ -112,7 +112,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
         actOut.ScaleX = .1f;
         actOut.ScaleY = .1f;
         actOut.Duration = .3f;
-        actOut.TransitionsType = (int)ActionQuadratic.EaseType.EASE_IN;
+        actOut.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN;
         // The panel closes only after the shrink animation finishes.
         actOut.ActionFinishCallBack = HideCallBack;
 
@@ -731,7 +731,7 @@ public class MFUIReplicaMatchPanel : MaskScreenUI
         actIn.ScaleX = 1;
         actIn.ScaleY = 1;
         actIn.Duration = .2f;
-        actIn.TransitionsType = (int)ActionQuadratic.EaseType.EASE_IN;
+        actIn.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN;
 
         mRoot.AddAction(actIn);
     }
@@ -744,7 +744,7 @@ public class MFUIReplicaMatchPanel : MaskScreenUI
         actOut.ScaleX = .1f;
         actOut.ScaleY = .1f;
         actOut.Duration = .3f;
-        actOut.TransitionsType = (int)ActionQuadratic.EaseType.EASE_IN;
+        actOut.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN;
         actOut.ActionFinishCallBack = HideCallBack;
 
         mRoot.AddAction(actOut);

@@ -65,7 +65,7 @@ public class MFUIReplicaPromptPanel : MaskLayerUI
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = 0.2f;
-        action.TransitionsType = CommonUI.Action.ActionBase.TransitionsTypes.BACK_EASE_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_EASE_OUT;
         mRoot.AddAction(action);
     }
 
@@ -77,7 +77,7 @@ public class MFUIReplicaPromptPanel : MaskLayerUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = CommonUI.Action.ActionBase.TransitionsTypes.BACK_EASE_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_EASE_OUT;
         // Only the finish callback completes the hide; until the 0.3 second shrink ends the panel
         // is still present.
         action.ActionFinishCallBack = HideCallBack;

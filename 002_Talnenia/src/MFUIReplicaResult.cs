@@ -126,7 +126,7 @@ public class MFUIReplicaResult : MaskScreenUI
         move.TargetY = -220;
         move.TargetX = 0;
         move.Duration = 1.5f;
-        move.TransitionsType = CommonUI.Action.ActionBase.TransitionsTypes.ELASTIC_EASE_OUT;
+        move.TransitionsType = (int)CommonUI.Action.TransitionsType.ELASTIC_EASE_OUT;
         head.AddAction(move);
     }
 

@@ -82,7 +82,7 @@ public class MFUIResItemInfoPanel : MFItemInfoBase
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = showDuration;
-        action.TransitionsType = TransitionsType.EASE_OUT_BOUNCE;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_BOUNCE;
         action.ActionFinishCallBack = ShowCallBack;
         mRoot.AddAction(action);
     }
@@ -99,7 +99,7 @@ public class MFUIResItemInfoPanel : MFItemInfoBase
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = hideDuration;
-        action.TransitionsType = TransitionsType.EASE_IN_BOUNCE;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_BOUNCE;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -281,7 +281,7 @@ public class MFUIRuneNum : MFUIFormBase
         action.ScaleX = 1f;
         action.ScaleY = 1f;
         action.Duration = 0.4f;
-        action.TransitionsType = Transitions.TransitionsType.easeOutBack;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack;
         mRoot.AddAction(action);
     }
 
@@ -296,7 +296,7 @@ public class MFUIRuneNum : MFUIFormBase
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = Transitions.TransitionsType.easeInBack;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -4,7 +4,6 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using CommonUI.Utility;
 using UnityEngine;
 
 /// <summary>

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CommonUI.Node;
-using CommonUI.UI.Component;
 using CommonUI.Display;
-using CommonUI.Render;
 using CommonUI.Editor.UI;
 using CommonUI.Action;
 
@@ -129,7 +127,7 @@ public class MFUISDResultGoodsItem
         action.ScaleY = scaleY;
         action.Duration = 0.2f;
         action.ActionFinishCallBack = actionFinishCallBack;
-        action.TransitionsType = ScaleAction.TransitionsFunc.shake;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.shake;
         mCanItem.AddAction(action);
     }
 

@@ -6,12 +6,8 @@ using UnityEngine;
 		using Talnenia.Net;
 		using CommonUI;
 		using CommonUI.Display;
-		using CommonUI.Animation;
 		using CommonUI.UI;
-		using CommonUI.Filter;
 		using CommonUI.Editor;
-		using CommonUI.Editor.Animation;
-		using CommonUI.Editor.Filter;
 		using CommonUI.Editor.UI;
 			using CommonUI.Layout;
 		using GrabbingMessageText;
@@ -21,7 +17,6 @@ using UnityEngine;
 		using CommonUI.Node;
 		using CommonUI.Events;
 		using CommonUI.Gemo;
-		using CommonUI.Audio;
 
 public class MFUISelectTalentPanel : MaskScreenUI
 { 
@@ -169,7 +164,7 @@ public class MFUISelectTalentPanel : MaskScreenUI
 		scaleAction.ScaleX = 1f;
 		scaleAction.ScaleY = 1f;
 		scaleAction.Duration = 0.4f;
-		scaleAction.TransitionsType = TransitionFuncType.EASE_OUT_BACK;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_BACK;
 		this.mRoot.AddAction (scaleAction);
 	}
 
@@ -181,7 +176,7 @@ public class MFUISelectTalentPanel : MaskScreenUI
 		scaleAction.ScaleX = 0.1f;
 		scaleAction.ScaleY = 0.1f;
 		scaleAction.Duration = 0.3f;
-		scaleAction.TransitionsType = TransitionFuncType.EASE_IN_OUT_BACK;
+		scaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_IN_OUT_BACK;
 		// The panel closes only after the shrink animation ends, through HideCallBack.
 		scaleAction.ActionFinishCallBack = new ActionBase.ActionFinishHandler (this.HideCallBack);
 		this.mRoot.AddAction (scaleAction);

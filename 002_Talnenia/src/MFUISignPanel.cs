@@ -9,6 +9,7 @@ using CommonUI.Action;
 using CommonUI.Display.Text;
 using CommonUI.UI;
 using Talnenia;
+using CommonUI.Editor;
 
 /// <summary>
 /// Month reward calendar laid out seven cells per row, with the claim and VIP-upgrade buttons
@@ -480,7 +481,7 @@ public class MFUISignPanel : MaskScreenUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = 0.4f;
-        action.TransitionsType = TransitionsType.strongEaseOut;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.strongEaseOut;
 
         mRoot.AddAction(action);
 	}
@@ -492,7 +493,7 @@ public class MFUISignPanel : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = TransitionsType.strongEaseIn;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.strongEaseIn;
         // The panel closes only once the shrink animation ends.
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);

@@ -4,12 +4,8 @@ using Talnenia;
 using Talnenia.Net;
 using CommonUI;
 using CommonUI.Display;
-using CommonUI.Animation;
 using CommonUI.UI;
-using CommonUI.Filter;
 using CommonUI.Editor;
-using CommonUI.Editor.Animation;
-using CommonUI.Editor.Filter;
 using CommonUI.Editor.UI;
 using CommonUI.Layout;
 using GrabbingMessageText;
@@ -18,7 +14,6 @@ using Talnenia.Util;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Events;
-using CommonUI.Audio;
 
 
 public class MFUISkillGroupPanel : MFUIFormBase

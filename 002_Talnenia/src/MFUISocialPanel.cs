@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using CommonUI.UI;
 using CommonUI.Action;
 using CommonUI.Node;
-using CommonUI.System;
 using CommonUI.Gemo;
 using CommonUI.Editor.UI;
-using CommonUI.Asset;
-using CommonUI.Gemo.Content;
 using CommonUI;
+using CommonUI.Editor;
 
 /// <summary>
 /// Social window holding four tabs: mail, friends, friend messages and blacklist. Each tab's

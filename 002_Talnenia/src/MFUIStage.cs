@@ -4,6 +4,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using UnityEngine;
 using CommonUI_Unity3D.Impl;
+using CommonUI.UI;
 
 // ********************************************
 //  游戏UI搭载平台

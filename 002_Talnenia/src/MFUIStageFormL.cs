@@ -369,7 +369,7 @@ public class MFUIStageFormL : MFUIFormBase
         // Half-second elastic slide; bMoving stays true until the finish callback.
         action.Duration = 0.5f;
         action.ActionFinishCallBack = HandleHorizontalCallback;
-        action.TransitionsType = TransitionsType.Elastic_EaseOut;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Elastic_EaseOut;
         CanPanelRoot.AddAction(action);
     }
 

@@ -6,7 +6,6 @@ using CommonUI.Display;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Gemo;
-using CommonUI.Event;
 using CommonUI.Sound;
 using Talnenia.Net;
 using CommonLang;
@@ -124,7 +123,7 @@ public class MFUIStorePanel : MaskScreenUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = 0.4f;
-        action.TransitionsType = CommonUI.Animate.Transitions.Type.BACK_OUT;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.BACK_OUT;
         mRoot.AddAction(action);
     }
 
@@ -136,7 +135,7 @@ public class MFUIStorePanel : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = CommonUI.Animate.Transitions.Type.LINEAR;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.LINEAR;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.UI.Alert;
-using CommonUI.Font;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using Talnenia.Net;

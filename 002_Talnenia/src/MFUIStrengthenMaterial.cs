@@ -2,7 +2,6 @@ using System;
 using CommonUI.UI;
 using CommonUI.Node;
 
-using CommonUI.UI.Alert;
 using CommonUI.Editor.UI;
 using Talnenia.Net;
 using CommonUI.Gemo;

@@ -6,6 +6,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 
 /// <summary>
@@ -216,7 +217,7 @@ public class MFUITalentPanel : MFUIFormBase
         action.TargetX = x;
         action.TargetY = cvs.Y;
         action.Duration = 1.0f;
-        action.TransitionsType = TransitionsType.Decelerate;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Decelerate;
         action.ActionFinishCallBack = HandleFinishCallBack;
         cvs.AddAction(action);
     }

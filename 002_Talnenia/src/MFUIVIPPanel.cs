@@ -8,6 +8,7 @@ using CommonUI.Sound;
 using CommonUI.UI;
 using Talnenia.Net;
 using UnityEngine;
+using CommonUI.Editor;
 
 /// <summary>
 /// VIP窗口
@@ -231,7 +232,7 @@ public class MFUIVIPPanel : MaskScreenUI
         action.ScaleX = 1.0f;
         action.ScaleY = 1.0f;
         action.Duration = 0.4f;
-        action.TransitionsType = ActionTransitions.Type.type6;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.type6;
         mRoot.AddAction(action);
     }
 
@@ -245,7 +246,7 @@ public class MFUIVIPPanel : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = ActionTransitions.Type.type5;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.type5;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -632,7 +632,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
         act.ScaleX = 1.0f;
         act.ScaleY = 1.0f;
         act.Duration = 0.2f;
-        act.TransitionsType = Transitions.EASE_OUT;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT;
         mRoot.AddAction(act);
     }
 
@@ -648,7 +648,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
         act.ScaleX = 0.1f;
         act.ScaleY = 0.1f;
         act.Duration = 0.3f;
-        act.TransitionsType = Transitions.EASE_OUT;
+        act.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT;
         act.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(act);
 

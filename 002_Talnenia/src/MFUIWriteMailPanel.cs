@@ -62,7 +62,7 @@ public class MFUIWriteMailPanel : MaskScreenUI
         action.ScaleX = 1;
         action.ScaleY = 1;
         action.Duration = this.showDuration;
-		action.TransitionsType = CommonUI.TransitionType.Back;
+		action.TransitionsType = (int)CommonUI.Action.TransitionsType.Back;
         mRoot.AddAction(action);
     }
 
@@ -78,7 +78,7 @@ public class MFUIWriteMailPanel : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = this.hideDuration;
-        action.TransitionsType = CommonUI.TransitionType.Quint;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Quint;
         action.ActionFinishCallBack = HideCallBack;
         mRoot.AddAction(action);
     }

@@ -67,7 +67,7 @@ public class NpcMenu : MaskScreenUI
         action.ScaleX = 1f;
         action.ScaleY = 1f;
         action.Duration = 0.4f;
-        action.TransitionsType = TransitionsType.Back_EaseInOut;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Back_EaseInOut;
         mRoot.AddAction(action);
     }
 
@@ -79,7 +79,7 @@ public class NpcMenu : MaskScreenUI
         action.ScaleX = 0.1f;
         action.ScaleY = 0.1f;
         action.Duration = 0.3f;
-        action.TransitionsType = TransitionsType.Back_EaseOut;
+        action.TransitionsType = (int)CommonUI.Action.TransitionsType.Back_EaseOut;
         // HideCallBack runs only after the shrink finishes, so the menu stays on screen until the
         // animation ends.
         action.ActionFinishCallBack = HideCallBack;

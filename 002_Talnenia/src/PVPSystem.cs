@@ -1,5 +1,6 @@
 using UnityEngine;
 using Talnenia.Net;
+using CommonUI.UI;
 
 /// <summary>
 /// Client side of the arena queue. It turns server responses into prompts, panels and callbacks,

@@ -163,7 +163,7 @@ public class RedPacketScript : MFUIFormBase
         moveAction.TargetX = cvs.X;
         moveAction.TargetY = cvs.Y + 5f;
         moveAction.Duration = 0.6f;
-        moveAction.TransitionsType = CommonUI.Action.Transitions.Type.Linear;
+        moveAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
         moveAction.ActionFinishCallBack = OnUpFinish;
         cvs.AddAction(moveAction);
     }
@@ -180,7 +180,7 @@ public class RedPacketScript : MFUIFormBase
         moveAction.TargetX = cvs.X;
         moveAction.TargetY = cvs.Y + 7f;
         moveAction.Duration = 1f;
-        moveAction.TransitionsType = CommonUI.Action.Transitions.Type.Linear;
+        moveAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
         moveAction.ActionFinishCallBack = OnMiddleFinish;
         cvs.AddAction(moveAction);
     }
@@ -197,7 +197,7 @@ public class RedPacketScript : MFUIFormBase
         moveAction.TargetX = cvs.X;
         moveAction.TargetY = cvs.Y - 5f;
         moveAction.Duration = 0.6f;
-        moveAction.TransitionsType = CommonUI.Action.Transitions.Type.Linear;
+        moveAction.TransitionsType = (int)CommonUI.Action.TransitionsType.Linear;
         moveAction.ActionFinishCallBack = OnTopFinish;
         cvs.AddAction(moveAction);
     }

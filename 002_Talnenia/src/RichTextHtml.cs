@@ -10,10 +10,8 @@ using CommonUI.Editor.UI;
 using CommonUI.UI;
 using Talnenia.Net;
 using Talnenia.ResourceDataManager;
-using CommonUI.Cell2.Sys;
 using CommonUI.Cell;
 using CommonUI.Cell.Game;
-using CommonUI.Cell2.Res;
 
 public class RichTextHtml
 {

@@ -6,6 +6,7 @@ using UnityEngine;
 using System.Collections;
 using Talnenia;
 using AssetBundleEditor;
+using CommonUI.UI;
 
 /// <summary>
 /// Drives scene switches as coroutines and keeps at most one scene bundle download alive in www;

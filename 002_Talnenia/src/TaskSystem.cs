@@ -9,6 +9,7 @@ using RichTextHtml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using CommonUI.UI;
 using Application = UnityEngine.Application;
 using Debug = UnityEngine.Debug;
 using Vector3 = UnityEngine.Vector3;

@@ -516,7 +516,7 @@ namespace TALMERA
                 action.TargetY = mCanvas.Y;
                 action.Duration = 0.3f;
                 action.ActionFinishCallBack = Fen;
-                action.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(action);
             }
             public void Fen(IActionCompment sender)
@@ -526,7 +526,7 @@ namespace TALMERA
                 action.TargetY = mCanvas.Y;
                 action.Duration = 0.3f;
                 action.ActionFinishCallBack = XiWan;
-                action.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(action);
             }
             public delegate void XiPaiOver();
@@ -550,7 +550,7 @@ namespace TALMERA
                 action.TargetY = mCanvas.Y;
                 action.Duration = 0.2f;
                 action.ActionFinishCallBack = Hou;
-                action.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(action);
             }
             void Hou(IActionCompment sender)
@@ -560,7 +560,7 @@ namespace TALMERA
                 action.TargetY = mCanvas.Y;
                 action.Duration = 0.2f;
                 action.ActionFinishCallBack = FanWan;
-                action.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                action.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(action);
             }
             public delegate void FanPaiOver();
@@ -585,7 +585,7 @@ namespace TALMERA
                 qian.ScaleX = 0.1f;
                 qian.ScaleY = 1f;
                 qian.Duration = 0.2f;
-                qian.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                qian.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(qian);
             }
             public void XiHou(IActionCompment sender)
@@ -596,7 +596,7 @@ namespace TALMERA
                 hou.ScaleY = 1f;
                 hou.Duration = 0.2f;
                 hou.ActionFinishCallBack = Ju;
-                hou.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                hou.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(hou);
             }
 
@@ -613,7 +613,7 @@ namespace TALMERA
                 qian.ScaleX = 0.1f;
                 qian.ScaleY = 1f;
                 qian.Duration = 0.2f;
-                qian.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                qian.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(qian);
 
             }
@@ -624,7 +624,7 @@ namespace TALMERA
                 hou.ScaleX = 1f;
                 hou.ScaleY = 1f;
                 hou.Duration = 0.2f;
-                hou.TransitionsType = ActionBase.TransitionsTypeEnum.SINE_IN_OUT;
+                hou.TransitionsType = (int)CommonUI.Action.TransitionsType.SINE_IN_OUT;
                 mCanvas.AddAction(hou);
             }
 

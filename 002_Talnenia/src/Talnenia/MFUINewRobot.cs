@@ -168,7 +168,7 @@ namespace Talnenia
 			ScaleAction.ScaleY = 1.0f;
 			ScaleAction.Duration = 0.2f;
 			ScaleAction.ActionFinishCallBack = PathElementActionFinish;
-			ScaleAction.TransitionsType = TransitionsType.BOUNCE_EaseOut;
+			ScaleAction.TransitionsType = (int)CommonUI.Action.TransitionsType.BOUNCE_EaseOut;
 			canItem.AddAction(ScaleAction);
 	
 		}

@@ -224,7 +224,7 @@ namespace XMainClient
 			act.ScaleX = 1; 
 			act.ScaleY = 1;
 			act.Duration = showDuration; 
-			act.TransitionsType = (int)CommonUI.Tween.EaseType.ExpoEaseOut;
+			act.TransitionsType = (int)CommonUI.Action.TransitionsType.ExpoEaseOut;
 			act.ActionFinishCallBack = ShowCallBack;
 			mRoot.AddAction(act);
 		}
@@ -237,7 +237,7 @@ namespace XMainClient
 			act.ScaleX = 0.1f; 
 			act.ScaleY = 0.1f;
 			act.Duration = hideDuration; 
-			act.TransitionsType = (int)CommonUI.Tween.EaseType.BackEaseIn;
+			act.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseIn;
 			act.ActionFinishCallBack = HideCallBack;
 			mRoot.AddAction(act);
 		}

@@ -43,7 +43,7 @@ namespace XMainClient
             showAct.ScaleX = 1; 
             showAct.ScaleY = 1; 
             showAct.Duration = 0.4f;
-            showAct.TransitionsType = (int)CommonUI.Tween.EaseType.ExpoEaseOut;
+            showAct.TransitionsType = (int)CommonUI.Action.TransitionsType.ExpoEaseOut;
             this.mRoot.AddAction(showAct);
         }
         
@@ -56,7 +56,7 @@ namespace XMainClient
             hideAct.ScaleX = 0.1f; 
             hideAct.ScaleY = 0.1f;
             hideAct.Duration = 0.3f;
-            hideAct.TransitionsType = (int)CommonUI.Tween.EaseType.BackEaseIn;
+            hideAct.TransitionsType = (int)CommonUI.Action.TransitionsType.BackEaseIn;
             hideAct.ActionFinishCallBack = HideCallBack;
             mRoot.AddAction(hideAct);
         }

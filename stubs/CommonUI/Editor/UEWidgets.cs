@@ -38,7 +38,7 @@ namespace CommonUI.Editor.UI
     }
 
     /// <summary>A node that holds another view file as its children.</summary>
-    public partial class UEFileNode : UECanvas
+    public partial class UEFileNode : UIFileNode, UECompment
     {
         public string FileName { get; set; }
     }

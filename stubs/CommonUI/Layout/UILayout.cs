@@ -47,17 +47,20 @@ namespace CommonUI.Layout
             get { return mImage; }
         }
 
-        public static UILayout InitFromImage(UILayoutStyle.Style style, Image image, int clipSize)
+        /// <summary>Sprite the layout shows (kept).</summary>
+        public CommonUI.Cell.Game.CSpriteMeta Sprite { get; private set; }
+
+        public void InitFromImage(UILayoutStyle.Style style, Image image, int clipSize = 0)
         {
-            UILayout l = new UILayout(style);
-            l.SetImage(image);
-            l.ClipSize = clipSize;
-            return l;
+            Style = style;
+            mImage = image;
+            ClipSize = clipSize;
         }
 
-        public static UILayout InitFromSprite(object sprite, string animName = null)
+        public void InitFromSprite(UILayoutStyle.Style style, CommonUI.Cell.Game.CSpriteMeta sprite, int frame = 0)
         {
-            return new UILayout(UILayoutStyle.Style.UI_SPRITE);
+            Style = style;
+            Sprite = sprite;
         }
 
         public void SetImage(Image image)

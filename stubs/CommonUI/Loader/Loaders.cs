@@ -39,9 +39,16 @@ namespace CommonUI.Loader
             return GetImage((folder ?? string.Empty) + name);
         }
 
-        public virtual AbstractLoader GetAtlasResource()
+        private CommonUI.Cell.CPJResource mAtlas;
+
+        /// <summary>The sprite atlas of this loader (sprites are made on demand by name).</summary>
+        public virtual CommonUI.Cell.CPJResource GetAtlasResource(string path = null)
         {
-            return this;
+            if (mAtlas == null)
+            {
+                mAtlas = new CommonUI.Cell.CPJResource(this, path ?? mName);
+            }
+            return mAtlas;
         }
 
         public virtual void Dispose()

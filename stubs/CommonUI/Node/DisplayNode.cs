@@ -12,6 +12,11 @@ namespace CommonUI.Node
     {
         /// <summary>Touch handler: the node that took the touch.</summary>
         public delegate void TouchClickEventHandler(DisplayNode sender);
+        public delegate void TouchBeginEventHandler(DisplayNode sender);
+        public delegate void TouchEndEventHandler(DisplayNode sender);
+        public delegate void TouchMoveEventHandler(DisplayNode sender);
+        public delegate void TouchOutEventHandler(DisplayNode sender);
+        public delegate void LongTouchEventHandler(DisplayNode sender);
 
         private static int sLiveCount;
         private static bool sUseReferenceCheck;
@@ -207,11 +212,11 @@ namespace CommonUI.Node
 
         // ---- touch handlers ----
         public TouchClickEventHandler OnTouchClick;
-        public TouchClickEventHandler OnTouchBegin;
-        public TouchClickEventHandler OnTouchEnd;
-        public TouchClickEventHandler OnTouchMove;
-        public TouchClickEventHandler OnTouchOut;
-        public TouchClickEventHandler OnLongTouch;
+        public TouchBeginEventHandler OnTouchBegin;
+        public TouchEndEventHandler OnTouchEnd;
+        public TouchMoveEventHandler OnTouchMove;
+        public TouchOutEventHandler OnTouchOut;
+        public LongTouchEventHandler OnLongTouch;
 
         public virtual void TouchBegin(MFTouch touch)
         {

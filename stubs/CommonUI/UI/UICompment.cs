@@ -7,7 +7,7 @@ using CommonUI.Node;
 
 namespace CommonUI.UI
 {
-    public partial class UICompment : DisplayNode
+    public partial class UICompment : CommonUI.Action.ActionNode
     {
         /// <summary>Background layout (kept, not drawn).</summary>
         public UILayout mUILayout;

@@ -101,8 +101,10 @@ namespace CommonUI.UI
             setSize(w, h);
         }
 
-        /// <summary>Plays an image animation (not drawn): the finish callback is called at once.</summary>
-        public void PlayAnimate(int index, int loop, Action<DisplayNode> onFinish = null)
+        public delegate void PlayAnimationCallBack(UIImageBox sender);
+
+        /// <summary>Plays an image animation (not drawn): with a loop count above 0 it ends at once and the callback is called.</summary>
+        public void PlayAnimate(int index = 0, int loop = 1, PlayAnimationCallBack onFinish = null)
         {
             mPlaying = loop <= 0;
             if (onFinish != null && loop > 0)
@@ -222,13 +224,13 @@ namespace CommonUI.UI
             Password = 2,
         }
 
-        public delegate void InputFinishHandler(string text);
+        public delegate void InputFinishCallBack(string text);
 
         public delegate bool ValidatorHandler(string text);
 
         protected string mText = string.Empty;
 
-        public InputFinishHandler OnInputFinishCallBack;
+        public InputFinishCallBack OnInputFinishCallBack;
 
         public ValidatorHandler OnValidator;
 

@@ -5,7 +5,6 @@ namespace CommonUI_Unity3D.Impl
     using CommonUI.Display;
     using CommonUI.Gemo;
     using UnityEngine;
-    using CommonUI.Image;
 
     /// <summary>
     /// This platform driver does nothing: it draws no text, does no IME or pixel copy, and does no

@@ -4,6 +4,7 @@ using Talnenia.Net;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using System.Collections.Generic;
+using CommonUI.UI;
 namespace Talnenia.Net
 {
     /// <summary>

@@ -3,6 +3,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Node;
 using Talnenia;
 using Talnenia.Net;
+using CommonUI.UI;
 
 /// <summary>
 /// Pop-up for claiming the download reward of a resource part. It is built from a ResPartCsv row,

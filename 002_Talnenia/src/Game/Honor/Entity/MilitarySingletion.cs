@@ -8,7 +8,6 @@ using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonUI.Display;
 using CommonUI.Loader;
-using CommonUI.Event;
 using JsonFx.Json;
 using CommonUI.UI;
 

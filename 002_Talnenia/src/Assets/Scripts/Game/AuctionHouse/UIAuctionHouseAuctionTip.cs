@@ -409,7 +409,7 @@ namespace Assets.Scripts.Game.AuctionHouse
             s.ScaleX = 1f;
             s.ScaleY = 1f;
             s.Duration = 0.4f;
-            s.TransitionsType = (byte)Transitions.EASE_OUT_ELASTIC;
+            s.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT_ELASTIC;
             mRoot.AddAction(s);
         }
 
@@ -420,7 +420,7 @@ namespace Assets.Scripts.Game.AuctionHouse
             s.ScaleX = 0.1f;
             s.ScaleY = 0.1f;
             s.Duration = 0.3f;
-            s.TransitionsType = (byte)Transitions.EASE_OUT;
+            s.TransitionsType = (int)CommonUI.Action.TransitionsType.EASE_OUT;
             // The node is only detached from its parent once the shrink animation ends.
             s.ActionFinishCallBack = HideCallBack;
             mRoot.AddAction(s);

@@ -8,6 +8,7 @@ namespace Assets.Scripts.Game.AuctionHouse
     using CommonUI.UI;
     using Game;
     using System.Runtime.CompilerServices;
+using CommonUI.Editor;
 
     /// <summary>
     /// Bidding popup for one auction item. SetContent fills it, and each frame Update clamps the

@@ -9,6 +9,7 @@ namespace Assets.Scripts.Game.AuctionHouse
     using Game.Guild.Overview;
     using System;
     using System.Collections.Generic;
+using CommonUI.Editor;
 
     /// <summary>
     /// Auction house main screen. It holds the three tab pages and the currency header, and

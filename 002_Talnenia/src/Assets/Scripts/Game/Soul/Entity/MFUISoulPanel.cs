@@ -8,7 +8,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Node;
-using CommonUI.Res;
 using CommonUI.UI;
 using UnityEngine;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using CommonUI.UI;
 using CommonUI.Layout;
 using Talnenia.Net;
-using CommonUI.Event;
 using CommonUI.Display;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
