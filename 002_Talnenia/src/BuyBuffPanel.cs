@@ -9,7 +9,7 @@ using CommonUI.Layout;
 using CommonUI.Editor;
 using CommonUI.Node;
 using CommonUI.UI;
-using MFUISystem;
+using static MFUISystem;
 
 /// <summary>
 /// Confirmation popup for buying a buff: icon, name, rich-text description and an item cost, with a

@@ -1,4 +1,3 @@
-using GameEventHandlerSpace = CommonUI.Core.EventHandle;
 using System;
 using System.Collections.Generic;
 using CommonUI.UI;

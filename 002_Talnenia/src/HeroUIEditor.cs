@@ -6,7 +6,6 @@ using CommonUI.Editor;
 using CommonUI.Loader;
 using CommonUI.UI;
 using CommonUI.Display.Text;
-using Debuger = CommonUI.Debuger;
 
 /// <summary>
 /// Caches UI atlas and image loaders by path, in separate dynamic and static maps that can be

@@ -8,7 +8,7 @@ using CommonUI.Editor;
 using CommonUI.Gemo;
 using CommonUI.Sound;
 using CommonUI.Editor.UI;
-using MFUISystem;
+using static MFUISystem;
 
 /// <summary>
 /// Base for item-detail tooltips: a full-screen dimming mask that closes on tap, item data holders

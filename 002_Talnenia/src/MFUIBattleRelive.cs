@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using MFUISystem;
+using static MFUISystem;
 using CommonUI.UI;
 using CommonUI.Display;
 using CommonUI.Editor.UI;

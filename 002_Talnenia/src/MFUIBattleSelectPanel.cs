@@ -4,7 +4,7 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
 using CommonUI.Gemo;
-using MFUISystem;
+using static MFUISystem;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
 

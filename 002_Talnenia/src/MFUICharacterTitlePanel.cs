@@ -9,7 +9,7 @@ using CommonUI.Layout;
 using CommonUI.Node;
 using CommonUI.UI;
 using Game;
-using MFUISystem;
+using static MFUISystem;
 using Talnenia.Net;
 using CommonUI.Editor;
 

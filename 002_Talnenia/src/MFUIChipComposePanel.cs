@@ -4,7 +4,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
 using Game;
-using MFUISystem;
+using static MFUISystem;
 using RichTextHtml;
 using CommonUI.Editor;
 

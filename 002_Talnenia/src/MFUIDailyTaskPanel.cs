@@ -14,7 +14,7 @@ using System.Collections.Generic;
 /// Daily task panel. It registers itself as a task listener (ITask) and is also the comparer used
 /// to sort the task list.
 /// </summary>
-public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, CommonUI.Event.ITask
+public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, ITask
 {
     //每日任务面板
     private const string ClassTag = "MFUIDailyTaskPanel | ";

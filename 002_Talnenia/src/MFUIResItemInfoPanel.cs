@@ -8,7 +8,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Layout;
 using CommonUI.Editor;
 using CommonUI.Gemo;
-using MFUISystem;
+using static MFUISystem;
 
 /// <summary>
 /// Tooltip for a resource item that shows only name and description, with a close button.

@@ -163,7 +163,7 @@ public class MFUIRuneNum : MFUIFormBase
         // further.
         mInput.InputType = UITextInput.KeyBoardType.number;
         mInput.MaxLength = 4;
-        mInput.SetTextAnchor(Anchor.AnchorBaseType.AnchorCenter);
+        mInput.SetTextAnchor(Anchor.MiddleCenter);
         mGemName1 = mRoot.GetUI("name_baoshi1") as UELabel;
         mGemName2 = mRoot.GetUI("name_baoshi2") as UELabel;
         mGemNumLabel = mRoot.GetUI("gemNumber") as UELabel;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using TextConstant = CommonUI.Utils.TextConstant;
 public class MFUISkillPanel : MFUIFormBase
 {
     #region Field

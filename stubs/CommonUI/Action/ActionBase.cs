@@ -14,6 +14,7 @@ namespace CommonUI.Action
         float Alpha { get; set; }
         void AddAction(ActionBase action);
         bool HasAction(string actionType);
+        bool HasAction(ActionBase action);
         string ToString();
     }
 

@@ -44,10 +44,12 @@ namespace CommonUI.Display
 
         public Image()
         {
+            sLiveImages++;
         }
 
         public Image(string name, float width, float height)
         {
+            sLiveImages++;
             Name = name;
             mWidth = width;
             mHeight = height;
@@ -70,8 +72,16 @@ namespace CommonUI.Display
             get { return mDisposed; }
         }
 
+        private static int sLiveImages;
+
+        /// <summary>How many images are alive (made and not disposed).</summary>
+        public static int GetImageReference()
+        {
+            return sLiveImages;
+        }
+
         /// <summary>Takes a reference; Dispose gives it back.</summary>
-        public Image GetImageReference()
+        public Image Retain()
         {
             mRefCount++;
             return this;
@@ -83,6 +93,10 @@ namespace CommonUI.Display
             {
                 mRefCount--;
                 return;
+            }
+            if (!mDisposed)
+            {
+                sLiveImages--;
             }
             mDisposed = true;
         }

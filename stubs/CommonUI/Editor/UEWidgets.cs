@@ -234,30 +234,44 @@ namespace CommonUI.Editor.UI
         }
     }
 
-    /// <summary>Wraps a canvas to move it and change its brightness.</summary>
-    public partial class UECanvasExt : IActionCompment
+    /// <summary>
+    /// A canvas that takes the place of another one (same name, place, size, children, index in the
+    /// parent), and can change its brightness.
+    /// </summary>
+    public partial class UECanvasExt : UECanvas
     {
-        private readonly UECanvas mCanvas;
-
         public UECanvasExt(UECanvas canvas)
         {
-            mCanvas = canvas ?? new UECanvas();
+            Bright = 1f;
+            if (canvas == null)
+            {
+                return;
+            }
+            Name = canvas.Name;
+            UserTag = canvas.UserTag;
+            UserData = canvas.UserData;
+            X = canvas.X;
+            Y = canvas.Y;
+            setSize(canvas.Width, canvas.Height);
+            ScaleX = canvas.ScaleX;
+            ScaleY = canvas.ScaleY;
+            Alpha = canvas.Alpha;
+            Visible = canvas.Visible;
+            Enable = canvas.Enable;
+            Layout = canvas.Layout;
+            SetImage(canvas.Image);
+            foreach (DisplayNode child in canvas.GetChildren())
+            {
+                AddChild(child);
+            }
+            DisplayNode parent = canvas.Parent;
+            if (parent != null)
+            {
+                int index = parent.GetChildIndex(canvas);
+                canvas.RemoveFromParent(false);
+                parent.AddChildAt(this, index);
+            }
         }
-
-        public UECanvas Canvas
-        {
-            get { return mCanvas; }
-        }
-
-        public float X { get { return mCanvas.X; } set { mCanvas.X = value; } }
-        public float Y { get { return mCanvas.Y; } set { mCanvas.Y = value; } }
-        public float Width { get { return mCanvas.Width; } set { mCanvas.Width = value; } }
-        public float Height { get { return mCanvas.Height; } set { mCanvas.Height = value; } }
-        public float ScaleX { get { return mCanvas.ScaleX; } set { mCanvas.ScaleX = value; } }
-        public float ScaleY { get { return mCanvas.ScaleY; } set { mCanvas.ScaleY = value; } }
-        public float Alpha { get { return mCanvas.Alpha; } set { mCanvas.Alpha = value; } }
-        public bool Visible { get { return mCanvas.Visible; } set { mCanvas.Visible = value; } }
-        public object UserData { get { return mCanvas.UserData; } set { mCanvas.UserData = value; } }
 
         /// <summary>Brightness 0..1 (kept).</summary>
         public float Bright { get; private set; }
@@ -265,36 +279,6 @@ namespace CommonUI.Editor.UI
         public void SetBright(float bright)
         {
             Bright = bright;
-        }
-
-        public void SetImage(Image image)
-        {
-            mCanvas.SetImage(image);
-        }
-
-        public void SetImage(Image image, Rectangle2D clip)
-        {
-            mCanvas.SetImage(image, clip);
-        }
-
-        public void AddAction(ActionBase action)
-        {
-            mCanvas.AddAction(action);
-        }
-
-        public bool HasAction(string actionType)
-        {
-            return mCanvas.HasAction(actionType);
-        }
-
-        public void RemoveAllAction(bool sendCallBack = false)
-        {
-            mCanvas.RemoveAllAction(sendCallBack);
-        }
-
-        public override string ToString()
-        {
-            return mCanvas.ToString();
         }
     }
 }

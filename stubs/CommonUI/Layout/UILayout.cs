@@ -73,6 +73,34 @@ namespace CommonUI.Layout
             mImage = image;
         }
 
+        public void SetImage(Image image, UILayoutStyle.Style style)
+        {
+            mImage = image;
+            Style = style;
+        }
+
+        /// <summary>Takes the style, image, colour and sprite of another layout.</summary>
+        public void SetInfo(UILayout other)
+        {
+            if (other == null)
+            {
+                return;
+            }
+            Style = other.Style;
+            mImage = other.mImage;
+            Color = other.Color;
+            Sprite = other.Sprite;
+            ClipSize = other.ClipSize;
+        }
+
+        /// <summary>Name of the sprite animation playing (kept).</summary>
+        public string Animation { get; private set; }
+
+        public void PlayAnimate(string name)
+        {
+            Animation = name;
+        }
+
         public void Render(Graphics g, float width, float height)
         {
         }

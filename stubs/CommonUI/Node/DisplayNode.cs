@@ -267,16 +267,13 @@ namespace CommonUI.Node
         }
 
         /// <summary>
-        /// Finds the node that takes a touch at the given global point: the front-most visible, enabled
-        /// node under it (children before the node itself, last child first); null when none.
+        /// Finds the node that takes a touch at the given global point: children first (last child
+        /// first), then the node itself through HitTest; null when none. Invisible or disabled nodes
+        /// take nothing.
         /// </summary>
         protected virtual DisplayNode PushEvent(TouchEvent touchData, bool forTouch = true)
         {
-            if (mDisposed || !Visible)
-            {
-                return null;
-            }
-            if (!Enable)
+            if (mDisposed || !Visible || !Enable)
             {
                 return null;
             }
@@ -291,22 +288,36 @@ namespace CommonUI.Node
                     }
                 }
             }
-            Point2D local = mParent == null ? new Point2D(touchData.GlobalX - X, touchData.GlobalY - Y)
-                : mParent.GlobalToLocal(new Point2D(touchData.GlobalX, touchData.GlobalY));
-            bool inside = local.x >= X && local.y >= Y && local.x < X + Width * ScaleX && local.y < Y + Height * ScaleY;
-            if (mParent == null)
+            return HitTest(new Point2D(touchData.GlobalX, touchData.GlobalY));
+        }
+
+        /// <summary>
+        /// The node itself takes the touch when the point is inside it, it does not pass touches
+        /// (TouchPassHere) and it reacts to touches (a handler, or TouchStopHere).
+        /// </summary>
+        protected virtual DisplayNode HitTest(Point2D globalPoint)
+        {
+            if (TouchPassHere || !(TouchStopHere || HasTouchHandler()))
             {
-                inside = local.x >= 0 && local.y >= 0 && local.x < Width && local.y < Height;
+                return null;
             }
-            if (inside && !TouchPassHere && Width > 0 && Height > 0)
+            Point2D p = GlobalToLocal(globalPoint);
+            if (p.x >= 0 && p.y >= 0 && p.x < Width && p.y < Height)
             {
                 return this;
             }
             return null;
         }
 
+        /// <summary>Whether any touch handler is set (widgets that react by themselves say true).</summary>
+        protected virtual bool HasTouchHandler()
+        {
+            return OnTouchClick != null || OnTouchBegin != null || OnTouchEnd != null || OnTouchMove != null
+                || OnTouchOut != null || OnLongTouch != null;
+        }
+
         /// <summary>Calls PushEvent from outside the subclass chain (the stage's hit test).</summary>
-        internal DisplayNode HitTest(TouchEvent touchData)
+        internal DisplayNode FindTouchTarget(TouchEvent touchData)
         {
             return PushEvent(touchData, true);
         }
@@ -463,15 +474,18 @@ namespace CommonUI.Node
             return null;
         }
 
-        /// <summary>Path of names from the root down to this node, joined by '/'.</summary>
-        public void SceneGraphTreePath(ref string path)
+        /// <summary>The nodes from the root down to this node (this one last).</summary>
+        public void SceneGraphTreePath(ref List<DisplayNode> path)
         {
-            string p = Name ?? string.Empty;
-            for (DisplayNode n = mParent; n != null; n = n.mParent)
+            if (path == null)
             {
-                p = (n.Name ?? string.Empty) + "/" + p;
+                path = new List<DisplayNode>();
             }
-            path = p;
+            path.Clear();
+            for (DisplayNode n = this; n != null; n = n.mParent)
+            {
+                path.Insert(0, n);
+            }
         }
 
         // ---- actions ----

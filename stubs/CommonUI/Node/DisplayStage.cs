@@ -78,7 +78,7 @@ namespace CommonUI.Node
             switch (touchData.TouchType)
             {
                 case TouchEvent.TouchEnum.TOUCHBEGIN:
-                    mTouchNode = HitTest(touchData);
+                    mTouchNode = FindTouchTarget(touchData);
                     mInMove = false;
                     mBeginX = touchData.GlobalX;
                     mBeginY = touchData.GlobalY;
@@ -114,7 +114,7 @@ namespace CommonUI.Node
                         {
                             return false;
                         }
-                        DisplayNode under = HitTest(touchData);
+                        DisplayNode under = FindTouchTarget(touchData);
                         if (under == node)
                         {
                             if (!OutputResponseNode(node, TouchType.TOUCH_END, touch))

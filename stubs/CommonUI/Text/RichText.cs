@@ -210,9 +210,9 @@ namespace CommonUI.Display.Text
             get { return mString.ToString(); }
         }
 
-        public string GetText()
+        public AttributedString GetText()
         {
-            return mString.ToString();
+            return mString;
         }
 
         public AttributedString GetAttributedString()

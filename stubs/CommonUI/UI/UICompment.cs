@@ -29,6 +29,18 @@ namespace CommonUI.UI
         {
         }
 
+        public UICompment(UILayout layout)
+            : base(string.Empty)
+        {
+            mUILayout = layout;
+        }
+
+        /// <summary>The node itself.</summary>
+        public DisplayNode DisplayNode
+        {
+            get { return this; }
+        }
+
         public UILayout Layout
         {
             get { return mUILayout; }

@@ -181,7 +181,7 @@ namespace CommonUI.UI
         }
 
         /// <summary>A grid of rows x columns cells of the given size; the cells in view are made at once.</summary>
-        public void Initialize(float cellWidth, float cellHeight, int rows, int columns)
+        public void Initialize(float cellWidth, float cellHeight, int rows, int columns = 1)
         {
             ClearGrid(true);
             mCellWidth = cellWidth;

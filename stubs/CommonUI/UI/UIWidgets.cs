@@ -91,9 +91,9 @@ namespace CommonUI.UI
         {
         }
 
-        public bool IsPlayAnimation
+        public bool IsPlayAnimation()
         {
-            get { return mPlaying; }
+            return mPlaying;
         }
 
         public void SetDrawSize(float w, float h)
@@ -185,6 +185,11 @@ namespace CommonUI.UI
             base.TouchClick(touch);
         }
 
+        protected override bool HasTouchHandler()
+        {
+            return true;
+        }
+
         public override string DumpText()
         {
             return mText;
@@ -220,13 +225,18 @@ namespace CommonUI.UI
             Default = 0,
             InputTypeNumber = 1,
             Number = 1,
+            number = 1,
+            NUMBER = 1,
+            NumberPad = 1,
+            NUMBER_KEY_BOARD = 1,
             INTEGER = 1,
             Password = 2,
         }
 
         public delegate void InputFinishCallBack(string text);
 
-        public delegate bool ValidatorHandler(string text);
+        /// <summary>Checks one typed character: returns it (or a replacement), or '\0' to refuse it.</summary>
+        public delegate char ValidatorHandler(string currentText, char nextChar);
 
         protected string mText = string.Empty;
 
@@ -251,6 +261,11 @@ namespace CommonUI.UI
             set { mText = value ?? string.Empty; }
         }
 
+        protected override bool HasTouchHandler()
+        {
+            return true;
+        }
+
         public void ShowText(bool show)
         {
             IsShowText = show;
@@ -268,9 +283,22 @@ namespace CommonUI.UI
             {
                 text = text.Substring(0, MaxLength);
             }
-            if (OnValidator != null && !OnValidator(text))
+            if (OnValidator != null)
             {
-                return false;
+                System.Text.StringBuilder sb = new System.Text.StringBuilder();
+                foreach (char c in text)
+                {
+                    char r = OnValidator(sb.ToString(), c);
+                    if (r != '\0')
+                    {
+                        sb.Append(r);
+                    }
+                }
+                if (sb.Length != text.Length)
+                {
+                    Text = sb.ToString();
+                    return false;
+                }
             }
             Text = text;
             if (OnInputFinishCallBack != null)
@@ -356,7 +384,9 @@ namespace CommonUI.UI
         public enum GAUGE_ORIENTATION
         {
             HORIZONTAL = 0,
-            VERTICAL = 1,
+            RIGHT_ORIENTATION = 0,
+            GO_LEFT = 1,
+            VERTICAL = 2,
         }
 
         protected float mPercent;
@@ -418,6 +448,17 @@ namespace CommonUI.UI
 
     public partial class UITextField : UILabel
     {
+        public UITextField()
+        {
+        }
+
+        public UITextField(string text, int fontSize, FontStyle style)
+            : base(text)
+        {
+            FontSize = fontSize;
+            FontStyle = style;
+        }
+
         public void SetAnchor(Anchor anchor)
         {
         }

@@ -190,7 +190,7 @@ namespace Game.Honor.Entity {
             lbCount = canvas.GetUI("Tex_jindu" + index) as UELabel;
             img = canvas.GetUI("Img_yilingqu"+ index) as UEImageBox;
             btnReward = canvas.GetUI("Btn_icon" + index) as UETextButton;
-            btnReward.OnTouchClick = new TouchClickEventHandler(OnView_Click);
+            btnReward.OnTouchClick = new DisplayNode.TouchClickEventHandler(OnView_Click);
         }
 
         public void setData(DailyRewardEntity entity,short winNum) {

@@ -7,7 +7,6 @@ using Game.UI;
 using Assets.Scripts.Game.BattleGuide.Action;
 using Assets.Scripts.Game.BattleGuide.Action.BattleAction;
 using CommonUI.UI;
-using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using LuaInterface;

@@ -1,7 +1,7 @@
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using MFUISystem;
+using static MFUISystem;
 using CommonUI.Display;
 using CommonUI.Gemo;
 
