@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using CommonLang;
 using CommonLang.IO;
 using CommonLang.Log;
-using CommonLang.Struct;
 using CommonLang.Property;
 using CommonLang.IO.Attribute;
 
-using CommonAI.Misc;
 using CommonAI.Zone;
 using CommonAI.Zone.Attributes;
 using HerosCommon.Plugins.Skills;

@@ -3,18 +3,13 @@ using System.Collections.Generic;
 
 using CommonLang;
 using CommonLang.Log;
-using CommonLang.Struct;
-using CommonLang.Script;
 using CommonLang.Property;
 using CommonLang.Concurrent;
 
-using CommonAI.Misc;
 using CommonAI.Zone;
-using CommonAI.Zone.Path;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.Instance.Formula;
 using CommonAI.Zone.ZoneEditor;
-using CommonAI.Zone.ZoneEditor.Inspector;
 using HerosCommon.Plugins.Skills;
 
 namespace HerosCommon.Plugins

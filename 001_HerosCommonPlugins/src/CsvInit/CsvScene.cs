@@ -1,4 +1,3 @@
-using CommonAI.Zone.AIControl;
 using CommonAI.Zone.Instance;
 using CommonLang;
 using CommonLang.IO;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommonLang;
 using CommonLang.IO;
 using CommonLang.IO.Attribute;
-using CommonLang.Net;
 using CommonLang.Property;
 using CommonAI.Zone;
 

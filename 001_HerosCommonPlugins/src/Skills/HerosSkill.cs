@@ -5,7 +5,6 @@ using CommonLang.IO;
 using CommonLang.IO.Attribute;
 using CommonLang.Log;
 using CommonLang.Property;
-using CommonLang.Property.Attribute;
 using CommonAI.Zone;
 using HerosCommon.Plugins.CsvInit;
 

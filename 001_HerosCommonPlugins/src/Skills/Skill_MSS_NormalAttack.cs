@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using CommonAI.Zone;
-using CommonAI.Zone.AIControl;
 using CommonAI.Zone.Instance;
-using CommonAI.Zone.Map;
 using CommonLang.Log;
-using CommonLang.Utils;
 using CommonLang;
 
 using CommonAI.ZoneClient;
-using CommonAI.ZoneClient.ClientStruct;
 using HerosCommon.Plugins.Skills;
 using CommonAI.Zone.Instance.Formula;
 using HerosCommon.Plugins.CsvInit;
