@@ -25,6 +25,7 @@ namespace CommonAI.Zone.Instance
         private readonly Random mRandom;
         private readonly List<InstanceUnit> mUnits = new List<InstanceUnit>();
         private readonly List<Event> mEvents = new List<Event>();
+        private readonly Queue<InstanceUnit> mPendingActive = new Queue<InstanceUnit>();
         private readonly Dictionary<string, object> mEnvironment = new Dictionary<string, object>();
         private int mNextID = 0;
 
@@ -64,8 +65,8 @@ namespace CommonAI.Zone.Instance
         }
 
         /// <summary>
-        /// Adds a unit of the template: the unit gets a copy of the template, its properties are
-        /// bound to it (IUnitProperties.OnInit), then it goes live (OnActivated).
+        /// Adds a unit of the template: the unit gets a copy of the template and its properties are
+        /// bound to it (IUnitProperties.OnInit); it goes live (OnActivated) at the next update.
         /// </summary>
         public InstanceUnit AddUnit(UnitInfo info, string name, byte force, int level, float x, float y, float direction, InstanceUnit summoner)
         {
@@ -84,7 +85,7 @@ namespace CommonAI.Zone.Instance
             {
                 OnUnitAdded(this, unit);
             }
-            unit.Activate();
+            mPendingActive.Enqueue(unit);
             return unit;
         }
 
@@ -152,9 +153,21 @@ namespace CommonAI.Zone.Instance
         /// <summary>Events queued since the last update.</summary>
         public IList<Event> PendingEvents { get { return mEvents; } }
 
-        /// <summary>One tick: units update, then the queued events go to the listener.</summary>
+        /// <summary>
+        /// One tick: units added since the last tick go live (also those added meanwhile, e.g. a
+        /// pet spawned when its master goes live), units update, then the queued events go to the
+        /// listener.
+        /// </summary>
         public virtual void Update(int intervalMS)
         {
+            while (mPendingActive.Count > 0)
+            {
+                InstanceUnit u = mPendingActive.Dequeue();
+                if (mUnits.Contains(u))
+                {
+                    u.Activate();
+                }
+            }
             PassTimeMS += intervalMS;
             foreach (InstanceUnit u in new List<InstanceUnit>(mUnits))
             {

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using CommonAI.Zone;
+using CommonAI.Zone.Instance;
+using CommonAI.Zone.ZoneEditor;
+using CommonLang.IO;
+using HerosCommon.Plugins;
+using Xunit;
+
+namespace Talnenia.Tests.Heros
+{
+    /// <summary>
+    /// The battle as the host starts it, once per process (the plug-in keeps its tables in static
+    /// fields): the factory is set, the message types are registered, the templates of the shipped
+    /// data folder are loaded (which hands the folder to the plug-in).
+    /// </summary>
+    public static class HerosBattle
+    {
+        private static EditorTemplates s_templates;
+        private static readonly object s_lock = new object();
+
+        /// <summary>The shipped battle data folder (002_Talnenia/Assets/StreamingAssets/GameEditor/data).</summary>
+        public static string DataRoot
+        {
+            get
+            {
+                DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+                while (d != null && !File.Exists(Path.Combine(d.FullName, "Talnenia.sln")))
+                {
+                    d = d.Parent;
+                }
+                return Path.Combine(d.FullName, "002_Talnenia", "Assets", "StreamingAssets", "GameEditor", "data");
+            }
+        }
+
+        public static EditorTemplates Templates
+        {
+            get
+            {
+                lock (s_lock)
+                {
+                    if (s_templates == null)
+                    {
+                        TemplateManager.setFactory(new HerosZoneFactory());
+                        MessageFactoryGenerator codec = new MessageFactoryGenerator();
+                        codec.RegistAssembly(AppDomain.CurrentDomain.GetAssemblies());
+                        EditorTemplates t = new EditorTemplates(DataRoot, codec, false);
+                        t.LoadAllTemplates();
+                        s_templates = t;
+                    }
+                    return s_templates;
+                }
+            }
+        }
+
+        /// <summary>A zone of the scene, made by the plug-in's factory.</summary>
+        public static EditorScene NewScene(int sceneID)
+        {
+            EditorTemplates t = Templates;
+            return TemplateManager.Factory.CreateEditorScene(t.Templates, null, t.LoadScene(sceneID), null, 0);
+        }
+
+        /// <summary>A copy of the unit template with its server data changed by edit.</summary>
+        public static UnitInfo Unit(int templateID, Action<HerosUnitData> edit)
+        {
+            UnitInfo info = (UnitInfo)Templates.Templates.getUnit(templateID).Clone();
+            if (edit != null)
+            {
+                edit((info.Properties as HerosUnitProperties).ServerData);
+            }
+            return info;
+        }
+
+        /// <summary>Adds the unit and lets the zone run one tick so that it goes live.</summary>
+        public static InstanceUnit Add(EditorScene zone, UnitInfo info, byte force)
+        {
+            InstanceUnit u = zone.AddUnit(info, info.Name, force, 1, 10, 10, 0, null);
+            zone.Update(0);
+            return u;
+        }
+
+        public static VirtualUnit Virtual(InstanceUnit u)
+        {
+            return (u.Info.Properties as HerosUnitProperties).Virtual;
+        }
+
+        /// <summary>The events of one kind the zone queued.</summary>
+        public static List<T> Events<T>(InstanceZone zone) where T : Event
+        {
+            List<T> ret = new List<T>();
+            foreach (Event e in zone.PendingEvents)
+            {
+                if (e is T)
+                {
+                    ret.Add((T)e);
+                }
+            }
+            return ret;
+        }
+    }
+
+    [CollectionDefinition("Heros", DisableParallelization = true)]
+    public class HerosCollection
+    {
+    }
+}
