@@ -153,10 +153,11 @@ namespace CommonAI.Zone.Instance
 
         private IFormula Formula { get { return TemplateManager.Formula; } }
 
-        /// <summary>Goes live: the engine starts it and raises OnActivated.</summary>
+        /// <summary>Goes live with full HP: the engine starts it and raises OnActivated.</summary>
         internal void Activate()
         {
             IsActive = true;
+            mCurrentHP = mMaxHP;
             foreach (InventoryItem it in mInfo.InventoryList)
             {
                 mInventory.Add((InventoryItem)it.Clone());

@@ -75,6 +75,12 @@ namespace CommonAI.Zone.Instance
             unit.X = x;
             unit.Y = y;
             unit.Direction = direction;
+            List<SkillTemplate> skills = new List<SkillTemplate>();
+            foreach (UnitInfo.SkillRef s in own.Skills)
+            {
+                skills.Add(mTemplates.getSkill(s.SkillID));
+            }
+            unit.InitSkills(mTemplates.getSkill(own.BaseSkillID.SkillID), skills.ToArray());
             if (own.Properties != null)
             {
                 own.Properties.OnInit(unit);
