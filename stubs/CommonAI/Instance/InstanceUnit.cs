@@ -398,7 +398,7 @@ namespace CommonAI.Zone.Instance
 
         /// <summary>
         /// Adds a buff: the formula may refuse or replace it (TryAddBuff). The same buff again
-        /// stacks up to MaxOverlay and restarts its time.
+        /// stacks up to MaxOverlay (ending the old level, beginning the new) and restarts its time.
         /// </summary>
         public BuffState addBuff(BuffTemplate buff, InstanceUnit sender, bool tryAdd)
         {
@@ -416,6 +416,8 @@ namespace CommonAI.Zone.Instance
                 state.PassTimeMS = 0;
                 if (state.OverlayLevel + 1 < state.Data.MaxOverlay)
                 {
+                    // A new stack ends the running level and begins the buff again one level up.
+                    Formula.OnBuffEnd(this, state, "overlay");
                     state.OverlayLevel++;
                     Formula.OnBuffBegin(this, state, sender);
                 }
