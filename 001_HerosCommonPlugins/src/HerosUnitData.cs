@@ -7,7 +7,6 @@ using CommonLang.Log;
 using CommonLang.Property;
 using CommonLang.IO.Attribute;
 
-using CommonAI.Misc;
 using CommonAI.Zone;
 using CommonAI.Zone.Attributes;
 using HerosCommon.Plugins.Skills;
