@@ -8,7 +8,6 @@ using CommonAI.ZoneClient;
 using HerosCommon.BattleMessage;
 using CommonUI.UI;
 using CommonLang;
-using CommonAI.CommonData;
 
 public class BattleAchieve
 {

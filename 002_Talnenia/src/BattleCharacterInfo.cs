@@ -1,6 +1,5 @@
 using UnityEngine;
 using Talnenia.Net;
-using CommonAI.Zone.Unit;
 
 /// <summary>
 /// Portrait panel: head sprite by profession, HP/MP bars with numeric text, and the auto/manual

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonAI.Zone.Unit;
 
 public class BattleHurtText : MonoBehaviour {
     public GameObject textObj;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
-using CommonAI.Zone.Unit;
 using Talnenia.Net;
 
 /// <summary>

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Talnenia.Net;
 using CommonAI.Zone;
-using CommonAI.Zone.Unit;
-using CommonAI.Zone.Map;
 using CommonAI.ZoneClient;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CommonAI.Zone.Unit;
 
 /// <summary>
 /// Spawns floating damage and heal numbers from a fixed ring of pooled tips, and creates health

@@ -1,8 +1,6 @@
 using System;
 using CommonAI.Zone;
-using CommonAI.Zone.Unit;
 using CommonAI.Zone.ZoneEditor;
-using CommonAI.Zone.Battle;
 using CommonLang.IO;
 using CommonLang.Util;
 using CommonLang.Event;

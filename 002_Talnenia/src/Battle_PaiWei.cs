@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using CommonAI.Zone.Unit;
 using HerosCommon.Plugins;
 using Talnenia.Net;
 

@@ -4,8 +4,6 @@ using UnityEngine;
 using CommonAI;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
-using CommonAI.Zone.Battle;
-using CommonAI.Zone.Unit;
 using CommonLang;
 using HerosCommon.Plugins;
 using Talnenia.Net;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CommonAI.Client;
-using CommonAI.Battle;
 using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;

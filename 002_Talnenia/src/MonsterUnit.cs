@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
-using CommonAI.Zone.UnitInfo;
 using CommonAI.Zone.Helper;
 using BattleTemplate;
 using HerosCommon.BattleMessage;

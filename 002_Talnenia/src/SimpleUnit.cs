@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
-using CommonAI.Zone.UnitInfo;
 using CommonAI.Zone.Helper;
 using BattleTemplate;
 using HerosCommon.BattleMessage;

@@ -573,3 +573,15 @@ namespace CommonAI.RTS
         }
     }
 }
+
+namespace CommonAI.ZoneClient
+{
+    /// <summary>Marks a player sets on the battle map for the team.</summary>
+    public enum MapTag
+    {
+        NONE = 0,
+        ATTACK = 1,
+        DEFENSE = 2,
+        MUSTER = 3,
+    }
+}
