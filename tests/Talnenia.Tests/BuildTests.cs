@@ -5,9 +5,9 @@ namespace Talnenia.Tests
     public class BuildTests
     {
         [Fact]
-        public void ServersProgramStarts()
+        public void ServersPrintTheirPassportKey()
         {
-            Assert.Equal(0, Servers.Program.Main(new string[0]));
+            Assert.Equal(0, Servers.Program.Main(new string[] { "--print-modulus" }));
         }
     }
 }
