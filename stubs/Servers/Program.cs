@@ -12,9 +12,9 @@ namespace Servers
     /// </summary>
     public partial class ServerOptions
     {
-        public const int DefaultPassportPort = 18080;
-        public const int DefaultGamePort = 18090;
-        public const int DefaultVoicePort = 18081;
+        public const int DefaultPassportPort = 8080;
+        public const int DefaultGamePort = 8090;
+        public const int DefaultVoicePort = 8082;
 
         public int PassportPort = DefaultPassportPort;
         public int GamePort = DefaultGamePort;
