@@ -56,6 +56,17 @@ public class PassportConstant
     // 解绑手机
     public const int MSG_ID_PhoneUnbind = 25;
 
+    /// <summary>
+    /// Values of the passport form field "type": the request ids above.
+    /// </summary>
+    public enum REQUEST_TYPE
+    {
+        YHT_REG_MOBILE = MSG_ID_Rigister,
+        YHT_LOGIN = MSG_ID_Login,
+        YHT_SERVERLIST = MSG_ID_GetServerList,
+        YHT_DOWNLOADLIST = MSG_ID_VersionVerify,
+    }
+
     public static string CHANNEL_ID = "0";
     public static string VERSION_ID = "1400";
     public static string LOGIN_TYPE = "1";
