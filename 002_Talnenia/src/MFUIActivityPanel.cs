@@ -13,7 +13,6 @@ using CommonUI.Editor;
 using CommonHeros;
 using CommonLang;
 using CommonAI;
-using CommonNetwork;
 
 /// <summary>
 /// Activity level list screen: one scroll cell per row of the activity table, merged with the
@@ -97,7 +96,7 @@ public class MFUIActivityPanel : MaskScreenUI
             ScaleY = 1,
             Duration = 0.4f,
             ActionFinishCallBack = ShowCallBack,
-            TransitionsType = AstarPath.TransitionType.easeOutBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeOutBack,
         };
         mRoot.AddAction(scaleBiggerAction);
     }
@@ -113,7 +112,7 @@ public class MFUIActivityPanel : MaskScreenUI
             ScaleX = 0.1f,
             ScaleY = 0.1f,
             Duration = 0.3f,
-            TransitionsType = AstarPath.TransitionType.easeInBack,
+            TransitionsType = (int)CommonUI.Action.TransitionsType.easeInBack,
             ActionFinishCallBack = HideCallBack,
         };
         mRoot.AddAction(scaleAction);

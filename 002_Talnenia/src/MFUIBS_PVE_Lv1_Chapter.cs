@@ -1,14 +1,12 @@
 using JsonFx.Json;
 using UnityEngine;
 using CommonLang.Xml;
-using CommonNetwork;
 using Talnenia.Net;
 using CommonUI;
 using CommonUI.Node;
 using CommonUI.UI;
 using CommonUI.Action;
 using CommonUI.Gemo;
-using CommonUI.Container;
 using CommonUI.Editor.UI;
 
 

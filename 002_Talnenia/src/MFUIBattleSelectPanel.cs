@@ -3,9 +3,8 @@ using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
-using CommonUI.Event;
 using CommonUI.Gemo;
-using MFUISystem;
+using static MFUISystem;
 using CommonUI.Editor.UI;
 using CommonUI.Editor;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Node;
-using CommonUI.ObjectPool;
 using CommonUI.UI;
 using UnityEngine;
 using Talnenia.Net;
@@ -502,7 +500,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		Talnenia.Net.CharacterEquipmentNotify eN = GameData.Instance.m_Data_Equip;
 		for (int i = 0; i < eN.equipDataList.Count; i++)
 		{
-			Talnenia.Net.ItemBaseNetData equip = eN.equipDataList[i];
+			ItemBaseNetData equip = eN.equipDataList[i];
 		}
 
 		foreach (ItemBase equipInfo in RoleDataManager.getInstance().GetEquipData().Values)

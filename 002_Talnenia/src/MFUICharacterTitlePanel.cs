@@ -9,8 +9,9 @@ using CommonUI.Layout;
 using CommonUI.Node;
 using CommonUI.UI;
 using Game;
-using MFUISystem;
+using static MFUISystem;
 using Talnenia.Net;
+using CommonUI.Editor;
 
 /// <summary>
 /// Panel listing the player's titles in a horizontal scroll list, with effect, bonuses and how to

@@ -8,7 +8,6 @@ using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonUI.Display;
 using CommonUI.Loader;
-using CommonUI.Event;
 using JsonFx.Json;
 using CommonUI.UI;
 
@@ -191,7 +190,7 @@ namespace Game.Honor.Entity {
             lbCount = canvas.GetUI("Tex_jindu" + index) as UELabel;
             img = canvas.GetUI("Img_yilingqu"+ index) as UEImageBox;
             btnReward = canvas.GetUI("Btn_icon" + index) as UETextButton;
-            btnReward.OnTouchClick = new TouchClickEventHandler(OnView_Click);
+            btnReward.OnTouchClick = new DisplayNode.TouchClickEventHandler(OnView_Click);
         }
 
         public void setData(DailyRewardEntity entity,short winNum) {
