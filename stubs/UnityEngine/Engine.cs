@@ -3,8 +3,13 @@
 // HOW THE START DRIVES IT (the only entry points a host needs):
 //   UnityEngine.Engine.RegisterScene("Logo", () => { ...create GameObjects... });   // one builder per scene name
 //   UnityEngine.Application.LoadLevel("Logo");                                       // takes effect at the next frame
-//   while (running) UnityEngine.Engine.RunFrame(1f / 30f);                           // runs ONE frame of dt seconds
-// Optional: Application.SetStreamingAssetsPath/SetPersistentDataPath, Engine.Reset() (drops the whole scene).
+//   while (!Application.QuitRequested) UnityEngine.Engine.RunFrame(1f / 30f);       // runs ONE frame of dt seconds
+// Optional settings of the start (not Unity API):
+//   Application.SetStreamingAssetsPath/SetPersistentDataPath/SetDataPath, Application.platform = ...,
+//   Screen.SetResolution(w, h, false), Input.SetKey/mousePosition, Resources.RootPath,
+//   Resources.CreatePrefab(name) (a GameObject kept out of the scene, its scripts asleep until instantiated),
+//   Resources.Register(path, asset) (what Resources.Load(path) returns), UICamera.Click(go) (an NGUI tap),
+//   Engine.Reset() (drops the whole scene and the registered scenes), Engine.AllSceneGameObjects().
 //
 // One frame (RunFrame): pending level load -> Start of new scripts -> Update -> coroutines/invokes
 // -> LateUpdate -> WaitForEndOfFrame coroutines -> destroys due at the end of the frame.
@@ -26,7 +31,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Action> s_SceneBuilders = new Dictionary<string, Action>();
         private static readonly List<string> s_SceneOrder = new List<string>();
-        private static readonly Dictionary<string, MethodInfo> s_MethodCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<Tuple<Type, string, bool>, MethodInfo> s_MethodCache = new Dictionary<Tuple<Type, string, bool>, MethodInfo>();
         private static string s_PendingLevel;
         private static bool s_PendingAdditive;
         private static AsyncOperation s_PendingOperation;
@@ -346,7 +351,7 @@ namespace UnityEngine
 
         private static MethodInfo FindMethod(Type type, string name, bool allowOneArg)
         {
-            string key = type.AssemblyQualifiedName + "|" + name + "|" + allowOneArg;
+            Tuple<Type, string, bool> key = Tuple.Create(type, name, allowOneArg);
             MethodInfo cached;
             if (s_MethodCache.TryGetValue(key, out cached)) return cached;
             MethodInfo found = null;

@@ -74,6 +74,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Active flags of the object and its parents (also for prefab assets, which are never in the scene).</summary>
+        internal bool ActiveInTree
+        {
+            get
+            {
+                if (m_Destroyed) return false;
+                for (Transform t = m_Transform; t != null; t = t.m_Parent)
+                {
+                    if (!t.m_GameObject.m_ActiveSelf) return false;
+                }
+                return true;
+            }
+        }
+
         /// <summary>Unity 3 name of activeSelf/SetActive.</summary>
         public bool active
         {
@@ -201,7 +215,7 @@ namespace UnityEngine
         {
             foreach (Transform t in m_Transform.Descendants(true))
             {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy) continue;
+                if (!includeInactive && !t.m_GameObject.ActiveInTree) continue;
                 Component c = t.m_GameObject.GetComponent(type);
                 if (c != null) return c;
             }
@@ -229,7 +243,7 @@ namespace UnityEngine
             List<Component> list = new List<Component>();
             foreach (Transform t in m_Transform.Descendants(true))
             {
-                if (!includeInactive && !t.m_GameObject.activeInHierarchy && !m_IsAsset) continue;
+                if (!includeInactive && !t.m_GameObject.ActiveInTree) continue;
                 list.AddRange(t.m_GameObject.GetComponents(type));
             }
             return list.ToArray();

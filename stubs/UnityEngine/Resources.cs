@@ -24,6 +24,15 @@ namespace UnityEngine
             set { s_Root = value; }
         }
 
+        /// <summary>
+        /// A new GameObject kept out of the scene (like a prefab asset): scripts added to it, or to children parented
+        /// under it, sleep until Object.Instantiate copies it into the scene.
+        /// </summary>
+        public static GameObject CreatePrefab(string name)
+        {
+            return new GameObject(name, true);
+        }
+
         /// <summary>Makes Load(path) return the given asset (a prefab GameObject is kept out of the scene).</summary>
         public static void Register(string path, Object asset)
         {

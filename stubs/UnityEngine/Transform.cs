@@ -60,8 +60,11 @@ namespace UnityEngine
             if (p != null)
             {
                 p.m_Children.Add(this);
-                // an asset child stays an asset; a scene child is in the scene
-                m_GameObject.m_IsAsset = p.m_GameObject.m_IsAsset;
+                // under a prefab asset the subtree is an asset too; under a scene object it is in the scene
+                foreach (Transform d in Descendants(true))
+                {
+                    d.m_GameObject.m_IsAsset = p.m_GameObject.m_IsAsset;
+                }
             }
             else if (!m_GameObject.m_IsAsset)
             {
