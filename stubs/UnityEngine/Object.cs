@@ -34,11 +34,12 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            if (other is Object)
+            // identity (so lists of objects find the right one); a destroyed object equals null
+            if (other == null)
             {
-                return this == (Object)other;
+                return !IsAlive(this);
             }
-            return other == null && !IsAlive(this);
+            return ReferenceEquals(this, other);
         }
 
         public override string ToString()
