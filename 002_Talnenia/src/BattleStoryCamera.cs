@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using BattleStory;
+using static BattleStory;
 using CommonLang;
 using CommonUI;
 using CommonUI.UI;

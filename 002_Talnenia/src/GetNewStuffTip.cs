@@ -6,7 +6,7 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Cell.Game;
-using RichTextHtml;
+using static RichTextHtml;
 using CommonUI.UI;
 using Talnenia.Net;
 using CommonUI.Editor;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
-using RichTextHtml;
+using static RichTextHtml;
 using CommonUI.Cell.Game;
 using CommonUI.UI;
 using CommonUI.Layout;

@@ -9,7 +9,7 @@ using CommonUI.Display;
 using CommonUI.Action;
 using CommonUI.Gemo;
 using CommonUI.Node;
-using RichTextHtml;
+using static RichTextHtml;
 
 using Talnenia.Net;
 

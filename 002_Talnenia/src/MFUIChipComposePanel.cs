@@ -5,7 +5,7 @@ using CommonUI.Node;
 using CommonUI.UI;
 using Game;
 using static MFUISystem;
-using RichTextHtml;
+using static RichTextHtml;
 using CommonUI.Editor;
 
 /// <summary>

@@ -266,7 +266,7 @@ public class MFUIFBSDStartPanel : MaskLayerUI
 
         //事件处理
         mBtnClose.OnTouchClick = OnClick_Close;
-        mBtnClose.SetSound(Sound.s_closezhicaidan, DisplayStage.TouchType.Sequence);
+        mBtnClose.SetSound(TALMERASoundManager.s_closezhicaidan, DisplayStage.TouchType.Sequence);
         mBtnStart.OnTouchClick = OnClick_StartSD;
         mBtnSub.OnTouchClick = OnClick_Sub;
         mBtnAdd.OnTouchClick = OnClick_Add;

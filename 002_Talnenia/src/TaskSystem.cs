@@ -4,7 +4,7 @@ using Talnenia.Net;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 
-using RichTextHtml;
+using static RichTextHtml;
 
 using System;
 using System.Collections.Generic;

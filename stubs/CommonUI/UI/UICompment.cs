@@ -24,11 +24,6 @@ namespace CommonUI.UI
         {
         }
 
-        public UICompment(string name)
-            : base(name)
-        {
-        }
-
         public UICompment(UILayout layout)
             : base(string.Empty)
         {

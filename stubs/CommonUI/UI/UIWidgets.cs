@@ -17,8 +17,8 @@ namespace CommonUI.UI
         }
 
         public UICanvas(string name)
-            : base(name)
         {
+            Name = name;
         }
     }
 
