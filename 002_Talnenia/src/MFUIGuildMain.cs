@@ -7,7 +7,6 @@ using CommonUI.Action;
 using CommonUI.Node;
 
 using CommonUI.Editor.UI;
-using CommonNetwork;
 using Talnenia.Net;
 using CommonUI.Editor;
 

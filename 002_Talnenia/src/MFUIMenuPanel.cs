@@ -10,7 +10,6 @@ using CommonUI.Events;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using MFHeroLang;
-using CommonNetwork;
 using MFSystem;
 
 /// <summary>
