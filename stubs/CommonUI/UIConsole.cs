@@ -196,9 +196,9 @@ namespace CommonUI
                 Driver.Instance.CloseIME();
                 return ok ? "typed into " + node : "the input refused '" + value + "'";
             }
-            if (node is UILabel)
+            if (node is CommonUI.UI.UILabel)
             {
-                ((UILabel)node).Text = value;
+                ((CommonUI.UI.UILabel)node).Text = value;
             }
             else if (node is UITextButton)
             {

@@ -43,7 +43,7 @@ namespace CommonUI.Editor.UI
         public string FileName { get; set; }
     }
 
-    public partial class UELabel : UILabel, UECompment
+    public partial class UELabel : CommonUI.UI.UILabel, UECompment
     {
     }
 

@@ -173,10 +173,10 @@ namespace CommonUI.Editor
             {
                 comp.Resources = e.GetAttribute("image");
             }
-            if (node is UILabel)
+            if (node is CommonUI.UI.UILabel)
             {
-                ((UILabel)node).Text = text;
-                ((UILabel)node).SetTextColor(color);
+                ((CommonUI.UI.UILabel)node).Text = text;
+                ((CommonUI.UI.UILabel)node).SetTextColor(color);
             }
             else if (node is UITextButton)
             {
