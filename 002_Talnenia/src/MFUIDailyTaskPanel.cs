@@ -54,7 +54,7 @@ public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, ITask
 
     private void LoadFile()
     {
-        mRoot = HeroUIEditor.HeroUIEditor.HInstance.CreateFromFile(FILEPATH) as UERoot;
+        mRoot = HeroUIEditor.HInstance.CreateFromFile(FILEPATH) as UERoot;
         // The root sits at the panel centre. FindCompment then shifts the canvas back by half its
         // size, so the canvas is centred on the root; a 600-wide canvas gets X = -300.
         mRoot.X = Bounds.width * 0.5f;

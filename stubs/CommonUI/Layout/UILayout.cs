@@ -73,10 +73,11 @@ namespace CommonUI.Layout
             mImage = image;
         }
 
-        public void SetImage(Image image, UILayoutStyle.Style style)
+        public void SetImage(Image image, UILayoutStyle.Style style, int clipSize = 0, Rectangle2D clip = null)
         {
             mImage = image;
             Style = style;
+            ClipSize = clipSize;
         }
 
         /// <summary>Takes the style, image, colour and sprite of another layout.</summary>

@@ -242,6 +242,13 @@ namespace CommonUI.Tool
             get { return sInstance; }
         }
 
+        /// <summary>An XML document from UTF-8 bytes (a byte order mark is skipped).</summary>
+        public XmlDocument GetXml(byte[] data)
+        {
+            string text = data == null ? string.Empty : new System.Text.UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
+            return GetXml(text);
+        }
+
         public XmlDocument GetXml(string text)
         {
             XmlDocument doc = new XmlDocument();

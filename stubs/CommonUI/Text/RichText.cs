@@ -185,10 +185,6 @@ namespace CommonUI.Display.Text
         protected RichTextAnchor mAnchor;
         protected bool mMultiline = true;
 
-        public delegate void LinkClickHandler(string link);
-
-        public LinkClickHandler Click;
-
         public RichTextLayer()
             : this(100f, RichTextAnchor.alignCenterWithNextLine)
         {
@@ -289,13 +285,72 @@ namespace CommonUI.Display.Text
             get { return LineCount * CharSize() * 1.2f; }
         }
 
+        /// <summary>
+        /// What is at a point of the text (layer space): the run of characters with the same attribute
+        /// under it, found from an estimated character grid (about 0.6 x 1.2 of the font size a character).
+        /// </summary>
+        public bool Click(float x, float y, out RichTextClickInfo info)
+        {
+            info = new RichTextClickInfo();
+            string s = mString.ToString();
+            if (s.Length == 0 || x < 0 || y < 0)
+            {
+                return false;
+            }
+            float cw = CharSize() * 0.6f;
+            float ch = CharSize() * 1.2f;
+            int perLine = Math.Max(1, (int)(mWidth / cw));
+            int line = (int)(y / ch);
+            int col = (int)(x / cw);
+            int index = mMultiline ? line * perLine + col : col;
+            if (index >= s.Length || col >= perLine)
+            {
+                return false;
+            }
+            TextAttribute a = mString.GetAttribute(index);
+            int start = index;
+            while (start > 0 && mString.GetAttribute(start - 1) == a)
+            {
+                start--;
+            }
+            int end = index;
+            while (end + 1 < s.Length && mString.GetAttribute(end + 1) == a)
+            {
+                end++;
+            }
+            info.mRegion = new RichTextRegion(s.Substring(start, end - start + 1), a, start);
+            info.mIndex = index;
+            return true;
+        }
+
         public RichTextLayer Clone()
         {
             RichTextLayer c = (RichTextLayer)MemberwiseClone();
             c.mString = mString.Clone();
-            c.Click = null;
             return c;
         }
+    }
+
+    /// <summary>A run of text with one attribute (what a click on rich text finds).</summary>
+    public partial class RichTextRegion
+    {
+        public RichTextRegion(string text, TextAttribute attribute, int start)
+        {
+            Text = text;
+            Attribute = attribute;
+            Start = start;
+        }
+
+        public string Text { get; private set; }
+        public TextAttribute Attribute { get; private set; }
+        public int Start { get; private set; }
+    }
+
+    /// <summary>Result of RichTextLayer.Click: the region hit (null when none) and the character index.</summary>
+    public partial class RichTextClickInfo
+    {
+        public RichTextRegion mRegion;
+        public int mIndex = -1;
     }
 
     /// <summary>Stand-in for the game's rich text layer kind that the editor makes.</summary>

@@ -113,6 +113,16 @@ namespace CommonUI.UI
             }
         }
 
+        /// <summary>Plays the named animation of the layout's sprite (not drawn); ends at once like PlayAnimate(index, ...).</summary>
+        public void PlayAnimate(string name, int loop, PlayAnimationCallBack onFinish = null)
+        {
+            if (mUILayout != null)
+            {
+                mUILayout.PlayAnimate(name);
+            }
+            PlayAnimate(0, loop, onFinish);
+        }
+
         public void StopAnimate(bool reset = false)
         {
             mPlaying = false;
