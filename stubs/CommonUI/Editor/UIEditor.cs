@@ -250,7 +250,6 @@ namespace CommonUI.Editor
                 case "UETextBoxHtml": return new UETextBoxHtml();
                 case "UEGauge": return new UEGauge();
                 case "UEScrollPan": return new UEScrollPan();
-                case "UEScrollPanList": return new UEScrollPan();
                 case "UEFileNode": return new UEFileNode();
                 default:
                     Console.WriteLine("[CommonUI] unknown node type in view: " + type);

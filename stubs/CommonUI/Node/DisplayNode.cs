@@ -360,7 +360,7 @@ namespace CommonUI.Node
             child.mParent = this;
         }
 
-        public virtual void RemoveChild(DisplayNode child, bool dispose = true)
+        public virtual void RemoveChild(DisplayNode child, bool dispose = false)
         {
             if (child == null || child.mParent != this)
             {
@@ -386,7 +386,7 @@ namespace CommonUI.Node
             }
         }
 
-        public virtual void RemoveAllChildren(bool dispose = true)
+        public virtual void RemoveAllChildren(bool dispose = false)
         {
             RemoveChildren(0, -1, dispose);
         }
