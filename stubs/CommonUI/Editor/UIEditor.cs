@@ -173,10 +173,10 @@ namespace CommonUI.Editor
             {
                 comp.Resources = e.GetAttribute("image");
             }
-            if (node is UILabel)
+            if (node is CommonUI.UI.UILabel)
             {
-                ((UILabel)node).Text = text;
-                ((UILabel)node).SetTextColor(color);
+                ((CommonUI.UI.UILabel)node).Text = text;
+                ((CommonUI.UI.UILabel)node).SetTextColor(color);
             }
             else if (node is UITextButton)
             {
@@ -250,7 +250,6 @@ namespace CommonUI.Editor
                 case "UETextBoxHtml": return new UETextBoxHtml();
                 case "UEGauge": return new UEGauge();
                 case "UEScrollPan": return new UEScrollPan();
-                case "UEScrollPanList": return new UEScrollPan();
                 case "UEFileNode": return new UEFileNode();
                 default:
                     Console.WriteLine("[CommonUI] unknown node type in view: " + type);
