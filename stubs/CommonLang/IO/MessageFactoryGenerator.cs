@@ -1,12 +1,11 @@
-// Stand-in for CommonLang.Protocol.MessageFactoryGenerator (the maker's utility library): the id <-> type table of messages.
+// Stand-in for CommonLang.IO.MessageFactoryGenerator (the maker's utility library): the id <-> type table of messages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using CommonLang.IO;
 using CommonLang.IO.Attribute;
 using CommonLang.Log;
 
-namespace CommonLang.Protocol
+namespace CommonLang.IO
 {
     /// <summary>
     /// Registers every IExternalizable type marked [MessageType(id)]. OutputStream.PutExt writes a
