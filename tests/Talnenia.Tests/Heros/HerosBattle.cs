@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.ZoneEditor;
 using CommonLang.IO;
+using CommonLang.Protocol;
 using HerosCommon.Plugins;
 using Xunit;
 
@@ -20,19 +20,11 @@ namespace Talnenia.Tests.Heros
         private static EditorTemplates s_templates;
         private static readonly object s_lock = new object();
 
-        /// <summary>The shipped battle data folder (002_Talnenia/Assets/StreamingAssets/GameEditor/data).</summary>
-        public static string DataRoot
-        {
-            get
-            {
-                DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-                while (d != null && !File.Exists(Path.Combine(d.FullName, "Talnenia.sln")))
-                {
-                    d = d.Parent;
-                }
-                return Path.Combine(d.FullName, "002_Talnenia", "Assets", "StreamingAssets", "GameEditor", "data");
-            }
-        }
+        /// <summary>
+        /// The data root the client passes (BundlePath.PathXML); Resource finds it under
+        /// 002_Talnenia/Assets/StreamingAssets.
+        /// </summary>
+        public const string DataRoot = "/GameEditor/data";
 
         public static EditorTemplates Templates
         {

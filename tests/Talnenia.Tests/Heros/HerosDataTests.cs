@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
+using CommonAI.Zone.ZoneEditor;
+using CommonLang.Concurrent;
 using CommonAI.Zone;
 using CommonLang;
 using CommonLang.IO;
@@ -134,8 +137,7 @@ namespace Talnenia.Tests.Heros
         public void ReplayLogKeepsTheBattleEventsAndTravelsAsBinary()
         {
             HerosBattle.Templates.ToString();
-            CommonAI.ZoneClient.ZoneLayer layer = new CommonAI.ZoneClient.ZoneLayer();
-            layer.ServerTimeMS = 5;
+            CommonAI.ZoneClient.ZoneLayer layer = new CommonAI.ZoneClient.ZoneLayer(HerosBattle.Templates.Templates);
             BattleCompleteC2R log = new BattleCompleteC2R();
 
             log.OnHandlerEvent(layer, new UnitHitEvent(3, 4, 120, true, false));
@@ -143,7 +145,7 @@ namespace Talnenia.Tests.Heros
             BattleCompleteC2R back = BattleCompleteC2R.FromBinary(BattleCompleteC2R.ToBinary(log));
 
             Assert.Single(back.Logs);
-            Assert.Equal(5, back.Logs[0].PassTimeMS);
+            Assert.Equal(layer.ServerTimeMS, back.Logs[0].PassTimeMS);
             UnitHitEvent hit = Assert.IsType<UnitHitEvent>(back.Logs[0].EventData);
             Assert.Equal(120, hit.hp);
             Assert.True(hit.isCritical);
@@ -197,6 +199,36 @@ namespace Talnenia.Tests.Heros
             Assert.Equal(600, d.NormalAttack);
             Assert.False(loader.SetUnitProp(2001, 3, ref d));
             Assert.False(loader.SetUnitProp(9999, 1, ref d));
+            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void EditorExportKeepsTheUsedUnitLevelsForTheRuntimeLoader()
+        {
+            EditorTemplatesData datas = HerosBattle.Templates.Data;
+            XmlDocument xls = new XmlDocument();
+            xls.LoadXml("<workbook name=\"units.xls\"><sheet name=\"units\">"
+                + "<row><cell>name</cell><cell>id</cell><cell>lv</cell><cell>HealthPoint</cell><cell>NormalAttack</cell></row>"
+                + "<row><cell>名称</cell><cell>ID</cell><cell>等级</cell><cell>生命</cell><cell>攻击</cell></row>"
+                + "<row><cell>wolf</cell><cell>2001</cell><cell>1</cell><cell>900</cell><cell>90</cell></row>"
+                + "<row><cell>wolf</cell><cell>2001</cell><cell>5</cell><cell>1900</cell><cell>190</cell></row>"
+                + "<row><cell>nobody</cell><cell>7777</cell><cell>1</cell><cell>1</cell><cell>1</cell></row>"
+                + "</sheet></workbook>");
+            string dir = Path.Combine(Path.GetTempPath(), "heros_xls_" + System.Guid.NewGuid().ToString("N"));
+            DirectoryInfo xlsDir = Directory.CreateDirectory(Path.Combine(dir, "xls"));
+
+            XLSWriter.SaveOnEditor(datas, new List<XmlDocument> { xls }, xlsDir, new AtomicFloat());
+            File.Delete(Path.Combine(xlsDir.FullName, "units.xml.bin"));
+            XLSLoader loader = new XLSLoader();
+            loader.LoadInRuntime(dir);
+            HerosUnitData d = new HerosUnitData();
+
+            // Scene 1 places wolf 2001 at level 1: only that row is kept.
+            Assert.True(loader.SetUnitProp(2001, 1, ref d));
+            Assert.Equal(900, d.HealthPoint);
+            Assert.Equal(90, d.NormalAttack);
+            Assert.False(loader.SetUnitProp(2001, 5, ref d));
+            Assert.False(loader.SetUnitProp(7777, 1, ref d));
             Directory.Delete(dir, true);
         }
 
