@@ -343,6 +343,34 @@ namespace CommonAI.Zone.Instance
             return true;
         }
 
+        /// <summary>
+        /// Back to the template's skills, unless the formula resets them itself (TryResetSkill
+        /// returns false then).
+        /// </summary>
+        public void ResetSkills()
+        {
+            if (Formula.TryResetSkill(this))
+            {
+                List<SkillTemplate> skills = new List<SkillTemplate>();
+                foreach (UnitInfo.SkillRef s in mInfo.Skills)
+                {
+                    skills.Add(Templates.getSkill(s.SkillID));
+                }
+                InitSkills(Templates.getSkill(mInfo.BaseSkillID.SkillID), skills.ToArray());
+            }
+        }
+
+        /// <summary>Starts a unit trigger on an event when the formula lets it (TryLaunchTrigger).</summary>
+        public bool LaunchTrigger(UnitTriggerTemplate trigger, UnitTriggers.BaseTriggerEvent evt, AttackSource source, InstanceUnit target)
+        {
+            if (!Formula.TryLaunchTrigger(this, trigger, evt, source))
+            {
+                return false;
+            }
+            Formula.OnTriggerStart(this, new TriggerState(trigger), target);
+            return true;
+        }
+
         /// <summary>Launches a spell at a target; the spell's hit goes through the formula.</summary>
         public bool LaunchSpell(int spellID, InstanceUnit target)
         {

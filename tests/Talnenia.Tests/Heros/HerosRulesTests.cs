@@ -157,15 +157,18 @@ namespace Talnenia.Tests.Heros
             Assert.Equal(150, p.SkillRatioPrecent);
             Assert.Equal(50, p.SkillAttack);
             Assert.Equal(1, u.BaseSkill.ID);
-            Assert.False(TemplateManager.Formula.TryResetSkill(u));
+            u.InitSkills(null);
+            u.ResetSkills();
+            Assert.NotNull(u.getSkill(10010));
         }
 
         [Fact]
         public void UnitWithoutCareerSkillsHasNothingToReset()
         {
-            InstanceUnit u = Hero();
+            InstanceUnit u = Hero(3);
 
             Assert.True(TemplateManager.Formula.TryResetSkill(u));
+            Assert.NotNull(u.getSkill(3));
         }
     }
 }
