@@ -7,7 +7,7 @@ using CommonAI.Zone;
 using HerosCommon.BattleMessage;
 using CommonAI.Zone.Helper;
 using Nav;
-using BattleTemplate.Templates;
+using static BattleTemplate;
 using NavEditor;
 
 public class ActorUnit : UnitCell

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using BattleTemplate;
+using static BattleTemplate;
 using CommonAI.Zone;
 using Talnenia.Net;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
 using CommonAI.Zone.Helper;
-using BattleTemplate;
 using HerosCommon.BattleMessage;
 using CommonAI.ZoneClient;
 

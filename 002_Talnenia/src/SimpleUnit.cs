@@ -3,7 +3,6 @@ using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
 using CommonAI.Zone.Helper;
-using BattleTemplate;
 using HerosCommon.BattleMessage;
 using CommonAI.ZoneClient;
 

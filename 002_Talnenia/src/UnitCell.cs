@@ -126,7 +126,7 @@ public class UnitCell : CellBase
         unit.OnSkillActionChanged += OnSkillActionChanged;
         if ((UnitObj as ZoneUnit).Info.BaseSkillID != null)
         {
-            ST = HerosCommon.BattleTemplate.Templates.Templates.getSkill(Info.BaseSkillID.SkillID);
+            ST = BattleTemplate.Templates.Templates.getSkill(Info.BaseSkillID.SkillID);
         }
     }
 
@@ -687,7 +687,7 @@ public class UnitCell : CellBase
 
     public virtual void OnLaunchBuff(UnitLaunchBuffEvent me)
     {
-        BuffTemplate bt = HerosCommon.BattleTemplate.Templates.Templates.getBuff(me.buffTemplateID);
+        BuffTemplate bt = BattleTemplate.Templates.Templates.getBuff(me.buffTemplateID);
         if (bt != null)
         {
             // Stops any earlier instance of the same buff first, so re-applying it does not stack
@@ -729,7 +729,7 @@ public class UnitCell : CellBase
 
     public virtual void OnStopBuff(UnitStopBuffEvent me)
     {
-        BuffTemplate bt = HerosCommon.BattleTemplate.Templates.Templates.getBuff(me.buffTemplateID);
+        BuffTemplate bt = BattleTemplate.Templates.Templates.getBuff(me.buffTemplateID);
         if (bt != null)
         {
             StopBuff(bt);

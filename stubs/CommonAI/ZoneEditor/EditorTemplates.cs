@@ -105,7 +105,19 @@ namespace CommonAI.Zone.ZoneEditor
             return Resource.LoadAllText(Resource.FormatPath(mDataRoot + "/" + name));
         }
 
-        /// <summary>The scene of that ID (a copy, so that a battle may change it), or null.</summary>
+        /// <summary>The skill template of the loaded templates, or null.</summary>
+        public SkillTemplate getSkill(int id)
+        {
+            return mTemplates.getSkill(id);
+        }
+
+        /// <summary>The buff template of the loaded templates, or null.</summary>
+        public BuffTemplate getBuff(int id)
+        {
+            return mTemplates.getBuff(id);
+        }
+
+        /// <summary>The scene of that ID, or null.</summary>
         public SceneData LoadScene(int sceneID)
         {
             return LoadScene(sceneID, false, false);
