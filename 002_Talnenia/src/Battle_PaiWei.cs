@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using CommonAI.Zone;
 using HerosCommon.Plugins;
 using Talnenia.Net;
 

@@ -6,7 +6,6 @@ using CommonAI;
 using HotWirter;
 using Exceler;
 using System.Collections.Generic;
-using ActionStatus = CommonAI.AI.Evirovment.AIEntity.ActionStatus;
 
 
 /// <summary>

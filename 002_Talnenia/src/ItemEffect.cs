@@ -1,5 +1,5 @@
 using Talnenia.Net;
-using CommonAI;
+using Zone = CommonAI.Zone;
 using UnityEngine;
 
 /// <summary>

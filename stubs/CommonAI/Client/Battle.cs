@@ -285,19 +285,20 @@ namespace CommonAIClient.Client
         public event BattleClientMessageHandler HandleMessage;
         public event BattleClientErrorHandler HandleError;
 
-        protected BattleClient(EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, object userData, string token)
+        protected BattleClient(EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, PlayerWillConnectRequestR2B request, string token)
             : base(templates.Templates)
         {
             mCodec = codec;
             mRoom = room;
             mToken = token;
-            UserData = userData;
+            Request = request;
         }
 
         public MessageFactoryGenerator Codec { get { return mCodec; } }
         public PlayerWillConnectResponseB2R Room { get { return mRoom; } }
         public string Token { get { return mToken; } }
-        public object UserData { get; private set; }
+        /// <summary>What the room service told the battle server about the player, if the client made it.</summary>
+        public PlayerWillConnectRequestR2B Request { get; private set; }
         public abstract bool IsConnected { get; }
         /// <summary>Round trip to the server in milliseconds (the time the connection took).</summary>
         public int CurrentPing { get; protected set; }
@@ -335,7 +336,7 @@ namespace CommonAIClient.Client
         {
             ClientEnterRoomRequestC2B req = new ClientEnterRoomRequestC2B();
             req.PlayerUUID = mRoom == null ? null : mRoom.PlayerUUID;
-            req.RoomID = mRoom == null || mRoom.Room == null ? null : mRoom.Room.RoomID;
+            req.RoomID = mRoom == null || mRoom.Room == null ? 0 : mRoom.Room.RoomID;
             req.Token = mToken;
             return req;
         }
@@ -430,8 +431,8 @@ namespace CommonAIClient.Client
         private NetSession mSession;
         private DateTime mOpenTime;
 
-        public BattleClientDirect(EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, object userData, string token)
-            : base(templates, codec, room, userData, token)
+        public BattleClientDirect(EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, PlayerWillConnectRequestR2B request, string token)
+            : base(templates, codec, room, request, token)
         {
         }
 
@@ -508,8 +509,8 @@ namespace CommonAIClient.Client
     {
         private readonly INetSession mSession;
 
-        public BattleClientProxy(INetSession session, EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, object userData, string token)
-            : base(templates, codec, room, userData, token)
+        public BattleClientProxy(INetSession session, EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, PlayerWillConnectRequestR2B request, string token)
+            : base(templates, codec, room, request, token)
         {
             mSession = session;
         }
@@ -619,18 +620,18 @@ namespace CommonAIClient.Client
     public partial class ClientEnterRoomRequestC2B : CommonAI.Zone.Action
     {
         public string PlayerUUID;
-        public string RoomID;
+        public int RoomID;
         public string Token;
         public override void WriteExternal(IOutputStream output)
         {
             output.PutUTF(PlayerUUID);
-            output.PutUTF(RoomID);
+            output.PutS32(RoomID);
             output.PutUTF(Token);
         }
         public override void ReadExternal(IInputStream input)
         {
             PlayerUUID = input.GetUTF();
-            RoomID = input.GetUTF();
+            RoomID = input.GetS32();
             Token = input.GetUTF();
         }
     }

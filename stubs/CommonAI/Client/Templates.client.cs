@@ -19,6 +19,17 @@ namespace CommonAI.Zone
         public int RebirthTimeMS = 5000;
     }
 
+    public partial class UnitActionData
+    {
+        public partial class KeyFrame
+        {
+            /// <summary>Effect played at this frame of the action.</summary>
+            public LaunchEffect Effect;
+            /// <summary>Spell launched at this frame of the action.</summary>
+            public LaunchSpell Spell;
+        }
+    }
+
     public partial class AddUnitEvent
     {
         /// <summary>The unit's full state when the zone runs in-process; not sent.</summary>

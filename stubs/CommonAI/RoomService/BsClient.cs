@@ -9,7 +9,7 @@ namespace RoomService.Net.BsClient
     /// <summary>Where a battle room can be reached.</summary>
     public partial class RoomInfo : IExternalizable
     {
-        public string RoomID;
+        public int RoomID;
         /// <summary>"host:port" the client connects to.</summary>
         public string ClientConnectString;
         /// <summary>Name of the transport the room speaks (e.g. tcp).</summary>
@@ -17,14 +17,14 @@ namespace RoomService.Net.BsClient
 
         public void WriteExternal(IOutputStream output)
         {
-            output.PutUTF(RoomID);
+            output.PutS32(RoomID);
             output.PutUTF(ClientConnectString);
             output.PutUTF(NetDriverString);
         }
 
         public void ReadExternal(IInputStream input)
         {
-            RoomID = input.GetUTF();
+            RoomID = input.GetS32();
             ClientConnectString = input.GetUTF();
             NetDriverString = input.GetUTF();
         }
@@ -35,18 +35,18 @@ namespace RoomService.Net.BsClient
     public partial class PlayerWillConnectRequestR2B : IMessage
     {
         public string PlayerUUID;
-        public string RoomID;
+        public int RoomID;
         public string Token;
         public int TokenValidTimeSec;
-        /// <summary>The player's game data for the battle.</summary>
-        public IExternalizable Data;
+        /// <summary>The player's unit for the battle.</summary>
+        public CommonAI.ZoneServer.CreateUnitInfoR2B Data;
 
         public int MessageID { get; set; }
 
         public void WriteExternal(IOutputStream output)
         {
             output.PutUTF(PlayerUUID);
-            output.PutUTF(RoomID);
+            output.PutS32(RoomID);
             output.PutUTF(Token);
             output.PutS32(TokenValidTimeSec);
             output.PutExt(Data);
@@ -55,10 +55,10 @@ namespace RoomService.Net.BsClient
         public void ReadExternal(IInputStream input)
         {
             PlayerUUID = input.GetUTF();
-            RoomID = input.GetUTF();
+            RoomID = input.GetS32();
             Token = input.GetUTF();
             TokenValidTimeSec = input.GetS32();
-            Data = input.GetExtAny() as IExternalizable;
+            Data = input.GetExtAny() as CommonAI.ZoneServer.CreateUnitInfoR2B;
         }
     }
 
