@@ -2,8 +2,6 @@ using System;
 using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonLang.IO;
-using CommonLang.Util;
-using CommonLang.Event;
 using CommonLang.Protocol;
 using HerosCommon.Plugins;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using CommonUI.Animation;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Node;
-using CommonUI.ObjectPool;
 using CommonUI.UI;
 using UnityEngine;
 using Talnenia.Net;
@@ -158,7 +156,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	public override void Init()
     {
 		Talnenia.Net.CharacterInitInfoNotify cIN = GameData.Instance.m_Data_CharacterInfo;
-		((UILabel)((UECompment)mRootCharacter).GetUI("Role_ZDLSZ")).Text = RoleDataManager.getInstance().GetCombatByType(0).ToString();
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("Role_ZDLSZ")).Text = RoleDataManager.getInstance().GetCombatByType(0).ToString();
 		this.AddDataListener();
 		this.RefreshCharacterInfo();
 		this.InitFashionInfo ();
@@ -491,9 +489,9 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	{
 		UELabel zdls = mRootCharacter.GetUI("Role_ZDLSZ") as UELabel;
 		mScoreHelper.SetScore(zdls, RoleDataManager.getInstance().GetCombatByType(0));
-		((UILabel)((UECompment)mRootCharacter).GetUI("Role_LVSZ")).Text = RoleDataManager.getInstance().characterInfo.lvl.ToString();
-		((UILabel)((UECompment)mRootCharacter).GetUI("ID")).Text = RoleDataManager.getInstance().characterInfo.name;
-		UILabel mLBVip = ((UECompment)mRootCharacter).GetUI("vipdj") as UELabel;
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("Role_LVSZ")).Text = RoleDataManager.getInstance().characterInfo.lvl.ToString();
+		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("ID")).Text = RoleDataManager.getInstance().characterInfo.name;
+		CommonUI.UI.UILabel mLBVip = ((UECompment)mRootCharacter).GetUI("vipdj") as UELabel;
 		mLBVip.Text = (int)RoleDataManager.getInstance().characterInfo.vipLvl + "";
 	}
 
@@ -502,7 +500,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		Talnenia.Net.CharacterEquipmentNotify eN = GameData.Instance.m_Data_Equip;
 		for (int i = 0; i < eN.equipDataList.Count; i++)
 		{
-			Talnenia.Net.ItemBaseNetData equip = eN.equipDataList[i];
+			ItemBaseNetData equip = eN.equipDataList[i];
 		}
 
 		foreach (ItemBase equipInfo in RoleDataManager.getInstance().GetEquipData().Values)

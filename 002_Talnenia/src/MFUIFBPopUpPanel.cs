@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Talnenia.Net;
-using CommonNetwork;
 using CommonUI.Action;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
+using CommonUI.Editor;
 
 /// <summary>
 /// Show FB info in mini fight station.
