@@ -26,5 +26,11 @@ namespace CommonAI.Zone.ZoneEditor
             }
             return ret;
         }
+
+        /// <summary>The file of an effect, or null.</summary>
+        private static string EffectName(LaunchEffect effect)
+        {
+            return effect == null ? null : effect.Name;
+        }
     }
 }

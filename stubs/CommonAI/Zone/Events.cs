@@ -136,7 +136,8 @@ namespace CommonAI.Zone
         public int hp;
         public bool isCritical;
         public bool isDead;
-        public string effect;
+        /// <summary>Effect the hit shows on the unit (helper aiclient: the client plays it).</summary>
+        public LaunchEffect effect;
         public UnitHitEvent()
         {
         }
@@ -154,7 +155,11 @@ namespace CommonAI.Zone
             output.PutS32(hp);
             output.PutBool(isCritical);
             output.PutBool(isDead);
-            output.PutUTF(effect);
+            output.PutBool(effect != null);
+            if (effect != null)
+            {
+                effect.WriteExternal(output);
+            }
         }
         public override void ReadExternal(IInputStream input)
         {
@@ -163,7 +168,12 @@ namespace CommonAI.Zone
             hp = input.GetS32();
             isCritical = input.GetBool();
             isDead = input.GetBool();
-            effect = input.GetUTF();
+            effect = null;
+            if (input.GetBool())
+            {
+                effect = new LaunchEffect();
+                effect.ReadExternal(input);
+            }
         }
     }
 

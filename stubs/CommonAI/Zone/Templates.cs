@@ -204,8 +204,9 @@ namespace CommonAI.Zone
         public int ID;
         public string Name;
         public string IconName;
-        public string BindingEffect;
-        public string OverlayBindingEffect;
+        public LaunchEffect BindingEffect;
+        /// <summary>Effects by overlay level (the client shows the one of the buff's level).</summary>
+        public List<LaunchEffect> OverlayBindingEffect;
         public string UnitFileName;
         public IBuffProperties Properties;
         public bool MakeStun;
@@ -240,6 +241,9 @@ namespace CommonAI.Zone
             Straight,
             Missile,
             Binding,
+            // Motions the client's effects know (helper aiclient).
+            FollowCaster,
+            LaunchToward,
         }
         public int ID;
         public string Name;
@@ -322,6 +326,28 @@ namespace CommonAI.Zone
             Neutral,
             Building,
             Item,
+            // Kinds the client's battle view tells apart (helper aiclient); the first four are
+            // other names of the values above.
+            PLAYER = Player,
+            MONSTER = Monster,
+            PET = Pet,
+            BUILDING = Building,
+            NPC = Item + 1,
+            PLAYER_HUMANKIND,
+            PLAYERPET,
+            ENEMYPLAYER,
+            UNIT,
+            UNIT_ROBOT,
+            ROBOT,
+            SOLDIER_CAR,
+            TOWER,
+            TREE,
+            DOOR,
+            FLAG,
+            MUSHROOM,
+            BULIDER,
+            SKILL_OBJECT,
+            TOUCHER,
         }
         public partial class SkillRef
         {
@@ -340,9 +366,9 @@ namespace CommonAI.Zone
         public float GuardRange = 5;
         public int SpawnTimeMS;
         public string FileName;
-        public string SpawnEffect;
-        public string DeadEffect;
-        public string RemovedEffect;
+        public LaunchEffect SpawnEffect;
+        public LaunchEffect DeadEffect;
+        public LaunchEffect RemovedEffect;
         public bool IsDynamic;
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();

@@ -139,7 +139,7 @@ namespace CommonAI.Zone.ZoneEditor
         public ICollection<string> SelectTemplates(UnitInfo unit)
         {
             HashSet<string> ret = new HashSet<string>();
-            foreach (string f in new string[] { unit.FileName, unit.SpawnEffect, unit.DeadEffect, unit.RemovedEffect })
+            foreach (string f in new string[] { unit.FileName, EffectName(unit.SpawnEffect), EffectName(unit.DeadEffect), EffectName(unit.RemovedEffect) })
             {
                 if (!string.IsNullOrEmpty(f))
                 {
