@@ -58,6 +58,11 @@ namespace CommonAI.ZoneClient
         public event ZoneLayerMessageHandler MessageReceived;
         public event ZoneLayerDecorationHandler DecorationChanged;
 
+        /// <summary>A layer without templates (it shows only what the events carry).</summary>
+        public ZoneLayer() : this(null)
+        {
+        }
+
         public ZoneLayer(TemplateManager templates)
         {
             mTemplates = templates;
@@ -70,8 +75,8 @@ namespace CommonAI.ZoneClient
         public SceneData Data { get { return mData; } }
         public bool IsInit { get { return mIsInit; } }
         public ZoneActor Actor { get { return mActor; } }
-        /// <summary>Zone time in milliseconds since the layer entered the scene.</summary>
-        public long ServerTimeMS { get; private set; }
+        /// <summary>Zone time in milliseconds since the layer entered the scene (the server may set it).</summary>
+        public long ServerTimeMS { get; set; }
         public ICollection<ZoneObject> Objects { get { return mObjects.Values; } }
 
         /// <summary>Sets the scene before the zone starts (a local battle knows it already).</summary>
