@@ -288,6 +288,7 @@ namespace CommonAIClient.Client
         protected BattleClient(EditorTemplates templates, MessageFactoryGenerator codec, PlayerWillConnectResponseB2R room, PlayerWillConnectRequestR2B request, string token)
             : base(templates.Templates)
         {
+            Layer.SceneLoader = templates.LoadScene;
             mCodec = codec;
             mRoom = room;
             mToken = token;

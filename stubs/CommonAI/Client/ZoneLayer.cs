@@ -72,6 +72,8 @@ namespace CommonAI.ZoneClient
         public Action<CommonAI.Zone.Action> ActionSender { get; set; }
 
         public TemplateManager Templates { get { return mTemplates; } }
+        /// <summary>Finds the scene a ClientEnterScene names, when the layer does not know it yet.</summary>
+        public Func<int, SceneData> SceneLoader { get; set; }
         public SceneData Data { get { return mData; } }
         public bool IsInit { get { return mIsInit; } }
         public ZoneActor Actor { get { return mActor; } }
@@ -232,9 +234,13 @@ namespace CommonAI.ZoneClient
             if (e is ClientEnterScene)
             {
                 ClientEnterScene enter = (ClientEnterScene)e;
-                if (mData == null && enter.Scene != null)
+                if (mData == null)
                 {
                     mData = enter.Scene;
+                }
+                if (mData == null && SceneLoader != null)
+                {
+                    mData = SceneLoader(enter.SceneID);
                 }
                 ServerTimeMS = 0;
                 mIsInit = true;
