@@ -6,6 +6,16 @@ using Talnenia.Net;
 /// </summary>
 public class RechargeRewardInfo : Parserable
 {
+    /// <summary>
+    /// The state byte: not reached yet, reached and waiting to be taken, taken.
+    /// </summary>
+    public enum RewardGotState
+    {
+        NotGot = 0,
+        CanGot = 1,
+        Got = 2,
+    }
+
     public int id;
     public byte state;
     public int[] itemId;

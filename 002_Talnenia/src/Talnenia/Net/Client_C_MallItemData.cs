@@ -10,6 +10,14 @@ namespace Talnenia.Net
     /// 
     public class MallItemData : Parserable
     {
+        /// <summary>
+        /// The limitType byte; 0 is an item without a purchase limit, 1 to 4 the limited kinds.
+        /// </summary>
+        public enum LimitType : byte
+        {
+            None = 0,
+        }
+
         public int itemid;
         public ItemBase itemSnap;
         public string itemIcon;
