@@ -123,14 +123,14 @@ public class GameSystem : MFMonoBehaviour
     /// </summary>
     /// <typeparam name="T"></typeparam>
     /// <returns></returns>
-    public static GameSystemBase GetGameSystem<T>()
+    public static T GetGameSystem<T>() where T : GameSystemBase
     {
         // The key matches the one StartSystem stores, so T must be a direct subclass of
         // GameSystemBase. An unknown type returns null, because the Hashtable indexer yields null
         // for a missing key.
         string type = typeof(T).ToString();
 
-        return (GameSystemBase)m_Instance.mSystemsHash[type];
+        return (T)m_Instance.mSystemsHash[type];
     }
     public static bool OpenGameSystem(UIData data, ref string errorcode)
     {

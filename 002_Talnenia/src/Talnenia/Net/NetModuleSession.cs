@@ -6,8 +6,6 @@ using CommonNetwork.Sockets;
 using CommonAI;
 using CommonAIClient.Client;
 using RoomService.Net.BsClient;
-using BattleData;
-using DataWork;
 using CommonLang.Net;
 using CommonLang.IO;
 

@@ -142,7 +142,7 @@ public class MFUIResReward : MFUIFormBase
 
     void OnBtn_Close(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 
     /// <summary>
@@ -152,7 +152,7 @@ public class MFUIResReward : MFUIFormBase
     void OnBtn_GetReward(DisplayNode sender)
     {
         GameSystem.GetGameSystem<ResSystem>().GetRewardRequest();
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 }
 
@@ -324,7 +324,7 @@ public class MFUIResUpdate : MFUIFormBase
 
     void OnBtn_Close(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 
     /// <summary>
@@ -333,7 +333,7 @@ public class MFUIResUpdate : MFUIFormBase
     /// </summary>
     void OnBtn_Update(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
         // A null mResPartCsv throws here, because the constructor accepts null.
         PlayerProfile.SaveResName(mResPartCsv.resPartName);
         ProjectSystem.UPDATE_DEFAULT_RESNAME = mResPartCsv.resPartName;
