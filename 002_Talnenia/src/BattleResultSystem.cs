@@ -211,7 +211,7 @@ using TALMERA;
 
                     // The money, pick counts and score block is present only on a win; a loss ends
                     // the record after the cards, so these fields keep their defaults.
-                    if (Result == BattleResultEnum.BattleResult.WIN)
+                    if (Result == BattleResultEnum.BattleResult.ShengLi)
                     {
                         NextMoney = fs.readInt();
                         CiShu_Mian = fs.readByte();
@@ -347,7 +347,7 @@ using TALMERA;
         /// </summary>
         public void RequestHuanResult(int linear, bool win)
         {
-            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.WIN : BattleResultEnum.BattleResult.LOSE;
+            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.ShengLi : BattleResultEnum.BattleResult.ShiBai;
             BRS_PVE_Request_Result request = new BRS_PVE_Request_Result();
             request.packageLinear = linear;
             request.Result = result;
@@ -370,7 +370,7 @@ using TALMERA;
 
         public void RequestResult(int linear, bool win)
         {
-            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.WIN : BattleResultEnum.BattleResult.LOSE;
+            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.ShengLi : BattleResultEnum.BattleResult.ShiBai;
             BRS_PVE_Request_Result request = new BRS_PVE_Request_Result();
             request.packageLinear = linear;
             // Type 2 carries only the result; the overload below uses type 3 and adds id and num
@@ -385,7 +385,7 @@ using TALMERA;
         /// </summary>
         public void RequestResult(int linear, bool win,int[] id,int[] num)
         {
-            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.WIN : BattleResultEnum.BattleResult.LOSE;
+            BattleResultEnum.BattleResult result = win ? BattleResultEnum.BattleResult.ShengLi : BattleResultEnum.BattleResult.ShiBai;
             BRS_PVE_Request_Result request = new BRS_PVE_Request_Result();
             request.packageLinear = linear;
             request.type = 3;

@@ -15,7 +15,7 @@ public class BookPowerRequest:Protocol
     {
         // The loading overlay is shown when the request is serialized; BookPowerSystem hides it
         // when reply 4419 or 4421 arrives.
-        MFUIAlertManager.ShowLoadings(isShowLoading : true, isShowBackkGround : false, timeOut : 10);
+        MFUIAlertManager.ShowLoadings(true, false, 10);
 
         FieldStream stream = new FieldStream();
         return stream.toBytes();

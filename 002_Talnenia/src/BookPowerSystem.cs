@@ -189,7 +189,7 @@ public class BookPowerSystem : GameSystemBase
                 {
                     isMini = true;
                 }
-                MFUIAlertManager.ShowLoadings(isShowLoading: false, isShowBackkGround: false, timeOut: 10);
+                MFUIAlertManager.ShowLoadings(false, false, 10);
                 break;
 
             case 4419:
@@ -201,7 +201,7 @@ public class BookPowerSystem : GameSystemBase
                 {
                     enterBpInfoHandle(resL);
                 }
-                MFUIAlertManager.ShowLoadings(isShowLoading: false, isShowBackkGround: false, timeOut: 10);
+                MFUIAlertManager.ShowLoadings(false, false, 10);
                 break;
         }
     }
