@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using CommonAI.Client;
-using CommonAI.Battle;
 using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;
-using CommonUI.Render.Texture;
-using CommonUI.Shader;
-using CommonUI.Container;
 using Engine;
 using Engine.Utility;
 using Common.ClientConfig;

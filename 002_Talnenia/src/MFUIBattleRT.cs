@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonNetwork;
 using CommonAI.ZoneClient;
 using CommonUI.Action;
 using CommonUI.Display;
@@ -164,7 +163,7 @@ public class MFUIBattleRT : MFUIFormBase
         ma.TargetX = x;
         ma.TargetY = cvs.Y;
         ma.Duration = 0.75f;
-        ma.TransitionsType = (int)TransitionsType.easeIn;
+        ma.TransitionsType = (int)CommonUI.Action.TransitionsType.easeIn;
         cvs.AddAction(ma);
     }
 

@@ -11,7 +11,6 @@ using CommonLang;
 using UnityEngine;
 
 
-using Debuger = UnityEngine.Debug;
 /// <summary>
 /// Countdown pop-up before a practice battle: ticks once per second from mWaitTime and closes
 /// itself when it reaches zero or when OK is pressed.
@@ -167,7 +166,7 @@ public class MFUILearnMatchPanel : MaskScreenUI
         showAction.ScaleX = 1.0f;
         showAction.ScaleY = 1.0f;
         showAction.Duration = 0.2f;
-        showAction.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        showAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         mRoot.AddAction(showAction);
     }
 
@@ -179,7 +178,7 @@ public class MFUILearnMatchPanel : MaskScreenUI
         showAction.ScaleX = 0.1f;
         showAction.ScaleY = 0.1f;
         showAction.Duration = 0.3f;
-        showAction.TransitionsType = TransitionsType.TT_QuinticEaseIn;
+        showAction.TransitionsType = (int)CommonUI.Action.TransitionsType.TT_QuinticEaseIn;
         // The panel is closed only after the shrink animation finishes, so it stays on screen
         // until then.
         showAction.ActionFinishCallBack = this.HideCallBack;

@@ -1,24 +1,10 @@
 using System.Collections.Generic;
 
 using CommonUI;
-using CommonUI.Animation;
-using CommonUI.Animation.Timeline;
-using CommonUI.Audio;
-using CommonUI.Base;
-using CommonUI.Editor.Event;
 using CommonUI.Editor.UI;
-using CommonUI.Font;
 using CommonUI.Gemo;
-using CommonUI.MoviePlay;
 using CommonUI.Node;
-using CommonUI.Objects;
-using CommonUI.Render;
-using CommonUI.Render.Batch;
-using CommonUI.Render.Unity;
-using CommonUI.ResManage;
-using CommonUI.Trajectory;
 using CommonUI.UI;
-using CommonUI.Utility;
 
 using Talnenia.Net;
 
@@ -375,7 +361,7 @@ public class MFUIMallMainPanel : MFUIFormBase
 			MFUIFashionTipsPanel item = panel as MFUIFashionTipsPanel;
 			item.SetRenewBtnShow(false);
 		}
-		if(data.itemSnap.getItemType() == (int)ITEM_TYPE.FASHION)
+		if(data.itemSnap.getItemType() == (int)ItemBase.ItemType.DRESS)
 		{
 			panel.SetType(MFItemInfoBase.PanelType.eBuyAndTryOn, OnBtnBuyClick, OnBtnTryOnClick);
 		}
