@@ -46,6 +46,7 @@ public class ProjectSystem : MonoBehaviour
         { "UPDATE_FILE_NAME", "/update.txt" },
         { "UPDATE_DEFAULT_RESNAME", "" },
         { "BATTLE_EDITOR_IP", "127.0.0.1:35000:60000" },
+        { "ART_PLACEHOLDERS", "1" },
     };
 
     /// <summary>Passport server (sign-in, register, server list, version check).</summary>
