@@ -51,7 +51,7 @@ public class BattleLuaManager : LuaManager,UETutoialSystem.ITutoialCommunicateIn
     }
 
     //请求播放剧情
-    public override void startStory(TemplateBase template)
+    public override void startStory(Assets.Scripts.Game.Story.Base.TemplateBase template)
     {
         if (luaScript == null)
         {

@@ -56,7 +56,7 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
     /// Only entries into the Stage scene are handled here; every other scene goes through the base
     /// class unchanged.
     /// </summary>
-    public override void HandlePrepareEnterScene(SceneManager sender, SceneManager.PrepareDone done)
+    public override void HandlePrepareEnterScene(SceneManager sender, PrepareDone done)
     {
         if (sender.EnteringScene == ESCENE.Stage)
         {
@@ -98,7 +98,7 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
     }
 
     //给unity调用的函数 玩家退出关卡
-    public override void HandlePrepareLeaveScene(SceneManager sender, SceneManager.PrepareDone done)
+    public override void HandlePrepareLeaveScene(SceneManager sender, PrepareDone done)
     {
         if (sender.LeavingScene == ESCENE.Stage)
         {

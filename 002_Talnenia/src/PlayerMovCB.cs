@@ -1,0 +1,4 @@
+/// <summary>
+/// Called when the logo movie has finished playing.
+/// </summary>
+public delegate void PlayerMovCB();
