@@ -7,8 +7,18 @@ public class PassportConstant
 {
     public const string publicKey = "65537";
 
-    public const string modulus =
+    /// <summary>
+    /// Modulus (decimal) of the passport's RSA key: the PASSPORT_MODULUS setting of ProjectSystem,
+    /// else the key written here.
+    /// </summary>
+    public static string modulus
+    {
+        get
+        {
+            return ProjectSystem.GetSetting("PASSPORT_MODULUS") ??
         "9446975077577915259011074484362631336959847878979744841824112327212841217175239862620933003732561807083079816738401533735419657074389096559127020850161131";
+        }
+    }
 
     public const string ClientRegion = "CHN";
 

@@ -52,7 +52,7 @@ public class TelveVoSDK : PCSDK
         form.AddField("username", this.UserName);
         // The password is sent only after encryption with the key given here. Login passes the
         // same key, so the two calls must change together.
-        form.AddField("password", LormeVelConstant.getRSAString(this.PassWord, "65537", "9446975077577915259011074484362631336959847878979744841824112327212841217175239862620933003732561807083079816738401533735419657074389096559127020850161131"));
+        form.AddField("password", LormeVelConstant.getRSAString(this.PassWord, PassportConstant.publicKey, PassportConstant.modulus));
 
         // An existing object with this name is reused, so a second helper can end up on it. Each
         // helper destroys the whole GameObject when it finishes.
@@ -126,7 +126,7 @@ public class TelveVoSDK : PCSDK
         WWWForm form = new WWWForm();
         form.AddField("username", this.UserName);
         // Uses the same encryption key as YHTRegister.
-        form.AddField("password", LormeVelConstant.getRSAString(this.PassWord, "65537", "9446975077577915259011074484362631336959847878979744841824112327212841217175239862620933003732561807083079816738401533735419657074389096559127020850161131"));
+        form.AddField("password", LormeVelConstant.getRSAString(this.PassWord, PassportConstant.publicKey, PassportConstant.modulus));
         form.AddField("appid", PassportConstant.APPID);
         form.AddField("mac", PlatformMgr.PluginGetUUID());
         form.AddField("type", string.Empty + (int)PassportConstant.REQUEST_TYPE.YHT_LOGIN);

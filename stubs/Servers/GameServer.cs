@@ -357,7 +357,7 @@ namespace Servers
                 Console.WriteLine("game: no paired response for " + f.Type + "; not answered");
                 return;
             }
-            string name = string.IsNullOrEmpty(row.Name) ? f.Type.ToString() : row.Name;
+            string name = string.IsNullOrEmpty(row.Name) ? f.Type.ToString() : row.Name.Split('/')[0];
             Send((ushort)row.Response, 1, new FieldWriter().Message(GameServer.MsgNotAvailable, name).ToBytes());
         }
     }

@@ -89,8 +89,8 @@ namespace Servers
         }
 
         /// <summary>
-        /// The first row whose name equals one of the names (case-insensitive), or whose name with
-        /// a Request/Response/Notify suffix does. Null when none.
+        /// The first row whose request or response class is one of the names, compared without a
+        /// Request/Response/Notify suffix and case. Null when none.
         /// </summary>
         public ProtocolRow Find(params string[] names)
         {
@@ -107,11 +107,22 @@ namespace Servers
             return null;
         }
 
+        /// <summary>
+        /// The name column holds "RequestClass/ResponseClass" (either side may be empty); a row
+        /// matches when either class has the name's stem.
+        /// </summary>
         private static bool Same(string rowName, string name)
         {
-            string a = Stem(rowName);
             string b = Stem(name);
-            return a.Length > 0 && string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+            foreach (string part in (rowName ?? string.Empty).Split('/'))
+            {
+                string a = Stem(part);
+                if (a.Length > 0 && string.Equals(a, b, StringComparison.OrdinalIgnoreCase))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         private static string Stem(string n)
