@@ -116,6 +116,11 @@ namespace UnityEngine
                     f.SetValue(dst, Remap(v, map));
                 }
             }
+            if (dst is Renderer)
+            {
+                // a copy shares the materials until it asks for its own (renderer.material)
+                ((Renderer)dst).m_Instanced = false;
+            }
             if (dst is MonoBehaviour)
             {
                 Engine.RegisterBehaviour((MonoBehaviour)dst);

@@ -21,13 +21,15 @@ namespace UnityEngine
         public Vector4 lightmapScaleOffset { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
+        internal bool m_Instanced;
+
         /// <summary>The first material, copied for this renderer on first use (as Unity does).</summary>
         public Material material
         {
             get
             {
-                if (m_Materials.Length == 0) return null;
-                return m_Materials[0];
+                InstanceMaterials();
+                return m_Materials.Length == 0 ? null : m_Materials[0];
             }
             set
             {
@@ -38,14 +40,38 @@ namespace UnityEngine
 
         public Material sharedMaterial
         {
-            get { return material; }
-            set { material = value; }
+            get { return m_Materials.Length == 0 ? null : m_Materials[0]; }
+            set
+            {
+                if (m_Materials.Length == 0) m_Materials = new Material[1];
+                m_Materials[0] = value;
+            }
         }
 
+        /// <summary>The materials, copied for this renderer on first use (as Unity does).</summary>
         public Material[] materials
         {
-            get { return m_Materials; }
-            set { m_Materials = value ?? new Material[0]; }
+            get
+            {
+                InstanceMaterials();
+                return (Material[])m_Materials.Clone();
+            }
+            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+        }
+
+        private void InstanceMaterials()
+        {
+            if (m_Instanced) return;
+            m_Instanced = true;
+            for (int i = 0; i < m_Materials.Length; i++)
+            {
+                if (m_Materials[i] != null)
+                {
+                    Material copy = new Material(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Materials[i] = copy;
+                }
+            }
         }
 
         public Material[] sharedMaterials
