@@ -8,9 +8,8 @@ namespace UnityEngine
     public static partial class Input
     {
         private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        private static int s_KeyFrame = -1;
+        private static readonly Dictionary<KeyCode, int> s_DownFrame = new Dictionary<KeyCode, int>();
+        private static readonly Dictionary<KeyCode, int> s_UpFrame = new Dictionary<KeyCode, int>();
 
         public static Vector3 mousePosition { get; set; }
         public static Vector3 acceleration { get; set; } = new Vector3(0f, 0f, -1f);
@@ -18,43 +17,47 @@ namespace UnityEngine
         public static int touchCount { get { return touches.Length; } }
         public static bool multiTouchEnabled { get; set; } = true;
         public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { Refresh(); return s_Down.Count > 0; } }
+        public static bool anyKeyDown
+        {
+            get
+            {
+                foreach (KeyValuePair<KeyCode, int> kv in s_DownFrame)
+                {
+                    if (kv.Value == Time.frameCount) return true;
+                }
+                return false;
+            }
+        }
+
         public static string inputString { get; set; } = "";
         public static Gyroscope gyro { get; } = new Gyroscope();
         public static DeviceOrientation deviceOrientation { get; set; }
 
         public static Touch GetTouch(int index) { return touches[index]; }
 
-        private static void Refresh()
-        {
-            if (s_KeyFrame != Time.frameCount)
-            {
-                s_Down.Clear();
-                s_Up.Clear();
-                s_KeyFrame = Time.frameCount;
-            }
-        }
-
-        /// <summary>Presses (true) or releases (false) a key for the code to see this frame.</summary>
+        /// <summary>
+        /// Presses (true) or releases (false) a key; GetKeyDown/GetKeyUp see it during the frame running now,
+        /// or during the next frame when called between frames.
+        /// </summary>
         public static void SetKey(KeyCode key, bool pressed)
         {
-            Refresh();
-            if (pressed && s_Held.Add(key)) s_Down.Add(key);
-            if (!pressed && s_Held.Remove(key)) s_Up.Add(key);
+            int frame = Engine.InFrame ? Time.frameCount : Time.frameCount + 1;
+            if (pressed && s_Held.Add(key)) s_DownFrame[key] = frame;
+            if (!pressed && s_Held.Remove(key)) s_UpFrame[key] = frame;
         }
 
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 
         public static bool GetKeyDown(KeyCode key)
         {
-            Refresh();
-            return s_Down.Contains(key);
+            int f;
+            return s_DownFrame.TryGetValue(key, out f) && f == Time.frameCount;
         }
 
         public static bool GetKeyUp(KeyCode key)
         {
-            Refresh();
-            return s_Up.Contains(key);
+            int f;
+            return s_UpFrame.TryGetValue(key, out f) && f == Time.frameCount;
         }
 
         public static bool GetKey(string name) { return false; }

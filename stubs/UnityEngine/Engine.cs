@@ -63,6 +63,22 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt seconds (real seconds; Time.timeScale scales game time).</summary>
         public static void RunFrame(float dt)
         {
+            InFrame = true;
+            try
+            {
+                RunFrameSteps(dt);
+            }
+            finally
+            {
+                InFrame = false;
+            }
+        }
+
+        /// <summary>True while RunFrame runs.</summary>
+        public static bool InFrame { get; private set; }
+
+        private static void RunFrameSteps(float dt)
+        {
             Time.Advance(dt);
             if (s_PendingLevel != null)
             {
