@@ -38,8 +38,8 @@ namespace CommonAI.ZoneClient
         public int ObjectID { get { return mObjectID; } }
         public string Name { get; internal set; }
         public float Z { get; internal set; }
-        /// <summary>Facing, in radians.</summary>
-        public float Direction { get; internal set; }
+        /// <summary>Facing, in radians (the view may turn an object it shows).</summary>
+        public float Direction { get; set; }
 
         /// <summary>Called by the layer for each event about this object.</summary>
         internal virtual void DoEvent(ObjectEvent e)
