@@ -11,9 +11,9 @@ namespace CommonAI.Zone.Instance
         private readonly List<ZoneTask> mTasks = new List<ZoneTask>();
 
         /// <summary>Names of the zone's variables, for a layer that shows this zone.</summary>
-        public ICollection<string> ListEnvironmentVars()
+        public string[] ListEnvironmentVars()
         {
-            return new List<string>(mEnvironment.Keys);
+            return new List<string>(mEnvironment.Keys).ToArray();
         }
 
         /// <summary>The first unit of that name, or null.</summary>

@@ -99,13 +99,13 @@ namespace CommonAI.ZoneClient
         }
 
         /// <summary>The zone's variables; a local battle reads them from its zone.</summary>
-        public ICollection<string> ListEnvironmentVars()
+        public string[] ListEnvironmentVars()
         {
             if (EnvironmentSource != null)
             {
                 return EnvironmentSource.ListEnvironmentVars();
             }
-            return mEnvironment.Keys;
+            return new List<string>(mEnvironment.Keys).ToArray();
         }
 
         public object GetEnvironmentVar(string key)

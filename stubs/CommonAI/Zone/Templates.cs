@@ -53,8 +53,15 @@ namespace CommonAI.Zone
         public int SpellID;
         public int Count = 1;
         public float Angle;
-        public int PType;
-        public int PosType;
+        /// <summary>Where the spells start (helper aiclient: the client's story units launch them).</summary>
+        public enum PosType : byte
+        {
+            /// <summary>At the launcher, flying toward its target.</summary>
+            PInGaming,
+            /// <summary>Straight ahead of the launcher, Count of them spread over Angle.</summary>
+            Direct,
+        }
+        public PosType PType;
         public object Clone()
         {
             return MemberwiseClone();
