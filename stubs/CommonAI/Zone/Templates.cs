@@ -53,8 +53,15 @@ namespace CommonAI.Zone
         public int SpellID;
         public int Count = 1;
         public float Angle;
-        public int PType;
-        public int PosType;
+        /// <summary>Where the spells start (helper aiclient: the client's story units launch them).</summary>
+        public enum PosType : byte
+        {
+            /// <summary>At the launcher, flying toward its target.</summary>
+            PInGaming,
+            /// <summary>Straight ahead of the launcher, Count of them spread over Angle.</summary>
+            Direct,
+        }
+        public PosType PType;
         public object Clone()
         {
             return MemberwiseClone();
@@ -218,13 +225,14 @@ namespace CommonAI.Zone
         public int HitIntervalMS;
         public byte MaxOverlay = 1;
         public UnitActionData.KeyFrame HitKeyFrame;
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Extra "key=value" entries (the client reads them with UnitAttri.UnitCellAttri).</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             BuffTemplate b = (BuffTemplate)MemberwiseClone();
             b.Properties = TemplateClone.Props(Properties);
             b.HitKeyFrame = TemplateClone.Props(HitKeyFrame);
-            b.Attributes = new HashMap<string, string>(Attributes);
+            b.Attributes = Attributes == null ? null : (string[])Attributes.Clone();
             return b;
         }
         public override string ToString()
@@ -373,14 +381,15 @@ namespace CommonAI.Zone
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();
         public List<InventoryItem> InventoryList = new List<InventoryItem>();
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Extra "key=value" entries (the client reads them with UnitAttri.UnitCellAttri).</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             UnitInfo u = (UnitInfo)MemberwiseClone();
             u.Properties = TemplateClone.Props(Properties);
             u.InventoryList = TemplateClone.List(InventoryList);
             u.Skills = new List<SkillRef>(Skills);
-            u.Attributes = new HashMap<string, string>(Attributes);
+            u.Attributes = Attributes == null ? null : (string[])Attributes.Clone();
             return u;
         }
         public override string ToString()
