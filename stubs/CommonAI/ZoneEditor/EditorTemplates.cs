@@ -27,6 +27,7 @@ using System.Reflection;
 using System.Xml;
 using CommonLang;
 using CommonLang.IO;
+using CommonLang.Protocol;
 using CommonAI.Zone.Instance;
 
 namespace CommonAI.Zone.ZoneEditor
@@ -104,7 +105,19 @@ namespace CommonAI.Zone.ZoneEditor
             return Resource.LoadAllText(Resource.FormatPath(mDataRoot + "/" + name));
         }
 
-        /// <summary>The scene of that ID (a copy, so that a battle may change it), or null.</summary>
+        /// <summary>The skill template of the loaded templates, or null.</summary>
+        public SkillTemplate getSkill(int id)
+        {
+            return mTemplates.getSkill(id);
+        }
+
+        /// <summary>The buff template of the loaded templates, or null.</summary>
+        public BuffTemplate getBuff(int id)
+        {
+            return mTemplates.getBuff(id);
+        }
+
+        /// <summary>The scene of that ID, or null.</summary>
         public SceneData LoadScene(int sceneID)
         {
             return LoadScene(sceneID, false, false);
@@ -139,7 +152,7 @@ namespace CommonAI.Zone.ZoneEditor
         public ICollection<string> SelectTemplates(UnitInfo unit)
         {
             HashSet<string> ret = new HashSet<string>();
-            foreach (string f in new string[] { unit.FileName, unit.SpawnEffect, unit.DeadEffect, unit.RemovedEffect })
+            foreach (string f in new string[] { unit.FileName, EffectName(unit.SpawnEffect), EffectName(unit.DeadEffect), EffectName(unit.RemovedEffect) })
             {
                 if (!string.IsNullOrEmpty(f))
                 {
