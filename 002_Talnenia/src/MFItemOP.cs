@@ -468,19 +468,19 @@ public class MFPlayerMenu
 			break;
 		case (byte)kMenuType.kAddFriend:
 			FriendsSystem friendSys = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
-			friendSys.RequestAddFriendOrBlackById((byte)FriendType.FT_FRIEND, mRoleId);
+			friendSys.RequestAddFriendOrBlackById((byte)FRIEND_TYPE.kFriend, mRoleId);
 			break;
 		case (byte)kMenuType.kRemFriend:
 			FriendsSystem friendSys1 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
-			friendSys1.RequestRemoveFriendOrBlack((int)FriendType.FT_FRIEND, mRoleId);
+			friendSys1.RequestRemoveFriendOrBlack((int)FRIEND_TYPE.kFriend, mRoleId);
 			break;
 		case (byte)kMenuType.kAddBlack:
 			FriendsSystem friendSys2 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
-			friendSys2.RequestAddFriendOrBlackById((byte)FriendType.FT_BLACKLIST, mRoleId);
+			friendSys2.RequestAddFriendOrBlackById((byte)FRIEND_TYPE.kBlackList, mRoleId);
 			break;
 		case (byte)kMenuType.kRemBlack:
 			FriendsSystem friendSys3 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
-			friendSys3.RequestRemoveFriendOrBlack((int)FriendType.FT_BLACKLIST, mRoleId);
+			friendSys3.RequestRemoveFriendOrBlack((int)FRIEND_TYPE.kBlackList, mRoleId);
 			break;
 		case (byte)kMenuType.kReplaceRank:
 			string cost = ItemManager.getInstance.gameConfigMap.getValue("guildLeaderReplaceCost", "gameConfigMap").gameConfigValue;

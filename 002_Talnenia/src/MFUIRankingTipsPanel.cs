@@ -39,7 +39,7 @@ public class MFUIRankingTipsPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return (uint)UIID.HintPanel;
+        return MFUIConstant.UI_ID_RankingTisp;
     }
 
     public override void Dispose()

@@ -125,7 +125,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
     }
     public override uint GetID()
     {
-        return (uint)(PanelIdEnum.ReplicaList);
+        return MFUIConstant.UI_ID_ReplicaListPanel;
     }
 
     public override void Dispose()
@@ -658,7 +658,7 @@ public class MFUIReplicaMatchPanel : MaskScreenUI
     }
     public override uint GetID()
     {
-        return (uint)(PanelIdEnum.ReplicaMatch);
+        return MFUIConstant.UI_ID_ReplicaMatchSuccessPanel;
     }
 
     public override bool IsFullScreen()

@@ -336,7 +336,7 @@ public class MFUISocialPanel:MFUIFormBase
     public void SetWriteMail(string str)
     {
         MFUIWriteMailPanel writeMsg =
-            new MFUIWriteMailPanel((int)WriteMailType.COMMON);
+            new MFUIWriteMailPanel();
         mRoot.AddChild(writeMsg);
         writeMsg.SetMailInfo(str);
     }
