@@ -6,6 +6,7 @@ using LuaInterface;
 using System;
 using System.Text;
 using Assets.Scripts.Game.BattleGuide.Impl;
+using Assets.Scripts.Game.Story.Base;
 
 
 /// <summary>

@@ -1,7 +1,7 @@
 /// <summary>
 /// Base story step; a step counts as done once setComplete sets isEnded.
 /// </summary>
-public class StoryAction
+public class StoryAction : Assets.Scripts.Game.Story.Base.IAction
 {
     internal BattleStory mStory;
     internal bool isEnded = false;

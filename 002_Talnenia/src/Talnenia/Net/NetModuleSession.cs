@@ -5,8 +5,6 @@ using CommonNetwork.Net;
 using CommonAI;
 using CommonAIClient.Client;
 using RoomService.Net.BsClient;
-using BattleData;
-using DataWork;
 using CommonLang.Net;
 using CommonLang.IO;
 
