@@ -6,7 +6,6 @@ using LuaInterface;
 using System;
 using System.Text;
 using Assets.Scripts.Game.BattleGuide.Impl;
-using Assets.Scripts.Game.Story.Base;
 
 
 /// <summary>
@@ -52,7 +51,7 @@ public class BattleLuaManager : LuaManager,UETutoialSystem.ITutoialCommunicateIn
     }
 
     //请求播放剧情
-    public override void startStory(TemplateBase template)
+    public override void startStory(Assets.Scripts.Game.Story.Base.TemplateBase template)
     {
         if (luaScript == null)
         {

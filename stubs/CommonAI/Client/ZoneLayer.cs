@@ -58,6 +58,11 @@ namespace CommonAI.ZoneClient
         public event ZoneLayerMessageHandler MessageReceived;
         public event ZoneLayerDecorationHandler DecorationChanged;
 
+        /// <summary>A layer without templates (it shows only what the events carry).</summary>
+        public ZoneLayer() : this(null)
+        {
+        }
+
         public ZoneLayer(TemplateManager templates)
         {
             mTemplates = templates;
@@ -67,11 +72,13 @@ namespace CommonAI.ZoneClient
         public Action<CommonAI.Zone.Action> ActionSender { get; set; }
 
         public TemplateManager Templates { get { return mTemplates; } }
+        /// <summary>Finds the scene a ClientEnterScene names, when the layer does not know it yet.</summary>
+        public Func<int, SceneData> SceneLoader { get; set; }
         public SceneData Data { get { return mData; } }
         public bool IsInit { get { return mIsInit; } }
         public ZoneActor Actor { get { return mActor; } }
-        /// <summary>Zone time in milliseconds since the layer entered the scene.</summary>
-        public long ServerTimeMS { get; private set; }
+        /// <summary>Zone time in milliseconds since the layer entered the scene (the server may set it).</summary>
+        public long ServerTimeMS { get; set; }
         public ICollection<ZoneObject> Objects { get { return mObjects.Values; } }
 
         /// <summary>Sets the scene before the zone starts (a local battle knows it already).</summary>
@@ -227,9 +234,13 @@ namespace CommonAI.ZoneClient
             if (e is ClientEnterScene)
             {
                 ClientEnterScene enter = (ClientEnterScene)e;
-                if (mData == null && enter.Scene != null)
+                if (mData == null)
                 {
                     mData = enter.Scene;
+                }
+                if (mData == null && SceneLoader != null)
+                {
+                    mData = SceneLoader(enter.SceneID);
                 }
                 ServerTimeMS = 0;
                 mIsInit = true;

@@ -143,7 +143,7 @@ public class MFUIResReward : MFUIFormBase
 
     void OnBtn_Close(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class MFUIResReward : MFUIFormBase
     void OnBtn_GetReward(DisplayNode sender)
     {
         GameSystem.GetGameSystem<ResSystem>().GetRewardRequest();
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 }
 
@@ -325,7 +325,7 @@ public class MFUIResUpdate : MFUIFormBase
 
     void OnBtn_Close(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
     }
 
     /// <summary>
@@ -334,7 +334,7 @@ public class MFUIResUpdate : MFUIFormBase
     /// </summary>
     void OnBtn_Update(DisplayNode sender)
     {
-        MFUISystem.UIStage.LayerRemoveChild(this);
+        MFUISystem.UIStage.LayerRemoveChild(this, true);
         // A null mResPartCsv throws here, because the constructor accepts null.
         PlayerProfile.SaveResName(mResPartCsv.resPartName);
         ProjectSystem.UPDATE_DEFAULT_RESNAME = mResPartCsv.resPartName;
