@@ -114,6 +114,28 @@ namespace Talnenia.Tests.Heros
         }
 
         [Fact]
+        public void HarvestTalentRaisesTheLastStrikeOfTheSwordCombo()
+        {
+            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            {
+                d.CareerSkillInfo = new HerosUnitSkillInfo();
+                d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_ZJS_KJ;
+                GameSkill gs = new GameSkill();
+                gs.SkillCatgoryID = Skill_ZJS_NormalAttack.CT_ZJS_KJ_被_死亡收割_;
+                gs.Level = 2;
+                d.CareerSkillInfo.UnitSkills.Add(gs);
+            }), 0);
+
+            SkillTemplate combo = hero.BaseSkill.Data;
+
+            // Template ratio 150 of the 4th action, skill.csv 30201010 level 2: +40.
+            Assert.Equal(302010000, combo.ID);
+            Assert.Equal(190f, (combo.ActionQueue[3].KeyFrames[0].Attack.Properties as HerosAttackProperties).AttackRatioPrecent);
+            Assert.Equal(100f, (combo.ActionQueue[0].KeyFrames[0].Attack.Properties as HerosAttackProperties).AttackRatioPrecent);
+            Assert.Equal(150f, (HerosBattle.Templates.Templates.getSkill(302010000).ActionQueue[3].KeyFrames[0].Attack.Properties as HerosAttackProperties).AttackRatioPrecent);
+        }
+
+        [Fact]
         public void TalentWithoutATableRowIsLoggedAndSkipped()
         {
             InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(1002, d =>
