@@ -17,8 +17,8 @@ namespace CommonUI.UI
         }
 
         public UICanvas(string name)
-            : base(name)
         {
+            Name = name;
         }
     }
 
@@ -111,6 +111,16 @@ namespace CommonUI.UI
             {
                 onFinish(this);
             }
+        }
+
+        /// <summary>Plays the named animation of the layout's sprite (not drawn); ends at once like PlayAnimate(index, ...).</summary>
+        public void PlayAnimate(string name, int loop, PlayAnimationCallBack onFinish = null)
+        {
+            if (mUILayout != null)
+            {
+                mUILayout.PlayAnimate(name);
+            }
+            PlayAnimate(0, loop, onFinish);
         }
 
         public void StopAnimate(bool reset = false)
