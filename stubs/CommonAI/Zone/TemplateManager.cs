@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using CommonLang;
 using CommonLang.IO;
-using CommonLang.Protocol;
 using CommonLang.Log;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.Instance.Formula;

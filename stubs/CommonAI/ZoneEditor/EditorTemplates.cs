@@ -27,7 +27,6 @@ using System.Reflection;
 using System.Xml;
 using CommonLang;
 using CommonLang.IO;
-using CommonLang.Protocol;
 using CommonAI.Zone.Instance;
 
 namespace CommonAI.Zone.ZoneEditor

@@ -4,7 +4,6 @@ using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.ZoneEditor;
 using CommonLang.IO;
-using CommonLang.Protocol;
 using HerosCommon.Plugins;
 using Xunit;
 
