@@ -48,13 +48,19 @@ namespace CommonAI.Zone
         }
     }
 
+    /// <summary>A spell launched by a key frame: how many, in what fan angle, from where.</summary>
     public partial class LaunchSpell : ICloneable
     {
+        /// <summary>Where the spell starts: from the launcher during play, or at once as a fan.</summary>
+        public enum PosType : byte
+        {
+            PInGaming,
+            Direct,
+        }
         public int SpellID;
         public int Count = 1;
         public float Angle;
-        public int PType;
-        public int PosType;
+        public PosType PType = PosType.PInGaming;
         public object Clone()
         {
             return MemberwiseClone();
