@@ -3,45 +3,36 @@ using System.Collections.Generic;
 using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.ZoneEditor;
-using CommonLang.IO;
 using HerosCommon.Plugins;
 using Xunit;
 
 namespace Talnenia.Tests.Heros
 {
     /// <summary>
-    /// The battle as the host starts it, once per process (the plug-in keeps its tables in static
-    /// fields): the factory is set, the message types are registered, the templates of the shipped
-    /// data folder are loaded (which hands the folder to the plug-in).
+    /// The battle as the client starts it, once per process (the plug-in keeps its tables in
+    /// static fields): BattleTemplate.LoadTemplates sets the factory, registers the message types
+    /// and loads the templates of the data folder, which hands the folder to the plug-in.
     /// </summary>
     public static class HerosBattle
     {
-        private static EditorTemplates s_templates;
-        private static readonly object s_lock = new object();
-
         /// <summary>
         /// The data root the client passes (BundlePath.PathXML); Resource finds it under
         /// 002_Talnenia/Assets/StreamingAssets.
         /// </summary>
-        public const string DataRoot = "/GameEditor/data";
+        public static string DataRoot
+        {
+            get { return BundlePath.PathXML; }
+        }
 
         public static EditorTemplates Templates
         {
             get
             {
-                lock (s_lock)
+                if (BattleTemplate.Templates == null)
                 {
-                    if (s_templates == null)
-                    {
-                        TemplateManager.setFactory(new HerosZoneFactory());
-                        MessageFactoryGenerator codec = new MessageFactoryGenerator();
-                        codec.RegistAssembly(AppDomain.CurrentDomain.GetAssemblies());
-                        EditorTemplates t = new EditorTemplates(DataRoot, codec, false);
-                        t.LoadAllTemplates();
-                        s_templates = t;
-                    }
-                    return s_templates;
+                    BattleTemplate.LoadTemplates(BundlePath.PathXML);
                 }
+                return BattleTemplate.Templates;
             }
         }
 
