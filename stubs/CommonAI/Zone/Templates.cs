@@ -224,13 +224,14 @@ namespace CommonAI.Zone
         public int HitIntervalMS;
         public byte MaxOverlay = 1;
         public UnitActionData.KeyFrame HitKeyFrame;
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Game attributes as "key=value" entries.</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             BuffTemplate b = (BuffTemplate)MemberwiseClone();
             b.Properties = TemplateClone.Props(Properties);
             b.HitKeyFrame = TemplateClone.Props(HitKeyFrame);
-            b.Attributes = new HashMap<string, string>(Attributes);
+            b.Attributes = (string[])Attributes.Clone();
             return b;
         }
         public override string ToString()
@@ -379,14 +380,15 @@ namespace CommonAI.Zone
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();
         public List<InventoryItem> InventoryList = new List<InventoryItem>();
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Game attributes as "key=value" entries.</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             UnitInfo u = (UnitInfo)MemberwiseClone();
             u.Properties = TemplateClone.Props(Properties);
             u.InventoryList = TemplateClone.List(InventoryList);
             u.Skills = new List<SkillRef>(Skills);
-            u.Attributes = new HashMap<string, string>(Attributes);
+            u.Attributes = (string[])Attributes.Clone();
             return u;
         }
         public override string ToString()

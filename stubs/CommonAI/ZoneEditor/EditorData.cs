@@ -18,7 +18,8 @@ namespace CommonAI.Zone.ZoneEditor
         public int DefaultUnitLevel;
         public float ClientSyncRange = 20;
         public ISceneProperties Properties;
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Game attributes as "key=value" entries.</summary>
+        public string[] Attributes = new string[0];
         public List<RegionData> Regions = new List<RegionData>();
         public List<UnitData> Units = new List<UnitData>();
         public List<EventTrigger> Events = new List<EventTrigger>();

@@ -9,7 +9,8 @@
 //   <root>/triggers.xml  <triggers> <trigger .../> ...</triggers>
 //   <root>/scenes.xml    <scenes>   <scene ID=".." DefaultUnitLevel=".." .../> ...</scenes>
 // Each element fills one object by reflection on its public fields/properties:
-//   - an attribute sets a field of a plain type (number, bool, string, enum, comma list of numbers);
+//   - an attribute sets a field of a plain type (number, bool, string, enum, comma list of them, e.g.
+//     Attributes="type=1,show=1" for a string[] of "key=value" entries);
 //   - a child element named like a field fills that field: a class field gets a new object read
 //     from the child; a List<T> field gets one entry per grand-child element (a plain T is read
 //     from the grand-child's "value" attribute); a HashMap<string,string> field takes the child's
