@@ -48,20 +48,19 @@ namespace CommonAI.Zone
         }
     }
 
+    /// <summary>A spell launched by a key frame: how many, in what fan angle, from where.</summary>
     public partial class LaunchSpell : ICloneable
     {
+        /// <summary>Where the spell starts: from the launcher during play, or at once as a fan.</summary>
+        public enum PosType : byte
+        {
+            PInGaming,
+            Direct,
+        }
         public int SpellID;
         public int Count = 1;
         public float Angle;
-        /// <summary>Where the spells start (helper aiclient: the client's story units launch them).</summary>
-        public enum PosType : byte
-        {
-            /// <summary>At the launcher, flying toward its target.</summary>
-            PInGaming,
-            /// <summary>Straight ahead of the launcher, Count of them spread over Angle.</summary>
-            Direct,
-        }
-        public PosType PType;
+        public PosType PType = PosType.PInGaming;
         public object Clone()
         {
             return MemberwiseClone();
@@ -225,14 +224,14 @@ namespace CommonAI.Zone
         public int HitIntervalMS;
         public byte MaxOverlay = 1;
         public UnitActionData.KeyFrame HitKeyFrame;
-        /// <summary>Extra "key=value" entries (the client reads them with UnitAttri.UnitCellAttri).</summary>
+        /// <summary>Game attributes as "key=value" entries.</summary>
         public string[] Attributes = new string[0];
         public object Clone()
         {
             BuffTemplate b = (BuffTemplate)MemberwiseClone();
             b.Properties = TemplateClone.Props(Properties);
             b.HitKeyFrame = TemplateClone.Props(HitKeyFrame);
-            b.Attributes = Attributes == null ? null : (string[])Attributes.Clone();
+            b.Attributes = (string[])Attributes.Clone();
             return b;
         }
         public override string ToString()
@@ -381,7 +380,7 @@ namespace CommonAI.Zone
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();
         public List<InventoryItem> InventoryList = new List<InventoryItem>();
-        /// <summary>Extra "key=value" entries (the client reads them with UnitAttri.UnitCellAttri).</summary>
+        /// <summary>Game attributes as "key=value" entries.</summary>
         public string[] Attributes = new string[0];
         public object Clone()
         {
@@ -389,7 +388,7 @@ namespace CommonAI.Zone
             u.Properties = TemplateClone.Props(Properties);
             u.InventoryList = TemplateClone.List(InventoryList);
             u.Skills = new List<SkillRef>(Skills);
-            u.Attributes = Attributes == null ? null : (string[])Attributes.Clone();
+            u.Attributes = (string[])Attributes.Clone();
             return u;
         }
         public override string ToString()

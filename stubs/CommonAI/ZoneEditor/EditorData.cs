@@ -18,7 +18,7 @@ namespace CommonAI.Zone.ZoneEditor
         public int DefaultUnitLevel;
         public float ClientSyncRange = 20;
         public ISceneProperties Properties;
-        /// <summary>Extra "key=value" entries (the client reads them with UnitAttri.UnitCellAttri).</summary>
+        /// <summary>Game attributes as "key=value" entries.</summary>
         public string[] Attributes = new string[0];
         public List<RegionData> Regions = new List<RegionData>();
         public List<UnitData> Units = new List<UnitData>();
