@@ -48,7 +48,9 @@ namespace Talnenia.Tests
                 checkedCount++;
                 Assert.True(pairs.ContainsKey(c.Value) || requestOnly.Contains(c.Value), c.Key + " 0x" + c.Value.ToString("X") + " is not in Data/protocol");
                 ushort responseId;
-                if (ids.TryGetValue(c.Key.Substring(0, c.Key.Length - "Request".Length) + "Response", out responseId))
+                // A response class that returns 0 is never built by the factory; its reply comes
+                // under another class.
+                if (ids.TryGetValue(c.Key.Substring(0, c.Key.Length - "Request".Length) + "Response", out responseId) && responseId != 0)
                 {
                     Assert.Equal(responseId, pairs[c.Value]);
                 }
