@@ -415,7 +415,7 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
         if (RegionAPI.IsRegion())
         {
             MFUISystem.UIStage.LayerAddChild(new LevelUpTips(), UILayer.Tip);
-            HerosPrompt.Prompt(new Talnenia.Net.Message(60300166));
+            HerosPrompt.Prompt(new Talnenia.Net.Message(60300166, null));
         }
         else
         {
@@ -512,7 +512,7 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
         if (playEffect == true)
         {
             MFUISystem.UIStage.LayerAddChild(new LevelUpTips(), UILayer.Tip);
-            HerosPrompt.Prompt(new Talnenia.Net.Message(60300166));
+            HerosPrompt.Prompt(new Talnenia.Net.Message(60300166, null));
             playEffect = false;
         }
         if (isRegion == true&&ability!=null)

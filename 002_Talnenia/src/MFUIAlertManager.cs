@@ -365,7 +365,7 @@ public class MFUIAlertManager
             }
         }
     }
-    public static void ShowLoadings(bool flag, bool showImmediately = false,float waitTime = 10,MFUILoadingTimesUp callBack=null)
+    public static void ShowLoadings(bool flag = true, bool showImmediately = false,float waitTime = 10,MFUILoadingTimesUp callBack=null)
     {        
         if (mLoading == null)
         {
