@@ -978,7 +978,7 @@ public class ActorUnit : UnitCell
 			mCameraLook.Init(Root.transform, Camera.main.gameObject);
             // Layer 9 and ground layer 13 are what the camera and mesh-move components expect.
             Root.layer = 9;
-            MeshMoveMono mmm = Root.AddComponent<MeshMoveMono>();
+            MoveMesh mmm = Root.AddComponent<MoveMesh>();
             mmm.groundLayers = 1 << 13;
 		}
 	}
