@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using CommonAI.Zone.Unit;
+using CommonAI.Zone;
 using HerosCommon.Plugins;
 using Talnenia.Net;
 

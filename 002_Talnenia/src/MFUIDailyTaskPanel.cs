@@ -14,7 +14,7 @@ using System.Collections.Generic;
 /// Daily task panel. It registers itself as a task listener (ITask) and is also the comparer used
 /// to sort the task list.
 /// </summary>
-public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, CommonUI.Event.ITask
+public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, ITask
 {
     //每日任务面板
     private const string ClassTag = "MFUIDailyTaskPanel | ";
@@ -54,7 +54,7 @@ public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, CommonUI.Ev
 
     private void LoadFile()
     {
-        mRoot = HeroUIEditor.HeroUIEditor.HInstance.CreateFromFile(FILEPATH) as UERoot;
+        mRoot = HeroUIEditor.HInstance.CreateFromFile(FILEPATH) as UERoot;
         // The root sits at the panel centre. FindCompment then shifts the canvas back by half its
         // size, so the canvas is centred on the root; a 600-wide canvas gets X = -300.
         mRoot.X = Bounds.width * 0.5f;

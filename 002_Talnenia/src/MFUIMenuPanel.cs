@@ -7,11 +7,9 @@ using CommonUI.Layout;
 using CommonUI.Display;
 using CommonUI.Gemo;
 using CommonUI.Events;
-using CommonUI.Res;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using MFHeroLang;
-using CommonNetwork;
 using MFSystem;
 
 /// <summary>

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
-using CommonAI.Zone.UnitInfo;
 using CommonAI.Zone.Helper;
-using BattleTemplate;
 using HerosCommon.BattleMessage;
 using CommonAI.ZoneClient;
 

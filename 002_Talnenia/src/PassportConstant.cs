@@ -7,8 +7,18 @@ public class PassportConstant
 {
     public const string publicKey = "65537";
 
-    public const string modulus =
+    /// <summary>
+    /// Modulus (decimal) of the passport's RSA key: the PASSPORT_MODULUS setting of ProjectSystem,
+    /// else the key written here.
+    /// </summary>
+    public static string modulus
+    {
+        get
+        {
+            return ProjectSystem.GetSetting("PASSPORT_MODULUS") ??
         "9446975077577915259011074484362631336959847878979744841824112327212841217175239862620933003732561807083079816738401533735419657074389096559127020850161131";
+        }
+    }
 
     public const string ClientRegion = "CHN";
 
@@ -55,6 +65,17 @@ public class PassportConstant
 
     // 解绑手机
     public const int MSG_ID_PhoneUnbind = 25;
+
+    /// <summary>
+    /// Values of the passport form field "type": the request ids above.
+    /// </summary>
+    public enum REQUEST_TYPE
+    {
+        YHT_REG_MOBILE = MSG_ID_Rigister,
+        YHT_LOGIN = MSG_ID_Login,
+        YHT_SERVERLIST = MSG_ID_GetServerList,
+        YHT_DOWNLOADLIST = MSG_ID_VersionVerify,
+    }
 
     public static string CHANNEL_ID = "0";
     public static string VERSION_ID = "1400";

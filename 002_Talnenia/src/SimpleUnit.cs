@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using BattleRes;
 using CommonAI.Zone;
-using CommonAI.Zone.UnitInfo;
 using CommonAI.Zone.Helper;
-using BattleTemplate;
 using HerosCommon.BattleMessage;
 using CommonAI.ZoneClient;
 

@@ -4,11 +4,12 @@ using Talnenia.Net;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 
-using RichTextHtml;
+using static RichTextHtml;
 
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using CommonUI.UI;
 using Application = UnityEngine.Application;
 using Debug = UnityEngine.Debug;
 using Vector3 = UnityEngine.Vector3;

@@ -2,12 +2,9 @@ using System;
 using System.IO;
 using CommonLang.Protocol;
 using CommonNetwork.Net;
-using CommonNetwork.Sockets;
 using CommonAI;
 using CommonAIClient.Client;
 using RoomService.Net.BsClient;
-using BattleData;
-using DataWork;
 using CommonLang.Net;
 using CommonLang.IO;
 

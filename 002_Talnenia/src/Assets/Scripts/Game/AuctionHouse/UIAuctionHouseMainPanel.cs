@@ -9,6 +9,7 @@ namespace Assets.Scripts.Game.AuctionHouse
     using Game.Guild.Overview;
     using System;
     using System.Collections.Generic;
+using CommonUI.Editor;
 
     /// <summary>
     /// Auction house main screen. It holds the three tab pages and the currency header, and
@@ -34,7 +35,7 @@ namespace Assets.Scripts.Game.AuctionHouse
         {
             this.rootPanel = root;
             string[] textArray1 = new string[] { "/ui_edit/xml/paimaihang/UI_auctionmain.gui.xml" };
-            this.mRoot = UIEditor.Instance.CreateFromFile(textArray1) as UERoot;
+            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(textArray1)) as UERoot;
             base.AddChild(this.mRoot);
             this.FindCompment();
             this.Init();
