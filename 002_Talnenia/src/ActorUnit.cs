@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using CommonAI.ZoneClient;
 using System;
-using HeroesAudioManager;
 using CommonAI.Zone;
 using HerosCommon.BattleMessage;
 using CommonAI.Zone.Helper;
-using Nav;
 using static BattleTemplate;
-using NavEditor;
 
 public class ActorUnit : UnitCell
 {

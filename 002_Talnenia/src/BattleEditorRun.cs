@@ -4,7 +4,6 @@ using CommonAI.Zone;
 using CommonAI.Zone.Instance;
 using CommonAI.Zone.ZoneEditor;
 using CommonUI_Unity3D.Impl;
-using CustomAPI;
 using UnityEngine;
 using HerosCommon;
 

@@ -1,13 +1,5 @@
 using System;
-using Hero;
-using CommonNetImpl;
-using NetProcess.NetCallBackCs;
 using System.IO;
-using MMORPG.Mode.Http;
-using MMORPG.ResourceProject;
-using SpriteFX;
-using UI_NetProcess;
-using UICommand;
 using UnityEngine;
 using CommonUI_Unity3D.Impl;
 using Talnenia.Net;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using MMORPG.ResourceProject;
 
 /// <summary>
 /// Routes battle tip messages by type to the UI or the field manager; most handlers empty the

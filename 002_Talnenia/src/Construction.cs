@@ -3,7 +3,6 @@ using CommonAI.Zone;
 using CommonAI.Zone.ZoneEditor;
 using CommonAI.Zone.Instance;
 using CommonUI_Unity3D.Impl;
-using CustomAPI;
 
 /// <summary>
 /// Shows the resolved BundlePath values on screen so a run's data, script and resource paths can be

@@ -2,11 +2,6 @@ using System.Collections.Generic;
 using Talnenia.Net;
 using UnityEngine;
 
-public interface IOption
-{
-    void OnOption();
-}
-
 /// <summary>
 /// Base for game subsystems: each instance adds itself to a static list when constructed and is
 /// removed in Dispose.

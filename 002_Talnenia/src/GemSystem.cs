@@ -374,7 +374,7 @@ public class GemSystem : GameSystemBase
         request.gemId = id;
         NetModule.SendProtocol(request);
     }
-    public void GemSynthesisHandleClick(byte compoundWay, short index, short num, byte equipLoc, byte gemLoc)
+    public void GemSynthesisHandleClick(byte compoundWay, short index, short num, byte equipLoc = 0, byte gemLoc = 0)
     {
         MFUIAlertManager.ShowLoadings(true);
 

@@ -3,12 +3,6 @@ using System;
 
  
 [Serializable]
-public enum LoginEffectType
-{
-et_NONE,
-et_BOSS_CALL,
-}
-[Serializable]
 public class LoginEffect
 {
 public GameObject m_EffectObject;

@@ -52,9 +52,9 @@ public class MFActionUI : CommonUI.UI.UICompment
     {
         Enable = true;
         //引导相关
-        if (GetType().IsSubclassOf(typeof(TALMERAFormBase)) && GuidePlayer.getInstance()._is_running)
+        if (GetType().IsSubclassOf(typeof(MFUIFormBase)) && GuidePlayer.getInstance()._is_running)
         {
-            UETutoialSystem.GetInstance().BeginTutoial(this, (this as TALMERAFormBase).GetID());
+            UETutoialSystem.GetInstance().BeginTutoial(this, (this as MFUIFormBase).GetID());
         }
 
     }

@@ -8,9 +8,7 @@ using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
 using Talnenia.Net;
-using CommonSkillUI;
 using CommonUI.Editor;
-using CommonHeros;
 using CommonLang;
 using CommonAI;
 

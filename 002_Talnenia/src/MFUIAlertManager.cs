@@ -209,7 +209,7 @@ public class MFUIAlertManager
     /// <summary>
     /// msgTime is not used; the notice always rises 120 units in yellow like other floating tips.
     /// </summary>
-    public void ShowNotifyView(string msg, float msgTime, DisplayNode parent=null)
+    public void ShowNotifyView(string msg, float msgTime = 2f, DisplayNode parent=null)
     {
         if (string.IsNullOrEmpty(msg)) return;
         ShowFloatingTips(msg, TextConstant.COLOR_YELLOW, 120, parent);
@@ -365,7 +365,7 @@ public class MFUIAlertManager
             }
         }
     }
-    public static void ShowLoadings(bool flag, bool showImmediately = false,float waitTime = 10,MFUILoadingTimesUp callBack=null)
+    public static void ShowLoadings(bool flag = true, bool showImmediately = false,float waitTime = 10,MFUILoadingTimesUp callBack=null)
     {        
         if (mLoading == null)
         {

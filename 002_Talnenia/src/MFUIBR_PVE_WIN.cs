@@ -10,7 +10,6 @@ using CommonUI.Node;
 using CommonUI.Sound;
 using CommonUI.UI;
 using CommonLang;
-using CommonSync;
 
 /// <summary>
 /// Result panel for a single-player stage. On a win the head slides in, then the target, HP and
@@ -67,7 +66,7 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
 
     private const string LABEL_GOLD = "Txt_num2";
 
-    private MFUIBR_PVE_Card mCard;
+    private TALMERA.MFUIBR_PVE_Card mCard;
 
     private UECanvas mCanvas;
 
@@ -167,7 +166,7 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
     /// </summary>
     protected override void FindCompment()
     {
-        mCard = new MFUIBR_PVE_Card();
+        mCard = new TALMERA.MFUIBR_PVE_Card();
         mCard.DoClose += CloseCard;
         mRoot.OnTouchClick = OnClose_Click;
         mCanvas = mRoot.GetUI(CANVAS) as UECanvas;

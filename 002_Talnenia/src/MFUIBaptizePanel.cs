@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
 using CommonUI.Node;
-using GameData;
+using static GameData;
 using Talnenia.Net;
 using CommonUI.Action;
 using CommonUI.Editor;

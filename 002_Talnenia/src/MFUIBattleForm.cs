@@ -15,8 +15,6 @@ using CommonUI.Layout;
 using CommonUI.Gemo;
 using CommonUI.Display;
 using CommonUI.Display.Text;
-using Hero;
-using Utils;
 
 public class MFUIBattleForm : MFUIFormBaseHud
 {

@@ -4,10 +4,7 @@ using UnityEngine;
 using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;
-using Engine;
-using Engine.Utility;
-using Common.ClientConfig;
-using BattleAchieve;
+using static BattleAchieve;
 
 /// <summary>
 /// Relays battle events to two separate overlays: the MFUI panel (mHUDPanel) and the NGUI panel

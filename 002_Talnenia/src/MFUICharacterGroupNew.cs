@@ -4,8 +4,7 @@ using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using GameData;
-using MFSystem;
+using static GameData;
 using CommonUI;
 
 public class MFUICharacterGroupNew : MFUIFormBase, IGuideComponent

@@ -710,7 +710,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	private void HandleItemIdentifyResponse(Talnenia.Net.ItemIdentifyResponse response)
 	{
 		if (response.Success) {
-			MFUIEffectLayerPanel mIdentifyEffect = new MFUIEffectLayerPanel();
+			MuGame.MFUIEffectLayerPanel mIdentifyEffect = new MuGame.MFUIEffectLayerPanel();
 			ItemBase equipItem = GameSystem.GetInstance().GetInventorySystem().ShowIdentifyItem();
 			if (null != equipItem)
 			{
@@ -1744,14 +1744,14 @@ public class MFUICharacterPanelNew : MFUIFormBase
 			break;
 		case 2:
 			{
-				MFUIItemForgePanel temp = new MFUIItemForgePanel();
+				XMainClient.MFUIItemForgePanel temp = new XMainClient.MFUIItemForgePanel();
 				temp.SetComposeInfo(info, this.OnClickCompose);
 				mRootCharacter.AddChild(temp);
 			}
 			break;
 		case 3:
 			{
-				MFUIEquipForgePanel temp = new MFUIEquipForgePanel();
+				MuGame.MFUIEquipForgePanel temp = new MuGame.MFUIEquipForgePanel();
 				temp.SetComposeInfo(info, this.OnClickCompose);
 				mRootCharacter.AddChild(temp);
 			}

@@ -5,7 +5,7 @@ using CommonUI.Gemo;
 using CommonUI.Layout;
 using CommonUI.Node;
 using CommonUI.UI;
-using HeroUIEditor;
+using static HeroUIEditor;
 using System;
 using System.Collections.Generic;
 

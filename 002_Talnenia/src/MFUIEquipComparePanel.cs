@@ -262,7 +262,7 @@ public class MFUIEquipComparePanel : MaskLayerUI
     /// Call this after SetCompareData: for any type except eLoad it resizes group 2 and moves the
     /// buttons to match. Callbacks set here live only until the next close.
     /// </summary>
-    public void SetType(MFItemInfoBase.PanelType type, MFUIEquipComparePanelClickEventHandle callBackLeft, MFUIEquipComparePanelClickEventHandle callBackRight)
+    public void SetType(MFItemInfoBase.PanelType type, MFUIEquipComparePanelClickEventHandle callBackLeft, MFUIEquipComparePanelClickEventHandle callBackRight = null)
     {
         mBtnRight.Visible = false;
         mBtnLeft.Visible = false;

@@ -6,7 +6,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using Engine;
 
 /// <summary>
 /// Result screen for the multi-stage challenge: one row per cleared level with stars and up to two

@@ -21,7 +21,7 @@ public class MFUIFBLevelBigList
 
 	private UECanvas m_FBPathElementTemplate = null;
 	private UEImageBox m_FBEffectTemplate = null;
-	private MFUIFBPathList m_MFUIFBPathList = new MFUIFBPathList();
+	private Talnenia.MFUIFBPathList m_MFUIFBPathList = new Talnenia.MFUIFBPathList();
 
 	public void Init(UECanvas template, UEScrollPan scrPanTemplate, UECanvas pageTemplate, UECanvas canPath, UEImageBox img)
 	{

@@ -7,7 +7,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using TALMERA;
-using MFUI.Bag;
 using UnityEngine;
 using CommonUI.Editor;
 

@@ -73,7 +73,7 @@ public class MFUIFlopPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return (uint)GameUIPanelNames.MFUIFlopPanel;
+        return (uint)MFUIConstant.UI_ID_EndlessDefenceSettle;
     }
 
     public override bool IsFullScreen()
@@ -373,7 +373,7 @@ public class MFUIFlopPanel : MaskScreenUI
         itemNameLb.SetTextColor(TextConstant.GetColorByItemLv((byte)baseInfo.getItemColor()));
 
         // Only this item kind shows its count in the name, e.g. "Name" + "X" + 5.
-        if (baseInfo.getItemType() == (int)ItemKind.ITEM_KIND_BAOSHI)
+        if (baseInfo.getItemType() == (int)ItemBase.ItemType.GEM)
         {
             itemNameLb.Text = baseInfo.getItemNameLang() + "X" + baseInfo.getItemNum();
         }else

@@ -5,7 +5,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Action;
 using Talnenia.Net;
 using CommonUI.UI;
-using Misc;
 using CommonUI.Node;
 
 public class MFUIFriendListPanel : MFUIFormBase

@@ -49,7 +49,7 @@ class MFUIGuildMember: MFUIFormBase
     string monthStr;
 
     //门派申请UI
-    MFUIGuildApplyList mApplyListUI;
+    CommonUI.MFUIGuildApplyList mApplyListUI;
     MFUIRankPermission mPermissionUI;
 
     //贡献排名
@@ -526,7 +526,7 @@ class MFUIGuildMember: MFUIFormBase
     /// </summary>
     void OnApproveClick(DisplayNode sender)
     {
-        mApplyListUI = new MFUIGuildApplyList();
+        mApplyListUI = new CommonUI.MFUIGuildApplyList();
         AddChild(mApplyListUI);
     }
 

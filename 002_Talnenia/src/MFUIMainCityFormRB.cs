@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CommonLang;
-using Common.ClientConfig;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;

@@ -275,7 +275,7 @@ public class MFUIMainCityHUD
 	/// <param name="openfunid"></param>
 	/// <param name="callback"></param>
 	/// <returns></returns>
-	public bool GuideHUD(int openfunid, GuideHudCallback callback)
+	public bool GuideHUD(int openfunid, GuideHudCallback callback = null)
 	{
 		if (mForm == null)
 		{

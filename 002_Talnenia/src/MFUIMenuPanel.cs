@@ -9,8 +9,6 @@ using CommonUI.Gemo;
 using CommonUI.Events;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
-using MFHeroLang;
-using MFSystem;
 
 /// <summary>
 /// Full-screen dynamic form. Behind the menu canvas sits a screen-sized button, and tapping

@@ -47,6 +47,25 @@ public class MFUIMgr : MFMonoBehaviour
 	}
 
 	/// <summary>
+	/// Opens the panel like OpenUIPanel(fullId); for a 401SSSTT id the user data travels on the
+	/// panel's UIData.
+	/// </summary>
+	public static bool OpenUIPanel(uint fullId, object userData)
+	{
+		if (s_Instance == null || s_Instance.mMFUImanager == null)
+		{
+			return false;
+		}
+		if (fullId / 100000 == 401)
+		{
+			UIData data = GetUIData(fullId);
+			data.Userdata = userData;
+			return s_Instance.mMFUImanager.OpenUI(data);
+		}
+		return s_Instance.OpenPanel(fullId);
+	}
+
+	/// <summary>
 	/// Ids of the form 401SSSTT split into system and tab; for example 40140203 gives SysId 402 and
 	/// TabId 3. Other ids leave both at their defaults.
 	/// </summary>

@@ -6,7 +6,6 @@ using CommonUI.Editor.UI;
 using CommonUI.Gemo;
 using CommonUI.Node;
 using CommonUI.UI;
-using Engine;
 
 /// <summary>
 /// Event panel listing prizes and remaining attempts, with enter and buy-attempt buttons.

@@ -4,7 +4,6 @@ using CommonUI.Display;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
 using CommonUI.UI;
-using Engine;
 
 /// <summary>
 /// Result screen for the event showing kills and rewards, returning to the world after a 10-second

@@ -4,7 +4,6 @@ using CommonUI.UI;
 using CommonUI.Node;
 using CommonUI.Action;
 using Talnenia.Net;
-using Talnenia.Ui;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Gemo;

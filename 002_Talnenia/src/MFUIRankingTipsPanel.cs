@@ -39,7 +39,7 @@ public class MFUIRankingTipsPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return (uint)UIID.HintPanel;
+        return (uint)UI_ID.HintPanel;
     }
 
     public override void Dispose()

@@ -1,7 +1,6 @@
 using UnityEngine;
 		using System;
 		using System.Collections.Generic;
-		using HeroesGrabbingGameData;
 		using Talnenia;
 		using Talnenia.Net;
 		using CommonUI;
@@ -10,9 +9,7 @@ using UnityEngine;
 		using CommonUI.Editor;
 		using CommonUI.Editor.UI;
 			using CommonUI.Layout;
-		using GrabbingMessageText;
 		using CommonLang;
-		using Talnenia.Util;
 		using CommonUI.Action;
 		using CommonUI.Node;
 		using CommonUI.Events;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeroesGrabbingGameData;
 using Talnenia;
 using Talnenia.Net;
 using CommonUI;
@@ -8,9 +7,7 @@ using CommonUI.UI;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Layout;
-using GrabbingMessageText;
 using CommonLang;
-using Talnenia.Util;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Events;

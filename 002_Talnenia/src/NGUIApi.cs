@@ -55,7 +55,7 @@ public class NGUIApi
     /// <param name="percent"></param>
     /// <param name="immi"></param>
     /// <returns></returns>
-    public static bool SetProgressPercentage(float percent, bool immi)
+    public static bool SetProgressPercentage(float percent, bool immi = false)
     {
         if (mMgr == null)
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BattleRes;
+using static BattleRes;
 using CommonAI.Zone;
 using CommonAI.Zone.Helper;
 using HerosCommon.BattleMessage;

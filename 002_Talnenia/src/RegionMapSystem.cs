@@ -432,6 +432,45 @@ public partial class RegionMapSystem : GameSystemBase
         return true;
     }
 
+    /// <summary>
+    /// Reads a position "x,y,z", optionally followed by ";" and a rotation "x,y,z" in degrees.
+    /// Missing or unreadable parts give zero vectors (logged with the id).
+    /// </summary>
+    void ToNpcCsvCoods(int id, string coods, out Vector3 pos, out Vector3 rot)
+    {
+        pos = Vector3.zero;
+        rot = Vector3.zero;
+        if (string.IsNullOrEmpty(coods))
+        {
+            return;
+        }
+        string[] parts = coods.Split(';');
+        if (!ToVector3(parts[0], out pos))
+        {
+            Debuger.LogError("id: " + id + " RegionMapSystem.ToNpcCsvCoods position " + coods);
+        }
+        if (parts.Length > 1 && !ToVector3(parts[1], out rot))
+        {
+            Debuger.LogError("id: " + id + " RegionMapSystem.ToNpcCsvCoods rotation " + coods);
+        }
+    }
+
+    static bool ToVector3(string text, out Vector3 v)
+    {
+        v = Vector3.zero;
+        string[] xyz = text.Split(',');
+        float x, y, z;
+        if (xyz.Length != 3
+            || !float.TryParse(xyz[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x)
+            || !float.TryParse(xyz[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out y)
+            || !float.TryParse(xyz[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out z))
+        {
+            return false;
+        }
+        v = new Vector3(x, y, z);
+        return true;
+    }
+
     NpcCsvCellType ToNpcCsvCellType(int npcid, int type)
     {
         switch (type)

@@ -9,7 +9,6 @@ using CommonUI.Layout;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
 using Talnenia.Net;
-using Talnenia.ResourceDataManager;
 using CommonUI.Cell;
 using CommonUI.Cell.Game;
 
@@ -600,7 +599,7 @@ public class RichTextHtml
 
 
     //超链接回调函数
-    public void HandleOnLinkClick(string link, CommonUI.Gemo.Point2D point)
+    public void HandleOnLinkClick(string link, CommonUI.Gemo.Point2D point = null)
     {
         Debuger.Log("HandleOnLinkClick:" + link);
         if (!link.Substring(3, 1).Equals(","))

@@ -1,5 +1,4 @@
 using CommonUI.Display.Text;
-using Talnenia.ResourceDataManager;
 using CommonUI.Events;
 using CommonUI.Gemo;
 using CommonUI.UI;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using BattleRes;
+using static BattleRes;
 using CommonAI.Zone;
 using CommonAI.Zone.Helper;
 using HerosCommon.BattleMessage;

@@ -56,7 +56,7 @@ public class TALMERADropManager
             mMirrorObject = CreateMirrorObject(node);
             mCanvas.Bounds = new CommonUI.Gemo.Rectangle2D(mContext.GetBounds());
             // Routes the ongoing touch to the canvas so that its TouchMove drives the copy.
-            TALMERASystem.UIStage.SetTouchBeginTarget(mCanvas);
+            MFUISystem.UIStage.SetTouchBeginTarget(mCanvas);
             mCanvas.AddChild(mMirrorObject);
             mIsBeginDrop = true;
         }

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using TALMERA;
-using PrilaLorGame.Data.GameMission;
 using CommonLang;
-using PrilaLorGame.Data.ItemCommon;
 
 /// <summary>
 /// 语言

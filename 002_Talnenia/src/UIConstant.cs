@@ -39,6 +39,23 @@ public class UIConstant
     public const string UINAME_INGAME_HUD = "NGUIPrefabs/Battle/Panel_Battle";
     #endregion
 
+    #region Panels by scene
+    /// <summary>Scene loading screen.</summary>
+    public const uint UIRootGameLoading = UIID_LOADING_GAMELOAD;
+    /// <summary>Mask over the scene loading screen.</summary>
+    public const uint UIRootGameLoadingMask = UIID_LOADING_GAMELOAD_MASK;
+    /// <summary>The alert view (UIAlertViewNew).</summary>
+    public const uint UIAlertViewNew = UIID_GENERAL_ALERT;
+    /// <summary>Panel of the Logo scene.</summary>
+    public const uint UIRootLogo = UIID_LOADING_GAMELOGO;
+    /// <summary>Panel opened on entering RegistScene: the earth loading bar of the patch steps.</summary>
+    public const uint UIUserLogin = UIID_LOADING_EARTH;
+    /// <summary>Panel kept ready in RegistScene: the network wait indicator of sign-in.</summary>
+    public const uint UIRegister = UIID_LOADING_NET;
+    /// <summary>Panel of the Stage (battle) scene.</summary>
+    public const uint UIRootStage = UIID_INGAME_HUD;
+    #endregion
+
 
     //通过UIID取得该UI对应模块名称
     public static string GetModleNameByUIID(uint id)

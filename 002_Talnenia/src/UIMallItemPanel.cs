@@ -1,11 +1,9 @@
-using HeroUIEditor;
+using static HeroUIEditor;
 using UnityEngine;
 using CommonUI;
 using CommonUI.Node;
 using CommonUI.Editor.UI;
 using CommonUI.UI;
-using Net.Command;
-using Items;
 using Talnenia.Net;
 using System.Collections.Generic;
 using CommonUI.Gemo;

@@ -9,4 +9,6 @@ public static class UI_ID
     public const uint RegistUI = MFUIConstant.UI_ID_RegistPanel;
     /// <summary>Activation-code popup shown during the game-server login.</summary>
     public const uint PopLogin = MFUIConstant.UI_ID_ActivationCodePanel;
+    /// <summary>The ranking hint panel (MFUIRankingTipsPanel, GongGao layer).</summary>
+    public const uint HintPanel = MFUIConstant.UI_ID_RankingTisp;
 }

@@ -5,7 +5,6 @@ using CommonAI.Zone.Instance;
 using CommonAI.ZoneClient;
 using CommonAIClient.Client;
 using CommonUI_Unity3D.Impl;
-using CustomAPI;
 /// <summary>
 /// Local battle test: plays sceneID through BattleLocalPlay, adds one unit at the first start
 /// region and passes it to the client in a LockActorEvent.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CommonUI.Node;
 using CommonUI.Action;
-using Talnenia.Servant;
 using Talnenia;
 namespace Talnenia
 {

@@ -24,7 +24,7 @@ namespace Talnenia.Net
 			strParam = _strParam;
 		}
 		
-		public Message(int _id, string[] _strParam)
+		public Message(int _id, params string[] _strParam)
 		{
 			id = _id;
 			strParam = _strParam;

@@ -50,6 +50,11 @@ namespace Talnenia.Net
 /// </summary>
 public class GameDebug : MFMonoBehaviour
 {
+    /// <summary>
+    /// Debug switch: hides the main-city HUD's effects.
+    /// </summary>
+    public static bool HUD_WELSAZO = false;
+
     public string DataPath = string.Empty;
     public string UIPath = string.Empty;
     

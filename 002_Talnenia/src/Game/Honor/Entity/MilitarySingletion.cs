@@ -1,5 +1,3 @@
-using Game.Battle;
-using Game.UI;
 using Talnenia.Net;
 
 using CommonUI.Editor.UI;

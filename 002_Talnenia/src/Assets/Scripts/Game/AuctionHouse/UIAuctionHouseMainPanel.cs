@@ -6,7 +6,7 @@ namespace Assets.Scripts.Game.AuctionHouse
     using CommonUI.Node;
     using CommonUI.UI;
     using Game;
-    using Game.Guild.Overview;
+    using global::Game.Guild.Overview;
     using System;
     using System.Collections.Generic;
 using CommonUI.Editor;

@@ -705,7 +705,7 @@ namespace Assets.Scripts.Game.Soul
             {
                 sender.Visible = false;
                 currentMoveItem = sender;
-                MFUIDropManager.GetInstance().BeginDrop(this, sender);
+                TALMERADropManager.GetInstance().BeginDrop(this, sender);
             }
         }
 

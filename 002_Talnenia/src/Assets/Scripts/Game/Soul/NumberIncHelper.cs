@@ -31,7 +31,7 @@ namespace Assets.Scripts.Game.Soul
             mStartTime = 0;
         }
 
-        public void Start(float fStartTime, int startNum, int finalNum, float time)
+        public void Start(float fStartTime, int startNum, int finalNum, float time = 1f)
         {
             // When start and final are equal the helper stays inactive, and GetCurNumber returns
             // the previous final value.

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using CommonUI;
 using Assets.Scripts.Game.Story.Base;
-using Game.UI;
 
 using Assets.Scripts.Game.BattleGuide.Action;
 using Assets.Scripts.Game.BattleGuide.Action.BattleAction;

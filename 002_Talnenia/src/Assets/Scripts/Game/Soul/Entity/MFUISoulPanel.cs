@@ -312,7 +312,7 @@ namespace Assets.Scripts.Game.Soul.Entity
             MFUISoulPanel ui = (MFUISoulPanel)MFUIMgr.GetMFUI(40140400u);
             if (ui != null)
             {
-                Assets.Scripts.Game.Soul.Entity.SpiritData spiritInfo = new Assets.Scripts.Game.Soul.Entity.SpiritData();
+                SpiritData spiritInfo = new SpiritData();
                 spiritInfo.level = mSoulProp.soulLv;
                 spiritInfo.itemSnap = this.itemInfo.itemSnap as ItemSoul;
                 spiritInfo.itemProp = mSoulProp;

@@ -1,0 +1,16 @@
+/// <summary>
+/// Item states shown in the equipment details.
+/// </summary>
+public static class JCEnum
+{
+    /// <summary>
+    /// Binding of an item (ItemProp.bindStatus), as ItemBase.BindType: not bound, bound, bound
+    /// when equipped.
+    /// </summary>
+    public enum BINDING : byte
+    {
+        CANT_NOT_TIEING = (byte)ItemBase.BindType.UNBIND,
+        CANT_TIEING = (byte)ItemBase.BindType.BIND,
+        COMDITION_TIEING = (byte)ItemBase.BindType.UNKNOWN,
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of mail the write-mail panel composes.
+/// </summary>
+public enum WriteMailType
+{
+    COMMON = 0,
+}
