@@ -11,6 +11,7 @@ public class ABDataScene : ABData
     public Texture2D lightmap;
 
     private float m_Percent = 0f;
+    private bool m_Created = false;
 
     public ABDataScene(string url, string resname)
         : base(url, resname)
@@ -18,27 +19,30 @@ public class ABDataScene : ABData
     }
 
     /// <summary>
-    /// Load progress from 0 to 1.
+    /// Load progress from 0 to 1 (1 once Create has run).
     /// </summary>
-    public float Percent
+    public float Percent()
     {
-        get { return m_Percent; }
+        return m_Percent;
     }
 
     /// <summary>
-    /// A scene whose root and navigation objects are empty objects named after the bundle; they
-    /// start inactive until SceneManager enables them.
+    /// Builds the scene: its root and navigation objects are empty objects named after the
+    /// bundle, inactive until SceneManager enables them. A second call does nothing.
     /// </summary>
-    public static ABDataScene Create(string url, string resname)
+    public void Create()
     {
-        ABDataScene data = new ABDataScene(url, resname);
-        string name = System.IO.Path.GetFileNameWithoutExtension(ABDataToPath(url));
-        data.scene = new GameObject(name);
-        data.scene.SetActive(false);
-        data.nav = new GameObject(name + "_nav");
-        data.nav.SetActive(false);
-        data.m_Percent = 1f;
-        return data;
+        if (m_Created)
+        {
+            return;
+        }
+        m_Created = true;
+        string name = System.IO.Path.GetFileNameWithoutExtension(ABDataToPath(m_Url));
+        scene = new GameObject(name);
+        scene.SetActive(false);
+        nav = new GameObject(name + "_nav");
+        nav.SetActive(false);
+        m_Percent = 1f;
     }
 
     public override void Dispose()

@@ -10,7 +10,7 @@ public class ADictionary<TKey, TValue> : Dictionary<TKey, TValue>
     {
     }
 
-    public TValue getValue(TKey _key,string _objectName)
+    public TValue getValue(TKey _key,string _objectName = "")
     {
         //检查当前对象是否被实例化
         if (this==null)

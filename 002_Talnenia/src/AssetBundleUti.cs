@@ -27,8 +27,8 @@ public class AssetBundleUti : MonoBehaviour
 
     /// <summary>Whether loaded objects may play particle effects (an option).</summary>
     public static bool ShowParticleSys = true;
-    /// <summary>Whether loaded characters show their skinned meshes (an option).</summary>
-    public static bool ShowSkinMeshRenderer = true;
+    /// <summary>Skinning quality of loaded characters (an option).</summary>
+    public static SkinQuality ShowSkinMeshRenderer = SkinQuality.Auto;
     /// <summary>While above 0 no load finishes (set during a scene change).</summary>
     public static int WaitFrame = 0;
 
@@ -275,7 +275,8 @@ public class AssetBundleUti : MonoBehaviour
         string error = CheckFile(request.m_Url);
         if (error == null)
         {
-            ABDataScene data = ABDataScene.Create(request.m_Url, request.m_ResName);
+            ABDataScene data = new ABDataScene(request.m_Url, request.m_ResName);
+            data.Create();
             lock (m_Pending)
             {
                 m_Scenes[request.m_Url] = data;

@@ -15,7 +15,8 @@ public class BSD_PVE_Enum {
         RenWu = 0, //能选择
         YiKaiQi = 1, //已开启
         DaiKaiQi = 2, //待开启
-        WeiKaiQi = 3 //未开启
+        WeiKaiQi = 3, //未开启
+        KeKaiQi = 4, //可开启
     }
 
     public enum LevelState
@@ -24,6 +25,7 @@ public class BSD_PVE_Enum {
         JinXingZhong = 2, //进行中
         DaiKaiQi = 3, //待开启
         WeiKaiQi = 4,  //未开启
+        TongJiNo = 5, //不统计: states before it are shown
     }
 
     /// <summary>

@@ -190,7 +190,7 @@ public class EquipDress : ItemBase {
             // leaves 0 days.
             if (_itemPeriod > 0)
             {
-                TimeSpan temp = _itemLastTime.getLastTimeSpan();
+                TimeSpan temp = DictionaryTools.getLastTimeSpan(_itemLastTime);
                 
                 dressDays = temp.Days;
                 if ((temp.Hours + temp.Minutes + temp.Seconds) > 0)

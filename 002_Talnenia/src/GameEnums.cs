@@ -39,6 +39,7 @@ public enum BattleType
     Skill = 6,
     HuanShou = 7,
     PaiWei = 8,
+    TYPE_MATRIX = 9,
 }
 
 public enum BlackScreenAnimType
@@ -102,6 +103,7 @@ public enum FROMFBPANEL_TYPE
     E_STAGEPANEL = 1,
     E_STRENGTHENPANEL = 2,
     E_MAXPANEL = 3,
+    E_NONE = 4,
 }
 
 /// <summary>
@@ -165,6 +167,7 @@ public enum ITEMSHOW_TYPE
 {
     Receive = 0,
     Decompose = 1,
+    PET_REMOVE = 2,
 }
 
 public enum LoginEffectType

@@ -17,6 +17,7 @@
 	{
 		public enum GesturesLayerSwipeDirection
 		{
+			None = 0,
 			Right = 1,
 			Left = 2,
 			Up = 4,

@@ -6,6 +6,19 @@ using Talnenia.Net;
 /// </summary>
 public class GoodItemBase
 {
+    /// <summary>
+    /// Kinds of goods (ptype), as the byte the server sends.
+    /// </summary>
+    public enum P_TYPE : byte
+    {
+        EQUIP = 1,
+        MISC = 2,
+        CHEST = 3,
+        FASHION = 4,
+        RUNE = 5,
+        GOOD = 6,
+    }
+
 	public byte source = 3;
 
 	public int code;

@@ -15,6 +15,7 @@ public class GuideAction
         Command,//命令类型等待驱动执行
         Wait,//等待返回体验证
         Invalid,//命令类型无效
+        Normal,//普通步骤
     }
 
     internal uint mActionId;

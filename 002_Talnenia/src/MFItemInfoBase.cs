@@ -56,6 +56,8 @@ public class MFItemInfoBase : MFUIFormBase
         eCell =29, //回收
         eSubmit = 30,//提交
         eAgain = 31,//被选中可提交状态
+        eNull = 32,//不显示按钮
+        eOther = 33,//其他
     }
 
     public delegate void MFItemInfoBaseClickEventHandle(DisplayNode sender);

@@ -291,7 +291,7 @@ public class MFUIBattleHUD : IBattleHandler
         {
             // Text codes: 2 is avoid, 3 is miss, 4 is block; any other code passes all three flags
             // as false.
-            HintTarget ht = (Player == true ? HintTarget.PLAYER : HintTarget.ENEMY);
+            HintTarget ht = (Player == true ? HintTarget.Player : HintTarget.Monster);
             bool isAvoid = text == 2;
             bool isMiss = text == 3;
             bool isBlock = text == 4;

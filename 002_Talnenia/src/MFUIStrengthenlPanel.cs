@@ -8,7 +8,6 @@ using CommonUI.Node;
 using CommonUI.UI;
 using UnityEngine;
 using CommonLang;
-using GameState = MFFrameState.GameState;
 using Talnenia.Net;
 using CommonUI.Action;
 

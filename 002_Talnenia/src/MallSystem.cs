@@ -9,6 +9,15 @@ using Talnenia.Net;
 /// 
 public class MallSystem : GameSystemBase, IFeedBack
 {
+    /// <summary>
+    /// Shops served by the mall requests.
+    /// </summary>
+    public enum MallType : byte
+    {
+        eMall = 0,
+        eHonorShop = 1,
+    }
+
     // 当前的商城id
     public byte shopType;
     // 当前的标签id

@@ -52,6 +52,10 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
 
     #region 手工任务动画
     private const float DISTANCE = 3.5f;
+    /// <summary>Daily task states (dailyActivityCondition keys): not accepted, done, reward taken.</summary>
+    public const int STATUS_NOT_ACCEPT = 0;
+    public const int STATUS_FINISH = 2;
+    public const int STATUS_ACCEPT_REWARD = 3;
     private const string TASK_XML_PATH = "/script/task/task_guide.xml";
     private const string TASK_ROOT_NAME = "task_guides";
     private const string TASK_GUIDE_ID = "taskGuide";

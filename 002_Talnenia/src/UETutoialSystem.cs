@@ -583,7 +583,8 @@ public class UETutoialSystem
         {
             eName,
             eRect,
-            eObject
+            eObject,
+            eText
         }
     }
 

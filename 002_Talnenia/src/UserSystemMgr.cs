@@ -59,6 +59,18 @@ public class MFSDK : IOSSDK
 		base.ExitSdk();
 		Debuger.Log("MFSDK.ExitSdk");
 	}
+
+	/// <summary>
+	/// This SDK has no screens of its own.
+	/// </summary>
+	public override bool IsHaveUI()
+	{
+		return false;
+	}
+
+	public override void ActiveUI()
+	{
+	}
 }
 public class PPSDK : IOSSDK
 {
@@ -97,6 +109,18 @@ public class PPSDK : IOSSDK
 	{
 		base.ExitSdk();
 		Debuger.Log("PPSDK.ExitSdk");
+	}
+
+	/// <summary>
+	/// This SDK has no screens of its own.
+	/// </summary>
+	public override bool IsHaveUI()
+	{
+		return false;
+	}
+
+	public override void ActiveUI()
+	{
 	}
 }
 

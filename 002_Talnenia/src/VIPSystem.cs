@@ -23,6 +23,7 @@ public class VIPSystem : GameSystemBase, IFeedBack
     {
         VIP = 0,
         RECHARGE = 1,
+        PRIVILEGE = 2,
     }
 
     private const uint VIP_PANEL_ID = 671350783u;
