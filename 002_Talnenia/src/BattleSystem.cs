@@ -71,7 +71,7 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
         // HandlePrepareLeaveScene puts the saved value back.
         ShowParticleSys = AssetBundleUti.ShowParticleSys;
         AssetBundleUti.ShowParticleSys = true;        
-        if(BattleAPI.Type == BattleEnum.BattleType.XinShou)
+        if(BattleAPI.Type == BattleType.Newbie)
         {
             MFUIMgr.OpenUIPanel((uint) HeroPanel.HeroControl);
             MFUIMgr.CloseUIPanel((uint) HeroPanel.HeroControl);

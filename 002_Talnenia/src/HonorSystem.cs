@@ -158,7 +158,7 @@ public class HonorSystem : GameSystemBase,IFeedBack
             {
                 if (response.rewardNum == (int)entity.needWinNumber)
                 {
-                    entity.isReceive = (short)1;
+                    entity.isReceive = (byte)1;
                 }
             }
         }

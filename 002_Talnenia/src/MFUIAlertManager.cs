@@ -140,7 +140,7 @@ public class MFUIAlertManager
     {
         InitAlertViewAll(title,msg,btnOkName,funcOk,btnCancelName,funcCancel,false, isModel, parentNode,cancelBtn,string.Empty, MFUIAlertViewNew.MFUIALERT_TYPE.E_SHOWALERT);
     }
-    public void ShowAlert(string title, string msg, string btnOkName, MFAlertEventHandler funcOk, string btnCancelName, MFAlertEventHandler funcCancel, DisplayNode parentNode = null, bool isMode = false)
+    public void ShowAlert(string title, string msg, string btnOkName, MFAlertEventHandler funcOk, string btnCancelName, MFAlertEventHandler funcCancel = null, DisplayNode parentNode = null, bool isMode = false)
     {
         ShowAlert(title, msg, btnOkName, funcOk, btnCancelName, funcCancel, isMode, parentNode, true);
     }

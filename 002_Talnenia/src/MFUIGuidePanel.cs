@@ -130,7 +130,7 @@ public class MFUIGuidePanel : MaskScreenUI
             ((DisplayNode)icon).Visible = true;
             ((UICompment)icon).SetLocation(left, top);
             UEImageBox img = ((UICompment)icon).GetUI("img_tubiao") as UEImageBox;
-            ((UICompment)img).SetImage(MFUICommon.CreateImage((uint)notify.guideIconList[i], "/static/zhuUI/icon/", ".png"), (Rectangle2D)null);
+            ((UICompment)img).SetImage(MFUICommon.CreateImage(notify.guideIconList[i], "/static/zhuUI/icon/", ".png"), (Rectangle2D)null);
             UETextButton btn = ((UICompment)icon).GetUI("Btn_qianwang") as UETextButton;
             btn.OnTouchClick = OnClickLeaveFor;
             ((UICompment)btn).UserData = notify.guideDataList[i];

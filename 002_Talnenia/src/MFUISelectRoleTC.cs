@@ -330,7 +330,7 @@ public class MFUISelectRoleTC : MFUIFormBase
          SwitchRoleInfo(type, new FinishSlideHandler(ShowObject), isPlayCamAnim);
      }
 
-     public void SwitchRoleInfo(byte type, FinishSlideHandler finishSlideHandler, bool isPlayCamAnim)
+     public void SwitchRoleInfo(byte type, FinishSlideHandler finishSlideHandler, bool isPlayCamAnim = true)
      {
          RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>() as RoleSystem;
          // Caches the class before the sub-panels repaint, because they read the selection from

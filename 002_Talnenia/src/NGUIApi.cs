@@ -84,7 +84,7 @@ public class NGUIApi
     /// <param name="funcOk"></param>
     /// <param name="btnCancelName"></param>
     /// <param name="funcCancel"></param>
-    public static void ShowAlert(string title, string msg, string btnOkName, AlertEventHandler funcOk, string btnCancelName, AlertEventHandler funcCancel)
+    public static void ShowAlert(string title, string msg, string btnOkName, AlertEventHandler funcOk, string btnCancelName, AlertEventHandler funcCancel = null)
     {
         if (mMgr == null)
         {

@@ -486,7 +486,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
             return;
         }
 
-        int[][] updateTaskList = response.list;
+        int[][] updateTaskList = response.list.ToArray();
 
         foreach (var arr in updateTaskList)
         {

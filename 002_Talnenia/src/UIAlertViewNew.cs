@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class UIAlertViewNew : BaseUI {
 
-    public delegate void AlertEventHandler(UIAlertViewNew sender);
-
     public event AlertEventHandler OnCancel;
     public event AlertEventHandler OnOk;
 

@@ -650,7 +650,7 @@ namespace Assets.Scripts.Game.Soul
             openTips(uiMask, item, -1, item.grooveId);
         }
 
-        public void openTips(uint uMask, SpiritData info, int beginIndex, int endIndex)
+        public void openTips(uint uMask, SpiritData info, int beginIndex = 0, int endIndex = 0)
         {
             if (spiritDialogUI == null)
             {
