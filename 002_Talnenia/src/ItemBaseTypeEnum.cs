@@ -1,55 +1,19 @@
 /// <summary>
-/// The itemType of item.csv as ItemManager.getItem names it, one value per item subclass; the
-/// values are those of ItemBase.ItemType (BASIC 0, RES 1, EQUIP 2 ... MOUNTCHIP 11).
+/// Item types of item.csv (itemType) by the item class ItemManager builds for each; the values are
+/// those of ItemBase.ItemType.
 /// </summary>
 public enum ItemBaseTypeEnum
 {
-    /// <summary>
-    /// 基础道具: ItemBase
-    /// </summary>
-    Item = 0,
-    /// <summary>
-    /// 资源: ItemCurrency
-    /// </summary>
-    ItemCurrency = 1,
-    /// <summary>
-    /// 装备: EquipItem
-    /// </summary>
-    ItemEquip = 2,
-    /// <summary>
-    /// 时装: EquipDress
-    /// </summary>
-    ItemDress = 3,
-    /// <summary>
-    /// 提升兵种: ItemStuff
-    /// </summary>
-    ItemStuff = 4,
-    /// <summary>
-    /// 宝石: EquipGem
-    /// </summary>
-    ItemGem = 5,
-    /// <summary>
-    /// 道具: ItemProp
-    /// </summary>
-    ItemProp = 6,
-    /// <summary>
-    /// 补给品: ItemSupply
-    /// </summary>
-    ItemSupply = 7,
-    /// <summary>
-    /// 任务道具: ItemTask
-    /// </summary>
-    ItemTask = 8,
-    /// <summary>
-    /// 装备部件 and the like: ItemOther
-    /// </summary>
-    ItemOther = 9,
-    /// <summary>
-    /// 魂魄: ItemSoul
-    /// </summary>
-    ItemSoul = 10,
-    /// <summary>
-    /// 坐骑碎片: ItemMountSpall
-    /// </summary>
-    ItemMountSpall = 11,
+    Item = (int)ItemBase.ItemType.BASIC,
+    ItemCurrency = (int)ItemBase.ItemType.RES,
+    ItemEquip = (int)ItemBase.ItemType.EQUIP,
+    ItemDress = (int)ItemBase.ItemType.DRESS,
+    ItemStuff = (int)ItemBase.ItemType.STUFF,
+    ItemGem = (int)ItemBase.ItemType.GEM,
+    ItemProp = (int)ItemBase.ItemType.PROP,
+    ItemSupply = (int)ItemBase.ItemType.SUPPLY,
+    ItemTask = (int)ItemBase.ItemType.TASK,
+    ItemOther = (int)ItemBase.ItemType.PART,
+    ItemSoul = (int)ItemBase.ItemType.SOUL,
+    ItemMountSpall = (int)ItemBase.ItemType.MOUNTCHIP,
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 using CommonUI;
 using CommonUI.UI;
 using CommonUI.Node;
-using Engine;
-using Engine.Utility;
-using Common.ClientConfig;
 using static BattleAchieve;
 
 /// <summary>
@@ -294,7 +291,7 @@ public class MFUIBattleHUD : IBattleHandler
         {
             // Text codes: 2 is avoid, 3 is miss, 4 is block; any other code passes all three flags
             // as false.
-            HintTarget ht = (Player == true ? HintTarget.PLAYER : HintTarget.ENEMY);
+            HintTarget ht = (Player == true ? HintTarget.Player : HintTarget.Monster);
             bool isAvoid = text == 2;
             bool isMiss = text == 3;
             bool isBlock = text == 4;

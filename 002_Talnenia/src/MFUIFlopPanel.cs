@@ -73,7 +73,7 @@ public class MFUIFlopPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 1342308351u;
+        return (uint)MFUIConstant.UI_ID_EndlessDefenceSettle;
     }
 
     public override bool IsFullScreen()

@@ -39,7 +39,7 @@ public class MFUIRankingTipsPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return MFUIConstant.UI_ID_RankingTisp;
+        return (uint)UI_ID.HintPanel;
     }
 
     public override void Dispose()

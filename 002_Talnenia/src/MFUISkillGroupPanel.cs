@@ -1,5 +1,4 @@
 using UnityEngine;
-using HeroesGrabbingGameData;
 using Talnenia;
 using Talnenia.Net;
 using CommonUI;
@@ -8,9 +7,7 @@ using CommonUI.UI;
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Layout;
-using GrabbingMessageText;
 using CommonLang;
-using Talnenia.Util;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Events;
@@ -231,8 +228,8 @@ public class MFUISkillGroupPanel : MFUIFormBase
 	private void UpdateCurrency()
 	{
 		// Item 20100003 is shown as gold and item 20100005 as skill points, matching the labels.
-		this.mGold.Text = TextConstant.NumberToString((long)RoleDataManager.getInstance().getItemCount(20100003));
-		this.mSkillPoint.Text = TextConstant.NumberToString((long)RoleDataManager.getInstance().getItemCount(20100005));
+		this.mGold.Text = TextConstant.NumberToString((int)RoleDataManager.getInstance().getItemCount(20100003));
+		this.mSkillPoint.Text = TextConstant.NumberToString((int)RoleDataManager.getInstance().getItemCount(20100005));
 	}
 
 }

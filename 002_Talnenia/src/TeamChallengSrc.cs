@@ -1,6 +1,5 @@
 /// <summary>
-/// Where a team replica challenge comes from, sent as the exit flag of ChallengeRequest: a normal
-/// start from the list, or a start after leaving the matching queue.
+/// Why a team replica challenge is sent: a normal start, or leaving the match queue.
 /// </summary>
 public enum TeamChallengSrc : byte
 {
