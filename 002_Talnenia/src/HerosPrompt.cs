@@ -3,8 +3,6 @@ using CommonUI;
 using CommonUI.Action;
 using UnityEngine;
 using CommonAI;
-using HotWirter;
-using Exceler;
 using System.Collections.Generic;
 
 

@@ -477,6 +477,7 @@ public class MFUIMainCityForm : MFUIFormBaseHud
     private bool _Input = true;
     public bool bInput
     {
+        get { return _Input; }
         set
         {
             _Input = value;

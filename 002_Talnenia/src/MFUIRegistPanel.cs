@@ -353,7 +353,7 @@ public class MFUIRegistPanel : MFUIFormBase
 			// dialog.
 			HerosPrompt.Prompt(new Message
 			{
-				id = 60300083u
+				id = 60300083
 			});
 		}
 	}

@@ -1,16 +1,8 @@
 using UnityEngine;
 using System;
-using Engine;
-using Engine.Utility;
-using Mihua.Assets;
 using System.IO;
 using System.Collections;
-using CSProtocol;
-using Ghost.Utils;
 using System.Collections.Generic;
-using FastBuf;
-using GCGame;
-using GCGame.Table;
 
 /// <summary>
 /// Runs the startup loading pipeline one stage at a time. MpqEvent reads and writes mAssetsState

@@ -1,7 +1,3 @@
-using Engine.Utility;
-using GCGame.Table;
-using FastBuf;
-using GCGame;
 
 /// <summary>
 /// A state that drives MpqEntity through its AssetsState stages. Each finished stage changes to

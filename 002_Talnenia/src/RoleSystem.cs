@@ -267,7 +267,7 @@ public class RoleSystem : GameSystemBase
 			default:
 				break;
 		}
-		mLoginSelect.mSelectRole.SwitchRoleInfo(system.CurrentRoleType, slideHandler);
+		mLoginSelect.mSelectRole.SwitchRoleInfo(system.CurrentRoleType, slideHandler, true);
 	}
 
 	public void SelectedRoleShowUI()

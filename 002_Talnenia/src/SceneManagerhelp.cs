@@ -381,7 +381,7 @@ public class SceneManagerhelp : MFMonoBehaviour
             {
                 while (true)
                 {
-                    if (NGUIApi.SetProgressPercentage(1) == true)
+                    if (NGUIApi.SetProgressPercentage(1, false) == true)
                     {
                         break;
                     }

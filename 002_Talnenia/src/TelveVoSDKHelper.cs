@@ -57,7 +57,7 @@ public class TelveVoSDKHelper : MonoBehaviour
                 GameLogic.m_ServerList.userName = plb.Username;
                 if (string.IsNullOrEmpty(GameData.Instance.m_Data_LoginInfo.m_account))
                 {
-                    NGUIApi.ShowAlert(string.Empty, "[TelveVoSDKHelper][LoginCallBack]name:{0}:" + GameData.Instance.m_Data_LoginInfo.m_account, string.Empty, null, TextConstant.GetValue(TextConstantName.BTN_COMFIRM));
+                    NGUIApi.ShowAlert(string.Empty, "[TelveVoSDKHelper][LoginCallBack]name:{0}:" + GameData.Instance.m_Data_LoginInfo.m_account, string.Empty, null, TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
                 }
             }
             else
