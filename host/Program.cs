@@ -1,11 +1,246 @@
-// The start of the client: registers the scenes, loads the first one and runs the frame loop.
+// The start of the client: registers the scenes, loads the first one, runs the frame loop and reads console commands.
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
 namespace Host
 {
+    /// <summary>
+    /// A running client: the scenes registered, Logo loaded, and frames run on demand. Commands:
+    /// show, tap NAME, text NAME VALUE, wait N, until NAME [N], quit.
+    /// </summary>
+    public class Session
+    {
+        /// <summary>Game seconds per frame.</summary>
+        public float FrameSeconds = 1f / 30f;
+        /// <summary>When true each frame also takes its time in real time (for a person at the console).</summary>
+        public bool RealTime;
+        public bool Quit { get; private set; }
+        public long Frames { get; private set; }
+
+        /// <summary>
+        /// Points the client at other servers: ProjectSystem.LoadSettings of a settings file
+        /// (KEY=VALUE lines, as StreamingAssets/config/project.txt).
+        /// </summary>
+        public static bool LoadSettings(string path)
+        {
+            Type t = Scenes.Script("ProjectSystem");
+            System.Reflection.MethodInfo m = t == null ? null : t.GetMethod("LoadSettings", new Type[] { typeof(string) });
+            if (m == null)
+            {
+                Console.Error.WriteLine("host: ProjectSystem.LoadSettings is not compiled; --settings can't be used");
+                return false;
+            }
+            m.Invoke(null, new object[] { path });
+            return true;
+        }
+
+        /// <summary>Registers the scenes and loads the first one (Logo).</summary>
+        public void Start(string firstScene = "Logo")
+        {
+            Scenes.Register();
+            Application.LoadLevel(firstScene);
+        }
+
+        /// <summary>Runs n frames (and takes their time when RealTime is set).</summary>
+        public void RunFrames(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                Stopwatch sw = Stopwatch.StartNew();
+                try
+                {
+                    Engine.RunFrame(FrameSeconds);
+                    UiConsole.Update(FrameSeconds);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("host: frame " + Frames + ": " + e);
+                }
+                Frames++;
+                int left = (int)(FrameSeconds * 1000) - (int)sw.ElapsedMilliseconds;
+                if (RealTime && left > 0)
+                {
+                    Thread.Sleep(left);
+                }
+                else
+                {
+                    // Lets the network and HTTP threads deliver between frames.
+                    Thread.Sleep(1);
+                }
+            }
+        }
+
+        /// <summary>Runs frames until a visible node of that name exists; false after max frames.</summary>
+        public bool Until(string name, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                if (UiConsole.IsVisible(name))
+                {
+                    return true;
+                }
+                RunFrames(1);
+            }
+            return UiConsole.IsVisible(name);
+        }
+
+        /// <summary>Runs one command line and returns what it prints.</summary>
+        public string Execute(string line)
+        {
+            line = (line ?? string.Empty).Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                return string.Empty;
+            }
+            string[] parts = line.Split(new char[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            string cmd = parts[0].ToLowerInvariant();
+            string result;
+            switch (cmd)
+            {
+                case "show":
+                    result = UiConsole.Show();
+                    break;
+                case "tap":
+                    if (parts.Length < 2)
+                    {
+                        return "usage: tap NAME";
+                    }
+                    result = UiConsole.Tap(parts[1]);
+                    RunFrames(1);
+                    break;
+                case "text":
+                    if (parts.Length < 2)
+                    {
+                        return "usage: text NAME VALUE";
+                    }
+                    result = UiConsole.Text(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+                    RunFrames(1);
+                    break;
+                case "wait":
+                    int n = 1;
+                    if (parts.Length > 1 && !int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out n))
+                    {
+                        return "usage: wait N";
+                    }
+                    RunFrames(n);
+                    result = "waited " + n + " frames";
+                    break;
+                case "until":
+                    if (parts.Length < 2)
+                    {
+                        return "usage: until NAME [N]";
+                    }
+                    int max = 900;
+                    if (parts.Length > 2)
+                    {
+                        int.TryParse(parts[2], out max);
+                    }
+                    result = Until(parts[1], max) ? parts[1] + " is shown" : parts[1] + " is not shown after " + max + " frames";
+                    break;
+                case "quit":
+                case "exit":
+                    Quit = true;
+                    result = "bye";
+                    break;
+                default:
+                    result = "commands: show | tap NAME | text NAME VALUE | wait N | until NAME [N] | quit";
+                    break;
+            }
+            return result;
+        }
+    }
+
     public static class Program
     {
+        /// <summary>
+        /// host [SCRIPT] [--fast] [--data DIR] [--settings FILE]: runs the client from the Logo scene. Commands come from the
+        /// script file (then the program ends) or from the console; frames run while it waits.
+        /// </summary>
         public static int Main(string[] args)
         {
-            System.Console.WriteLine("host: not started yet");
+            string script = null;
+            bool fast = false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                string a = args[i];
+                if (a == "--fast")
+                {
+                    fast = true;
+                }
+                else if (a == "--data" && i + 1 < args.Length)
+                {
+                    Application.SetPersistentDataPath(Path.GetFullPath(args[++i]));
+                }
+                else if (a == "--settings" && i + 1 < args.Length)
+                {
+                    if (!Session.LoadSettings(Path.GetFullPath(args[++i])))
+                    {
+                        return 2;
+                    }
+                }
+                else if (script == null && !a.StartsWith("--"))
+                {
+                    script = a;
+                }
+                else
+                {
+                    Console.Error.WriteLine("host: usage: host [SCRIPT] [--fast] [--data DIR] [--settings FILE]");
+                    return 2;
+                }
+            }
+            Session session = new Session();
+            session.RealTime = !fast;
+            session.Start();
+
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            if (script != null)
+            {
+                foreach (string l in File.ReadAllLines(script))
+                {
+                    lines.Add(l);
+                }
+                lines.Add("quit");
+            }
+            else
+            {
+                Console.WriteLine("host: commands: show | tap NAME | text NAME VALUE | wait N | until NAME [N] | quit");
+                Thread reader = new Thread(delegate ()
+                {
+                    string l;
+                    while ((l = Console.ReadLine()) != null)
+                    {
+                        lines.Add(l);
+                    }
+                    lines.Add("quit");
+                });
+                reader.IsBackground = true;
+                reader.Start();
+            }
+            while (!session.Quit)
+            {
+                string line;
+                if (lines.TryTake(out line))
+                {
+                    if (script != null && line.Trim().Length > 0 && !line.Trim().StartsWith("#"))
+                    {
+                        Console.WriteLine("> " + line.Trim());
+                    }
+                    string output = session.Execute(line);
+                    if (output.Length > 0)
+                    {
+                        Console.WriteLine(output);
+                    }
+                }
+                else
+                {
+                    session.RunFrames(1);
+                }
+            }
             return 0;
         }
     }
