@@ -74,12 +74,12 @@ public class MFUISystem : MFMonoBehaviour
             dirver.BindCanvas(mMFUICanvas);
         }
 
-        MFUISoundManager.Init();
+        TALMERASoundManager.Init();
     }
 
     private void Destory()
     {
-        MFUISoundManager.CleanByScene();
+        TALMERASoundManager.CleanByScene();
        
 		// The static Dispose may run both from MFOnDestroy and from OnApplicationQuit. The null
 		// checks make the second call a no-op apart from sound cleanup.

@@ -76,7 +76,7 @@ public class SceneManagerhelp : MFMonoBehaviour
         SceneEnviron.ResetLightMap();
         timeStamp = _SceneManager.StampTime(timeStamp, "SceneEnviron.ResetLightMap");
         //释放音源
-        MFUISoundManager.CleanByScene();
+        TALMERASoundManager.CleanByScene();
         timeStamp = _SceneManager.StampTime(timeStamp, "MFUISoundManager.Clean");
 
         //释放场景资源
@@ -237,7 +237,7 @@ public class SceneManagerhelp : MFMonoBehaviour
         SceneEnviron.ResetLightMap();
         timeStamp = _SceneManager.StampTime(timeStamp, "SceneEnviron.ResetLightMap");
         //释放音源
-        MFUISoundManager.CleanByScene();
+        TALMERASoundManager.CleanByScene();
         timeStamp = _SceneManager.StampTime(timeStamp, "MFUISoundManager.Clean");
 
         //释放场景资源
@@ -440,7 +440,7 @@ public class SceneManagerhelp : MFMonoBehaviour
     public IEnumerator LogoutGame()
     {
         //释放音源
-        MFUISoundManager.CleanByScene();
+        TALMERASoundManager.CleanByScene();
         SceneManager.CleanByScene();
         //释放场景资源
         SoundUtility.Reload();

@@ -70,6 +70,18 @@ namespace CommonUI.UI
             GrowContent(child);
         }
 
+        /// <summary>Empties the content node (the content node itself stays).</summary>
+        public override void RemoveAllChildren(bool dispose = false)
+        {
+            mContainer.RemoveAllChildren(dispose);
+            OnContentCleared();
+        }
+
+        /// <summary>Lets a pan forget what it kept about the content's children.</summary>
+        protected virtual void OnContentCleared()
+        {
+        }
+
         private void GrowContent(DisplayNode child)
         {
             if (child == null)
@@ -159,6 +171,11 @@ namespace CommonUI.UI
         protected int mRows;
         protected int mColumns;
         protected Dictionary<long, DisplayNode> mCells = new Dictionary<long, DisplayNode>();
+
+        protected override void OnContentCleared()
+        {
+            mCells.Clear();
+        }
 
         public int Rows
         {
