@@ -1,11 +1,10 @@
 /// <summary>
-/// Values shared by the friend screens.
+/// Names shared by the friend code.
 /// </summary>
-public class FriendsCommon
+public static class FriendsCommon
 {
     /// <summary>
-    /// Request types that FriendsSystem.AddFriendOrBlack takes: 1 asks to add a friend, 4 to
-    /// blacklist (the list its request kinds follow).
+    /// Request types of FriendsSystem.AddFriendOrBlack: 1 adds a friend, 4 blacklists.
     /// </summary>
     public static class kFriendReqType
     {

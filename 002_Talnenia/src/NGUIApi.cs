@@ -55,7 +55,7 @@ public class NGUIApi
     /// <param name="percent"></param>
     /// <param name="immi"></param>
     /// <returns></returns>
-    public static bool SetProgressPercentage(float percent, bool immi)
+    public static bool SetProgressPercentage(float percent, bool immi = false)
     {
         if (mMgr == null)
         {
@@ -84,7 +84,7 @@ public class NGUIApi
     /// <param name="funcOk"></param>
     /// <param name="btnCancelName"></param>
     /// <param name="funcCancel"></param>
-    public static void ShowAlert(string title, string msg, string btnOkName, AlertEventHandler funcOk, string btnCancelName, AlertEventHandler funcCancel)
+    public static void ShowAlert(string title, string msg, string btnOkName, AlertEventHandler funcOk, string btnCancelName, AlertEventHandler funcCancel = null)
     {
         if (mMgr == null)
         {
