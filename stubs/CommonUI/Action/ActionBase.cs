@@ -18,11 +18,17 @@ namespace CommonUI.Action
         string ToString();
     }
 
+    /// <summary>What a node runs each frame (every action is an ActionBase).</summary>
+    public partial interface IAction
+    {
+        string GetActionType();
+    }
+
     /// <summary>
     /// An action on a node. The node calls onStart when it is added, onUpdate each frame until the
     /// action sets mIsEnd, then onStop(unit, true), which calls ActionFinishCallBack.
     /// </summary>
-    public partial class ActionBase
+    public partial class ActionBase : IAction
     {
         public delegate void ActionFinishHandler(IActionCompment sender);
 

@@ -171,7 +171,7 @@ namespace CommonUI.Editor
             UICompment comp = node as UICompment;
             if (comp != null)
             {
-                comp.Resources = e.GetAttribute("image");
+                comp.ImagePath = e.GetAttribute("image");
             }
             if (node is CommonUI.UI.UILabel)
             {

@@ -499,6 +499,11 @@ namespace CommonUI.Node
             action.Start(this);
         }
 
+        public void AddAction(IAction action)
+        {
+            AddAction(action as ActionBase);
+        }
+
         public bool HasAction()
         {
             return mActions.Count > 0;

@@ -56,6 +56,12 @@ namespace CommonUI.Node
         /// <summary>The UIDriver frame in which this stage last ran.</summary>
         public long LastFrame { get; private set; }
 
+        /// <summary>Sends the rest of the touch going on (move, end) to this node.</summary>
+        public void SetTouchBeginTarget(DisplayNode node)
+        {
+            mTouchNode = node;
+        }
+
         public bool IsInMove()
         {
             return mInMove;

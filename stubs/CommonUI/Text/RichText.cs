@@ -36,8 +36,8 @@ namespace CommonUI.Display.Text
         public int borderCount;
         public uint borderColor;
         public string link;
-        public object resImage;
-        public object resSprite;
+        public string resImage;
+        public string resSprite;
 
         public TextAttribute()
         {
@@ -61,7 +61,7 @@ namespace CommonUI.Display.Text
         }
 
         public TextAttribute(uint fontColor, float fontSize, string fontName, FontStyle fontStyle, RichTextAnchor anchor,
-            int borderCount, uint borderColor, string link, object resImage, object resSprite, object extra1, object extra2)
+            int borderCount, uint borderColor, string link, string resImage, string resSprite, object extra1, object extra2)
         {
             this.fontColor = fontColor;
             this.fontSize = fontSize;

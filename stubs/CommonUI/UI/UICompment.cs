@@ -42,12 +42,8 @@ namespace CommonUI.UI
             set { mUILayout = value; }
         }
 
-        /// <summary>Resource path of the view's image (kept).</summary>
-        public string Resources { get; set; }
-
-        public int TransitionType { get; set; }
-
-        public int optEnum { get; set; }
+        /// <summary>Path of the image the view gives the widget (kept, not drawn).</summary>
+        public string ImagePath { get; set; }
 
         public Image Image
         {

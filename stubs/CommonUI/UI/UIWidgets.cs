@@ -173,7 +173,8 @@ namespace CommonUI.UI
             FontSize = size;
         }
 
-        public void SetButtonLayout(UILayout normal, UILayout down = null)
+        /// <summary>Layouts of the button's states (normal, pressed, disabled, selected); the first is the button's own.</summary>
+        public void SetButtonLayout(UILayout normal, UILayout down = null, UILayout disabled = null, UILayout selected = null)
         {
             mUILayout = normal;
         }
