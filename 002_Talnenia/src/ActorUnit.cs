@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using CommonAI.ZoneClient;
 using System;
-using HeroesAudioManager;
 using CommonAI.Zone;
 using HerosCommon.BattleMessage;
 using CommonAI.Zone.Helper;
-using Nav;
 using static BattleTemplate;
-using NavEditor;
 
 public class ActorUnit : UnitCell
 {
@@ -978,7 +975,7 @@ public class ActorUnit : UnitCell
 			mCameraLook.Init(Root.transform, Camera.main.gameObject);
             // Layer 9 and ground layer 13 are what the camera and mesh-move components expect.
             Root.layer = 9;
-            MeshMoveMono mmm = Root.AddComponent<MeshMoveMono>();
+            MoveMesh mmm = Root.AddComponent<MoveMesh>();
             mmm.groundLayers = 1 << 13;
 		}
 	}
