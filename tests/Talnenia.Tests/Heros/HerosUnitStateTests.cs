@@ -114,6 +114,27 @@ namespace Talnenia.Tests.Heros
         }
 
         [Fact]
+        public void RemovedUnitLosesItsTalentHooks()
+        {
+            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(1002, d =>
+            {
+                d.CareerSkillInfo = new HerosUnitSkillInfo();
+                d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_MSS_SY;
+                GameSkill gs = new GameSkill();
+                gs.SkillCatgoryID = Skill_MSS_NormalAttack.CT_MSS_SY_被_寒冰之刺_;
+                gs.Level = 1;
+                d.CareerSkillInfo.UnitSkills.Add(gs);
+            }), 0);
+            InstanceUnit stunned = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d => d.HealthPoint = 50000), 1);
+            stunned.AddBuff(2);
+
+            mZone.RemoveUnit(archer);
+            int damage = TemplateManager.Formula.OnHit(archer, new CommonAI.Zone.Instance.Formula.AttackSource(archer.BaseSkill.Data.ActionQueue[0].KeyFrames[0].Attack), stunned);
+
+            Assert.InRange(damage, 740, 860);
+        }
+
+        [Fact]
         public void HarvestTalentRaisesTheLastStrikeOfTheSwordCombo()
         {
             InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
