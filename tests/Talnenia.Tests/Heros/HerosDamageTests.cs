@@ -10,8 +10,8 @@ using Xunit;
 namespace Talnenia.Tests.Heros
 {
     /// <summary>
-    /// HerosFormula.OnHit as the engine calls it when a skill's key frame hits a target. The hero
-    /// (1001) attacks with 1000 and the plain slash (skill 1, ratio 100%); the damage roll varies
+    /// HerosFormula.OnHit as the engine calls it when a skill's key frame hits a target. The warrior
+    /// (10100001) attacks with 1000 and the plain slash (skill 1, ratio 100%); the damage roll varies
     /// by ±7.5%.
     /// </summary>
     [Collection("Heros")]
@@ -21,7 +21,7 @@ namespace Talnenia.Tests.Heros
 
         private InstanceUnit Hero(Action<HerosUnitData> edit)
         {
-            return HerosBattle.Add(mZone, HerosBattle.Unit(1001, edit), 0);
+            return HerosBattle.Add(mZone, HerosBattle.Unit(10100001, edit), 0);
         }
 
         private static int Hit(InstanceUnit attacker, InstanceUnit target)

@@ -19,7 +19,7 @@ namespace Talnenia.Tests.Heros
 
             Assert.IsType<HerosFormula>(TemplateManager.Formula);
             Assert.Same(HerosConfig.Instance, TemplateManager.CommonCFG);
-            Assert.IsType<HerosUnitProperties>(t.Templates.getUnit(1001).Properties);
+            Assert.IsType<HerosUnitProperties>(t.Templates.getUnit(10100001).Properties);
             Assert.IsType<HerosSkillProperties>(t.Templates.getSkill(1).Properties);
             Assert.IsType<HerosAttackProperties>(t.Templates.getSkill(1).ActionQueue[0].KeyFrames[0].Attack.Properties);
             Assert.IsType<HerosBuffProperties>(t.Templates.getBuff(1).Properties);
@@ -64,7 +64,7 @@ namespace Talnenia.Tests.Heros
         {
             EditorScene den = HerosBattle.NewScene(2);
 
-            InstanceUnit hero = HerosBattle.Add(den, HerosBattle.Unit(1001, d => d.NormalAttack = 777), 0);
+            InstanceUnit hero = HerosBattle.Add(den, HerosBattle.Unit(10100001, d => d.NormalAttack = 777), 0);
 
             Assert.Equal(777, HerosBattle.Virtual(hero).GetAttackValue());
         }
@@ -103,7 +103,7 @@ namespace Talnenia.Tests.Heros
             HerosBattle.Templates.ToString();
             InstanceZone plain = new InstanceZone(HerosBattle.Templates.Templates, null, 1);
 
-            Assert.ThrowsAny<System.Exception>(() => plain.AddUnit(HerosBattle.Unit(1001, null), "hero", 0, 1, 0, 0, 0, null));
+            Assert.ThrowsAny<System.Exception>(() => plain.AddUnit(HerosBattle.Unit(10100001, null), "hero", 0, 1, 0, 0, 0, null));
         }
     }
 }

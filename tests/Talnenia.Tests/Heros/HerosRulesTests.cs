@@ -16,7 +16,7 @@ namespace Talnenia.Tests.Heros
 
         private InstanceUnit Hero(params int[] skills)
         {
-            UnitInfo info = HerosBattle.Unit(1001, null);
+            UnitInfo info = HerosBattle.Unit(10100001, null);
             foreach (int s in skills)
             {
                 UnitInfo.SkillRef r = new UnitInfo.SkillRef();
@@ -88,7 +88,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void PotionHealsAndAddsItsBuff()
         {
-            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d => { d.SalveId = 1; d.SalveCount = 2; }), 0);
+            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d => { d.SalveId = 1; d.SalveCount = 2; }), 0);
             u.ReduceHP(500, u);
 
             Assert.True(u.UseInventoryItem(0));
@@ -127,7 +127,7 @@ namespace Talnenia.Tests.Heros
         public void RegisteredReplacementSpellIsLaunchedInstead()
         {
             InstanceUnit a = Hero();
-            InstanceUnit d = HerosBattle.Add(mZone, HerosBattle.Unit(1001, x => x.HealthPoint = 5000), 0);
+            InstanceUnit d = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, x => x.HealthPoint = 5000), 0);
             SpellTemplate harmless = HerosBattleSkill.GetSpellTemplate(20);
             (harmless.HitAttack.Properties as HerosAttackProperties).AttackRatioPrecent = 0;
             HerosBattle.Virtual(a).RegistSendSpell(harmless);
@@ -141,7 +141,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void ActiveSkillFromTheTableGetsItsLevelRatioAndDamage()
         {
-            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d =>
             {
                 d.CareerSkillInfo = new HerosUnitSkillInfo();
                 GameSkill gs = new GameSkill();

@@ -27,7 +27,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void PlayerStartsWithItsQuestsNoManaAndItsOwnHealth()
         {
-            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            InstanceUnit u = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d =>
             {
                 d.HealthPoint = 2500;
                 d.MoveSpeed = 7;
@@ -46,7 +46,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void PetSpawnsWithTheMastersStatsAndItsLevelledSkills()
         {
-            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d =>
             {
                 d.NormalAttack = 1200;
                 d.PetInfoData = new HerosUnitData.PetInfo();
@@ -73,7 +73,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void PetIsSpawnedAgainOnRebirth()
         {
-            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d =>
             {
                 d.PetInfoData = new HerosUnitData.PetInfo();
                 d.PetInfoData.PetTemplateID = 3001;
@@ -90,7 +90,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void IceThornTalentAddsItsPercentAgainstStunnedTargets()
         {
-            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(1002, d =>
+            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(10100002, d =>
             {
                 d.CareerSkillInfo = new HerosUnitSkillInfo();
                 d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_MSS_SY;
@@ -99,8 +99,8 @@ namespace Talnenia.Tests.Heros
                 gs.Level = 1;
                 d.CareerSkillInfo.UnitSkills.Add(gs);
             }), 0);
-            InstanceUnit free = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d => d.HealthPoint = 50000), 1);
-            InstanceUnit stunned = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d => d.HealthPoint = 50000), 1);
+            InstanceUnit free = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d => d.HealthPoint = 50000), 1);
+            InstanceUnit stunned = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d => d.HealthPoint = 50000), 1);
             stunned.AddBuff(2);
 
             Assert.Equal(302030000, archer.BaseSkill.ID);
@@ -116,7 +116,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void RemovedUnitLosesItsTalentHooks()
         {
-            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(1002, d =>
+            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(10100002, d =>
             {
                 d.CareerSkillInfo = new HerosUnitSkillInfo();
                 d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_MSS_SY;
@@ -125,7 +125,7 @@ namespace Talnenia.Tests.Heros
                 gs.Level = 1;
                 d.CareerSkillInfo.UnitSkills.Add(gs);
             }), 0);
-            InstanceUnit stunned = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d => d.HealthPoint = 50000), 1);
+            InstanceUnit stunned = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d => d.HealthPoint = 50000), 1);
             stunned.AddBuff(2);
 
             mZone.RemoveUnit(archer);
@@ -137,7 +137,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void HarvestTalentRaisesTheLastStrikeOfTheSwordCombo()
         {
-            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(1001, d =>
+            InstanceUnit hero = HerosBattle.Add(mZone, HerosBattle.Unit(10100001, d =>
             {
                 d.CareerSkillInfo = new HerosUnitSkillInfo();
                 d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_ZJS_KJ;
@@ -159,7 +159,7 @@ namespace Talnenia.Tests.Heros
         [Fact]
         public void TalentWithoutATableRowIsLoggedAndSkipped()
         {
-            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(1002, d =>
+            InstanceUnit archer = HerosBattle.Add(mZone, HerosBattle.Unit(10100002, d =>
             {
                 d.CareerSkillInfo = new HerosUnitSkillInfo();
                 d.CareerSkillInfo.CharacterInnate = CareerInnate.CAREER_INNATE_MSS_DL;
