@@ -1,13 +1,5 @@
 using System;
-using Hero;
-using CommonNetImpl;
-using NetProcess.NetCallBackCs;
 using System.IO;
-using MMORPG.Mode.Http;
-using MMORPG.ResourceProject;
-using SpriteFX;
-using UI_NetProcess;
-using UICommand;
 using UnityEngine;
 using CommonUI_Unity3D.Impl;
 using Talnenia.Net;
@@ -79,7 +71,7 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
         // HandlePrepareLeaveScene puts the saved value back.
         ShowParticleSys = AssetBundleUti.ShowParticleSys;
         AssetBundleUti.ShowParticleSys = true;        
-        if(BattleAPI.Type == BattleEnum.BattleType.XinShou)
+        if(BattleAPI.Type == BattleType.Newbie)
         {
             MFUIMgr.OpenUIPanel((uint) HeroPanel.HeroControl);
             MFUIMgr.CloseUIPanel((uint) HeroPanel.HeroControl);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Module.Log;
 using Talnenia.Net;
 
 /// <summary>
@@ -298,7 +297,7 @@ public class GemSystem : GameSystemBase
         propList.Clear();
         for (int i = 0; i < GameData.Instance.Data_Inventory.packList.Count; ++i)
         {
-            if (GameData.Instance.Data_Inventory.packList[i].itemProp.ptype == (int)EPropType.Gem)
+            if (GameData.Instance.Data_Inventory.packList[i].itemProp.ptype == (int)ItemBase.ItemType.GEM)
             {
                 GRuneItem rune = ((GRuneItem)GameData.Instance.Data_Inventory.packList[i].itemProp);
                 int level = rune.level;

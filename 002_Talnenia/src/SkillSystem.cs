@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using HeroesGrabbingGameData;
 using Talnenia;
 using Talnenia.Net;
 using CommonUI;
@@ -8,9 +7,7 @@ using CommonUI.Display;
 using CommonUI.UI;
 using CommonUI.Editor.UI;
 	using CommonUI.Layout;
-using GrabbingMessageText;
 using CommonLang;
-using Talnenia.Util;
 using CommonUI.Action;
 using CommonUI.Node;
 using CommonUI.Events;

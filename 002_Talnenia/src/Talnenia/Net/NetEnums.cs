@@ -233,13 +233,4 @@ namespace Talnenia.Net
         SpiritBag = 0,
         SpiritEquip = 1,
     }
-
-    /// <summary>
-    /// Where a look at another player's character was asked from.
-    /// </summary>
-    public enum PANEL_TYPE
-    {
-        NONE = 0,
-        FRIEND_PANEL = 1,
-    }
 }
