@@ -48,13 +48,19 @@ namespace CommonAI.Zone
         }
     }
 
+    /// <summary>A spell launched by a key frame: how many, in what fan angle, from where.</summary>
     public partial class LaunchSpell : ICloneable
     {
+        /// <summary>Where the spell starts: from the launcher during play, or at once as a fan.</summary>
+        public enum PosType : byte
+        {
+            PInGaming,
+            Direct,
+        }
         public int SpellID;
         public int Count = 1;
         public float Angle;
-        public int PType;
-        public int PosType;
+        public PosType PType = PosType.PInGaming;
         public object Clone()
         {
             return MemberwiseClone();
@@ -218,13 +224,14 @@ namespace CommonAI.Zone
         public int HitIntervalMS;
         public byte MaxOverlay = 1;
         public UnitActionData.KeyFrame HitKeyFrame;
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Game attributes as "key=value" entries.</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             BuffTemplate b = (BuffTemplate)MemberwiseClone();
             b.Properties = TemplateClone.Props(Properties);
             b.HitKeyFrame = TemplateClone.Props(HitKeyFrame);
-            b.Attributes = new HashMap<string, string>(Attributes);
+            b.Attributes = (string[])Attributes.Clone();
             return b;
         }
         public override string ToString()
@@ -373,14 +380,15 @@ namespace CommonAI.Zone
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();
         public List<InventoryItem> InventoryList = new List<InventoryItem>();
-        public HashMap<string, string> Attributes = new HashMap<string, string>();
+        /// <summary>Game attributes as "key=value" entries.</summary>
+        public string[] Attributes = new string[0];
         public object Clone()
         {
             UnitInfo u = (UnitInfo)MemberwiseClone();
             u.Properties = TemplateClone.Props(Properties);
             u.InventoryList = TemplateClone.List(InventoryList);
             u.Skills = new List<SkillRef>(Skills);
-            u.Attributes = new HashMap<string, string>(Attributes);
+            u.Attributes = (string[])Attributes.Clone();
             return u;
         }
         public override string ToString()
