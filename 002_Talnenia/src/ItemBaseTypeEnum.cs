@@ -4,16 +4,16 @@
 /// </summary>
 public enum ItemBaseTypeEnum
 {
-    Item = (int)ItemBase.ItemType.BASIC,
-    ItemCurrency = (int)ItemBase.ItemType.RES,
-    ItemEquip = (int)ItemBase.ItemType.EQUIP,
-    ItemDress = (int)ItemBase.ItemType.DRESS,
-    ItemStuff = (int)ItemBase.ItemType.STUFF,
-    ItemGem = (int)ItemBase.ItemType.GEM,
-    ItemProp = (int)ItemBase.ItemType.PROP,
-    ItemSupply = (int)ItemBase.ItemType.SUPPLY,
-    ItemTask = (int)ItemBase.ItemType.TASK,
-    ItemOther = (int)ItemBase.ItemType.PART,
-    ItemSoul = (int)ItemBase.ItemType.SOUL,
-    ItemMountSpall = (int)ItemBase.ItemType.MOUNTCHIP,
+    Item = 0, // ItemBase.ItemType.BASIC
+    ItemCurrency = 1, // ItemBase.ItemType.RES
+    ItemEquip = 2, // ItemBase.ItemType.EQUIP
+    ItemDress = 3, // ItemBase.ItemType.DRESS
+    ItemStuff = 4, // ItemBase.ItemType.STUFF
+    ItemGem = 5, // ItemBase.ItemType.GEM
+    ItemProp = 6, // ItemBase.ItemType.PROP
+    ItemSupply = 7, // ItemBase.ItemType.SUPPLY
+    ItemTask = 8, // ItemBase.ItemType.TASK
+    ItemOther = 9, // ItemBase.ItemType.PART
+    ItemSoul = 10, // ItemBase.ItemType.SOUL
+    ItemMountSpall = 11, // ItemBase.ItemType.MOUNTCHIP
 }

@@ -9,8 +9,8 @@ public static class JCEnum
     /// </summary>
     public enum BINDING : byte
     {
-        CANT_NOT_TIEING = (byte)ItemBase.BindType.UNBIND,
-        CANT_TIEING = (byte)ItemBase.BindType.BIND,
-        COMDITION_TIEING = (byte)ItemBase.BindType.UNKNOWN,
+        CANT_NOT_TIEING = 0, // ItemBase.BindType.UNBIND
+        CANT_TIEING = 1, // ItemBase.BindType.BIND
+        COMDITION_TIEING = 2, // ItemBase.BindType.UNKNOWN
     }
 }

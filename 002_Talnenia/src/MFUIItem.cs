@@ -12,6 +12,11 @@ using Talnenia.Net;
 /// Item slot node, 68 by 68 by default, that draws an icon and a quality frame, with a stack count,
 /// an "up" indicator, a mask and an identify marker added as children only when first needed.
 /// </summary>
+/// <summary>
+/// Called once when an item icon has been created, with the icon.
+/// </summary>
+public delegate void MFItemNewCallBack(MFItemNew item);
+
 public class MFItemNew : DisplayNode
 {
 	protected float mWidth = 68f;

@@ -1,3 +1,4 @@
+#if USE_UGUI
 using UnityEngine;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
@@ -8,6 +9,7 @@ using CommonUI.Loader;
 using CommonUI.Editor;
 using CommonUI.Gemo;
 
+using FrameWork.UIReference;
 
 public class MFUILoadingView : DisplayNode
 {
@@ -71,3 +73,4 @@ public class MFUILoadingView : DisplayNode
 		mLabelTip.Text = tip;
 	}
 }
+#endif
