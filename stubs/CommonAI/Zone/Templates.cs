@@ -73,7 +73,7 @@ namespace CommonAI.Zone
         public string SoundName;
         public string BindPartName;
         public bool BindBody;
-        public bool ScaleToBodySize;
+        public float ScaleToBodySize;
         public string CameraAnimation;
         public int EarthQuakeMS;
         public float EarthQuakeXYZ;
@@ -87,7 +87,7 @@ namespace CommonAI.Zone
             output.PutUTF(SoundName);
             output.PutUTF(BindPartName);
             output.PutBool(BindBody);
-            output.PutBool(ScaleToBodySize);
+            output.PutF32(ScaleToBodySize);
             output.PutUTF(CameraAnimation);
             output.PutS32(EarthQuakeMS);
             output.PutF32(EarthQuakeXYZ);
@@ -98,7 +98,7 @@ namespace CommonAI.Zone
             SoundName = input.GetUTF();
             BindPartName = input.GetUTF();
             BindBody = input.GetBool();
-            ScaleToBodySize = input.GetBool();
+            ScaleToBodySize = input.GetF32();
             CameraAnimation = input.GetUTF();
             EarthQuakeMS = input.GetS32();
             EarthQuakeXYZ = input.GetF32();
