@@ -9,7 +9,6 @@ using CommonUI.Loader;
 using CommonUI.Editor;
 using CommonUI.Gemo;
 
-using FrameWork.UIReference;
 
 public class MFUILoadingView : DisplayNode
 {
