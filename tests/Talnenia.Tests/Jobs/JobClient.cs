@@ -1,0 +1,88 @@
+using System;
+using System.Collections;
+using System.Reflection;
+using Talnenia.Net;
+using UnityEngine;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    /// <summary>
+    /// The client's objects as PreStart makes them (the __MFUI object with MFUISystem and MFUIMgr,
+    /// __NetworkMgr whose Awake loads the protocol tables, __GameSystem), the CSV tables the MPQ
+    /// step loads, and a job's system created as GameSystem.StartSystem creates it. Answers reach
+    /// the systems through GameSystem's own dispatch.
+    /// </summary>
+    public static class JobClient
+    {
+        private static readonly object s_Lock = new object();
+        private static bool s_Started;
+
+        /// <summary>Tests that share the client's static state run in this collection.</summary>
+        public const string Collection = "client systems";
+
+        public static void Start()
+        {
+            lock (s_Lock)
+            {
+                if (s_Started)
+                {
+                    return;
+                }
+                GameObject mfui = new GameObject("__MFUI");
+                GameObject camera = new GameObject("Camera");
+                camera.transform.parent = mfui.transform;
+                // The prefab's inspector field: its child camera.
+                mfui.AddComponent<MFUISystem>().backcamera = camera.AddComponent<Camera>();
+                mfui.AddComponent<MFUIMgr>();
+                ItemManager.getInstance.init();
+                new GameObject("__NetworkMgr").AddComponent<NetworkMgr>();
+                new GameObject("__GameSystem").AddComponent<GameSystem>();
+                // MFUIStage's constructor reads the driver before MFUISystem.Init sets it.
+                CommonUI_Unity3D.Impl.UnityDriver.SetDirver();
+                // The alert manager the login path has made by the time a system answers.
+                Assert.NotNull(MFUIAlertManager.Instance);
+                // The first frame runs the Start messages (MFUISystem makes its stage there).
+                Engine.RunFrame(0.02f);
+                s_Started = true;
+            }
+        }
+
+        /// <summary>
+        /// The system of type T, made as StartSystem makes each one (Activator, Init, then kept in
+        /// GameSystem's table under its type name), once per process.
+        /// </summary>
+        public static T System<T>() where T : GameSystemBase
+        {
+            Start();
+            lock (s_Lock)
+            {
+                Hashtable table = (Hashtable)typeof(GameSystem).GetField("mSystemsHash", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameSystem.GetInstance());
+                if (!table.ContainsKey(typeof(T).ToString()))
+                {
+                    GameSystemBase gsb = (GameSystemBase)Activator.CreateInstance(typeof(T));
+                    gsb.Init();
+                    table[typeof(T).ToString()] = gsb;
+                }
+                return GameSystem.GetGameSystem<T>();
+            }
+        }
+
+        /// <summary>
+        /// Delivers a server answer as the region's receive path does: the message is built by
+        /// ProtocolFactory from its id, parsed from the wire bytes, counted by NetModule and handed
+        /// to every system.
+        /// </summary>
+        public static Protocol Deliver(ushort id, Action<FieldStream> body)
+        {
+            FieldStream fs = new FieldStream();
+            body(fs);
+            Protocol p = ProtocolFactory.createProtocol(id);
+            Assert.NotNull(p);
+            p.parseBytes(fs.toBytes(), 0);
+            NetModule.ReviceProtocol(p);
+            GameSystem.RecvDataEventHandler(p);
+            return p;
+        }
+    }
+}

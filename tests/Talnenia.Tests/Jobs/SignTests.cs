@@ -1,0 +1,21 @@
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    [Collection(JobClient.Collection)]
+    public class SignTests
+    {
+        [Fact]
+        public void SignInfoReachesThePanelCallback()
+        {
+            JobClient.Start();
+            SignSystem sys = JobClient.System<SignSystem>();
+            SignInfoResponse seen = null;
+            sys.OnSginInInfo = r => seen = r;
+            JobClient.Deliver(13849, fs => { fs.writeByte(12); fs.writeByte(31); fs.writeByte(5); fs.writeByte(6); fs.writeByte(0); fs.writeByte(1); });
+            Assert.Equal(5, seen.signTimes);
+            Assert.Equal(6, seen.todayNum);
+        }
+    }
+}
