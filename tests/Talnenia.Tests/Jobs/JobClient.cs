@@ -29,6 +29,14 @@ namespace Talnenia.Tests.Jobs
                 {
                     return;
                 }
+                // PreStart's scene object GameLogic, its inspector fields set before it wakes.
+                GameObject logicGo = new GameObject("GameLogic");
+                logicGo.SetActive(false);
+                GameLogic logic = logicGo.AddComponent<GameLogic>();
+                logic.mResData = Resources.Load<TextAsset>("Data/TextConstant");
+                logic.mAndroidPlugin = new GameObject("AndroidPlugin");
+                logic.mAndroidPlugin.AddComponent<AndroidPlugin>();
+                logicGo.SetActive(true);
                 GameObject mfui = new GameObject("__MFUI");
                 GameObject camera = new GameObject("Camera");
                 camera.transform.parent = mfui.transform;
@@ -36,6 +44,11 @@ namespace Talnenia.Tests.Jobs
                 mfui.AddComponent<MFUISystem>().backcamera = camera.AddComponent<Camera>();
                 mfui.AddComponent<MFUIMgr>();
                 ItemManager.getInstance.init();
+                new GameObject("__UIMgr").AddComponent<UIMgr>();
+                new GameObject("__GameData").AddComponent<GameData>();
+                new GameObject("__SoundUtility").AddComponent<SoundUtility>();
+                new GameObject("__Assembler").AddComponent<Assembler>();
+                new GameObject("__AssetBundleUti").AddComponent<AssetBundleUti>();
                 new GameObject("__NetworkMgr").AddComponent<NetworkMgr>();
                 new GameObject("__GameSystem").AddComponent<GameSystem>();
                 // MFUIStage's constructor reads the driver before MFUISystem.Init sets it.
