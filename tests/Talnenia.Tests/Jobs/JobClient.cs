@@ -1,5 +1,9 @@
 using System;
 using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Talnenia.Net;
 using UnityEngine;
@@ -17,6 +21,9 @@ namespace Talnenia.Tests.Jobs
     {
         private static readonly object s_Lock = new object();
         private static bool s_Started;
+
+        private static TcpListener s_Listener;
+        private static NetworkStream s_Server;
 
         /// <summary>Tests that share the client's static state run in this collection.</summary>
         public const string Collection = "client systems";
@@ -43,7 +50,9 @@ namespace Talnenia.Tests.Jobs
                 // The prefab's inspector field: its child camera.
                 mfui.AddComponent<MFUISystem>().backcamera = camera.AddComponent<Camera>();
                 mfui.AddComponent<MFUIMgr>();
+                // The MPQ step's CSV tables and battle templates (the game codec is built from them).
                 ItemManager.getInstance.init();
+                Assert.NotNull(Talnenia.Tests.Heros.HerosBattle.Templates);
                 new GameObject("__UIMgr").AddComponent<UIMgr>();
                 new GameObject("__GameData").AddComponent<GameData>();
                 new GameObject("__SoundUtility").AddComponent<SoundUtility>();
@@ -57,8 +66,62 @@ namespace Talnenia.Tests.Jobs
                 Assert.NotNull(MFUIAlertManager.Instance);
                 // The first frame runs the Start messages (MFUISystem makes its stage there).
                 Engine.RunFrame(0.02f);
+                Connect();
                 s_Started = true;
             }
+        }
+
+        /// <summary>
+        /// The game-server connection as the region path opens it: the picked server of the list
+        /// (a test listener on 127.0.0.1, port 0), GameNetEntity.Enter, and the region entity told
+        /// of the connection, so that NetModule.SendProtocol reaches the wire.
+        /// </summary>
+        private static void Connect()
+        {
+            s_Listener = new TcpListener(IPAddress.Loopback, 0);
+            s_Listener.Start();
+            int port = ((IPEndPoint)s_Listener.LocalEndpoint).Port;
+            GameLogic.m_ServerList = new ServerList("1,1,1,1,1,0,test,1,127.0.0.1," + port + ",1", null, "u", "t", "m");
+            GameData.Instance.m_Data_LoginInfo.m_serverID = 1;
+            NetworkEntity ne = NetworkMgr.GetInstance().NetworkEntityInstance;
+            Assert.True(ne.mGameNetEntity.Enter());
+            TcpClient c = s_Listener.AcceptTcpClient();
+            s_Server = c.GetStream();
+            s_Server.ReadTimeout = 2000;
+            Stopwatch sw = Stopwatch.StartNew();
+            while (ne.mGameNetEntity.mGameNetType != NetStatusCode.Connected && sw.ElapsedMilliseconds < 2000)
+            {
+                global::System.Threading.Thread.Sleep(5);
+            }
+            RegionEntity region = new RegionEntity();
+            ne.mRegionEntity = region;
+            region.OnConnect(ne.mGameNetEntity);
+        }
+
+        /// <summary>The next message the client sent: its id and body, read off the wire.</summary>
+        public static FieldStream Sent(out ushort id)
+        {
+            byte[] head = ReadFully((int)ProtocolHeader.FIXED_HEADER_SIZE);
+            ProtocolHeader h = new ProtocolHeader();
+            h.decodeHeader(head);
+            id = h.type;
+            return new FieldStream(ReadFully((int)h.length), 0);
+        }
+
+        private static byte[] ReadFully(int n)
+        {
+            byte[] b = new byte[n];
+            int got = 0;
+            while (got < n)
+            {
+                int r = s_Server.Read(b, got, n - got);
+                if (r <= 0)
+                {
+                    throw new EndOfStreamException();
+                }
+                got += r;
+            }
+            return b;
         }
 
         /// <summary>

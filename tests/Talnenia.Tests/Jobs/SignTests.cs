@@ -17,5 +17,15 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(5, seen.signTimes);
             Assert.Equal(6, seen.todayNum);
         }
+
+        [Fact]
+        public void ClaimingTodaySendsTheDayIndex()
+        {
+            JobClient.System<SignSystem>().RequestSignReward(6);
+            ushort id;
+            FieldStream body = JobClient.Sent(out id);
+            Assert.Equal(13856, id);
+            Assert.Equal(6, body.readByte());
+        }
     }
 }
