@@ -98,14 +98,22 @@ namespace Talnenia.Tests.Jobs
             region.OnConnect(ne.mGameNetEntity);
         }
 
-        /// <summary>The next message the client sent: its id and body, read off the wire.</summary>
-        public static FieldStream Sent(out ushort id)
+        /// <summary>
+        /// The body of the next message of that id the client sent, read off the wire; messages
+        /// of other ids sent before it (the heartbeat on its timer) are passed over.
+        /// </summary>
+        public static FieldStream Sent(ushort id)
         {
-            byte[] head = ReadFully((int)ProtocolHeader.FIXED_HEADER_SIZE);
-            ProtocolHeader h = new ProtocolHeader();
-            h.decodeHeader(head);
-            id = h.type;
-            return new FieldStream(ReadFully((int)h.length), 0);
+            while (true)
+            {
+                ProtocolHeader h = new ProtocolHeader();
+                h.decodeHeader(ReadFully((int)ProtocolHeader.FIXED_HEADER_SIZE));
+                byte[] body = ReadFully((int)h.length);
+                if (h.type == id)
+                {
+                    return new FieldStream(body, 0);
+                }
+            }
         }
 
         private static byte[] ReadFully(int n)
@@ -151,10 +159,17 @@ namespace Talnenia.Tests.Jobs
         /// </summary>
         public static Protocol Deliver(ushort id, Action<FieldStream> body)
         {
+            return Deliver(id, 0, body);
+        }
+
+        /// <summary>The same with the header's option byte (0 is success) set as the server sets it.</summary>
+        public static Protocol Deliver(ushort id, byte opt, Action<FieldStream> body)
+        {
             FieldStream fs = new FieldStream();
             body(fs);
             Protocol p = ProtocolFactory.createProtocol(id);
             Assert.NotNull(p);
+            p.SetOpt(opt);
             p.parseBytes(fs.toBytes(), 0);
             NetModule.ReviceProtocol(p);
             GameSystem.RecvDataEventHandler(p);

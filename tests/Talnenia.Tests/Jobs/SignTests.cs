@@ -22,10 +22,7 @@ namespace Talnenia.Tests.Jobs
         public void ClaimingTodaySendsTheDayIndex()
         {
             JobClient.System<SignSystem>().RequestSignReward(6);
-            ushort id;
-            FieldStream body = JobClient.Sent(out id);
-            Assert.Equal(13856, id);
-            Assert.Equal(6, body.readByte());
+            Assert.Equal(6, JobClient.Sent(13856).readByte());
         }
     }
 }
