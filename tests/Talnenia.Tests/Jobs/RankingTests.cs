@@ -1,0 +1,42 @@
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    /// <summary>Row 40: ranking lists and worship.</summary>
+    [Collection(JobClient.Collection)]
+    public class RankingTests
+    {
+        [Fact]
+        public void ListRequestPutsTheRangeBeforeTheType()
+        {
+            JobClient.System<RankingListSystem>().RequestRankingList(2, 1);
+            FieldStream body = JobClient.Sent(13568);
+            Assert.Equal(1, body.readByte());
+            Assert.Equal(2, body.readByte());
+        }
+
+        [Fact]
+        public void WorshipCountsOnlyWhenTheServerAgrees()
+        {
+            RankingListSystem sys = JobClient.System<RankingListSystem>();
+            WorshipGodResponse seen = null;
+            RankingListSystem.OnEnterWorshipEventHandler h = r => seen = r;
+            sys.OnEnterWorshipHandler += h;
+            try
+            {
+                sys.RequestWorshipGod(77L);
+                Assert.Equal(77L, JobClient.Sent(13570).readLong());
+                // Already worshipped today: refused, the list is not told.
+                JobClient.Deliver(13571, 1, fs => { fs.writeInt(90001); fs.writeByte(0); });
+                Assert.Null(seen);
+                JobClient.Deliver(13571, 0, fs => { fs.writeInt(12); fs.writeByte(0); fs.writeLong(77L); fs.writeInt(90001); fs.writeByte(0); });
+                Assert.Equal(12, seen.popularity);
+            }
+            finally
+            {
+                sys.OnEnterWorshipHandler -= h;
+            }
+        }
+    }
+}
