@@ -104,6 +104,12 @@ namespace Talnenia.Tests.Jobs
         /// </summary>
         public static FieldStream Sent(ushort id)
         {
+            return new FieldStream(SentBytes(id), 0);
+        }
+
+        /// <summary>The raw body of the next message of that id the client sent.</summary>
+        public static byte[] SentBytes(ushort id)
+        {
             while (true)
             {
                 ProtocolHeader h = new ProtocolHeader();
@@ -111,7 +117,7 @@ namespace Talnenia.Tests.Jobs
                 byte[] body = ReadFully((int)h.length);
                 if (h.type == id)
                 {
-                    return new FieldStream(body, 0);
+                    return body;
                 }
             }
         }

@@ -1,0 +1,62 @@
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    /// <summary>
+    /// Rows 49, 52, 53, 56: entering the activity battles and inviting to a spar. There is no
+    /// battle server, so each job is followed as far as the request its system puts on the wire.
+    /// </summary>
+    [Collection(JobClient.Collection)]
+    public class ActivityEntryTests
+    {
+        [Fact]
+        public void EndlessDefenceRoundReportsActorBeforeVip()
+        {
+            EndlessDefenceSystem sys = JobClient.System<EndlessDefenceSystem>();
+            sys.SendEnterEndlessDefenceRequest(0);
+            Assert.Equal(0, JobClient.Sent(8504).readByte());
+            // A wave ends with the actor at 80%, the guarded VIP at 45%, 3 deaths.
+            sys.SendEndlessDefenceRoundRequest(7, 45, 80, 3);
+            FieldStream body = JobClient.Sent(8512);
+            Assert.Equal(7, body.readInt());
+            Assert.Equal(80, body.readInt());
+            Assert.Equal(45, body.readInt());
+            Assert.Equal(3, body.readInt());
+        }
+
+        [Fact]
+        public void TeamDungeonChallengeSendsLevelAndGrade()
+        {
+            JobClient.System<TeamReplicaSystem>().ChallengeRequest(3001, 2, 0);
+            FieldStream body = JobClient.Sent(8482);
+            Assert.Equal(3001, body.readInt());
+            Assert.Equal(2, body.readByte());
+            Assert.Equal(0, body.readByte());
+        }
+
+        [Fact]
+        public void PvpMatchApplicationSendsTheFunction()
+        {
+            JobClient.System<PVPSystem>().ApplyEnterRequest(40160501, 0);
+            FieldStream body = JobClient.Sent(9984);
+            Assert.Equal(40160501, body.readInt());
+            Assert.Equal(0, body.readByte());
+        }
+
+        [Fact]
+        public void SparInviteAndAnswerCarryTheStateOnlyWhenAccepting()
+        {
+            LearnSystem sys = JobClient.System<LearnSystem>();
+            sys.LearnSendInviteRequest(42L);
+            Assert.Equal(42L, JobClient.Sent(10016).readLong());
+            // A refusal (1) carries no state.
+            sys.LearnSubmitInviteRequest(1, 9);
+            Assert.Equal(new byte[] { 1 }, JobClient.SentBytes(10020));
+            sys.LearnSubmitInviteRequest(2, 9);
+            FieldStream accept = JobClient.Sent(10020);
+            Assert.Equal(2, accept.readByte());
+            Assert.Equal(9, accept.readByte());
+        }
+    }
+}
