@@ -4,12 +4,24 @@ using Xunit;
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>
-    /// Rows 49, 52, 53, 56: entering the activity battles and inviting to a spar. There is no
+    /// Rows 49-54, 56: entering the activity battles and inviting to a spar. There is no
     /// battle server, so each job is followed as far as the request its system puts on the wire.
     /// </summary>
     [Collection(JobClient.Collection)]
     public class ActivityEntryTests
     {
+        [Fact]
+        public void HubEntriesSendTheirStep()
+        {
+            ActivitySystem sys = JobClient.System<ActivitySystem>();
+            sys.LadderEnterRequest(1);
+            Assert.Equal(new byte[] { 1 }, JobClient.SentBytes(8562));
+            sys.MurlocsEnterRequest(0);
+            Assert.Equal(new byte[] { 0 }, JobClient.SentBytes(8530));
+            sys.EudemonsAbyssEnterRequest(2);
+            Assert.Equal(new byte[] { 2 }, JobClient.SentBytes(12292));
+        }
+
         [Fact]
         public void EndlessDefenceRoundReportsActorBeforeVip()
         {

@@ -1,0 +1,24 @@
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    /// <summary>Rows 39 and 42: a divination draw and accepting a task.</summary>
+    [Collection(JobClient.Collection)]
+    public class DivineTaskTests
+    {
+        [Fact]
+        public void TenDiamondDrawSendsItsKind()
+        {
+            JobClient.System<DivineSystem>().RequestDivine(kDivineType.kDivineDiamondTen);
+            Assert.Equal(new byte[] { 3 }, JobClient.SentBytes(GameProtocol.DIVINE_REQUEST));
+        }
+
+        [Fact]
+        public void AcceptingATaskSendsItsId()
+        {
+            JobClient.System<TaskSystem>().SendAcceptTaskRequest(10101);
+            Assert.Equal(10101, JobClient.Sent(5636).readInt());
+        }
+    }
+}
