@@ -830,7 +830,7 @@ public class MFUIChatPanelNew : MFUIFormBase
 
     public void TouchMenuHandler(TouchMenuResponse response)
     {
-        if (response.Opt() == optEnum.playerName)
+        if (response.Opt() == (int)kTouchOpt.kNormal)
         {
             MFPlayerMenu.ShowMFUIMenuPanelOnTouch(response, string.Empty, null);
         }
