@@ -21,9 +21,14 @@ namespace CommonUI_Unity3D.Impl
             }
         }
 
+        /// <summary>The driver; made on first use (the stage reads it before the game calls SetDirver).</summary>
         public static UnityDriver UnityInstance
         {
-            get { return sInstance as UnityDriver; }
+            get
+            {
+                SetDirver();
+                return (UnityDriver)sInstance;
+            }
         }
 
         /// <summary>Folder of test UI resources (kept).</summary>
