@@ -52,6 +52,32 @@ namespace Talnenia.Tests
         }
 
         [Fact]
+        public void PrivateChatRequestReadsBackThroughItsParser()
+        {
+            GlobalChatRequest request = new GlobalChatRequest();
+            request.channel = (byte)ChannelType.CHANNEL_PERSONAL;
+            request.acceptRoleId = 123456789012L;
+            request.chatType = (byte)chatTextType.isText;
+            request.chatContent = "你好";
+            request.isContainLink = 1;
+            request.isContainFace = 0;
+
+            byte[] body = request.toBytes();
+            GlobalChatRequest read = new GlobalChatRequest();
+            int pos = read.parseBytes(body, 0);
+
+            // The receiver id is there only on the private channel, the link and face flags only
+            // for text.
+            Assert.Equal(body.Length, pos);
+            Assert.Equal((byte)ChannelType.CHANNEL_PERSONAL, read.channel);
+            Assert.Equal(123456789012L, read.acceptRoleId);
+            Assert.Equal("你好", read.chatContent);
+            Assert.Equal(1, read.isContainLink);
+            Assert.Equal(0, read.isContainFace);
+            Assert.Equal((int)MsgID.CS_ChatMsg, request.MessageId());
+        }
+
+        [Fact]
         public void FriendListResponseParsesTheFriends()
         {
             FieldStream server = new FieldStream();

@@ -61,8 +61,8 @@ namespace Talnenia.Net
             chatContent = buff.readString();
             if (chatType == (byte)chatTextType.isText)
             {
-                isContainFace = buff.readByte();
                 isContainLink = buff.readByte();
+                isContainFace = buff.readByte();
             }
 			return buff.currentPos();
 		}
