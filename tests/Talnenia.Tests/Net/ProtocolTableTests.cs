@@ -59,12 +59,14 @@ namespace Talnenia.Tests
         }
 
         [Fact]
-        public void NoTwoMessageClassesShareAnId()
+        public void NoTwoReceivedMessageClassesShareAnId()
         {
+            // ProtocolFactory builds the first class it finds with a received id, so every
+            // response and push needs an id of its own (requests are only sent).
             Dictionary<ushort, string> seen = new Dictionary<ushort, string>();
             foreach (KeyValuePair<string, ushort> c in MessageIds())
             {
-                if (c.Value == 0 || c.Value == (ushort)ProtocolMessageEnum.MSG_MF_COMBAT)
+                if (c.Value == 0 || c.Value == (ushort)ProtocolMessageEnum.MSG_MF_COMBAT || c.Key.Contains("Request"))
                 {
                     continue;
                 }
