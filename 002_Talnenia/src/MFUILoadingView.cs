@@ -1,4 +1,3 @@
-#if USE_UGUI
 using UnityEngine;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
@@ -9,7 +8,6 @@ using CommonUI.Loader;
 using CommonUI.Editor;
 using CommonUI.Gemo;
 
-using FrameWork.UIReference;
 
 public class MFUILoadingView : DisplayNode
 {
@@ -73,4 +71,3 @@ public class MFUILoadingView : DisplayNode
 		mLabelTip.Text = tip;
 	}
 }
-#endif

@@ -1,8 +1,8 @@
 /// <summary>
-/// Answers to a touch on a name in rich text (the response's Opt).
+/// Answers to a touch on a name (TouchMenuResponse.Opt): a player's name, or a GM.
 /// </summary>
 public enum kTouchOpt
 {
-    kNormal = 0,
+    kPlayerName = 0,
     kGM,
 }
