@@ -9,6 +9,7 @@ namespace Talnenia.Tests
     /// ProjectSystem's settings: the file that ships with the client points every server at this
     /// machine, and the parsing rules of the file.
     /// </summary>
+    [Collection("ProjectSystem settings")]
     public class ProjectSystemTests
     {
         [Fact]
