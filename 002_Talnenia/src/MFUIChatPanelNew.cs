@@ -285,7 +285,7 @@ public class MFUIChatPanelNew : MFUIFormBase
 
         // The recorder is a separate scene object and must be destroyed in Dispose, or it outlives
         // the panel.
-        GameObject go =UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>("System/__ChatVoice")) as GameObject;
+        GameObject go =UnityEngine.Object.Instantiate(Resources.Load<GameObject>("System/__ChatVoice")) as GameObject;
         talkController = go.GetComponent<DefaultTalkController>();
 
         talkController.OnVoiceDataIsReady = voiceReady;      
@@ -830,7 +830,7 @@ public class MFUIChatPanelNew : MFUIFormBase
 
     public void TouchMenuHandler(TouchMenuResponse response)
     {
-        if (response.Opt() == (int)kTouchOpt.kPlayerName)
+        if (response.Opt() == optEnum.playerName)
         {
             MFPlayerMenu.ShowMFUIMenuPanelOnTouch(response, string.Empty, null);
         }

@@ -1,8 +1,8 @@
 /// <summary>
-/// Answers to a touch on a name (TouchMenuResponse.Opt): a player's name, or a GM.
+/// Answers to a touch on a name in rich text (the response's Opt).
 /// </summary>
 public enum kTouchOpt
 {
-    kPlayerName = 0,
+    kNormal = 0,
     kGM,
 }
