@@ -42,6 +42,8 @@ namespace Host
         /// <summary>Registers the scenes and loads the first one (Logo).</summary>
         public void Start(string firstScene = "Logo")
         {
+            // The UI's platform driver is there before any script runs, as in a Unity build.
+            CommonUI_Unity3D.Impl.UnityDriver.SetDirver();
             Scenes.Register();
             Application.LoadLevel(firstScene);
         }

@@ -21,6 +21,16 @@ namespace Host
         /// <summary>Seconds each half of the logo movie lasts (LogoPlayMovie.MovieLength).</summary>
         public static float LogoMovieLength = 0.5f;
 
+        /// <summary>The login scene's animation clips (what the login code plays by name).</summary>
+        private static readonly string[] LoginClips =
+        {
+            "cam03", "cam04", "cam05", "Take 001", "dalu_1", "debut", "diqiao", "diqiao_z", "diqiufangda",
+            "logofx_lghtshelfstart", "ss_idle_0", "yunwudakai", "zs_idle_1",
+        };
+
+        /// <summary>Seconds each login animation clip lasts.</summary>
+        public static float LoginClipLength = 0.5f;
+
         private static readonly HashSet<string> sMissing = new HashSet<string>();
         private static readonly Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject>();
 
@@ -29,28 +39,76 @@ namespace Host
 
         public static void Register()
         {
-            Engine.RegisterScene("Logo", BuildLogo);
-            Engine.RegisterScene("PreStart", BuildPreStart);
-            Engine.RegisterScene("RegistScene", BuildRegistScene);
+            Engine.RegisterScene("Logo", Loaded(BuildLogo));
+            Engine.RegisterScene("PreStart", Loaded(BuildPreStart));
+            Engine.RegisterScene("RegistScene", Loaded(BuildRegistScene));
             Engine.RegisterScene("Empty", delegate { });
-            Engine.RegisterScene("Stage", BuildStage);
+            Engine.RegisterScene("Stage", Loaded(BuildStage));
             foreach (string region in RegionScenes)
             {
-                Engine.RegisterScene(region, BuildRegion);
+                Engine.RegisterScene(region, Loaded(BuildRegion));
             }
             RegisterResources();
+        }
+
+        private static readonly List<GameObject> sLoading = new List<GameObject>();
+
+        /// <summary>
+        /// As Unity loads a scene: every object is made with its scripts and inspector fields
+        /// first, then the objects wake (Awake, OnEnable) in the order they were made.
+        /// </summary>
+        private static Action Loaded(Action build)
+        {
+            return delegate
+            {
+                sLoading.Clear();
+                build();
+                GameObject[] made = sLoading.ToArray();
+                sLoading.Clear();
+                foreach (GameObject go in made)
+                {
+                    if (go)
+                    {
+                        go.SetActive(true);
+                    }
+                }
+            };
+        }
+
+        /// <summary>A scene GameObject that wakes when the scene has been built.</summary>
+        private static GameObject NewObject(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            sLoading.Add(go);
+            return go;
+        }
+
+        /// <summary>
+        /// Sets a script's inspector field to a script of the field's type on the same object (added
+        /// when the object has none), as a prefab's reference to its own components.
+        /// </summary>
+        public static void Wire(Component script, string field)
+        {
+            if (script == null)
+            {
+                return;
+            }
+            FieldInfo f = script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null || !typeof(Component).IsAssignableFrom(f.FieldType))
+            {
+                Console.Error.WriteLine("host: " + script.GetType().Name + " has no script field " + field);
+                return;
+            }
+            Component c = script.gameObject.GetComponent(f.FieldType) ?? script.gameObject.AddComponent(f.FieldType);
+            f.SetValue(script, c);
         }
 
         /// <summary>The client's script class of that name, or null when it isn't compiled.</summary>
         public static Type Script(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in ScriptAssemblies())
             {
-                string n = a.GetName().Name;
-                if (n != "Talnenia" && n != "Stubs" && n != "HerosCommonPlugins")
-                {
-                    continue;
-                }
                 Type t = a.GetType(name, false) ?? a.GetType("UnityEngine." + name, false);
                 if (t != null && typeof(Component).IsAssignableFrom(t))
                 {
@@ -62,6 +120,30 @@ namespace Host
                 Console.Error.WriteLine("host: script " + name + " is not compiled; its GameObject goes without it");
             }
             return null;
+        }
+
+        private static Assembly[] sAssemblies;
+
+        /// <summary>The assemblies scripts come from: the client, the plug-in, the stand-ins.</summary>
+        private static Assembly[] ScriptAssemblies()
+        {
+            if (sAssemblies == null)
+            {
+                List<Assembly> list = new List<Assembly>();
+                foreach (string n in new string[] { "Talnenia", "HerosCommonPlugins", "Stubs" })
+                {
+                    try
+                    {
+                        list.Add(Assembly.Load(new AssemblyName(n)));
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("host: can't load " + n + ": " + e.Message);
+                    }
+                }
+                sAssemblies = list.ToArray();
+            }
+            return sAssemblies;
         }
 
         /// <summary>Adds the named scripts that are compiled; returns the first one added.</summary>
@@ -103,7 +185,7 @@ namespace Host
         /// <summary>A scene GameObject with the named scripts.</summary>
         public static GameObject SceneObject(string name, params string[] scripts)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = NewObject(name);
             Add(go, scripts);
             return go;
         }
@@ -120,17 +202,130 @@ namespace Host
                 return go;
             }
             go = new GameObject(name);
-            Resources.Register("__prefab/" + name, go);
+            go.SetActive(false);
+            return Prefab("__prefab/" + name, go, scripts);
+        }
+
+        /// <summary>
+        /// Makes an object built inactive (with its children) the prefab at a Resources path, with
+        /// the named scripts; it stays an asset, and its scene copies wake when instantiated.
+        /// </summary>
+        public static GameObject Prefab(string path, GameObject go, params string[] scripts)
+        {
             Add(go, scripts);
-            sPrefabs[name] = go;
+            Resources.Register(path, go);
+            go.SetActive(true);
+            sPrefabs[go.name] = go;
             return go;
+        }
+
+        /// <summary>
+        /// An NGUI panel prefab: the panel script, and for each of its inspector fields that holds a
+        /// script or GameObject, a child object of that name carrying it (the panel's widgets).
+        /// </summary>
+        public static GameObject PanelPrefab(string path, string script, int depth = 3)
+        {
+            GameObject go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            go.SetActive(false);
+            Component panel = Add(go, script);
+            if (panel != null)
+            {
+                WireChildren(panel, depth);
+            }
+            return Prefab(path, go);
+        }
+
+        /// <summary>
+        /// Fills the script's empty script and GameObject fields with child objects named after the
+        /// fields; the client's own scripts made that way get theirs filled too (depth levels).
+        /// A GameObject made for a field carries a renderer (its material is what such fields are
+        /// read for).
+        /// </summary>
+        public static void WireChildren(Component script, int depth = 3)
+        {
+            for (Type t = script.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    bool serialized = f.IsPublic || f.GetCustomAttributes(typeof(SerializeField), true).Length > 0;
+                    if (!serialized || f.GetValue(script) != null)
+                    {
+                        continue;
+                    }
+                    if (f.FieldType.IsArray)
+                    {
+                        // An array of widgets holds one.
+                        Type element = f.FieldType.GetElementType();
+                        object item = Child(script, f.Name + "0", element, depth);
+                        if (item != null)
+                        {
+                            Array one = Array.CreateInstance(element, 1);
+                            one.SetValue(item, 0);
+                            f.SetValue(script, one);
+                        }
+                    }
+                    else
+                    {
+                        object item = Child(script, f.Name, f.FieldType, depth);
+                        if (item != null)
+                        {
+                            f.SetValue(script, item);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A child object of the script's object for a field of that type: the GameObject itself (with
+        /// a renderer and a blank material), or the script of that type on it; null for other types.
+        /// </summary>
+        private static object Child(Component script, string name, Type type, int depth)
+        {
+            if (type == typeof(GameObject))
+            {
+                GameObject go = new GameObject(name);
+                go.transform.parent = script.transform;
+                go.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+                return go;
+            }
+            if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Transform) || type.IsAbstract)
+            {
+                return null;
+            }
+            GameObject child = new GameObject(name);
+            child.transform.parent = script.transform;
+            Component c = child.AddComponent(type);
+            if (depth > 1 && type.Assembly == script.GetType().Assembly)
+            {
+                WireChildren(c, depth - 1);
+            }
+            return c;
+        }
+
+        /// <summary>The named script on an object, or null.</summary>
+        public static Component Get(GameObject go, string script)
+        {
+            Type t = Script(script);
+            return t == null ? null : go.GetComponent(t);
         }
 
         /// <summary>The Resources objects the start path loads (Resources.Load of a prefab).</summary>
         private static void RegisterResources()
         {
             GameObject movie = new GameObject("GoPlayMovieNGUI");
-            Resources.Register("GoPlayMovieNGUI", movie);
+            movie.SetActive(false);
+            Prefab("GoPlayMovieNGUI", movie);
+            // The NGUI panels of UIConstant (loading screens, alert, logo, login earth, battle HUD).
+            PanelPrefab("NGUIPrefabs/Common/General_AlertView", "UIAlertViewNew");
+            PanelPrefab("NGUIPrefabs/Common/General_NotifyView", "UINotifyView");
+            PanelPrefab("NGUIPrefabs/Common/Panel_GeneralFrame", "UIGeneralFrame");
+            PanelPrefab("NGUIPrefabs/Loading/PanelScene_Loading", "UIGameLoading");
+            PanelPrefab("NGUIPrefabs/Loading/PanelScene_Loading_Mask", "UIGameLoadingMask");
+            PanelPrefab("NGUIPrefabs/Loading/PanelNet_Loading", "LoginNetLoading");
+            PanelPrefab("NGUIPrefabs/Login/Panel_Logo", "LoginLogo");
+            PanelPrefab("NGUIPrefabs/Login/Panel_LoginEarth", "LoginEarthLoad");
+            PanelPrefab("NGUIPrefabs/Battle/Panel_Battle", "BattlePanelManager");
         }
 
         /// <summary>
@@ -140,7 +335,7 @@ namespace Host
         private static void BuildLogo()
         {
             SceneObject("SDKPlugin", "SDKPlugin");
-            GameObject logo = new GameObject("LogoSwtichPreStart");
+            GameObject logo = NewObject("LogoSwtichPreStart");
             Component movie = Add(logo, "LogoPlayMovie");
             Set(movie, "MovieLength", LogoMovieLength);
             Component swtich = Add(logo, "LogoSwtichPreStart");
@@ -153,7 +348,7 @@ namespace Host
         /// </summary>
         private static void BuildPreStart()
         {
-            GameObject logicGo = new GameObject("GameLogic");
+            GameObject logicGo = NewObject("GameLogic");
             Component logic = Add(logicGo, "GameLogic");
             TextAsset res = Resources.Load<TextAsset>("Data/TextConstant");
             Set(logic, "mResData", res ?? new TextAsset(string.Empty));
@@ -161,17 +356,23 @@ namespace Host
             Set(logic, "mIOSPlatform", Prefab("IOSPlatform"));
             Set(logic, "mPcPlatform", Prefab("PcPlatform"));
 
-            GameObject preGo = new GameObject("PreStart");
+            GameObject preGo = NewObject("PreStart");
             Component pre = Add(preGo, "PreStart");
-            Set(pre, "__GameDebug", Prefab("__GameDebug", "GameDebug", "FpsCounter"));
+            GameObject debug = Prefab("__GameDebug", "GameDebug");
+            Wire(Get(debug, "GameDebug"), "mFpsCounter");
+            Wire(Get(debug, "GameDebug"), "mConsole");
+            Set(pre, "__GameDebug", debug);
             Set(pre, "__ProjectSystem", Prefab("__ProjectSystem", "ProjectSystem"));
             Set(pre, "__UIRoot", Prefab("__UIRoot", "UIRoot", "UIRootAdjust"));
-            GameObject mfui = Prefab("__MFUI", "MFUISystem", "MFUIMgr");
+            GameObject mfui = new GameObject("__MFUI");
+            mfui.SetActive(false);
             GameObject camera = new GameObject("Camera");
-            Add(camera, "Camera");
+            Component backCamera = Add(camera, "Camera");
             camera.transform.parent = mfui.transform;
+            mfui = Prefab("__prefab/__MFUI", mfui, "MFUISystem", "MFUIMgr");
+            Set(Get(mfui, "MFUISystem"), "backcamera", backCamera);
             Set(pre, "__MFUI", mfui);
-            Set(pre, "__UIMgr", Prefab("__UIMgr", "UIMgr"));
+            Set(pre, "__UIMgr", PanelPrefab("__prefab/__UIMgr", "UIMgr", 1));
             Set(pre, "__SoundUtility", Prefab("__SoundUtility", "SoundUtility"));
             Set(pre, "__StoryPlayer", Prefab("__StoryPlayer", "StoryPlayer"));
             Set(pre, "__NetworkMgr", Prefab("__NetworkMgr", "NetworkMgr"));
@@ -184,11 +385,74 @@ namespace Host
         /// <summary>RegistScene: the login start logic and the objects the login path finds by name.</summary>
         private static void BuildRegistScene()
         {
-            SceneObject("GoLoginStartLogic", "LoginStartLogic");
-            SceneObject("GoAudioMgr", "LoginPlaySoundMgr");
-            foreach (string name in new string[] { "zimu", "zimu_1", "ef_zimu", "CamLoading", "CamCG", "SS", "ZS", "LoginScene_FingerGestures", "EffectConfig" })
+            GameObject startGo = SceneObject("GoLoginStartLogic");
+            Component start = Add(startGo, "LoginStartLogic");
+            GameObject audioGo = SceneObject("GoAudioMgr");
+            Component audio = Add(audioGo, "LoginPlaySoundMgr");
+            if (audio != null)
+            {
+                WireChildren(audio, 1);
+            }
+            Set(start, "GoAudioMgr", audioGo);
+            foreach (string name in new string[] { "zimu", "zimu_1", "ef_zimu", "SS", "EffectConfig" })
             {
                 SceneObject(name);
+            }
+            // The login's 3D scene (cameras, earth, continents, effects, boss) with the scripts
+            // the login code looks for by object name.
+            string[][] login =
+            {
+                new string[] { "CamLoading", "LoginCamLoadingAnim" },
+                new string[] { "CamCG", "Camera" },
+                new string[] { "LoginScene_FingerGestures", "LoginFGSwitch" },
+                new string[] { "ZS", "AnimItem" },
+                new string[] { "dalu_1", "AnimItem" },
+                new string[] { "dalu_z", "AnimItem" },
+                new string[] { "diqiu", "AnimItem" },
+                new string[] { "monster_lianyuyanmo_003", "AnimItem" },
+                new string[] { "Sphere3", "BossSphereAnim" },
+                new string[] { "yun_kai", "CloudAnim" },
+                new string[] { "CamCG_art_ss", "LoginEffectManager" },
+                new string[] { "CamCG_art_zs", "LoginEffectManager" },
+                new string[] { "ss_effect_art", "LoginEffectManager" },
+                new string[] { "zs_effect_art", "LoginEffectManager" },
+            };
+            foreach (string[] o in login)
+            {
+                GameObject go = SceneObject(o[0]);
+                Component c = Add(go, o[1]);
+                if (c != null && c.GetType().Assembly != typeof(GameObject).Assembly)
+                {
+                    WireChildren(c, 1);
+                }
+                if (o[0] == "CamLoading")
+                {
+                    Add(go, "AnimItem");
+                }
+                Animation animation = go.GetComponent<Animation>();
+                if (animation != null)
+                {
+                    foreach (string clip in LoginClips)
+                    {
+                        AnimationClip ac = new AnimationClip();
+                        ac.name = clip;
+                        ac.length = LoginClipLength;
+                        animation.AddClip(ac, clip);
+                    }
+                }
+            }
+            List<string> effects = new List<string>();
+            for (int i = 1; i < 27; i++)
+            {
+                effects.Add("dalufx" + i.ToString("00"));
+            }
+            effects.AddRange(new string[] { "BFX_LhandFX", "BFX_RhandFX", "BFX_px_dust", "BFX_px_h1", "BFX_px_h2", "BFX_px_lavaburst", "BFX_px_wave", "BFX_px_wind", "BFX_sky", "Exploderay", "lava", "login_c_speedtime", "zs_c_boss_guangzhu", "zs_c_boss_shitou", "zs_c_debut" });
+            foreach (string name in effects)
+            {
+                // Scene effects wait to be played and stay for the next time.
+                Component effect = Add(SceneObject(name), "LoginUnitEffect");
+                Set(effect, "playOnStart", false);
+                Set(effect, "destroyWhenEnding", false);
             }
         }
 
