@@ -91,8 +91,23 @@ namespace Host
             return UiConsole.IsVisible(name);
         }
 
-        /// <summary>Runs one command line and returns what it prints.</summary>
+        /// <summary>
+        /// Runs one command line and returns what it prints. An exception the game throws from a
+        /// touch or a frame is reported, as Unity logs it, and the program goes on.
+        /// </summary>
         public string Execute(string line)
+        {
+            try
+            {
+                return Run(line);
+            }
+            catch (Exception e)
+            {
+                return "host: " + line + ": " + e;
+            }
+        }
+
+        private string Run(string line)
         {
             line = (line ?? string.Empty).Trim();
             if (line.Length == 0 || line.StartsWith("#"))

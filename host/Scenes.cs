@@ -402,8 +402,8 @@ namespace Host
             // the login code looks for by object name.
             string[][] login =
             {
-                new string[] { "CamLoading", "LoginCamLoadingAnim" },
-                new string[] { "CamCG", "Camera" },
+                new string[] { "CamLoading", "LoginCamLoadingAnim", "AnimItem" },
+                new string[] { "CamCG", "Camera", "LoginCamAnim", "AnimItem" },
                 new string[] { "LoginScene_FingerGestures", "LoginFGSwitch" },
                 new string[] { "ZS", "AnimItem" },
                 new string[] { "dalu_1", "AnimItem" },
@@ -411,7 +411,7 @@ namespace Host
                 new string[] { "diqiu", "AnimItem" },
                 new string[] { "monster_lianyuyanmo_003", "AnimItem" },
                 new string[] { "Sphere3", "BossSphereAnim" },
-                new string[] { "yun_kai", "CloudAnim" },
+                new string[] { "yun_kai", "CloudAnim", "AnimItem" },
                 new string[] { "CamCG_art_ss", "LoginEffectManager" },
                 new string[] { "CamCG_art_zs", "LoginEffectManager" },
                 new string[] { "ss_effect_art", "LoginEffectManager" },
@@ -420,16 +420,27 @@ namespace Host
             foreach (string[] o in login)
             {
                 GameObject go = SceneObject(o[0]);
-                Component c = Add(go, o[1]);
-                if (c != null && c.GetType().Assembly != typeof(GameObject).Assembly)
+                for (int i = 1; i < o.Length; i++)
                 {
-                    WireChildren(c, 1);
-                }
-                if (o[0] == "CamLoading")
-                {
-                    Add(go, "AnimItem");
+                    Component c = Add(go, o[i]);
+                    if (c != null && c.GetType().Assembly != typeof(GameObject).Assembly)
+                    {
+                        WireChildren(c, 1);
+                    }
                 }
                 Animation animation = go.GetComponent<Animation>();
+                if (o[0] == "Sphere3")
+                {
+                    // The crystal sphere's two effects: [0] the sphere, [1] its breaking.
+                    foreach (string name in new string[] { "shuijingqiu", "shuijingqiu_posui" })
+                    {
+                        GameObject child = new GameObject(name);
+                        child.transform.parent = go.transform;
+                        Component effect = Add(child, "LoginUnitEffect");
+                        Set(effect, "playOnStart", false);
+                        Set(effect, "destroyWhenEnding", false);
+                    }
+                }
                 if (animation != null)
                 {
                     foreach (string clip in LoginClips)
@@ -446,7 +457,7 @@ namespace Host
             {
                 effects.Add("dalufx" + i.ToString("00"));
             }
-            effects.AddRange(new string[] { "BFX_LhandFX", "BFX_RhandFX", "BFX_px_dust", "BFX_px_h1", "BFX_px_h2", "BFX_px_lavaburst", "BFX_px_wave", "BFX_px_wind", "BFX_sky", "Exploderay", "lava", "login_c_speedtime", "zs_c_boss_guangzhu", "zs_c_boss_shitou", "zs_c_debut" });
+            effects.AddRange(new string[] { "BFX_LhandFX", "BFX_RhandFX", "BFX_px_dust", "BFX_px_gas", "BFX_px_h1", "BFX_px_h2", "BFX_px_lavaburst", "BFX_px_wave", "BFX_px_wind", "BFX_sky", "Exploderay", "lava", "login_c_speedtime", "zs_c_boss_guangzhu", "zs_c_boss_shitou", "zs_c_debut" });
             foreach (string name in effects)
             {
                 // Scene effects wait to be played and stay for the next time.
