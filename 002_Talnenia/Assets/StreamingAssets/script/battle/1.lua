@@ -6,7 +6,7 @@ mTargetQuantity = 1
 function onRequestEvent(engine)
     engine:storyStart()
     engine:showBattleHUD(false)
-    engine:talk(engine:getPlayerName(), "Clear the way ahead!")
+    engine:talk("Captain", "Clear the way ahead!")
     engine:showBattleHUD(true)
     engine:storyEnd()
 end
