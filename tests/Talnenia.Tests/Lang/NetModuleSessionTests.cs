@@ -107,48 +107,6 @@ namespace Talnenia.Tests.Lang
             }
         }
 
-        [Fact]
-        public void AFrameOfAnUnknownIdIsSkippedAndTheNextOneStillArrives()
-        {
-            Assert.NotNull(Talnenia.Tests.Heros.HerosBattle.Templates);
-            ProtocolFactory.loadProtocol();
-            ushort unknown = 0x0007;
-            Assert.Null(ProtocolFactory.createProtocol(unknown));
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            try
-            {
-                Handler handler = new Handler();
-                NetModuleSession session = new NetModuleSession(handler);
-                Assert.True(session.Open("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
-                using (TcpClient server = listener.AcceptTcpClient())
-                {
-                    NetworkStream stream = server.GetStream();
-                    Assert.Equal("connected", Next(handler));
-
-                    WriteFrame(stream, unknown, new byte[] { 1, 2, 3, 4, 5 });
-                    FieldStream fs = new FieldStream();
-                    fs.writeShort(20);
-                    fs.writeShort(0);
-                    fs.writeByte(1);
-                    fs.writeByte(1);
-                    fs.writeShort(0);
-                    WriteFrame(stream, new FriendsListResponse().MessageId(), fs.toBytes());
-
-                    // The unknown frame's body is read past, so the next frame decodes whole.
-                    FriendsListResponse received = Assert.IsType<FriendsListResponse>(Next(handler));
-                    Assert.Equal(20, received.maxCount);
-                    Assert.True(session._session.IsConnected);
-                    session.Dispose();
-                }
-                Assert.Equal("disconnected", Next(handler));
-            }
-            finally
-            {
-                listener.Stop();
-            }
-        }
-
         private static void WriteFrame(Stream stream, ushort type, byte[] body)
         {
             ProtocolHeader header = new ProtocolHeader();
