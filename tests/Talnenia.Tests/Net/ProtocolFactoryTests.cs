@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Reflection;
 using Talnenia.Net;
 using Xunit;
 
@@ -12,15 +15,33 @@ namespace Talnenia.Tests
         private static readonly object s_Lock = new object();
 
         /// <summary>
-        /// LoadCsv fills static tables and can run once per process.
+        /// LoadCsv fills static tables and, as the client calls it, runs once per process (the
+        /// network manager's Awake). When the tables are empty the test loads them and empties
+        /// them again afterwards, so that the program's own load still works in this process.
         /// </summary>
-        private static void LoadOnce()
+        private static void WithTable(Action check)
         {
             lock (s_Lock)
             {
-                if (ProtocolFactory.dicReqRes.Count == 0)
+                bool load = ProtocolFactory.dicReqRes.Count == 0;
+                if (load)
                 {
                     ProtocolFactory.LoadCsv();
+                }
+                try
+                {
+                    check();
+                }
+                finally
+                {
+                    if (load)
+                    {
+                        ProtocolFactory.dicReqRes.Clear();
+                        ProtocolFactory.listRequest.Clear();
+                        ProtocolFactory.listResponse.Clear();
+                        IDictionary rows = (IDictionary)typeof(ProtocolFactory).GetField("NetCsvMap", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                        rows.Clear();
+                    }
                 }
             }
         }
@@ -28,12 +49,16 @@ namespace Talnenia.Tests
         [Fact]
         public void LoadCsvSortsPairsRequestsAndPushes()
         {
-            LoadOnce();
+            WithTable(CheckTable);
+        }
 
+        private static void CheckTable()
+        {
             // A paired request waits for its response (login 0x1008 -> 0x1011).
             Assert.Equal(0x1011, ProtocolFactory.dicReqRes[new GameServerLoginRequest().MessageId()]);
             Assert.Equal((int)MessageID.SMSG_GEM_VIEW_RESPONSE, ProtocolFactory.dicReqRes[new GemViewRequest().MessageId()]);
-            // A request without answer (the tick check 0x1098) is sent without waiting; the map sync is not awaited either.
+            // A request without answer (the tick check 0x1098) is sent without waiting; the map
+            // sync is not awaited either.
             Assert.Contains(0x1098, ProtocolFactory.listRequest);
             Assert.Contains((int)ProtocolID.MAP_PLAYER_SYNC_REQUEST, ProtocolFactory.listRequest);
             Assert.False(ProtocolFactory.dicReqRes.ContainsKey(ProtocolID.MAP_PLAYER_SYNC_REQUEST));
