@@ -13,7 +13,7 @@ namespace Talnenia.Net
         /// <summary>
         /// A copy of the object and of every object it reaches through its fields (lists, arrays,
         /// the header...), shared references and cycles kept as they were. Strings, delegates,
-        /// types and other reflection objects are shared, not copied.
+        /// reflection objects and engine objects (UnityEngine.Object) are shared, not copied.
         /// </summary>
         public static T Clone<T>(T obj)
         {
@@ -27,7 +27,7 @@ namespace Talnenia.Net
                 return null;
             }
             Type type = obj.GetType();
-            if (type.IsPrimitive || type.IsEnum || obj is string || obj is Delegate || obj is MemberInfo || obj is Pointer)
+            if (type.IsPrimitive || type.IsEnum || obj is string || obj is Delegate || obj is MemberInfo || obj is Pointer || obj is UnityEngine.Object)
             {
                 return obj;
             }
