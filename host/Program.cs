@@ -57,6 +57,7 @@ namespace Host
                 try
                 {
                     Engine.RunFrame(FrameSeconds);
+                    Animation.SendEvents();
                     UiConsole.Update(FrameSeconds);
                 }
                 catch (Exception e)

@@ -168,9 +168,16 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        /// <summary>As Unity: the array's element type is the type asked for, so callers may cast it (T[]).</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
-            return new List<Object>(Engine.AllSceneObjectsOfType(type, false)).ToArray();
+            List<Object> found = new List<Object>(Engine.AllSceneObjectsOfType(type, false));
+            Array typed = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++)
+            {
+                typed.SetValue(found[i], i);
+            }
+            return (Object[])typed;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -38,7 +38,15 @@ namespace CommonUI.UI
 
         public UILayout Layout
         {
-            get { return mUILayout; }
+            get
+            {
+                // Every component has a layout to set (RotateNode sets its image's style at once).
+                if (mUILayout == null)
+                {
+                    mUILayout = new UILayout();
+                }
+                return mUILayout;
+            }
             set { mUILayout = value; }
         }
 
