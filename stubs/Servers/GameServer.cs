@@ -346,8 +346,12 @@ namespace Servers
         }
 
         /// <summary>
-        /// Any other request: its paired response from Data/protocol, refused with a Message that
-        /// names the request, since the stand-in keeps no state for it.
+        /// Any other request: its paired response from Data/protocol. A query (its name says
+        /// List, Info, Data, Tips, View, Show or Get) gets an empty result: option 0 and the shortest
+        /// all-zero body the client's parser reads whole (no rows, zero counts). Any other request
+        /// is refused with a Message naming it, since the stand-in keeps no state for it. Each
+        /// answer is first parsed with the client's own message class; one it can't parse is not
+        /// sent (a frame the client can't decode would end its connection).
         /// </summary>
         private void Other(Frame f)
         {
@@ -357,8 +361,84 @@ namespace Servers
                 Console.WriteLine("game: no paired response for " + f.Type + "; not answered");
                 return;
             }
+            ushort response = (ushort)row.Response;
             string name = string.IsNullOrEmpty(row.Name) ? f.Type.ToString() : row.Name.Split('/')[0];
-            Send((ushort)row.Response, 1, new FieldWriter().Message(GameServer.MsgNotAvailable, name).ToBytes());
+            byte[] refusal = new FieldWriter().Message(GameServer.MsgNotAvailable, name).ToBytes();
+            bool query = IsQuery(name);
+            if (!query && Parses(response, 1, refusal))
+            {
+                Send(response, 1, refusal);
+                return;
+            }
+            for (int length = 0; length <= 64; length++)
+            {
+                byte[] empty = new byte[length];
+                if (Parses(response, 0, empty))
+                {
+                    Send(response, 0, empty);
+                    return;
+                }
+            }
+            if (Parses(response, 1, refusal))
+            {
+                Send(response, 1, refusal);
+                return;
+            }
+            Console.WriteLine("game: no answer to " + name + " parses as " + response + "; not answered");
+        }
+
+        private static bool IsQuery(string name)
+        {
+            foreach (string word in new string[] { "List", "Info", "Data", "Tips", "View", "Show", "Get" })
+            {
+                if (name.Contains(word))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>True when the client's class for that id reads exactly this body under this option.</summary>
+        private static bool Parses(ushort id, byte option, byte[] body)
+        {
+            try
+            {
+                Talnenia.Net.Protocol p = ClientMessages.Create(id);
+                if (p == null)
+                {
+                    return false;
+                }
+                p.header = new Talnenia.Net.ProtocolHeader();
+                p.header.type = id;
+                p.header.option = option;
+                p.header.length = (uint)body.Length;
+                return p.parseBytes(body, 0) == body.Length;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+
+    /// <summary>The client's message classes by id (the same factory the client decodes with).</summary>
+    public static class ClientMessages
+    {
+        private static readonly object sLock = new object();
+        private static bool sLoaded;
+
+        public static Talnenia.Net.Protocol Create(ushort id)
+        {
+            lock (sLock)
+            {
+                if (!sLoaded)
+                {
+                    ProtocolFactory.loadProtocol();
+                    sLoaded = true;
+                }
+                return ProtocolFactory.createProtocol(id);
+            }
         }
     }
 }

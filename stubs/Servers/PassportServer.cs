@@ -1,7 +1,6 @@
 // Stand-in for the passport server (account sign-in, server list, version check over HTTP); not the real service.
 using System;
 using System.IO;
-using System.Numerics;
 using System.Security;
 using System.Security.Cryptography;
 using System.Text;
@@ -37,7 +36,7 @@ namespace Servers
         public static string ModulusDecimal(RSA key)
         {
             byte[] m = key.ExportParameters(false).Modulus;
-            return new BigInteger(m, true, true).ToString();
+            return new System.Numerics.BigInteger(m, true, true).ToString();
         }
 
         /// <summary>Reads the private key from an XML file, or makes one and writes it there.</summary>
