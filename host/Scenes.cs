@@ -326,6 +326,13 @@ namespace Host
             PanelPrefab("NGUIPrefabs/Login/Panel_Logo", "LoginLogo");
             PanelPrefab("NGUIPrefabs/Login/Panel_LoginEarth", "LoginEarthLoad");
             PanelPrefab("NGUIPrefabs/Battle/Panel_Battle", "BattlePanelManager");
+            // The city's 3D pieces that RegionMapSystem instantiates on entering a region.
+            foreach (string region in new string[] { "Region/MainCityScene", "Region/MainCityScene_Character3D", "Region/MainCityScene_FingerGestures", "Region/MainCityScene_Plane" })
+            {
+                GameObject go = new GameObject(region.Substring(region.IndexOf('/') + 1));
+                go.SetActive(false);
+                Prefab(region, go);
+            }
         }
 
         /// <summary>
@@ -476,7 +483,11 @@ namespace Host
         /// <summary>A region (city) scene: the objects RegionMapSystem finds by name.</summary>
         private static void BuildRegion()
         {
-            SceneObject("RegionCamera", "Camera");
+            // The city camera hangs under a root that the third-person camera moves.
+            GameObject cameraRoot = SceneObject("RegionCameraRoot");
+            GameObject camera = new GameObject("RegionCamera");
+            Add(camera, "Camera");
+            camera.transform.parent = cameraRoot.transform;
             SceneObject("RegionStoryMgr");
             SceneObject("MiniMap");
         }
