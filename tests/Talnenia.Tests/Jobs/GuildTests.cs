@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    [Collection("Jobs")]
+    public class GuildTests
+    {
+        private readonly JobClient mClient;
+
+        public GuildTests(JobClient client)
+        {
+            mClient = client;
+        }
+
+        [Fact]
+        public void CreatingAGuildSendsNameAndNotice()
+        {
+            JobClient.Sys<GuildSystem>().ReqCreateGuild("Wolves", "hello");
+            FieldStream sent = mClient.Sent(10504);
+            Assert.Equal("Wolves", sent.readString());
+            Assert.Equal("hello", sent.readString());
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    [Collection("Jobs")]
+    public class MailTests
+    {
+        private readonly JobClient mClient;
+
+        public MailTests(JobClient client)
+        {
+            mClient = client;
+        }
+
+        internal static void WriteMessage(FieldStream s)
+        {
+            s.writeInt(0);
+            s.writeByte(0);
+        }
+
+        [Fact]
+        public void SendingAMailWritesItsFieldsAndOnlyOptZeroClosesTheWritePanel()
+        {
+            MailSystem mail = JobClient.Sys<MailSystem>();
+            int closed = 0;
+            mail.OnSendMail = () => closed++;
+
+            mail.SendMailRequest("Bob", "hi", "see you");
+            FieldStream sent = mClient.Sent(8722);
+            Assert.Equal("Bob", sent.readString());
+            Assert.Equal("hi", sent.readString());
+            Assert.Equal("see you", sent.readString());
+
+            mClient.Push(8723, 1, WriteMessage);
+            Assert.Equal(0, closed);
+            mClient.Push(8723, 0, WriteMessage);
+            Assert.Equal(1, closed);
+        }
+    }
+}
