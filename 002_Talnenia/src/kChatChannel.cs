@@ -1,11 +1,12 @@
 /// <summary>
-/// Chat channels as sent in the chat messages (byte values).
+/// Chat channels as sent in the chat messages (byte values): the same numbers as
+/// Talnenia.Net.ChannelType and CHANNEL_CHANNEL_ID (0 comprehensive, 4 private).
 /// </summary>
 public enum kChatChannel
 {
-    kWorld = 0,
+    kSystem = 0,
+    kWorld,
     kGuild,
     kTeam,
     kPrivate,
-    kSystem,
 }

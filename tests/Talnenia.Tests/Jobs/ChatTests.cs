@@ -30,5 +30,27 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(1, sent.readByte());
             Assert.Equal(0, sent.readByte());
         }
+
+        [Fact]
+        public void APrivateLineFromTheServerShowsInEveryChannelAndMarksTheCity()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            List<byte> shownIn = new List<byte>();
+            chat.ReceiveChatMsgCallback = (record, channel) => shownIn.Add(channel);
+            chat.CurrentPrivateMainCity = false;
+
+            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
+            {
+                s.writeLong(42);
+                s.writeString("Bo");
+                s.writeInt(0);
+                s.writeByte((byte)chatTextType.isText);
+                s.writeString("psst");
+                s.writeByte(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE);
+            });
+
+            Assert.Equal(5, shownIn.Count);
+            Assert.True(chat.CurrentPrivateMainCity);
+        }
     }
 }

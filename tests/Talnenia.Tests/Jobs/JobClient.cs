@@ -180,7 +180,7 @@ namespace Talnenia.Tests.Jobs
             return buffer;
         }
 
-        /// <summary>Writes a server frame and runs the client until RegionEntity has handed it to the systems.</summary>
+        /// <summary>Writes a server frame, waits for the session to queue it, then runs RegionEntity's update and one frame.</summary>
         public void Push(ushort id, byte option, Action<FieldStream> body)
         {
             FieldStream fs = new FieldStream();
@@ -202,6 +202,8 @@ namespace Talnenia.Tests.Jobs
             }
             Assert.True(Pending() > 0, "frame " + id + " not received");
             Region.Update();
+            // Chat and sync frames wait in GameData for the systems' next frame.
+            Engine.RunFrame(0.03f);
         }
 
         private int Pending()
