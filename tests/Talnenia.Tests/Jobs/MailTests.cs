@@ -37,5 +37,16 @@ namespace Talnenia.Tests.Jobs
             mClient.Push(8723, 0, WriteMessage);
             Assert.Equal(1, closed);
         }
+    
+        [Fact]
+        public void ASentRequestWaitsForItsResponseUntilItArrives()
+        {
+            JobClient.Sys<MailSystem>().SendMailRequest("Bob", "a", "b");
+            mClient.Sent(8722);
+            Assert.Equal(1, NetModule.listWaitForResponsePc.FindAll(p => p.responseid == 8723).Count);
+
+            mClient.Push(8723, 0, WriteMessage);
+            Assert.Empty(NetModule.listWaitForResponsePc.FindAll(p => p.responseid == 8723));
+        }
     }
 }
