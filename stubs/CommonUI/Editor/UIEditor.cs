@@ -55,8 +55,9 @@ namespace CommonUI.Editor
         }
 
         /// <summary>
-        /// Folder the view paths are relative to: by default 002_Talnenia/Assets/StreamingAssets under the
-        /// first folder above the program that holds Talnenia.sln. Can be set.
+        /// Folder the view paths are relative to: by default the engine's Application.streamingAssetsPath
+        /// (002_Talnenia/Assets/StreamingAssets under the first folder above the program that holds
+        /// Talnenia.sln), else that folder found from the program's or the current folder. Can be set.
         /// </summary>
         public static string StreamingAssetsRoot
         {
@@ -73,7 +74,17 @@ namespace CommonUI.Editor
 
         private static string FindStreamingAssets()
         {
-            string dir = AppContext.BaseDirectory;
+            string unity = UnityEngine.Application.streamingAssetsPath;
+            if (!string.IsNullOrEmpty(unity) && Directory.Exists(unity))
+            {
+                return unity;
+            }
+            string found = FindFrom(AppContext.BaseDirectory) ?? FindFrom(Environment.CurrentDirectory);
+            return found ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        }
+
+        private static string FindFrom(string dir)
+        {
             while (!string.IsNullOrEmpty(dir))
             {
                 if (File.Exists(Path.Combine(dir, "Talnenia.sln")))
@@ -83,7 +94,7 @@ namespace CommonUI.Editor
                 DirectoryInfo parent = Directory.GetParent(dir);
                 dir = parent == null ? null : parent.FullName;
             }
-            return Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+            return null;
         }
 
         /// <summary>Resource root given at construction (image paths are under it).</summary>
