@@ -1,3 +1,4 @@
+#if USE_UGUI
 using UnityEngine;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
@@ -71,3 +72,4 @@ public class MFUILoadingView : DisplayNode
 		mLabelTip.Text = tip;
 	}
 }
+#endif
