@@ -484,7 +484,7 @@ namespace Host
         private static void BuildRegion()
         {
             // The city camera hangs under a root that the third-person camera moves.
-            GameObject cameraRoot = SceneObject("RegionCameraRoot");
+            GameObject cameraRoot = SceneObject("RegionCameraRoot", "CameraFollow");
             GameObject camera = new GameObject("RegionCamera");
             Add(camera, "Camera");
             camera.transform.parent = cameraRoot.transform;

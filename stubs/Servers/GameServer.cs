@@ -28,6 +28,12 @@ namespace Servers
         public const ushort CharacterInitInfoNotify = 4353;
         public const ushort CharacterInventoryNotify = 4865;
         public const ushort CharacterEquipmentNotify = 4867;
+        public const ushort CharacterMoneyNotify = 4361;
+
+        // Currency items of item.csv (itemStore 0) the money notify counts.
+        public const int ItemGold = 20100001;
+        public const int ItemDiamond = 20100002;
+        public const int ItemBoundDiamond = 20100003;
 
         // Texts of the language table (language.csv) that the stand-in's refusals name.
         public const int MsgLoginRefused = 90001;
@@ -314,7 +320,7 @@ namespace Servers
 
         /// <summary>
         /// What the client waits for after login or creation: enter game, the role's data, its
-        /// (empty) bag and equipment, then the map to load.
+        /// money, its (empty) bag and equipment, then the map to load.
         /// </summary>
         private void EnterCity(Role role)
         {
@@ -326,6 +332,10 @@ namespace Servers
                 .Int(0).Byte(0).Int(0).Byte(1).Byte(1).Int(15)
                 .Byte(0).Byte(0);
             Send(GameServer.CharacterInitInfoNotify, 0, w.ToBytes());
+            Send(GameServer.CharacterMoneyNotify, 0, new FieldWriter().Byte(3)
+                .Int(GameServer.ItemGold).Int(role.Money)
+                .Int(GameServer.ItemDiamond).Int(role.Diamond)
+                .Int(GameServer.ItemBoundDiamond).Int(0).ToBytes());
             Send(GameServer.CharacterInventoryNotify, 0, new FieldWriter().Short(role.PackSize).Short(0).ToBytes());
             Send(GameServer.CharacterEquipmentNotify, 0, new FieldWriter().Byte(0).ToBytes());
             SendEnterMap(role);
