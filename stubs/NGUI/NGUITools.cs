@@ -16,79 +16,6 @@ public static partial class NGUITools
         }
         return null;
     }
-
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        GameObject go = (GameObject)Object.Instantiate(prefab);
-        if (go != null && parent != null)
-        {
-            go.transform.SetParent(parent.transform, false);
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static T AddChild<T>(GameObject parent) where T : Component
-    {
-        GameObject go = AddChild(parent);
-        go.name = typeof(T).Name;
-        return go.AddComponent<T>();
-    }
-
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null) go.SetActive(state);
-    }
-
-    public static bool GetActive(GameObject go)
-    {
-        return go != null && go.activeInHierarchy;
-    }
-
-    public static void SetActiveChildren(GameObject go, bool state)
-    {
-        if (go == null) return;
-        foreach (Transform child in go.transform)
-        {
-            child.gameObject.SetActive(state);
-        }
-    }
-
-    public static T FindInParents<T>(GameObject go) where T : Component
-    {
-        return go == null ? null : go.GetComponentInParent<T>();
-    }
-
-    public static void Destroy(Object obj)
-    {
-        if (obj != null) Object.Destroy(obj);
-    }
-
-    public static void DestroyImmediate(Object obj)
-    {
-        if (obj != null) Object.DestroyImmediate(obj);
-    }
-
-    public static AudioSource PlaySound(AudioClip clip)
-    {
-        return null;
-    }
-
-    public static AudioSource PlaySound(AudioClip clip, float volume)
-    {
-        return null;
-    }
 }
 
 /// <summary>NGUI's math helpers.</summary>
@@ -124,34 +51,5 @@ public static partial class NGUIMath
             }
         }
         return b;
-    }
-
-    public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
-    {
-        Bounds abs = CalculateAbsoluteWidgetBounds(child);
-        Bounds rel = new Bounds(root.InverseTransformPoint(abs.center), Vector3.zero);
-        rel.Encapsulate(root.InverseTransformPoint(abs.min));
-        rel.Encapsulate(root.InverseTransformPoint(abs.max));
-        return rel;
-    }
-
-    public static float Lerp(float from, float to, float factor)
-    {
-        return from * (1f - factor) + to * factor;
-    }
-
-    public static int ColorToInt(Color c)
-    {
-        int retVal = 0;
-        retVal |= Mathf.RoundToInt(c.r * 255f) << 24;
-        retVal |= Mathf.RoundToInt(c.g * 255f) << 16;
-        retVal |= Mathf.RoundToInt(c.b * 255f) << 8;
-        retVal |= Mathf.RoundToInt(c.a * 255f);
-        return retVal;
-    }
-
-    public static string EncodeColor(Color c)
-    {
-        return (0xFFFFFF & (ColorToInt(c) >> 8)).ToString("X6");
     }
 }

@@ -6,37 +6,8 @@ public partial class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void FloatDelegate(GameObject go, float delta);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void StringDelegate(GameObject go, string text);
-    public delegate void ObjectDelegate(GameObject go, GameObject draggedObject);
-    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
-
-    public object parameter;
-
-    public VoidDelegate onSubmit;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public FloatDelegate onScroll;
-    public VectorDelegate onDrag;
-    public ObjectDelegate onDrop;
-    public StringDelegate onInput;
-    public KeyCodeDelegate onKey;
-
-    private void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
-    private void OnClick() { if (onClick != null) onClick(gameObject); }
-    private void OnDoubleClick() { if (onDoubleClick != null) onDoubleClick(gameObject); }
-    private void OnHover(bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-    private void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-    private void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-    private void OnScroll(float delta) { if (onScroll != null) onScroll(gameObject, delta); }
-    private void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
-    private void OnDrop(GameObject go) { if (onDrop != null) onDrop(gameObject, go); }
-    private void OnInput(string text) { if (onInput != null) onInput(gameObject, text); }
-    private void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
 
     /// <summary>The object's listener, added if missing.</summary>
     public static UIEventListener Get(GameObject go)
@@ -50,93 +21,16 @@ public partial class UIEventListener : MonoBehaviour
 /// <summary>Tints a target widget on hover/press.</summary>
 public partial class UIButtonColor : MonoBehaviour
 {
-    public GameObject tweenTarget;
-    public Color hover = new Color(0.6f, 1f, 0.2f, 1f);
-    public Color pressed = Color.grey;
-    public float duration = 0.2f;
-
-    protected Color mColor = Color.white;
-    protected bool mStarted;
-
-    public Color defaultColor
-    {
-        get { return mColor; }
-        set { mColor = value; }
-    }
-
-    protected virtual void OnPress(bool isPressed)
-    {
-        SetColor(isPressed ? pressed : mColor);
-    }
-
-    protected void SetColor(Color c)
-    {
-        GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-        UIWidget w = target.GetComponent<UIWidget>();
-        if (w != null) w.color = c;
-    }
 }
 
 /// <summary>A button: can be switched off (then it ignores presses).</summary>
 public partial class UIButton : UIButtonColor
 {
-    public Color disabledColor = Color.grey;
-
-    private bool mEnabled = true;
-
-    public bool isEnabled
-    {
-        get
-        {
-            Collider col = GetComponent<Collider>();
-            return mEnabled && (col == null || col.enabled);
-        }
-        set
-        {
-            mEnabled = value;
-            Collider col = GetComponent<Collider>();
-            if (col != null) col.enabled = value;
-            SetColor(value ? mColor : disabledColor);
-        }
-    }
-
-    protected override void OnPress(bool isPressed)
-    {
-        if (isEnabled) base.OnPress(isPressed);
-    }
 }
 
 /// <summary>A button that swaps its sprite on hover/press.</summary>
 public partial class UIImageButton : MonoBehaviour
 {
-    public UISprite target;
-    public string normalSprite;
-    public string hoverSprite;
-    public string pressedSprite;
-    public string disabledSprite;
-
-    private bool mEnabled = true;
-
-    public bool isEnabled
-    {
-        get { return mEnabled; }
-        set
-        {
-            mEnabled = value;
-            UpdateImage();
-        }
-    }
-
-    private void OnPress(bool pressed)
-    {
-        if (!mEnabled || target == null) return;
-        target.spriteName = pressed ? pressedSprite : normalSprite;
-    }
-
-    private void UpdateImage()
-    {
-        if (target != null) target.spriteName = mEnabled ? normalSprite : disabledSprite;
-    }
 }
 
 /// <summary>A checkbox (NGUI 2.x): a click toggles it; in a radio group the others are cleared.</summary>
@@ -147,7 +41,6 @@ public partial class UICheckbox : MonoBehaviour
     public static UICheckbox current;
 
     public UISprite checkSprite;
-    public Animation checkAnimation;
     public GameObject eventReceiver;
     public string functionName = "OnActivate";
     public bool startsChecked = true;
@@ -178,11 +71,6 @@ public partial class UICheckbox : MonoBehaviour
         mChecked = !startsChecked;
         mStarted = true;
         Set(startsChecked);
-    }
-
-    private void OnClick()
-    {
-        if (enabled) isChecked = !isChecked;
     }
 
     private void Set(bool state)
@@ -219,8 +107,7 @@ public partial class UISlider : MonoBehaviour
 {
     public enum Direction
     {
-        Horizontal,
-        Vertical
+        Horizontal
     }
 
     public delegate void OnValueChange(float val);
@@ -228,7 +115,6 @@ public partial class UISlider : MonoBehaviour
     public static UISlider current;
 
     public Transform foreground;
-    public Transform thumb;
     public Direction direction = Direction.Horizontal;
     public GameObject eventReceiver;
     public string functionName = "OnSliderChange";
@@ -248,11 +134,6 @@ public partial class UISlider : MonoBehaviour
             return v;
         }
         set { Set(value, false); }
-    }
-
-    public void ForceUpdate()
-    {
-        Set(rawValue, true);
     }
 
     private void Set(float input, bool force)

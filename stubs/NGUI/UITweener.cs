@@ -33,7 +33,6 @@ public abstract partial class UITweener : MonoBehaviour
     public float delay;
     public float duration = 1f;
     public bool steeperCurves;
-    public int tweenGroup;
     public GameObject eventReceiver;
     public string callWhenFinished;
 
@@ -54,17 +53,6 @@ public abstract partial class UITweener : MonoBehaviour
             }
             return mAmountPerDelta;
         }
-    }
-
-    public float factor
-    {
-        get { return mFactor; }
-    }
-
-    /// <summary>True while the tween plays forward.</summary>
-    public bool isForward
-    {
-        get { return amountPerDelta >= 0f; }
     }
 
     private void Start()
@@ -179,34 +167,7 @@ public abstract partial class UITweener : MonoBehaviour
         Sample(mFactor, false);
     }
 
-    public void Toggle()
-    {
-        if (mFactor > 0f)
-        {
-            mAmountPerDelta = -amountPerDelta;
-        }
-        else
-        {
-            mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        }
-        enabled = true;
-    }
-
     protected abstract void OnUpdate(float factor, bool isFinished);
-
-    /// <summary>The object's tween of type T (added if missing), set to play once over the duration.</summary>
-    public static T Begin<T>(GameObject go, float duration) where T : UITweener
-    {
-        T comp = go.GetComponent<T>();
-        if (comp == null) comp = go.AddComponent<T>();
-        comp.mStarted = false;
-        comp.duration = duration;
-        comp.mFactor = 0f;
-        comp.mAmountPerDelta = Mathf.Abs(comp.mAmountPerDelta);
-        comp.style = Style.Once;
-        comp.enabled = true;
-        return comp;
-    }
 }
 
 /// <summary>Tweens the alpha of the object's widget (or panel).</summary>
@@ -241,19 +202,6 @@ public partial class TweenAlpha : UITweener
     {
         alpha = Mathf.Lerp(from, to, factor);
     }
-
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha comp = Begin<TweenAlpha>(go, duration);
-        comp.from = comp.alpha;
-        comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
 }
 
 /// <summary>Tweens the local scale.</summary>
@@ -261,7 +209,6 @@ public partial class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
-    public bool updateTable;
 
     public Vector3 scale
     {
@@ -272,19 +219,6 @@ public partial class TweenScale : UITweener
     protected override void OnUpdate(float factor, bool isFinished)
     {
         scale = from * (1f - factor) + to * factor;
-    }
-
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.scale;
-        comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
     }
 }
 
@@ -303,19 +237,6 @@ public partial class TweenPosition : UITweener
     protected override void OnUpdate(float factor, bool isFinished)
     {
         position = from * (1f - factor) + to * factor;
-    }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition comp = Begin<TweenPosition>(go, duration);
-        comp.from = comp.position;
-        comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
     }
 }
 
@@ -343,14 +264,6 @@ public partial class TweenColor : UITweener
     {
         color = Color.Lerp(from, to, factor);
     }
-
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.color;
-        comp.to = color;
-        return comp;
-    }
 }
 
 /// <summary>Tweens the local rotation (Euler angles).</summary>
@@ -368,13 +281,5 @@ public partial class TweenRotation : UITweener
     protected override void OnUpdate(float factor, bool isFinished)
     {
         rotation = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor);
-    }
-
-    public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
-    {
-        TweenRotation comp = Begin<TweenRotation>(go, duration);
-        comp.from = comp.rotation.eulerAngles;
-        comp.to = rot.eulerAngles;
-        return comp;
     }
 }

@@ -15,9 +15,7 @@ namespace UnityEngine
         public AnimationClip clip { get; set; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
         public AnimationCullingType cullingType { get; set; }
-        public Bounds localBounds { get; set; }
 
         public AnimationState this[string name]
         {
@@ -77,33 +75,11 @@ namespace UnityEngine
             s.wrapMode = clip.wrapMode;
         }
 
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame)
-        {
-            AddClip(clip, newName);
-        }
-
-        public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame)
-        {
-            AddClip(clip, newName);
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            m_States.RemoveAll(s => s.name == clipName);
-        }
-
-        public void RemoveClip(AnimationClip clip)
-        {
-            m_States.RemoveAll(s => ReferenceEquals(s.clip, clip));
-        }
-
         public AnimationClip GetClip(string name)
         {
             AnimationState s = FindState(name);
             return s == null ? null : s.clip;
         }
-
-        public int GetClipCount() { return m_States.Count; }
 
         public bool Play() { return Play(PlayMode.StopSameLayer); }
 
@@ -128,19 +104,9 @@ namespace UnityEngine
 
         public void CrossFade(string animation) { Play(animation); }
 
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
-        public void Blend(string animation) { Play(animation, PlayMode.StopSameLayer); }
-
-        public void Blend(string animation, float targetWeight) { Play(animation, PlayMode.StopSameLayer); }
-
-        public void Blend(string animation, float targetWeight, float fadeLength) { Play(animation, PlayMode.StopSameLayer); }
-
         public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-
-        public AnimationState PlayQueued(string animation, QueueMode queue) { return PlayQueued(animation, queue, PlayMode.StopSameLayer); }
 
         public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
         {
@@ -157,14 +123,6 @@ namespace UnityEngine
             return s;
         }
 
-        public AnimationState CrossFadeQueued(string animation) { return PlayQueued(animation); }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) { return PlayQueued(animation); }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) { return PlayQueued(animation, queue); }
-
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) { return PlayQueued(animation, queue, mode); }
-
         public void Stop()
         {
             foreach (AnimationState s in m_States)
@@ -178,17 +136,6 @@ namespace UnityEngine
         {
             AnimationState s = FindState(name);
             if (s != null) s.m_Playing = false;
-        }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States) s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = FindState(name);
-            if (s != null) s.time = 0f;
         }
 
         public void Sample() { }
@@ -227,11 +174,9 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public string name { get; set; }
         public bool enabled { get { return m_Playing; } set { if (value) Start(); else m_Playing = false; } }
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public float length { get { return clip == null ? 0f : clip.length; } }
 
         public float time
@@ -239,16 +184,6 @@ namespace UnityEngine
             get { return m_Playing ? (Time.time - m_StartTime) * speed : 0f; }
             set { m_StartTime = Time.time - (speed == 0f ? 0f : value / speed); }
         }
-
-        public float normalizedTime
-        {
-            get { return length == 0f ? 0f : time / length; }
-            set { time = value * length; }
-        }
-
-        public void AddMixingTransform(Transform mix) { }
-
-        public void AddMixingTransform(Transform mix, bool recursive) { }
 
         internal void Start()
         {
@@ -276,7 +211,6 @@ namespace UnityEngine
     {
         Default = 0,
         Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -294,17 +228,9 @@ namespace UnityEngine
         PlayNow = 2
     }
 
-    public enum AnimationBlendMode
-    {
-        Blend = 0,
-        Additive = 1
-    }
-
     public enum AnimationCullingType
     {
         AlwaysAnimate = 0,
-        BasedOnRenderers = 1,
-        BasedOnClipBounds = 2,
-        BasedOnUserBounds = 3
+        BasedOnRenderers = 1
     }
 }

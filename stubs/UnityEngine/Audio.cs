@@ -14,15 +14,6 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float dopplerLevel { get; set; } = 1f;
-        public float panLevel { get; set; } = 1f;
-        public float spatialBlend { get; set; }
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public int priority { get; set; } = 128;
-        public bool ignoreListenerVolume { get; set; }
-        public bool bypassEffects { get; set; }
-        public AudioRolloffMode rolloffMode { get; set; }
-        public float time { get { return m_Playing ? Time.time - m_StartedAt : 0f; } set { m_StartedAt = Time.time - value; } }
 
         public bool isPlaying
         {
@@ -40,10 +31,6 @@ namespace UnityEngine
             m_StartedAt = Time.time;
         }
 
-        public void Play(ulong delay) { Play(); }
-
-        public void PlayDelayed(float delay) { Play(); }
-
         public void PlayOneShot(AudioClip clip) { }
 
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
@@ -51,25 +38,10 @@ namespace UnityEngine
         public void Stop() { m_Playing = false; }
 
         public void Pause() { m_Playing = false; }
-
-        public void UnPause() { m_Playing = true; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-    }
-
-    public enum AudioRolloffMode
-    {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
     }
 
     /// <summary>The ear of the scene: keeps the global volume and pause flag.</summary>
     public partial class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current { get { return main; } }
-
         public static Camera[] allCameras
         {
             get
@@ -46,8 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount { get { return allCameras.Length; } }
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -56,14 +52,10 @@ namespace UnityEngine
         public bool isOrthoGraphic { get { return orthographic; } set { orthographic = value; } }
         public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
-        public bool hdr { get; set; }
-        public DepthTextureMode depthTextureMode { get; set; }
         public float aspect
         {
             get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
@@ -81,8 +73,6 @@ namespace UnityEngine
         public int pixelHeight { get { return (int)pixelRect.height; } }
 
         public void Render() { }
-
-        public void ResetAspect() { }
 
         public void CopyFrom(Camera other)
         {
@@ -145,25 +135,6 @@ namespace UnityEngine
             return transform.TransformPoint(v);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            Rect pr = pixelRect;
-            return new Vector3(pr.width == 0f ? 0f : (s.x - pr.x) / pr.width, pr.height == 0f ? 0f : (s.y - pr.y) / pr.height, s.z);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return ScreenToWorldPoint(new Vector3(pr.x + position.x * pr.width, pr.y + position.y * pr.height, position.z));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            Rect pr = pixelRect;
-            return new Vector3(pr.width == 0f ? 0f : (position.x - pr.x) / pr.width, pr.height == 0f ? 0f : (position.y - pr.y) / pr.height, position.z);
-        }
-
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             Rect pr = pixelRect;
@@ -186,16 +157,6 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
-    public enum DepthTextureMode
-    {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2
+        Depth = 3
     }
 }

@@ -57,9 +57,6 @@ namespace UnityEngine
             s_SceneBuilders[sceneName] = builder;
         }
 
-        /// <summary>Names of the registered scenes, in registration order (their build index).</summary>
-        public static IList<string> SceneNames { get { return s_SceneOrder.AsReadOnly(); } }
-
         /// <summary>Runs one frame of dt seconds (real seconds; Time.timeScale scales game time).</summary>
         public static void RunFrame(float dt)
         {
@@ -124,26 +121,6 @@ namespace UnityEngine
                 s_InEndOfFrame = false;
             }
             ProcessDestroyQueue(false);
-        }
-
-        /// <summary>Drops the whole scene, scripts, coroutines and registered scenes (for a fresh start).</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in s_Roots.ToArray())
-            {
-                DestroyNow(go);
-            }
-            s_Roots.Clear();
-            s_Behaviours.Clear();
-            s_Coroutines.Clear();
-            s_Invokes.Clear();
-            s_DestroyQueue.Clear();
-            s_SceneBuilders.Clear();
-            s_SceneOrder.Clear();
-            s_PendingLevel = null;
-            s_PendingOperation = null;
-            Application.s_LoadedLevelName = "";
-            Application.s_LoadedLevel = -1;
         }
 
         /// <summary>Every GameObject of the scene (active or not), roots first, depth first.</summary>
@@ -224,32 +201,6 @@ namespace UnityEngine
                 Debug.LogException(e.InnerException ?? e);
                 return (Component)RuntimeHelpers.GetUninitializedObject(type);
             }
-        }
-
-        internal static Type FindType(string className)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(className, false);
-                if (t != null) return t;
-            }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type[] types;
-                try
-                {
-                    types = a.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types;
-                }
-                foreach (Type t in types)
-                {
-                    if (t != null && t.Name == className && typeof(Component).IsAssignableFrom(t)) return t;
-                }
-            }
-            return null;
         }
 
         /// <summary>A component was attached: Awake and OnEnable right away if its object is active.</summary>
@@ -543,11 +494,6 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return s_Invokes.Exists(e => ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeEntry e in s_Invokes.ToArray())
@@ -677,11 +623,6 @@ namespace UnityEngine
             s_PendingLevel = levelName;
             s_PendingAdditive = additive;
             s_PendingOperation = op;
-        }
-
-        internal static string SceneNameAt(int index)
-        {
-            return index >= 0 && index < s_SceneOrder.Count ? s_SceneOrder[index] : null;
         }
 
         private static void DoLoadLevel()

@@ -88,13 +88,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Unity 3 name of activeSelf/SetActive.</summary>
-        public bool active
-        {
-            get { return activeInHierarchy; }
-            set { SetActive(value); }
-        }
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value) return;
@@ -106,16 +99,6 @@ namespace UnityEngine
                 Engine.OnHierarchyActiveChanged(this, isActive);
             }
         }
-
-        public void SetActiveRecursively(bool state)
-        {
-            foreach (Transform t in m_Transform.Descendants(true))
-            {
-                t.m_GameObject.SetActive(state);
-            }
-        }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         // ---- components ----
 
@@ -131,18 +114,6 @@ namespace UnityEngine
             Attach(c);
             Engine.ComponentAdded(c);
             return c;
-        }
-
-        /// <summary>Unity 4's AddComponent by class name.</summary>
-        public Component AddComponent(string className)
-        {
-            Type t = Engine.FindType(className);
-            if (t == null)
-            {
-                Debug.LogError("AddComponent: no class named " + className);
-                return null;
-            }
-            return AddComponent(t);
         }
 
         internal void Attach(Component c)
@@ -177,15 +148,6 @@ namespace UnityEngine
             return c == null ? default(T) : (T)(object)c;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
-            }
-            return null;
-        }
-
         public Component[] GetComponents(Type type)
         {
             List<Component> list = new List<Component>();
@@ -204,11 +166,6 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T) list.Add((T)(object)c);
             }
             return list.ToArray();
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -231,11 +188,6 @@ namespace UnityEngine
         {
             Component c = GetComponentInChildren(typeof(T), includeInactive);
             return c == null ? default(T) : (T)(object)c;
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -282,18 +234,6 @@ namespace UnityEngine
             return c == null ? default(T) : (T)(object)c;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            Transform t = m_Transform;
-            while (t != null)
-            {
-                list.AddRange(t.m_GameObject.GetComponents<T>());
-                t = t.m_Parent;
-            }
-            return list.ToArray();
-        }
-
         // ---- shortcuts of the old API ----
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -308,27 +248,11 @@ namespace UnityEngine
 
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-
-        public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-
-        public GUIText guiText { get { return GetComponent<GUIText>(); } }
-
         // ---- messages ----
 
         public void SendMessage(string methodName)
         {
             SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -344,37 +268,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            Transform t = m_Transform;
-            while (t != null)
-            {
-                t.m_GameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-                t = t.m_Parent;
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            foreach (Transform t in m_Transform.Descendants(true))
-            {
-                if (t.m_GameObject.activeInHierarchy)
-                {
-                    t.m_GameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-                }
             }
         }
 
@@ -407,53 +300,11 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.AllSceneGameObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy) return go;
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in Engine.AllSceneGameObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            return go;
-        }
     }
 
     public enum SendMessageOptions
     {
         RequireReceiver = 0,
         DontRequireReceiver = 1
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere = 0,
-        Capsule = 1,
-        Cylinder = 2,
-        Cube = 3,
-        Plane = 4,
-        Quad = 5
     }
 }

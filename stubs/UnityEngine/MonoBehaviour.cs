@@ -16,23 +16,11 @@ namespace UnityEngine
         internal bool m_OnEnableCalled;
         internal bool m_Started;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             return Engine.StartCoroutine(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine_Auto(IEnumerator routine)
-        {
-            return StartCoroutine(routine);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -50,11 +38,6 @@ namespace UnityEngine
                 return null;
             }
             return Engine.StartCoroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Engine.StopCoroutines(this, c => c.m_MethodName == methodName);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -77,31 +60,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Engine.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Engine.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
         }
     }
 
@@ -142,20 +100,10 @@ namespace UnityEngine
     public partial class WaitForSecondsRealtime : YieldInstruction
     {
         internal float m_Seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            m_Seconds = time;
-        }
     }
 
     /// <summary>Waits until the end of the frame (after LateUpdate).</summary>
     public sealed partial class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    /// <summary>Waits for the next fixed step (here: the next frame).</summary>
-    public sealed partial class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -175,14 +123,7 @@ namespace UnityEngine
     public partial class AsyncOperation : YieldInstruction
     {
         internal volatile bool m_IsDone;
-        internal float m_Progress;
 
         public bool isDone { get { return m_IsDone; } }
-
-        public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-
-        public int priority { get; set; }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -21,19 +21,10 @@ namespace UnityEngine
         public float height { get; set; } = 2f;
         public float baseOffset { get; set; }
         public bool updatePosition { get; set; } = true;
-        public bool updateRotation { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
-        public bool autoRepath { get; set; } = true;
         public int walkableMask { get; set; } = -1;
-        public int areaMask { get { return walkableMask; } set { walkableMask = value; } }
-        public int avoidancePriority { get; set; } = 50;
-        public ObstacleAvoidanceType obstacleAvoidanceType { get; set; }
         public bool pathPending { get { return false; } }
-        public bool isOnNavMesh { get { return true; } }
-        public bool isStopped { get { return m_Stopped; } set { m_Stopped = value; } }
         public NavMeshPathStatus pathStatus { get { return m_Path.status; } }
         public Vector3 velocity { get; set; }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
 
         public bool hasPath
         {
@@ -42,12 +33,6 @@ namespace UnityEngine
                 Step();
                 return m_HasPath;
             }
-        }
-
-        public Vector3 destination
-        {
-            get { return m_Destination; }
-            set { SetDestination(value); }
         }
 
         public Vector3 pathEndPosition { get { return m_Destination; } }
@@ -111,16 +96,6 @@ namespace UnityEngine
             velocity = Vector3.zero;
         }
 
-        public void Resume() { m_Stopped = false; }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            return true;
-        }
-
-        public void Move(Vector3 offset) { transform.position += offset; }
-
         /// <summary>Moves the object toward the destination by the time passed since the last step.</summary>
         private void Step()
         {
@@ -167,13 +142,6 @@ namespace UnityEngine
 
         public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 
-        public int GetCornersNonAlloc(Vector3[] results)
-        {
-            int n = System.Math.Min(results.Length, m_Corners.Length);
-            System.Array.Copy(m_Corners, results, n);
-            return n;
-        }
-
         public void ClearCorners()
         {
             m_Corners = new Vector3[0];
@@ -184,16 +152,6 @@ namespace UnityEngine
     public enum NavMeshPathStatus
     {
         PathComplete = 0,
-        PathPartial = 1,
         PathInvalid = 2
-    }
-
-    public enum ObstacleAvoidanceType
-    {
-        NoObstacleAvoidance = 0,
-        LowQualityObstacleAvoidance = 1,
-        MedQualityObstacleAvoidance = 2,
-        GoodQualityObstacleAvoidance = 3,
-        HighQualityObstacleAvoidance = 4
     }
 }

@@ -12,18 +12,7 @@ namespace UnityEngine
         public bool loop { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
         public float startLifetime { get; set; } = 5f;
-        public float startSpeed { get; set; } = 5f;
-        public float startSize { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
         public float startDelay { get; set; }
-        public float startRotation { get; set; }
-        public float playbackSpeed { get; set; } = 1f;
-        public float emissionRate { get; set; } = 10f;
-        public bool enableEmission { get; set; } = true;
-        public float gravityModifier { get; set; }
-        public int maxParticles { get; set; } = 1000;
-        public int particleCount { get { return 0; } }
-        public ParticleSystemSimulationSpace simulationSpace { get; set; }
 
         public float time
         {
@@ -39,14 +28,6 @@ namespace UnityEngine
                 return m_Playing;
             }
         }
-
-        public bool isStopped { get { return !isPlaying && !m_Paused; } }
-
-        public bool isPaused { get { return m_Paused; } }
-
-        public bool IsAlive() { return isPlaying; }
-
-        public bool IsAlive(bool withChildren) { return isPlaying; }
 
         public void Play() { Play(true); }
 
@@ -83,14 +64,6 @@ namespace UnityEngine
 
         public void Clear(bool withChildren) { }
 
-        public void Simulate(float t) { }
-
-        public void Simulate(float t, bool withChildren) { }
-
-        public void Simulate(float t, bool withChildren, bool restart) { }
-
-        public void Emit(int count) { }
-
         private void ForChildren(System.Action<ParticleSystem> action)
         {
             foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
@@ -98,30 +71,5 @@ namespace UnityEngine
                 if (!ReferenceEquals(p, this)) action(p);
             }
         }
-    }
-
-    public enum ParticleSystemSimulationSpace
-    {
-        Local = 0,
-        World = 1
-    }
-
-    /// <summary>Old particle emitter placeholder.</summary>
-    public partial class ParticleEmitter : Component
-    {
-        public bool emit { get; set; } = true;
-        public float minSize { get; set; }
-        public float maxSize { get; set; }
-        public float minEnergy { get; set; }
-        public float maxEnergy { get; set; }
-
-        public void ClearParticles() { }
-
-        public void Emit() { }
-    }
-
-    /// <summary>Old particle renderer placeholder.</summary>
-    public partial class ParticleRenderer : Renderer
-    {
     }
 }

@@ -24,15 +24,6 @@ namespace UnityEngine
             set { s_Root = value; }
         }
 
-        /// <summary>
-        /// A new GameObject kept out of the scene (like a prefab asset): scripts added to it, or to children parented
-        /// under it, sleep until Object.Instantiate copies it into the scene.
-        /// </summary>
-        public static GameObject CreatePrefab(string name)
-        {
-            return new GameObject(name, true);
-        }
-
         /// <summary>Makes Load(path) return the given asset (a prefab GameObject is kept out of the scene).</summary>
         public static void Register(string path, Object asset)
         {
@@ -88,37 +79,11 @@ namespace UnityEngine
             return Placeholder(name, systemTypeInstance, ext);
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> list = new List<Object>();
-            string dir = Path.Combine(RootPath, path);
-            if (Directory.Exists(dir))
-            {
-                foreach (string f in Directory.GetFiles(dir))
-                {
-                    if (f.EndsWith(".meta")) continue;
-                    string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(f);
-                    Object o = Load(rel, systemTypeInstance);
-                    if (o != null) list.Add(o);
-                }
-            }
-            return list.ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
             op.m_IsDone = true;
             return op;
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
 
         private static string FindFile(string path, Type type)
@@ -203,8 +168,6 @@ namespace UnityEngine
         {
             m_Bytes = bytes ?? new byte[0];
         }
-
-        public byte[] bytes { get { return m_Bytes; } }
 
         public string text
         {

@@ -32,32 +32,10 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null, postData != null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, ToDict(headers), postData != null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, postData != null)
-        {
-        }
-
         private WWW(string url, byte[] postData, Dictionary<string, string> headers, bool post)
         {
             m_Url = url;
             Task.Run(() => Fetch(url, postData, headers, post));
-        }
-
-        private static Dictionary<string, string> ToDict(Hashtable h)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            if (h != null)
-            {
-                foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value == null ? "" : e.Value.ToString();
-            }
-            return d;
         }
 
         private async Task Fetch(string url, byte[] postData, Dictionary<string, string> headers, bool post)
@@ -132,22 +110,12 @@ namespace UnityEngine
             m_IsDone = true;
         }
 
-        public string url { get { return m_Url; } }
-
         public bool isDone { get { return m_IsDone; } }
 
         public float progress { get { return m_IsDone ? 1f : m_Progress; } }
 
-        public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
-
-        public int bytesDownloaded { get { return m_IsDone ? m_Bytes.Length : 0; } }
-
         /// <summary>Error text, or null on success (read after isDone).</summary>
         public string error { get { return m_IsDone ? m_Error : null; } }
-
-        public byte[] bytes { get { return m_IsDone ? m_Bytes : new byte[0]; } }
-
-        public int size { get { return bytes.Length; } }
 
         public string text
         {
@@ -159,8 +127,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(b, start, b.Length - start);
             }
         }
-
-        public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 
         /// <summary>A placeholder bundle over the downloaded bytes (null if the download failed).</summary>
         public AssetBundle assetBundle
@@ -177,25 +143,6 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(2, 2);
-                if (m_IsDone) t.LoadImage(m_Bytes);
-                return t;
-            }
-        }
-
-        public AudioClip audioClip { get { return new AudioClip(); } }
-
-        public AudioClip GetAudioClip(bool threeD) { return audioClip; }
-
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            if (tex != null && m_IsDone) tex.LoadImage(m_Bytes);
-        }
-
         public void Dispose()
         {
         }
@@ -204,21 +151,6 @@ namespace UnityEngine
         {
             WWW w = new WWW(url);
             return w;
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            return LoadFromCacheOrDownload(url, version);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return Uri.EscapeDataString(s ?? "").Replace("%20", "+");
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return Uri.UnescapeDataString((s ?? "").Replace("+", " "));
         }
     }
 
@@ -234,29 +166,9 @@ namespace UnityEngine
             m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public void AddField(string fieldName, string value, Encoding e)
-        {
-            AddField(fieldName, value);
-        }
-
         public void AddField(string fieldName, int i)
         {
             AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream");
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, "application/octet-stream");
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
-        {
-            m_Binaries.Add(Tuple.Create(fieldName, contents ?? new byte[0], fileName ?? "file.dat", mimeType ?? "application/octet-stream"));
         }
 
         public Dictionary<string, string> headers
@@ -321,58 +233,13 @@ namespace UnityEngine
             m_Bytes = bytes ?? new byte[0];
         }
 
-        public byte[] Bytes { get { return m_Bytes; } }
-
         public Object mainAsset
         {
             get { return new GameObject(name, true); }
         }
 
-        public Object Load(string name)
-        {
-            return Load(name, typeof(GameObject));
-        }
-
-        public Object Load(string name, Type type)
-        {
-            if (type == typeof(TextAsset)) return new TextAsset(m_Bytes) { name = name };
-            if (type == typeof(GameObject) || type == typeof(Object)) return new GameObject(name, true);
-            return null;
-        }
-
-        public Object LoadAsset(string name) { return Load(name); }
-
-        public Object LoadAsset(string name, Type type) { return Load(name, type); }
-
-        public T LoadAsset<T>(string name) where T : Object { return Load(name, typeof(T)) as T; }
-
-        public AssetBundleRequest LoadAsync(string name, Type type)
-        {
-            AssetBundleRequest r = new AssetBundleRequest();
-            r.m_Asset = Load(name, type);
-            r.m_IsDone = true;
-            return r;
-        }
-
         public Object[] LoadAll() { return new Object[] { mainAsset }; }
 
-        public bool Contains(string name) { return true; }
-
         public void Unload(bool unloadAllLoadedObjects) { }
-
-        public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return new AssetBundle(binary); }
-
-        public static AssetBundle CreateFromFile(string path)
-        {
-            return File.Exists(path) ? new AssetBundle(File.ReadAllBytes(path)) { name = Path.GetFileNameWithoutExtension(path) } : null;
-        }
-    }
-
-    /// <summary>Result of AssetBundle.LoadAsync.</summary>
-    public partial class AssetBundleRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-
-        public Object asset { get { return m_Asset; } }
     }
 }

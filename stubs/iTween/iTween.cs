@@ -14,39 +14,9 @@ public partial class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad,
-        easeOutQuad,
-        easeInOutQuad,
-        easeInCubic,
-        easeOutCubic,
         easeInOutCubic,
-        easeInQuart,
-        easeOutQuart,
-        easeInOutQuart,
-        easeInQuint,
-        easeOutQuint,
-        easeInOutQuint,
-        easeInSine,
-        easeOutSine,
-        easeInOutSine,
-        easeInExpo,
         easeOutExpo,
-        easeInOutExpo,
-        easeInCirc,
-        easeOutCirc,
-        easeInOutCirc,
-        linear,
-        spring,
-        easeInBounce,
-        easeOutBounce,
-        easeInOutBounce,
-        easeInBack,
-        easeOutBack,
-        easeInOutBack,
-        easeInElastic,
-        easeOutElastic,
-        easeInOutElastic,
-        punch
+        linear
     }
 
     public enum LoopType
@@ -101,19 +71,9 @@ public partial class iTween : MonoBehaviour
         return h;
     }
 
-    public static void MoveTo(GameObject target, Vector3 position, float time)
-    {
-        MoveTo(target, Hash("position", position, "time", time));
-    }
-
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Launch(target, args, "move", "to");
-    }
-
-    public static void MoveBy(GameObject target, Vector3 amount, float time)
-    {
-        Launch(target, Hash("amount", amount, "time", time), "move", "by");
     }
 
     public static void ScaleTo(GameObject target, Vector3 scale, float time)
@@ -124,21 +84,6 @@ public partial class iTween : MonoBehaviour
     public static void ScaleTo(GameObject target, Hashtable args)
     {
         Launch(target, args, "scale", "to");
-    }
-
-    public static void RotateTo(GameObject target, Vector3 rotation, float time)
-    {
-        Launch(target, Hash("rotation", rotation, "time", time), "rotate", "to");
-    }
-
-    public static void RotateTo(GameObject target, Hashtable args)
-    {
-        Launch(target, args, "rotate", "to");
-    }
-
-    public static void ShakePosition(GameObject target, Vector3 amount, float time)
-    {
-        ShakePosition(target, Hash("amount", amount, "time", time));
     }
 
     public static void ShakePosition(GameObject target, Hashtable args)
@@ -169,42 +114,6 @@ public partial class iTween : MonoBehaviour
         {
             t.Halt();
         }
-    }
-
-    public static void Stop(GameObject target, bool includechildren)
-    {
-        Stop(target);
-        if (!includechildren || target == null) return;
-        foreach (Transform child in target.transform)
-        {
-            Stop(child.gameObject, true);
-        }
-    }
-
-    public static void Stop(GameObject target, string type)
-    {
-        if (target == null) return;
-        foreach (iTween t in target.GetComponents<iTween>())
-        {
-            if (string.Equals(t.type + t.method, type, StringComparison.OrdinalIgnoreCase)
-                || string.Equals(t.type, type, StringComparison.OrdinalIgnoreCase))
-            {
-                t.Halt();
-            }
-        }
-    }
-
-    public static void Stop()
-    {
-        foreach (iTween t in FindObjectsOfType<iTween>())
-        {
-            t.Halt();
-        }
-    }
-
-    public static int Count(GameObject target)
-    {
-        return target == null ? 0 : target.GetComponents<iTween>().Length;
     }
 
     private static void Launch(GameObject target, Hashtable args, string type, string method)
@@ -548,11 +457,6 @@ public partial class iTween : MonoBehaviour
     {
         string name = type.ToString();
         if (type == EaseType.linear) return t;
-        if (type == EaseType.spring)
-        {
-            return (Mathf.Sin(t * Mathf.PI * (0.2f + 2.5f * t * t * t)) * Mathf.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
-        }
-        if (type == EaseType.punch) return Mathf.Sin(t * Mathf.PI) * (1f - t);
         if (name.StartsWith("easeInOut")) return t < 0.5f ? EaseIn(name.Substring(9), t * 2f) * 0.5f : 1f - EaseIn(name.Substring(9), (1f - t) * 2f) * 0.5f;
         if (name.StartsWith("easeOut")) return 1f - EaseIn(name.Substring(7), 1f - t);
         return EaseIn(name.Substring(6), t);
@@ -562,27 +466,9 @@ public partial class iTween : MonoBehaviour
     {
         switch (kind)
         {
-            case "Quad": return t * t;
             case "Cubic": return t * t * t;
-            case "Quart": return t * t * t * t;
-            case "Quint": return t * t * t * t * t;
-            case "Sine": return 1f - Mathf.Cos(t * Mathf.PI * 0.5f);
             case "Expo": return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
-            case "Circ": return 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - t * t));
-            case "Back": return t * t * (2.70158f * t - 1.70158f);
-            case "Elastic":
-                if (t <= 0f || t >= 1f) return t;
-                return -Mathf.Pow(2f, 10f * (t - 1f)) * Mathf.Sin((t - 1.075f) * (2f * Mathf.PI) / 0.3f);
-            case "Bounce": return 1f - BounceOut(1f - t);
             default: return t;
         }
-    }
-
-    private static float BounceOut(float t)
-    {
-        if (t < 1f / 2.75f) return 7.5625f * t * t;
-        if (t < 2f / 2.75f) return 7.5625f * (t -= 1.5f / 2.75f) * t + 0.75f;
-        if (t < 2.5f / 2.75f) return 7.5625f * (t -= 2.25f / 2.75f) * t + 0.9375f;
-        return 7.5625f * (t -= 2.625f / 2.75f) * t + 0.984375f;
     }
 }

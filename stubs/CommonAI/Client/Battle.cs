@@ -297,7 +297,6 @@ namespace CommonAIClient.Client
 
         public MessageFactoryGenerator Codec { get { return mCodec; } }
         public PlayerWillConnectResponseB2R Room { get { return mRoom; } }
-        public string Token { get { return mToken; } }
         /// <summary>What the room service told the battle server about the player, if the client made it.</summary>
         public PlayerWillConnectRequestR2B Request { get; private set; }
         public abstract bool IsConnected { get; }
@@ -539,12 +538,6 @@ namespace CommonAIClient.Client
         {
             return mSession != null && mSession.Send(msg);
         }
-
-        /// <summary>A battle message that arrived on the shared session.</summary>
-        public void OnMessageReceived(IMessage msg)
-        {
-            Post(msg);
-        }
     }
 
     /// <summary>
@@ -565,8 +558,6 @@ namespace CommonAIClient.Client
             mTemplates = templates;
             mFactory = factory;
         }
-
-        public TemplateManager Templates { get { return mTemplates; } }
 
         private MessageFactoryGenerator Factory
         {

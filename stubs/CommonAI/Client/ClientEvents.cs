@@ -94,10 +94,6 @@ namespace CommonAI.Zone
         public ScriptCommandEvent()
         {
         }
-        public ScriptCommandEvent(string message)
-        {
-            this.message = message;
-        }
         public override void WriteExternal(IOutputStream output)
         {
             output.PutUTF(message);
@@ -118,13 +114,6 @@ namespace CommonAI.Zone
         public string ToPlayerUUID;
         public ChatEvent()
         {
-        }
-        public ChatEvent(ChatMessageType to, string message, string from, string toPlayer)
-        {
-            To = to;
-            Message = message;
-            FromPlayerUUID = from;
-            ToPlayerUUID = toPlayer;
         }
         public override void WriteExternal(IOutputStream output)
         {

@@ -137,10 +137,6 @@ namespace CommonAI.ZoneClient
         public RemoveObjectEvent()
         {
         }
-
-        public RemoveObjectEvent(int objectID) : base(objectID)
-        {
-        }
     }
 
     /// <summary>The battle is over; the winning force is told.</summary>
@@ -152,12 +148,6 @@ namespace CommonAI.ZoneClient
 
         public GameOverEvent()
         {
-        }
-
-        public GameOverEvent(byte winForce, string message)
-        {
-            WinForce = winForce;
-            Message = message;
         }
 
         public bool IsWin(byte force)

@@ -25,11 +25,6 @@ namespace CommonAI.ZoneClient
 
         private static readonly List<Shape> s_Shapes = new List<Shape>();
 
-        public static IList<Shape> Shapes
-        {
-            get { return s_Shapes; }
-        }
-
         /// <summary>An arc of angleDeg degrees around the transform's facing.</summary>
         public static void DrawArc(Transform trans, float radius, float angleDeg, Color color)
         {
@@ -51,11 +46,6 @@ namespace CommonAI.ZoneClient
             s.Angle = 360;
             s.Color = color;
             Add(s);
-        }
-
-        public static void Clear()
-        {
-            s_Shapes.Clear();
         }
 
         private static void Add(Shape s)

@@ -30,10 +30,7 @@ namespace CommonAI.Zone.Helper
             mTag = tag;
             mTotalTimeMS = totalTimeMS;
         }
-
-        public T Tag { get { return mTag; } }
         public int TotalTimeMS { get { return mTotalTimeMS; } }
-        public int PassTimeMS { get { return mPassTimeMS; } }
 
         /// <summary>Part of the time that has passed, from 0 to 1.</summary>
         public float Percent
@@ -61,7 +58,6 @@ namespace CommonAI.Zone.Helper
     /// <summary>The player's profession, as the game server numbers it.</summary>
     public enum Profession
     {
-        Profession_None = 0,
         Profession_Warrior = 1,
         Profession_RangeAttack = 2,
         Profession_Magic = 3,
@@ -83,10 +79,5 @@ namespace CommonAI.Zone.Helper
     public enum EquipPlaceTypeDefine
     {
         Suit = 1,
-        Body = 2,
-        Glove = 3,
-        Shoe = 4,
-        Neck = 5,
-        Ring = 6,
     }
 }

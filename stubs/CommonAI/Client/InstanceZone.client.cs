@@ -189,8 +189,6 @@ namespace CommonAI.Zone.Instance
             mRegion = region;
         }
 
-        public int SpawnedCount { get { return mSpawned; } }
-
         public void clearUnits()
         {
             mUnits.Clear();

@@ -43,7 +43,6 @@ namespace CommonAI.Zone.ZoneEditor
         public float Scale = 1;
         public int GridSizeW;
         public int GridSizeH;
-        public bool Enable = true;
         /// <summary>Model shown always, and the ones shown while enabled / disabled.</summary>
         public string ResourceID;
         public string ResourceID_Enabled;

@@ -45,7 +45,6 @@ namespace CommonAI.ZoneClient
         private readonly TemplateManager mTemplates;
         private readonly Dictionary<int, ZoneObject> mObjects = new Dictionary<int, ZoneObject>();
         private readonly Dictionary<string, object> mEnvironment = new Dictionary<string, object>();
-        private readonly Dictionary<string, ZoneEditorDecoration> mDecorations = new Dictionary<string, ZoneEditorDecoration>();
         private readonly List<Request> mRequests = new List<Request>();
         private SceneData mData;
         private ZoneActor mActor;
@@ -75,11 +74,9 @@ namespace CommonAI.ZoneClient
         /// <summary>Finds the scene a ClientEnterScene names, when the layer does not know it yet.</summary>
         public Func<int, SceneData> SceneLoader { get; set; }
         public SceneData Data { get { return mData; } }
-        public bool IsInit { get { return mIsInit; } }
         public ZoneActor Actor { get { return mActor; } }
         /// <summary>Zone time in milliseconds since the layer entered the scene (the server may set it).</summary>
         public long ServerTimeMS { get; set; }
-        public ICollection<ZoneObject> Objects { get { return mObjects.Values; } }
 
         /// <summary>Sets the scene before the zone starts (a local battle knows it already).</summary>
         public void SetSceneData(SceneData data)
@@ -91,11 +88,6 @@ namespace CommonAI.ZoneClient
         {
             ZoneObject o;
             return mObjects.TryGetValue(objectID, out o) ? o : null;
-        }
-
-        public ZoneUnit GetUnit(int objectID)
-        {
-            return GetObject(objectID) as ZoneUnit;
         }
 
         /// <summary>The zone's variables; a local battle reads them from its zone.</summary>
@@ -118,30 +110,8 @@ namespace CommonAI.ZoneClient
             return mEnvironment.TryGetValue(key, out v) ? v : null;
         }
 
-        /// <summary>Keeps a variable the zone sent.</summary>
-        public void SetEnvironmentVar(string key, object value)
-        {
-            mEnvironment[key] = value;
-        }
-
         /// <summary>The zone whose variables the layer shows (local battles), or null.</summary>
         public CommonAI.Zone.Instance.InstanceZone EnvironmentSource { get; set; }
-
-        /// <summary>Switches a decoration of the scene and tells the view.</summary>
-        public void SetDecoration(string name, bool enable)
-        {
-            ZoneEditorDecoration dec;
-            if (!mDecorations.TryGetValue(name, out dec))
-            {
-                dec = new ZoneEditorDecoration(name, enable);
-                mDecorations[name] = dec;
-            }
-            dec.Enable = enable;
-            if (DecorationChanged != null)
-            {
-                DecorationChanged(this, dec);
-            }
-        }
 
         /// <summary>The nearest pickable item within the actor's body reach plus one, or null.</summary>
         public ZoneItem GetNearPickableItem(ZoneActor actor)

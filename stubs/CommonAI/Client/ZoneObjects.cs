@@ -73,7 +73,6 @@ namespace CommonAI.ZoneClient
 
             public SkillTemplate Data { get { return mData; } }
             public int FullCDTimeMS { get { return mData.CoolDownMS; } }
-            public int CoolDownLeftMS { get { return mCoolDownLeftMS; } }
             public bool IsCD { get { return mCoolDownLeftMS > 0; } }
 
             /// <summary>Part of the cool-down still to run, from 1 (just launched) to 0 (ready).</summary>
@@ -125,7 +124,6 @@ namespace CommonAI.ZoneClient
         private readonly List<BuffState> mBuffs = new List<BuffState>();
         private int mHP;
         private int mMP;
-        private int mMoney;
         private UnitActionStatus mCurrentState = UnitActionStatus.IsIdle;
 
         public event ZoneUnitHPChangedHandler OnHPChanged;
@@ -158,13 +156,10 @@ namespace CommonAI.ZoneClient
         public UnitInfo Info { get { return mInfo; } }
         public SyncUnitInfo SyncInfo { get { return mSyncInfo; } }
         public byte Force { get; internal set; }
-        public int Level { get { return mSyncInfo.Level; } }
         public int HP { get { return mHP; } }
         public int MP { get { return mMP; } }
         public int MaxHP { get; internal set; }
         public int MaxMP { get; internal set; }
-        public int Money { get { return mMoney; } }
-        public bool IsDead { get { return mCurrentState == UnitActionStatus.CORPSE; } }
         public UnitActionStatus CurrentState { get { return mCurrentState; } }
 
         public List<SkillState> GetSkillStatus()
@@ -240,16 +235,6 @@ namespace CommonAI.ZoneClient
             if (old != mMP && OnMPChanged != null)
             {
                 OnMPChanged(this, old, mMP);
-            }
-        }
-
-        internal void SetMoney(int money)
-        {
-            int old = mMoney;
-            mMoney = money;
-            if (old != mMoney && OnMoneyChanged != null)
-            {
-                OnMoneyChanged(this, old, mMoney);
             }
         }
 
@@ -392,8 +377,6 @@ namespace CommonAI.ZoneClient
             }
             return null;
         }
-
-        public TimeExpire<UnitStartPickObjectEvent> CurrentPicking { get { return mPicking; } }
 
         #region requests
 
@@ -547,12 +530,6 @@ namespace CommonAI.ZoneClient
     /// <summary>A scene decoration (door, wall) that the zone switches on and off.</summary>
     public partial class ZoneEditorDecoration
     {
-        public ZoneEditorDecoration(string name, bool enable)
-        {
-            Name = name;
-            Enable = enable;
-        }
-
         public string Name { get; private set; }
         public bool Enable { get; internal set; }
     }

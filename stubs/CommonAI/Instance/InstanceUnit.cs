@@ -19,10 +19,6 @@ namespace CommonAI.Zone.Instance
         public partial class TriggerState
         {
             public UnitTriggerTemplate Data;
-            public TriggerState(UnitTriggerTemplate data)
-            {
-                Data = data;
-            }
         }
 
         /// <summary>A skill the unit owns, with its cool-down and the action being played.</summary>
@@ -358,17 +354,6 @@ namespace CommonAI.Zone.Instance
                 }
                 InitSkills(Templates.getSkill(mInfo.BaseSkillID.SkillID), skills.ToArray());
             }
-        }
-
-        /// <summary>Starts a unit trigger on an event when the formula lets it (TryLaunchTrigger).</summary>
-        public bool LaunchTrigger(UnitTriggerTemplate trigger, UnitTriggers.BaseTriggerEvent evt, AttackSource source, InstanceUnit target)
-        {
-            if (!Formula.TryLaunchTrigger(this, trigger, evt, source))
-            {
-                return false;
-            }
-            Formula.OnTriggerStart(this, new TriggerState(trigger), target);
-            return true;
         }
 
         /// <summary>Launches a spell at a target; the spell's hit goes through the formula.</summary>

@@ -95,22 +95,6 @@ namespace CommonAI.Zone.Instance
             return unit;
         }
 
-        /// <summary>Summons a unit: the formula may refuse or change it (TrySummonUnit).</summary>
-        public InstanceUnit SummonUnit(InstanceUnit owner, SummonUnit summon)
-        {
-            UnitInfo info = mTemplates.getUnit(summon.UnitTemplateID);
-            if (info == null)
-            {
-                return null;
-            }
-            string name = owner.Name + "_summon_" + info.Name;
-            if (!TemplateManager.Formula.TrySummonUnit(owner, summon, ref info, ref name))
-            {
-                return null;
-            }
-            return AddUnit(info, name, owner.Force, summon.UnitLevel, owner.X, owner.Y, owner.Direction, owner);
-        }
-
         public InstanceUnit getUnit(int id)
         {
             foreach (InstanceUnit u in mUnits)
@@ -274,9 +258,7 @@ namespace CommonAI.Zone.Helper
 {
     public enum QuestState
     {
-        QS_NONE,
-        QS_PROGRESS,
-        QS_COMPLETE,
+        QS_PROGRESS = 1,
     }
 
     public partial class QuestData

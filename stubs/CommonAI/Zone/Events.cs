@@ -246,13 +246,6 @@ namespace CommonAI.Zone
         public UnitFieldChangedEvent()
         {
         }
-        public UnitFieldChangedEvent(int object_id, int hp, int maxhp, int mp, int maxmp) : base(object_id)
-        {
-            CurrentHP = hp;
-            MaxHP = maxhp;
-            CurrentMP = mp;
-            MaxMP = maxmp;
-        }
         public override void WriteExternal(IOutputStream output)
         {
             base.WriteExternal(output);

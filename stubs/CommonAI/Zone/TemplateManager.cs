@@ -79,10 +79,6 @@ namespace CommonAI.Zone
         public UnitTriggerTemplate getUnitTrigger(int id) { return mTriggers.Get(id); }
 
         public ICollection<UnitInfo> Units { get { return mUnits.Values; } }
-        public ICollection<SkillTemplate> Skills { get { return mSkills.Values; } }
-        public ICollection<BuffTemplate> Buffs { get { return mBuffs.Values; } }
-        public ICollection<SpellTemplate> Spells { get { return mSpells.Values; } }
-        public ICollection<ItemTemplate> Items { get { return mItems.Values; } }
     }
 
     /// <summary>The status of one buff on a unit, as shown to clients.</summary>

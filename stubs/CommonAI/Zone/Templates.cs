@@ -221,7 +221,6 @@ namespace CommonAI.Zone
         public bool IsHarmful;
         public string LockStateAction;
         public int LifeTimeMS = 1000;
-        public int HitIntervalMS;
         public byte MaxOverlay = 1;
         public UnitActionData.KeyFrame HitKeyFrame;
         /// <summary>Game attributes as "key=value" entries.</summary>
@@ -244,13 +243,10 @@ namespace CommonAI.Zone
     {
         public enum MotionType : byte
         {
-            Immediately,
-            Straight,
-            Missile,
-            Binding,
+            Straight = 1,
             // Motions the client's effects know (helper aiclient).
-            FollowCaster,
-            LaunchToward,
+            FollowCaster = 4,
+            LaunchToward = 5,
         }
         public int ID;
         public string Name;
@@ -330,9 +326,8 @@ namespace CommonAI.Zone
             Monster,
             User,
             Pet,
-            Neutral,
-            Building,
-            Item,
+            Building = 5,
+            Item = 6,
             // Kinds the client's battle view tells apart (helper aiclient); the first four are
             // other names of the values above.
             PLAYER = Player,

@@ -84,7 +84,6 @@ namespace CommonAI.Zone.ZoneEditor
     public partial class EventTrigger
     {
         public string Name;
-        public List<AddUnitAction> AddUnits = new List<AddUnitAction>();
 
         public partial class AddUnitAction
         {
@@ -92,7 +91,6 @@ namespace CommonAI.Zone.ZoneEditor
             public int UnitTemplateID;
             [TemplateLevel]
             public int UnitLevel;
-            public string RegionName;
         }
     }
 

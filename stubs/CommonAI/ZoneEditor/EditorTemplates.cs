@@ -65,10 +65,6 @@ namespace CommonAI.Zone.ZoneEditor
             mLoadFromBin = loadFromBin;
         }
 
-        public EditorTemplates(string dataRoot, MessageFactoryGenerator codec) : this(dataRoot, codec, DEFAULT_LOAD_FROM_BIN)
-        {
-        }
-
         public string DataRoot { get { return mDataRoot; } }
         public TemplateManager Templates { get { return mTemplates; } }
         public EditorTemplatesData Data { get { return mData; } }
