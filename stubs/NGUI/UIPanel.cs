@@ -72,8 +72,7 @@ public partial class UIRoot : MonoBehaviour
 }
 
 /// <summary>
-/// NGUI's event camera. No input device here: the start delivers a touch with Click(go) (or Notify), which sends
-/// OnPress(true), OnPress(false) and OnClick to the object's scripts, as NGUI does for a tap.
+/// NGUI's event camera: the list of event cameras and the camera that draws a layer. No input device here.
 /// </summary>
 public partial class UICamera : MonoBehaviour
 {

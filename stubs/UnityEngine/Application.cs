@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Paths, platform and levels. streamingAssetsPath = &lt;repo&gt;/002_Talnenia/Assets/StreamingAssets and
-    /// persistentDataPath = $TMPDIR/talnenia-persistent unless the start sets them (SetStreamingAssetsPath...).
+    /// persistentDataPath = $TMPDIR/talnenia-persistent unless the start sets it (SetPersistentDataPath).
     /// The repo root is the folder holding Talnenia.sln above AppContext.BaseDirectory.
     /// </summary>
     public static partial class Application

@@ -5,11 +5,8 @@
 //   UnityEngine.Application.LoadLevel("Logo");                                       // takes effect at the next frame
 //   while (!Application.QuitRequested) UnityEngine.Engine.RunFrame(1f / 30f);       // runs ONE frame of dt seconds
 // Optional settings of the start (not Unity API):
-//   Application.SetStreamingAssetsPath/SetPersistentDataPath/SetDataPath, Application.platform = ...,
-//   Screen.SetResolution(w, h, false), Input.SetKey/mousePosition, Resources.RootPath,
-//   Resources.CreatePrefab(name) (a GameObject kept out of the scene, its scripts asleep until instantiated),
-//   Resources.Register(path, asset) (what Resources.Load(path) returns), UICamera.Click(go) (an NGUI tap),
-//   Engine.Reset() (drops the whole scene and the registered scenes), Engine.AllSceneGameObjects().
+//   Application.SetPersistentDataPath, Application.platform = ..., Input.mousePosition, Resources.RootPath,
+//   Resources.Register(path, asset) (what Resources.Load(path) returns), Engine.AllSceneGameObjects().
 //
 // One frame (RunFrame): pending level load -> Start of new scripts -> Update -> coroutines/invokes
 // -> LateUpdate -> WaitForEndOfFrame coroutines -> destroys due at the end of the frame.
