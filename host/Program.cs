@@ -42,6 +42,8 @@ namespace Host
         /// <summary>Registers the scenes and loads the first one (Logo).</summary>
         public void Start(string firstScene = "Logo")
         {
+            // The UI's platform driver is there before any script runs, as in a Unity build.
+            CommonUI_Unity3D.Impl.UnityDriver.SetDirver();
             Scenes.Register();
             Application.LoadLevel(firstScene);
         }
@@ -55,6 +57,7 @@ namespace Host
                 try
                 {
                     Engine.RunFrame(FrameSeconds);
+                    Animation.SendEvents();
                     UiConsole.Update(FrameSeconds);
                 }
                 catch (Exception e)
@@ -89,8 +92,23 @@ namespace Host
             return UiConsole.IsVisible(name);
         }
 
-        /// <summary>Runs one command line and returns what it prints.</summary>
+        /// <summary>
+        /// Runs one command line and returns what it prints. An exception the game throws from a
+        /// touch or a frame is reported, as Unity logs it, and the program goes on.
+        /// </summary>
         public string Execute(string line)
+        {
+            try
+            {
+                return Run(line);
+            }
+            catch (Exception e)
+            {
+                return "host: " + line + ": " + e;
+            }
+        }
+
+        private string Run(string line)
         {
             line = (line ?? string.Empty).Trim();
             if (line.Length == 0 || line.StartsWith("#"))

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    [Collection("Jobs")]
+    public class ChatTests
+    {
+        private readonly JobClient mClient;
+
+        public ChatTests(JobClient client)
+        {
+            mClient = client;
+        }
+
+        [Fact]
+        public void APrivateLineWithAnEmotionNamesTheReceiverAndFlagsTheFace()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            chat.CurrentSelectChannel = CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE;
+            chat.SetPrivateChat(42, "Bo");
+            chat.HandleClickSender(new List<ChatBase> { new ChatDefault("hi "), new ChatEmotion("smile") });
+
+            FieldStream sent = mClient.Sent((ushort)MsgID.CS_ChatMsg);
+            Assert.Equal(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE, sent.readByte());
+            Assert.Equal(42, sent.readLong());
+            Assert.Equal((byte)chatTextType.isText, sent.readByte());
+            Assert.Equal("hi |<q>/smile</q>|", sent.readString());
+            Assert.Equal(1, sent.readByte());
+            Assert.Equal(0, sent.readByte());
+        }
+
+        [Fact]
+        public void APrivateLineFromTheServerShowsInEveryChannelAndMarksTheCity()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            List<byte> shownIn = new List<byte>();
+            chat.ReceiveChatMsgCallback = (record, channel) => shownIn.Add(channel);
+            chat.CurrentPrivateMainCity = false;
+
+            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
+            {
+                s.writeLong(42);
+                s.writeString("Bo");
+                s.writeInt(0);
+                s.writeByte((byte)chatTextType.isText);
+                s.writeString("psst");
+                s.writeByte(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE);
+            });
+
+            Assert.Equal(5, shownIn.Count);
+            Assert.True(chat.CurrentPrivateMainCity);
+        }
+    }
+}
