@@ -155,6 +155,11 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
 
+        public AnimationEvent[] events
+        {
+            get { return m_Events.ToArray(); }
+        }
+
         public void AddEvent(AnimationEvent evt) { m_Events.Add(evt); }
     }
 

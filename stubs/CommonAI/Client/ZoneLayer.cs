@@ -84,6 +84,8 @@ namespace CommonAI.ZoneClient
             mData = data;
         }
 
+        public ICollection<ZoneObject> Objects { get { return mObjects.Values; } }
+
         public ZoneObject GetObject(int objectID)
         {
             ZoneObject o;
