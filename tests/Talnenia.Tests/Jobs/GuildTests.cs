@@ -22,5 +22,19 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal("Wolves", sent.readString());
             Assert.Equal("hello", sent.readString());
         }
+    
+        [Fact]
+        public void OnlyAnAcceptedCreateReachesTheScreens()
+        {
+            GuildSystem guild = JobClient.Sys<GuildSystem>();
+            int created = 0;
+            guild.OnRecvGuildCreateHandler += r => created++;
+
+            mClient.Push(10505, 1, MailTests.WriteMessage);
+            Assert.Equal(0, created);
+
+            mClient.Push(10505, 0, MailTests.WriteMessage);
+            Assert.Equal(1, created);
+        }
     }
 }
