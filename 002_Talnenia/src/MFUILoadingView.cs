@@ -1,4 +1,3 @@
-#if USE_UGUI
 using UnityEngine;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
@@ -72,4 +71,3 @@ public class MFUILoadingView : DisplayNode
 		mLabelTip.Text = tip;
 	}
 }
-#endif
