@@ -138,7 +138,11 @@ namespace Talnenia.Tests.Jobs
             return mStream.DataAvailable;
         }
 
-        /// <summary>Reads the next frame the client sent, skipping heartbeats; returns its header and a reader on its body.</summary>
+        /// <summary>
+        /// Reads what the client sent up to the first frame of the expected id and returns a reader
+        /// on its body. Frames before it (heartbeats, requests that screens opened by earlier
+        /// answers send) are passed over; if none comes within the read timeout, the read throws.
+        /// </summary>
         public FieldStream Sent(ushort expectedId)
         {
             while (true)
@@ -146,12 +150,10 @@ namespace Talnenia.Tests.Jobs
                 ProtocolHeader header = new ProtocolHeader();
                 header.decodeHeader(ReadExact((int)ProtocolHeader.FIXED_HEADER_SIZE));
                 byte[] body = ReadExact((int)header.length);
-                if (header.type == 0x10F2 && expectedId != 0x10F2)
+                if (header.type == expectedId)
                 {
-                    continue;
+                    return new FieldStream(body);
                 }
-                Assert.Equal(expectedId, header.type);
-                return new FieldStream(body);
             }
         }
 
