@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.IO;
@@ -36,8 +35,6 @@ namespace Talnenia.Tests.Jobs
             mListener.Start();
             int port = ((IPEndPoint)mListener.LocalEndpoint).Port;
 
-            // MFUIStage's constructor reads the driver that MFUISystem.Init makes only after it.
-            CommonUI_Unity3D.Impl.UnityDriver.SetDirver();
             GameObject mfui = new GameObject("__MFUI");
             GameObject camera = new GameObject("Camera");
             camera.transform.parent = mfui.transform;
@@ -57,7 +54,7 @@ namespace Talnenia.Tests.Jobs
             // Its Template step loads the battle templates, which the session's codec takes.
             CommonAI.Zone.ZoneEditor.EditorTemplates.DEFAULT_LOAD_FROM_BIN = true;
             BattleTemplate.LoadTemplates(BundlePath.PathXML);
-            StartSystems();
+            GameSystem.InitSystem();
 
             Region = new RegionEntity();
             Region.Enter();
@@ -72,36 +69,6 @@ namespace Talnenia.Tests.Jobs
             Assert.True(Connected());
             Drain();
         }
-
-        /// <summary>
-        /// GameSystem.StartSystem's loop (each direct subclass of GameSystemBase created, Init run,
-        /// stored under its type name), except that a system whose Init fails on data this tree
-        /// lacks is left out instead of stopping the rest; Skipped names them.
-        /// </summary>
-        private void StartSystems()
-        {
-            Hashtable table = (Hashtable)typeof(GameSystem).GetField("mSystemsHash", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(GameSystem.GetInstance());
-            foreach (Type type in typeof(GameSystemBase).Assembly.GetTypes())
-            {
-                if (type.BaseType != typeof(GameSystemBase))
-                {
-                    continue;
-                }
-                try
-                {
-                    GameSystemBase system = (GameSystemBase)Activator.CreateInstance(type);
-                    system.Init();
-                    table[type.ToString()] = system;
-                }
-                catch (Exception)
-                {
-                    Skipped.Add(type.Name);
-                }
-            }
-        }
-
-        public List<string> Skipped = new List<string>();
 
         private bool Connected()
         {
