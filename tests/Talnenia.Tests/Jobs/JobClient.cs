@@ -29,8 +29,12 @@ namespace Talnenia.Tests.Jobs
 
         public RegionEntity Region;
 
+        /// <summary>The collection's client, for the tests that reach it through JobSystems.</summary>
+        public static JobClient Current;
+
         public JobClient()
         {
+            Current = this;
             mListener = new TcpListener(IPAddress.Loopback, 0);
             mListener.Start();
             int port = ((IPEndPoint)mListener.LocalEndpoint).Port;

@@ -1,48 +1,35 @@
 using System;
-using System.Collections;
-using System.Reflection;
 using Talnenia.Net;
-using UnityEngine;
 using Xunit;
 
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>
-    /// A job's system created as GameSystem.StartSystem creates it, on the client that the Jobs
-    /// collection's JobClient fixture makes. Answers reach the systems through GameSystem's own
-    /// dispatch.
+    /// The client of the Jobs collection (JobClient) seen from a test: a job's system as
+    /// GameSystem made it, what the client sent, and a server answer delivered through the
+    /// region's receive path.
     /// </summary>
     public static class JobSystems
     {
-        private static readonly object s_Lock = new object();
-        private static bool s_Started;
-
         /// <summary>Tests that share the client's static state run in this collection.</summary>
         public const string Collection = "Jobs";
 
-        /// <summary>The client is made by the Jobs collection's JobClient fixture.</summary>
+        /// <summary>The client is made by the collection's JobClient fixture.</summary>
         public static void Start()
         {
+            Assert.NotNull(JobClient.Current);
         }
 
-        /// <summary>
-        /// The system of type T, made as StartSystem makes each one (Activator, Init, then kept in
-        /// GameSystem's table under its type name), once per process.
-        /// </summary>
+        /// <summary>The body of the next message of that id the client sent, read off the wire.</summary>
+        public static FieldStream Sent(ushort id)
+        {
+            return JobClient.Current.Sent(id);
+        }
+
+        /// <summary>The system of type T, made by GameSystem.InitSystem.</summary>
         public static T System<T>() where T : GameSystemBase
         {
-            Start();
-            lock (s_Lock)
-            {
-                Hashtable table = (Hashtable)typeof(GameSystem).GetField("mSystemsHash", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameSystem.GetInstance());
-                if (!table.ContainsKey(typeof(T).ToString()))
-                {
-                    GameSystemBase gsb = (GameSystemBase)Activator.CreateInstance(typeof(T));
-                    gsb.Init();
-                    table[typeof(T).ToString()] = gsb;
-                }
-                return GameSystem.GetGameSystem<T>();
-            }
+            return JobClient.Sys<T>();
         }
 
         /// <summary>
@@ -52,10 +39,17 @@ namespace Talnenia.Tests.Jobs
         /// </summary>
         public static Protocol Deliver(ushort id, Action<FieldStream> body)
         {
+            return Deliver(id, 0, body);
+        }
+
+        /// <summary>The same with the header's option byte (0 is success) set as the server sets it.</summary>
+        public static Protocol Deliver(ushort id, byte opt, Action<FieldStream> body)
+        {
             FieldStream fs = new FieldStream();
             body(fs);
             Protocol p = ProtocolFactory.createProtocol(id);
             Assert.NotNull(p);
+            p.SetOpt(opt);
             p.parseBytes(fs.toBytes(), 0);
             NetModule.ReviceProtocol(p);
             GameSystem.RecvDataEventHandler(p);

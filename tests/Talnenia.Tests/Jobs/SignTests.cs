@@ -17,5 +17,12 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(5, seen.signTimes);
             Assert.Equal(6, seen.todayNum);
         }
+
+        [Fact]
+        public void ClaimingTodaySendsTheDayIndex()
+        {
+            JobSystems.System<SignSystem>().RequestSignReward(6);
+            Assert.Equal(6, JobSystems.Sent(13856).readByte());
+        }
     }
 }
