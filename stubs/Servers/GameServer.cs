@@ -28,6 +28,12 @@ namespace Servers
         public const ushort CharacterInitInfoNotify = 4353;
         public const ushort CharacterInventoryNotify = 4865;
         public const ushort CharacterEquipmentNotify = 4867;
+        public const ushort CharacterMoneyNotify = 4361;
+
+        // Currency items of item.csv (itemStore 0) the money notify counts.
+        public const int ItemGold = 20100001;
+        public const int ItemDiamond = 20100002;
+        public const int ItemBoundDiamond = 20100003;
 
         // Texts of the language table (language.csv) that the stand-in's refusals name.
         public const int MsgLoginRefused = 90001;
@@ -314,7 +320,7 @@ namespace Servers
 
         /// <summary>
         /// What the client waits for after login or creation: enter game, the role's data, its
-        /// (empty) bag and equipment, then the map to load.
+        /// money, its (empty) bag and equipment, then the map to load.
         /// </summary>
         private void EnterCity(Role role)
         {
@@ -326,6 +332,10 @@ namespace Servers
                 .Int(0).Byte(0).Int(0).Byte(1).Byte(1).Int(15)
                 .Byte(0).Byte(0);
             Send(GameServer.CharacterInitInfoNotify, 0, w.ToBytes());
+            Send(GameServer.CharacterMoneyNotify, 0, new FieldWriter().Byte(3)
+                .Int(GameServer.ItemGold).Int(role.Money)
+                .Int(GameServer.ItemDiamond).Int(role.Diamond)
+                .Int(GameServer.ItemBoundDiamond).Int(0).ToBytes());
             Send(GameServer.CharacterInventoryNotify, 0, new FieldWriter().Short(role.PackSize).Short(0).ToBytes());
             Send(GameServer.CharacterEquipmentNotify, 0, new FieldWriter().Byte(0).ToBytes());
             SendEnterMap(role);
@@ -346,8 +356,12 @@ namespace Servers
         }
 
         /// <summary>
-        /// Any other request: its paired response from Data/protocol, refused with a Message that
-        /// names the request, since the stand-in keeps no state for it.
+        /// Any other request: its paired response from Data/protocol. A query (its name says
+        /// List, Info, Data, Tips, View, Show or Get) gets an empty result: option 0 and the shortest
+        /// all-zero body the client's parser reads whole (no rows, zero counts). Any other request
+        /// is refused with a Message naming it, since the stand-in keeps no state for it. Each
+        /// answer is first parsed with the client's own message class; one it can't parse is not
+        /// sent (a frame the client can't decode would end its connection).
         /// </summary>
         private void Other(Frame f)
         {
@@ -357,8 +371,84 @@ namespace Servers
                 Console.WriteLine("game: no paired response for " + f.Type + "; not answered");
                 return;
             }
+            ushort response = (ushort)row.Response;
             string name = string.IsNullOrEmpty(row.Name) ? f.Type.ToString() : row.Name.Split('/')[0];
-            Send((ushort)row.Response, 1, new FieldWriter().Message(GameServer.MsgNotAvailable, name).ToBytes());
+            byte[] refusal = new FieldWriter().Message(GameServer.MsgNotAvailable, name).ToBytes();
+            bool query = IsQuery(name);
+            if (!query && Parses(response, 1, refusal))
+            {
+                Send(response, 1, refusal);
+                return;
+            }
+            for (int length = 0; length <= 64; length++)
+            {
+                byte[] empty = new byte[length];
+                if (Parses(response, 0, empty))
+                {
+                    Send(response, 0, empty);
+                    return;
+                }
+            }
+            if (Parses(response, 1, refusal))
+            {
+                Send(response, 1, refusal);
+                return;
+            }
+            Console.WriteLine("game: no answer to " + name + " parses as " + response + "; not answered");
+        }
+
+        private static bool IsQuery(string name)
+        {
+            foreach (string word in new string[] { "List", "Info", "Data", "Tips", "View", "Show", "Get" })
+            {
+                if (name.Contains(word))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>True when the client's class for that id reads exactly this body under this option.</summary>
+        private static bool Parses(ushort id, byte option, byte[] body)
+        {
+            try
+            {
+                Talnenia.Net.Protocol p = ClientMessages.Create(id);
+                if (p == null)
+                {
+                    return false;
+                }
+                p.header = new Talnenia.Net.ProtocolHeader();
+                p.header.type = id;
+                p.header.option = option;
+                p.header.length = (uint)body.Length;
+                return p.parseBytes(body, 0) == body.Length;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+
+    /// <summary>The client's message classes by id (the same factory the client decodes with).</summary>
+    public static class ClientMessages
+    {
+        private static readonly object sLock = new object();
+        private static bool sLoaded;
+
+        public static Talnenia.Net.Protocol Create(ushort id)
+        {
+            lock (sLock)
+            {
+                if (!sLoaded)
+                {
+                    ProtocolFactory.loadProtocol();
+                    sLoaded = true;
+                }
+                return ProtocolFactory.createProtocol(id);
+            }
         }
     }
 }

@@ -7,30 +7,30 @@ namespace Talnenia.Tests.Jobs
     /// Rows 49-54, 56: entering the activity battles and inviting to a spar. There is no
     /// battle server, so each job is followed as far as the request its system puts on the wire.
     /// </summary>
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class ActivityEntryTests
     {
         [Fact]
         public void HubEntriesSendTheirStep()
         {
-            ActivitySystem sys = JobClient.System<ActivitySystem>();
+            ActivitySystem sys = JobSystems.System<ActivitySystem>();
             sys.LadderEnterRequest(1);
-            Assert.Equal(new byte[] { 1 }, JobClient.SentBytes(8562));
+            Assert.Equal(new byte[] { 1 }, JobSystems.SentBytes(8562));
             sys.MurlocsEnterRequest(0);
-            Assert.Equal(new byte[] { 0 }, JobClient.SentBytes(8530));
+            Assert.Equal(new byte[] { 0 }, JobSystems.SentBytes(8530));
             sys.EudemonsAbyssEnterRequest(2);
-            Assert.Equal(new byte[] { 2 }, JobClient.SentBytes(12292));
+            Assert.Equal(new byte[] { 2 }, JobSystems.SentBytes(12292));
         }
 
         [Fact]
         public void EndlessDefenceRoundReportsActorBeforeVip()
         {
-            EndlessDefenceSystem sys = JobClient.System<EndlessDefenceSystem>();
+            EndlessDefenceSystem sys = JobSystems.System<EndlessDefenceSystem>();
             sys.SendEnterEndlessDefenceRequest(0);
-            Assert.Equal(0, JobClient.Sent(8504).readByte());
+            Assert.Equal(0, JobSystems.Sent(8504).readByte());
             // A wave ends with the actor at 80%, the guarded VIP at 45%, 3 deaths.
             sys.SendEndlessDefenceRoundRequest(7, 45, 80, 3);
-            FieldStream body = JobClient.Sent(8512);
+            FieldStream body = JobSystems.Sent(8512);
             Assert.Equal(7, body.readInt());
             Assert.Equal(80, body.readInt());
             Assert.Equal(45, body.readInt());
@@ -40,8 +40,8 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void TeamDungeonChallengeSendsLevelAndGrade()
         {
-            JobClient.System<TeamReplicaSystem>().ChallengeRequest(3001, 2, 0);
-            FieldStream body = JobClient.Sent(8482);
+            JobSystems.System<TeamReplicaSystem>().ChallengeRequest(3001, 2, 0);
+            FieldStream body = JobSystems.Sent(8482);
             Assert.Equal(3001, body.readInt());
             Assert.Equal(2, body.readByte());
             Assert.Equal(0, body.readByte());
@@ -50,8 +50,8 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void PvpMatchApplicationSendsTheFunction()
         {
-            JobClient.System<PVPSystem>().ApplyEnterRequest(40160501, 0);
-            FieldStream body = JobClient.Sent(9984);
+            JobSystems.System<PVPSystem>().ApplyEnterRequest(40160501, 0);
+            FieldStream body = JobSystems.Sent(9984);
             Assert.Equal(40160501, body.readInt());
             Assert.Equal(0, body.readByte());
         }
@@ -59,14 +59,14 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void SparInviteAndAnswerCarryTheStateOnlyWhenAccepting()
         {
-            LearnSystem sys = JobClient.System<LearnSystem>();
+            LearnSystem sys = JobSystems.System<LearnSystem>();
             sys.LearnSendInviteRequest(42L);
-            Assert.Equal(42L, JobClient.Sent(10016).readLong());
+            Assert.Equal(42L, JobSystems.Sent(10016).readLong());
             // A refusal (1) carries no state.
             sys.LearnSubmitInviteRequest(1, 9);
-            Assert.Equal(new byte[] { 1 }, JobClient.SentBytes(10020));
+            Assert.Equal(new byte[] { 1 }, JobSystems.SentBytes(10020));
             sys.LearnSubmitInviteRequest(2, 9);
-            FieldStream accept = JobClient.Sent(10020);
+            FieldStream accept = JobSystems.Sent(10020);
             Assert.Equal(2, accept.readByte());
             Assert.Equal(9, accept.readByte());
         }

@@ -4,17 +4,17 @@ using Xunit;
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>Row 37: daily liveness and its chests.</summary>
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class DailyActivityTests
     {
         [Fact]
         public void LivenessReachesThePanelAndAChestClaimSendsItsId()
         {
-            DailyActivitySystem sys = JobClient.System<DailyActivitySystem>();
+            DailyActivitySystem sys = JobSystems.System<DailyActivitySystem>();
             GetDailyActivityInfoResponse seen = null;
             sys.OnMsgHandle = p => seen = p as GetDailyActivityInfoResponse;
             // 35 liveness; chests at 30 (claimable, one reward) and 60 (locked, none); no tasks.
-            JobClient.Deliver(5653, fs =>
+            JobSystems.Deliver(5653, fs =>
             {
                 fs.writeInt(35);
                 fs.writeByte(2);
@@ -28,7 +28,7 @@ namespace Talnenia.Tests.Jobs
             Assert.False(sys.CheckActivityGeted());
 
             sys.SendGetTreasureBoxRequest(30);
-            Assert.Equal(30, JobClient.Sent(5654).readInt());
+            Assert.Equal(30, JobSystems.Sent(5654).readInt());
         }
     }
 }

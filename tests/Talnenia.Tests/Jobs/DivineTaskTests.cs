@@ -4,21 +4,21 @@ using Xunit;
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>Rows 39 and 42: a divination draw and accepting a task.</summary>
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class DivineTaskTests
     {
         [Fact]
         public void TenDiamondDrawSendsItsKind()
         {
-            JobClient.System<DivineSystem>().RequestDivine(kDivineType.kDivineDiamondTen);
-            Assert.Equal(new byte[] { 3 }, JobClient.SentBytes(GameProtocol.DIVINE_REQUEST));
+            JobSystems.System<DivineSystem>().RequestDivine(kDivineType.kDivineDiamondTen);
+            Assert.Equal(new byte[] { 3 }, JobSystems.SentBytes(GameProtocol.DIVINE_REQUEST));
         }
 
         [Fact]
         public void AcceptingATaskSendsItsId()
         {
-            JobClient.System<TaskSystem>().SendAcceptTaskRequest(10101);
-            Assert.Equal(10101, JobClient.Sent(5636).readInt());
+            JobSystems.System<TaskSystem>().SendAcceptTaskRequest(10101);
+            Assert.Equal(10101, JobSystems.Sent(5636).readInt());
         }
     }
 }

@@ -1,185 +1,196 @@
 using System;
-using System.Collections;
-using System.Diagnostics;
+using System.Collections.Generic;
+using System.Reflection;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
+using System.Threading;
 using Talnenia.Net;
 using UnityEngine;
 using Xunit;
 
 namespace Talnenia.Tests.Jobs
 {
-    /// <summary>
-    /// The client's objects as PreStart makes them (the __MFUI object with MFUISystem and MFUIMgr,
-    /// __NetworkMgr whose Awake loads the protocol tables, __GameSystem), the CSV tables the MPQ
-    /// step loads, and a job's system created as GameSystem.StartSystem creates it. Answers reach
-    /// the systems through GameSystem's own dispatch.
-    /// </summary>
-    public static class JobClient
+    [CollectionDefinition("Jobs")]
+    public class JobsCollection : ICollectionFixture<JobClient>
     {
-        private static readonly object s_Lock = new object();
-        private static bool s_Started;
+    }
 
-        private static TcpListener s_Listener;
-        private static NetworkStream s_Server;
+    /// <summary>
+    /// The client as GameLogic.EnterGame joins it: NetworkMgr, GameData and GameSystem on their
+    /// objects, every subsystem created by GameSystem.InitSystem, and RegionEntity connected to a
+    /// test peer on 127.0.0.1 (port 0) that reads what the client sends and writes server frames.
+    /// </summary>
+    public sealed class JobClient : IDisposable
+    {
+        private TcpListener mListener;
+        private TcpClient mPeer;
+        private NetworkStream mStream;
 
-        /// <summary>Tests that share the client's static state run in this collection.</summary>
-        public const string Collection = "client systems";
+        public RegionEntity Region;
 
-        public static void Start()
+        /// <summary>The collection's client, for the tests that reach it through JobSystems.</summary>
+        public static JobClient Current;
+
+        public JobClient()
         {
-            lock (s_Lock)
+            Current = this;
+            mListener = new TcpListener(IPAddress.Loopback, 0);
+            mListener.Start();
+            int port = ((IPEndPoint)mListener.LocalEndpoint).Port;
+
+            GameObject mfui = new GameObject("__MFUI");
+            GameObject camera = new GameObject("Camera");
+            camera.transform.parent = mfui.transform;
+            mfui.AddComponent<MFUISystem>().backcamera = camera.AddComponent<Camera>();
+            mfui.AddComponent<MFUIMgr>();
+            new GameObject("__NetworkMgr").AddComponent<NetworkMgr>();
+            new GameObject("__GameData").AddComponent<GameData>();
+            new GameObject("__GameSystem").AddComponent<GameSystem>();
+            Engine.RunFrame(0.03f);
+
+            // The login screens have made the alert manager by now; ShowLoadings reads it.
+            MFUIAlertManager alerts = MFUIAlertManager.Instance;
+            GameLogic.m_ServerList = new ServerList("1,1,7,1,1,0,Test,1,127.0.0.1," + port + ",1", null, "u", "t", "0");
+            GameData.Instance.m_Data_LoginInfo.m_serverID = 7;
+            // MpqEntity's Csv step loads the tables before a server is picked.
+            ItemManager.getInstance.init();
+            // Its Template step loads the battle templates, which the session's codec takes.
+            CommonAI.Zone.ZoneEditor.EditorTemplates.DEFAULT_LOAD_FROM_BIN = true;
+            BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            GameSystem.InitSystem();
+
+            Region = new RegionEntity();
+            Region.Enter();
+            mPeer = mListener.AcceptTcpClient();
+            mStream = mPeer.GetStream();
+            mStream.ReadTimeout = 2000;
+            for (int i = 0; i < 100 && Region.mNetDisReasonCode != RegionEntity.NetDisReasonCode.Null && !Connected(); i++)
             {
-                if (s_Started)
+                Engine.RunFrame(0.03f);
+                Thread.Sleep(5);
+            }
+            Assert.True(Connected());
+            Drain();
+        }
+
+        private bool Connected()
+        {
+            return NetworkMgr.GetInstance().NetworkEntityInstance.mGameNetEntity.mGameNetType == NetStatusCode.Connected
+                && (bool)typeof(RegionEntity).GetField("m_bConnect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Region);
+        }
+
+        public static T Sys<T>() where T : GameSystemBase
+        {
+            return GameSystem.GetGameSystem<T>();
+        }
+
+        /// <summary>Drops what the client has sent so far (login, heartbeat).</summary>
+        public void Drain()
+        {
+            mStream.ReadTimeout = 50;
+            try
+            {
+                byte[] buffer = new byte[4096];
+                while (mStream.DataAvailable || WaitData(50))
                 {
-                    return;
+                    mStream.Read(buffer, 0, buffer.Length);
                 }
-                // PreStart's scene object GameLogic, its inspector fields set before it wakes.
-                GameObject logicGo = new GameObject("GameLogic");
-                logicGo.SetActive(false);
-                GameLogic logic = logicGo.AddComponent<GameLogic>();
-                logic.mResData = Resources.Load<TextAsset>("Data/TextConstant");
-                logic.mAndroidPlugin = new GameObject("AndroidPlugin");
-                logic.mAndroidPlugin.AddComponent<AndroidPlugin>();
-                logicGo.SetActive(true);
-                GameObject mfui = new GameObject("__MFUI");
-                GameObject camera = new GameObject("Camera");
-                camera.transform.parent = mfui.transform;
-                // The prefab's inspector field: its child camera.
-                mfui.AddComponent<MFUISystem>().backcamera = camera.AddComponent<Camera>();
-                mfui.AddComponent<MFUIMgr>();
-                // The MPQ step's CSV tables and battle templates (the game codec is built from them).
-                ItemManager.getInstance.init();
-                Assert.NotNull(Talnenia.Tests.Heros.HerosBattle.Templates);
-                new GameObject("__UIMgr").AddComponent<UIMgr>();
-                new GameObject("__GameData").AddComponent<GameData>();
-                new GameObject("__SoundUtility").AddComponent<SoundUtility>();
-                new GameObject("__Assembler").AddComponent<Assembler>();
-                new GameObject("__AssetBundleUti").AddComponent<AssetBundleUti>();
-                new GameObject("__NetworkMgr").AddComponent<NetworkMgr>();
-                new GameObject("__GameSystem").AddComponent<GameSystem>();
-                // MFUIStage's constructor reads the driver before MFUISystem.Init sets it.
-                CommonUI_Unity3D.Impl.UnityDriver.SetDirver();
-                // The alert manager the login path has made by the time a system answers.
-                Assert.NotNull(MFUIAlertManager.Instance);
-                // The first frame runs the Start messages (MFUISystem makes its stage there).
-                Engine.RunFrame(0.02f);
-                Connect();
-                s_Started = true;
             }
-        }
-
-        /// <summary>
-        /// The game-server connection as the region path opens it: the picked server of the list
-        /// (a test listener on 127.0.0.1, port 0), GameNetEntity.Enter, and the region entity told
-        /// of the connection, so that NetModule.SendProtocol reaches the wire.
-        /// </summary>
-        private static void Connect()
-        {
-            s_Listener = new TcpListener(IPAddress.Loopback, 0);
-            s_Listener.Start();
-            int port = ((IPEndPoint)s_Listener.LocalEndpoint).Port;
-            GameLogic.m_ServerList = new ServerList("1,1,1,1,1,0,test,1,127.0.0.1," + port + ",1", null, "u", "t", "m");
-            GameData.Instance.m_Data_LoginInfo.m_serverID = 1;
-            NetworkEntity ne = NetworkMgr.GetInstance().NetworkEntityInstance;
-            Assert.True(ne.mGameNetEntity.Enter());
-            TcpClient c = s_Listener.AcceptTcpClient();
-            s_Server = c.GetStream();
-            s_Server.ReadTimeout = 2000;
-            Stopwatch sw = Stopwatch.StartNew();
-            while (ne.mGameNetEntity.mGameNetType != NetStatusCode.Connected && sw.ElapsedMilliseconds < 2000)
+            catch (IOException)
             {
-                global::System.Threading.Thread.Sleep(5);
             }
-            RegionEntity region = new RegionEntity();
-            ne.mRegionEntity = region;
-            region.OnConnect(ne.mGameNetEntity);
+            mStream.ReadTimeout = 2000;
+        }
+
+        private bool WaitData(int ms)
+        {
+            Thread.Sleep(ms);
+            return mStream.DataAvailable;
         }
 
         /// <summary>
-        /// The body of the next message of that id the client sent, read off the wire; messages
-        /// of other ids sent before it (the heartbeat on its timer) are passed over.
+        /// Reads what the client sent up to the first frame of the expected id and returns a reader
+        /// on its body. Frames before it (heartbeats, requests that screens opened by earlier
+        /// answers send) are passed over; if none comes within the read timeout, the read throws.
         /// </summary>
-        public static FieldStream Sent(ushort id)
-        {
-            return new FieldStream(SentBytes(id), 0);
-        }
-
-        /// <summary>The raw body of the next message of that id the client sent.</summary>
-        public static byte[] SentBytes(ushort id)
+        public FieldStream Sent(ushort expectedId)
         {
             while (true)
             {
-                ProtocolHeader h = new ProtocolHeader();
-                h.decodeHeader(ReadFully((int)ProtocolHeader.FIXED_HEADER_SIZE));
-                byte[] body = ReadFully((int)h.length);
-                if (h.type == id)
+                ProtocolHeader header = new ProtocolHeader();
+                header.decodeHeader(ReadExact((int)ProtocolHeader.FIXED_HEADER_SIZE));
+                byte[] body = ReadExact((int)header.length);
+                if (header.type == expectedId)
                 {
-                    return body;
+                    return new FieldStream(body);
                 }
             }
         }
 
-        private static byte[] ReadFully(int n)
+        /// <summary>Reads the next frame the client sent, checks it is a T and parses its body into one.</summary>
+        public T Sent<T>() where T : Protocol, new()
         {
-            byte[] b = new byte[n];
-            int got = 0;
-            while (got < n)
+            T message = new T();
+            FieldStream body = Sent(message.MessageId());
+            message.parseBytes(body.toBytes(), 0);
+            return message;
+        }
+
+        private byte[] ReadExact(int count)
+        {
+            byte[] buffer = new byte[count];
+            int read = 0;
+            while (read < count)
             {
-                int r = s_Server.Read(b, got, n - got);
-                if (r <= 0)
+                int n = mStream.Read(buffer, read, count - read);
+                if (n <= 0)
                 {
-                    throw new EndOfStreamException();
+                    throw new IOException("peer closed");
                 }
-                got += r;
+                read += n;
             }
-            return b;
+            return buffer;
         }
 
-        /// <summary>
-        /// The system of type T, made as StartSystem makes each one (Activator, Init, then kept in
-        /// GameSystem's table under its type name), once per process.
-        /// </summary>
-        public static T System<T>() where T : GameSystemBase
-        {
-            Start();
-            lock (s_Lock)
-            {
-                Hashtable table = (Hashtable)typeof(GameSystem).GetField("mSystemsHash", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameSystem.GetInstance());
-                if (!table.ContainsKey(typeof(T).ToString()))
-                {
-                    GameSystemBase gsb = (GameSystemBase)Activator.CreateInstance(typeof(T));
-                    gsb.Init();
-                    table[typeof(T).ToString()] = gsb;
-                }
-                return GameSystem.GetGameSystem<T>();
-            }
-        }
-
-        /// <summary>
-        /// Delivers a server answer as the region's receive path does: the message is built by
-        /// ProtocolFactory from its id, parsed from the wire bytes, counted by NetModule and handed
-        /// to every system.
-        /// </summary>
-        public static Protocol Deliver(ushort id, Action<FieldStream> body)
-        {
-            return Deliver(id, 0, body);
-        }
-
-        /// <summary>The same with the header's option byte (0 is success) set as the server sets it.</summary>
-        public static Protocol Deliver(ushort id, byte opt, Action<FieldStream> body)
+        /// <summary>Writes a server frame, waits for the session to queue it, then runs RegionEntity's update and one frame.</summary>
+        public void Push(ushort id, byte option, Action<FieldStream> body)
         {
             FieldStream fs = new FieldStream();
-            body(fs);
-            Protocol p = ProtocolFactory.createProtocol(id);
-            Assert.NotNull(p);
-            p.SetOpt(opt);
-            p.parseBytes(fs.toBytes(), 0);
-            NetModule.ReviceProtocol(p);
-            GameSystem.RecvDataEventHandler(p);
-            return p;
+            if (body != null)
+            {
+                body(fs);
+            }
+            byte[] bytes = fs.toBytes();
+            ProtocolHeader header = new ProtocolHeader();
+            header.type = id;
+            header.length = (uint)bytes.Length;
+            header.option = option;
+            mStream.Write(header.encodeHeader(), 0, (int)ProtocolHeader.FIXED_HEADER_SIZE);
+            mStream.Write(bytes, 0, bytes.Length);
+            mStream.Flush();
+            for (int i = 0; i < 400 && Pending() == 0; i++)
+            {
+                Thread.Sleep(2);
+            }
+            Assert.True(Pending() > 0, "frame " + id + " not received");
+            Region.Update();
+            // Chat and sync frames wait in GameData for the systems' next frame.
+            Engine.RunFrame(0.03f);
+        }
+
+        private int Pending()
+        {
+            lock (Region.m_MsgLock)
+            {
+                return Region.m_MsgList.Count + Region.m_MsgListChat.Count + Region.m_MsgListSync.Count;
+            }
+        }
+
+        public void Dispose()
+        {
+            mPeer.Close();
+            mListener.Stop();
         }
     }
 }

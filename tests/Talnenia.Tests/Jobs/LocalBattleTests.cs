@@ -11,7 +11,7 @@ namespace Talnenia.Tests.Jobs
     /// with the Battle_PVE that BattleSystem holds), then run frame by frame as BattleScene.Update
     /// runs it. The NGUI battle panel (an art prefab) is absent, so the HUD's NGUI relays stay off.
     /// </summary>
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class LocalBattleTests
     {
         private static readonly FieldInfo s_Battle = typeof(UnityBattleClient).GetField("client", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -20,7 +20,7 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void ActorSkillHitsTheWolfThroughThePlugin()
         {
-            JobClient.Start();
+            JobSystems.Start();
             Assert.NotNull(HerosBattle.Templates);
             // The Stage scene's camera.
             UnityEngine.GameObject cam = new UnityEngine.GameObject("Main Camera");
@@ -30,8 +30,8 @@ namespace Talnenia.Tests.Jobs
             Battle_PVE init = new Battle_PVE(1, 1);
             init.userId = 10100001;
             init.LoadTemplate();
-            JobClient.System<BattleSystem>().battleInit = init;
-            JobClient.System<GuildSystem>();
+            JobSystems.System<BattleSystem>().battleInit = init;
+            JobSystems.System<GuildSystem>();
             BattleRes res = new BattleRes();
             res.Start();
             BattleMgr mgr = new BattleMgr();

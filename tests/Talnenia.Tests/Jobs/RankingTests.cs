@@ -4,14 +4,14 @@ using Xunit;
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>Row 40: ranking lists and worship.</summary>
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class RankingTests
     {
         [Fact]
         public void ListRequestPutsTheRangeBeforeTheType()
         {
-            JobClient.System<RankingListSystem>().RequestRankingList(2, 1);
-            FieldStream body = JobClient.Sent(13568);
+            JobSystems.System<RankingListSystem>().RequestRankingList(2, 1);
+            FieldStream body = JobSystems.Sent(13568);
             Assert.Equal(1, body.readByte());
             Assert.Equal(2, body.readByte());
         }
@@ -19,18 +19,18 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void WorshipCountsOnlyWhenTheServerAgrees()
         {
-            RankingListSystem sys = JobClient.System<RankingListSystem>();
+            RankingListSystem sys = JobSystems.System<RankingListSystem>();
             WorshipGodResponse seen = null;
             RankingListSystem.OnEnterWorshipEventHandler h = r => seen = r;
             sys.OnEnterWorshipHandler += h;
             try
             {
                 sys.RequestWorshipGod(77L);
-                Assert.Equal(77L, JobClient.Sent(13570).readLong());
+                Assert.Equal(77L, JobSystems.Sent(13570).readLong());
                 // Already worshipped today: refused, the list is not told.
-                JobClient.Deliver(13571, 1, fs => { fs.writeInt(90001); fs.writeByte(0); });
+                JobSystems.Deliver(13571, 1, fs => { fs.writeInt(90001); fs.writeByte(0); });
                 Assert.Null(seen);
-                JobClient.Deliver(13571, 0, fs => { fs.writeInt(12); fs.writeByte(0); fs.writeLong(77L); fs.writeInt(90001); fs.writeByte(0); });
+                JobSystems.Deliver(13571, 0, fs => { fs.writeInt(12); fs.writeByte(0); fs.writeLong(77L); fs.writeInt(90001); fs.writeByte(0); });
                 Assert.Equal(12, seen.popularity);
             }
             finally

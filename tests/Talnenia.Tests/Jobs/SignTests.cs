@@ -3,17 +3,17 @@ using Xunit;
 
 namespace Talnenia.Tests.Jobs
 {
-    [Collection(JobClient.Collection)]
+    [Collection(JobSystems.Collection)]
     public class SignTests
     {
         [Fact]
         public void SignInfoReachesThePanelCallback()
         {
-            JobClient.Start();
-            SignSystem sys = JobClient.System<SignSystem>();
+            JobSystems.Start();
+            SignSystem sys = JobSystems.System<SignSystem>();
             SignInfoResponse seen = null;
             sys.OnSginInInfo = r => seen = r;
-            JobClient.Deliver(13849, fs => { fs.writeByte(12); fs.writeByte(31); fs.writeByte(5); fs.writeByte(6); fs.writeByte(0); fs.writeByte(1); });
+            JobSystems.Deliver(13849, fs => { fs.writeByte(12); fs.writeByte(31); fs.writeByte(5); fs.writeByte(6); fs.writeByte(0); fs.writeByte(1); });
             Assert.Equal(5, seen.signTimes);
             Assert.Equal(6, seen.todayNum);
         }
@@ -21,8 +21,8 @@ namespace Talnenia.Tests.Jobs
         [Fact]
         public void ClaimingTodaySendsTheDayIndex()
         {
-            JobClient.System<SignSystem>().RequestSignReward(6);
-            Assert.Equal(6, JobClient.Sent(13856).readByte());
+            JobSystems.System<SignSystem>().RequestSignReward(6);
+            Assert.Equal(6, JobSystems.Sent(13856).readByte());
         }
     }
 }
