@@ -35,5 +35,6 @@ namespace Talnenia.Tests.Jobs
             Assert.False(sdk.hasPaySDKActivity());
             Assert.False(sdk.PayOpened);
         }
+
     }
 }
