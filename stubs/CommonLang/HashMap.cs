@@ -12,15 +12,7 @@ namespace CommonLang
         {
         }
 
-        public HashMap(int capacity) : base(capacity)
-        {
-        }
-
         public HashMap(IDictionary<K, V> src) : base(src)
-        {
-        }
-
-        public HashMap(IEqualityComparer<K> comparer) : base(comparer)
         {
         }
 
@@ -42,15 +34,6 @@ namespace CommonLang
             TryGetValue(key, out old);
             this[key] = value;
             return old;
-        }
-
-        /// <summary>Puts every pair of src.</summary>
-        public void PutAll(IDictionary<K, V> src)
-        {
-            foreach (KeyValuePair<K, V> kv in src)
-            {
-                this[kv.Key] = kv.Value;
-            }
         }
 
         /// <summary>Removes key and returns the value it held (default when absent).</summary>

@@ -62,14 +62,6 @@ namespace CommonUI
             return sb.ToString();
         }
 
-        /// <summary>The visible tree under one node: "Type name 'text' [flags]", two spaces of indent a level.</summary>
-        public static string Dump(DisplayNode root)
-        {
-            StringBuilder sb = new StringBuilder();
-            DumpNode(root, 0, sb);
-            return sb.ToString();
-        }
-
         private static void DumpNode(DisplayNode node, int depth, StringBuilder sb)
         {
             if (node == null || !node.Visible || node.IsDispose)

@@ -23,11 +23,6 @@ namespace LuaInterface
             RegisterExtractors(mLua);
         }
 
-        internal NLua.Lua Lua
-        {
-            get { return mLua; }
-        }
-
         /// <summary>Runs a chunk and returns what it returns.</summary>
         public object[] DoString(string chunk)
         {
@@ -39,18 +34,6 @@ namespace LuaInterface
             try
             {
                 return Wrap(mLua.DoString(chunk, chunkName));
-            }
-            catch (NLua.Exceptions.LuaException e)
-            {
-                throw new LuaException(e.Message, e);
-            }
-        }
-
-        public object[] DoFile(string fileName)
-        {
-            try
-            {
-                return Wrap(mLua.DoFile(fileName));
             }
             catch (NLua.Exceptions.LuaException e)
             {
@@ -87,16 +70,6 @@ namespace LuaInterface
         {
             object o = this[fullPath];
             return o == null ? null : o.ToString();
-        }
-
-        public LuaTable GetTable(string fullPath)
-        {
-            return this[fullPath] as LuaTable;
-        }
-
-        public void Close()
-        {
-            Dispose();
         }
 
         public void Dispose()

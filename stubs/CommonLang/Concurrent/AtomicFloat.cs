@@ -11,11 +11,6 @@ namespace CommonLang.Concurrent
         {
         }
 
-        public AtomicFloat(float value)
-        {
-            mBits = ToBits(value);
-        }
-
         public float Value
         {
             get { return FromBits(Volatile.Read(ref mBits)); }

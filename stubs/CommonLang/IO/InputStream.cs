@@ -22,16 +22,6 @@ namespace CommonLang.IO
             mFactory = factory;
         }
 
-        public Stream BaseStream
-        {
-            get { return mStream; }
-        }
-
-        public IExternalizableFactory Factory
-        {
-            get { return mFactory; }
-        }
-
         private void Fill(int count)
         {
             IOUtil.ReadToEnd(mStream, mBuf, 0, count);

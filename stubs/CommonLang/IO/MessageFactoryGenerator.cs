@@ -68,11 +68,6 @@ namespace CommonLang.IO
             return true;
         }
 
-        public int Count
-        {
-            get { return mIdToType.Count; }
-        }
-
         public int GetTypeID(Type type)
         {
             int id;
@@ -83,13 +78,6 @@ namespace CommonLang.IO
         {
             Type type;
             return mIdToType.TryGetValue(typeID, out type) ? type : null;
-        }
-
-        /// <summary>A new instance of the type registered under id, or null.</summary>
-        public IExternalizable CreateMessage(int id)
-        {
-            Type type = GetTypeByID(id);
-            return type == null ? null : (IExternalizable)Activator.CreateInstance(type, true);
         }
     }
 }

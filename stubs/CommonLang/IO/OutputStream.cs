@@ -26,16 +26,6 @@ namespace CommonLang.IO
             mFactory = factory;
         }
 
-        public Stream BaseStream
-        {
-            get { return mStream; }
-        }
-
-        public IExternalizableFactory Factory
-        {
-            get { return mFactory; }
-        }
-
         public void PutBool(bool value)
         {
             mStream.WriteByte(value ? (byte)1 : (byte)0);

@@ -117,11 +117,5 @@ namespace CommonLang.IO
                 return null;
             }
         }
-
-        /// <summary>True when LoadData would find the file.</summary>
-        public static bool Exist(string path)
-        {
-            return path != null && File.Exists(Locate(path));
-        }
     }
 }

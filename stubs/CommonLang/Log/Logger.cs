@@ -18,11 +18,6 @@ namespace CommonLang.Log
             Console.WriteLine("[INFO] " + Name + ": " + msg);
         }
 
-        public virtual void Warn(string msg)
-        {
-            Console.WriteLine("[WARN] " + Name + ": " + msg);
-        }
-
         public virtual void Error(string msg)
         {
             Console.Error.WriteLine("[ERROR] " + Name + ": " + msg);
@@ -42,10 +37,6 @@ namespace CommonLang.Log
         }
 
         public override void Info(string msg)
-        {
-        }
-
-        public override void Warn(string msg)
         {
         }
 

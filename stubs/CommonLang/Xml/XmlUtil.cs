@@ -27,15 +27,6 @@ namespace CommonLang.Xml
             return doc;
         }
 
-        public static string ToString(XmlDocument doc)
-        {
-            using (StringWriter sw = new StringWriter())
-            {
-                doc.Save(sw);
-                return sw.ToString();
-            }
-        }
-
         /// <summary>The document in a file; mpq paths are resolved through Resource.</summary>
         public static XmlDocument LoadXML(string path)
         {

@@ -7,7 +7,6 @@ namespace CommonNetwork.Net
     public partial interface INetSession
     {
         bool IsConnected { get; }
-        string URL { get; }
         bool Send(object message);
         void Close();
     }

@@ -31,19 +31,9 @@ namespace CommonNetwork.Net
         private int mOpen;
         private string mURL;
 
-        public string URL
-        {
-            get { return mURL; }
-        }
-
         public bool IsConnected
         {
             get { return Volatile.Read(ref mOpen) == 1; }
-        }
-
-        public INetPackageCodec Codec
-        {
-            get { return mCodec; }
         }
 
         /// <summary>

@@ -215,16 +215,6 @@ namespace CommonUI.Action
         private readonly List<ActionBase> mList = new List<ActionBase>();
         private int mIndex;
 
-        public SequenceAction(params ActionBase[] actions)
-        {
-            mList.AddRange(actions);
-        }
-
-        public void Add(ActionBase action)
-        {
-            mList.Add(action);
-        }
-
         public override void onStart(IActionCompment unit)
         {
             mIndex = 0;

@@ -11,7 +11,6 @@ namespace CommonUI.Action
     {
         Linear = 0,
         LINEAR = 0,
-        linear = 0,
         EASE_TWEEN = 0,
         type5 = 5,
         type6 = 6,

@@ -13,9 +13,7 @@ namespace CommonUI.UI
         MID_CENTER = 0,
         MiddleCenter = 0,
         Centre = 0,
-        Left = 1,
         Right = 2,
-        Top = 4,
         Bottom = 8,
         ANCHOR_BOTTOM_RIGHT = Bottom | Right,
     }
@@ -27,7 +25,6 @@ namespace CommonUI.Display
     {
         None = 0,
         Normal = 0,
-        Bold = 1,
         ITALIC = 2,
         Underline_Small = 4,
     }
@@ -78,13 +75,6 @@ namespace CommonUI.Display
         public static int GetImageReference()
         {
             return sLiveImages;
-        }
-
-        /// <summary>Takes a reference; Dispose gives it back.</summary>
-        public Image Retain()
-        {
-            mRefCount++;
-            return this;
         }
 
         public virtual void Dispose()

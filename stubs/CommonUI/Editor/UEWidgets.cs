@@ -23,11 +23,6 @@ namespace CommonUI.Editor.UI
         public UECanvas()
         {
         }
-
-        public UECanvas(string name)
-            : base(name)
-        {
-        }
     }
 
     /// <summary>The root of a view file (what UIEditor.CreateFromFile returns).</summary>
@@ -178,11 +173,6 @@ namespace CommonUI.Editor.UI
             }
         }
 
-        public int Count
-        {
-            get { return mCount; }
-        }
-
         /// <summary>The canvases in view, by index.</summary>
         public List<UECanvas> GetCanvasList()
         {
@@ -200,12 +190,6 @@ namespace CommonUI.Editor.UI
         {
             UECanvas c;
             return mShown.TryGetValue(index, out c) ? c : null;
-        }
-
-        /// <summary>Same list, refilled (all shown canvases asked again).</summary>
-        public void Reset()
-        {
-            Reset(mCount);
         }
 
         public void Reset(int count)

@@ -26,13 +26,6 @@ namespace CommonUI.Events
         public TouchEvent()
         {
         }
-
-        public TouchEvent(float gx, float gy, TouchEnum type)
-        {
-            GlobalX = gx;
-            GlobalY = gy;
-            TouchType = type;
-        }
     }
 
     public partial class MFTouch

@@ -16,18 +16,6 @@ namespace CommonUI.Gemo
             this.y = y;
         }
 
-        public Point2D(Point2D other)
-        {
-            if (other != null)
-            {
-                x = other.x;
-                y = other.y;
-            }
-        }
-
-        public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-
         public override string ToString()
         {
             return "(" + x + "," + y + ")";
@@ -37,17 +25,8 @@ namespace CommonUI.Gemo
     /// <summary>Stand-in for CommonUI's Size2D: a width and a height.</summary>
     public partial class Size2D
     {
-        public float width;
-        public float height;
-
         public Size2D()
         {
-        }
-
-        public Size2D(float w, float h)
-        {
-            width = w;
-            height = h;
         }
     }
 
@@ -56,7 +35,5 @@ namespace CommonUI.Gemo
     {
         public float X;
         public float Y;
-        public float ScaleX = 1f;
-        public float ScaleY = 1f;
     }
 }

@@ -37,31 +37,9 @@ namespace CommonUI.Gemo
             }
         }
 
-        public float X { get { return x; } set { x = value; } }
-        public float Y { get { return y; } set { y = value; } }
-        public float Width { get { return width; } set { width = value; } }
-        public float Height { get { return height; } set { height = value; } }
-        public float right { get { return x + width; } }
-        public float bottom { get { return y + height; } }
-
         public bool contains(float px, float py)
         {
             return px >= x && py >= y && px < x + width && py < y + height;
-        }
-
-        public bool contains(Point2D p)
-        {
-            return p != null && contains(p.x, p.y);
-        }
-
-        public bool intersects(Rectangle2D r)
-        {
-            return r != null && r.x < x + width && x < r.x + r.width && r.y < y + height && y < r.y + r.height;
-        }
-
-        public Rectangle2D clone()
-        {
-            return new Rectangle2D(this);
         }
 
         public override string ToString()

@@ -42,11 +42,6 @@ namespace CommonUI.Layout
 
         public int ClipSize { get; private set; }
 
-        public Image Image
-        {
-            get { return mImage; }
-        }
-
         /// <summary>Sprite the layout shows (kept).</summary>
         public CommonUI.Cell.Game.CSpriteMeta Sprite { get; private set; }
 
@@ -61,16 +56,6 @@ namespace CommonUI.Layout
         {
             Style = style;
             Sprite = sprite;
-        }
-
-        public void SetImage(Image image)
-        {
-            mImage = image;
-        }
-
-        public void SetImage(Image image, Rectangle2D clip)
-        {
-            mImage = image;
         }
 
         public void SetImage(Image image, UILayoutStyle.Style style, int clipSize = 0, Rectangle2D clip = null)
@@ -103,10 +88,6 @@ namespace CommonUI.Layout
         }
 
         public void Render(Graphics g, float width, float height)
-        {
-        }
-
-        public void Render()
         {
         }
 

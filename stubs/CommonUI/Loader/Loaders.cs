@@ -16,11 +16,6 @@ namespace CommonUI.Loader
             mName = name;
         }
 
-        public string Name
-        {
-            get { return mName; }
-        }
-
         /// <summary>A blank image named after the path (the same object for the same path).</summary>
         public virtual Image GetImage(string path)
         {
@@ -32,11 +27,6 @@ namespace CommonUI.Loader
                 mImages[key] = img;
             }
             return img;
-        }
-
-        public Image GetImage(string folder, string name)
-        {
-            return GetImage((folder ?? string.Empty) + name);
         }
 
         private CommonUI.Cell.CPJResource mAtlas;
@@ -74,11 +64,6 @@ namespace CommonUI.Editor
         public ImageLoader(string name)
             : base(name)
         {
-        }
-
-        public Image GetImage()
-        {
-            return GetImage(mName);
         }
     }
 }

@@ -18,11 +18,6 @@ namespace CommonUI.Cell
             mPath = path;
         }
 
-        public string Path
-        {
-            get { return mPath; }
-        }
-
         /// <summary>The atlas table (sprite name -> sprite).</summary>
         public CPJLoader Loader
         {

@@ -15,7 +15,6 @@ namespace CommonUI.UI
         UI = 2,
         Tip = 3,
         Alert = 4,
-        Listener = 5,
         GongGao = 6,
         Loading = 7,
     }
@@ -141,11 +140,6 @@ namespace CommonUI.UI
                 b.OnTouchClick = OnItemClick;
                 AddChild(b);
             }
-        }
-
-        public int SelectedIndex
-        {
-            get { return mSelected; }
         }
 
         private void OnItemClick(DisplayNode sender)

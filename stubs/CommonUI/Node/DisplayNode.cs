@@ -81,7 +81,6 @@ namespace CommonUI.Node
         public float ScaleX { get; set; }
         public float ScaleY { get; set; }
         public float Alpha { get; set; }
-        public float Rotate { get; set; }
 
         /// <summary>Position and size in the parent's space.</summary>
         public virtual Rectangle2D Bounds
@@ -112,11 +111,6 @@ namespace CommonUI.Node
         {
             Width = w;
             Height = h;
-        }
-
-        public void SetSize(float w, float h)
-        {
-            setSize(w, h);
         }
 
         public Point2D GetGlobalPoint()
@@ -161,13 +155,6 @@ namespace CommonUI.Node
                 y = (y - n.Y) / (n.ScaleY == 0 ? 1 : n.ScaleY);
             }
             return new Point2D(x, y);
-        }
-
-        public Rectangle2D GlobalToLocal(Rectangle2D r)
-        {
-            Point2D p = GlobalToLocal(new Point2D(r.x, r.y));
-            Point2D q = GlobalToLocal(new Point2D(r.x + r.width, r.y + r.height));
-            return new Rectangle2D(p.x, p.y, q.x - p.x, q.y - p.y);
         }
 
         /// <summary>True when the node and every parent are visible and it has a size or children.</summary>
@@ -504,11 +491,6 @@ namespace CommonUI.Node
             AddAction(action as ActionBase);
         }
 
-        public bool HasAction()
-        {
-            return mActions.Count > 0;
-        }
-
         public bool HasAction(ActionBase action)
         {
             return mActions.Contains(action) || (action != null && HasAction(action.GetActionType()));
@@ -524,14 +506,6 @@ namespace CommonUI.Node
                 }
             }
             return false;
-        }
-
-        public void RemoveAction(ActionBase action, bool sendCallBack = false)
-        {
-            if (mActions.Remove(action))
-            {
-                action.onStop(this, sendCallBack);
-            }
         }
 
         public void RemoveAllAction(bool sendCallBack = false)
@@ -579,12 +553,6 @@ namespace CommonUI.Node
                     }
                 }
             }
-        }
-
-        /// <summary>Runs Update from outside the subclass chain (the stage's frame).</summary>
-        internal void UpdateTree(float deltaTime)
-        {
-            Update(deltaTime);
         }
 
         // ---- drawing (none) ----

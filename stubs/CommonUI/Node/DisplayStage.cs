@@ -24,7 +24,6 @@ namespace CommonUI.Node
             TYPE = 3,
             Sequence = 3,
             TOUCH_OUT = 4,
-            LONG_TOUCH = 5,
         }
 
         private static readonly List<DisplayStage> sStages = new List<DisplayStage>();

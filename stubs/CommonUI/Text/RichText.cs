@@ -196,22 +196,12 @@ namespace CommonUI.Display.Text
             mAnchor = anchor;
         }
 
-        public float Width
-        {
-            get { return mWidth; }
-        }
-
         public string Text
         {
             get { return mString.ToString(); }
         }
 
         public AttributedString GetText()
-        {
-            return mString;
-        }
-
-        public AttributedString GetAttributedString()
         {
             return mString;
         }

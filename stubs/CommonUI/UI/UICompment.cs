@@ -68,11 +68,6 @@ namespace CommonUI.UI
             mImage = image;
         }
 
-        public virtual void SetImage(Image image, UILayoutStyle.Style style, int clipSize, Rectangle2D clip)
-        {
-            mImage = image;
-        }
-
         public void SetSound(string name)
         {
             mSound = name;

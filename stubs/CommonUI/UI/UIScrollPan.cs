@@ -52,11 +52,6 @@ namespace CommonUI.UI
         public float ScrollX { get; protected set; }
         public float ScrollY { get; protected set; }
 
-        public DisplayNode Container
-        {
-            get { return mContainer; }
-        }
-
         /// <summary>Children go into the content node.</summary>
         public override void AddChild(DisplayNode child)
         {
@@ -177,16 +172,6 @@ namespace CommonUI.UI
             mCells.Clear();
         }
 
-        public int Rows
-        {
-            get { return mRows; }
-        }
-
-        public int Columns
-        {
-            get { return mColumns; }
-        }
-
         public void Initialize()
         {
             Initialize(mCellWidth, mCellHeight, mRows, mColumns);
@@ -282,12 +267,6 @@ namespace CommonUI.UI
                 }
             }
             return new Point2D(-1, -1);
-        }
-
-        public DisplayNode GetCell(int gx, int gy)
-        {
-            DisplayNode n;
-            return mCells.TryGetValue(Key(gx, gy), out n) ? n : null;
         }
 
         private static long Key(int gx, int gy)
@@ -467,11 +446,6 @@ namespace CommonUI.UI
     public partial class UIRichTextScrollPan : UIScrollBase
     {
         protected RichTextLayer mLayer;
-
-        public RichTextLayer RichTextLayer
-        {
-            get { return mLayer; }
-        }
 
         public void SetRichTextLayer(RichTextLayer layer)
         {

@@ -15,11 +15,6 @@ namespace CommonUI.UI
         public UICanvas()
         {
         }
-
-        public UICanvas(string name)
-        {
-            Name = name;
-        }
     }
 
     /// <summary>A text label (CommonUI's own, not NGUI's).</summary>
@@ -43,13 +38,6 @@ namespace CommonUI.UI
             set { mText = value ?? string.Empty; }
         }
 
-        /// <summary>Text colour as 0xRRGGBBAA.</summary>
-        public uint FontColor
-        {
-            get { return mTextColor; }
-            set { mTextColor = value; }
-        }
-
         public int FontSize { get; set; }
 
         public void SetTextColor(uint rgba)
@@ -70,10 +58,6 @@ namespace CommonUI.UI
         }
 
         public void SetTextAnchor(Anchor anchor)
-        {
-        }
-
-        public void MakePixelPerfect()
         {
         }
 
@@ -145,12 +129,6 @@ namespace CommonUI.UI
             set { mText = value ?? string.Empty; }
         }
 
-        public uint FontColor
-        {
-            get { return mTextColor; }
-            set { mTextColor = value; }
-        }
-
         public int FontSize { get; set; }
 
         public void SetButtonText(string text)
@@ -159,11 +137,6 @@ namespace CommonUI.UI
         }
 
         public void SetFontColor(uint rgba)
-        {
-            mTextColor = rgba;
-        }
-
-        public void SetTextColor(uint rgba)
         {
             mTextColor = rgba;
         }
@@ -233,7 +206,6 @@ namespace CommonUI.UI
     {
         public enum KeyBoardType
         {
-            Default = 0,
             InputTypeNumber = 1,
             Number = 1,
             number = 1,
@@ -386,18 +358,13 @@ namespace CommonUI.UI
     {
         public enum GAUGE_TYPE
         {
-            HORIZONTAL_LEFT_TO_RIGHT = 0,
             HORIZONTAL_RIGHT_TO_LEFT = 1,
-            VERTICAL_TOP_TO_BOTTOM = 2,
-            VERTICAL_BOTTOM_TO_TOP = 3,
         }
 
         public enum GAUGE_ORIENTATION
         {
-            HORIZONTAL = 0,
             RIGHT_ORIENTATION = 0,
             GO_LEFT = 1,
-            VERTICAL = 2,
         }
 
         protected float mPercent;

@@ -37,11 +37,6 @@ namespace CommonUI_Unity3D.Impl
             sTestDataPath = path;
         }
 
-        public static string TestDataPath
-        {
-            get { return sTestDataPath; }
-        }
-
         /// <summary>Drops the driver; Driver.Instance makes a plain one afterwards.</summary>
         public static void Dispose()
         {

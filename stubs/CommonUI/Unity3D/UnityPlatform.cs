@@ -47,11 +47,6 @@ namespace CommonUI_Unity3D.Impl
             mTexture = texture;
         }
 
-        public Texture Texture
-        {
-            get { return mTexture; }
-        }
-
         public override void Dispose()
         {
             base.Dispose();
