@@ -1,6 +1,5 @@
 // Stand-in for CommonUI's actions (CommonUI.Action): ActionBase and the timed actions (scale, move, fade, delay); they advance with each frame of the stage.
 using System;
-using System.Collections.Generic;
 
 namespace CommonUI.Action
 {
@@ -206,46 +205,6 @@ namespace CommonUI.Action
         public override string GetActionType()
         {
             return ACTIONTYPE;
-        }
-    }
-
-    /// <summary>Runs actions one after another on the same unit; finishes after the last.</summary>
-    public partial class SequenceAction : ActionBase
-    {
-        private readonly List<ActionBase> mList = new List<ActionBase>();
-        private int mIndex;
-
-        public override void onStart(IActionCompment unit)
-        {
-            mIndex = 0;
-            if (mList.Count > 0)
-            {
-                mList[0].Start(unit);
-            }
-        }
-
-        public override void onUpdate(IActionCompment unit, float deltaTime)
-        {
-            if (mIndex >= mList.Count)
-            {
-                mIsEnd = true;
-                return;
-            }
-            ActionBase cur = mList[mIndex];
-            cur.onUpdate(unit, deltaTime);
-            if (cur.IsEnd)
-            {
-                cur.onStop(unit, true);
-                mIndex++;
-                if (mIndex < mList.Count)
-                {
-                    mList[mIndex].Start(unit);
-                }
-                else
-                {
-                    mIsEnd = true;
-                }
-            }
         }
     }
 }

@@ -34,7 +34,6 @@ namespace CommonUI.Display
     {
         protected float mWidth;
         protected float mHeight;
-        protected int mRefCount;
         protected bool mDisposed;
 
         public static bool ReferenceCheck { get; set; }
@@ -79,11 +78,6 @@ namespace CommonUI.Display
 
         public virtual void Dispose()
         {
-            if (mRefCount > 0)
-            {
-                mRefCount--;
-                return;
-            }
             if (!mDisposed)
             {
                 sLiveImages--;
