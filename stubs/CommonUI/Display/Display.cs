@@ -13,9 +13,7 @@ namespace CommonUI.UI
         MID_CENTER = 0,
         MiddleCenter = 0,
         Centre = 0,
-        Left = 1,
         Right = 2,
-        Top = 4,
         Bottom = 8,
         ANCHOR_BOTTOM_RIGHT = Bottom | Right,
     }
@@ -27,7 +25,6 @@ namespace CommonUI.Display
     {
         None = 0,
         Normal = 0,
-        Bold = 1,
         ITALIC = 2,
         Underline_Small = 4,
     }
@@ -37,7 +34,6 @@ namespace CommonUI.Display
     {
         protected float mWidth;
         protected float mHeight;
-        protected int mRefCount;
         protected bool mDisposed;
 
         public static bool ReferenceCheck { get; set; }
@@ -80,20 +76,8 @@ namespace CommonUI.Display
             return sLiveImages;
         }
 
-        /// <summary>Takes a reference; Dispose gives it back.</summary>
-        public Image Retain()
-        {
-            mRefCount++;
-            return this;
-        }
-
         public virtual void Dispose()
         {
-            if (mRefCount > 0)
-            {
-                mRefCount--;
-                return;
-            }
             if (!mDisposed)
             {
                 sLiveImages--;
