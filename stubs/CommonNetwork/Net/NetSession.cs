@@ -86,7 +86,23 @@ namespace CommonNetwork.Net
             return true;
         }
 
+        /// <summary>
+        /// The reader thread: a fault in a listener's callback is written to the console instead of
+        /// ending the process.
+        /// </summary>
         private void ReadLoop()
+        {
+            try
+            {
+                ReadMessages();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("NetSession " + mURL + ": listener failed: " + e);
+            }
+        }
+
+        private void ReadMessages()
         {
             EofStream input = mInput;
             while (IsConnected)
