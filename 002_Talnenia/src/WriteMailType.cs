@@ -1,7 +1,0 @@
-/// <summary>
-/// Kind of mail the write-mail panel composes.
-/// </summary>
-public enum WriteMailType
-{
-    COMMON = 0,
-}
