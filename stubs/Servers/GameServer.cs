@@ -29,6 +29,7 @@ namespace Servers
         public const ushort CharacterInventoryNotify = 4865;
         public const ushort CharacterEquipmentNotify = 4867;
         public const ushort CharacterMoneyNotify = 4361;
+        public const ushort MapButtonUpdateNotify = 0x1207;
 
         // Currency items of item.csv (itemStore 0) the money notify counts.
         public const int ItemGold = 20100001;
@@ -66,6 +67,28 @@ namespace Servers
         public Accounts Accounts { get { return mAccounts; } }
 
         public ProtocolTable Table { get { return mTable; } }
+
+        /// <summary>The ids (first column) of the client's script/csv/openFun.csv; none when it is missing.</summary>
+        public List<int> OpenFunctionIds()
+        {
+            List<int> ids = new List<int>();
+            string root = Program.RepoRoot();
+            string path = root == null ? null : Path.Combine(root, "002_Talnenia", "Assets", "StreamingAssets", "script", "csv", "openFun.csv");
+            if (path == null || !File.Exists(path))
+            {
+                return ids;
+            }
+            string[] lines = File.ReadAllLines(path);
+            for (int i = 1; i < lines.Length; i++)
+            {
+                int id;
+                if (int.TryParse(lines[i].Split(',')[0], out id))
+                {
+                    ids.Add(id);
+                }
+            }
+            return ids;
+        }
 
         public void Start()
         {
@@ -339,6 +362,22 @@ namespace Servers
             Send(GameServer.CharacterInventoryNotify, 0, new FieldWriter().Short(role.PackSize).Short(0).ToBytes());
             Send(GameServer.CharacterEquipmentNotify, 0, new FieldWriter().Byte(0).ToBytes());
             SendEnterMap(role);
+            SendOpenFunctions();
+        }
+
+        /// <summary>
+        /// The functions open to the role, which switch on the main city's buttons: every row of the
+        /// client's openFun.csv (the stand-in keeps no unlock levels).
+        /// </summary>
+        private void SendOpenFunctions()
+        {
+            List<int> ids = mServer.OpenFunctionIds();
+            FieldWriter w = new FieldWriter().Byte((byte)Math.Min(ids.Count, 255));
+            for (int i = 0; i < ids.Count && i < 255; i++)
+            {
+                w.Int(ids[i]);
+            }
+            Send(GameServer.MapButtonUpdateNotify, 0, w.ToBytes());
         }
 
         private void SendEnterMap(Role role)
