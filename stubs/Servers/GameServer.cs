@@ -271,7 +271,10 @@ namespace Servers
                     return;
                 }
             }
-            Other(f);
+            if (!Dispatch(f, r))
+            {
+                Other(f);
+            }
         }
 
         private void Login(FieldReader r)
@@ -363,6 +366,7 @@ namespace Servers
             Send(GameServer.CharacterEquipmentNotify, 0, new FieldWriter().Byte(0).ToBytes());
             SendEnterMap(role);
             SendOpenFunctions();
+            RunEnterCity();
         }
 
         /// <summary>
