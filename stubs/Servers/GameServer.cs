@@ -346,7 +346,7 @@ namespace Servers
 
         /// <summary>
         /// What the client waits for after login or creation: enter game, the role's data, its
-        /// money, its (empty) bag and equipment, then the map to load.
+        /// money, its bag and equipment (a new role's starting items), then the map to load.
         /// </summary>
         private void EnterCity(Role role)
         {
@@ -358,12 +358,10 @@ namespace Servers
                 .Int(0).Byte(0).Int(0).Byte(1).Byte(1).Int(15)
                 .Byte(0).Byte(0);
             Send(GameServer.CharacterInitInfoNotify, 0, w.ToBytes());
-            Send(GameServer.CharacterMoneyNotify, 0, new FieldWriter().Byte(3)
-                .Int(GameServer.ItemGold).Int(role.Money)
-                .Int(GameServer.ItemDiamond).Int(role.Diamond)
-                .Int(GameServer.ItemBoundDiamond).Int(0).ToBytes());
-            Send(GameServer.CharacterInventoryNotify, 0, new FieldWriter().Short(role.PackSize).Short(0).ToBytes());
-            Send(GameServer.CharacterEquipmentNotify, 0, new FieldWriter().Byte(0).ToBytes());
+            role.Start();
+            SendMoney();
+            SendBag();
+            SendEquipment();
             SendEnterMap(role);
             SendOpenFunctions();
             RunEnterCity();
