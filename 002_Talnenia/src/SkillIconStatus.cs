@@ -3,7 +3,7 @@
 /// </summary>
 public enum SkillIconStatus
 {
-    GRAY = 0,
+    GRAY = 1,
     LEARNABLE,
     ACTIVATED,
     ENLIGHTENED,

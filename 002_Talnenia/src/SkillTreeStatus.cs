@@ -3,6 +3,6 @@
 /// </summary>
 public enum SkillTreeStatus
 {
-    INACTIVATED = 0,
+    INACTIVATED = 1,
     ACTIVATED,
 }

@@ -3,6 +3,6 @@
 /// </summary>
 public enum SnapShotType
 {
-    LEFT_SNAPSHOT = 0,
+    LEFT_SNAPSHOT = 1,
     RIGHT_SNAPSHOT,
 }

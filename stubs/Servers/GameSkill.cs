@@ -23,6 +23,9 @@ namespace Servers
     {
         public const int MsgSkillLearned = 97010;
         public const int MsgTalentSet = 97011;
+        public const int MsgNotEnough = 97013;
+        public const int SkillCoin = 20100003;
+        public const int SkillPoint = 20100005;
 
         /// <summary>Fills the role's skills and trees from roleProf.csv and skillTree.csv once.</summary>
         private void InitSkills(Role role)
@@ -33,6 +36,9 @@ namespace Servers
             }
             role.Skills = new Dictionary<int, RoleSkill>();
             role.Talents = new Dictionary<int, int>();
+            // The skill panel's costs: skill coins (20100003) and skill points (20100005).
+            role.AddItem(SkillCoin, 500);
+            role.AddItem(SkillPoint, 20);
             Dictionary<string, string> prof = ClientTables.Row("roleProf", "roleProfEnumValue", role.Prof);
             List<string> ids = new List<string>();
             if (prof != null)
@@ -68,6 +74,7 @@ namespace Servers
         {
             Role role = Role;
             InitSkills(role);
+            SendMoney();
             SendSkillList(role, role.Skills.Keys);
             FieldWriter w = new FieldWriter().Byte((byte)role.Talents.Count);
             foreach (KeyValuePair<int, int> t in role.Talents)
@@ -89,8 +96,9 @@ namespace Servers
         }
 
         /// <summary>
-        /// SkillChange: type 0 learns or raises the skill one level, 2 raises it to the table's last
-        /// level, 1 raises its quality by one; the coin cost is the skill table's skillUpgradeCostCoin.
+        /// SkillChange: type 0 learns or raises the skill one level, 2 raises it while the role can
+        /// pay up to the table's last level (the cost lists' last entry is the top level's), 1 raises its quality by one paying skillColor.csv's cost;
+        /// a level costs the skill table's skillUpgradeCostCoin (20100003) and skillUpgradeCostPoint (20100005).
         /// </summary>
         [Request("SkillChange")]
         private void SkillChange(Frame f, FieldReader r)
@@ -107,22 +115,60 @@ namespace Servers
                 return;
             }
             string[] costs = row["skillUpgradeCostCoin"].Split(',');
-            int steps = type == 2 ? costs.Length - skill.Level : 1;
+            string[] points = row["skillUpgradeCostPoint"].Split(',');
+            int steps = type == 2 ? costs.Length : 1;
             if (type == 1)
             {
+                Dictionary<string, string> next = null;
+                foreach (Dictionary<string, string> c in ClientTables.Rows("skillColor"))
+                {
+                    if (ClientTables.Int(c, "skillId") == skillId && ClientTables.Int(c, "skillColor") == skill.Quality + 1)
+                    {
+                        next = c;
+                    }
+                }
+                List<int[]> cost = new List<int[]>();
+                foreach (string pair in next == null ? new string[0] : next["skillColorCost"].Split(';'))
+                {
+                    string[] p = pair.Split(',');
+                    if (p.Length == 2)
+                    {
+                        cost.Add(new int[] { int.Parse(p[0]), int.Parse(p[1]) });
+                    }
+                }
+                if (next == null || cost.Exists(c => role.CountOf(c[0]) < c[1]))
+                {
+                    Refuse(f, MsgNotEnough);
+                    return;
+                }
+                foreach (int[] c in cost)
+                {
+                    role.Pay(c[0], c[1]);
+                }
                 skill.Quality++;
+                SendBagChanges();
             }
             else
             {
-                for (int i = 0; i < steps && skill.Level < costs.Length; i++)
+                int before = skill.Level;
+                for (int i = 0; i < steps && skill.Level + 1 < costs.Length; i++)
                 {
                     int cost;
+                    int point;
                     int.TryParse(costs[skill.Level], out cost);
-                    if (!role.Pay(GameServer.ItemGold, cost))
+                    int.TryParse(skill.Level < points.Length ? points[skill.Level] : "0", out point);
+                    if (role.CountOf(SkillCoin) < cost || role.CountOf(SkillPoint) < point)
                     {
                         break;
                     }
+                    role.Pay(SkillCoin, cost);
+                    role.Pay(SkillPoint, point);
                     skill.Level++;
+                }
+                if (skill.Level == before)
+                {
+                    Refuse(f, MsgNotEnough);
+                    return;
                 }
                 SendMoney();
             }
