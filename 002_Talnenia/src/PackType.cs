@@ -1,8 +1,8 @@
 /// <summary>
-/// Item containers addressed in equip requests.
+/// Item types (ItemBase.ItemType) the equipment panels pick from the pack: equipment and gems.
 /// </summary>
 public enum PackType
 {
-    E_PackEquip = 0,
-    E_PackEquip_Gem,
+    E_PackEquip = (int)ItemBase.ItemType.EQUIP,
+    E_PackEquip_Gem = (int)ItemBase.ItemType.GEM,
 }
