@@ -67,6 +67,14 @@ namespace Servers
                 b.Type = 2;
                 b.Star = (byte)ClientTables.Int(equip, "equipStar");
                 b.StrenLv = ClientTables.Int(equip, "equipStrenLv");
+                foreach (string e in (equip == null ? string.Empty : equip["equipExtraList"]).Split(','))
+                {
+                    int extra;
+                    if (int.TryParse(e, out extra))
+                    {
+                        b.Extra.Add(extra);
+                    }
+                }
             }
             return b;
         }
@@ -87,7 +95,7 @@ namespace Servers
         private static readonly int[,] sStartBag =
         {
             { 20200003, 1 }, { 20200004, 1 }, { 20200005, 1 }, { 20300001, 1 }, { 20400001, 20 },
-            { 20500001, 2 }, { 20600001, 5 }, { 20700001, 10 }, { 20900001, 10 }, { 5, 3 },
+            { 20500001, 2 }, { 20600001, 5 }, { 20200201, 1 }, { 20700001, 10 }, { 20900001, 10 }, { 5, 3 },
         };
         private static readonly int[] sStartWorn = { 20200001, 20200002 };
 
