@@ -384,10 +384,6 @@ namespace CommonUI.Node
             {
                 mParent.RemoveChild(this, dispose);
             }
-            else if (dispose)
-            {
-                Dispose();
-            }
         }
 
         public DisplayNode GetChildAt(int index)
@@ -518,9 +514,15 @@ namespace CommonUI.Node
             }
         }
 
-        /// <summary>Advances the node's actions, then its children (a frame of the stage).</summary>
+        /// <summary>The node's own work in a frame of the stage (types override it).</summary>
         protected virtual void Update(float deltaTime)
         {
+        }
+
+        /// <summary>A frame of the stage: the node's Update, its actions, then its children's frames.</summary>
+        internal void RunFrame(float deltaTime)
+        {
+            Update(deltaTime);
             if (mActions.Count > 0)
             {
                 List<ActionBase> list = new List<ActionBase>(mActions);
@@ -549,7 +551,7 @@ namespace CommonUI.Node
                 {
                     if (!c.mDisposed && c.mParent == this)
                     {
-                        c.Update(deltaTime);
+                        c.RunFrame(deltaTime);
                     }
                 }
             }

@@ -49,7 +49,7 @@ namespace CommonUI.Node
         public virtual void OnUpdate(float delta)
         {
             LastFrame = CommonUI.UIDriver.Frame;
-            Update(delta);
+            RunFrame(delta);
         }
 
         /// <summary>The UIDriver frame in which this stage last ran.</summary>
