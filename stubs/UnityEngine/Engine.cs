@@ -9,7 +9,7 @@
 //   Resources.Register(path, asset) (what Resources.Load(path) returns), Engine.AllSceneGameObjects().
 //
 // One frame (RunFrame): pending level load -> Start of new scripts -> Update -> coroutines/invokes
-// -> LateUpdate -> WaitForEndOfFrame coroutines -> destroys due at the end of the frame.
+// -> Start of scripts added since -> LateUpdate -> WaitForEndOfFrame coroutines -> destroys due at the end of the frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,14 +79,7 @@ namespace UnityEngine
                 DoLoadLevel();
             }
 
-            // Start of scripts enabled since the last frame
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
-            {
-                if (!mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed)
-                {
-                    CallStart(mb);
-                }
-            }
+            StartNew();
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
@@ -99,6 +92,8 @@ namespace UnityEngine
             NavMeshAgent.StepAll();
             RunInvokes();
             StepCoroutines(false);
+            // As Unity's delayed start: scripts added during Update start before LateUpdate.
+            StartNew();
 
             foreach (MonoBehaviour mb in s_Behaviours.ToArray())
             {
@@ -118,6 +113,18 @@ namespace UnityEngine
                 s_InEndOfFrame = false;
             }
             ProcessDestroyQueue(false);
+        }
+
+        /// <summary>Start of scripts enabled since the last Start pass.</summary>
+        private static void StartNew()
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            {
+                if (!mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed)
+                {
+                    CallStart(mb);
+                }
+            }
         }
 
         /// <summary>Every GameObject of the scene (active or not), roots first, depth first.</summary>
