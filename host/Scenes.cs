@@ -325,14 +325,34 @@ namespace Host
             PanelPrefab("NGUIPrefabs/Loading/PanelNet_Loading", "LoginNetLoading");
             PanelPrefab("NGUIPrefabs/Login/Panel_Logo", "LoginLogo");
             PanelPrefab("NGUIPrefabs/Login/Panel_LoginEarth", "LoginEarthLoad");
-            PanelPrefab("NGUIPrefabs/Battle/Panel_Battle", "BattlePanelManager");
+            GameObject battle = PanelPrefab("NGUIPrefabs/Battle/Panel_Battle", "BattlePanelManager");
+            // The combo counter's and the tip label's tweens and label, read in their Start.
+            foreach (string path in new string[] { "m_HitsNum/mNum", "m_HitsNum/mHits1", "m_Tips/m_TipsLabel" })
+            {
+                Transform t = battle.transform.Find(path);
+                if (t != null)
+                {
+                    Add(t.gameObject, "TweenScale", "TweenAlpha", "TweenPosition", "UILabel");
+                }
+            }
             // The city's 3D pieces that RegionMapSystem instantiates on entering a region.
-            foreach (string region in new string[] { "Region/MainCityScene", "Region/MainCityScene_Character3D", "Region/MainCityScene_FingerGestures", "Region/MainCityScene_Plane" })
+            foreach (string region in new string[] { "Region/MainCityScene", "Region/MainCityScene_FingerGestures", "Region/MainCityScene_Plane" })
             {
                 GameObject go = new GameObject(region.Substring(region.IndexOf('/') + 1));
                 go.SetActive(false);
                 Prefab(region, go);
             }
+            // The character preview: its model root and the camera that renders it.
+            GameObject preview = PanelPrefab("Region/MainCityScene_Character3D", "Character3DController", 1);
+            Transform previewCamera = preview.transform.Find("m_Camera");
+            if (previewCamera != null)
+            {
+                Add(previewCamera.gameObject, "Camera");
+            }
+            // The chat panel's voice recorder.
+            GameObject voice = new GameObject("__ChatVoice");
+            voice.SetActive(false);
+            Prefab("System/__ChatVoice", voice, "DefaultTalkController", "LocalUSpeakSender");
         }
 
         /// <summary>
@@ -477,7 +497,7 @@ namespace Host
         /// <summary>Stage: the battle scene's cameras; the battle scripts add the rest.</summary>
         private static void BuildStage()
         {
-            SceneObject("Main Camera", "Camera");
+            SceneObject("Main Camera", "Camera").tag = "MainCamera";
         }
 
         /// <summary>A region (city) scene: the objects RegionMapSystem finds by name.</summary>
