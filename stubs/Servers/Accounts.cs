@@ -23,7 +23,7 @@ namespace Servers
         public int Money = 1000;
         public int Diamond;
         public int MapId = 1;
-        public short PackSize = 40;
+        public short PackSize = 20;
     }
 
     /// <summary>A passport account.</summary>
