@@ -3,7 +3,7 @@
 /// </summary>
 public enum kTouchFrom
 {
-    kGameWorld = 0,
+    kGameWorld = 1,
     kChatRoom,
     kChatRoomFriend,
     kSocial,
