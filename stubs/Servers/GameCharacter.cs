@@ -1,0 +1,143 @@
+// Stand-in for the game server's character replies (titles, look-up) and the map's players seeing each other; not the real server.
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class GameServer
+    {
+        public const ushort MapPlayerSyncInfoResponse = 0x1213;
+
+        public const int MsgTitleWorn = 95312;
+        public const int MsgTitleRemoved = 95313;
+        public const int MsgNoTitle = 95314;
+    }
+
+    public partial class Role
+    {
+        /// <summary>The titles the role owns (title.csv titleId); a new role owns the first row's.</summary>
+        public HashSet<int> Titles = new HashSet<int>();
+        public int TitleId;
+        /// <summary>Where the role stands on its map: position and direction (Tran3d, 6 floats).</summary>
+        public float[] Pos = new float[6];
+        /// <summary>Roles whose look this role's client has got (MapPlayerSyncInfoResponse).</summary>
+        public HashSet<long> SeenInfo = new HashSet<long>();
+    }
+
+    public partial class GameSession
+    {
+        /// <summary>CharacterTitleListResponse 4403: each title.csv row, state 0 not owned, 1 owned, 2 worn.</summary>
+        [Request("CharacterTitleListRequest")]
+        private void CharacterTitleList(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            if (role.Titles.Count == 0 && ClientTables.Rows("title").Count > 0)
+            {
+                role.Titles.Add(ClientTables.Int(ClientTables.Rows("title")[0], "titleId"));
+            }
+            List<Dictionary<string, string>> rows = ClientTables.Rows("title");
+            FieldWriter w = new FieldWriter().Short((short)rows.Count);
+            foreach (Dictionary<string, string> row in rows)
+            {
+                int id = ClientTables.Int(row, "titleId");
+                byte state = (byte)(id == role.TitleId ? 2 : role.Titles.Contains(id) ? 1 : 0);
+                w.Int(id).Byte(state).Byte(0).Byte(0);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>EquipTitleResponse 4405: option 0 wears an owned title, option 1 takes it off.</summary>
+        [Request("EquipTitleRequest")]
+        private void EquipTitle(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            Role role = Role;
+            if (!role.Titles.Contains(id))
+            {
+                Refuse(f, GameServer.MsgNoTitle);
+                return;
+            }
+            byte type = f.Option == 0 ? (byte)0 : (byte)1;
+            role.TitleId = type == 0 ? id : 0;
+            Reply(f, 0, new FieldWriter().Message(type == 0 ? GameServer.MsgTitleWorn : GameServer.MsgTitleRemoved).Byte(type).Int(id).Int(0));
+        }
+
+        /// <summary>CharacterInfoResponse 4371: an online role's name, level, title, worn equipment and fashion.</summary>
+        [Request("CharacterInfoRequest")]
+        private void CharacterInfo(Frame f, FieldReader r)
+        {
+            GameSession other = Server.SessionOf(r.Long());
+            Role role = other == null ? null : other.Role;
+            if (role == null)
+            {
+                Refuse(f, GameServer.MsgNoRole);
+                return;
+            }
+            FieldWriter w = new FieldWriter().Long(role.RoleId).String(string.Empty).String(role.Name).Byte(role.Prof)
+                .Int(role.Level).Int(role.VipLevel).String(string.Empty).Int(role.TitleId).Int(0);
+            w.Byte((byte)role.Worn.Count);
+            foreach (BagItem b in role.Worn.Values)
+            {
+                b.Write(w);
+            }
+            w.Byte(0);
+            Reply(f, 0, w);
+        }
+
+        /// <summary>A client entering the city has got no other role's look yet.</summary>
+        [OnEnterCity]
+        private void ForgetSeenPlayers()
+        {
+            Role.SeenInfo.Clear();
+        }
+
+        /// <summary>
+        /// MapPlayerSyncResponse: the other roles on the role's map with where they stand; the look
+        /// (MapPlayerSyncInfoResponse) of each one this client has not got yet goes first.
+        /// </summary>
+        [Request("MapPlayerSyncRequest")]
+        private void MapPlayerSync(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            role.MapId = r.Int();
+            for (int i = 0; i < 6; i++)
+            {
+                role.Pos[i] = r.Float();
+            }
+            List<Role> others = new List<Role>();
+            foreach (GameSession s in Server.OtherSessions(this))
+            {
+                if (s.Role.MapId == role.MapId)
+                {
+                    others.Add(s.Role);
+                }
+            }
+            List<Role> unseen = others.FindAll(o => !role.SeenInfo.Contains(o.RoleId));
+            if (unseen.Count > 0)
+            {
+                FieldWriter info = new FieldWriter().Short((short)unseen.Count);
+                foreach (Role o in unseen)
+                {
+                    info.Long(o.RoleId).String(string.Empty).String(o.Name).Int(o.Level).Int(o.VipLevel).Byte(o.Prof);
+                    info.Byte((byte)o.Worn.Count);
+                    foreach (BagItem b in o.Worn.Values)
+                    {
+                        info.Int(b.ItemId);
+                    }
+                    info.Byte(0).Int(o.TitleId).Int(0).Byte(0).Int(0);
+                    role.SeenInfo.Add(o.RoleId);
+                }
+                Send(GameServer.MapPlayerSyncInfoResponse, 0, info.ToBytes());
+            }
+            FieldWriter w = new FieldWriter().Short((short)others.Count);
+            foreach (Role o in others)
+            {
+                w.Long(o.RoleId).String(string.Empty).String(o.Name).Byte(o.Prof);
+                foreach (float v in o.Pos)
+                {
+                    w.Float(v);
+                }
+            }
+            Reply(f, 0, w);
+        }
+    }
+}
