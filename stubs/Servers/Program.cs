@@ -15,10 +15,12 @@ namespace Servers
         public const int DefaultPassportPort = 8080;
         public const int DefaultGamePort = 8090;
         public const int DefaultVoicePort = 8082;
+        public const int DefaultBattlePort = 8084;
 
         public int PassportPort = DefaultPassportPort;
         public int GamePort = DefaultGamePort;
         public int VoicePort = DefaultVoicePort;
+        public int BattlePort = DefaultBattlePort;
         public string ServerName = "Stand-in";
         /// <summary>Data/protocol of the client; found under the repository when empty.</summary>
         public string ProtocolPath;
@@ -34,6 +36,7 @@ namespace Servers
             o.PassportPort = 0;
             o.GamePort = 0;
             o.VoicePort = 0;
+            o.BattlePort = 0;
             return o;
         }
 
@@ -84,6 +87,7 @@ namespace Servers
                 case "passport_port": PassportPort = int.Parse(value); return true;
                 case "game_port": GamePort = int.Parse(value); return true;
                 case "voice_port": VoicePort = int.Parse(value); return true;
+                case "battle_port": BattlePort = int.Parse(value); return true;
                 case "server_name": ServerName = value; return true;
                 case "protocol": ProtocolPath = Resolve(value, baseDir); return true;
                 case "passport_key": PassportKeyPath = Resolve(value, baseDir); return true;
@@ -108,6 +112,7 @@ namespace Servers
         public HttpStandIn Passport;
         public GameServer Game;
         public HttpStandIn Voice;
+        public BattleServer Battle;
         public Accounts Accounts;
         /// <summary>The passport key's modulus in decimal (what the client encrypts with).</summary>
         public string PassportModulus;
@@ -123,6 +128,7 @@ namespace Servers
             Passport.Stop();
             Game.Stop();
             Voice.Stop();
+            Battle.Stop();
         }
 
         public void Dispose()
@@ -141,7 +147,10 @@ namespace Servers
             RSA key = PassportServer.LoadKey(options.PassportKeyPath);
             s.PassportModulus = PassportServer.ModulusDecimal(key);
             ProtocolTable table = ProtocolTable.Load(options.ProtocolPath);
+            s.Battle = new BattleServer(options.BattlePort);
+            s.Battle.Start();
             s.Game = new GameServer(s.Accounts, table, options.GamePort);
+            s.Game.Battle = s.Battle;
             s.Game.Start();
             GameServer game = s.Game;
             PassportServer passport = new PassportServer(s.Accounts, key, delegate { return game.Port; }, options.ServerName);
@@ -154,7 +163,7 @@ namespace Servers
         }
 
         /// <summary>
-        /// Arguments: --settings FILE, --passport-port N, --game-port N, --voice-port N,
+        /// Arguments: --settings FILE, --passport-port N, --game-port N, --voice-port N, --battle-port N,
         /// --server-name NAME, --protocol FILE, --passport-key FILE, --voice-folder DIR,
         /// --print-modulus. Runs until "quit" on the console or Ctrl-C.
         /// </summary>
@@ -199,6 +208,7 @@ namespace Servers
             Console.WriteLine("servers: passport " + s.PassportUrl);
             Console.WriteLine("servers: game     127.0.0.1:" + s.GamePort + " (protocol table: " + (s.Game.Table.Source ?? "none") + ", " + s.Game.Table.Count + " rows)");
             Console.WriteLine("servers: voice    " + s.VoiceUrl);
+            Console.WriteLine("servers: battle   127.0.0.1:" + s.Battle.Port);
             Console.WriteLine("servers: type 'quit' (or Ctrl-C) to stop");
             ManualResetEvent done = new ManualResetEvent(false);
             Console.CancelKeyPress += delegate (object sender, ConsoleCancelEventArgs e)

@@ -90,7 +90,7 @@ namespace CommonAIClient.Client
         public EditorScene Zone { get { return mZone; } }
 
         /// <summary>An event of the zone (or one the game makes up): the layer gets it next frame.</summary>
-        public void onEventHandler(Event e)
+        public virtual void onEventHandler(Event e)
         {
             AddUnitEvent add = e as AddUnitEvent;
             if (add != null && add.SyncInfo == null)

@@ -1,0 +1,198 @@
+// Stand-in for the game server: 1v1 arena queue and network battles on the battle-server stand-in; not the real server.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        /// <summary>Arena challenges used today, fought and won.</summary>
+        public int PvpUsed;
+        public int PvpFought;
+        public int PvpWon;
+    }
+
+    public partial class GameServer
+    {
+        public const ushort EnterBattleResponse = 9473;
+        public const ushort EnterPromptResponse = 9989;
+        public const ushort PVPBalanceResponse = 9993;
+        /// <summary>Map type of the 1v1 arena (BattleEnum.BattleType.YiVSYi).</summary>
+        public const byte MapTypeOneVsOne = 7;
+        /// <summary>Arena challenges a day.</summary>
+        public const short PvpDailyChallenges = 5;
+        /// <summary>Seconds between the match prompt and the battle.</summary>
+        public const int PvpPromptSeconds = 3;
+        public const int MsgNotInQueue = 101001;
+        public const int MsgNoChallengeLeft = 101002;
+        public const int MsgNoArena = 101003;
+
+        /// <summary>The battle-server stand-in that rooms of network battles run on.</summary>
+        public BattleServer Battle;
+
+        /// <summary>Roles waiting for a 1v1 opponent, with the level they queued for.</summary>
+        public readonly List<GameSession> PvpQueue = new List<GameSession>();
+
+        /// <summary>The arena level: the first row of the client's level.csv of the 1v1 map type.</summary>
+        public static Dictionary<string, string> ArenaLevel()
+        {
+            return ClientTables.Row("level", "levelType", MapTypeOneVsOne);
+        }
+    }
+
+    public partial class GameSession
+    {
+        [Request("PVPInfoRequest")]
+        private void PvpInfo(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            Reply(f, 0, new FieldWriter().Byte(1).Int(Math.Max(0, GameServer.PvpDailyChallenges - role.PvpUsed))
+                .Short(GameServer.PvpDailyChallenges).Int(0).Byte(0).Byte(0).Int(role.PvpFought).Int(role.PvpWon));
+        }
+
+        /// <summary>Joins the 1v1 queue (exit 0) or leaves it (exit 1); two roles waiting are matched.</summary>
+        [Request("ApplyEnterRequest")]
+        private void PvpApply(Frame f, FieldReader r)
+        {
+            r.Int();
+            byte exit = r.Byte();
+            Dictionary<string, string> level = GameServer.ArenaLevel();
+            List<GameSession> queue = mServer.PvpQueue;
+            if (exit != 0)
+            {
+                queue.Remove(this);
+                Reply(f, 0, new FieldWriter().Int(ClientTables.Int(level, "levelId")).Int(0));
+                return;
+            }
+            if (level == null || mServer.Battle == null)
+            {
+                Refuse(f, GameServer.MsgNoArena);
+                return;
+            }
+            if (Role.PvpUsed >= GameServer.PvpDailyChallenges)
+            {
+                Refuse(f, GameServer.MsgNoChallengeLeft);
+                return;
+            }
+            if (!queue.Contains(this))
+            {
+                queue.Add(this);
+            }
+            int levelId = ClientTables.Int(level, "levelId");
+            Reply(f, 0, new FieldWriter().Int(levelId).Int(queue.Count > 1 ? 0 : 60));
+            if (queue.Count < 2)
+            {
+                return;
+            }
+            List<GameSession> pair = new List<GameSession> { queue[0], queue[1] };
+            queue.RemoveRange(0, 2);
+            foreach (GameSession s in pair)
+            {
+                s.Send(GameServer.EnterPromptResponse, 0, new FieldWriter().Int(levelId).ToBytes());
+            }
+            int sceneId = BattleScene(level);
+            Task.Delay(GameServer.PvpPromptSeconds * 1000).ContinueWith(delegate { StartPvp(pair, levelId, sceneId); });
+        }
+
+        [Request("CancelWaitRequest")]
+        private void PvpCancel(Frame f, FieldReader r)
+        {
+            if (!mServer.PvpQueue.Remove(this))
+            {
+                Refuse(f, GameServer.MsgNotInQueue);
+                return;
+            }
+            Reply(f, 0, null);
+        }
+
+        /// <summary>The scene of GameEditor/data whose file the level names (levelRes).</summary>
+        private static int BattleScene(Dictionary<string, string> level)
+        {
+            string res = level == null ? null : level["levelRes"];
+            BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            foreach (CommonAI.Zone.ZoneEditor.SceneData s in BattleTemplate.Templates.Data.Scenes.Values)
+            {
+                if (s.FileName == res)
+                {
+                    return s.ID;
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>Opens a room for the pair (forces 1 and 2) and sends each its way in.</summary>
+        private void StartPvp(List<GameSession> pair, int levelId, int sceneId)
+        {
+            lock (mServer.StateLock)
+            {
+                List<BattlePlayer> players = new List<BattlePlayer>();
+                byte force = 1;
+                foreach (GameSession s in pair)
+                {
+                    Role role = s.Role;
+                    BattlePlayer p = new BattlePlayer();
+                    p.RoleId = role.RoleId;
+                    p.Name = role.Name;
+                    p.Prof = role.Prof;
+                    p.Level = role.Level;
+                    p.Force = force++;
+                    players.Add(p);
+                    role.PvpUsed++;
+                }
+                GameServer server = mServer;
+                BattleRoom room = mServer.Battle.CreateRoom(sceneId, players, delegate (BattleRoom over, byte winForce)
+                {
+                    PvpOver(server, over, winForce);
+                });
+                for (int i = 0; i < pair.Count; i++)
+                {
+                    FieldWriter w = new FieldWriter().Byte(0).Byte(GameServer.MapTypeOneVsOne).Int(sceneId).Int(0);
+                    w.Int(room.Id).String("tcp").String("127.0.0.1").Int(mServer.Battle.Port).String(players[i].Uuid).String(players[i].Token);
+                    pair[i].Send(GameServer.EnterBattleResponse, 0, w.ToBytes());
+                }
+            }
+        }
+
+        /// <summary>
+        /// The room's battle ended: each role is told its result (0 won, 1 lost, as the result
+        /// panel reads it) with both sides' counts, and its arena record counts it.
+        /// </summary>
+        private static void PvpOver(GameServer server, BattleRoom room, byte winForce)
+        {
+            lock (server.StateLock)
+            {
+                int seconds = (int)(DateTime.UtcNow - room.StartTime).TotalSeconds;
+                foreach (BattlePlayer p in room.Players)
+                {
+                    bool won = p.Force == winForce;
+                    GameSession s = server.SessionOf(p.RoleId);
+                    Role role = s == null ? null : s.Role;
+                    if (role != null)
+                    {
+                        role.PvpFought++;
+                        role.PvpWon += won ? 1 : 0;
+                    }
+                    if (s == null)
+                    {
+                        continue;
+                    }
+                    FieldWriter w = new FieldWriter().Byte(won ? (byte)0 : (byte)1).Int(0).Int(seconds)
+                        .Int(won ? 1 : 0).Int(won ? 0 : 1);
+                    foreach (byte side in new byte[] { 1, 2 })
+                    {
+                        List<BattlePlayer> team = room.Players.FindAll(delegate (BattlePlayer o) { return o.Force == side; });
+                        w.Byte((byte)team.Count);
+                        foreach (BattlePlayer o in team)
+                        {
+                            w.Long(o.RoleId).Byte(0).String(o.Name).Short((short)o.Level)
+                                .Short(o.Kills).Short(o.Deaths).Short(0).Short(0).Short(0);
+                        }
+                    }
+                    s.Send(GameServer.PVPBalanceResponse, 0, w.ToBytes());
+                }
+            }
+            Task.Delay(5000).ContinueWith(delegate { room.Close(); });
+        }
+    }
+}
