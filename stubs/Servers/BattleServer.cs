@@ -246,7 +246,7 @@ namespace Servers
 
     /// <summary>
     /// A room: the zone of one battle, run like the client's local battle (BattleLocal), whose events
-    /// go to every player in the room. The room ends when a force has no living player left.
+    /// go to every player in the room. The room ends when a side (force) has no living unit left.
     /// </summary>
     public partial class BattleRoom : BattleLocal
     {
@@ -326,10 +326,6 @@ namespace Servers
             float x = start == null ? 0 : start.Pos.x;
             float y = start == null ? 0 : start.Pos.y;
             InstanceUnit unit = Zone.AddUnit(info, p.Name, p.Force, p.Level, x, y, 0, null);
-            unit.OnDead += delegate (InstanceUnit dead, InstanceUnit killer)
-            {
-                PlayerDied(p, killer);
-            };
             return unit;
         }
 
@@ -365,13 +361,17 @@ namespace Servers
             }
         }
 
-        /// <summary>Each event of the zone goes to every player in the room.</summary>
+        /// <summary>Each event of the zone goes to every player in the room; a death may end the battle.</summary>
         public override void onEventHandler(Event e)
         {
             base.onEventHandler(e);
             if (mPlayers == null)
             {
                 return;
+            }
+            if (e is UnitDeadEvent)
+            {
+                UnitDied((UnitDeadEvent)e);
             }
             foreach (BattlePlayer p in mPlayers)
             {
@@ -404,24 +404,45 @@ namespace Servers
             }
         }
 
-        private void PlayerDied(BattlePlayer p, InstanceUnit killer)
+        /// <summary>
+        /// Counts the death for the players' results; when a side (a force of the zone) has no
+        /// living unit left, the side that still has one wins.
+        /// </summary>
+        private void UnitDied(UnitDeadEvent dead)
         {
-            p.Deaths++;
-            foreach (BattlePlayer k in mPlayers)
+            foreach (BattlePlayer p in mPlayers)
             {
-                if (killer != null && k.Unit == killer)
+                if (p.Unit != null && p.Unit.ID == dead.object_id)
                 {
-                    k.Kills++;
+                    p.Deaths++;
+                }
+                if (p.Unit != null && p.Unit.ID == dead.killer_id)
+                {
+                    p.Kills++;
                 }
             }
-            foreach (BattlePlayer other in mPlayers)
+            Dictionary<byte, bool> alive = new Dictionary<byte, bool>();
+            foreach (InstanceUnit u in Zone.AllUnits)
             {
-                if (other.Force == p.Force && other.Unit != null && !other.Unit.IsDead)
+                if (u.Force != 0)
                 {
+                    bool a;
+                    alive.TryGetValue(u.Force, out a);
+                    alive[u.Force] = a || !u.IsDead;
+                }
+            }
+            if (alive.Count < 2 || !alive.ContainsValue(false))
+            {
+                return;
+            }
+            foreach (KeyValuePair<byte, bool> side in alive)
+            {
+                if (side.Value)
+                {
+                    EndWith(side.Key);
                     return;
                 }
             }
-            EndWith(OtherForce(p.Force));
         }
 
         private byte OtherForce(byte force)

@@ -92,7 +92,17 @@ namespace Servers
                 s.Send(GameServer.EnterPromptResponse, 0, new FieldWriter().Int(levelId).ToBytes());
             }
             int sceneId = BattleScene(level);
-            Task.Delay(GameServer.PvpPromptSeconds * 1000).ContinueWith(delegate { StartPvp(pair, levelId, sceneId); });
+            Task.Delay(GameServer.PvpPromptSeconds * 1000).ContinueWith(delegate
+            {
+                try
+                {
+                    StartPvp(pair, levelId, sceneId);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("game: the arena battle could not start: " + e);
+                }
+            });
         }
 
         [Request("CancelWaitRequest")]
@@ -121,14 +131,27 @@ namespace Servers
             return 0;
         }
 
-        /// <summary>Opens a room for the pair (forces 1 and 2) and sends each its way in.</summary>
+        /// <summary>Opens an arena room for the pair and sends each its way in.</summary>
         private void StartPvp(List<GameSession> pair, int levelId, int sceneId)
         {
-            lock (mServer.StateLock)
+            foreach (GameSession s in pair)
+            {
+                s.Role.PvpUsed++;
+            }
+            StartNetBattle(mServer, pair, GameServer.MapTypeOneVsOne, sceneId, PvpOver);
+        }
+
+        /// <summary>
+        /// Opens a room on the battle-server stand-in for these roles (forces 1, 2, ... in order) and
+        /// sends each the network battle entry (EnterBattleResponse with the room's token).
+        /// </summary>
+        public static void StartNetBattle(GameServer server, List<GameSession> sessions, byte mapType, int sceneId, Action<GameServer, BattleRoom, byte> over)
+        {
+            lock (server.StateLock)
             {
                 List<BattlePlayer> players = new List<BattlePlayer>();
                 byte force = 1;
-                foreach (GameSession s in pair)
+                foreach (GameSession s in sessions)
                 {
                     Role role = s.Role;
                     BattlePlayer p = new BattlePlayer();
@@ -138,18 +161,20 @@ namespace Servers
                     p.Level = role.Level;
                     p.Force = force++;
                     players.Add(p);
-                    role.PvpUsed++;
                 }
-                GameServer server = mServer;
-                BattleRoom room = mServer.Battle.CreateRoom(sceneId, players, delegate (BattleRoom over, byte winForce)
+                BattleRoom room = server.Battle.CreateRoom(sceneId, players, delegate (BattleRoom ended, byte winForce)
                 {
-                    PvpOver(server, over, winForce);
+                    lock (server.StateLock)
+                    {
+                        over(server, ended, winForce);
+                    }
+                    Task.Delay(5000).ContinueWith(delegate { ended.Close(); });
                 });
-                for (int i = 0; i < pair.Count; i++)
+                for (int i = 0; i < sessions.Count; i++)
                 {
-                    FieldWriter w = new FieldWriter().Byte(0).Byte(GameServer.MapTypeOneVsOne).Int(sceneId).Int(0);
-                    w.Int(room.Id).String("tcp").String("127.0.0.1").Int(mServer.Battle.Port).String(players[i].Uuid).String(players[i].Token);
-                    pair[i].Send(GameServer.EnterBattleResponse, 0, w.ToBytes());
+                    FieldWriter w = new FieldWriter().Byte(0).Byte(mapType).Int(sceneId).Int(0);
+                    w.Int(room.Id).String("tcp").String("127.0.0.1").Int(server.Battle.Port).String(players[i].Uuid).String(players[i].Token);
+                    sessions[i].Send(GameServer.EnterBattleResponse, 0, w.ToBytes());
                 }
             }
         }
@@ -160,39 +185,35 @@ namespace Servers
         /// </summary>
         private static void PvpOver(GameServer server, BattleRoom room, byte winForce)
         {
-            lock (server.StateLock)
+            int seconds = (int)(DateTime.UtcNow - room.StartTime).TotalSeconds;
+            foreach (BattlePlayer p in room.Players)
             {
-                int seconds = (int)(DateTime.UtcNow - room.StartTime).TotalSeconds;
-                foreach (BattlePlayer p in room.Players)
+                bool won = p.Force == winForce;
+                GameSession s = server.SessionOf(p.RoleId);
+                Role role = s == null ? null : s.Role;
+                if (role != null)
                 {
-                    bool won = p.Force == winForce;
-                    GameSession s = server.SessionOf(p.RoleId);
-                    Role role = s == null ? null : s.Role;
-                    if (role != null)
-                    {
-                        role.PvpFought++;
-                        role.PvpWon += won ? 1 : 0;
-                    }
-                    if (s == null)
-                    {
-                        continue;
-                    }
-                    FieldWriter w = new FieldWriter().Byte(won ? (byte)0 : (byte)1).Int(0).Int(seconds)
-                        .Int(won ? 1 : 0).Int(won ? 0 : 1);
-                    foreach (byte side in new byte[] { 1, 2 })
-                    {
-                        List<BattlePlayer> team = room.Players.FindAll(delegate (BattlePlayer o) { return o.Force == side; });
-                        w.Byte((byte)team.Count);
-                        foreach (BattlePlayer o in team)
-                        {
-                            w.Long(o.RoleId).Byte(0).String(o.Name).Short((short)o.Level)
-                                .Short(o.Kills).Short(o.Deaths).Short(0).Short(0).Short(0);
-                        }
-                    }
-                    s.Send(GameServer.PVPBalanceResponse, 0, w.ToBytes());
+                    role.PvpFought++;
+                    role.PvpWon += won ? 1 : 0;
                 }
+                if (s == null)
+                {
+                    continue;
+                }
+                FieldWriter w = new FieldWriter().Byte(won ? (byte)0 : (byte)1).Int(0).Int(seconds)
+                    .Int(won ? 1 : 0).Int(won ? 0 : 1);
+                foreach (byte side in new byte[] { 1, 2 })
+                {
+                    List<BattlePlayer> team = room.Players.FindAll(delegate (BattlePlayer o) { return o.Force == side; });
+                    w.Byte((byte)team.Count);
+                    foreach (BattlePlayer o in team)
+                    {
+                        w.Long(o.RoleId).Byte(0).String(o.Name).Short((short)o.Level)
+                            .Short(o.Kills).Short(o.Deaths).Short(0).Short(0).Short(0);
+                    }
+                }
+                s.Send(GameServer.PVPBalanceResponse, 0, w.ToBytes());
             }
-            Task.Delay(5000).ContinueWith(delegate { room.Close(); });
         }
     }
 }
