@@ -1,0 +1,96 @@
+// Stand-in for the game server: the activity hub's list and its modes' daily attempts; not the real server.
+using System;
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        /// <summary>Attempts used today and attempts bought, by level type (levelType.csv).</summary>
+        public Dictionary<int, int> ModeUsed = new Dictionary<int, int>();
+        public Dictionary<int, int> ModeBought = new Dictionary<int, int>();
+
+        /// <summary>Attempts left today of a level (its levelDailyLimit plus those bought, less those used).</summary>
+        public int ModeLeft(Dictionary<string, string> level)
+        {
+            int type = ClientTables.Int(level, "levelType");
+            int used;
+            int bought;
+            ModeUsed.TryGetValue(type, out used);
+            ModeBought.TryGetValue(type, out bought);
+            return Math.Max(0, ClientTables.Int(level, "levelDailyLimit") + bought - used);
+        }
+    }
+
+    public partial class GameServer
+    {
+        public const byte MapTypeEndless = 4;
+        public const byte MapTypeMurlocs = 5;
+        public const byte MapTypeAbyss = 10;
+        public const int MsgBoughtAttempt = 101070;
+    }
+
+    public partial class GameSession
+    {
+        /// <summary>The first level of a level type in the client's level.csv.</summary>
+        private static Dictionary<string, string> ModeLevel(int levelType)
+        {
+            return ClientTables.Row("level", "levelType", levelType);
+        }
+
+        /// <summary>One entry per row of actLevel.csv: open, with the attempts its first level has left.</summary>
+        [Request("ActivityListRequest")]
+        private void ActivityList(Frame f, FieldReader r)
+        {
+            List<Dictionary<string, string>> rows = ClientTables.Rows("actLevel");
+            FieldWriter w = new FieldWriter().Byte((byte)rows.Count);
+            foreach (Dictionary<string, string> act in rows)
+            {
+                Dictionary<string, string> level = ClientTables.Row("level", "levelId", act["actLevelList"].Split(',')[0]);
+                w.Int(ClientTables.Int(act, "actLevelId")).Byte(1).Int(Role.ModeLeft(level))
+                    .Int(ClientTables.Int(level, "levelDailyLimit")).Int(0).Byte(0).Byte(0);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>Buys one more attempt of a level type.</summary>
+        [Request("BuyLevelNumRequest")]
+        private void BuyLevelNum(Frame f, FieldReader r)
+        {
+            byte type = r.Byte();
+            if (ModeLevel(type) == null)
+            {
+                Refuse(f, GameServer.MsgNotAvailable, type.ToString());
+                return;
+            }
+            int bought;
+            Role.ModeBought.TryGetValue(type, out bought);
+            Role.ModeBought[type] = bought + 1;
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgBoughtAttempt));
+        }
+
+        [Request("MurlocsInfoRequest")]
+        private void MurlocsInfo(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeMurlocs);
+            Reply(f, 0, new FieldWriter().Byte(1).Int(Role.ModeLeft(level)).Int(ClientTables.Int(level, "levelDailyLimit"))
+                .Int(0).Byte(0).Byte(0));
+        }
+
+        [Request("EudemonsAbyssRequest")]
+        private void AbyssInfo(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeAbyss);
+            Reply(f, 0, new FieldWriter().Byte(1).Byte(1).Byte((byte)Role.ModeLeft(level)));
+        }
+
+        [Request("GetEndlessDefenceInfoRequest")]
+        private void EndlessInfo(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
+            FieldWriter w = new FieldWriter().Byte(1).Int(Role.ModeLeft(level)).Int(0).Int(0)
+                .Int(ClientTables.Rows("everGuard").Count).Int(100).Int(0).Byte(0).Int(0).Int(0).Byte(0).Int(0).Int(0);
+            Reply(f, 0, w);
+        }
+    }
+}
