@@ -1,0 +1,145 @@
+// Stand-in for the game server: the ladder (duels between queued roles on the battle-server stand-in, a point a win); not the real server.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        public int LadderScore;
+        public int LadderHighest;
+        public int LadderFought;
+        public int LadderWon;
+    }
+
+    public partial class Accounts
+    {
+        /// <summary>Every role created on the game server.</summary>
+        public List<Role> AllRoles()
+        {
+            lock (mLock)
+            {
+                return new List<Role>(mRoles.Values);
+            }
+        }
+    }
+
+    public partial class GameServer
+    {
+        public const ushort LadderResultResponse = 8565;
+        /// <summary>Map type of the ladder (BattleEnum.BattleType.TianTi).</summary>
+        public const byte MapTypeLadder = 6;
+        public const int MsgLadderNoAttempt = 101071;
+
+        /// <summary>Roles waiting for a ladder opponent.</summary>
+        public readonly List<GameSession> LadderQueue = new List<GameSession>();
+
+        /// <summary>Roles that fought on the ladder, best score first.</summary>
+        public List<Role> LadderRanking()
+        {
+            List<Role> roles = Accounts.AllRoles().FindAll(delegate (Role r) { return r.LadderFought > 0; });
+            roles.Sort(delegate (Role a, Role b) { return b.LadderScore.CompareTo(a.LadderScore); });
+            return roles;
+        }
+    }
+
+    public partial class GameSession
+    {
+        [Request("LadderInfoRequest")]
+        private void LadderInfo(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            List<Role> ranking = mServer.LadderRanking();
+            short rank = (short)(ranking.IndexOf(role) + 1);
+            FieldWriter w = new FieldWriter().Byte(1).Short(rank).Int(role.LadderScore).Int(role.LadderFought)
+                .String(role.LadderFought == 0 ? "0" : (100 * role.LadderWon / role.LadderFought).ToString())
+                .Short(rank).Int(role.LadderHighest).Byte((byte)Math.Min(ranking.Count, 255));
+            for (int i = 0; i < ranking.Count && i < 255; i++)
+            {
+                w.Short((short)(i + 1)).Long(ranking[i].RoleId).String(ranking[i].Name).Int(ranking[i].LadderScore);
+            }
+            Reply(f, 0, w.Byte(0));
+        }
+
+        /// <summary>Joins the ladder queue (exit 0) or leaves it; two roles waiting fight in the arena.</summary>
+        [Request("LadderEnterRequest")]
+        private void LadderEnter(Frame f, FieldReader r)
+        {
+            byte exit = r.Byte();
+            List<GameSession> queue = mServer.LadderQueue;
+            if (exit != 0)
+            {
+                queue.Remove(this);
+                Reply(f, 0, null);
+                return;
+            }
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeLadder);
+            if (level == null || Role.ModeLeft(level) == 0)
+            {
+                Refuse(f, GameServer.MsgLadderNoAttempt);
+                return;
+            }
+            if (!queue.Contains(this))
+            {
+                queue.Add(this);
+            }
+            Reply(f, 0, null);
+            if (queue.Count < 2)
+            {
+                return;
+            }
+            List<GameSession> pair = new List<GameSession> { queue[0], queue[1] };
+            queue.RemoveRange(0, 2);
+            foreach (GameSession s in pair)
+            {
+                int used;
+                s.Role.ModeUsed.TryGetValue(GameServer.MapTypeLadder, out used);
+                s.Role.ModeUsed[GameServer.MapTypeLadder] = used + 1;
+            }
+            int sceneId = BattleScene(level);
+            GameServer server = mServer;
+            Task.Delay(GameServer.PvpPromptSeconds * 1000).ContinueWith(delegate
+            {
+                StartNetBattle(server, pair, GameServer.MapTypeLadder, sceneId, LadderOver);
+            });
+        }
+
+        /// <summary>The winner gains a point; each side gets its result (0 won, 1 lost) with both roles' scores.</summary>
+        private static void LadderOver(GameServer server, BattleRoom room, byte winForce)
+        {
+            foreach (BattlePlayer p in room.Players)
+            {
+                GameSession s = server.SessionOf(p.RoleId);
+                if (s == null)
+                {
+                    continue;
+                }
+                Role role = s.Role;
+                role.LadderFought++;
+                if (p.Force == winForce)
+                {
+                    role.LadderWon++;
+                    role.LadderScore++;
+                    role.LadderHighest = Math.Max(role.LadderHighest, role.LadderScore);
+                }
+            }
+            foreach (BattlePlayer p in room.Players)
+            {
+                GameSession s = server.SessionOf(p.RoleId);
+                if (s == null)
+                {
+                    continue;
+                }
+                FieldWriter w = new FieldWriter().Byte(p.Force == winForce ? (byte)0 : (byte)1).Int(0).Byte((byte)room.Players.Count);
+                foreach (BattlePlayer o in room.Players)
+                {
+                    GameSession os = server.SessionOf(o.RoleId);
+                    int score = os == null ? 0 : os.Role.LadderScore;
+                    w.String(string.Empty).Long(o.RoleId).String(o.Name).Short((short)o.Level).Int(0).Int(score).Int(o.Force == winForce ? 1 : 0);
+                }
+                s.Send(GameServer.LadderResultResponse, 0, w.ToBytes());
+            }
+        }
+    }
+}
