@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Threading;
+using CommonAI.ZoneClient;
+using CommonAIClient.Client;
+using RoomService.Net.BsClient;
+using Servers;
+using Talnenia.Net;
+using Xunit;
+
+namespace Talnenia.Tests.Jobs
+{
+    /// <summary>
+    /// The network battle: two battle clients made as UnityNetBattle makes them
+    /// (NetModuleSession.CreateBattleClient from the token's room) enter one room of the battle
+    /// server with their tokens; one actor's skill hits the other through the plug-in's formula
+    /// until the room's other side has no living unit, and both layers get the game over.
+    /// </summary>
+    [Collection(JobSystems.Collection)]
+    public class NetBattleTests
+    {
+        [Fact]
+        public void TwoPlayersFightInOneRoomUntilOneFalls()
+        {
+            BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            BattleServer server = new BattleServer(0);
+            server.Start();
+            try
+            {
+                int winner = -1;
+                List<BattlePlayer> players = new List<BattlePlayer>();
+                for (int i = 1; i <= 2; i++)
+                {
+                    BattlePlayer p = new BattlePlayer();
+                    p.RoleId = i;
+                    p.Name = "P" + i;
+                    p.Prof = (byte)i;
+                    p.Force = (byte)i;
+                    players.Add(p);
+                }
+                BattleRoom room = server.CreateRoom(30, players, delegate (BattleRoom r, byte force) { winner = force; });
+                List<BattleClient> clients = new List<BattleClient>();
+                bool[] won = new bool[2];
+                int overs = 0;
+                foreach (BattlePlayer p in players)
+                {
+                    PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
+                    will.PlayerUUID = p.Uuid;
+                    will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
+                    BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, p.Token);
+                    int index = clients.Count;
+                    c.Layer.GameOver += delegate (ZoneLayer l, bool win, string m) { won[index] = win; overs++; };
+                    c.Start();
+                    clients.Add(c);
+                }
+                for (int i = 0; i < 300 && (clients[0].Actor == null || clients[1].Actor == null); i++)
+                {
+                    Pump(clients);
+                }
+                Assert.NotNull(clients[0].Actor);
+                Assert.NotNull(clients[1].Actor);
+                Assert.Equal(1, clients[0].Actor.Force);
+                Assert.Equal(2, clients[1].Actor.Force);
+
+                int skill = clients[0].Actor.GetSkillStatus()[0].Data.ID;
+                for (int i = 0; i < 600 && overs < 2; i++)
+                {
+                    clients[0].SendAction(new UnitLaunchSkillAction(clients[0].Actor.ObjectID, skill, true));
+                    Pump(clients);
+                }
+                Assert.Equal(1, winner);
+                Assert.Equal(2, overs);
+                Assert.True(won[0]);
+                Assert.False(won[1]);
+                foreach (BattleClient c in clients)
+                {
+                    c.Dispose();
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void AWrongTokenIsSentAway()
+        {
+            BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            BattleServer server = new BattleServer(0);
+            server.Start();
+            try
+            {
+                BattlePlayer p = new BattlePlayer();
+                p.RoleId = 7;
+                p.Force = 1;
+                BattleRoom room = server.CreateRoom(30, new List<BattlePlayer> { p }, null);
+                PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
+                will.PlayerUUID = p.Uuid;
+                will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
+                BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, "not-the-token");
+                c.Start();
+                for (int i = 0; i < 200 && c.KickMessage == null; i++)
+                {
+                    Pump(new List<BattleClient> { c });
+                }
+                Assert.NotNull(c.KickMessage);
+                Assert.Null(c.Actor);
+                c.Dispose();
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        private static void Pump(List<BattleClient> clients)
+        {
+            foreach (BattleClient c in clients)
+            {
+                c.BeginUpdate(33);
+                c.Update(33);
+            }
+            Thread.Sleep(10);
+        }
+    }
+}
