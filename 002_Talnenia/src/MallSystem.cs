@@ -14,8 +14,8 @@ public class MallSystem : GameSystemBase, IFeedBack
     /// </summary>
     public enum MallType : byte
     {
-        eMall = 0,
-        eHonorShop = 1,
+        eMall = 1,
+        eHonorShop = 5,
     }
 
     // 当前的商城id

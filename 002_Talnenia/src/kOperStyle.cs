@@ -3,7 +3,7 @@
 /// </summary>
 public enum kOperStyle
 {
-    kNormal = 0,
+    kNormal = 1,
     kCDKey,
     kEat,
     kCode4Ad,

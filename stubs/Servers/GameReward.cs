@@ -1,0 +1,390 @@
+// Stand-in for the game server's rewards and daily counters (recharge rewards, gold exchange, stamina, sign-in, online reward, liveness, events, gift codes); not the real server.
+using System;
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class GameServer
+    {
+        public const ushort OnlineCumulativeNotify = 13843;
+        public const ushort CharacterVitNotify = 0x1111;
+        public const int MsgNotReached = 98020;
+        public const int MsgNoTimesLeft = 98021;
+        public const int MsgStaminaBought = 98023;
+        public const int MsgSigned = 98024;
+        public const int MsgClaimed = 98025;
+        public const int MsgCodeUnknown = 98026;
+        public const int MsgCodeUsed = 98027;
+        public const int MsgCodeExchanged = 98028;
+        public const int MsgAlreadyClaimed = 98029;
+        /// <summary>Liveness points of one daily action (sign-in, online reward, gold exchange, stamina).</summary>
+        public const int ActivePerAction = 10;
+
+        /// <summary>The server's reward data the client has no table for: stage or need, item id, count.</summary>
+        public static readonly int[,] OnlineStages = { { 0, 20100008, 100 }, { 300, 20100003, 1000 }, { 900, 20600001, 2 } };
+        public static readonly int[,] LivenessChests = { { 20, 20100008, 50 }, { 40, 20700001, 2 }, { 60, 20100002, 100 } };
+        /// <summary>Events: act id, big type (tab), style (kOperStyle), name text; style 1 has one target claimable once, with its reward.</summary>
+        public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100002, 100 }, { 2, 2, 2, 98041, 0, 0 } };
+        /// <summary>Gift codes: the code, item id, count.</summary>
+        public static readonly string[,] GiftCodes = { { "TALNENIA", "20100002", "200" } };
+    }
+
+    public partial class Role
+    {
+        public DateTime Day;
+        public int GoldExchanges;
+        public int StaminaBuys;
+        public int SignTimes;
+        public DateTime SignedOn;
+        public int OnlineStage;
+        public DateTime OnlineSince = DateTime.UtcNow;
+        public int Active;
+        public HashSet<int> ChestsClaimed = new HashSet<int>();
+        public HashSet<int> EventsClaimed = new HashSet<int>();
+        public HashSet<string> CodesUsed = new HashSet<string>();
+
+        /// <summary>Starts a new day's counters when the date has changed.</summary>
+        public void Today()
+        {
+            if (Day != DateTime.UtcNow.Date)
+            {
+                Day = DateTime.UtcNow.Date;
+                GoldExchanges = 0;
+                StaminaBuys = 0;
+                Active = 0;
+                ChestsClaimed.Clear();
+            }
+        }
+    }
+
+    public partial class GameSession
+    {
+        private static string Text(int id)
+        {
+            Dictionary<string, string> row = ClientTables.Row("language", "id", id);
+            return row == null ? string.Empty : row["Text"];
+        }
+
+        private Dictionary<string, string> VipRow()
+        {
+            return ClientTables.Row("vip", "vipLv", Role.VipLevel);
+        }
+
+        /// <summary>payReward.csv rows of the type (1 first, 2 cumulative); nothing has been recharged, so none is claimable.</summary>
+        [Request("RechargeRewardRequest")]
+        private void RechargeReward(Frame f, FieldReader r)
+        {
+            string type = r.Byte().ToString();
+            List<Dictionary<string, string>> rows = ClientTables.Rows("payReward").FindAll(p => p["payRewardType"] == type);
+            FieldWriter w = new FieldWriter().Int(0).Byte((byte)rows.Count);
+            foreach (Dictionary<string, string> p in rows)
+            {
+                w.Int(ClientTables.Int(p, "payRewardId")).Byte(0).Byte(1).Int(ClientTables.Int(p, "payReward")).Int(1);
+            }
+            Reply(f, 0, w);
+        }
+
+        [Request("ReceiveRechargeRewardRequest")]
+        private void ReceiveRechargeReward(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> p = ClientTables.Row("payReward", "payRewardId", r.Int());
+            Refuse(f, p == null ? GameServer.MsgUnknownGoods : GameServer.MsgNotReached);
+        }
+
+        /// <summary>Exchanges left today (vip.csv vipMoneyLadyTimes) and the next exchange's price and gold (moneyLady.csv).</summary>
+        private FieldWriter GoldExchangeState(FieldWriter w)
+        {
+            Dictionary<string, string> next = ClientTables.Row("moneyLady", "moneyLadyTimes", Role.GoldExchanges + 1);
+            return w.Int(Role.GoldExchanges).Int(ClientTables.Int(VipRow(), "vipMoneyLadyTimes"))
+                .Int(ClientTables.Int(next, "moneyLadyPrice")).Int(ClientTables.Int(next, "moneyLadyBase"));
+        }
+
+        [Request("GoldExchangeMainRequest")]
+        private void GoldExchangeMain(Frame f, FieldReader r)
+        {
+            Role.Today();
+            Reply(f, 0, GoldExchangeState(new FieldWriter()));
+        }
+
+        [Request("GoldExchangeRequest")]
+        private void GoldExchange(Frame f, FieldReader r)
+        {
+            Role.Today();
+            Dictionary<string, string> next = ClientTables.Row("moneyLady", "moneyLadyTimes", Role.GoldExchanges + 1);
+            if (next == null || Role.GoldExchanges >= ClientTables.Int(VipRow(), "vipMoneyLadyTimes"))
+            {
+                Refuse(f, GameServer.MsgNoTimesLeft);
+                return;
+            }
+            if (!Role.Pay(GameServer.ItemShopDiamond, ClientTables.Int(next, "moneyLadyPrice")))
+            {
+                Refuse(f, GameServer.MsgNoMoney);
+                return;
+            }
+            int gold = ClientTables.Int(next, "moneyLadyBase");
+            Role.AddItem(20100003, gold);
+            Role.GoldExchanges++;
+            Role.Active += GameServer.ActivePerAction;
+            SendMoney();
+            Reply(f, 0, GoldExchangeState(new FieldWriter().Int(gold).String(string.Empty)));
+        }
+
+        /// <summary>Buys used today, the daily cap (vip.csv vipSpPayTimes) and the refill times.</summary>
+        private FieldWriter StaminaState(FieldWriter w)
+        {
+            int interval = Role.Vit >= Role.MaxVit ? 0 : ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", "recoverSpInterval"), "gameConfigValue");
+            return w.Int(Role.StaminaBuys).Int(ClientTables.Int(VipRow(), "vipSpPayTimes")).Int(interval).Int(interval);
+        }
+
+        [Request("BuyPhysicalPromptRequest")]
+        private void BuyPhysicalPrompt(Frame f, FieldReader r)
+        {
+            Role.Today();
+            Reply(f, 0, StaminaState(new FieldWriter()));
+        }
+
+        /// <summary>One buy: spShop.csv's price in bound diamonds for the stamina it gives.</summary>
+        [Request("BuyPhysicalRequest")]
+        private void BuyPhysical(Frame f, FieldReader r)
+        {
+            Role.Today();
+            Dictionary<string, string> next = ClientTables.Row("spShop", "spPayTimes", Role.StaminaBuys + 1);
+            if (next == null || Role.StaminaBuys >= ClientTables.Int(VipRow(), "vipSpPayTimes"))
+            {
+                Refuse(f, GameServer.MsgNoTimesLeft);
+                return;
+            }
+            if (!Role.Pay(20100002, ClientTables.Int(next, "spPayPrice")))
+            {
+                Refuse(f, GameServer.MsgNoMoney);
+                return;
+            }
+            Role.Vit += ClientTables.Int(next, "spGetNum");
+            Role.StaminaBuys++;
+            Role.Active += GameServer.ActivePerAction;
+            SendMoney();
+            Send(GameServer.CharacterVitNotify, 0, new FieldWriter().Short((short)Role.Vit).Short((short)Role.MaxVit).ToBytes());
+            Reply(f, 0, StaminaState(new FieldWriter().Message(GameServer.MsgStaminaBought)));
+        }
+
+        [Request("SignInfoRequest")]
+        private void SignInfo(Frame f, FieldReader r)
+        {
+            DateTime now = DateTime.UtcNow;
+            bool signed = Role.SignedOn == now.Date;
+            Reply(f, 0, new FieldWriter().Byte((byte)now.Month).Byte((byte)DateTime.DaysInMonth(now.Year, now.Month))
+                .Byte((byte)Role.SignTimes).Byte((byte)(signed ? Role.SignTimes : Role.SignTimes + 1))
+                .Byte((byte)(signed ? 2 : 1)).Byte(3));
+        }
+
+        /// <summary>Signs today: the next day's signIn.csv reward ("item,count") goes to the bag.</summary>
+        [Request("SignRewardRequest")]
+        private void SignReward(Frame f, FieldReader r)
+        {
+            int day = r.Byte();
+            Dictionary<string, string> row = ClientTables.Row("signIn", "signSort", day);
+            if (row == null || Role.SignedOn == DateTime.UtcNow.Date || day != Role.SignTimes + 1)
+            {
+                Refuse(f, GameServer.MsgAlreadyClaimed);
+                return;
+            }
+            string[] reward = row["signReward"].Split(';')[0].Split(',');
+            Role.Today();
+            Role.AddItem(int.Parse(reward[0]), int.Parse(reward[1]));
+            Role.SignTimes = day;
+            Role.SignedOn = DateTime.UtcNow.Date;
+            Role.Active += GameServer.ActivePerAction;
+            SendMoney();
+            SendBagChanges();
+            Reply(f, 0, new FieldWriter().Byte((byte)day).Message(GameServer.MsgSigned));
+        }
+
+        /// <summary>Seconds until the current online stage can be claimed; -1 when all are claimed.</summary>
+        private int OnlineLeft()
+        {
+            if (Role.OnlineStage >= GameServer.OnlineStages.GetLength(0))
+            {
+                return -1;
+            }
+            return Math.Max(0, GameServer.OnlineStages[Role.OnlineStage, 0] - (int)(DateTime.UtcNow - Role.OnlineSince).TotalSeconds);
+        }
+
+        [OnEnterCity]
+        private void SendOnlineLeft()
+        {
+            Send(GameServer.OnlineCumulativeNotify, 0, new FieldWriter().Int(OnlineLeft()).ToBytes());
+        }
+
+        /// <summary>Status 0 counting down, 1 claimable, 2 all claimed; the stage's reward.</summary>
+        [Request("OnlineCumulativeRequest")]
+        private void OnlineCumulative(Frame f, FieldReader r)
+        {
+            int left = OnlineLeft();
+            FieldWriter w = new FieldWriter().Byte((byte)(left < 0 ? 2 : left == 0 ? 1 : 0));
+            if (left < 0)
+            {
+                Reply(f, 0, w.Byte(0));
+                return;
+            }
+            Reply(f, 0, w.Byte(1).Int(GameServer.OnlineStages[Role.OnlineStage, 1]).Int(GameServer.OnlineStages[Role.OnlineStage, 2]));
+        }
+
+        /// <summary>Claims the current stage's reward and starts counting the next stage.</summary>
+        [Request("OnlineCumulativeRewardRequest")]
+        private void OnlineCumulativeReward(Frame f, FieldReader r)
+        {
+            if (OnlineLeft() != 0)
+            {
+                Refuse(f, GameServer.MsgNotReached);
+                return;
+            }
+            Role.Today();
+            Role.AddItem(GameServer.OnlineStages[Role.OnlineStage, 1], GameServer.OnlineStages[Role.OnlineStage, 2]);
+            Role.OnlineStage++;
+            Role.OnlineSince = DateTime.UtcNow;
+            Role.Active += GameServer.ActivePerAction;
+            SendMoney();
+            SendBagChanges();
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed));
+            SendOnlineLeft();
+        }
+
+        /// <summary>Today's liveness points and the chests: need, status (1 locked, 2 claimable, 3 claimed), reward; no daily tasks.</summary>
+        [Request("GetDailyActivityInfoRequest")]
+        private void GetDailyActivityInfo(Frame f, FieldReader r)
+        {
+            Role.Today();
+            int n = GameServer.LivenessChests.GetLength(0);
+            FieldWriter w = new FieldWriter().Int(Role.Active).Byte((byte)n);
+            for (int i = 0; i < n; i++)
+            {
+                int need = GameServer.LivenessChests[i, 0];
+                w.Int(need).Byte((byte)(Role.ChestsClaimed.Contains(need) ? 3 : Role.Active >= need ? 2 : 1))
+                    .Byte(1).Int(GameServer.LivenessChests[i, 1]).Int(GameServer.LivenessChests[i, 2]);
+            }
+            Reply(f, 0, w.Byte(0));
+        }
+
+        [Request("GetTreasureBoxRequest")]
+        private void GetTreasureBox(Frame f, FieldReader r)
+        {
+            Role.Today();
+            int need = r.Int();
+            for (int i = 0; i < GameServer.LivenessChests.GetLength(0); i++)
+            {
+                if (GameServer.LivenessChests[i, 0] != need)
+                {
+                    continue;
+                }
+                if (Role.Active < need || !Role.ChestsClaimed.Add(need))
+                {
+                    Refuse(f, Role.Active < need ? GameServer.MsgNotReached : GameServer.MsgAlreadyClaimed);
+                    return;
+                }
+                Role.AddItem(GameServer.LivenessChests[i, 1], GameServer.LivenessChests[i, 2]);
+                SendMoney();
+                SendBagChanges();
+                Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed).Int(need));
+                return;
+            }
+            Refuse(f, GameServer.MsgUnknownGoods);
+        }
+
+        private int EventRow(int actId)
+        {
+            for (int i = 0; i < GameServer.Events.GetLength(0); i++)
+            {
+                if (GameServer.Events[i, 0] == actId)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>Events by big type (tab): each act's id, name, sort and hint dot (1 while claimable).</summary>
+        [Request("OperActivityInfoListRequest")]
+        private void OperActivityInfoList(Frame f, FieldReader r)
+        {
+            int n = GameServer.Events.GetLength(0);
+            FieldWriter w = new FieldWriter().Byte((byte)n);
+            for (int i = 0; i < n; i++)
+            {
+                byte dot = (byte)(GameServer.Events[i, 2] == 1 && !Role.EventsClaimed.Contains(GameServer.Events[i, 0]) ? 1 : 0);
+                w.Int(GameServer.Events[i, 1]).Byte(dot).Int(1).Int(GameServer.Events[i, 0]).String(Text(GameServer.Events[i, 3])).Int(i + 1).Byte(dot);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>An event's page: style 1 with its one target (reached, claimable once), style 2 the gift-code page.</summary>
+        [Request("OperActivityInfoRequest")]
+        private void OperActivityInfo(Frame f, FieldReader r)
+        {
+            int actId = r.Int();
+            int i = EventRow(actId);
+            if (i < 0)
+            {
+                Refuse(f, GameServer.MsgUnknownGoods);
+                return;
+            }
+            int style = GameServer.Events[i, 2];
+            FieldWriter w = new FieldWriter().Int(actId).String(string.Empty).Byte((byte)style);
+            if (style == 1)
+            {
+                bool claimed = Role.EventsClaimed.Contains(actId);
+                w.String(string.Empty).String(Text(GameServer.Events[i, 3] + 10)).Int(claimed ? 1 : 0).Byte(1)
+                    .Byte(1).String(Text(GameServer.Events[i, 3] + 20)).Int(1).Int(1).Int(claimed ? 1 : 0)
+                    .Byte(1).Int(GameServer.Events[i, 4]).Int(GameServer.Events[i, 5])
+                    .Byte(0).Byte((byte)(claimed ? 2 : 1)).String(Text(GameServer.MsgClaimed));
+            }
+            Reply(f, 0, w);
+        }
+
+        [Request("OperActivityRewardRequest")]
+        private void OperActivityReward(Frame f, FieldReader r)
+        {
+            int actId = r.Int();
+            int target = r.Int();
+            int i = EventRow(actId);
+            if (i < 0 || GameServer.Events[i, 2] != 1 || target != 1)
+            {
+                Refuse(f, GameServer.MsgUnknownGoods);
+                return;
+            }
+            if (!Role.EventsClaimed.Add(actId))
+            {
+                Refuse(f, GameServer.MsgAlreadyClaimed);
+                return;
+            }
+            Role.AddItem(GameServer.Events[i, 4], GameServer.Events[i, 5]);
+            SendMoney();
+            SendBagChanges();
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed).Int(actId).Byte(0).Byte((byte)target).Int(1).Byte(2));
+        }
+
+        /// <summary>A gift code's reward, once per role.</summary>
+        [Request("ExchangeCDKeyRequest")]
+        private void ExchangeCDKey(Frame f, FieldReader r)
+        {
+            string code = r.String().Trim().ToUpperInvariant();
+            for (int i = 0; i < GameServer.GiftCodes.GetLength(0); i++)
+            {
+                if (GameServer.GiftCodes[i, 0] != code)
+                {
+                    continue;
+                }
+                if (!Role.CodesUsed.Add(code))
+                {
+                    Refuse(f, GameServer.MsgCodeUsed);
+                    return;
+                }
+                Role.AddItem(int.Parse(GameServer.GiftCodes[i, 1]), int.Parse(GameServer.GiftCodes[i, 2]));
+                SendMoney();
+                SendBagChanges();
+                Reply(f, 0, new FieldWriter().Message(GameServer.MsgCodeExchanged));
+                return;
+            }
+            Refuse(f, GameServer.MsgCodeUnknown);
+        }
+    }
+}
