@@ -3,7 +3,8 @@
 // Calls for the start (host/):
 //   CommonUI.UIDriver.Update(float dt)         once per frame: runs every stage's frame (actions advance, finish callbacks fire).
 //   CommonUI.UIConsole.Dump()                  text of the visible tree of every stage (one node a line, indented).
-//   CommonUI.UIConsole.Tap(string name)        a click (begin, end, click) on the front-most visible node of that name.
+//   CommonUI.UIConsole.Tap(string name)        a click (begin, end, click) on the front-most visible node of that name
+//                                              (or on the parent that keeps touches from its children).
 //   CommonUI.UIConsole.Text(string name, string value)   types into an input (then its finish callback runs) or sets a label's text.
 using System;
 using System.Collections.Generic;
@@ -133,15 +134,19 @@ namespace CommonUI
             {
                 return "no visible node '" + name + "'";
             }
+            // A parent that keeps touches from its children (EnableChildren false) takes the touch itself.
+            for (DisplayNode n = node.Parent; n != null; n = n.Parent)
+            {
+                if (!n.EnableChildren)
+                {
+                    node = n;
+                }
+            }
             for (DisplayNode n = node; n != null; n = n.Parent)
             {
                 if (!n.Enable)
                 {
                     return "'" + name + "' does not take touches (Enable is false on " + n + ")";
-                }
-                if (n != node && !n.EnableChildren)
-                {
-                    return "'" + name + "' does not take touches (EnableChildren is false on " + n + ")";
                 }
             }
             if (node.Disable)
