@@ -22,7 +22,7 @@ namespace Servers
         public const int MsgNoMoney = 98001;
         public const int MsgUnknownGoods = 98002;
         public const int MsgSoldOut = 98003;
-        public const int MsgBagFull = 98004;
+        public const int MsgNoRoom = 98004;
         public const int MsgRefreshed = 98005;
         public const int MsgAuctionFound = 98006;
         public const int MsgAuctioned = 98007;
@@ -142,7 +142,7 @@ namespace Servers
             if (Role.AddItem(ClientTables.Int(goods, "itemId"), ClientTables.Int(goods, "itemNum") * count) == null)
             {
                 Role.AddItem(ShopCurrency(shop), cost);
-                return GameServer.MsgBagFull;
+                return GameServer.MsgNoRoom;
             }
             string key = shop + "/" + goodsId;
             int bought;
@@ -389,7 +389,7 @@ namespace Servers
             }
             if (Role.AddItem(lot.Item.ItemId, lot.Item.Count) == null)
             {
-                Refuse(f, GameServer.MsgBagFull);
+                Refuse(f, GameServer.MsgNoRoom);
                 return;
             }
             mServer.Lots.Remove(lot);
