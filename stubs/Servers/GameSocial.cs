@@ -51,15 +51,6 @@ namespace Servers
                 return null;
             }
         }
-
-        /// <summary>Every role.</summary>
-        public List<Role> AllRoles()
-        {
-            lock (mLock)
-            {
-                return new List<Role>(mRoles.Values);
-            }
-        }
     }
 
     public partial class GameSession
