@@ -1,11 +1,12 @@
--- Guide 1001: points the player at the task bar of the main city HUD.
+-- Guide 00001001 (a task trace names it as <LUA_00001001>: TaskSystem reads the 8 characters after "<LUA_"): points the player at the task bar of the main city HUD.
+-- The task bar is ZZ0103 of the HUD's left-centre form (anchor 6).
 -- GuideLuaManager.startGuide picks the function by task status (2 accept, 3 active, 4 achieved,
 -- 5 submitted, 6 failed) and calls it with a GuideAPI on the guide thread.
 
 function onRequestActiveEvent(api)
     api:debug("guide 1001 active")
-    api:drawMultipleHUDGuide("TaskTrace", HUD_NORMAL, 0, {
-        { "TaskTrace", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to go on" },
+    api:drawMultipleHUDGuide("ZZ0103", HUD_NORMAL, 6, {
+        { "ZZ0103", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to go on" },
     })
 end
 
@@ -15,8 +16,8 @@ end
 
 function onRequestAchievedEvent(api)
     api:debug("guide 1001 achieved")
-    api:drawMultipleHUDGuide("TaskTrace", HUD_NORMAL, 0, {
-        { "TaskTrace", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to hand it in" },
+    api:drawMultipleHUDGuide("ZZ0103", HUD_NORMAL, 6, {
+        { "ZZ0103", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to hand it in" },
     })
 end
 
