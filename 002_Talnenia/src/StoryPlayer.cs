@@ -262,10 +262,10 @@ public class StoryPlayer : MonoBehaviour
             else
             {
                 _instruction = nextInstruction();
-                // Stops only once nothing is waiting, nothing is running and nothing is queued.
-                // Otherwise it keeps polling, because the engine thread may still be adding
-                // events.
-                if (_instruction == null && _running.Count == 0 && engine._events.Count == 0)
+                // Stops only once nothing is waiting, nothing is running, nothing is queued and the
+                // engine thread has ended. Otherwise it keeps polling, because the engine thread may
+                // still be adding events.
+                if (_instruction == null && _running.Count == 0 && engine._events.Count == 0 && (engineThread == null || !engineThread.IsAlive))
                 {
                     stop();
                 }
