@@ -15,7 +15,7 @@ public class GuideAction
         Command,//命令类型等待驱动执行
         Wait,//等待返回体验证
         Invalid,//命令类型无效
-        Normal,//普通步骤
+        Normal = Executed,//普通步骤 (an executed step is the normal one the player is shown)
     }
 
     internal uint mActionId;
