@@ -12,7 +12,7 @@ public class RRegionGateway
     RegionMapMgr mRegionMapMgr;
     MFUIMainCityForm mMFUIMainCityForm;
     RNpcCell mTmp;
-    CellUIMono[] listUIValue;
+    CellUIMono[] listUIValue = new CellUIMono[0];
 
     Dictionary<int, RNpcCell> list = new Dictionary<int, RNpcCell>();
     Dictionary<int, CellUIMono> listUI = new Dictionary<int, CellUIMono>();
