@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Keeps its settings; a destination gives a straight path (no navmesh here) along which the agent's
-    /// object moves at its speed, once a frame, while the agent is enabled.
+    /// object moves at its speed, once a frame, while the agent is enabled; on arrival the path ends.
     /// </summary>
     public partial class NavMeshAgent : Behaviour
     {
@@ -108,6 +108,7 @@ namespace UnityEngine
             if (Vector3.Distance(next, m_Destination) <= Mathf.Max(stoppingDistance, 0.001f))
             {
                 velocity = Vector3.zero;
+                m_HasPath = false;
             }
         }
 
