@@ -142,12 +142,20 @@ namespace CommonUI.Node
 
         /// <summary>
         /// A click on the given node, as if pressed and released over it (begin, end, click), each
-        /// first offered to OutputResponseNode. Returns false when the stage swallowed the click.
+        /// first offered to OutputResponseNode. The press and release first pass the tree's hit test,
+        /// as a touch does, so nodes that watch touches there (PushEvent) see them. Returns false when
+        /// the stage swallowed the click.
         /// </summary>
         public bool DeliverClick(DisplayNode node)
         {
             Point2D p = node.LocalToGlobal(new Point2D(node.Width / 2, node.Height / 2));
             MFTouch touch = new MFTouch(p.x, p.y);
+            TouchEvent press = new TouchEvent();
+            press.GlobalX = p.x;
+            press.GlobalY = p.y;
+            FindTouchTarget(press);
+            press.TouchType = TouchEvent.TouchEnum.TouchUp;
+            FindTouchTarget(press);
             bool taken = false;
             if (!OutputResponseNode(node, TouchType.TOUCH_BEGIN, touch))
             {
