@@ -32,9 +32,9 @@ namespace Servers
         public const ushort MapButtonUpdateNotify = 0x1207;
 
         // Currency items of item.csv (itemStore 0) the money notify counts.
-        public const int ItemGold = 20100001;
-        public const int ItemDiamond = 20100002;
-        public const int ItemBoundDiamond = 20100003;
+        public const int ItemGold = 20100003;
+        public const int ItemDiamond = 20100001;
+        public const int ItemBoundDiamond = 20100002;
 
         // Texts of the language table (language.csv) that the stand-in's refusals name.
         public const int MsgLoginRefused = 90001;
