@@ -1,0 +1,189 @@
+// Stand-in for the game server's spirits (summon, spirit bag, wear, take off, level up); not the real server.
+using System.Collections.Generic;
+
+namespace Servers
+{
+    /// <summary>A spirit of the role: soul.csv id and level.</summary>
+    public partial class Spirit
+    {
+        public int ItemId;
+        public int Level = 1;
+    }
+
+    public partial class Role
+    {
+        /// <summary>The summoner whose slot is lit (soulSummon.csv id); 0 until the spirit panel first asks.</summary>
+        public int SummonerId;
+        /// <summary>The spirit bag by slot.</summary>
+        public SortedDictionary<short, Spirit> SpiritBag = new SortedDictionary<short, Spirit>();
+        /// <summary>Worn spirits by groove (soulGroove.csv id).</summary>
+        public SortedDictionary<int, Spirit> SpiritWorn = new SortedDictionary<int, Spirit>();
+
+        public short FreeSpiritSlot()
+        {
+            short i = 0;
+            while (SpiritBag.ContainsKey(i))
+            {
+                i++;
+            }
+            return i;
+        }
+    }
+
+    public partial class GameSession
+    {
+        public const int TextSpiritWorn = 96080;
+        public const int TextSpiritTakenOff = 96081;
+
+        /// <summary>SpiritSytemResponse: int summoner, the spirit bag (short slot, int id, int level), the worn spirits (int groove, int id, int level).</summary>
+        [Request("SpiritSytemRequest")]
+        private void OnSpiritInfo(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            if (role.SummonerId == 0)
+            {
+                List<Dictionary<string, string>> rows = ClientTables.Rows("soulSummon");
+                role.SummonerId = rows.Count > 1 ? ClientTables.Int(rows[1], "soulSummonId") : 0;
+            }
+            FieldWriter w = new FieldWriter().Int(role.SummonerId).Byte((byte)role.SpiritBag.Count);
+            foreach (KeyValuePair<short, Spirit> s in role.SpiritBag)
+            {
+                w.Short(s.Key).Int(s.Value.ItemId).Int(s.Value.Level);
+            }
+            w.Byte((byte)role.SpiritWorn.Count);
+            foreach (KeyValuePair<int, Spirit> s in role.SpiritWorn)
+            {
+                w.Int(s.Key).Int(s.Value.ItemId).Int(s.Value.Level);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// SummonRequest: int summoner; for the summoner's soulSummonCost a spirit of soul.csv,
+        /// drawn by the weight column soulSummonWeField names, goes to the spirit bag.
+        /// </summary>
+        [Request("SummonRequest")]
+        private void OnSummon(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> summoner = ClientTables.Row("soulSummon", "soulSummonId", r.Int());
+            List<Dictionary<string, string>> souls = ClientTables.Rows("soul");
+            int total = 0;
+            foreach (Dictionary<string, string> s in souls)
+            {
+                total += summoner == null ? 0 : ClientTables.Int(s, summoner["soulSummonWeField"]);
+            }
+            if (total <= 0)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            if (!PayOrRefuse(f, summoner["soulSummonCost"]))
+            {
+                return;
+            }
+            int pick = sForgeRandom.Next(total);
+            Dictionary<string, string> soul = souls[0];
+            foreach (Dictionary<string, string> s in souls)
+            {
+                pick -= ClientTables.Int(s, summoner["soulSummonWeField"]);
+                if (pick < 0)
+                {
+                    soul = s;
+                    break;
+                }
+            }
+            Spirit spirit = new Spirit { ItemId = ClientTables.Int(soul, "soulId"), Level = ClientTables.Int(soul, "soulLv") };
+            short slot = Role.FreeSpiritSlot();
+            Role.SpiritBag[slot] = spirit;
+            Reply(f, 0, new FieldWriter().Int(Role.SummonerId).Short(slot).Int(spirit.ItemId).Int(spirit.Level));
+        }
+
+        /// <summary>EquipSpiritRequest: short bag slot, int groove (-1: a free one); a spirit worn there before goes to that bag slot.</summary>
+        [Request("EquipSpiritRequest")]
+        private void OnEquipSpirit(Frame f, FieldReader r)
+        {
+            short slot = r.Short();
+            int groove = r.Int();
+            Spirit spirit;
+            if (groove < 0)
+            {
+                groove = FreeGroove();
+            }
+            if (!Role.SpiritBag.TryGetValue(slot, out spirit) || ClientTables.Row("soulGroove", "soulGrooveId", groove) == null)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            Spirit old;
+            Role.SpiritBag.Remove(slot);
+            if (Role.SpiritWorn.TryGetValue(groove, out old))
+            {
+                Role.SpiritBag[slot] = old;
+            }
+            Role.SpiritWorn[groove] = spirit;
+            Reply(f, 0, new FieldWriter().Int(groove).Short(slot).Message(TextSpiritWorn));
+        }
+
+        /// <summary>
+        /// The groove a spirit goes to when the client names none (-1): the first groove of
+        /// soulGroove.csv the role has opened (type 1 by level, 2 by VIP level) that is empty, else
+        /// the first opened one.
+        /// </summary>
+        private int FreeGroove()
+        {
+            int first = -1;
+            foreach (Dictionary<string, string> row in ClientTables.Rows("soulGroove"))
+            {
+                int need = ClientTables.Int(row, "soulGrooveLv");
+                int type = ClientTables.Int(row, "soulGrooveOpenType");
+                if ((type == 1 && need > Role.Level) || (type == 2 && need > Role.VipLevel))
+                {
+                    continue;
+                }
+                int id = ClientTables.Int(row, "soulGrooveId");
+                if (!Role.SpiritWorn.ContainsKey(id))
+                {
+                    return id;
+                }
+                first = first < 0 ? id : first;
+            }
+            return first;
+        }
+
+        /// <summary>UnEquipSpiritRequest: int groove; the spirit goes to a free bag slot.</summary>
+        [Request("UnEquipSpiritRequest")]
+        private void OnUnEquipSpirit(Frame f, FieldReader r)
+        {
+            int groove = r.Int();
+            Spirit spirit;
+            if (!Role.SpiritWorn.TryGetValue(groove, out spirit))
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            short slot = Role.FreeSpiritSlot();
+            Role.SpiritWorn.Remove(groove);
+            Role.SpiritBag[slot] = spirit;
+            Reply(f, 0, new FieldWriter().Short(slot).Int(groove).Message(TextSpiritTakenOff));
+        }
+
+        /// <summary>UpgradeSpiritRequest: int groove; the worn spirit goes one level up for its soul.csv upgradeCost.</summary>
+        [Request("UpgradeSpiritRequest")]
+        private void OnUpgradeSpirit(Frame f, FieldReader r)
+        {
+            int groove = r.Int();
+            Spirit spirit;
+            if (!Role.SpiritWorn.TryGetValue(groove, out spirit))
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            if (!PayOrRefuse(f, ClientTables.Row("soul", "soulId", spirit.ItemId)["upgradeCost"]))
+            {
+                return;
+            }
+            spirit.Level++;
+            Reply(f, 0, new FieldWriter().Int(groove).Int(spirit.ItemId).Int(spirit.Level).Message(TextSpiritWorn));
+        }
+    }
+}
