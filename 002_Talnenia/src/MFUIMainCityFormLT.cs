@@ -315,6 +315,7 @@ public class MFUIMainCityFormLT : MFUIMainCityFormData
 			el.seqeun = (byte) openFunList[i].openFunUiPosSeqeun;
 			el.imgname = openFunList[i].openFunIcon;			
 			el.isUpdate = openFunList[i].IsUpdate;
+			el.IsTurnOn = openFunList[i].IsTurnOn;
 			el.isHint = openFunList[i].IsNormalHint;
 			// When IsNew is set, the entry is only marked new if it is also updated and has no
 			// normal hint.
