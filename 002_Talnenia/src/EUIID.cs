@@ -4,16 +4,16 @@
 /// </summary>
 public enum EUIID : uint
 {
-    /// <summary>Activity tab 0: replica list.</summary>
-    MFUIID6502060 = MFUIConstant.UI_ID_ReplicaListPanel,
+    /// <summary>Activity tab 0 and ActivitySystem.OpenActivity: the activity panel.</summary>
+    MFUIID6502060 = MFUIConstant.UI_ID_ActivityPanel,
     /// <summary>Activity tab 1: endless defence.</summary>
     MFUIID6502061 = MFUIConstant.UI_ID_EndlessDefencePanel,
     /// <summary>Activity tab 2: murlocs.</summary>
     MFUIID6502062 = MFUIConstant.UI_ID_MurlocsPanel,
     /// <summary>Activity tab 3: 1v1 PvP.</summary>
     MFUIID6502063 = MFUIConstant.UI_ID_PVP1V1Panel,
-    /// <summary>Activity tab 4: eudemons abyss.</summary>
-    MFUIID6502064 = MFUIConstant.UI_ID_EudemonsAbyssPanel,
+    /// <summary>Activity tab 4: team replica list.</summary>
+    MFUIID6502064 = MFUIConstant.UI_ID_ReplicaListPanel,
     /// <summary>Activity tab 6: honour battle.</summary>
     MFUIID6502059 = MFUIConstant.UI_ID_HonorBattlePanel,
     /// <summary>Murlocs result (MFUIMurlocsResult).</summary>
