@@ -170,9 +170,11 @@ namespace Servers
                     }
                     Task.Delay(5000).ContinueWith(delegate { ended.Close(); });
                 });
+                // Auto battle as the mode's row of levelType.csv allows it.
+                byte auto = (byte)ClientTables.Int(ClientTables.Row("levelType", "levelTypeId", mapType), "levelBattleAuto");
                 for (int i = 0; i < sessions.Count; i++)
                 {
-                    FieldWriter w = new FieldWriter().Byte(0).Byte(mapType).Int(sceneId).Int(0);
+                    FieldWriter w = new FieldWriter().Byte(auto).Byte(mapType).Int(sceneId).Int(0);
                     w.Int(room.Id).String("tcp").String("127.0.0.1").Int(server.Battle.Port).String(players[i].Uuid).String(players[i].Token);
                     sessions[i].Send(GameServer.EnterBattleResponse, 0, w.ToBytes());
                 }
