@@ -372,6 +372,19 @@ namespace Servers
             Reply(f, 0, w);
         }
 
+        /// <summary>A potion used in battle (BattleUseItemRequest, battle item id of items.xml): its bag item is taken.</summary>
+        [Request("BattleUseItemRequest")]
+        private void BattleUseItem(Frame f, FieldReader r)
+        {
+            XElement item = EditorData("items.xml", "item", r.Int());
+            int count = r.Int();
+            int bagItem = item == null ? 0 : (int?)item.Element("Properties")?.Attribute("ServerTemplateID") ?? 0;
+            if (count > 0 && CountOf(Role, bagItem) >= count)
+            {
+                TakeItem(Role, bagItem, count);
+            }
+        }
+
         /// <summary>Takes a level's stamina and attempts for a number of runs.</summary>
         private static void UseLevel(Role role, Dictionary<string, string> level, int runs)
         {
