@@ -181,6 +181,8 @@ public class Assembler : MonoBehaviour
     private static GameObject Build(AssemblerInfo info)
     {
         GameObject root = new GameObject(string.IsNullOrEmpty(info.m_Character) ? "avatar" : info.m_Character);
+        // The character's animations play on the model root.
+        root.AddComponent<Animation>();
         string[] parts = { info.m_HeadElement, info.m_BodyElement, info.m_GemElement, info.m_WeaponR, info.m_WeaponL, info.m_Wing, info.m_WingElement };
         foreach (string part in parts)
         {

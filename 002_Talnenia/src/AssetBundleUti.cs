@@ -246,6 +246,8 @@ public class AssetBundleUti : MonoBehaviour
             if (request.m_Type == typeof(GameObject))
             {
                 GameObject template = new GameObject(request.m_ResName);
+                // A blank model: the units play their animations on it.
+                template.AddComponent<Animation>();
                 template.SetActive(false);
                 DontDestroyOnLoad(template);
                 asset = template;
