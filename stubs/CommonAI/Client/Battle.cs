@@ -155,6 +155,10 @@ namespace CommonAIClient.Client
             {
                 unit.UseInventoryItem(((UnitUseItemAction)action).SlotIndex);
             }
+            else if (action is UnitGuardAction)
+            {
+                unit.IsGuard = ((UnitGuardAction)action).Guard;
+            }
             else if (action is UnitCancelBuffAction)
             {
                 unit.removeBuff(((UnitCancelBuffAction)action).BuffTemplateID, "cancel");

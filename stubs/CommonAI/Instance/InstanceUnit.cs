@@ -72,6 +72,9 @@ namespace CommonAI.Zone.Instance
         private int mMaxMP;
         private float mMoveSpeedAddPct;
         private CommonAI.ZoneServer.CreateUnitInfoR2B mGameServerPlayerInfo;
+        private readonly List<TriggerState> mTriggers = new List<TriggerState>();
+        private InstanceUnit mGuardTarget;
+        private int mActionLeftMS;
 
         public event InstanceUnitHandler OnActivated;
         public event InstanceUnitHandler OnRebirth;
@@ -106,6 +109,8 @@ namespace CommonAI.Zone.Instance
         public float BodyBlockSize { get { return mInfo.BodySize; } }
         public float MoveSpeedSEC { get; private set; }
         public int NoneBlockTimeMS { get; private set; }
+        /// <summary>The unit fights on its own (the engine's guard AI): monsters always, the actor when the player asks.</summary>
+        public bool IsGuard { get; set; }
         public bool IsActive { get; private set; }
         public bool IsDead { get; private set; }
         public virtual bool IsPlayer { get { return false; } }
@@ -154,6 +159,16 @@ namespace CommonAI.Zone.Instance
         {
             IsActive = true;
             mCurrentHP = mMaxHP;
+            foreach (int id in mInfo.TriggerIDs)
+            {
+                UnitTriggerTemplate t = Templates.getUnitTrigger(id);
+                if (t != null)
+                {
+                    TriggerState state = new TriggerState();
+                    state.Data = t;
+                    mTriggers.Add(state);
+                }
+            }
             foreach (InventoryItem it in mInfo.InventoryList)
             {
                 mInventory.Add((InventoryItem)it.Clone());
@@ -321,10 +336,12 @@ namespace CommonAI.Zone.Instance
             }
             mCurrentMP -= state.Data.CostMP;
             state.CoolDownLeftMS = state.Data.CoolDownMS;
+            mActionLeftMS = 0;
             queueEvent(new UnitLaunchSkillEvent(mID, state.Data));
             for (int i = 0; i < state.Data.ActionQueue.Count; i++)
             {
                 state.ActionIndex = i;
+                mActionLeftMS += state.Data.ActionQueue[i].TotalTimeMS;
                 foreach (UnitActionData.KeyFrame kf in state.Data.ActionQueue[i].KeyFrames)
                 {
                     if (kf.Attack != null && target != null && !target.IsDead)
@@ -376,6 +393,18 @@ namespace CommonAI.Zone.Instance
         /// <summary>One hit on this unit: damage from the formula, then the launched buff.</summary>
         public int DoHitAttack(InstanceUnit attacker, AttackSource source)
         {
+            foreach (TriggerState t in attacker.mTriggers)
+            {
+                if (Formula.TryLaunchTrigger(attacker, t.Data, new UnitTriggers.AttackTriggerEvent(this), source))
+                {
+                    Formula.OnTriggerStart(attacker, t, this);
+                }
+            }
+            if (IsGuard && (mGuardTarget == null || mGuardTarget.IsDead))
+            {
+                // A guard hit turns on its attacker.
+                mGuardTarget = attacker;
+            }
             int damage = Formula.OnHit(attacker, source, this);
             if (damage != 0)
             {
@@ -415,8 +444,9 @@ namespace CommonAI.Zone.Instance
         /// </summary>
         public BuffState addBuff(BuffTemplate buff, InstanceUnit sender, bool tryAdd)
         {
-            if (IsDead || buff == null)
+            if (IsDead || buff == null || (buff.MakeStun && NoneBlockTimeMS > 0))
             {
+                // A unit in its none-block time (stoic) takes no stun.
                 return null;
             }
             if (tryAdd && !Formula.TryAddBuff(this, sender, ref buff))
@@ -544,6 +574,49 @@ namespace CommonAI.Zone.Instance
             Formula.OnUpdateTriggerSkill(this, intervalMS);
             DecreaseAllSkillCD(intervalMS);
             NoneBlockTimeMS = Math.Max(0, NoneBlockTimeMS - intervalMS);
+            mActionLeftMS = Math.Max(0, mActionLeftMS - intervalMS);
+            if (IsGuard && !IsStun && mActionLeftMS == 0)
+            {
+                Guard();
+            }
+        }
+
+        /// <summary>
+        /// The guard AI: below half HP it drinks its first item; it keeps its target while that lives,
+        /// else a monster takes the nearest enemy within its guard range and the actor the nearest
+        /// enemy; then it launches its first skill ready (the base skill last) at the target.
+        /// </summary>
+        private void Guard()
+        {
+            if (mCurrentHP * 2 < mMaxHP && mInventory.Count > 0 && UseInventoryItem(0))
+            {
+                return;
+            }
+            if (mGuardTarget == null || mGuardTarget.IsDead || !mParent.AllUnits.Contains(mGuardTarget))
+            {
+                mGuardTarget = null;
+                float best = IsPlayer ? float.MaxValue : mInfo.GuardRange * mInfo.GuardRange;
+                foreach (InstanceUnit u in mParent.AllUnits)
+                {
+                    float d = (u.X - X) * (u.X - X) + (u.Y - Y) * (u.Y - Y);
+                    if (u.Force != Force && !u.IsDead && u.IsActive && d <= best)
+                    {
+                        mGuardTarget = u;
+                        best = d;
+                    }
+                }
+            }
+            if (mGuardTarget == null)
+            {
+                return;
+            }
+            for (int i = mSkills.Count - 1; i >= 0; i--)
+            {
+                if (mSkills[i].CoolDownLeftMS == 0 && LaunchSkill(mSkills[i].ID, mGuardTarget))
+                {
+                    return;
+                }
+            }
         }
 
         /// <summary>Hands a network action to the formula.</summary>
@@ -556,6 +629,8 @@ namespace CommonAI.Zone.Instance
         {
             mParent.queueEvent(evt);
         }
+
+        protected InstanceUnit GuardTarget { get { return mGuardTarget; } }
 
         public CommonAI.ZoneServer.CreateUnitInfoR2B GameServerPlayerInfo
         {
@@ -614,7 +689,9 @@ namespace CommonAI.Zone.Instance
     {
         public InstanceGuard(InstanceZone zone, UnitInfo info, string name, byte force, int level) : base(zone, info, name, force, level)
         {
+            IsGuard = true;
         }
-        public InstanceUnit TracingTarget { get; set; }
+        /// <summary>The unit its guard AI fights (null when none: then it regains HP).</summary>
+        public InstanceUnit TracingTarget { get { return GuardTarget; } }
     }
 }

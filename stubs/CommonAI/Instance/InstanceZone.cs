@@ -28,6 +28,7 @@ namespace CommonAI.Zone.Instance
         private readonly Queue<InstanceUnit> mPendingActive = new Queue<InstanceUnit>();
         private readonly Dictionary<string, object> mEnvironment = new Dictionary<string, object>();
         private int mNextID = 0;
+        private bool mGameOver;
 
         public event InstanceZoneUnitHandler OnUnitAdded;
         public event InstanceZoneUnitHandler OnUnitRemoved;
@@ -37,7 +38,11 @@ namespace CommonAI.Zone.Instance
             mTemplates = templates;
             mListener = listener;
             mRandom = new Random(randomSeed);
+            QuestAdapter = TemplateManager.Factory == null ? null : TemplateManager.Factory.CreateQuestAdapter(this);
         }
+
+        /// <summary>The plug-in's quest adapter of this zone (InstanceZoneFactory.CreateQuestAdapter).</summary>
+        public CommonAI.Zone.Helper.IQuestAdapter QuestAdapter { get; private set; }
 
         public TemplateManager Templates { get { return mTemplates; } }
         public Random RandomN { get { return mRandom; } }
@@ -66,10 +71,22 @@ namespace CommonAI.Zone.Instance
 
         /// <summary>
         /// Adds a unit of the template: the unit gets a copy of the template and its properties are
-        /// bound to it (IUnitProperties.OnInit); it goes live (OnActivated) at the next update.
+        /// bound to it (IUnitProperties.OnInit); it goes live (OnActivated) at the next update. A unit
+        /// a summoner calls up is first asked of the formula (TrySummonUnit), which may refuse it (null)
+        /// or change its template and name.
         /// </summary>
         public InstanceUnit AddUnit(UnitInfo info, string name, byte force, int level, float x, float y, float direction, InstanceUnit summoner)
         {
+            if (summoner != null)
+            {
+                SummonUnit summon = new SummonUnit();
+                summon.UnitTemplateID = info.ID;
+                summon.UnitLevel = level;
+                if (!TemplateManager.Formula.TrySummonUnit(summoner, summon, ref info, ref name))
+                {
+                    return null;
+                }
+            }
             UnitInfo own = (UnitInfo)info.Clone();
             InstanceUnit unit = CreateUnit(own, name, force, level);
             unit.X = x;
@@ -163,6 +180,7 @@ namespace CommonAI.Zone.Instance
             {
                 u.Update(intervalMS);
             }
+            CheckGameOver();
             List<Event> events = new List<Event>(mEvents);
             mEvents.Clear();
             if (mListener != null)
@@ -171,6 +189,46 @@ namespace CommonAI.Zone.Instance
                 {
                     mListener.onEventHandler(e);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The game ends (GameOverEvent, once) when a player is in the zone and every unit of the other
+        /// forces is dead: the players' force wins.
+        /// </summary>
+        private void CheckGameOver()
+        {
+            InstanceUnit player = null;
+            foreach (InstanceUnit u in mUnits)
+            {
+                if (u.IsPlayer)
+                {
+                    player = u;
+                }
+            }
+            if (mGameOver || player == null)
+            {
+                return;
+            }
+            bool enemies = false;
+            foreach (InstanceUnit u in mUnits)
+            {
+                if (u.Force != player.Force)
+                {
+                    if (!u.IsDead)
+                    {
+                        return;
+                    }
+                    enemies = true;
+                }
+            }
+            if (enemies)
+            {
+                mGameOver = true;
+                CommonAI.ZoneClient.GameOverEvent over = new CommonAI.ZoneClient.GameOverEvent();
+                over.WinForce = player.Force;
+                over.Message = string.Empty;
+                queueEvent(over);
             }
         }
 

@@ -306,6 +306,16 @@ namespace CommonAI.Zone
         public abstract partial class BaseTriggerEvent
         {
         }
+
+        /// <summary>The unit's attack hits a target.</summary>
+        public partial class AttackTriggerEvent : BaseTriggerEvent
+        {
+            public readonly CommonAI.Zone.Instance.InstanceUnit Target;
+            public AttackTriggerEvent(CommonAI.Zone.Instance.InstanceUnit target)
+            {
+                Target = target;
+            }
+        }
     }
 
     /// <summary>A summon launched by a skill or event.</summary>
@@ -375,6 +385,8 @@ namespace CommonAI.Zone
         public SkillRef BaseSkillID = new SkillRef();
         public List<SkillRef> Skills = new List<SkillRef>();
         public List<InventoryItem> InventoryList = new List<InventoryItem>();
+        /// <summary>The unit triggers (triggers.xml) it launches when its attacks hit.</summary>
+        public int[] TriggerIDs = new int[0];
         /// <summary>Game attributes as "key=value" entries.</summary>
         public string[] Attributes = new string[0];
         public object Clone()
