@@ -200,11 +200,11 @@ public class MFUIMountsPanel:MFUIFormBase
         {
             // Runs before the enum check, so an undefined id still clears the selection on every
             // tab.
-            btnTab[i].IsSelect = tabId == (uint)btnTab[i].UserData;
+            btnTab[i].IsSelect = tabId == (int)btnTab[i].UserData;
         }
         // Ids outside kMountTable return early. mMountsPanelType and the list panel are then left
         // as they were.
-        if (false == System.Enum.IsDefined(typeof(kMountTable), tabId))
+        if (false == System.Enum.IsDefined(typeof(kMountTable), (int)tabId))
         {
             return;
         }
