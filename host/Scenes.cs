@@ -335,6 +335,12 @@ namespace Host
                     Add(t.gameObject, "TweenScale", "TweenAlpha", "TweenPosition", "UILabel");
                 }
             }
+            // The greyed potion sprite shown when no potion is left (MFUIBattleHUD.OnInitItem).
+            Transform notReply = battle.transform.Find("m_NotReply");
+            if (notReply != null)
+            {
+                Add(notReply.gameObject, "UISprite");
+            }
             // The city's 3D pieces that RegionMapSystem instantiates on entering a region.
             foreach (string region in new string[] { "Region/MainCityScene", "Region/MainCityScene_FingerGestures", "Region/MainCityScene_Plane" })
             {
@@ -497,7 +503,10 @@ namespace Host
         /// <summary>Stage: the battle scene's cameras; the battle scripts add the rest.</summary>
         private static void BuildStage()
         {
-            SceneObject("Main Camera", "Camera").tag = "MainCamera";
+            GameObject camera = SceneObject("Main Camera", "Camera");
+            camera.tag = "MainCamera";
+            // The rig the actor's camera follow (CameraLookMono) moves, with its view settings.
+            camera.transform.parent = SceneObject("CameraRoot", "ActorCamera").transform;
         }
 
         /// <summary>A region (city) scene: the objects RegionMapSystem finds by name.</summary>
