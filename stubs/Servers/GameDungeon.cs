@@ -385,6 +385,15 @@ namespace Servers
             }
         }
 
+        /// <summary>The player leaves the battle (BattleLeaveRequest): back into the city's map (EnterMapResponse).</summary>
+        [Request("BattleLeaveRequest")]
+        private void BattleLeave(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            role.BattleLevel = 0;
+            SendEnterMap(role);
+        }
+
         /// <summary>Takes a level's stamina and attempts for a number of runs.</summary>
         private static void UseLevel(Role role, Dictionary<string, string> level, int runs)
         {
