@@ -335,6 +335,21 @@ namespace Host
                     Add(t.gameObject, "TweenScale", "TweenAlpha", "TweenPosition", "UILabel");
                 }
             }
+            // The damage number's digit sprites (five, the longest number shown) and each digit's width.
+            Transform hurtTip = battle.transform.Find("m_NumberMgr/hurtTip");
+            if (hurtTip != null)
+            {
+                UISlicedSprite[] digits = new UISlicedSprite[5];
+                for (int i = 0; i < digits.Length; i++)
+                {
+                    GameObject digit = new GameObject("m_CommonNumber" + i);
+                    digit.transform.parent = hurtTip;
+                    digits[i] = digit.AddComponent<UISlicedSprite>();
+                }
+                Component tip = Get(hurtTip.gameObject, "HurtTip");
+                Set(tip, "m_CommonNumber", digits);
+                Set(tip, "m_NumberWidth", new int[] { 20, 20, 20, 20, 20, 20, 20, 20, 20, 20 });
+            }
             // The greyed potion sprite shown when no potion is left (MFUIBattleHUD.OnInitItem).
             Transform notReply = battle.transform.Find("m_NotReply");
             if (notReply != null)
@@ -396,7 +411,12 @@ namespace Host
             Wire(Get(debug, "GameDebug"), "mConsole");
             Set(pre, "__GameDebug", debug);
             Set(pre, "__ProjectSystem", Prefab("__ProjectSystem", "ProjectSystem"));
-            Set(pre, "__UIRoot", Prefab("__UIRoot", "UIRoot", "UIRootAdjust"));
+            GameObject uiRoot = Prefab("__UIRoot", "UIRoot", "UIRootAdjust");
+            // NGUI's event camera, which the battle's hint numbers are placed through.
+            GameObject uiCamera = new GameObject("Camera");
+            Add(uiCamera, "Camera", "UICamera");
+            uiCamera.transform.parent = uiRoot.transform;
+            Set(pre, "__UIRoot", uiRoot);
             GameObject mfui = new GameObject("__MFUI");
             mfui.SetActive(false);
             GameObject camera = new GameObject("Camera");
