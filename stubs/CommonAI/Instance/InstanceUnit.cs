@@ -582,9 +582,9 @@ namespace CommonAI.Zone.Instance
         }
 
         /// <summary>
-        /// The guard AI: below half HP it drinks its first item; it keeps its target while that lives,
-        /// else a monster takes the nearest enemy within its guard range and the actor the nearest
-        /// enemy; then it launches its first skill ready (the base skill last) at the target.
+        /// The guard AI: below half HP it drinks its first item; it keeps its target (the last unit
+        /// that hit it) while that lives, else the actor takes the nearest enemy; then it launches its
+        /// first skill ready (the base skill last) at the target.
         /// </summary>
         private void Guard()
         {
@@ -592,14 +592,17 @@ namespace CommonAI.Zone.Instance
             {
                 return;
             }
-            if (mGuardTarget == null || mGuardTarget.IsDead || !mParent.AllUnits.Contains(mGuardTarget))
+            if (mGuardTarget != null && (mGuardTarget.IsDead || !mParent.AllUnits.Contains(mGuardTarget)))
             {
                 mGuardTarget = null;
-                float best = IsPlayer ? float.MaxValue : mInfo.GuardRange * mInfo.GuardRange;
+            }
+            if (mGuardTarget == null && IsPlayer)
+            {
+                float best = float.MaxValue;
                 foreach (InstanceUnit u in mParent.AllUnits)
                 {
                     float d = (u.X - X) * (u.X - X) + (u.Y - Y) * (u.Y - Y);
-                    if (u.Force != Force && !u.IsDead && u.IsActive && d <= best)
+                    if (u.Force != Force && !u.IsDead && u.IsActive && d < best)
                     {
                         mGuardTarget = u;
                         best = d;
