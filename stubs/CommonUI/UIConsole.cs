@@ -91,9 +91,18 @@ namespace CommonUI
             }
         }
 
-        /// <summary>The front-most visible node of that name in all stages (null when none).</summary>
+        /// <summary>
+        /// The front-most visible node of that name in all stages (null when none); "NAME/TYPE" is the
+        /// front-most nameless node of that type inside it (an item icon the code adds to a named slot).
+        /// </summary>
         public static DisplayNode Find(string name)
         {
+            int slash = name.IndexOf('/');
+            if (slash > 0)
+            {
+                DisplayNode parent = Find(name.Substring(0, slash));
+                return parent == null ? null : FindLast(parent, name.Substring(slash + 1));
+            }
             DisplayNode found = null;
             foreach (DisplayStage stage in DisplayStage.Stages)
             {
@@ -120,7 +129,7 @@ namespace CommonUI
                     return n;
                 }
             }
-            return node.Name == name ? node : null;
+            return node.Name == name || (string.IsNullOrEmpty(node.Name) && node.GetType().Name == name) ? node : null;
         }
 
         /// <summary>

@@ -17,11 +17,13 @@ namespace Servers
         public const int MsgCodeUsed = 98027;
         public const int MsgCodeExchanged = 98028;
         public const int MsgAlreadyClaimed = 98029;
-        /// <summary>Liveness points of one daily action (sign-in, online reward, gold exchange, stamina).</summary>
-        public const int ActivePerAction = 10;
+        /// <summary>Liveness points (item 20100009, DailyActivitySystem.ACTIVITY_ID) in a daily task's reward.</summary>
+        public const int ItemActive = 20100009;
 
         /// <summary>The server's reward data the client has no table for: stage or need, item id, count.</summary>
         public static readonly int[,] OnlineStages = { { 0, 20100008, 100 }, { 300, 20100003, 1000 }, { 900, 20600001, 2 } };
+        /// <summary>Daily tasks (type 4 rows of task.csv), each done by one of these jobs today: task id, liveness points.</summary>
+        public static readonly int[,] DailyTasks = { { 4001, 20 }, { 4002, 20 }, { 4003, 20 } };
         public static readonly int[,] LivenessChests = { { 20, 20100008, 50 }, { 40, 20700001, 2 }, { 60, 20100002, 100 } };
         /// <summary>Events: act id, big type (tab), style (kOperStyle), name text; style 1 has one target claimable once, with its reward.</summary>
         public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100002, 100 }, { 2, 2, 2, 98041, 0, 0 } };
@@ -38,7 +40,6 @@ namespace Servers
         public DateTime SignedOn;
         public int OnlineStage;
         public DateTime OnlineSince = DateTime.UtcNow;
-        public int Active;
         public HashSet<int> ChestsClaimed = new HashSet<int>();
         public HashSet<int> EventsClaimed = new HashSet<int>();
         public HashSet<string> CodesUsed = new HashSet<string>();
@@ -51,7 +52,6 @@ namespace Servers
                 Day = DateTime.UtcNow.Date;
                 GoldExchanges = 0;
                 StaminaBuys = 0;
-                Active = 0;
                 ChestsClaimed.Clear();
             }
         }
@@ -124,7 +124,6 @@ namespace Servers
             int gold = ClientTables.Int(next, "moneyLadyBase");
             Role.AddItem(20100003, gold);
             Role.GoldExchanges++;
-            Role.Active += GameServer.ActivePerAction;
             SendMoney();
             Reply(f, 0, GoldExchangeState(new FieldWriter().Int(gold).String(string.Empty)));
         }
@@ -161,7 +160,6 @@ namespace Servers
             }
             Role.Vit += ClientTables.Int(next, "spGetNum");
             Role.StaminaBuys++;
-            Role.Active += GameServer.ActivePerAction;
             SendMoney();
             Send(GameServer.CharacterVitNotify, 0, new FieldWriter().Short((short)Role.Vit).Short((short)Role.MaxVit).ToBytes());
             Reply(f, 0, StaminaState(new FieldWriter().Message(GameServer.MsgStaminaBought)));
@@ -193,7 +191,6 @@ namespace Servers
             Role.AddItem(int.Parse(reward[0]), int.Parse(reward[1]));
             Role.SignTimes = day;
             Role.SignedOn = DateTime.UtcNow.Date;
-            Role.Active += GameServer.ActivePerAction;
             SendMoney();
             SendBagChanges();
             Reply(f, 0, new FieldWriter().Byte((byte)day).Message(GameServer.MsgSigned));
@@ -242,27 +239,54 @@ namespace Servers
             Role.AddItem(GameServer.OnlineStages[Role.OnlineStage, 1], GameServer.OnlineStages[Role.OnlineStage, 2]);
             Role.OnlineStage++;
             Role.OnlineSince = DateTime.UtcNow;
-            Role.Active += GameServer.ActivePerAction;
             SendMoney();
             SendBagChanges();
             Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed));
             SendOnlineLeft();
         }
 
-        /// <summary>Today's liveness points and the chests: need, status (1 locked, 2 claimable, 3 claimed), reward; no daily tasks.</summary>
+        /// <summary>Whether a daily task's job was done today: sign-in, gold exchange, stamina.</summary>
+        private bool DailyDone(int task)
+        {
+            return task == 4001 ? Role.SignedOn == DateTime.UtcNow.Date : task == 4002 ? Role.GoldExchanges > 0 : Role.StaminaBuys > 0;
+        }
+
+        /// <summary>Today's liveness: the points of the daily tasks done.</summary>
+        private int Active()
+        {
+            int active = 0;
+            for (int i = 0; i < GameServer.DailyTasks.GetLength(0); i++)
+            {
+                active += DailyDone(GameServer.DailyTasks[i, 0]) ? GameServer.DailyTasks[i, 1] : 0;
+            }
+            return active;
+        }
+
+        /// <summary>
+        /// Today's liveness, the chests (need, status 1 locked, 2 claimable, 3 claimed, reward) and the
+        /// daily tasks (TaskData: id, stage, status 1 open or 3 done with its points counted, exp, reward).
+        /// </summary>
         [Request("GetDailyActivityInfoRequest")]
         private void GetDailyActivityInfo(Frame f, FieldReader r)
         {
             Role.Today();
+            int active = Active();
             int n = GameServer.LivenessChests.GetLength(0);
-            FieldWriter w = new FieldWriter().Int(Role.Active).Byte((byte)n);
+            FieldWriter w = new FieldWriter().Int(active).Byte((byte)n);
             for (int i = 0; i < n; i++)
             {
                 int need = GameServer.LivenessChests[i, 0];
-                w.Int(need).Byte((byte)(Role.ChestsClaimed.Contains(need) ? 3 : Role.Active >= need ? 2 : 1))
+                w.Int(need).Byte((byte)(Role.ChestsClaimed.Contains(need) ? 3 : active >= need ? 2 : 1))
                     .Byte(1).Int(GameServer.LivenessChests[i, 1]).Int(GameServer.LivenessChests[i, 2]);
             }
-            Reply(f, 0, w.Byte(0));
+            w.Byte((byte)GameServer.DailyTasks.GetLength(0));
+            for (int i = 0; i < GameServer.DailyTasks.GetLength(0); i++)
+            {
+                bool done = DailyDone(GameServer.DailyTasks[i, 0]);
+                w.Int(GameServer.DailyTasks[i, 0]).Int(done ? 1 : 0).Byte((byte)(done ? 3 : 1)).Int(0)
+                    .Int(1).Int(GameServer.ItemActive).Int(GameServer.DailyTasks[i, 1]);
+            }
+            Reply(f, 0, w);
         }
 
         [Request("GetTreasureBoxRequest")]
@@ -276,9 +300,9 @@ namespace Servers
                 {
                     continue;
                 }
-                if (Role.Active < need || !Role.ChestsClaimed.Add(need))
+                if (Active() < need || !Role.ChestsClaimed.Add(need))
                 {
-                    Refuse(f, Role.Active < need ? GameServer.MsgNotReached : GameServer.MsgAlreadyClaimed);
+                    Refuse(f, Active() < need ? GameServer.MsgNotReached : GameServer.MsgAlreadyClaimed);
                     return;
                 }
                 Role.AddItem(GameServer.LivenessChests[i, 1], GameServer.LivenessChests[i, 2]);

@@ -252,7 +252,7 @@ namespace Servers
             foreach (AuctionLot l in shown)
             {
                 w.Long(l.Id);
-                l.Item.Write(w).Int(l.TimeFlag).Byte((byte)(l.Seller == Role ? 1 : 0)).Int(l.Offer).Int(l.Price).Long(l.Bidder != null ? 1 : 0);
+                l.Item.Write(w).Int(l.TimeFlag).Byte((byte)(l.Seller == Role ? 1 : 0)).Int(l.Offer).Int(l.Price).Long(l.Bidder != null ? l.Bidder.RoleId : 0);
             }
             if (shown.Count > 0)
             {
