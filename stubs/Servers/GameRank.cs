@@ -1,0 +1,94 @@
+// Stand-in for the game server's ranking lists and worship: rows of the roles it holds; not the real server.
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        /// <summary>Popularity (the standing list's value), raised by other roles' worship.</summary>
+        public int Popularity;
+        /// <summary>Roles this role worshipped (gameConfig rankingsInteractTimes a day).</summary>
+        public List<long> Worshipped = new List<long>();
+    }
+
+    public partial class GameSession
+    {
+        public const byte RankLevel = 1;
+        public const byte RankBattle = 2;
+        public const byte RankStanding = 3;
+        public const byte RangeServer = 1;
+        public const int MsgCantWorship = 99025;
+        public const int MsgWorshipped = 99026;
+
+        /// <summary>
+        /// A ranking list (kRankType 1 level, 2 battle, 3 standing; the guild lists hold no rows
+        /// here): every role, by popularity on the standing list and by level otherwise; the
+        /// standing list of this server carries the worship times left and the roles worshipped.
+        /// </summary>
+        [Request("RankingList")]
+        private void RankingList(Frame f, FieldReader r)
+        {
+            byte range = r.Byte();
+            byte rankType = r.Byte();
+            Role me = Role;
+            List<Role> roles = rankType <= RankStanding ? Server.Accounts.AllRoles() : new List<Role>();
+            roles.Sort(delegate (Role a, Role b)
+            {
+                int c = rankType == RankStanding ? b.Popularity.CompareTo(a.Popularity) : b.Level.CompareTo(a.Level);
+                return c != 0 ? c : a.RoleId.CompareTo(b.RoleId);
+            });
+            FieldWriter w = new FieldWriter().Byte(range).Byte(rankType).Byte(2).Short((short)roles.Count);
+            short mine = 0;
+            for (int i = 0; i < roles.Count; i++)
+            {
+                Role role = roles[i];
+                if (role == me)
+                {
+                    mine = (short)(i + 1);
+                }
+                // The columns (param2, param3) as the tab's headers name them: level | guild (none
+                // kept), popularity | power (not kept), level.
+                string level = role.Level.ToString();
+                w.Short((short)(i + 1)).Int(0).Long(role.RoleId).String(role.Name)
+                    .String(rankType == RankLevel ? level : string.Empty)
+                    .String(rankType == RankStanding ? role.Popularity.ToString() : rankType == RankBattle ? level : string.Empty)
+                    .String(string.Empty).String(string.Empty);
+            }
+            w.Short(mine).String(System.DateTime.Now.ToString("HH:mm"));
+            if (range == RangeServer && rankType == RankStanding)
+            {
+                int left = System.Math.Max(0, ConfigInt("rankingsInteractTimes") - me.Worshipped.Count);
+                w.Byte((byte)left);
+                if (left > 0)
+                {
+                    w.Byte((byte)me.Worshipped.Count);
+                    foreach (long id in me.Worshipped)
+                    {
+                        w.Long(id);
+                    }
+                }
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// Worships another role once: its popularity rises by one, one of the day's times is used; the
+        /// reply's message (read on success too) says so.
+        /// </summary>
+        [Request("WorshipGod")]
+        private void WorshipGod(Frame f, FieldReader r)
+        {
+            long id = r.Long();
+            Role me = Role;
+            Role target = Server.Accounts.AllRoles().Find(delegate (Role x) { return x.RoleId == id; });
+            if (target == null || target == me || me.Worshipped.Contains(id) || me.Worshipped.Count >= ConfigInt("rankingsInteractTimes"))
+            {
+                Refuse(f, MsgCantWorship);
+                return;
+            }
+            me.Worshipped.Add(id);
+            target.Popularity++;
+            Reply(f, 0, new FieldWriter().Int(target.Popularity).Byte(0).Long(id).Message(MsgWorshipped, target.Name));
+        }
+    }
+}
