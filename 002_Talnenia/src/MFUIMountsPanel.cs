@@ -200,7 +200,7 @@ public class MFUIMountsPanel:MFUIFormBase
         {
             // Runs before the enum check, so an undefined id still clears the selection on every
             // tab.
-            btnTab[i].IsSelect = tabId == (int)btnTab[i].UserData;
+            btnTab[i].IsSelect = tabId == (uint)btnTab[i].UserData;
         }
         // Ids outside kMountTable return early. mMountsPanelType and the list panel are then left
         // as they were.
