@@ -4,7 +4,7 @@
 /// </summary>
 public enum kGuildTab : uint
 {
-    kOverview = 0,
+    kOverview = 1,
     kMembers,
     kActivity,
     kShop,

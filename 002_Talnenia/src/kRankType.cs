@@ -1,9 +1,9 @@
 /// <summary>
 /// Tabs of the ranking list (the tab id of the panel).
 /// </summary>
-public enum kRankType
+public enum kRankType : uint
 {
-    Level = 0,
+    Level = 1,
     Battle,
     Standing,
     GuildLevel,

@@ -4,7 +4,7 @@
 /// </summary>
 public enum kSocialType : uint
 {
-    kMailList = 0,
+    kMailList = 1,
     kFriends,
     kMessages,
     kBlacklist,
