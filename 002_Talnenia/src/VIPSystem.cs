@@ -23,7 +23,7 @@ public class VIPSystem : GameSystemBase, IFeedBack
     {
         VIP = 0,
         RECHARGE = 1,
-        PRIVILEGE = 2,
+        PRIVILEGE = VIP,
     }
 
     private const uint VIP_PANEL_ID = 671350783u;
