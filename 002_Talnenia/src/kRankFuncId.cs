@@ -3,7 +3,7 @@
 /// </summary>
 public enum kRankFuncId
 {
-    kLevelId = 0,
+    kLevelId = 20101,
     kBattleId,
     kStandingId,
     kGuildLvId,
