@@ -21,7 +21,7 @@ public class USpeaker : MonoBehaviour
     private ChatVoice m_Playing;
 
     /// <summary>
-    /// The speaker of the sender's object, made on first use; the sender receives the settings.
+    /// The speaker of the sender's object, made on first use.
     /// </summary>
     public static USpeaker Get(Component sender)
     {
@@ -35,11 +35,18 @@ public class USpeaker : MonoBehaviour
         {
             USpeakerList.Add(speaker);
         }
-        if (speaker.m_Handler != null)
-        {
-            speaker.m_Handler.USpeakInitializeSettings(speaker.m_Settings.ToByte());
-        }
         return speaker;
+    }
+
+    /// <summary>
+    /// Once started, the speaker gives its sender the codec settings.
+    /// </summary>
+    private void Start()
+    {
+        if (m_Handler != null)
+        {
+            m_Handler.USpeakInitializeSettings(m_Settings.ToByte());
+        }
     }
 
     /// <summary>
