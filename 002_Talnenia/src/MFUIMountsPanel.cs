@@ -204,7 +204,7 @@ public class MFUIMountsPanel:MFUIFormBase
         }
         // Ids outside kMountTable return early. mMountsPanelType and the list panel are then left
         // as they were.
-        if (false == System.Enum.IsDefined(typeof(kMountTable), (int)tabId))
+        if (false == System.Enum.IsDefined(typeof(kMountTable), tabId))
         {
             return;
         }
