@@ -134,6 +134,13 @@ namespace CommonUI
             {
                 return "no visible node '" + name + "'";
             }
+            // A named slot without a touch handler of its own passes the touch to the front-most
+            // node in it that has one (an item icon a panel put in the slot), as the finger would.
+            if (!HasTouchHandler(node))
+            {
+                DisplayNode inner = FrontTouchable(node);
+                node = inner ?? node;
+            }
             // A parent that keeps touches from its children (EnableChildren false) takes the touch itself.
             for (DisplayNode n = node.Parent; n != null; n = n.Parent)
             {
@@ -163,6 +170,34 @@ namespace CommonUI
             }
             bool taken = stage != null ? stage.DeliverClick(node) : DeliverDirect(node);
             return taken ? "tapped " + node : "the stage kept the touch from " + node;
+        }
+
+        private static bool HasTouchHandler(DisplayNode node)
+        {
+            return node.OnTouchClick != null || node.OnTouchBegin != null || node.OnTouchEnd != null;
+        }
+
+        /// <summary>The front-most visible node below this one that has a touch handler, or null.</summary>
+        private static DisplayNode FrontTouchable(DisplayNode node)
+        {
+            for (int i = node.NumChildren - 1; i >= 0; i--)
+            {
+                DisplayNode c = node.GetChildAt(i);
+                if (c == null || !c.Visible || c.IsDispose)
+                {
+                    continue;
+                }
+                if (HasTouchHandler(c))
+                {
+                    return c;
+                }
+                DisplayNode inner = FrontTouchable(c);
+                if (inner != null)
+                {
+                    return inner;
+                }
+            }
+            return null;
         }
 
         private static bool DeliverDirect(DisplayNode node)
