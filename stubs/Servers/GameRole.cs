@@ -97,7 +97,7 @@ namespace Servers
             { 20200003, 1 }, { 20200004, 1 }, { 20200005, 1 }, { 20300001, 1 }, { 20400001, 20 },
             { 20500001, 2 }, { 20600001, 5 }, { 20200201, 1 }, { 20400201, 10 }, { 20700001, 10 }, { 20900001, 10 }, { 5, 3 },
         };
-        private static readonly int[] sStartWorn = { 20200001, 20200002 };
+        private static readonly int[] sStartWorn = { 20200001, 20200002, 20200202 };
 
         /// <summary>Gives a new role its starting items once.</summary>
         public void Start()
