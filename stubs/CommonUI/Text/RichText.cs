@@ -172,7 +172,7 @@ namespace CommonUI.Display.Text
     public partial class RichTextLabelData
     {
         public string text;
-        public TextAttribute attribute;
+        public TextAttribute attribute = new TextAttribute();
     }
 
     /// <summary>Holds a rich text of a given width; its content size is estimated from the characters (not drawn).</summary>
