@@ -253,6 +253,7 @@ namespace HerosCommon.Plugins
             // PutF32 while its neighbours use PutS32.
             output.PutF32(IronMaidenNormal);
             output.PutS32(DamageShield);
+            output.PutS32(DamageShield_Pct);
             output.PutS32(DamageShield_HitCount);
             output.PutBool(IsStoic);
             output.PutBool(IsInvincible);
@@ -316,6 +317,7 @@ namespace HerosCommon.Plugins
             AddHP_Hit = input.GetS32();
             IronMaidenNormal = input.GetF32();
             DamageShield = input.GetS32();
+            DamageShield_Pct = input.GetS32();
             DamageShield_HitCount = input.GetS32();
             IsStoic = input.GetBool();
             IsInvincible = input.GetBool();

@@ -82,6 +82,7 @@ namespace Talnenia.Tests.Heros
             HerosBuffProperties b = new HerosBuffProperties();
             b.NormalAttack_Pct = 12;
             b.DamageShield = 300;
+            b.DamageShield_Pct = 40;
             b.IsInvincible = true;
             b.ChangeAmmorType = HerosAmmorType.Vehicle_Machine;
             HerosItemProperties i = new HerosItemProperties();
@@ -102,6 +103,7 @@ namespace Talnenia.Tests.Heros
 
             Assert.Equal(12, rb.NormalAttack_Pct);
             Assert.Equal(300, rb.DamageShield);
+            Assert.Equal(40, rb.DamageShield_Pct);
             Assert.True(rb.IsInvincible);
             Assert.Equal(HerosAmmorType.Vehicle_Machine, rb.ChangeAmmorType);
             Assert.Equal("herb", ri.QuestItemTag);
