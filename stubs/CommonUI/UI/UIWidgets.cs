@@ -180,10 +180,22 @@ namespace CommonUI.UI
         }
     }
 
-    /// <summary>A button that switches between selected and not on each click.</summary>
+    /// <summary>
+    /// A button that switches between selected and not on each touch: it flips as the touch begins,
+    /// so its OnTouchBegin and OnTouchClick handlers see the new state.
+    /// </summary>
     public partial class UIToggleButton : UITextButton
     {
         public bool IsSelect { get; set; }
+
+        public override void TouchBegin(MFTouch touch)
+        {
+            if (!Disable)
+            {
+                IsSelect = !IsSelect;
+            }
+            base.TouchBegin(touch);
+        }
 
         public override void TouchClick(MFTouch touch)
         {
@@ -191,7 +203,6 @@ namespace CommonUI.UI
             {
                 return;
             }
-            IsSelect = !IsSelect;
             base.TouchClick(touch);
         }
 
