@@ -3,12 +3,15 @@ using System.Collections.Generic;
 
 namespace Servers
 {
-    /// <summary>A guild and its members (role id, rank).</summary>
+    /// <summary>A guild: its members (role id → rank: 1 leader, 3 member) and the roles asking to join.</summary>
     public class Guild
     {
         public long Id;
         public string Name = string.Empty;
+        public string Notice = string.Empty;
+        public short Level = 1;
         public Dictionary<long, byte> Members = new Dictionary<long, byte>();
+        public List<long> Applicants = new List<long>();
     }
 
     public partial class Role
@@ -18,9 +21,211 @@ namespace Servers
 
     public partial class GameSession
     {
+        public const byte RankLeader = 1;
+        public const byte RankMember = 3;
+        public const int MsgGuildNameEmpty = 97070;
+        public const int MsgGuildCreated = 97071;
+        public const int MsgGuildNameTaken = 97072;
+        public const int MsgNoGuild = 97073;
+        public const int MsgGuildApplied = 97074;
+        public const int MsgInGuild = 97075;
+
+        private static readonly List<Guild> sGuilds = new List<Guild>();
+        private static long sNextGuildId = 1;
+
         private static bool SameGuild(Role a, Role b)
         {
             return a != null && b != null && a.Guild != null && a.Guild == b.Guild;
+        }
+
+        /// <summary>GuildInfoNotify 10537 / GuildInfoChangeNotify 10535: the role's guild id, rank and donations.</summary>
+        private static void SendGuildInfo(GameSession s, ushort id)
+        {
+            Role role = s.Role;
+            FieldWriter w = new FieldWriter().Long(role.Guild == null ? 0 : role.Guild.Id);
+            if (role.Guild != null)
+            {
+                w.Byte(role.Guild.Members[role.RoleId]).Int(0).Int(0);
+                if (id == 10537)
+                {
+                    w.Byte(0);
+                }
+            }
+            s.Send(id, 0, w.ToBytes());
+        }
+
+        [OnEnterCity]
+        private void SendGuildInfoAtEntry()
+        {
+            SendGuildInfo(this, 10537);
+        }
+
+        /// <summary>GuildNameVerify → 10533: option 0 when the name is free, else a refusal.</summary>
+        [Request("GuildNameVerify")]
+        private void GuildNameVerify(Frame f, FieldReader r)
+        {
+            string name = (r.String() ?? string.Empty).Trim();
+            if (name.Length == 0)
+            {
+                Refuse(f, MsgGuildNameEmpty);
+                return;
+            }
+            if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
+            {
+                Refuse(f, MsgGuildNameTaken, name);
+                return;
+            }
+            Reply(f, 0, null);
+        }
+
+        /// <summary>GuildOverView → 10499: name, level, leader, member count, notice; no log lines.</summary>
+        [Request("GuildOverView")]
+        private void GuildOverView(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            if (g == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            string leader = string.Empty;
+            foreach (KeyValuePair<long, byte> m in g.Members)
+            {
+                Role o = m.Value == RankLeader ? Server.Accounts.RoleById(m.Key) : null;
+                leader = o != null ? o.Name : leader;
+            }
+            Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(0).Short((short)g.Members.Count)
+                .Int(0).Int(0).Int(0).String(g.Notice).String(leader).String(string.Empty).Byte(0)
+                .Int(ClientTables.Int(ClientTables.Row("guildLv", "guildLv", g.Level), "guildDonateNum")));
+        }
+
+        /// <summary>GuildCreate 10504 → 10505: a new guild led by the role, paid by guildLv.csv's level-1 cost.</summary>
+        [Request("GuildCreate")]
+        private void GuildCreate(Frame f, FieldReader r)
+        {
+            string name = (r.String() ?? string.Empty).Trim();
+            string notice = r.String();
+            Role role = Role;
+            if (name.Length == 0)
+            {
+                Refuse(f, MsgGuildNameEmpty);
+                return;
+            }
+            if (role.Guild != null)
+            {
+                Refuse(f, MsgInGuild);
+                return;
+            }
+            if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
+            {
+                Refuse(f, MsgGuildNameTaken, name);
+                return;
+            }
+            string[] cost = (ClientTables.Row("guildLv", "guildLv", 1) ?? new Dictionary<string, string> { { "guildUpgradeCost", string.Empty } })["guildUpgradeCost"].Split(',');
+            if (cost.Length == 2 && !role.Pay(int.Parse(cost[0]), int.Parse(cost[1])))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            Guild guild = new Guild();
+            guild.Id = sNextGuildId++;
+            guild.Name = name;
+            guild.Notice = notice;
+            guild.Members[role.RoleId] = RankLeader;
+            sGuilds.Add(guild);
+            role.Guild = guild;
+            SendMoney();
+            SendGuildInfo(this, 10535);
+            Reply(f, 0, new FieldWriter().Message(MsgGuildCreated, name));
+        }
+
+        /// <summary>GuildList 10496 → 10497: every guild with its level, notice, member count and whether the role asked to join.</summary>
+        [Request("GuildList")]
+        private void GuildList(Frame f, FieldReader r)
+        {
+            FieldWriter w = new FieldWriter().Byte(0).Short((short)sGuilds.Count);
+            foreach (Guild g in sGuilds)
+            {
+                w.Long(g.Id).String(g.Name).Short(g.Level).String(g.Notice).Short((short)g.Members.Count)
+                    .Byte(1).Int(0).Int(0).Byte((byte)(g.Applicants.Contains(Role.RoleId) ? 1 : 0));
+            }
+            Reply(f, 0, w.Int(0));
+        }
+
+        /// <summary>GuildApply 10512 → 10513: the role asks to join (result 2 with the guild id); the leader approves.</summary>
+        [Request("GuildApply")]
+        private void GuildApply(Frame f, FieldReader r)
+        {
+            long id = r.Long();
+            Guild g = sGuilds.Find(x => x.Id == id);
+            Role role = Role;
+            if (g == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            if (role.Guild != null)
+            {
+                Refuse(f, MsgInGuild);
+                return;
+            }
+            if (!g.Applicants.Contains(role.RoleId))
+            {
+                g.Applicants.Add(role.RoleId);
+            }
+            Reply(f, 0, new FieldWriter().Byte(2).Long(g.Id));
+        }
+
+        /// <summary>GuildAppList 0x2906 → 10503: member count and the roles asking to join.</summary>
+        [Request("GuildAppList")]
+        private void GuildAppList(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            List<Role> apps = g == null ? new List<Role>() : RolesOf(g.Applicants);
+            FieldWriter w = new FieldWriter().Short((short)(g == null ? 0 : g.Members.Count)).Short((short)apps.Count);
+            foreach (Role o in apps)
+            {
+                w.Long(o.RoleId).String(o.Name).Short((short)o.Level).Short((short)o.VipLevel).Byte(o.Prof).Int(0);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>GuildApprove 10514 → 10515: the asking role joins as a member and is told its guild.</summary>
+        [Request("GuildApprove")]
+        private void GuildApprove(Frame f, FieldReader r)
+        {
+            long id = r.Long();
+            Guild g = Role.Guild;
+            Role other = Server.Accounts.RoleById(id);
+            if (g == null || other == null || !g.Applicants.Remove(id) || other.Guild != null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            g.Members[id] = RankMember;
+            other.Guild = g;
+            GameSession s = Server.SessionOf(id);
+            if (s != null)
+            {
+                SendGuildInfo(s, 10535);
+            }
+            Reply(f, 0, new FieldWriter().Long(id));
+        }
+
+        /// <summary>GuildMemberList → 10501: each member with rank, class, level and power.</summary>
+        [Request("GuildMemberList")]
+        private void GuildMemberList(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            List<long> ids = g == null ? new List<long>() : new List<long>(g.Members.Keys);
+            List<Role> members = RolesOf(ids);
+            FieldWriter w = new FieldWriter().Short((short)members.Count);
+            foreach (Role o in members)
+            {
+                w.Long(o.RoleId).String(o.Name).Byte(g.Members[o.RoleId]).Byte(o.Prof).Short((short)o.Level)
+                    .Short((short)o.VipLevel).Int(0).Int(0).Long(Server.SessionOf(o.RoleId) != null ? 0 : 1);
+            }
+            Reply(f, 0, w);
         }
     }
 }
