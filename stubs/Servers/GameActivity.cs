@@ -92,5 +92,46 @@ namespace Servers
                 .Int(ClientTables.Rows("everGuard").Count).Int(100).Int(0).Byte(0).Int(0).Int(0).Byte(0).Int(0).Int(0);
             Reply(f, 0, w);
         }
+
+        /// <summary>
+        /// Enters the murlocs (exit 0): one attempt of the mode is used and the level is played as a
+        /// local battle (EnterBattleResponse type 5) on the scene its levelRes names.
+        /// </summary>
+        [Request("MurlocsEnterRequest")]
+        private void MurlocsEnter(Frame f, FieldReader r)
+        {
+            if (r.Byte() != 0)
+            {
+                Reply(f, 0, null);
+                return;
+            }
+            Role role = Role;
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeMurlocs);
+            if (level == null || role.ModeLeft(level) == 0)
+            {
+                Refuse(f, GameServer.MsgNoAttempt);
+                return;
+            }
+            int used;
+            role.ModeUsed.TryGetValue(GameServer.MapTypeMurlocs, out used);
+            role.ModeUsed[GameServer.MapTypeMurlocs] = used + 1;
+            Reply(f, 0, null);
+            role.BattleLevel = ClientTables.Int(level, "levelId");
+            role.BattlePackage = new Random().Next(1, 100000);
+            Send(EnterBattleResponse, 0, EnterBattle(role, level, GameServer.MapTypeMurlocs, BattleScene(level)).ToBytes());
+        }
+
+        /// <summary>The murlocs' result (BattleLevelType 5): on a win the level's levelRewardWin goes to the bag.</summary>
+        private void MurlocsResult(Frame f, Role role, Dictionary<string, string> level, byte result)
+        {
+            List<int[]> items = result == 0 ? Pairs(level["levelRewardWin"]) : new List<int[]>();
+            GiveRewards(role, items);
+            FieldWriter w = new FieldWriter().Byte(result).Byte(GameServer.MapTypeMurlocs).Byte(0).Byte((byte)items.Count);
+            foreach (int[] item in items)
+            {
+                w.Int(item[0]).Int(item[1]);
+            }
+            Reply(f, 0, w);
+        }
     }
 }

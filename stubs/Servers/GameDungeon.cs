@@ -276,17 +276,18 @@ namespace Servers
         /// <summary>
         /// EnterBattleResponse type 1 (normal dungeon): the level, the actor's template (units.xml of the
         /// engine's data, 10100000 + profession) with its ServerData figures, no skills, tasks or pet; the
-        /// healing potion of items.xml with the count the bag holds of it.
+        /// healing potion of items.xml with the count the bag holds of it. The activity modes played
+        /// locally use the same layout with their own map type and scene (mapName).
         /// </summary>
-        private FieldWriter EnterBattle(Role role, Dictionary<string, string> level)
+        private FieldWriter EnterBattle(Role role, Dictionary<string, string> level, byte mapType = 1, int mapName = 0)
         {
             int actor = 10100000 + role.Prof;
             XElement data = EditorData("units.xml", "unit", actor);
             XElement stats = data == null ? null : data.Element("Properties")?.Element("ServerData");
             XElement potion = EditorData("items.xml", "item", 1);
             int potionItem = potion == null ? 0 : (int?)potion.Element("Properties")?.Attribute("ServerTemplateID") ?? 0;
-            FieldWriter w = new FieldWriter().Byte(1).Byte(1);
-            w.Int(ClientTables.Int(level, "levelId")).Int(ClientTables.Int(level, "levelGrade")).Int(role.BattlePackage);
+            FieldWriter w = new FieldWriter().Byte(1).Byte(mapType);
+            w.Int(mapName == 0 ? ClientTables.Int(level, "levelId") : mapName).Int(ClientTables.Int(level, "levelGrade")).Int(role.BattlePackage);
             w.Int(actor).Int(Stat(stats, "HealthPoint")).Int(Stat(stats, "NormalAttack"));
             for (int i = 0; i < 17; i++)
             {
@@ -342,6 +343,11 @@ namespace Servers
                 return;
             }
             role.BattleLevel = 0;
+            if (ClientTables.Int(level, "levelType") == GameServer.MapTypeMurlocs)
+            {
+                MurlocsResult(f, role, level, result);
+                return;
+            }
             int exp = 0;
             List<int[]> items = new List<int[]>();
             byte star = 0;

@@ -30,7 +30,7 @@ namespace Servers
         public const ushort LadderResultResponse = 8565;
         /// <summary>Map type of the ladder (BattleEnum.BattleType.TianTi).</summary>
         public const byte MapTypeLadder = 6;
-        public const int MsgLadderNoAttempt = 101071;
+        public const int MsgNoAttempt = 101071;
 
         /// <summary>Roles waiting for a ladder opponent.</summary>
         public readonly List<GameSession> LadderQueue = new List<GameSession>();
@@ -77,7 +77,7 @@ namespace Servers
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeLadder);
             if (level == null || Role.ModeLeft(level) == 0)
             {
-                Refuse(f, GameServer.MsgLadderNoAttempt);
+                Refuse(f, GameServer.MsgNoAttempt);
                 return;
             }
             if (!queue.Contains(this))
