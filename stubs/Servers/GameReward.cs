@@ -26,7 +26,7 @@ namespace Servers
         public static readonly int[,] DailyTasks = { { 4001, 20 }, { 4002, 20 }, { 4003, 20 } };
         public static readonly int[,] LivenessChests = { { 20, 20100008, 50 }, { 40, 20700001, 2 }, { 60, 20100002, 100 } };
         /// <summary>Events: act id, big type (tab), style (kOperStyle), name text; style 1 has one target claimable once, with its reward.</summary>
-        public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100002, 100 }, { 2, 2, 2, 98041, 0, 0 } };
+        public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100001, 200 }, { 2, 2, 2, 98041, 0, 0 } };
         /// <summary>Gift codes: the code, item id, count.</summary>
         public static readonly string[,] GiftCodes = { { "TALNENIA", "20100002", "200" } };
     }
