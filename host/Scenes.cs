@@ -350,6 +350,19 @@ namespace Host
                 Set(tip, "m_CommonNumber", digits);
                 Set(tip, "m_NumberWidth", new int[] { 20, 20, 20, 20, 20, 20, 20, 20, 20, 20 });
             }
+            // The HP bars (one a unit kind) that BattleNumberManager copies for each unit: a Blood with
+            // its sprites and name label, hung under the number manager.
+            Transform numbers = battle.transform.Find("m_NumberMgr");
+            foreach (string bar in new string[] { "mTeamHp", "mSoldierHp", "mEliteHp", "mOrdinaryHp", "mBossHp" })
+            {
+                Transform t = numbers == null ? null : numbers.Find(bar);
+                Component blood = t == null ? null : Add(t.gameObject, "Blood");
+                if (blood != null)
+                {
+                    WireChildren(blood, 1);
+                    Set(blood, "uiRoot", numbers);
+                }
+            }
             // The greyed potion sprite shown when no potion is left (MFUIBattleHUD.OnInitItem).
             Transform notReply = battle.transform.Find("m_NotReply");
             if (notReply != null)
