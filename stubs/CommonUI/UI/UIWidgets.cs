@@ -180,19 +180,21 @@ namespace CommonUI.UI
         }
     }
 
-    /// <summary>A button that switches between selected and not on each click.</summary>
+    /// <summary>
+    /// A button that switches between selected and not on each press: the switch comes before its
+    /// touch-begin handlers, which read the new state (settings, tabs).
+    /// </summary>
     public partial class UIToggleButton : UITextButton
     {
         public bool IsSelect { get; set; }
 
-        public override void TouchClick(MFTouch touch)
+        public override void TouchBegin(MFTouch touch)
         {
-            if (Disable)
+            if (!Disable)
             {
-                return;
+                IsSelect = !IsSelect;
             }
-            IsSelect = !IsSelect;
-            base.TouchClick(touch);
+            base.TouchBegin(touch);
         }
 
         public override string DumpText()
