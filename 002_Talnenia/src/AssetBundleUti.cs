@@ -7,8 +7,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Loads the client's asset bundles (the component on the __AssetBundleUti prefab). GetAB and
-/// GetABScene queue a load and return true; the loads finish in a later frame (never while
-/// WaitFrame is set) and report through OnFinishLoading / OnSceneFinishLoading; GetObject and
+/// GetABScene queue a load and return true; the loads finish in a later frame (after the
+/// WaitFrame frames) and report through OnFinishLoading / OnSceneFinishLoading; GetObject and
 /// GetObjectScene then hand out the result. A load succeeds when the bundle file exists. The
 /// bundles carry no art here: a GameObject asset is an empty object named after the resource, other
 /// assets come from Resources under the resource name. With the setting ART_PLACEHOLDERS=1
@@ -29,7 +29,7 @@ public class AssetBundleUti : MonoBehaviour
     public static bool ShowParticleSys = true;
     /// <summary>Skinning quality of loaded characters (an option).</summary>
     public static SkinQuality ShowSkinMeshRenderer = SkinQuality.Auto;
-    /// <summary>While above 0 no load finishes (set during a scene change).</summary>
+    /// <summary>Frames that pass before loads finish again (SceneManager.Enter sets 1).</summary>
     public static int WaitFrame = 0;
 
     private class Request
@@ -169,12 +169,14 @@ public class AssetBundleUti : MonoBehaviour
     }
 
     /// <summary>
-    /// Finishes the queued loads unless WaitFrame is set; called each frame by the component.
+    /// Finishes the queued loads once WaitFrame frames have passed; called each frame by the
+    /// component. Each load finishes on its own: a callback that throws leaves the others to finish.
     /// </summary>
     public static void ProcessPending()
     {
         if (WaitFrame > 0)
         {
+            WaitFrame--;
             return;
         }
         List<Request> requests;
@@ -189,13 +191,20 @@ public class AssetBundleUti : MonoBehaviour
         }
         foreach (Request request in requests)
         {
-            if (request.m_Scene)
+            try
             {
-                FinishScene(request);
+                if (request.m_Scene)
+                {
+                    FinishScene(request);
+                }
+                else
+                {
+                    Finish(request);
+                }
             }
-            else
+            catch (Exception e)
             {
-                Finish(request);
+                Debug.LogException(e);
             }
         }
     }
