@@ -181,8 +181,8 @@ namespace CommonUI.UI
     }
 
     /// <summary>
-    /// A button that switches between selected and not on each press: the switch comes before its
-    /// touch-begin handlers, which read the new state (settings, tabs).
+    /// A button that switches between selected and not on each touch: it flips as the touch begins,
+    /// so its OnTouchBegin and OnTouchClick handlers see the new state.
     /// </summary>
     public partial class UIToggleButton : UITextButton
     {
@@ -195,6 +195,15 @@ namespace CommonUI.UI
                 IsSelect = !IsSelect;
             }
             base.TouchBegin(touch);
+        }
+
+        public override void TouchClick(MFTouch touch)
+        {
+            if (Disable)
+            {
+                return;
+            }
+            base.TouchClick(touch);
         }
 
         public override string DumpText()
