@@ -7,6 +7,7 @@ namespace Servers
     public partial class GameServer
     {
         public const ushort EquipChangeNotify = 4873;
+        public const ushort ItemDecompositionResponse = 4929;
 
         // Texts (prompt.csv / language.csv) of the bag's replies.
         public const int MsgItemUsed = 95301;
@@ -303,7 +304,11 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Message(GameServer.MsgDecomposed));
         }
 
-        /// <summary>Decompose all: every identified equipment of the bag whose item.csv itemColor is one of the picked qualities.</summary>
+        /// <summary>
+        /// Decompose all: every identified equipment of the bag whose item.csv itemColor is one of the
+        /// picked qualities. The protocol table pairs no response with it; the client's spinner waits
+        /// for ItemDecompositionResponse.
+        /// </summary>
         [Request("AllDecompositionRequest")]
         private void AllDecomposition(Frame f, FieldReader r)
         {
@@ -322,6 +327,7 @@ namespace Servers
             }
             SendBagChanges();
             SendMoney();
+            Send(GameServer.ItemDecompositionResponse, 0, new FieldWriter().Message(GameServer.MsgDecomposed).ToBytes());
         }
 
         /// <summary>
