@@ -325,7 +325,7 @@ namespace Servers
         }
 
         /// <summary>
-        /// TouchMenu 0x1138 → 0x1139: the player menu for another role (look, chat, mail, team,
+        /// TouchMenu 0x1138 → 0x1139: the player menu for another role (look, spar, chat, mail, team,
         /// friend or not, blacklisted or not, guild), each entry enabled (1).
         /// </summary>
         [Request("TouchMenu")]
@@ -340,7 +340,7 @@ namespace Servers
                 Refuse(f, MsgNoSuchRole, id.ToString());
                 return;
             }
-            List<int> menu = new List<int> { 101, 301, 401, 501 };
+            List<int> menu = new List<int> { 101, 201, 301, 401, 501 };
             menu.Add(role.Friends.Contains(id) ? 602 : 601);
             menu.Add(role.Blacklist.Contains(id) ? 802 : 801);
             menu.Add(701);
