@@ -137,7 +137,10 @@ public class FeedBackSystem : GameSystemBase,IRegionCellHandler
 
     protected override void HandleOnRecvData(Protocol protocol)
     {
-
+        if (protocol is ResourceGuideNotify)
+        {
+            HandleResourceGuide((ResourceGuideNotify)protocol);
+        }
     }
 
     //资源不足时的三种提示类型

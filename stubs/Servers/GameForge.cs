@@ -38,7 +38,7 @@ namespace Servers
 
         /// <summary>
         /// Takes a whole cost when the role has all of it and sends the changed bag and money; else
-        /// takes nothing and refuses the request with the item that is short.
+        /// takes nothing, refuses the request with the item that is short and sends its sources.
         /// </summary>
         public bool PayOrRefuse(Frame f, string cell)
         {
@@ -48,6 +48,7 @@ namespace Servers
                 if (Role.CountOf(c.Key) < c.Value)
                 {
                     Refuse(f, TextNotEnough, "[" + ClientTables.Int(ClientTables.Row("item", "itemId", c.Key), "itemName") + ",1]");
+                    SendMaterialGuide(c.Key);
                     return false;
                 }
             }

@@ -346,7 +346,7 @@ namespace Servers
 
         /// <summary>
         /// What the client waits for after login or creation: enter game, the role's data, its
-        /// money, its bag and equipment (a new role's starting items), then the map to load.
+        /// money, its bag and equipment (a new role's starting items), a download reward, then the map to load.
         /// </summary>
         private void EnterCity(Role role)
         {
@@ -362,6 +362,7 @@ namespace Servers
             SendMoney();
             SendBag();
             SendEquipment();
+            SendResReward();
             SendEnterMap(role);
             SendOpenFunctions();
             RunEnterCity();
