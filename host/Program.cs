@@ -110,7 +110,10 @@ namespace Host
 
         private string Run(string line)
         {
-            line = (line ?? string.Empty).Trim();
+            // A '#' after a space starts a comment, as in README's session.
+            line = line ?? string.Empty;
+            int comment = line.IndexOf(" #", StringComparison.Ordinal);
+            line = (comment >= 0 ? line.Substring(0, comment) : line).Trim();
             if (line.Length == 0 || line.StartsWith("#"))
             {
                 return string.Empty;
