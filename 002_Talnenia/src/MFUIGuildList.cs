@@ -111,6 +111,7 @@ using CommonUI.Editor;
                 // Clones of the hidden template are the only canvases handed to the scroll pan.
                 // The template itself is never shown.
                 UECanvas clonecvs = mGuildCvs.Clone() as UECanvas;
+                clonecvs.Visible = true;
                 mScrGuildList.Add(clonecvs);
             }
         }
