@@ -192,6 +192,11 @@ public class Assembler : MonoBehaviour
             }
             GameObject child = new GameObject(part);
             child.transform.parent = root.transform;
+            if (part == info.m_Wing)
+            {
+                // The wing is a model with its own animation (the character preview plays it).
+                child.AddComponent<Animation>();
+            }
         }
         return root;
     }
