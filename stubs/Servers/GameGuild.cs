@@ -48,7 +48,14 @@ namespace Servers
                 w.Byte(role.Guild.Members[role.RoleId]).Int(0).Int(0);
                 if (id == 10537)
                 {
-                    w.Byte(0);
+                    // The rank names (guildRank.csv's sort → title text), which the member panel shows.
+                    List<Dictionary<string, string>> ranks = ClientTables.Rows("guildRank");
+                    w.Byte((byte)ranks.Count);
+                    foreach (Dictionary<string, string> rank in ranks)
+                    {
+                        Dictionary<string, string> text = ClientTables.Row("language", "id", rank["guildRankTitle"]);
+                        w.Byte((byte)ClientTables.Int(rank, "guildRankSort")).String(text == null ? string.Empty : text["Text"]);
+                    }
                 }
             }
             s.Send(id, 0, w.ToBytes());
@@ -135,7 +142,7 @@ namespace Servers
             sGuilds.Add(guild);
             role.Guild = guild;
             SendMoney();
-            SendGuildInfo(this, 10535);
+            SendGuildInfo(this, 10537);
             Reply(f, 0, new FieldWriter().Message(MsgGuildCreated, name));
         }
 
@@ -207,7 +214,7 @@ namespace Servers
             GameSession s = Server.SessionOf(id);
             if (s != null)
             {
-                SendGuildInfo(s, 10535);
+                SendGuildInfo(s, 10537);
             }
             Reply(f, 0, new FieldWriter().Long(id));
         }

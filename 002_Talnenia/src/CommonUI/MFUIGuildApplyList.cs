@@ -82,6 +82,7 @@ namespace CommonUI
             for (int i = 0; i < pageCount; i++)
             {
                 CommonUI.Editor.UI.UECanvas canvas = mGuildCvs.Clone() as CommonUI.Editor.UI.UECanvas;
+                canvas.Visible = true;
                 mScrApplyList.Add(canvas);
             }
         }
