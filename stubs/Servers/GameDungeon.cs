@@ -394,14 +394,15 @@ namespace Servers
             SendEnterMap(role);
         }
 
-        /// <summary>Takes a level's stamina and attempts for a number of runs.</summary>
-        private static void UseLevel(Role role, Dictionary<string, string> level, int runs)
+        /// <summary>Takes a level's stamina (CharacterVitNotify tells the client) and attempts for a number of runs.</summary>
+        private void UseLevel(Role role, Dictionary<string, string> level, int runs)
         {
             int id = ClientTables.Int(level, "levelId");
             role.Vit = Math.Max(0, role.Vit - ByGrade(level, "levelSpCost") * runs);
             int used;
             role.LevelTries.TryGetValue(id, out used);
             role.LevelTries[id] = used + runs;
+            Send(GameServer.CharacterVitNotify, 0, new FieldWriter().Short((short)role.Vit).Short((short)role.MaxVit).ToBytes());
         }
 
         [Request("BSS_PVE_Request_Sweep")]
