@@ -96,7 +96,7 @@ namespace Servers
             {
                 try
                 {
-                    StartPvp(pair, levelId, sceneId);
+                    StartPvp(pair, sceneId);
                 }
                 catch (Exception e)
                 {
@@ -132,7 +132,7 @@ namespace Servers
         }
 
         /// <summary>Opens an arena room for the pair and sends each its way in.</summary>
-        private void StartPvp(List<GameSession> pair, int levelId, int sceneId)
+        private void StartPvp(List<GameSession> pair, int sceneId)
         {
             foreach (GameSession s in pair)
             {
