@@ -1,4 +1,5 @@
 // Stand-in for the game server's fashion (wear, take off, renew, show to others); not the real server.
+using System;
 using System.Collections.Generic;
 
 namespace Servers
@@ -94,7 +95,7 @@ namespace Servers
             {
                 return;
             }
-            b.Period = hours == 0 ? 0 : b.Period + hours * 3600;
+            b.Period = hours == 0 ? 0 : Math.Max(b.Period, 0) + hours * 3600;
             SendBagChanges();
             Reply(f, 0, new FieldWriter().Message(TextFashionRenewed).Int(b.Period));
         }

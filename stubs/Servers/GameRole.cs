@@ -95,7 +95,7 @@ namespace Servers
         private static readonly int[,] sStartBag =
         {
             { 20200003, 1 }, { 20200004, 1 }, { 20200005, 1 }, { 20300001, 1 }, { 20400001, 20 },
-            { 20500001, 2 }, { 20600001, 5 }, { 20200201, 1 }, { 20400201, 10 }, { 20700001, 10 }, { 20900001, 10 }, { 5, 3 },
+            { 20500001, 2 }, { 20600001, 5 }, { 20200201, 1 }, { 20400201, 10 }, { 20700001, 10 }, { 20900001, 10 }, { 5, 3 }, { 20300201, 1 },
         };
         private static readonly int[] sStartWorn = { 20200001, 20200002, 20200202 };
 
@@ -115,6 +115,11 @@ namespace Servers
             if (unidentified != null)
             {
                 unidentified.Identify = 0;
+            }
+            BagItem expired = Bag.Find(b => b.ItemId == 20300201);
+            if (expired != null)
+            {
+                expired.Period = -1;
             }
             foreach (int id in sStartWorn)
             {
