@@ -1,4 +1,5 @@
-// Stand-in for the game server's mounts (list, call, ride, train); not the real server.
+// Stand-in for the game server's mounts (list, call, ride, train, advance, star break, rebirth, skills); not the real server.
+using System;
 using System.Collections.Generic;
 
 namespace Servers
@@ -10,6 +11,21 @@ namespace Servers
         public byte Star;
         public byte Color = 1;
         public bool Ridden;
+        /// <summary>Tokens put into the next star so far (MountPreBreak/MountBreak costNum).</summary>
+        public short CostNum;
+        /// <summary>Skill levels by skill id.</summary>
+        public Dictionary<int, short> Skills = new Dictionary<int, short>();
+
+        /// <summary>The skill count and (int id, short level) pairs MountInfo and MountReBirthResponse read.</summary>
+        public FieldWriter WriteSkills(FieldWriter w)
+        {
+            w.Byte((byte)Skills.Count);
+            foreach (KeyValuePair<int, short> s in Skills)
+            {
+                w.Int(s.Key).Short(s.Value);
+            }
+            return w;
+        }
     }
 
     public partial class Role
@@ -23,6 +39,11 @@ namespace Servers
         public const int TextMountGot = 96063;
         public const int TextMountRidden = 96064;
         public const int TextMountTrained = 96065;
+        public const int TextMountAdvanced = 96140;
+        public const int TextMountStarUp = 96141;
+        public const int TextMountReborn = 96142;
+        public const int TextMountSkillUp = 96143;
+        public const int TextMountTokensPut = 96144;
 
         /// <summary>MountsListResponse: byte count, then each mount.csv row as MountInfo (the role's state where it has the mount).</summary>
         [Request("MountsListRequest")]
@@ -36,7 +57,8 @@ namespace Servers
                 MountState m;
                 bool have = Role.Mounts.TryGetValue(id, out m);
                 m = m ?? new MountState();
-                w.Int(id).Short(m.Level).Byte(m.Star).Byte(m.Color).Byte((byte)(m.Ridden ? 1 : 0)).Byte((byte)(have ? 1 : 0)).Short(0).Byte(0);
+                w.Int(id).Short(m.Level).Byte(m.Star).Byte(m.Color).Byte((byte)(m.Ridden ? 1 : 0)).Byte((byte)(have ? 1 : 0)).Short(m.CostNum);
+                m.WriteSkills(w);
             }
             Reply(f, 0, w);
         }
@@ -99,6 +121,168 @@ namespace Servers
             }
             m.Level++;
             Reply(f, 0, new FieldWriter().Int(id).Short(m.Level).Message(TextMountTrained, m.Level.ToString()));
+        }
+    
+
+        /// <summary>The role's mount of that id, or the request is refused.</summary>
+        private MountState MountOrRefuse(Frame f, int id)
+        {
+            MountState m;
+            if (!Role.Mounts.TryGetValue(id, out m))
+            {
+                Refuse(f, TextNoSuchItem);
+            }
+            return m;
+        }
+
+        /// <summary>
+        /// MountAdvancedRequest: int mount id; one colour up for the next mountProm row's
+        /// mountPromCost percent of the mount's tokens (mount.csv mountSpall), as the panel counts it.
+        /// </summary>
+        [Request("MountAdvancedRequest")]
+        private void OnMountAdvanced(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            MountState m = MountOrRefuse(f, id);
+            if (m == null)
+            {
+                return;
+            }
+            Dictionary<string, string> prom = ClientTables.Row("mountProm", "mountColor", m.Color + 1);
+            if (prom == null)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            KeyValuePair<int, int> spall = CostOf(ClientTables.Row("mount", "mountId", id)["mountSpall"])[0];
+            if (!PayOrRefuse(f, spall.Key + "," + spall.Value * ClientTables.Int(prom, "mountPromCost") / 100))
+            {
+                return;
+            }
+            m.Color++;
+            Reply(f, 0, new FieldWriter().Int(id).Int(Role.CountOf(spall.Key)).Byte(m.Color).Message(TextMountAdvanced));
+        }
+
+        /// <summary>MountPreBreakRequest: int mount id; the tokens put into its next star so far.</summary>
+        [Request("MountPreBreakRequest")]
+        private void OnMountPreBreak(Frame f, FieldReader r)
+        {
+            MountState m = MountOrRefuse(f, r.Int());
+            if (m != null)
+            {
+                Reply(f, 0, new FieldWriter().Short(m.CostNum));
+            }
+        }
+
+        /// <summary>
+        /// MountBreakRequest: int mount id, short count, (int item id, int number) each; the items
+        /// are put into the next star, which is reached at its mountStarCost (mountStar.csv).
+        /// </summary>
+        [Request("MountBreakRequest")]
+        private void OnMountBreak(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            short n = r.Short();
+            List<string> cost = new List<string>();
+            int put = 0;
+            for (int i = 0; i < n; i++)
+            {
+                int item = r.Int();
+                int number = r.Int();
+                cost.Add(item + "," + number);
+                put += number;
+            }
+            MountState m = MountOrRefuse(f, id);
+            if (m == null)
+            {
+                return;
+            }
+            Dictionary<string, string> next = ClientTables.Row("mountStar", "mountStarNum", m.Star + 1);
+            if (next == null || put == 0)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            if (!PayOrRefuse(f, string.Join(";", cost)))
+            {
+                return;
+            }
+            m.CostNum += (short)put;
+            bool up = m.CostNum >= ClientTables.Int(next, "mountStarCost");
+            if (up)
+            {
+                m.CostNum -= (short)ClientTables.Int(next, "mountStarCost");
+                m.Star++;
+            }
+            Reply(f, 0, new FieldWriter().Byte((byte)(up ? 1 : 0)).Short(m.CostNum).Byte(m.Star).Message(up ? TextMountStarUp : TextMountTokensPut));
+        }
+
+        /// <summary>
+        /// MountReBirthRequest: int mount id, byte type; the mount goes back to level 0, its first
+        /// colour and no star, and its training items (mountDomes.csv) come back: all of them for
+        /// type 2 (paid with gameConfig mountDecomCostDiamond bound diamonds), mountDecomRate percent for type 1.
+        /// </summary>
+        [Request("MountReBirthRequest")]
+        private void OnMountReBirth(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            byte type = r.Byte();
+            MountState m = MountOrRefuse(f, id);
+            if (m == null)
+            {
+                return;
+            }
+            string diamonds = ClientTables.Row("gameConfig", "gameConfigName", "mountDecomCostDiamond")["gameConfigValue"];
+            if (type == 2 && !PayOrRefuse(f, GameServer.ItemBoundDiamond + "," + diamonds))
+            {
+                return;
+            }
+            int rate = type == 2 ? 100 : ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", "mountDecomRate"), "gameConfigValue");
+            for (int lv = 1; lv <= m.Level; lv++)
+            {
+                foreach (KeyValuePair<int, int> c in CostOf(ClientTables.Row("mountDomes", "mountDomesLv", lv)["needItem"]))
+                {
+                    Role.AddItem(c.Key, c.Value * rate / 100);
+                }
+            }
+            m.Level = 0;
+            m.Color = new MountState().Color;
+            m.Star = 0;
+            m.CostNum = 0;
+            m.Skills.Clear();
+            SendBagChanges();
+            SendMoney();
+            FieldWriter w = new FieldWriter().Int(id).Int(m.Level).Byte(m.Color).Byte(m.Star).Short(m.CostNum);
+            Reply(f, 0, m.WriteSkills(w).Message(TextMountReborn));
+        }
+
+        /// <summary>MountSkillUpgradeRequest: int mount id, int skill id; one level up for skill.csv's skillUpgradeCostCoin gold at its level.</summary>
+        [Request("MountSkillUpgradeRequest")]
+        private void OnMountSkillUpgrade(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            int skillId = r.Int();
+            MountState m = MountOrRefuse(f, id);
+            if (m == null)
+            {
+                return;
+            }
+            Dictionary<string, string> mount = ClientTables.Row("mount", "mountId", id);
+            Dictionary<string, string> skill = ClientTables.Row("skill", "skillId", skillId);
+            short level;
+            m.Skills.TryGetValue(skillId, out level);
+            string[] coins = skill == null ? new string[0] : skill["skillUpgradeCostCoin"].Split(',');
+            if (Array.IndexOf(mount["mountSkillList"].Split(','), skillId.ToString()) < 0 || level >= coins.Length)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            if (!PayOrRefuse(f, GameServer.ItemGold + "," + coins[level]))
+            {
+                return;
+            }
+            m.Skills[skillId] = ++level;
+            Reply(f, 0, new FieldWriter().Int(id).Int(skillId).Short(level).Message(TextMountSkillUp, level.ToString()));
         }
     }
 }
