@@ -41,7 +41,7 @@ namespace Servers
         /// A draw (kDivineType 0 coin, 1 ten coins, 2 diamond, 3 ten diamonds): paid at the
         /// gameConfig cost (a coin draw is free while free draws last), then that many rows of the
         /// pool (drawoff.csv type 1 for coins, 2 and 3 for diamonds) picked by their weight, their
-        /// items added to the bag.
+        /// items (the item and its star stones) added to the bag.
         /// </summary>
         [Request(DivineRequest)]
         private void Divine(Frame f, FieldReader r)
@@ -91,8 +91,11 @@ namespace Servers
                         break;
                     }
                 }
-                string[] item = row["drawoffItem"].Split(';')[0].Split(',');
-                role.AddItem(int.Parse(item[0]), int.Parse(item[1]));
+                foreach (string pair in row["drawoffItem"].Split(';'))
+                {
+                    string[] item = pair.Split(',');
+                    role.AddItem(int.Parse(item[0]), int.Parse(item[1]));
+                }
                 w.Int(ClientTables.Int(row, "drawoffId"));
             }
             SendMoney();

@@ -17,8 +17,9 @@ namespace Servers
         public const int MsgNoResReward = 102001;
 
         /// <summary>
-        /// The sources of a material the role lacks, as a list guide (guideType 2): the mall and
-        /// the bag (FeedBackSysType 16, 3), each usable (the panel disables a source flagged 0).
+        /// The sources of a material the role lacks, as a list guide (guideType 2): the bag and the
+        /// mall (FeedBackSysType 3, 16); the mall usable only when it sells the material (autoShop.csv),
+        /// the panel disables a source flagged 0.
         /// </summary>
         public void SendMaterialGuide(int itemId)
         {
@@ -28,8 +29,8 @@ namespace Servers
                 return;
             }
             FieldWriter w = new FieldWriter().Byte(2).Short(0).Byte(0).Byte(2);
-            w.Byte(1).String("mall").Byte(16).Byte(0);
             w.Byte(1).String("bag").Byte(3).Byte(0);
+            w.Byte((byte)(ClientTables.Row("autoShop", "itemId", itemId) != null ? 1 : 0)).String("mall").Byte(16).Byte(0);
             Send(ResourceGuideNotify, 0, w.ToBytes());
         }
 

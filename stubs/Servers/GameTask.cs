@@ -28,6 +28,7 @@ namespace Servers
     {
         public const ushort TaskListResponse = 5633;
         public const ushort TaskUpdateNotify = 5635;
+        public const ushort CharacterExpNotify = 4359;
         public const int MsgUnknownTask = 99020;
         public const int MsgTaskNotDone = 99021;
         public const int MsgNoBountyLeft = 99022;
@@ -137,8 +138,8 @@ namespace Servers
         }
 
         /// <summary>
-        /// Hands in a done task (status 4): status 5; the tasks it leads to (taskPostTask) open and
-        /// reach the client before the answer, which paths on to the next one.
+        /// Hands in a done task (status 4): status 5 and the task's exp (taskRoleExp); the tasks it
+        /// leads to (taskPostTask) open and reach the client before the answer, which paths on to the next one.
         /// </summary>
         [Request("SubmitTask")]
         private void SubmitTask(Frame f, FieldReader r)
@@ -158,6 +159,8 @@ namespace Servers
             }
             t.Status = 5;
             Dictionary<string, string> row = ClientTables.Row("task", "taskId", id);
+            role.Exp += ClientTables.Int(row, "taskRoleExp");
+            Send(CharacterExpNotify, 0, new FieldWriter().Int(role.Exp).ToBytes());
             if (ClientTables.Int(row, "taskType") == TypeBounty)
             {
                 role.BountyLeft--;
