@@ -127,6 +127,7 @@ public class MFUITeamPanel : MFUIFormBase
         }
 
         UECanvas cvs = mTeamCanvas.Clone() as UECanvas;
+        cvs.Visible = true;
         cvs.Y = cvs.Height * m_TeamList.Count;
         (cvs.GetUI("dy_dengji") as UELabel).Text = "LV." + info.roleLV;
         (cvs.GetUI("dy_name") as UELabel).Text = info.roleName;
