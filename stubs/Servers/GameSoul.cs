@@ -1,4 +1,4 @@
-// Stand-in for the game server's spirits (summon, spirit bag, wear, take off, level up); not the real server.
+// Stand-in for the game server's spirits (summon, spirit bag, wear, take off, level up, convert); not the real server.
 using System.Collections.Generic;
 
 namespace Servers
@@ -34,6 +34,8 @@ namespace Servers
     {
         public const int TextSpiritWorn = 96080;
         public const int TextSpiritTakenOff = 96081;
+        public const int TextSpiritUpgraded = 96150;
+        public const int TextSpiritConverted = 96151;
 
         /// <summary>SpiritSytemResponse: int summoner, the spirit bag (short slot, int id, int level), the worn spirits (int groove, int id, int level).</summary>
         [Request("SpiritSytemRequest")]
@@ -183,7 +185,66 @@ namespace Servers
                 return;
             }
             spirit.Level++;
-            Reply(f, 0, new FieldWriter().Int(groove).Int(spirit.ItemId).Int(spirit.Level).Message(TextSpiritWorn));
+            Reply(f, 0, new FieldWriter().Int(groove).Int(spirit.ItemId).Int(spirit.Level).Message(TextSpiritUpgraded, spirit.Level.ToString()));
+        }
+    
+
+        /// <summary>Takes the spirit at a bag slot and gives its soul.csv soulDecom items.</summary>
+        private void ConvertSpirit(short slot)
+        {
+            foreach (KeyValuePair<int, int> c in CostOf(ClientTables.Row("soul", "soulId", Role.SpiritBag[slot].ItemId)["soulDecom"]))
+            {
+                Role.AddItem(c.Key, c.Value);
+            }
+            Role.SpiritBag.Remove(slot);
+        }
+
+        /// <summary>ConvertRequest: short bag slot; the spirit there becomes its soulDecom items.</summary>
+        [Request("ConvertRequest")]
+        private void OnConvertSpirit(Frame f, FieldReader r)
+        {
+            short slot = r.Short();
+            if (!Role.SpiritBag.ContainsKey(slot))
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            ConvertSpirit(slot);
+            SendBagChanges();
+            SendMoney();
+            Reply(f, 0, new FieldWriter().Short(slot).Message(TextSpiritConverted));
+        }
+
+        /// <summary>
+        /// OneKeyConvertRequest: byte isExchange, byte count, the qualities (item.csv itemColor)
+        /// chosen; every spirit of the bag of those qualities is converted, its slots answered.
+        /// </summary>
+        [Request("OneKeyConvertRequest")]
+        private void OnOneKeyConvert(Frame f, FieldReader r)
+        {
+            r.Byte();
+            List<int> qualities = new List<int>();
+            for (int n = r.Byte(); n > 0; n--)
+            {
+                qualities.Add(r.Byte());
+            }
+            List<short> slots = new List<short>();
+            foreach (KeyValuePair<short, Spirit> s in Role.SpiritBag)
+            {
+                if (qualities.Contains(ClientTables.Int(ClientTables.Row("item", "itemId", s.Value.ItemId), "itemColor")))
+                {
+                    slots.Add(s.Key);
+                }
+            }
+            FieldWriter w = new FieldWriter().Byte((byte)slots.Count);
+            foreach (short slot in slots)
+            {
+                ConvertSpirit(slot);
+                w.Short(slot);
+            }
+            SendBagChanges();
+            SendMoney();
+            Reply(f, 0, w.Message(TextSpiritConverted));
         }
     }
 }
