@@ -306,8 +306,9 @@ namespace Servers
 
         /// <summary>
         /// Decompose all: every identified equipment of the bag whose item.csv itemColor is one of the
-        /// picked qualities. The protocol table pairs no response with it; the client's spinner waits
-        /// for ItemDecompositionResponse.
+        /// picked qualities; with none, a refusal and the guide to where equipment comes from (the
+        /// draw). The protocol table pairs no response with it; the client's spinner waits for
+        /// ItemDecompositionResponse.
         /// </summary>
         [Request("AllDecompositionRequest")]
         private void AllDecomposition(Frame f, FieldReader r)
@@ -318,12 +319,20 @@ namespace Servers
             {
                 colors.Add(r.Byte());
             }
+            int decomposed = 0;
             foreach (BagItem b in Role.Bag.ToArray())
             {
                 if (b.Type == 2 && b.Identify != 0 && colors.Contains(ClientTables.Int(ClientTables.Row("item", "itemId", b.ItemId), "itemColor")))
                 {
                     Decompose(b);
+                    decomposed++;
                 }
+            }
+            if (decomposed == 0)
+            {
+                Send(GameServer.ItemDecompositionResponse, 1, new FieldWriter().Message(TextNoEquipmentToDecompose).ToBytes());
+                SendDrawGuide();
+                return;
             }
             SendBagChanges();
             SendMoney();

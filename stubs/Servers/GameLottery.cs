@@ -1,0 +1,81 @@
+// Stand-in for the game server's equipment draw (its info, one draw) and the guide that leads to it; not the real server.
+using System;
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        /// <summary>When the next free equipment draw is due.</summary>
+        public DateTime FreeDrawAt = DateTime.MinValue;
+    }
+
+    public partial class GameSession
+    {
+        public const int TextNoEquipmentToDecompose = 96160;
+
+        /// <summary>
+        /// The source of equipment as a list guide (guideType 2): one usable entry, the equipment
+        /// draw (FeedBackSysType 10, which EquipExtractionSystem takes).
+        /// </summary>
+        public void SendDrawGuide()
+        {
+            FieldWriter w = new FieldWriter().Byte(2).Short(0).Byte(0).Byte(1);
+            w.Byte(1).String("extract").Byte(10).Byte(0);
+            Send(ResourceGuideNotify, 0, w.ToBytes());
+        }
+
+        /// <summary>Seconds to the next free draw (0: free now).</summary>
+        private int FreeDrawIn()
+        {
+            return Math.Max(0, (int)Math.Ceiling((Role.FreeDrawAt - DateTime.UtcNow).TotalSeconds));
+        }
+
+        private static int DrawConfig(string name)
+        {
+            return ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", name), "gameConfigValue");
+        }
+
+        /// <summary>EquipExtractionInfoResponse: coins got, level range (the role's level), seconds to the free draw, price, no coin entries.</summary>
+        [Request("EquipExtractionInfoRequest")]
+        private void OnDrawInfo(Frame f, FieldReader r)
+        {
+            Reply(f, 0, new FieldWriter().Int(0).Int(Role.Level).Int(Role.Level).Int(FreeDrawIn()).Int(DrawConfig("equipExtractCost")).Byte(0));
+        }
+
+        /// <summary>
+        /// EquipExtractionCoinRequest: one equip.csv row of the role's class goes to the bag; free
+        /// once per gameConfig equipExtractFreeTime seconds, else for equipExtractCost diamonds.
+        /// Answered with the item as GoodProp (equipment), the next free time, the price and no coins.
+        /// </summary>
+        [Request("EquipExtractionCoinRequest")]
+        private void OnDraw(Frame f, FieldReader r)
+        {
+            List<Dictionary<string, string>> equips = ClientTables.Rows("equip").FindAll(e => ClientTables.Int(e, "equipProf") == 0 || ClientTables.Int(e, "equipProf") == Role.Prof);
+            int price = DrawConfig("equipExtractCost");
+            bool free = FreeDrawIn() == 0;
+            if (equips.Count == 0 || (!free && Role.CountOf(GameServer.ItemDiamond) < price))
+            {
+                Reply(f, 1, new FieldWriter().Short(0).Byte(0));
+                return;
+            }
+            if (free)
+            {
+                Role.FreeDrawAt = DateTime.UtcNow.AddSeconds(DrawConfig("equipExtractFreeTime"));
+            }
+            else
+            {
+                Role.Pay(GameServer.ItemDiamond, price);
+            }
+            int id = ClientTables.Int(equips[sForgeRandom.Next(equips.Count)], "equipId");
+            Dictionary<string, string> item = ClientTables.Row("item", "itemId", id);
+            Role.AddItem(id, 1);
+            SendBagChanges();
+            SendMoney();
+            FieldWriter w = new FieldWriter().Byte(0).Int(id).String(item["itemName"]).Byte(1).Byte(0).String(item["itemDesc"]).Int(ClientTables.Int(item, "itemPrice"))
+                .String(item["itemIcon"]).Short(1).Byte(0).Byte(0).Byte((byte)ClientTables.Int(item, "itemColor")).Byte(0);
+            w.Int(Role.Level).Byte(Role.Prof).Int(0).String(string.Empty).String(string.Empty).Byte((byte)ClientTables.Int(item, "itemBind")).Byte(1).Byte(0).Byte(0).Int(0);
+            Reply(f, 0, w.Int(FreeDrawIn()).Int(price).Byte(0));
+        }
+    }
+}
