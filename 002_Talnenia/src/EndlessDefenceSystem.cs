@@ -66,6 +66,12 @@ public class EndlessDefenceSystem : GameSystemBase
             case (ushort)ProtoMessage.EndlessDefenceGetAllReward_response:
                 this.DispatchProtocol(protocol);
                 break;
+
+            // A card turned and the turns left used up: the flop panel listens for them here.
+            case 9493:
+            case 9497:
+                this.DispatchProtocol(protocol);
+                break;
             case (ushort)ProtoMessage.EnterEndlessDefence_Response:
                 this.DispatchProtocol(protocol);
                 break;

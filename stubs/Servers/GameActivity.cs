@@ -9,6 +9,12 @@ namespace Servers
         /// <summary>Attempts used today and attempts bought, by level type (levelType.csv).</summary>
         public Dictionary<int, int> ModeUsed = new Dictionary<int, int>();
         public Dictionary<int, int> ModeBought = new Dictionary<int, int>();
+        /// <summary>Endless defence: waves sent in the current run, the camp's HP (percent) the client last reported.</summary>
+        public int EndlessWave;
+        public int EndlessCampHp = 100;
+        /// <summary>The flop of the last endless defence result: cards not yet turned ({itemId, count}) and turns left.</summary>
+        public List<int[]> FlopCards = new List<int[]>();
+        public int FlopTurns;
 
         /// <summary>Attempts left today of a level (its levelDailyLimit plus those bought, less those used).</summary>
         public int ModeLeft(Dictionary<string, string> level)
@@ -84,12 +90,141 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Byte(1).Byte(1).Byte((byte)Role.ModeLeft(level)));
         }
 
+        /// <summary>The endless defence's waves: everGuard.csv rows of the level, one a wave, by grade.</summary>
+        private static List<Dictionary<string, string>> EndlessWaves(Dictionary<string, string> level)
+        {
+            List<Dictionary<string, string>> waves = ClientTables.Rows("everGuard").FindAll(g => g["everGuardLevelId"] == level["levelId"]);
+            waves.Sort((a, b) => ClientTables.Int(a, "everGuardLevelGrade").CompareTo(ClientTables.Int(b, "everGuardLevelGrade")));
+            return waves;
+        }
+
+        /// <summary>
+        /// Attempts left, the last run's waves of the level's waves and the camp's HP, no buff; the
+        /// challenge is open while attempts are left (the refresh is priced in diamonds, none set).
+        /// </summary>
         [Request("GetEndlessDefenceInfoRequest")]
         private void EndlessInfo(Frame f, FieldReader r)
         {
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
-            FieldWriter w = new FieldWriter().Byte(1).Int(Role.ModeLeft(level)).Int(0).Int(0)
-                .Int(ClientTables.Rows("everGuard").Count).Int(100).Int(0).Byte(0).Int(0).Int(0).Byte(0).Int(0).Int(0);
+            int left = Role.ModeLeft(level);
+            FieldWriter w = new FieldWriter().Byte(1).Int(left).Int(0).Int(Role.EndlessWave)
+                .Int(EndlessWaves(level).Count).Int(Role.EndlessCampHp).Int(0).Byte(0).Int(GameServer.ItemDiamond).Int(0)
+                .Byte((byte)(left > 0 ? 1 : 0)).Int(0).Int(0);
+            Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// Enters the endless defence (exit 0): one attempt is used, a new run starts and the level is
+        /// played as a local battle (EnterBattleResponse type 4) with the actor's and camp's HP
+        /// (percent), the run's buff (none) and the actor's deaths.
+        /// </summary>
+        [Request("EnterEndlessDefenceRequest")]
+        private void EnterEndless(Frame f, FieldReader r)
+        {
+            if (r.Byte() != 0)
+            {
+                Reply(f, 0, null);
+                return;
+            }
+            Role role = Role;
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
+            if (level == null || role.ModeLeft(level) == 0)
+            {
+                Refuse(f, GameServer.MsgNoAttempt);
+                return;
+            }
+            int used;
+            role.ModeUsed.TryGetValue(GameServer.MapTypeEndless, out used);
+            role.ModeUsed[GameServer.MapTypeEndless] = used + 1;
+            role.EndlessWave = 0;
+            role.EndlessCampHp = 100;
+            Reply(f, 0, null);
+            role.BattleLevel = ClientTables.Int(level, "levelId");
+            role.BattlePackage = new Random().Next(1, 100000);
+            FieldWriter w = EnterBattle(role, level, GameServer.MapTypeEndless);
+            w.Int(100).Int(role.EndlessCampHp).Int(0).Int(0);
+            Send(EnterBattleResponse, 0, w.ToBytes());
+        }
+
+        /// <summary>
+        /// The client asks for the next wave (at the start and when a wave is cleared), telling the
+        /// actor's and the camp's HP: the next everGuard row's grade, or the end when all were sent.
+        /// </summary>
+        [Request("EndlessDefenceRoundRequest")]
+        private void EndlessRound(Frame f, FieldReader r)
+        {
+            r.Int();
+            r.Int();
+            int campHp = r.Int();
+            Role role = Role;
+            Dictionary<string, string> level = ClientTables.Row("level", "levelId", role.BattleLevel);
+            if (level == null || ClientTables.Int(level, "levelType") != GameServer.MapTypeEndless)
+            {
+                Refuse(f, MsgLevelLocked);
+                return;
+            }
+            role.EndlessCampHp = campHp;
+            List<Dictionary<string, string>> waves = EndlessWaves(level);
+            if (role.EndlessWave >= waves.Count)
+            {
+                Reply(f, 0, new FieldWriter().Byte(0));
+                return;
+            }
+            role.EndlessWave++;
+            Reply(f, 0, new FieldWriter().Byte(1).Byte((byte)role.EndlessWave)
+                .Int(ClientTables.Int(waves[role.EndlessWave - 1], "everGuardLevelGrade")).Byte(0));
+        }
+
+        /// <summary>
+        /// The endless defence's result (BattleLevelType 4): the waves cleared and the flop, the cards
+        /// of the level's levelRewardCard with the turns vip.csv's vipLevelCardNum gives.
+        /// </summary>
+        private void EndlessResult(Frame f, Role role, Dictionary<string, string> level, byte result)
+        {
+            int waves = result == 0 ? role.EndlessWave : Math.Max(0, role.EndlessWave - 1);
+            role.EndlessWave = waves;
+            role.FlopCards = Pairs(level["levelRewardCard"]);
+            role.FlopTurns = Math.Min(role.FlopCards.Count, ClientTables.Int(ClientTables.Row("vip", "vipLv", role.VipLevel), "vipLevelCardNum"));
+            FieldWriter w = new FieldWriter().Byte(result).Byte(GameServer.MapTypeEndless).Int(waves).Byte((byte)role.FlopCards.Count);
+            foreach (int[] card in role.FlopCards)
+            {
+                w.Int(card[0]).Int(card[1]);
+            }
+            w.Int(0).Byte((byte)role.FlopTurns).Byte(0);
+            Reply(f, 0, w);
+        }
+
+        /// <summary>A card turned (BRS_PVE_Request_Card): the next card not yet turned goes to the bag.</summary>
+        [Request("BRS_PVE_Request_Card")]
+        private void FlopCard(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            if (role.FlopTurns == 0 || role.FlopCards.Count == 0)
+            {
+                Refuse(f, GameServer.MsgNoAttempt);
+                return;
+            }
+            int[] card = role.FlopCards[0];
+            role.FlopCards.RemoveAt(0);
+            role.FlopTurns--;
+            GiveRewards(role, new List<int[]> { card });
+            Reply(f, 0, new FieldWriter().Int(card[0]).Int(card[1]).Int(0));
+        }
+
+        /// <summary>The turns left are used at once (SurplusCardRequest): their cards go to the bag.</summary>
+        [Request("SurplusCardRequest")]
+        private void FlopRest(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            List<int[]> cards = role.FlopCards.GetRange(0, Math.Min(role.FlopTurns, role.FlopCards.Count));
+            role.FlopCards.RemoveRange(0, cards.Count);
+            role.FlopTurns = 0;
+            GiveRewards(role, cards);
+            FieldWriter w = new FieldWriter().Byte((byte)cards.Count);
+            foreach (int[] card in cards)
+            {
+                w.Int(card[0]).Int(card[1]);
+            }
             Reply(f, 0, w);
         }
 

@@ -348,6 +348,11 @@ namespace Servers
                 MurlocsResult(f, role, level, result);
                 return;
             }
+            if (ClientTables.Int(level, "levelType") == GameServer.MapTypeEndless)
+            {
+                EndlessResult(f, role, level, result);
+                return;
+            }
             int exp = 0;
             List<int[]> items = new List<int[]>();
             byte star = 0;

@@ -224,6 +224,13 @@ namespace CommonAI.Zone.Instance
             IsDead = true;
             Formula.OnUnitDead(this, killer);
             queueEvent(new UnitDeadEvent(mID, killer == null ? 0 : killer.ID));
+            if (!IsPlayer)
+            {
+                // A unit other than a player leaves the layers it is shown on (its body is taken away).
+                CommonAI.ZoneClient.RemoveObjectEvent leave = new CommonAI.ZoneClient.RemoveObjectEvent();
+                leave.object_id = mID;
+                queueEvent(leave);
+            }
             if (OnDead != null)
             {
                 OnDead(this, killer);

@@ -206,7 +206,7 @@ namespace CommonAI.Zone.Instance
                     player = u;
                 }
             }
-            if (mGameOver || player == null)
+            if (mGameOver || player == null || !EndsWhenCleared)
             {
                 return;
             }
@@ -231,6 +231,9 @@ namespace CommonAI.Zone.Instance
                 queueEvent(over);
             }
         }
+
+        /// <summary>Whether the zone ends by itself when the other forces are all dead.</summary>
+        protected virtual bool EndsWhenCleared { get { return true; } }
 
         public void SetEnvironmentVar(string key, object value)
         {

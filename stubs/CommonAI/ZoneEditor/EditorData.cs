@@ -23,6 +23,12 @@ namespace CommonAI.Zone.ZoneEditor
         public List<RegionData> Regions = new List<RegionData>();
         public List<UnitData> Units = new List<UnitData>();
         public List<EventTrigger> Events = new List<EventTrigger>();
+        /// <summary>
+        /// Stands in for the scene's end event: true, the zone ends when the other forces' units are
+        /// all dead; false, something else ends it (the endless defence's waves end when the game
+        /// server says so).
+        /// </summary>
+        public bool EndsWhenCleared = true;
         public override string ToString()
         {
             return Name + "(" + ID + ")";
@@ -117,6 +123,8 @@ namespace CommonAI.Zone.ZoneEditor
         }
 
         public SceneData Data { get { return mData; } }
+
+        protected override bool EndsWhenCleared { get { return mData.EndsWhenCleared; } }
 
         /// <summary>Adds the units placed in the scene.</summary>
         public void Start()
