@@ -215,12 +215,12 @@ namespace Talnenia.Tests.Heros
         {
             InstanceUnit a = Hero(null);
             InstanceUnit wolf = HerosBattle.Add(mZone, HerosBattle.Unit(2001, null), 1);
-            wolf.ReduceHP(1000, a);
+            wolf.ReduceHP(500, a);
 
             mZone.Update(1000);
 
-            // HealthRecoveryPct 10 of 2000.
-            Assert.Equal(1200, wolf.CurrentHP);
+            // HealthRecoveryPct 10 of 1000 (monster.csv's 2000 at the training level's 50%).
+            Assert.Equal(600, wolf.CurrentHP);
         }
     }
 }

@@ -40,9 +40,9 @@ namespace Talnenia.Tests.Heros
             InstanceUnit wolf0 = HerosBattle.Add(training, HerosBattle.Unit(2001, null), 1);
             InstanceUnit wolf1 = HerosBattle.Add(den, HerosBattle.Unit(2001, null), 1);
 
-            // monster.csv: hp 2000, atk 300; level.csv row 2 grade 1: hp 200%, atk 150%.
-            Assert.Equal(2000, wolf0.MaxHP);
-            Assert.Equal(300, HerosBattle.Virtual(wolf0).GetAttackValue());
+            // monster.csv: hp 2000, atk 300; level.csv row 1 grade 0: hp 50%, atk 50%; row 2 grade 1: hp 200%, atk 150%.
+            Assert.Equal(1000, wolf0.MaxHP);
+            Assert.Equal(150, HerosBattle.Virtual(wolf0).GetAttackValue());
             Assert.Equal(4000, wolf1.MaxHP);
             Assert.Equal(450, HerosBattle.Virtual(wolf1).GetAttackValue());
         }
