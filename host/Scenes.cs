@@ -460,7 +460,7 @@ namespace Host
                 WireChildren(audio, 1);
             }
             Set(start, "GoAudioMgr", audioGo);
-            foreach (string name in new string[] { "zimu", "zimu_1", "ef_zimu", "SS", "EffectConfig" })
+            foreach (string name in new string[] { "zimu", "zimu_1", "ef_zimu", "EffectConfig" })
             {
                 SceneObject(name);
             }
@@ -472,6 +472,7 @@ namespace Host
                 new string[] { "CamCG", "Camera", "LoginCamAnim", "AnimItem" },
                 new string[] { "LoginScene_FingerGestures", "LoginFGSwitch" },
                 new string[] { "ZS", "AnimItem" },
+                new string[] { "SS", "AnimItem" },
                 new string[] { "dalu_1", "AnimItem" },
                 new string[] { "dalu_z", "AnimItem" },
                 new string[] { "diqiu", "AnimItem" },
