@@ -10,6 +10,12 @@ namespace Servers
         public string Name = string.Empty;
         public string Notice = string.Empty;
         public short Level = 1;
+        /// <summary>The contributions given to it (guildDonate.csv reward of guild contribution).</summary>
+        public int Donate;
+        /// <summary>Its join settings: needs approval, minimum level, minimum power.</summary>
+        public byte NeedAudit = 1;
+        public short NeedLv;
+        public int NeedBattle;
         public Dictionary<long, byte> Members = new Dictionary<long, byte>();
         public List<long> Applicants = new List<long>();
     }
@@ -45,7 +51,7 @@ namespace Servers
             FieldWriter w = new FieldWriter().Long(role.Guild == null ? 0 : role.Guild.Id);
             if (role.Guild != null)
             {
-                w.Byte(role.Guild.Members[role.RoleId]).Int(0).Int(0);
+                w.Byte(role.Guild.Members[role.RoleId]).Int(role.CountOf(ItemGuildContribution)).Int(role.GuildAllDonate);
                 if (id == 10537)
                 {
                     // The rank names (guildRank.csv's sort → title text), which the member panel shows.
@@ -102,8 +108,8 @@ namespace Servers
                 leader = o != null ? o.Name : leader;
             }
             Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(0).Short((short)g.Members.Count)
-                .Int(0).Int(0).Int(0).String(g.Notice).String(leader).String(string.Empty).Byte(0)
-                .Int(ClientTables.Int(ClientTables.Row("guildLv", "guildLv", g.Level), "guildDonateNum")));
+                .Int(g.Donate).Int(0).Int(0).String(g.Notice).String(leader).String(string.Empty).Byte(0)
+                .Int(DonateLeft(Role)));
         }
 
         /// <summary>GuildCreate 10504 → 10505: a new guild led by the role, paid by guildLv.csv's level-1 cost.</summary>
@@ -230,7 +236,7 @@ namespace Servers
             foreach (Role o in members)
             {
                 w.Long(o.RoleId).String(o.Name).Byte(g.Members[o.RoleId]).Byte(o.Prof).Short((short)o.Level)
-                    .Short((short)o.VipLevel).Int(0).Int(0).Long(Server.SessionOf(o.RoleId) != null ? 0 : 1);
+                    .Short((short)o.VipLevel).Int(0).Int(o.GuildAllDonate).Long(Server.SessionOf(o.RoleId) != null ? 0 : 1);
             }
             Reply(f, 0, w);
         }

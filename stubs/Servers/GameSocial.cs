@@ -344,6 +344,10 @@ namespace Servers
             menu.Add(role.Friends.Contains(id) ? 602 : 601);
             menu.Add(role.Blacklist.Contains(id) ? 802 : 801);
             menu.Add(701);
+            if (MayAppoint(role, other))
+            {
+                menu.Add(203);
+            }
             FieldWriter w = new FieldWriter().Long(other.RoleId).String(other.Name).Byte(from).Byte((byte)menu.Count);
             foreach (int m in menu)
             {

@@ -36,5 +36,24 @@ namespace Talnenia.Tests.Jobs
             mClient.Push(10505, 0, MailTests.WriteMessage);
             Assert.Equal(1, created);
         }
+
+        [Fact]
+        public void AContributionSendsTypeAndCountAndItsReplyAsksForTheOverview()
+        {
+            GuildSystem guild = JobClient.Sys<GuildSystem>();
+            int told = 0;
+            GuildSystem.OnGuildAddContribute listener = r => told++;
+            guild.OnRecvGuildAddContribute += listener;
+
+            guild.ReqAddGuildContribute(3, 2);
+            FieldStream sent = mClient.Sent(10576);
+            Assert.Equal(3, sent.readByte());
+            Assert.Equal(2, sent.readInt());
+
+            mClient.Push(10577, 0, s => { MailTests.WriteMessage(s); s.writeInt(1); });
+            guild.OnRecvGuildAddContribute -= listener;
+            Assert.Equal(1, told);
+            mClient.Sent(10498);
+        }
     }
 }

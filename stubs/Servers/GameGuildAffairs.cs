@@ -1,0 +1,272 @@
+// Stand-in for the game server's guild affairs (contribute, settings, rename, appoint, guild shop); not the real server.
+using System.Collections.Generic;
+
+namespace Servers
+{
+    public partial class Role
+    {
+        /// <summary>All guild contribution the role ever got (the client's "highest"); contributions given today.</summary>
+        public int GuildAllDonate;
+        public int GuildDonateTimes;
+    }
+
+    public partial class GameSession
+    {
+        /// <summary>Guild contribution (GuildDonateItem.GUILDBADGE), the currency of the guild shop.</summary>
+        public const int ItemGuildContribution = 20100093;
+        public const int MsgContributed = 102110;
+        public const int MsgNoContributionLeft = 102111;
+        public const int MsgGuildSettingSaved = 102112;
+        public const int MsgGuildRenamed = 102113;
+        public const int MsgAppointed = 102114;
+        public const int MsgRankMayNot = 102116;
+
+        /// <summary>Contributions left today: guildLv.csv guildDonateNum of the guild's level less those given.</summary>
+        private static int DonateLeft(Role role)
+        {
+            int num = role.Guild == null ? 0 : ClientTables.Int(ClientTables.Row("guildLv", "guildLv", role.Guild.Level), "guildDonateNum");
+            return System.Math.Max(0, num - role.GuildDonateTimes);
+        }
+
+        /// <summary>Whether the role's rank (guildRank.csv) has the right of that column (guildManageInfo, guildManageMember...).</summary>
+        private static bool RankMay(Role role, string column)
+        {
+            return role.Guild != null
+                && ClientTables.Int(ClientTables.Row("guildRank", "guildRankId", role.Guild.Members[role.RoleId]), column) == 1;
+        }
+
+        /// <summary>The player menu's appoint entry (203): for a guild mate of lower rank when the role manages members.</summary>
+        private static bool MayAppoint(Role role, Role other)
+        {
+            return SameGuild(role, other) && RankMay(role, "guildManageMember")
+                && role.Guild.Members[other.RoleId] > role.Guild.Members[role.RoleId];
+        }
+
+        /// <summary>
+        /// GuildAddContribute 10576 → 10577: pays guildDonate.csv's cost of the type, count times, and gives its
+        /// reward and income; the message and the contributions left.
+        /// </summary>
+        [Request("GuildAddContribute")]
+        private void GuildAddContribute(Frame f, FieldReader r)
+        {
+            byte type = r.Byte();
+            int count = r.Int();
+            Role role = Role;
+            Dictionary<string, string> row = ClientTables.Rows("guildDonate").Find(x => ClientTables.Int(x, "guildDonateType") == type);
+            if (role.Guild == null || row == null || count <= 0)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            if (count > DonateLeft(role))
+            {
+                Refuse(f, MsgNoContributionLeft);
+                return;
+            }
+            List<KeyValuePair<int, int>> cost = Role.Pairs(row["guildDonateCost"]);
+            if (cost.Exists(c => role.CountOf(c.Key) < c.Value * count))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+            {
+                role.Pay(c.Key, c.Value * count);
+            }
+            List<KeyValuePair<int, int>> gain = Role.Pairs(row["guildDonateReward"]);
+            gain.AddRange(Role.Pairs(row["guildDonateIncome"]));
+            foreach (KeyValuePair<int, int> g in gain)
+            {
+                role.AddItem(g.Key, g.Value * count);
+                if (g.Key == ItemGuildContribution)
+                {
+                    role.GuildAllDonate += g.Value * count;
+                    role.Guild.Donate += g.Value * count;
+                }
+            }
+            role.GuildDonateTimes += count;
+            SendMoney();
+            SendBagChanges();
+            SendGuildInfo(this, 10535);
+            Reply(f, 0, new FieldWriter().Message(MsgContributed, count.ToString()).Int(DonateLeft(role)));
+        }
+
+        /// <summary>GuildSettingInfo 10582 → 10583: the guild's join settings.</summary>
+        [Request("GuildSettingInfo")]
+        private void GuildSettingInfo(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            if (g == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            Reply(f, 0, new FieldWriter().Byte(g.NeedAudit).Short(g.NeedLv).Int(g.NeedBattle));
+        }
+
+        /// <summary>GuildSetting 10552 → 10553: keeps the join settings (a rank with guildManageInfo).</summary>
+        [Request("GuildSetting")]
+        private void GuildSetting(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            if (!RankMay(Role, "guildManageInfo"))
+            {
+                Refuse(f, g == null ? MsgNoGuild : MsgRankMayNot);
+                return;
+            }
+            g.NeedAudit = r.Byte();
+            g.NeedLv = r.Short();
+            g.NeedBattle = (int)r.Long();
+            Reply(f, 0, new FieldWriter().Message(MsgGuildSettingSaved));
+        }
+
+        /// <summary>GuildNameChange 10548 → 10549: a free name, paid by gameConfig guildRenameCost.</summary>
+        [Request("GuildNameChange")]
+        private void GuildNameChange(Frame f, FieldReader r)
+        {
+            string name = (r.String() ?? string.Empty).Trim();
+            Role role = Role;
+            if (!RankMay(role, "guildManageInfo"))
+            {
+                Refuse(f, role.Guild == null ? MsgNoGuild : MsgRankMayNot);
+                return;
+            }
+            if (name.Length == 0)
+            {
+                Refuse(f, MsgGuildNameEmpty);
+                return;
+            }
+            if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
+            {
+                Refuse(f, MsgGuildNameTaken, name);
+                return;
+            }
+            List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildRenameCost")["gameConfigValue"]);
+            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+            {
+                role.Pay(c.Key, c.Value);
+            }
+            role.Guild.Name = name;
+            SendMoney();
+            Reply(f, 0, new FieldWriter().Message(MsgGuildRenamed, name));
+        }
+
+        /// <summary>GuildAppoint 10564 → 10565: gives a lower-ranked member another rank below the role's; the member is told.</summary>
+        [Request("GuildAppoint")]
+        private void GuildAppoint(Frame f, FieldReader r)
+        {
+            long id = r.Long();
+            byte rank = r.Byte();
+            Role role = Role;
+            Role other = Server.Accounts.RoleById(id);
+            Dictionary<string, string> row = ClientTables.Row("guildRank", "guildRankId", rank);
+            if (other == null || row == null || !SameGuild(role, other))
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            if (!MayAppoint(role, other) || rank <= role.Guild.Members[role.RoleId])
+            {
+                Refuse(f, MsgRankMayNot);
+                return;
+            }
+            role.Guild.Members[id] = rank;
+            GameSession s = Server.SessionOf(id);
+            if (s != null)
+            {
+                SendGuildInfo(s, 10535);
+            }
+            Dictionary<string, string> title = ClientTables.Row("language", "id", row["guildRankTitle"]);
+            Reply(f, 0, new FieldWriter().Message(MsgAppointed, other.Name, title == null ? string.Empty : title["Text"]));
+        }
+
+        /// <summary>A guild shop cell (GuildItemData): the autoShop.csv goods priced in guild contribution.</summary>
+        private void WriteGuildGoods(FieldWriter w, Dictionary<string, string> goods)
+        {
+            int itemId = ClientTables.Int(goods, "itemId");
+            Dictionary<string, string> item = ClientTables.Row("item", "itemId", itemId);
+            w.Int(ClientTables.Int(goods, "autoShopId")).String(item == null ? string.Empty : item["itemIcon"]).Int(itemId)
+                .Short((short)ClientTables.Int(goods, "itemNum"));
+            WriteGuildLimit(w, goods);
+            w.Int(ItemGuildContribution).Int(ClientTables.Int(goods, "itemDiamondPrice")).Byte(1);
+        }
+
+        /// <summary>Limit type 1 with the count left since the restock (autoShop.csv limitNum), or 0 when unlimited.</summary>
+        private void WriteGuildLimit(FieldWriter w, Dictionary<string, string> goods)
+        {
+            int remain = Remain(0, goods);
+            if (remain < 0)
+            {
+                w.Byte(0);
+            }
+            else
+            {
+                w.Byte(1).Int(remain);
+            }
+        }
+
+        /// <summary>GuildShop 10584 → 10585: the goods, the seconds to the restock and the role's feats.</summary>
+        [Request("GuildShop")]
+        private void GuildShop(Frame f, FieldReader r)
+        {
+            if (Role.Guild == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            List<Dictionary<string, string>> goods = ClientTables.Rows("autoShop");
+            FieldWriter w = new FieldWriter().Short((short)goods.Count);
+            foreach (Dictionary<string, string> g in goods)
+            {
+                WriteGuildGoods(w, g);
+            }
+            Reply(f, 0, w.Int(NextRestock()).Int(Role.CountOf(20100092)));
+        }
+
+        /// <summary>GuildShopBuy 10592 → 10593: pays the goods in guild contribution and adds them to the bag.</summary>
+        [Request("GuildShopBuy")]
+        private void GuildShopBuy(Frame f, FieldReader r)
+        {
+            int productId = r.Int();
+            short count = r.Short();
+            Role role = Role;
+            Dictionary<string, string> goods = ClientTables.Row("autoShop", "autoShopId", productId);
+            if (role.Guild == null || goods == null || count <= 0)
+            {
+                Refuse(f, GameServer.MsgUnknownGoods);
+                return;
+            }
+            int remain = Remain(0, goods);
+            if (remain >= 0 && remain < count)
+            {
+                Refuse(f, GameServer.MsgSoldOut);
+                return;
+            }
+            if (role.FreeSlot() < 0)
+            {
+                Refuse(f, GameServer.MsgNoRoom);
+                return;
+            }
+            if (!role.Pay(ItemGuildContribution, ClientTables.Int(goods, "itemDiamondPrice") * count))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            role.AddItem(ClientTables.Int(goods, "itemId"), ClientTables.Int(goods, "itemNum") * count);
+            int bought;
+            role.Bought.TryGetValue("0/" + productId, out bought);
+            role.Bought["0/" + productId] = bought + count;
+            SendMoney();
+            SendBagChanges();
+            SendGuildInfo(this, 10535);
+            FieldWriter w = new FieldWriter().Message(GameServer.MsgBought).Int(productId);
+            WriteGuildLimit(w, goods);
+            Reply(f, 0, w);
+        }
+    }
+}
