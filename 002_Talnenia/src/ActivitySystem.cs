@@ -121,7 +121,7 @@ public class ActivitySystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        // Tab 5 and any tab above 7 open nothing, yet the method still returns true.
+        // Any tab above 7 opens nothing, yet the method still returns true.
         switch (data.TabId)
         {
             case 0:
@@ -138,6 +138,9 @@ public class ActivitySystem : GameSystemBase
                 break;
             case 4:
                 MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502064);
+                break;
+            case 5:
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_EudemonsAbyssPanel);
                 break;
             case 6:
                 MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502059);

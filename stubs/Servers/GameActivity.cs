@@ -83,11 +83,61 @@ namespace Servers
                 .Int(0).Byte(0).Byte(0));
         }
 
+        /// <summary>The abyss is open with its start button (state 0) and the attempts left.</summary>
         [Request("EudemonsAbyssRequest")]
         private void AbyssInfo(Frame f, FieldReader r)
         {
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeAbyss);
-            Reply(f, 0, new FieldWriter().Byte(1).Byte(1).Byte((byte)Role.ModeLeft(level)));
+            Reply(f, 0, new FieldWriter().Byte(1).Byte(0).Byte((byte)Role.ModeLeft(level)));
+        }
+
+        /// <summary>
+        /// Enters the abyss (step 0): one attempt is used and its level is played as a local battle
+        /// (EnterBattleResponse type 10) from its first stage (region start1) at the level's grade,
+        /// the actor at full HP, one stage.
+        /// </summary>
+        [Request("EudemonsAbyssEnterRequest")]
+        private void AbyssEnter(Frame f, FieldReader r)
+        {
+            if (r.Byte() != 0)
+            {
+                Reply(f, 0, null);
+                return;
+            }
+            Role role = Role;
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeAbyss);
+            if (level == null || role.ModeLeft(level) == 0)
+            {
+                Refuse(f, GameServer.MsgNoAttempt);
+                return;
+            }
+            int used;
+            role.ModeUsed.TryGetValue(GameServer.MapTypeAbyss, out used);
+            role.ModeUsed[GameServer.MapTypeAbyss] = used + 1;
+            Reply(f, 0, null);
+            role.BattleLevel = ClientTables.Int(level, "levelId");
+            role.BattlePackage = new Random().Next(1, 100000);
+            FieldWriter w = EnterBattle(role, level, GameServer.MapTypeAbyss);
+            w.Int(1).Int(ClientTables.Int(level, "levelGrade")).Int(100).Int(1);
+            Send(EnterBattleResponse, 0, w.ToBytes());
+        }
+
+        /// <summary>
+        /// The abyss's result (BattleLevelType 10): the stage played, a star and the level's
+        /// levelRewardWin when won (given to the bag); no difficulty or drop rewards.
+        /// </summary>
+        private void AbyssResult(Frame f, Role role, Dictionary<string, string> level, byte result)
+        {
+            List<int[]> items = result == 0 ? Pairs(level["levelRewardWin"]) : new List<int[]>();
+            GiveRewards(role, items);
+            FieldWriter w = new FieldWriter().Byte(result).Byte(GameServer.MapTypeAbyss)
+                .Byte(1).Int(ClientTables.Int(level, "levelId")).Byte((byte)(result == 0 ? 1 : 0)).Byte((byte)items.Count);
+            foreach (int[] item in items)
+            {
+                w.Int(item[0]).Int(item[1]);
+            }
+            w.Byte(0).Byte(0);
+            Reply(f, 0, w);
         }
 
         /// <summary>The endless defence's waves: everGuard.csv rows of the level, one a wave, by grade.</summary>

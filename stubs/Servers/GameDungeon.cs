@@ -353,6 +353,11 @@ namespace Servers
                 EndlessResult(f, role, level, result);
                 return;
             }
+            if (ClientTables.Int(level, "levelType") == GameServer.MapTypeAbyss)
+            {
+                AbyssResult(f, role, level, result);
+                return;
+            }
             int exp = 0;
             List<int[]> items = new List<int[]>();
             byte star = 0;
