@@ -6,7 +6,7 @@ public class OpenFunCsv : OpenFunCsvRaw
     public enum OpenFunTarget
     {
         None = 0,
-        ReplicaTeam = 1,
+        ReplicaTeam = 40121004,
     }
 
     /// <summary>

@@ -319,7 +319,7 @@ namespace Servers
             UnitInfo info = (UnitInfo)Zone.Templates.getUnit(BattlePlayers.TemplateOf(p.Prof)).Clone();
             HerosUnitProperties prop = new HerosUnitProperties();
             prop.ServerData.HealthPoint = info.HealthPoint;
-            prop.ServerData.NormalAttack = BattlePlayers.Attack(p.Level);
+            prop.ServerData.NormalAttack = p.Attack != 0 ? p.Attack : BattlePlayers.Attack(p.Level);
             prop.ServerData.NormalDefense = BattlePlayers.Defense(p.Level);
             info.Properties = prop;
             ZoneRegion start = Zone.GetEditStartRegion(p.Force);
@@ -339,9 +339,9 @@ namespace Servers
                 }
                 p.Connection = null;
                 Console.WriteLine("battle: room " + Id + ": " + p.Name + " left");
-                if (!mIsOver && p.Unit != null && !p.Unit.IsDead)
+                if (!mIsOver && p.Unit != null && !p.Unit.IsDead && mPlayers.TrueForAll(delegate (BattlePlayer o) { return o.Force != p.Force || o.Connection == null; }))
                 {
-                    // A player who leaves gives the battle up.
+                    // A side whose last player leaves gives the battle up.
                     EndWith(OtherForce(p.Force));
                 }
             }
@@ -452,6 +452,13 @@ namespace Servers
                 if (o.Force != force)
                 {
                     return o.Force;
+                }
+            }
+            foreach (InstanceUnit u in Zone.AllUnits)
+            {
+                if (u.Force != 0 && u.Force != force)
+                {
+                    return u.Force;
                 }
             }
             return force;

@@ -18,7 +18,15 @@ namespace Servers
             int bought;
             ModeUsed.TryGetValue(type, out used);
             ModeBought.TryGetValue(type, out bought);
-            return Math.Max(0, ClientTables.Int(level, "levelDailyLimit") + bought - used);
+            return Math.Max(0, DailyLimit(level) + bought - used);
+        }
+
+        /// <summary>A level's attempts a day: levelDailyLimit's first field (the team dungeon's adds its reset price).</summary>
+        public static int DailyLimit(Dictionary<string, string> level)
+        {
+            string cell;
+            int v;
+            return level != null && level.TryGetValue("levelDailyLimit", out cell) && int.TryParse(cell.Split(',')[0], out v) ? v : 0;
         }
     }
 
@@ -48,7 +56,7 @@ namespace Servers
             {
                 Dictionary<string, string> level = ClientTables.Row("level", "levelId", act["actLevelList"].Split(',')[0]);
                 w.Int(ClientTables.Int(act, "actLevelId")).Byte(1).Int(Role.ModeLeft(level))
-                    .Int(ClientTables.Int(level, "levelDailyLimit")).Int(0).Byte(0).Byte(0);
+                    .Int(Role.DailyLimit(level)).Int(0).Byte(0).Byte(0);
             }
             Reply(f, 0, w);
         }

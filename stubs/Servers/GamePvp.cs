@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace Servers
 {
@@ -142,10 +143,11 @@ namespace Servers
         }
 
         /// <summary>
-        /// Opens a room on the battle-server stand-in for these roles (forces 1, 2, ... in order) and
-        /// sends each the network battle entry (EnterBattleResponse with the room's token).
+        /// Opens a room on the battle-server stand-in for these roles (forces 1, 2, ... in order, or all
+        /// on one force against the scene's monsters) and sends each the network battle entry
+        /// (EnterBattleResponse with the room's token).
         /// </summary>
-        public static void StartNetBattle(GameServer server, List<GameSession> sessions, byte mapType, int sceneId, Action<GameServer, BattleRoom, byte> over)
+        public static void StartNetBattle(GameServer server, List<GameSession> sessions, byte mapType, int sceneId, Action<GameServer, BattleRoom, byte> over, byte oneForce = 0)
         {
             lock (server.StateLock)
             {
@@ -159,7 +161,13 @@ namespace Servers
                     p.Name = role.Name;
                     p.Prof = role.Prof;
                     p.Level = role.Level;
-                    p.Force = force++;
+                    p.Force = oneForce != 0 ? oneForce : force++;
+                    if (oneForce != 0)
+                    {
+                        // Against monsters a role fights with its unit's strength, as in a local battle.
+                        XElement unit = EditorData("units.xml", "unit", BattlePlayers.TemplateOf(role.Prof));
+                        p.Attack = Stat(unit == null ? null : unit.Element("Properties")?.Element("ServerData"), "NormalAttack");
+                    }
                     players.Add(p);
                 }
                 BattleRoom room = server.Battle.CreateRoom(sceneId, players, delegate (BattleRoom ended, byte winForce)

@@ -161,7 +161,7 @@ namespace Talnenia.Net
     /// </summary>
     public enum PBLEVELTYPE
     {
-        PBLEVELTYPE_MARRIAGE = 6,
+        PBLEVELTYPE_MARRIAGE = 3,
         PBLEVELTYPE_LEAGUE = 11,
     }
 
