@@ -64,7 +64,7 @@ namespace Servers
         }
 
         /// <summary>
-        /// Challenges a team dungeon: the role's team (or the role alone) is called in; each member
+        /// Challenges a team dungeon: the leader's team (or a role in none, alone) is called in; each member
         /// gets the enter prompt (EnterPromptResponse with the level) and enters with EnterReplicaRequest.
         /// </summary>
         [Request("ChallengeRequest")]
@@ -82,16 +82,17 @@ namespace Servers
                 Refuse(f, GameServer.MsgNoAttempt);
                 return;
             }
+            if (Role.Team != null && Role.Team.Members[0] != Role.RoleId)
+            {
+                Refuse(f, GameServer.MsgTeamNotLeader);
+                return;
+            }
             ReplicaEntry entry = new ReplicaEntry();
             entry.Level = level;
-            foreach (long member in Role.Team == null ? new List<long> { Role.RoleId } : Role.Team.Members)
+            entry.Sessions = Role.Team == null ? new List<GameSession> { this } : mServer.TeamSessions(Role.Team);
+            foreach (GameSession s in entry.Sessions)
             {
-                GameSession s = member == Role.RoleId ? this : mServer.SessionOf(member);
-                if (s != null)
-                {
-                    entry.Sessions.Add(s);
-                    s.Role.Replica = entry;
-                }
+                s.Role.Replica = entry;
             }
             Reply(f, 0, null);
             foreach (GameSession s in entry.Sessions)

@@ -83,6 +83,65 @@ namespace Talnenia.Tests.Jobs
         }
 
         [Fact]
+        public void ATeamAgainstMonstersFightsOnWhenOneMemberLeaves()
+        {
+            BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            BattleServer server = new BattleServer(0);
+            server.Start();
+            try
+            {
+                int winner = -1;
+                List<BattlePlayer> players = new List<BattlePlayer>();
+                for (int i = 1; i <= 2; i++)
+                {
+                    BattlePlayer p = new BattlePlayer();
+                    p.RoleId = i;
+                    p.Force = Servers.GameServer.ReplicaTeamForce;
+                    players.Add(p);
+                }
+                // The wolf den: the team's force 2 against the scene's wolf (force 1).
+                BattleRoom room = server.CreateRoom(2, players, delegate (BattleRoom r, byte force) { winner = force; });
+                List<BattleClient> clients = new List<BattleClient>();
+                foreach (BattlePlayer p in players)
+                {
+                    PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
+                    will.PlayerUUID = p.Uuid;
+                    will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
+                    BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, p.Token);
+                    c.Start();
+                    clients.Add(c);
+                }
+                for (int i = 0; i < 300 && (clients[0].Actor == null || clients[1].Actor == null); i++)
+                {
+                    Pump(clients);
+                }
+                Assert.NotNull(clients[1].Actor);
+                clients[0].SendLeaveRoom();
+                for (int i = 0; i < 20; i++)
+                {
+                    Pump(clients);
+                }
+                // The other member is still in: the battle goes on.
+                Assert.Equal(-1, winner);
+                clients[1].SendLeaveRoom();
+                for (int i = 0; i < 100 && winner == -1; i++)
+                {
+                    Pump(clients);
+                }
+                // The team's last member gave up: the monsters' side wins.
+                Assert.Equal(1, winner);
+                foreach (BattleClient c in clients)
+                {
+                    c.Dispose();
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void AWrongTokenIsSentAway()
         {
             BattleTemplate.LoadTemplates(BundlePath.PathXML);
