@@ -1,4 +1,4 @@
-// Stand-in for the game server: the activity hub's list and its modes' daily attempts; not the real server.
+// Stand-in for the game server: the activity hub's list, its modes' daily attempts and the local modes (murlocs, endless defence, abyss); not the real server.
 using System;
 using System.Collections.Generic;
 
