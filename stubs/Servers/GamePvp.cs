@@ -8,8 +8,16 @@ namespace Servers
 {
     public partial class Role
     {
-        /// <summary>Arena challenges used today, fought and won.</summary>
-        public int PvpUsed;
+        /// <summary>Arena challenges used today (counted with the other modes' attempts), fought and won.</summary>
+        public int PvpUsed
+        {
+            get
+            {
+                int used;
+                ModeUsed.TryGetValue(GameServer.MapTypeOneVsOne, out used);
+                return used;
+            }
+        }
         public int PvpFought;
         public int PvpWon;
     }
@@ -137,7 +145,7 @@ namespace Servers
         {
             foreach (GameSession s in pair)
             {
-                s.Role.PvpUsed++;
+                s.Role.ModeUsed[GameServer.MapTypeOneVsOne] = s.Role.PvpUsed + 1;
             }
             StartNetBattle(mServer, pair, GameServer.MapTypeOneVsOne, sceneId, PvpOver);
         }
