@@ -101,8 +101,9 @@ namespace Servers
 
         /// <summary>
         /// Enters the abyss (step 0): one attempt is used and its level is played as a local battle
-        /// (EnterBattleResponse type 10) from its first stage (region start1) at the level's grade,
-        /// the actor at full HP, one stage.
+        /// (EnterBattleResponse type 10) from its first stage (region start1) at the level's grade
+        /// (counted from 0, as the endless defence's waves set the units' level), the actor at full
+        /// HP, one stage.
         /// </summary>
         [Request("EudemonsAbyssEnterRequest")]
         private void AbyssEnter(Frame f, FieldReader r)
@@ -126,7 +127,7 @@ namespace Servers
             role.BattleLevel = ClientTables.Int(level, "levelId");
             role.BattlePackage = new Random().Next(1, 100000);
             FieldWriter w = EnterBattle(role, level, GameServer.MapTypeAbyss);
-            w.Int(1).Int(ClientTables.Int(level, "levelGrade")).Int(100).Int(1);
+            w.Int(1).Int(ClientTables.Int(level, "levelGrade") - 1).Int(100).Int(1);
             Send(EnterBattleResponse, 0, w.ToBytes());
         }
 
