@@ -32,6 +32,8 @@ namespace Servers
     {
         /// <summary>The role's mounts by mount.csv id.</summary>
         public Dictionary<int, MountState> Mounts = new Dictionary<int, MountState>();
+        /// <summary>Mount fragments (item.csv itemStore 3) by item id; a new role has a few common shards.</summary>
+        public Dictionary<int, int> MountSpalls = new Dictionary<int, int> { { 21100099, 10 } };
     }
 
     public partial class GameSession
@@ -174,23 +176,37 @@ namespace Servers
             }
         }
 
+        /// <summary>MountSpallInfoNotify (0x2615) or its change (0x2617): short count, (int fragment id, int count) each.</summary>
+        private void SendMountSpalls(ushort id, ICollection<int> ids)
+        {
+            FieldWriter w = new FieldWriter().Short((short)ids.Count);
+            foreach (int spall in ids)
+            {
+                w.Int(spall).Int(Role.MountSpalls[spall]);
+            }
+            Send(id, 0, w.ToBytes());
+        }
+
+        /// <summary>The role's mount fragments at city entry.</summary>
+        [OnEnterCity]
+        private void SendMountSpallInfo()
+        {
+            SendMountSpalls(0x2615, Role.MountSpalls.Keys);
+        }
+
         /// <summary>
-        /// MountBreakRequest: int mount id, short count, (int item id, int number) each; the items
-        /// are put into the next star, which is reached at its mountStarCost (mountStar.csv).
+        /// MountBreakRequest: int mount id, short count, (int fragment id, int number) each; the
+        /// fragments are put into the next star, which is reached at its mountStarCost (mountStar.csv).
         /// </summary>
         [Request("MountBreakRequest")]
         private void OnMountBreak(Frame f, FieldReader r)
         {
             int id = r.Int();
-            short n = r.Short();
-            List<string> cost = new List<string>();
-            int put = 0;
-            for (int i = 0; i < n; i++)
+            Dictionary<int, int> put = new Dictionary<int, int>();
+            for (int n = r.Short(); n > 0; n--)
             {
                 int item = r.Int();
-                int number = r.Int();
-                cost.Add(item + "," + number);
-                put += number;
+                put[item] = r.Int();
             }
             MountState m = MountOrRefuse(f, id);
             if (m == null)
@@ -198,16 +214,27 @@ namespace Servers
                 return;
             }
             Dictionary<string, string> next = ClientTables.Row("mountStar", "mountStarNum", m.Star + 1);
-            if (next == null || put == 0)
+            int have;
+            int sum = 0;
+            foreach (KeyValuePair<int, int> p in put)
+            {
+                sum += p.Value;
+                if (!Role.MountSpalls.TryGetValue(p.Key, out have) || have < p.Value || p.Value < 0)
+                {
+                    next = null;
+                }
+            }
+            if (next == null || sum == 0)
             {
                 Refuse(f, TextNoSuchItem);
                 return;
             }
-            if (!PayOrRefuse(f, string.Join(";", cost)))
+            foreach (KeyValuePair<int, int> p in put)
             {
-                return;
+                Role.MountSpalls[p.Key] -= p.Value;
             }
-            m.CostNum += (short)put;
+            SendMountSpalls(0x2617, put.Keys);
+            m.CostNum += (short)sum;
             bool up = m.CostNum >= ClientTables.Int(next, "mountStarCost");
             if (up)
             {
