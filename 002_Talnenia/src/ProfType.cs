@@ -4,5 +4,5 @@
 public enum ProfType
 {
     PROF_SWORD = 1,
-    PROF_ARCHER,
+    PROF_ARCHER = 3,
 }

@@ -317,7 +317,7 @@ namespace Servers
             {
                 refusal = GameServer.MsgNameTooLong;
             }
-            else if (prof != 1 && prof != 2)
+            else if (ClientTables.Row("roleProf", "roleProfEnumValue", prof) == null)
             {
                 refusal = GameServer.MsgWrongProf;
             }
