@@ -20,7 +20,7 @@ namespace Talnenia.Tests
         public void ShippedTablesLoadByTheirKeyColumn()
         {
             ADictionary<int, RoleProfCsvRaw> profs = CsvParser.LoadCSVObjectMap<int, RoleProfCsvRaw>(File.ReadAllText(CsvPath("roleProf.csv")), "roleProfEnumValue");
-            Assert.Equal(2, profs.Count);
+            Assert.Equal(3, profs.Count);
             Assert.Equal(90101, profs[1].roleProfName);
             Assert.Equal(6, profs[2].roleProfMoveCity);
 
