@@ -11,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// A running client: the scenes registered, Logo loaded, and frames run on demand. Commands:
-    /// show, tap NAME, text NAME VALUE, wait N, until NAME [N], quit.
+    /// show, tap NAME [X Y] (at that point of the node), hold NAME MS (pressed for MS milliseconds of frames), text NAME VALUE, wait N, until NAME [N], quit.
     /// </summary>
     public class Session
     {
@@ -129,9 +129,23 @@ namespace Host
                 case "tap":
                     if (parts.Length < 2)
                     {
-                        return "usage: tap NAME";
+                        return "usage: tap NAME [X Y]";
                     }
-                    result = UiConsole.Tap(parts[1]);
+                    // tap NAME X Y: the node's point (X, Y) instead of its centre.
+                    string[] at = parts.Length > 2 ? parts[2].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    float x = 0, y = 0;
+                    bool point = at.Length == 2 && float.TryParse(at[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                        & float.TryParse(at[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+                    result = UiConsole.Tap(parts[1], null, point ? new CommonUI.Gemo.Point2D(x, y) : null);
+                    RunFrames(1);
+                    break;
+                case "hold":
+                    int ms;
+                    if (parts.Length < 3 || !int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out ms))
+                    {
+                        return "usage: hold NAME MS";
+                    }
+                    result = UiConsole.Tap(parts[1], delegate { RunFrames((int)Math.Ceiling(ms / 1000f / FrameSeconds)); });
                     RunFrames(1);
                     break;
                 case "text":
@@ -169,7 +183,7 @@ namespace Host
                     result = "bye";
                     break;
                 default:
-                    result = "commands: show | tap NAME | text NAME VALUE | wait N | until NAME [N] | quit";
+                    result = "commands: show | tap NAME [X Y] | hold NAME MS | text NAME VALUE | wait N | until NAME [N] | quit";
                     break;
             }
             return result;
@@ -229,7 +243,7 @@ namespace Host
             }
             else
             {
-                Console.WriteLine("host: commands: show | tap NAME | text NAME VALUE | wait N | until NAME [N] | quit");
+                Console.WriteLine("host: commands: show | tap NAME [X Y] | hold NAME MS | text NAME VALUE | wait N | until NAME [N] | quit");
                 Thread reader = new Thread(delegate ()
                 {
                     string l;

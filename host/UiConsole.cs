@@ -19,9 +19,9 @@ namespace Host
             return UIConsole.Dump();
         }
 
-        public static string Tap(string name)
+        public static string Tap(string name, System.Action hold = null, CommonUI.Gemo.Point2D at = null)
         {
-            return UIConsole.Tap(name);
+            return UIConsole.Tap(name, hold, at);
         }
 
         public static string Text(string name, string value)

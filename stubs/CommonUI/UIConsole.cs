@@ -133,10 +133,11 @@ namespace CommonUI
         }
 
         /// <summary>
-        /// A click on the front-most visible node of that name, through its stage (which may swallow it).
-        /// Returns what happened, for the console.
+        /// A click on the front-most visible node of that name, through its stage (which may swallow it);
+        /// hold, when given, runs between the press and the release; at, when given, is the point of the
+        /// node touched (its centre otherwise). Returns what happened, for the console.
         /// </summary>
-        public static string Tap(string name)
+        public static string Tap(string name, System.Action hold = null, CommonUI.Gemo.Point2D at = null)
         {
             DisplayNode node = Find(name);
             if (node == null)
@@ -177,7 +178,7 @@ namespace CommonUI
                     stage = (DisplayStage)n;
                 }
             }
-            bool taken = stage != null ? stage.DeliverClick(node) : DeliverDirect(node);
+            bool taken = stage != null ? stage.DeliverClick(node, hold, at) : DeliverDirect(node, hold);
             return taken ? "tapped " + node : "the stage kept the touch from " + node;
         }
 
@@ -209,10 +210,14 @@ namespace CommonUI
             return null;
         }
 
-        private static bool DeliverDirect(DisplayNode node)
+        private static bool DeliverDirect(DisplayNode node, System.Action hold)
         {
             CommonUI.Events.MFTouch touch = new CommonUI.Events.MFTouch();
             node.TouchBegin(touch);
+            if (hold != null)
+            {
+                hold();
+            }
             node.TouchEnd(touch);
             node.TouchClick(touch);
             return true;

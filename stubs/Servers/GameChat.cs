@@ -9,12 +9,13 @@ namespace Servers
         public const byte ChannelGuild = 2;
         public const byte ChannelTeam = 3;
         public const byte ChannelPersonal = 4;
+        public const byte ChatTypeVoice = 0;
 
         /// <summary>
-        /// GlobalChat 0x2008 → 0x2009 (8201, option 0): the line (text, or for a voice line the
-        /// key the voice server stored it under) with the sender's id, name and VIP level, to the
-        /// sender and to whom the channel reaches: the one role of a private line, the guild or
-        /// team members, everyone online otherwise.
+        /// GlobalChat 0x2008 → 0x2009 (8201, option 0): the line with the sender's id, name and VIP
+        /// level, to the sender and to whom the channel reaches (SendLine). A voice line (chat type
+        /// 0, content "Voice") gets GlobalChatResResponse 0x2010 with the VIP level; the line itself
+        /// goes out when the voice server has stored the clip (VoiceLine).
         /// </summary>
         [Request("GlobalChat")]
         private void GlobalChat(Frame f, FieldReader r)
@@ -23,20 +24,37 @@ namespace Servers
             long to = channel == ChannelPersonal ? r.Long() : -1;
             byte type = r.Byte();
             string content = r.String() ?? string.Empty;
-            Role role = Role;
             if (content.Trim().Length == 0)
             {
                 Refuse(f, MsgChatEmpty);
                 return;
             }
+            if (type == ChatTypeVoice)
+            {
+                Send(0x2010, 0, new FieldWriter().Int(Role.VipLevel).ToBytes());
+                return;
+            }
+            if (!SendLine(channel, to, type, content))
+            {
+                Refuse(f, MsgNoSuchRole, to.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Sends a line (text, or for a voice line the key the voice server stored it under) to the
+        /// sender and to whom the channel reaches: the one role of a private line, the guild or
+        /// team members, everyone online otherwise; false when the private receiver is offline.
+        /// </summary>
+        public bool SendLine(byte channel, long to, byte type, string content)
+        {
+            Role role = Role;
             List<GameSession> reach = new List<GameSession>();
             if (channel == ChannelPersonal)
             {
                 GameSession s = Server.SessionOf(to);
                 if (s == null)
                 {
-                    Refuse(f, MsgNoSuchRole, to.ToString());
-                    return;
+                    return false;
                 }
                 reach.Add(s);
             }
@@ -59,6 +77,34 @@ namespace Servers
                 {
                     s.Send(8201, 0, body);
                 }
+            }
+            return true;
+        }
+    }
+
+    public partial class GameServer
+    {
+        /// <summary>
+        /// A clip the voice server stored (VoiceServer.Stored): its uploader's voice line goes out on
+        /// the upload's channel, as the client reads it ("&lt;v&gt;length&amp;stored name&lt;/v&gt;", ChatVoice),
+        /// in place of the upload's "&lt;v&gt;&amp;length&amp;local id&lt;/v&gt;".
+        /// </summary>
+        public void VoiceLine(HttpRequest upload, string name)
+        {
+            long roleId, to;
+            byte channel;
+            long.TryParse(upload.Field("myRoleId"), out roleId);
+            long.TryParse(upload.Field("acceptRoleId"), out to);
+            byte.TryParse(upload.Field("channel"), out channel);
+            string[] parts = (upload.Field("chatContent") ?? string.Empty).Split('&');
+            GameSession s = SessionOf(roleId);
+            if (s == null || parts.Length < 3)
+            {
+                return;
+            }
+            lock (StateLock)
+            {
+                s.SendLine(channel, to, GameSession.ChatTypeVoice, "<v>" + parts[1] + "&" + name + "</v>");
             }
         }
     }

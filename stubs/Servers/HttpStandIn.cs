@@ -33,6 +33,8 @@ namespace Servers
         public int Status = 200;
         public string ContentType = "text/plain; charset=utf-8";
         public byte[] Body = new byte[0];
+        /// <summary>Run once the response is written.</summary>
+        public Action Sent;
 
         public static HttpResponse Text(string text, string contentType = "text/plain; charset=utf-8")
         {
@@ -122,6 +124,10 @@ namespace Servers
                         response.Status = 500;
                     }
                     WriteResponse(stream, response);
+                    if (response.Sent != null)
+                    {
+                        response.Sent();
+                    }
                 }
                 catch (Exception e)
                 {

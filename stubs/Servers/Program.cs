@@ -157,6 +157,7 @@ namespace Servers
             s.Passport = new HttpStandIn("passport", options.PassportPort, passport.Handle);
             s.Passport.Start();
             VoiceServer voice = new VoiceServer(options.VoiceFolder);
+            voice.Stored = game.VoiceLine;
             s.Voice = new HttpStandIn("voice", options.VoicePort, voice.Handle);
             s.Voice.Start();
             return s;

@@ -17,6 +17,9 @@ namespace Servers
         private readonly string mFolder;
         private int mNext = 1;
 
+        /// <summary>Told of each stored clip (the upload and its stored name) once the uploader has its name: the game server sends its voice line.</summary>
+        public Action<HttpRequest, string> Stored;
+
         public VoiceServer(string folder)
         {
             mFolder = folder;
@@ -49,7 +52,18 @@ namespace Servers
                     File.WriteAllBytes(Path.Combine(mFolder, name), data);
                 }
                 Console.WriteLine("voice: stored " + name + " (" + data.Length + " bytes) from '" + request.Field("account") + "'");
-                return HttpResponse.Text("{\"status\":\"1\",\"filename\":\"" + name + "\"}", "application/json");
+                HttpResponse stored = HttpResponse.Text("{\"status\":\"1\",\"filename\":\"" + name + "\"}", "application/json");
+                if (Stored != null)
+                {
+                    // The uploader takes the stored name from this answer on its upload thread;
+                    // the line that names the clip follows a moment later, as from a relay.
+                    stored.Sent = delegate
+                    {
+                        System.Threading.Thread.Sleep(500);
+                        Stored(request, name);
+                    };
+                }
+                return stored;
             }
             string file = request.Path.Substring(request.Path.LastIndexOf('/') + 1);
             byte[] bytes = Find(file);
@@ -59,6 +73,7 @@ namespace Servers
                 missing.Status = 404;
                 return missing;
             }
+            Console.WriteLine("voice: sent " + file + " (" + bytes.Length + " bytes)");
             HttpResponse r = new HttpResponse();
             r.ContentType = "application/octet-stream";
             r.Body = bytes;

@@ -113,7 +113,7 @@ namespace CommonUI.Node
             Height = h;
         }
 
-        public Point2D GetGlobalPoint()
+        public virtual Point2D GetGlobalPoint()
         {
             return LocalToGlobal(new Point2D(0, 0));
         }

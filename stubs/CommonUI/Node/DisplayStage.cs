@@ -29,6 +29,7 @@ namespace CommonUI.Node
         private static readonly List<DisplayStage> sStages = new List<DisplayStage>();
 
         private DisplayNode mTouchNode;
+        private Point2D mTouchPoint;
         private bool mInMove;
         private float mBeginX;
         private float mBeginY;
@@ -54,6 +55,12 @@ namespace CommonUI.Node
 
         /// <summary>The UIDriver frame in which this stage last ran.</summary>
         public long LastFrame { get; private set; }
+
+        /// <summary>The stage's point: where the last touch began (its origin before any).</summary>
+        public override Point2D GetGlobalPoint()
+        {
+            return mTouchPoint ?? base.GetGlobalPoint();
+        }
 
         /// <summary>Sends the rest of the touch going on (move, end) to this node.</summary>
         public void SetTouchBeginTarget(DisplayNode node)
@@ -84,6 +91,7 @@ namespace CommonUI.Node
             {
                 case TouchEvent.TouchEnum.TOUCHBEGIN:
                     mTouchNode = FindTouchTarget(touchData);
+                    mTouchPoint = new Point2D(touchData.GlobalX, touchData.GlobalY);
                     mInMove = false;
                     mBeginX = touchData.GlobalX;
                     mBeginY = touchData.GlobalY;
@@ -146,9 +154,10 @@ namespace CommonUI.Node
         /// as a touch does, so nodes that watch touches there (PushEvent) see them. Returns false when
         /// the stage swallowed the click.
         /// </summary>
-        public bool DeliverClick(DisplayNode node)
+        public bool DeliverClick(DisplayNode node, System.Action hold = null, Point2D at = null)
         {
-            Point2D p = node.LocalToGlobal(new Point2D(node.Width / 2, node.Height / 2));
+            Point2D p = node.LocalToGlobal(at ?? new Point2D(node.Width / 2, node.Height / 2));
+            mTouchPoint = p;
             MFTouch touch = new MFTouch(p.x, p.y);
             TouchEvent press = new TouchEvent();
             press.GlobalX = p.x;
@@ -161,6 +170,10 @@ namespace CommonUI.Node
             {
                 node.TouchBegin(touch);
                 taken = true;
+            }
+            if (hold != null)
+            {
+                hold();
             }
             if (!node.IsDispose && !OutputResponseNode(node, TouchType.TOUCH_END, touch))
             {

@@ -235,6 +235,11 @@ namespace CommonUI.Display.Text
         {
         }
 
+        /// <summary>Lays the characters out again after the text changed in place (MFUIRichElement); nothing is cached here.</summary>
+        private void ResetChars()
+        {
+        }
+
         private float CharSize()
         {
             TextAttribute a = mString.GetAttribute(0);

@@ -52,5 +52,19 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(5, shownIn.Count);
             Assert.True(chat.CurrentPrivateMainCity);
         }
+
+        [Fact]
+        public void AVoiceClipGoesOutAsAVoiceLineWithoutItsSamples()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            chat.CurrentSelectChannel = CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_WORLD;
+            chat.HandleClickSender(new List<ChatBase> { new ChatVoice(0, new byte[12000], CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_WORLD, 1.5f) });
+
+            FieldStream sent = mClient.Sent((ushort)MsgID.CS_ChatMsg);
+            Assert.Equal(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_WORLD, sent.readByte());
+            Assert.Equal((byte)chatTextType.isVoice, sent.readByte());
+            Assert.Equal("Voice", sent.readString());
+            chat.voiceData = null;
+        }
     }
 }
