@@ -348,6 +348,16 @@ namespace Servers
                 MurlocsResult(f, role, level, result);
                 return;
             }
+            if (ClientTables.Int(level, "levelType") == GameServer.MapTypeEndless)
+            {
+                EndlessResult(f, role, level, result);
+                return;
+            }
+            if (ClientTables.Int(level, "levelType") == GameServer.MapTypeAbyss)
+            {
+                AbyssResult(f, role, level, result);
+                return;
+            }
             int exp = 0;
             List<int[]> items = new List<int[]>();
             byte star = 0;
