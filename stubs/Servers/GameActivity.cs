@@ -15,6 +15,10 @@ namespace Servers
         /// <summary>The flop of the last endless defence result: cards not yet turned ({itemId, count}) and turns left.</summary>
         public List<int[]> FlopCards = new List<int[]>();
         public int FlopTurns;
+        /// <summary>Endless defence: the run's buff bought (battleBuff.csv id, 0 none), the buffs offered, paid resets today.</summary>
+        public int EndlessBuff;
+        public List<int> EndlessOffer;
+        public int EndlessPaidResets;
 
         /// <summary>Attempts left today of a level (its levelDailyLimit plus those bought, less those used).</summary>
         public int ModeLeft(Dictionary<string, string> level)
@@ -42,10 +46,19 @@ namespace Servers
         public const byte MapTypeMurlocs = 5;
         public const byte MapTypeAbyss = 10;
         public const int MsgBoughtAttempt = 101070;
+        public const int MsgEndlessReset = 101203;
+        public const int MsgEndlessRefreshed = 101204;
+        public const int MsgEndlessBuffBought = 101205;
+        public const int MsgEndlessNoReset = 101206;
+        public const int MsgEndlessRunOver = 101207;
+        /// <summary>Buffs the endless defence panel offers at a time (of its four slots).</summary>
+        public const int EndlessOfferSize = 2;
     }
 
     public partial class GameSession
     {
+        public const ushort GetEndlessDefenceInfoResponse = 8497;
+
         /// <summary>The first level of a level type in the client's level.csv.</summary>
         private static Dictionary<string, string> ModeLevel(int levelType)
         {
@@ -157,25 +170,143 @@ namespace Servers
             return waves;
         }
 
+        /// <summary>gameConfig's cost cell ("itemId,count") of an endless defence action.</summary>
+        private static string EndlessCost(string name)
+        {
+            Dictionary<string, string> row = ClientTables.Row("gameConfig", "gameConfigName", name);
+            return row == null ? null : row["gameConfigValue"];
+        }
+
+        /// <summary>Paid resets a day at the role's VIP level (vip.csv vipLevelRenewTimes).</summary>
+        private static int EndlessMaxResets(Role role)
+        {
+            return ClientTables.Int(ClientTables.Row("vip", "vipLv", role.VipLevel), "vipLevelRenewTimes");
+        }
+
+        /// <summary>A new offer: EndlessOfferSize rows of battleBuff.csv drawn by their weight everGuardWe.</summary>
+        private static List<int> DrawEndlessOffer()
+        {
+            List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>(ClientTables.Rows("battleBuff"));
+            List<int> offer = new List<int>();
+            while (offer.Count < GameServer.EndlessOfferSize && rows.Count > 0)
+            {
+                int total = 0;
+                rows.ForEach(b => total += Math.Max(1, ClientTables.Int(b, "everGuardWe")));
+                int pick = sBuffDraw.Next(total);
+                Dictionary<string, string> row = rows.Find(b => (pick -= Math.Max(1, ClientTables.Int(b, "everGuardWe"))) < 0);
+                rows.Remove(row);
+                offer.Add(ClientTables.Int(row, "battleBuffId"));
+            }
+            return offer;
+        }
+
+        private static readonly Random sBuffDraw = new Random();
+
         /// <summary>
-        /// Attempts left, the last run's waves of the level's waves and the camp's HP, no buff; the
-        /// challenge is open while attempts are left (the refresh is priced in diamonds, none set).
+        /// The panel's state (GetEndlessDefenceInfoResponse): the free resets left (the level's attempts),
+        /// the reset's price (gameConfig everGuardResetCost), the run's waves of the level's waves, the
+        /// camp's HP, the buff bought and the buffs offered, the refresh's price (gameConfig
+        /// everGuardRefreshCost); the challenge is open while the run has waves left; paid resets of
+        /// vipLevelRenewTimes.
         /// </summary>
+        private FieldWriter EndlessInfoBody(Role role)
+        {
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
+            int waves = EndlessWaves(level).Count;
+            if (role.EndlessOffer == null)
+            {
+                role.EndlessOffer = DrawEndlessOffer();
+            }
+            List<KeyValuePair<int, int>> reset = CostOf(EndlessCost("everGuardResetCost"));
+            List<KeyValuePair<int, int>> refresh = CostOf(EndlessCost("everGuardRefreshCost"));
+            FieldWriter w = new FieldWriter().Byte(1).Int(role.ModeLeft(level)).Int(reset.Count > 0 ? reset[0].Value : 0)
+                .Int(role.EndlessWave).Int(waves).Int(role.EndlessCampHp).Int(role.EndlessBuff).Byte((byte)role.EndlessOffer.Count);
+            role.EndlessOffer.ForEach(id => w.Int(id));
+            return w.Int(refresh.Count > 0 ? refresh[0].Key : GameServer.ItemDiamond).Int(refresh.Count > 0 ? refresh[0].Value : 0)
+                .Byte((byte)(role.EndlessWave < waves ? 1 : 0)).Int(role.EndlessPaidResets).Int(EndlessMaxResets(role));
+        }
+
         [Request("GetEndlessDefenceInfoRequest")]
         private void EndlessInfo(Frame f, FieldReader r)
         {
-            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
-            int left = Role.ModeLeft(level);
-            FieldWriter w = new FieldWriter().Byte(1).Int(left).Int(0).Int(Role.EndlessWave)
-                .Int(EndlessWaves(level).Count).Int(Role.EndlessCampHp).Int(0).Byte(0).Int(GameServer.ItemDiamond).Int(0)
-                .Byte((byte)(left > 0 ? 1 : 0)).Int(0).Int(0);
-            Reply(f, 0, w);
+            Reply(f, 0, EndlessInfoBody(Role));
         }
 
         /// <summary>
-        /// Enters the endless defence (exit 0): one attempt is used, a new run starts and the level is
-        /// played as a local battle (EnterBattleResponse type 4) with the actor's and camp's HP
-        /// (percent), the run's buff (none) and the actor's deaths.
+        /// Resets the run (ResetEndlessDefenceProcessRequest): a free reset (an attempt of the level) while
+        /// any is left, else a paid one (gameConfig everGuardResetCost) up to vipLevelRenewTimes; the waves,
+        /// the camp's HP and the buff start anew and the panel gets its new state.
+        /// </summary>
+        [Request("ResetEndlessDefenceProcessRequest")]
+        private void EndlessReset(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
+            if (role.ModeLeft(level) > 0)
+            {
+                int used;
+                role.ModeUsed.TryGetValue(GameServer.MapTypeEndless, out used);
+                role.ModeUsed[GameServer.MapTypeEndless] = used + 1;
+            }
+            else if (role.EndlessPaidResets >= EndlessMaxResets(role))
+            {
+                Refuse(f, GameServer.MsgEndlessNoReset);
+                return;
+            }
+            else
+            {
+                if (!PayOrRefuse(f, EndlessCost("everGuardResetCost")))
+                {
+                    return;
+                }
+                role.EndlessPaidResets++;
+            }
+            role.EndlessWave = 0;
+            role.EndlessCampHp = 100;
+            role.EndlessBuff = 0;
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgEndlessReset));
+            Send(GetEndlessDefenceInfoResponse, 0, EndlessInfoBody(role).ToBytes());
+        }
+
+        /// <summary>A new offer of buffs (RefreshEndlessDefenceBuffRequest), paid by gameConfig everGuardRefreshCost.</summary>
+        [Request("RefreshEndlessDefenceBuffRequest")]
+        private void EndlessRefresh(Frame f, FieldReader r)
+        {
+            if (!PayOrRefuse(f, EndlessCost("everGuardRefreshCost")))
+            {
+                return;
+            }
+            Role role = Role;
+            role.EndlessOffer = DrawEndlessOffer();
+            FieldWriter w = new FieldWriter().Message(GameServer.MsgEndlessRefreshed).Byte((byte)role.EndlessOffer.Count);
+            role.EndlessOffer.ForEach(id => w.Int(id));
+            Reply(f, 0, w);
+        }
+
+        /// <summary>Buys an offered buff (BuyEndlessDefenceBuffRequest) at its everGuardPrice: the run's buff from the next battle.</summary>
+        [Request("BuyEndlessDefenceBuffRequest")]
+        private void EndlessBuyBuff(Frame f, FieldReader r)
+        {
+            int id = r.Int();
+            Role role = Role;
+            Dictionary<string, string> buff = ClientTables.Row("battleBuff", "battleBuffId", id);
+            if (buff == null || role.EndlessOffer == null || !role.EndlessOffer.Contains(id))
+            {
+                Refuse(f, GameServer.MsgNotAvailable, id.ToString());
+                return;
+            }
+            if (!PayOrRefuse(f, buff["everGuardPrice"]))
+            {
+                return;
+            }
+            role.EndlessBuff = id;
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgEndlessBuffBought).Int(id));
+        }
+
+        /// <summary>
+        /// Enters the endless defence (exit 0) while the run has waves left: the level is played as a local
+        /// battle (EnterBattleResponse type 4) going on from the run's waves, with the actor at full HP, the
+        /// camp's HP (percent), the run's buff and no deaths.
         /// </summary>
         [Request("EnterEndlessDefenceRequest")]
         private void EnterEndless(Frame f, FieldReader r)
@@ -187,21 +318,16 @@ namespace Servers
             }
             Role role = Role;
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeEndless);
-            if (level == null || role.ModeLeft(level) == 0)
+            if (level == null || role.EndlessWave >= EndlessWaves(level).Count)
             {
-                Refuse(f, GameServer.MsgNoAttempt);
+                Refuse(f, GameServer.MsgEndlessRunOver);
                 return;
             }
-            int used;
-            role.ModeUsed.TryGetValue(GameServer.MapTypeEndless, out used);
-            role.ModeUsed[GameServer.MapTypeEndless] = used + 1;
-            role.EndlessWave = 0;
-            role.EndlessCampHp = 100;
             Reply(f, 0, null);
             role.BattleLevel = ClientTables.Int(level, "levelId");
             role.BattlePackage = new Random().Next(1, 100000);
             FieldWriter w = EnterBattle(role, level, GameServer.MapTypeEndless);
-            w.Int(100).Int(role.EndlessCampHp).Int(0).Int(0);
+            w.Int(100).Int(role.EndlessCampHp).Int(role.EndlessBuff).Int(0);
             Send(EnterBattleResponse, 0, w.ToBytes());
         }
 

@@ -296,20 +296,18 @@ namespace Servers
 
     public partial class GameSession
     {
-        /// <summary>CharacterMoneyNotify 4361: gold, diamond, bound diamond and the role's other currencies.</summary>
+        /// <summary>
+        /// CharacterMoneyNotify 4361: the role's count of each currency of item.csv (itemStore 0), none
+        /// held being 0 (the client shows -1 for a currency never sent, e.g. the honor shop's honor).
+        /// </summary>
         public void SendMoney()
         {
             Role role = Role;
             List<KeyValuePair<int, int>> res = new List<KeyValuePair<int, int>>();
-            res.Add(new KeyValuePair<int, int>(GameServer.ItemGold, role.Money));
-            res.Add(new KeyValuePair<int, int>(GameServer.ItemDiamond, role.Diamond));
-            if (!role.Currencies.ContainsKey(GameServer.ItemBoundDiamond))
+            foreach (Dictionary<string, string> item in ClientTables.Rows("item").FindAll(i => ClientTables.Int(i, "itemStore") == 0))
             {
-                res.Add(new KeyValuePair<int, int>(GameServer.ItemBoundDiamond, 0));
-            }
-            foreach (KeyValuePair<int, int> c in role.Currencies)
-            {
-                res.Add(c);
+                int id = ClientTables.Int(item, "itemId");
+                res.Add(new KeyValuePair<int, int>(id, role.CountOf(id)));
             }
             FieldWriter w = new FieldWriter().Byte((byte)res.Count);
             foreach (KeyValuePair<int, int> c in res)

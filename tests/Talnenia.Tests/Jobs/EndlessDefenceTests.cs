@@ -1,10 +1,12 @@
+using CommonUI;
+using CommonUI.Editor.UI;
 using Talnenia.Net;
 using Xunit;
 
 namespace Talnenia.Tests.Jobs
 {
     /// <summary>
-    /// Rows 49 and 51: the endless defence's flop, whose card replies reach its panel through the
+    /// Rows 49 and 51: the endless defence's panel and flop, whose replies reach it through the
     /// system; the abyss's result.
     /// </summary>
     [Collection(JobSystems.Collection)]
@@ -30,6 +32,31 @@ namespace Talnenia.Tests.Jobs
             finally
             {
                 sys.OnMsgHandle = null;
+            }
+        }
+
+        [Fact]
+        public void DefencePanelShowsTheOfferedAndTheBoughtBuffsFromBattleBuffCsv()
+        {
+            MFUIMgr.OpenUIPanel(637730815u);
+            try
+            {
+                // Open, 5 free resets at 20, wave 0 of 3, camp 100, Camp ward (801) bought; Power (1)
+                // and Camp ward offered; the refresh 100 gold; challenge open, no paid reset of 0.
+                JobSystems.Deliver(8497, fs =>
+                {
+                    fs.writeByte(1); fs.writeInt(5); fs.writeInt(20); fs.writeInt(0); fs.writeInt(3);
+                    fs.writeInt(100); fs.writeInt(801); fs.writeByte(2); fs.writeInt(1); fs.writeInt(801);
+                    fs.writeInt(20100003); fs.writeInt(100); fs.writeByte(1); fs.writeInt(0); fs.writeInt(0);
+                });
+                Assert.Equal("Power", ((UELabel)UIConsole.Find("Cvs_buff1/buffname")).Text);
+                Assert.Equal("300", ((UELabel)UIConsole.Find("Cvs_buff2/txt_jiage")).Text);
+                Assert.Null(UIConsole.Find("Cvs_buff3"));
+                Assert.Equal("Camp ward", ((UELabel)UIConsole.Find("cvs_curbuff/Txt_name")).Text);
+            }
+            finally
+            {
+                MFUIMgr.CloseUIPanel(637730815u);
             }
         }
 
