@@ -41,7 +41,8 @@ namespace Servers
         /// A draw (kDivineType 0 coin, 1 ten coins, 2 diamond, 3 ten diamonds): paid at the
         /// gameConfig cost (a coin draw is free while free draws last), then that many rows of the
         /// pool (drawoff.csv type 1 for coins, 2 and 3 for diamonds) picked by their weight, their
-        /// items (the item and its star stones) added to the bag.
+        /// items (the item and its star stones) added to the bag. The answer names the draw counting from 1
+        /// (MFUIDivinePanel.HandlerDoDivine: 1 the coin draw, 4 ten diamond draws).
         /// </summary>
         [Request(DivineRequest)]
         private void Divine(Frame f, FieldReader r)
@@ -100,7 +101,7 @@ namespace Servers
             }
             SendMoney();
             SendBagChanges();
-            Reply(f, 0, w.Byte(type).Int(role.DivineFreeUsed));
+            Reply(f, 0, w.Byte((byte)(type + 1)).Int(role.DivineFreeUsed));
         }
     }
 }

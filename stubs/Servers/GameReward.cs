@@ -13,6 +13,8 @@ namespace Servers
         public const int MsgStaminaBought = 98023;
         public const int MsgSigned = 98024;
         public const int MsgClaimed = 98025;
+        /// <summary>The event row's claim button.</summary>
+        public const int MsgClaim = 104500;
         public const int MsgCodeUnknown = 98026;
         public const int MsgCodeUsed = 98027;
         public const int MsgCodeExchanged = 98028;
@@ -340,7 +342,7 @@ namespace Servers
             Reply(f, 0, w);
         }
 
-        /// <summary>An event's page: style 1 with its one target (reached, claimable once), style 2 the gift-code page.</summary>
+        /// <summary>An event's page: style 1 with its one target (reached, claimable once: joinNum 1, claims left 1 or 0), style 2 the gift-code page.</summary>
         [Request("OperActivityInfoRequest")]
         private void OperActivityInfo(Frame f, FieldReader r)
         {
@@ -356,10 +358,10 @@ namespace Servers
             if (style == 1)
             {
                 bool claimed = Role.EventsClaimed.Contains(actId);
-                w.String(string.Empty).String(Text(GameServer.Events[i, 3] + 10)).Int(claimed ? 1 : 0).Byte(1)
-                    .Byte(1).String(Text(GameServer.Events[i, 3] + 20)).Int(1).Int(1).Int(claimed ? 1 : 0)
+                w.String(string.Empty).String(Text(GameServer.Events[i, 3] + 10)).Int(1).Byte(1)
+                    .Byte(1).String(Text(GameServer.Events[i, 3] + 20)).Int(1).Int(1).Int(claimed ? 0 : 1)
                     .Byte(1).Int(GameServer.Events[i, 4]).Int(GameServer.Events[i, 5])
-                    .Byte(0).Byte((byte)(claimed ? 2 : 1)).String(Text(GameServer.MsgClaimed));
+                    .Byte(0).Byte((byte)(claimed ? 2 : 1)).String(Text(GameServer.MsgClaim));
             }
             Reply(f, 0, w);
         }
@@ -383,7 +385,7 @@ namespace Servers
             Role.AddItem(GameServer.Events[i, 4], GameServer.Events[i, 5]);
             SendMoney();
             SendBagChanges();
-            Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed).Int(actId).Byte(0).Byte((byte)target).Int(1).Byte(2));
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgClaimed).Int(actId).Byte(0).Byte((byte)target).Int(0).Byte(2));
         }
 
         /// <summary>A gift code's reward, once per role.</summary>
