@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Servers
 {
     /// <summary>A guild: its members (role id → rank: 1 leader, 3 member) and the roles asking to join.</summary>
-    public class Guild
+    public partial class Guild
     {
         public long Id;
         public string Name = string.Empty;

@@ -1,8 +1,15 @@
-// Stand-in for the game server's guild affairs (contribute, settings, rename, appoint, guild shop); not the real server.
+// Stand-in for the game server's guild affairs (contribute, settings, rename, appoint, guild shop, guild dungeon); not the real server.
 using System.Collections.Generic;
 
 namespace Servers
 {
+    public partial class Guild
+    {
+        /// <summary>The guild dungeon open now (guildLevel.csv id, 0 when none) and when it ends.</summary>
+        public int OpenLevel;
+        public System.DateTime OpenUntil;
+    }
+
     public partial class Role
     {
         /// <summary>All guild contribution the role ever got (the client's "highest"); contributions given today.</summary>
@@ -267,6 +274,100 @@ namespace Servers
             FieldWriter w = new FieldWriter().Message(GameServer.MsgBought).Int(productId);
             WriteGuildLimit(w, goods);
             Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// GuildReplicInfo 10598 → 10599: with no dungeon open, id 0, and each guildLevel.csv dungeon ready to open
+        /// (1) or above the guild's level (4) with its level.csv MVP and win rewards; with one open, its id, the members
+        /// in it of its limit, the boss whole, the seconds left, nobody queued or ranked yet.
+        /// </summary>
+        [Request("GuildReplicInfo")]
+        private void GuildReplicInfo(Frame f, FieldReader r)
+        {
+            SendGuildDungeon(this);
+        }
+
+        private static void SendGuildDungeon(GameSession s)
+        {
+            Guild g = s.Role.Guild;
+            if (g != null && g.OpenLevel != 0 && g.OpenUntil <= System.DateTime.UtcNow)
+            {
+                g.OpenLevel = 0;
+            }
+            FieldWriter w = new FieldWriter();
+            if (g == null || g.OpenLevel == 0)
+            {
+                List<Dictionary<string, string>> levels = g == null ? new List<Dictionary<string, string>>() : ClientTables.Rows("guildLevel");
+                w.Int(0).Byte(0).Byte((byte)levels.Count);
+                foreach (Dictionary<string, string> l in levels)
+                {
+                    Dictionary<string, string> level = ClientTables.Row("level", "levelId", ClientTables.Int(l, "guildLevelLevelId"));
+                    w.Int(ClientTables.Int(l, "guildLevelId")).Byte((byte)(g.Level >= ClientTables.Int(l, "guildLevelGuildLvNeed") ? 1 : 4));
+                    foreach (string column in new string[] { "levelRewardMvp", "levelRewardWin" })
+                    {
+                        List<KeyValuePair<int, int>> items = Role.Pairs(level == null ? null : level[column]);
+                        w.Byte((byte)items.Count);
+                        foreach (KeyValuePair<int, int> i in items)
+                        {
+                            w.Int(i.Key).Int(i.Value);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                Dictionary<string, string> l = ClientTables.Row("guildLevel", "guildLevelId", g.OpenLevel);
+                w.Int(g.OpenLevel).Short(0).Short((short)ClientTables.Int(l, "guildLevelEnterLimit")).String("100")
+                    .Int((int)(g.OpenUntil - System.DateTime.UtcNow).TotalSeconds).Int(0).Byte(0).Short(0).Byte(0)
+                    .Int(0).Int(0).String("0");
+            }
+            s.Send(10599, 0, w.ToBytes());
+        }
+
+        /// <summary>
+        /// GuildReplicOpen 10600 → 10601: a rank with guildManageLevel opens the dungeon for its time
+        /// (level.csv levelLimitTime), paying guildLevel.csv's open cost; the members online get the new info.
+        /// </summary>
+        [Request("GuildReplicOpen")]
+        private void GuildReplicOpen(Frame f, FieldReader r)
+        {
+            int levelId = r.Int();
+            Role role = Role;
+            Guild g = role.Guild;
+            Dictionary<string, string> l = ClientTables.Row("guildLevel", "guildLevelId", levelId);
+            if (g == null || l == null || g.OpenLevel != 0 || g.Level < ClientTables.Int(l, "guildLevelGuildLvNeed"))
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            if (!RankMay(role, "guildManageLevel"))
+            {
+                Refuse(f, MsgRankMayNot);
+                return;
+            }
+            List<KeyValuePair<int, int>> cost = Role.Pairs(l["guildLevelOpenCost"]);
+            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+            {
+                role.Pay(c.Key, c.Value);
+            }
+            g.OpenLevel = levelId;
+            g.OpenUntil = System.DateTime.UtcNow.AddSeconds(ClientTables.Int(ClientTables.Row("level", "levelId", levelId), "levelLimitTime"));
+            SendMoney();
+            SendGuildInfo(this, 10535);
+            Reply(f, 0, null);
+            foreach (long id in g.Members.Keys)
+            {
+                GameSession s = Server.SessionOf(id);
+                if (s != null)
+                {
+                    SendGuildDungeon(s);
+                }
+            }
         }
     }
 }
