@@ -19,6 +19,8 @@ namespace Servers
         public int EndlessBuff;
         public List<int> EndlessOffer;
         public int EndlessPaidResets;
+        /// <summary>Abyss: the stages (levels of type 10) cleared today.</summary>
+        public int AbyssStage;
 
         /// <summary>Attempts left today of a level (its levelDailyLimit plus those bought, less those used).</summary>
         public int ModeLeft(Dictionary<string, string> level)
@@ -104,19 +106,31 @@ namespace Servers
                 .Int(0).Byte(0).Byte(0));
         }
 
-        /// <summary>The abyss is open with its start button (state 0) and the attempts left.</summary>
+        /// <summary>The abyss's stages: level.csv's levels of type 10, by id.</summary>
+        private static List<Dictionary<string, string>> AbyssStages()
+        {
+            List<Dictionary<string, string>> stages = ClientTables.Rows("level").FindAll(l => ClientTables.Int(l, "levelType") == GameServer.MapTypeAbyss);
+            stages.Sort((a, b) => ClientTables.Int(a, "levelId").CompareTo(ClientTables.Int(b, "levelId")));
+            return stages;
+        }
+
+        /// <summary>
+        /// The abyss is open with its start button (state 0) before a stage is cleared, continue (1)
+        /// while stages are left, completed (2) when all are cleared; the attempts left.
+        /// </summary>
         [Request("EudemonsAbyssRequest")]
         private void AbyssInfo(Frame f, FieldReader r)
         {
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeAbyss);
-            Reply(f, 0, new FieldWriter().Byte(1).Byte(0).Byte((byte)Role.ModeLeft(level)));
+            int stage = Role.AbyssStage;
+            Reply(f, 0, new FieldWriter().Byte(1).Byte((byte)(stage == 0 ? 0 : stage < AbyssStages().Count ? 1 : 2)).Byte((byte)Role.ModeLeft(level)));
         }
 
         /// <summary>
-        /// Enters the abyss (step 0): one attempt is used and its level is played as a local battle
-        /// (EnterBattleResponse type 10) from its first stage (region start1) at the level's grade
-        /// (counted from 0, as the endless defence's waves set the units' level), the actor at full
-        /// HP, one stage.
+        /// Enters the abyss (step 0, start or continue): one attempt is used and the next stage not
+        /// cleared is played as a local battle (EnterBattleResponse type 10) on its level's scene from
+        /// region start + stage, at the level's grade (counted from 0, as the endless defence's waves
+        /// set the units' level), the actor at full HP, of the abyss's stages.
         /// </summary>
         [Request("EudemonsAbyssEnterRequest")]
         private void AbyssEnter(Frame f, FieldReader r)
@@ -127,30 +141,32 @@ namespace Servers
                 return;
             }
             Role role = Role;
-            Dictionary<string, string> level = ModeLevel(GameServer.MapTypeAbyss);
-            if (level == null || role.ModeLeft(level) == 0)
+            List<Dictionary<string, string>> stages = AbyssStages();
+            if (role.AbyssStage >= stages.Count || role.ModeLeft(ModeLevel(GameServer.MapTypeAbyss)) == 0)
             {
                 Refuse(f, GameServer.MsgNoAttempt);
                 return;
             }
+            Dictionary<string, string> level = stages[role.AbyssStage];
             int used;
             role.ModeUsed.TryGetValue(GameServer.MapTypeAbyss, out used);
             role.ModeUsed[GameServer.MapTypeAbyss] = used + 1;
             Reply(f, 0, null);
             role.BattleLevel = ClientTables.Int(level, "levelId");
             role.BattlePackage = new Random().Next(1, 100000);
-            FieldWriter w = EnterBattle(role, level, GameServer.MapTypeAbyss);
-            w.Int(1).Int(ClientTables.Int(level, "levelGrade") - 1).Int(100).Int(1);
+            FieldWriter w = EnterBattle(role, level, GameServer.MapTypeAbyss, BattleScene(level));
+            w.Int(role.AbyssStage + 1).Int(ClientTables.Int(level, "levelGrade") - 1).Int(100).Int(stages.Count);
             Send(EnterBattleResponse, 0, w.ToBytes());
         }
 
         /// <summary>
         /// The abyss's result (BattleLevelType 10): the stage played, a star and the level's
-        /// levelRewardWin when won (given to the bag); no difficulty or drop rewards.
+        /// levelRewardWin when won (given to the bag, the stage cleared); no difficulty or drop rewards.
         /// </summary>
         private void AbyssResult(Frame f, Role role, Dictionary<string, string> level, byte result)
         {
             List<int[]> items = result == 0 ? Pairs(level["levelRewardWin"]) : new List<int[]>();
+            role.AbyssStage += result == 0 ? 1 : 0;
             GiveRewards(role, items);
             FieldWriter w = new FieldWriter().Byte(result).Byte(GameServer.MapTypeAbyss)
                 .Byte(1).Int(ClientTables.Int(level, "levelId")).Byte((byte)(result == 0 ? 1 : 0)).Byte((byte)items.Count);
