@@ -203,7 +203,7 @@ namespace Servers
             w.Int(ItemGuildContribution).Int(ClientTables.Int(goods, "itemDiamondPrice")).Byte(1);
         }
 
-        /// <summary>Limit type 1 with the count left since the restock (autoShop.csv limitNum), or 0 when unlimited.</summary>
+        /// <summary>Limit type 4 (GuildItemData.limit, the type the cell counts down) with the count left since the restock (autoShop.csv limitNum), or 0 when unlimited.</summary>
         private void WriteGuildLimit(FieldWriter w, Dictionary<string, string> goods)
         {
             int remain = Remain(0, goods);
@@ -213,7 +213,7 @@ namespace Servers
             }
             else
             {
-                w.Byte(1).Int(remain);
+                w.Byte(4).Int(remain);
             }
         }
 
