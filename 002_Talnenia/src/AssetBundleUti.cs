@@ -10,8 +10,9 @@ using Object = UnityEngine.Object;
 /// GetABScene queue a load and return true; the loads finish in a later frame (after the
 /// WaitFrame frames) and report through OnFinishLoading / OnSceneFinishLoading; GetObject and
 /// GetObjectScene then hand out the result. A load succeeds when the bundle file exists. The
-/// bundles carry no art here: a GameObject asset is an empty object named after the resource, other
-/// assets come from Resources under the resource name. With the setting ART_PLACEHOLDERS=1
+/// bundles carry no art here: a GameObject asset is an empty object named after the resource (an
+/// effect's also carries the UnitEffectMono every effect prefab has), other assets come from
+/// Resources under the resource name. With the setting ART_PLACEHOLDERS=1
 /// (StreamingAssets/config/project.txt) a missing bundle file is answered the same way instead of
 /// failing.
 /// </summary>
@@ -40,6 +41,9 @@ public class AssetBundleUti : MonoBehaviour
         public ABDataType m_ABType;
         public bool m_Scene;
     }
+
+    /// <summary>Parts of the url that mark an effect bundle: the effect folders, ef_ names, the tap marker.</summary>
+    private static readonly string[] EffectBundles = { "/effect/", "/ef_", "/yidong_mubiao_" };
 
     private static readonly List<Request> m_Pending = new List<Request>();
     private static readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>();
@@ -257,6 +261,10 @@ public class AssetBundleUti : MonoBehaviour
                 GameObject template = new GameObject(request.m_ResName);
                 // A blank model: the units play their animations on it.
                 template.AddComponent<Animation>();
+                if (Array.Exists(EffectBundles, part => request.m_Url.Contains(part)))
+                {
+                    template.AddComponent<UnitEffectMono>();
+                }
                 template.SetActive(false);
                 DontDestroyOnLoad(template);
                 asset = template;

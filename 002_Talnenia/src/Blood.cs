@@ -207,6 +207,7 @@ public class Blood : MFMonoBehaviour
         this.bg = null;
         this.lv1 = null;
         this.lv2 = null;
+        this.root = null;
         if (this.gameObject != null)
         {
             UnityEngine.Object.Destroy(this.gameObject);
