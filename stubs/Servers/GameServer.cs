@@ -185,6 +185,8 @@ namespace Servers
         {
             mServer = server;
             mClient = client;
+            // Each frame goes out at once (the client's session does the same), not held back for an ack.
+            mClient.NoDelay = true;
             mStream = client.GetStream();
         }
 
