@@ -371,7 +371,7 @@ namespace Servers
                 exp = ByGrade(level, "levelRoleExp");
                 items = Pairs(level["levelRewardWin"]);
                 UseLevel(role, level, 1);
-                role.Exp += exp;
+                GainExp(exp);
                 GiveRewards(role, items);
             }
             FieldWriter w = new FieldWriter().Byte(result).Byte(1).Int(exp).Short((short)items.Count);
@@ -461,7 +461,7 @@ namespace Servers
                 {
                     w.Int(item[0]).Short((short)item[1]);
                 }
-                role.Exp += ByGrade(level, "levelRoleExp");
+                GainExp(ByGrade(level, "levelRoleExp"));
                 GiveRewards(role, items);
             }
             Reply(f, 0, w);

@@ -29,6 +29,7 @@ namespace Servers
         public const ushort TaskListResponse = 5633;
         public const ushort TaskUpdateNotify = 5635;
         public const ushort CharacterExpNotify = 4359;
+        public const ushort CharacterLevelUpNotify = 4357;
         public const int MsgUnknownTask = 99020;
         public const int MsgTaskNotDone = 99021;
         public const int MsgNoBountyLeft = 99022;
@@ -159,8 +160,7 @@ namespace Servers
             }
             t.Status = 5;
             Dictionary<string, string> row = ClientTables.Row("task", "taskId", id);
-            role.Exp += ClientTables.Int(row, "taskRoleExp");
-            Send(CharacterExpNotify, 0, new FieldWriter().Int(role.Exp).ToBytes());
+            GainExp(ClientTables.Int(row, "taskRoleExp"));
             if (ClientTables.Int(row, "taskType") == TypeBounty)
             {
                 role.BountyLeft--;
@@ -182,6 +182,27 @@ namespace Servers
         }
 
         /// <summary>Gives up a taken task: it is open again (status 2).</summary>
+        /// <summary>
+        /// Adds exp to the role: each NextExp reached is one level up (CharacterLevelUpNotify with the
+        /// exp left over); else the exp notify.
+        /// </summary>
+        private void GainExp(int exp)
+        {
+            Role role = Role;
+            role.Exp += exp;
+            if (role.Exp < role.NextExp)
+            {
+                Send(CharacterExpNotify, 0, new FieldWriter().Int(role.Exp).ToBytes());
+                return;
+            }
+            while (role.Exp >= role.NextExp)
+            {
+                role.Exp -= role.NextExp;
+                role.Level++;
+            }
+            Send(CharacterLevelUpNotify, 0, new FieldWriter().Int(role.Level).Int(role.Exp).Int(role.NextExp).ToBytes());
+        }
+
         [Request("GiveUpTask")]
         private void GiveUpTask(Frame f, FieldReader r)
         {
