@@ -121,16 +121,16 @@ public class MFUIChatPanelNew : MFUIFormBase
     #region Init & UnInit & Load
     /// <summary>
     /// Order matters: components are bound and events hooked in Init before the chat system is told
-    /// about the panel, and the current filter is applied last so its list exists and pending
-    /// records are flushed.
+    /// about the panel, and the current filter's list is made before the chat system hands over the
+    /// records it holds, so the display loop those start finds it.
     /// </summary>
     public MFUIChatPanelNew()
         : base()
     {
         LoadFile();
         Init();
-        chatsystem.InitMFUIChatPanel();
         onFilterChangeCallback(chatsystem.CurrentFilterChannel, chatsystem.CurrentFilterChannel);
+        chatsystem.InitMFUIChatPanel();
     }
 
     private void LoadFile()

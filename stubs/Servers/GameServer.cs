@@ -139,6 +139,7 @@ namespace Servers
                     {
                         mSessions.Remove(session);
                     }
+                    session.SendOwnTeamInfo();
                 });
                 t.IsBackground = true;
                 t.Name = "game-session";

@@ -325,8 +325,9 @@ namespace Servers
         }
 
         /// <summary>
-        /// TouchMenu 0x1138 → 0x1139: the player menu for another role (look, spar, chat, mail, team,
-        /// friend or not, blacklisted or not, guild), each entry enabled (1).
+        /// TouchMenu 0x1138 → 0x1139: the player menu for another role (look, spar, chat, mail, team: join
+        /// (502) when only the other is in a team, else invite (501), friend or not, blacklisted or not, guild),
+        /// each entry enabled (1).
         /// </summary>
         [Request("TouchMenu")]
         private void TouchMenu(Frame f, FieldReader r)
@@ -340,7 +341,7 @@ namespace Servers
                 Refuse(f, MsgNoSuchRole, id.ToString());
                 return;
             }
-            List<int> menu = new List<int> { 101, 201, 301, 401, 501 };
+            List<int> menu = new List<int> { 101, 201, 301, 401, other.Team != null && role.Team == null ? 502 : 501 };
             menu.Add(role.Friends.Contains(id) ? 602 : 601);
             menu.Add(role.Blacklist.Contains(id) ? 802 : 801);
             menu.Add(701);

@@ -115,6 +115,23 @@ namespace Servers
             return a != null && b != null && a.Team != null && a.Team == b.Team;
         }
 
+        /// <summary>
+        /// TeamInfoResponse to the role's team, if any, when the role enters the city and when its client has
+        /// left (then shown offline).
+        /// </summary>
+        [OnEnterCity]
+        public void SendOwnTeamInfo()
+        {
+            lock (mServer.StateLock)
+            {
+                Role role = Role;
+                if (role != null && role.Team != null)
+                {
+                    mServer.SendTeamInfo(role.Team);
+                }
+            }
+        }
+
         /// <summary>True when the role leads a team.</summary>
         private static bool Leads(Role role)
         {
