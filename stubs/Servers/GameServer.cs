@@ -186,6 +186,8 @@ namespace Servers
         {
             mServer = server;
             mClient = client;
+            // Each frame goes out at once (the client's session does the same), not held back for an ack.
+            mClient.NoDelay = true;
             mStream = client.GetStream();
         }
 
@@ -318,7 +320,7 @@ namespace Servers
             {
                 refusal = GameServer.MsgNameTooLong;
             }
-            else if (prof != 1 && prof != 2)
+            else if (ClientTables.Row("roleProf", "roleProfEnumValue", prof) == null)
             {
                 refusal = GameServer.MsgWrongProf;
             }
