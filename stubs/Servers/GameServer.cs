@@ -139,6 +139,7 @@ namespace Servers
                     {
                         mSessions.Remove(session);
                     }
+                    session.SendOwnTeamInfo();
                 });
                 t.IsBackground = true;
                 t.Name = "game-session";
@@ -185,6 +186,8 @@ namespace Servers
         {
             mServer = server;
             mClient = client;
+            // Each frame goes out at once (the client's session does the same), not held back for an ack.
+            mClient.NoDelay = true;
             mStream = client.GetStream();
         }
 
