@@ -139,6 +139,12 @@ namespace Servers
                     {
                         mSessions.Remove(session);
                     }
+                    lock (StateLock)
+                    {
+                        // A client gone while queued is matched with no one.
+                        PvpQueue.Remove(session);
+                        LadderQueue.Remove(session);
+                    }
                     session.SendOwnTeamInfo();
                 });
                 t.IsBackground = true;
