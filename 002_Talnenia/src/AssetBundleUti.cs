@@ -11,7 +11,8 @@ using Object = UnityEngine.Object;
 /// WaitFrame frames) and report through OnFinishLoading / OnSceneFinishLoading; GetObject and
 /// GetObjectScene then hand out the result. A load succeeds when the bundle file exists. The
 /// bundles carry no art here: a GameObject asset is an empty object named after the resource (an
-/// effect's also carries the UnitEffectMono every effect prefab has), other assets come from
+/// effect's also carries the UnitEffectMono every effect prefab has; a mount's the BoxCollider and
+/// riding point "zuoji" PlayerFactory reads from every mount model), other assets come from
 /// Resources under the resource name. With the setting ART_PLACEHOLDERS=1
 /// (StreamingAssets/config/project.txt) a missing bundle file is answered the same way instead of
 /// failing.
@@ -44,6 +45,26 @@ public class AssetBundleUti : MonoBehaviour
 
     /// <summary>Parts of the url that mark an effect bundle: the effect folders, ef_ names, the tap marker.</summary>
     private static readonly string[] EffectBundles = { "/effect/", "/ef_", "/yidong_mubiao_" };
+
+    /// <summary>
+    /// Whether the bundle is a mount model: Region/ and a mount.csv mountModule (RegionResContainer.GetRidingObjectRes).
+    /// </summary>
+    private static bool IsMountModel(string url, string resname)
+    {
+        ADictionary<int, MountCsv> mounts = ItemManager.getInstance.mountMap;
+        if (mounts == null || !url.EndsWith("/Region/" + resname + ".assetBundles"))
+        {
+            return false;
+        }
+        foreach (MountCsv mount in mounts.Values)
+        {
+            if (mount.mountModule == resname)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 
     private static readonly List<Request> m_Pending = new List<Request>();
     private static readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>();
@@ -264,6 +285,11 @@ public class AssetBundleUti : MonoBehaviour
                 if (Array.Exists(EffectBundles, part => request.m_Url.Contains(part)))
                 {
                     template.AddComponent<UnitEffectMono>();
+                }
+                if (IsMountModel(request.m_Url, request.m_ResName))
+                {
+                    template.AddComponent<BoxCollider>();
+                    new GameObject("zuoji").transform.parent = template.transform;
                 }
                 template.SetActive(false);
                 DontDestroyOnLoad(template);

@@ -283,7 +283,10 @@ namespace Servers
             Reply(f, 0, m.WriteSkills(w).Message(TextMountReborn));
         }
 
-        /// <summary>MountSkillUpgradeRequest: int mount id, int skill id; one level up for skill.csv's skillUpgradeCostCoin gold at its level.</summary>
+        /// <summary>
+        /// MountSkillUpgradeRequest: int mount id, int skill id; one level up for skill.csv's skillUpgradeCostCoin
+        /// gold at its level (a skill never upgraded is at level 1, as the client's MountSkill starts).
+        /// </summary>
         [Request("MountSkillUpgradeRequest")]
         private void OnMountSkillUpgrade(Frame f, FieldReader r)
         {
@@ -297,7 +300,10 @@ namespace Servers
             Dictionary<string, string> mount = ClientTables.Row("mount", "mountId", id);
             Dictionary<string, string> skill = ClientTables.Row("skill", "skillId", skillId);
             short level;
-            m.Skills.TryGetValue(skillId, out level);
+            if (!m.Skills.TryGetValue(skillId, out level))
+            {
+                level = 1;
+            }
             string[] coins = skill == null ? new string[0] : skill["skillUpgradeCostCoin"].Split(',');
             if (Array.IndexOf(mount["mountSkillList"].Split(','), skillId.ToString()) < 0 || level >= coins.Length)
             {

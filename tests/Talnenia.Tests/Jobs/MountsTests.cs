@@ -31,5 +31,33 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(21100099, body.readInt());
             Assert.Equal(2, body.readInt());
         }
+
+        [Fact]
+        public void ASkillUpgradeRaisesTheMountsSkill()
+        {
+            // The list: mount 1 at level 2, green, called, no skill levels sent (its skill is at level 1).
+            mClient.Push(new MountsListResponse().MessageId(), 0, s =>
+            {
+                s.writeByte(1);
+                s.writeInt(1);
+                s.writeShort(2);
+                s.writeByte(0);
+                s.writeByte(2);
+                s.writeByte(0);
+                s.writeByte(1);
+                s.writeShort(0);
+                s.writeByte(0);
+            });
+            Assert.Equal(1, RoleDataManager.getInstance().getMountById(1).getSkillMap()[1001].GetSkillLv());
+            mClient.Push(new MountSkillUpgradeResponse().MessageId(), 0, s =>
+            {
+                s.writeInt(1);
+                s.writeInt(1001);
+                s.writeShort(2);
+                s.writeInt(96143);
+                s.writeByte(0);
+            });
+            Assert.Equal(2, RoleDataManager.getInstance().getMountById(1).getSkillMap()[1001].GetSkillLv());
+        }
     }
 }
