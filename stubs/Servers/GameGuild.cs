@@ -108,7 +108,7 @@ namespace Servers
                 leader = o != null ? o.Name : leader;
             }
             Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(0).Short((short)g.Members.Count)
-                .Int(g.Donate).Int(0).Int(0).String(g.Notice).String(leader).String(string.Empty).Byte(0)
+                .Int(g.Donate).Int(0).Int(g.Prestige).String(g.Notice).String(leader).String(string.Empty).Byte(0)
                 .Int(DonateLeft(Role)));
         }
 

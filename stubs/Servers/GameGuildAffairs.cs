@@ -89,6 +89,7 @@ namespace Servers
                 {
                     role.GuildAllDonate += g.Value * count;
                     role.Guild.Donate += g.Value * count;
+                    role.Guild.Prestige += g.Value * count;
                 }
             }
             role.GuildDonateTimes += count;

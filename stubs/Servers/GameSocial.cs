@@ -348,6 +348,11 @@ namespace Servers
             if (MayAppoint(role, other))
             {
                 menu.Add(203);
+                menu.Add(702);
+            }
+            if (SameGuild(role, other) && other.Guild.Members[id] == RankLeader)
+            {
+                menu.Add(202);
             }
             FieldWriter w = new FieldWriter().Long(other.RoleId).String(other.Name).Byte(from).Byte((byte)menu.Count);
             foreach (int m in menu)
