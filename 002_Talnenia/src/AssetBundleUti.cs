@@ -257,6 +257,13 @@ public class AssetBundleUti : MonoBehaviour
                 GameObject template = new GameObject(request.m_ResName);
                 // A blank model: the units play their animations on it.
                 template.AddComponent<Animation>();
+                // A region model (a mount among them) carries its box collider and riding point
+                // "zuoji": PlayerFactory reads a mount's size from the one and seats the rider on the other.
+                if (request.m_Url.Contains("/Region/"))
+                {
+                    template.AddComponent<BoxCollider>();
+                    new GameObject("zuoji").transform.parent = template.transform;
+                }
                 template.SetActive(false);
                 DontDestroyOnLoad(template);
                 asset = template;

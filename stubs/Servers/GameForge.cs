@@ -158,7 +158,13 @@ namespace Servers
             for (int i = 0; i < ClientTables.Int(star, "equipExtraNum"); i++)
             {
                 int old = i < b.Extra.Count ? b.Extra[i] : 0;
-                result.Add(locked.Contains(old) ? old : ClientTables.Int(extras[sForgeRandom.Next(extras.Count)], "equipExtraId"));
+                int drawn = locked.Contains(old) ? old : 0;
+                // No extra twice: the client keys an item's extras by id.
+                while (drawn == 0 || (result.Contains(drawn) && result.Count < extras.Count))
+                {
+                    drawn = ClientTables.Int(extras[sForgeRandom.Next(extras.Count)], "equipExtraId");
+                }
+                result.Add(drawn);
             }
             b.Extra = result;
             FieldWriter w = new FieldWriter().Message(TextRefined).Byte((byte)result.Count);
