@@ -55,5 +55,20 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(1, told);
             mClient.Sent(10498);
         }
+
+        [Fact]
+        public void AFiredMemberIsToldAndLosesItsGuild()
+        {
+            GuildSystem guild = JobClient.Sys<GuildSystem>();
+            int told = 0;
+            GuildSystem.OnGuildFireNotify listener = n => told++;
+            guild.OnRecvGuildFireNotify += listener;
+            guild.GuildInfo.GuildId = 7;
+
+            mClient.Push(10597, 0, MailTests.WriteMessage);
+            guild.OnRecvGuildFireNotify -= listener;
+            Assert.Equal(1, told);
+            Assert.Equal(0, guild.GuildInfo.GuildId);
+        }
     }
 }
