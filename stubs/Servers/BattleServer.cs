@@ -373,6 +373,10 @@ namespace Servers
             {
                 UnitDied((UnitDeadEvent)e);
             }
+            if (e is UnitHitEvent)
+            {
+                Hit((UnitHitEvent)e);
+            }
             foreach (BattlePlayer p in mPlayers)
             {
                 BattleConnection c = p.Connection;

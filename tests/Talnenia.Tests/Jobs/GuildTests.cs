@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using CommonUI;
+using CommonUI.Editor.UI;
 using Talnenia.Net;
 using Xunit;
 
@@ -69,6 +71,29 @@ namespace Talnenia.Tests.Jobs
             guild.OnRecvGuildFireNotify -= listener;
             Assert.Equal(1, told);
             Assert.Equal(0, guild.GuildInfo.GuildId);
+        }
+
+        [Fact]
+        public void AGuildDungeonWinOpensItsResultWithTheRankingAndTheMvp()
+        {
+            // Won (0): Alice 1771 damage, Bobby 1704; self rank 1, 1771, 2 seconds; MVP Alice; no items.
+            JobSystems.Deliver(10001, fs =>
+            {
+                fs.writeByte(0); fs.writeByte(2);
+                fs.writeLong(1); fs.writeString("Alice"); fs.writeInt(1771);
+                fs.writeLong(2); fs.writeString("Bobby"); fs.writeInt(1704);
+                fs.writeShort(1); fs.writeInt(1771); fs.writeInt(2); fs.writeString("Alice"); fs.writeByte(0);
+            });
+            try
+            {
+                Assert.Equal("Bobby", ((UELabel)UIConsole.Find("Cvs_2nd/Txt_name")).Text);
+                Assert.Equal("1704", ((UELabel)UIConsole.Find("Cvs_2nd/Txt_shanghai")).Text);
+                Assert.Equal("Alice", ((UELabel)UIConsole.Find("Txt_mvpname")).Text);
+            }
+            finally
+            {
+                MFUIMgr.CloseUIPanel(806813695u);
+            }
         }
     }
 }
