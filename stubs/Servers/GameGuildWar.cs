@@ -71,13 +71,13 @@ namespace Servers
             }
             g.WarSessions = new List<GameSession> { this };
             GameServer server = mServer;
+            Dictionary<string, string> level = ClientTables.Row("level", "levelId", g.OpenLevel);
             Task.Delay(GameServer.GuildWarGatherSeconds * 1000).ContinueWith(delegate
             {
                 lock (server.StateLock)
                 {
                     List<GameSession> sessions = g.WarSessions;
                     g.WarSessions = null;
-                    Dictionary<string, string> level = ClientTables.Row("level", "levelId", g.OpenLevel);
                     foreach (GameSession s in sessions)
                     {
                         s.Role.BattleLevel = ClientTables.Int(level, "levelId");
@@ -110,8 +110,8 @@ namespace Servers
                     continue;
                 }
                 Dictionary<string, string> level = ClientTables.Row("level", "levelId", s.Role.BattleLevel);
-                List<int[]> items = Pairs(level["levelRewardWin"]);
-                if (p == ranked[0])
+                List<int[]> items = Pairs(level == null ? null : level["levelRewardWin"]);
+                if (p == ranked[0] && level != null)
                 {
                     items.AddRange(Pairs(level["levelRewardMvp"]));
                 }
