@@ -78,17 +78,26 @@ namespace Servers
         private void GuildNameVerify(Frame f, FieldReader r)
         {
             string name = (r.String() ?? string.Empty).Trim();
+            if (!RefuseGuildName(f, name))
+            {
+                Reply(f, 0, null);
+            }
+        }
+
+        /// <summary>Refuses an empty guild name, or one another guild holds; true when it refused.</summary>
+        private bool RefuseGuildName(Frame f, string name)
+        {
             if (name.Length == 0)
             {
                 Refuse(f, MsgGuildNameEmpty);
-                return;
+                return true;
             }
             if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
             {
                 Refuse(f, MsgGuildNameTaken, name);
-                return;
+                return true;
             }
-            Reply(f, 0, null);
+            return false;
         }
 
         /// <summary>GuildOverView → 10499: name, level, leader, member count, notice; no log lines.</summary>
@@ -119,19 +128,13 @@ namespace Servers
             string name = (r.String() ?? string.Empty).Trim();
             string notice = r.String();
             Role role = Role;
-            if (name.Length == 0)
-            {
-                Refuse(f, MsgGuildNameEmpty);
-                return;
-            }
             if (role.Guild != null)
             {
                 Refuse(f, MsgInGuild);
                 return;
             }
-            if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
+            if (RefuseGuildName(f, name))
             {
-                Refuse(f, MsgGuildNameTaken, name);
                 return;
             }
             string[] cost = (ClientTables.Row("guildLv", "guildLv", 1) ?? new Dictionary<string, string> { { "guildUpgradeCost", string.Empty } })["guildUpgradeCost"].Split(',');

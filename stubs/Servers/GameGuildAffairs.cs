@@ -139,14 +139,8 @@ namespace Servers
                 Refuse(f, role.Guild == null ? MsgNoGuild : MsgRankMayNot);
                 return;
             }
-            if (name.Length == 0)
+            if (RefuseGuildName(f, name))
             {
-                Refuse(f, MsgGuildNameEmpty);
-                return;
-            }
-            if (sGuilds.Exists(g => string.Equals(g.Name, name, System.StringComparison.OrdinalIgnoreCase)))
-            {
-                Refuse(f, MsgGuildNameTaken, name);
                 return;
             }
             List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildRenameCost")["gameConfigValue"]);

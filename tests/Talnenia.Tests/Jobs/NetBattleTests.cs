@@ -43,19 +43,10 @@ namespace Talnenia.Tests.Jobs
                 int overs = 0;
                 foreach (BattlePlayer p in players)
                 {
-                    PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
-                    will.PlayerUUID = p.Uuid;
-                    will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
-                    BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, p.Token);
                     int index = clients.Count;
-                    c.Layer.GameOver += delegate (ZoneLayer l, bool win, string m) { won[index] = win; overs++; };
-                    c.Start();
-                    clients.Add(c);
+                    clients.Add(Connect(server, room, p, p.Token, delegate (ZoneLayer l, bool win, string m) { won[index] = win; overs++; }));
                 }
-                for (int i = 0; i < 300 && (clients[0].Actor == null || clients[1].Actor == null); i++)
-                {
-                    Pump(clients);
-                }
+                WaitForActors(clients);
                 Assert.NotNull(clients[0].Actor);
                 Assert.NotNull(clients[1].Actor);
                 Assert.Equal(1, clients[0].Actor.Force);
@@ -104,17 +95,9 @@ namespace Talnenia.Tests.Jobs
                 List<BattleClient> clients = new List<BattleClient>();
                 foreach (BattlePlayer p in players)
                 {
-                    PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
-                    will.PlayerUUID = p.Uuid;
-                    will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
-                    BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, p.Token);
-                    c.Start();
-                    clients.Add(c);
+                    clients.Add(Connect(server, room, p, p.Token, null));
                 }
-                for (int i = 0; i < 300 && (clients[0].Actor == null || clients[1].Actor == null); i++)
-                {
-                    Pump(clients);
-                }
+                WaitForActors(clients);
                 Assert.NotNull(clients[1].Actor);
                 clients[0].SendLeaveRoom();
                 for (int i = 0; i < 20; i++)
@@ -153,11 +136,7 @@ namespace Talnenia.Tests.Jobs
                 p.RoleId = 7;
                 p.Force = 1;
                 BattleRoom room = server.CreateRoom(30, new List<BattlePlayer> { p }, null);
-                PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
-                will.PlayerUUID = p.Uuid;
-                will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
-                BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, "not-the-token");
-                c.Start();
+                BattleClient c = Connect(server, room, p, "not-the-token", null);
                 for (int i = 0; i < 200 && c.KickMessage == null; i++)
                 {
                     Pump(new List<BattleClient> { c });
@@ -169,6 +148,29 @@ namespace Talnenia.Tests.Jobs
             finally
             {
                 server.Stop();
+            }
+        }
+
+        /// <summary>A battle client made as UnityNetBattle makes it, entering the room with the token.</summary>
+        private static BattleClient Connect(BattleServer server, BattleRoom room, BattlePlayer p, string token, ZoneLayerGameOverHandler gameOver)
+        {
+            PlayerWillConnectResponseB2R will = new PlayerWillConnectResponseB2R();
+            will.PlayerUUID = p.Uuid;
+            will.Room = new RoomInfo { ClientConnectString = "127.0.0.1:" + server.Port, RoomID = room.Id };
+            BattleClient c = NetModuleSession.CreateBattleClient(BundlePath.PathXML, will, token);
+            if (gameOver != null)
+            {
+                c.Layer.GameOver += gameOver;
+            }
+            c.Start();
+            return c;
+        }
+
+        private static void WaitForActors(List<BattleClient> clients)
+        {
+            for (int i = 0; i < 300 && clients.Exists(c => c.Actor == null); i++)
+            {
+                Pump(clients);
             }
         }
 
