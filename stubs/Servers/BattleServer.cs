@@ -118,23 +118,14 @@ namespace Servers
 
         private void AcceptLoop()
         {
-            while (mRunning)
+            HttpStandIn.AcceptEach(mListener, delegate { return mRunning; }, delegate (TcpClient client)
             {
-                TcpClient client;
-                try
-                {
-                    client = mListener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    break;
-                }
                 BattleConnection c = new BattleConnection(this, client);
                 Thread t = new Thread(c.Run);
                 t.IsBackground = true;
                 t.Name = "battle-client";
                 t.Start();
-            }
+            });
         }
     }
 

@@ -116,17 +116,8 @@ namespace Servers
 
         private void AcceptLoop()
         {
-            while (mRunning)
+            HttpStandIn.AcceptEach(mListener, delegate { return mRunning; }, delegate (TcpClient client)
             {
-                TcpClient client;
-                try
-                {
-                    client = mListener.AcceptTcpClient();
-                }
-                catch (Exception)
-                {
-                    break;
-                }
                 GameSession session = new GameSession(this, client);
                 lock (mSessions)
                 {
@@ -150,7 +141,7 @@ namespace Servers
                 t.IsBackground = true;
                 t.Name = "game-session";
                 t.Start();
-            }
+            });
         }
 
         private static readonly string[] sFirst = { "Ar", "Bel", "Cor", "Dar", "El", "Fen", "Gar", "Hal", "Ir", "Jor", "Kel", "Lor", "Mor", "Nor", "Or", "Per", "Quin", "Ror", "Sel", "Tor", "Ul", "Val", "Wyn", "Zar" };

@@ -84,18 +84,27 @@ namespace Servers
 
         private void AcceptLoop()
         {
-            while (mRunning)
+            AcceptEach(mListener, delegate { return mRunning; }, delegate (TcpClient client) { ThreadPool.QueueUserWorkItem(delegate { Serve(client); }); });
+        }
+
+        /// <summary>
+        /// The servers' accept loop: each client the listener accepts goes to serve while running is
+        /// true; the loop ends when the listener is stopped.
+        /// </summary>
+        public static void AcceptEach(TcpListener listener, Func<bool> running, Action<TcpClient> serve)
+        {
+            while (running())
             {
                 TcpClient client;
                 try
                 {
-                    client = mListener.AcceptTcpClient();
+                    client = listener.AcceptTcpClient();
                 }
                 catch (Exception)
                 {
                     break;
                 }
-                ThreadPool.QueueUserWorkItem(delegate { Serve(client); });
+                serve(client);
             }
         }
 
