@@ -1,3 +1,5 @@
+using CommonUI;
+using CommonUI.Editor.UI;
 using Talnenia.Net;
 using Xunit;
 
@@ -69,6 +71,34 @@ namespace Talnenia.Tests.Jobs
             FieldStream accept = JobSystems.Sent(10020);
             Assert.Equal(2, accept.readByte());
             Assert.Equal(9, accept.readByte());
+        }
+
+        [Fact]
+        public void LadderReopenedAfterAFightFillsItsRows()
+        {
+            long me = RoleDataManager.getInstance().characterInfo.roleID;
+            MFUIMgr.OpenUIPanel(637861887u);
+            try
+            {
+                // Open, rank 2 with 0 points after one fight; rows: Bobby 1 point, the player 0.
+                JobSystems.Deliver(8561, fs =>
+                {
+                    fs.writeByte(1); fs.writeShort(2); fs.writeInt(0); fs.writeInt(1); fs.writeString("0");
+                    fs.writeShort(2); fs.writeInt(0); fs.writeByte(2);
+                    fs.writeShort(1); fs.writeLong(me + 1); fs.writeString("Bobby"); fs.writeInt(1);
+                    fs.writeShort(2); fs.writeLong(me); fs.writeString("Alice"); fs.writeInt(0);
+                    fs.writeByte(0);
+                });
+                Assert.Null(UIConsole.Find("Cvs_paiming1/Img_wo"));
+                Assert.NotNull(UIConsole.Find("Cvs_paiming2/Img_wo"));
+                Assert.Equal("x200", ((UELabel)UIConsole.Find("Cvs_paiming2/Txt_num1")).Text);
+                Assert.Equal("Reward at 10 points", ((UELabel)UIConsole.Find("Txt_shuoming1")).Text);
+                Assert.Null(UIConsole.Find("Cvs_moren"));
+            }
+            finally
+            {
+                MFUIMgr.CloseUIPanel(637861887u);
+            }
         }
     }
 }
