@@ -80,9 +80,13 @@ namespace CommonUI
             {
                 sb.Append(" '").Append(text.Replace("\n", "\\n")).Append('\'');
             }
-            if (!node.Enable || node.Disable)
+            if (!node.Enable)
             {
                 sb.Append(" [disabled]");
+            }
+            else if (node.Disable)
+            {
+                sb.Append(" [greyed]");
             }
             sb.Append('\n');
             for (int i = 0; i < node.NumChildren; i++)
@@ -165,10 +169,6 @@ namespace CommonUI
                 {
                     return "'" + name + "' does not take touches (Enable is false on " + n + ")";
                 }
-            }
-            if (node.Disable)
-            {
-                return "'" + name + "' is disabled";
             }
             DisplayStage stage = null;
             for (DisplayNode n = node; n != null; n = n.Parent)

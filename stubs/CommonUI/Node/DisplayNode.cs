@@ -179,7 +179,7 @@ namespace CommonUI.Node
         /// <summary>Whether the node's children take touches.</summary>
         public virtual bool EnableChildren { get; set; }
 
-        /// <summary>Greyed out: a disabled node takes no click.</summary>
+        /// <summary>Greyed out: a look only; Enable decides whether the node takes touches.</summary>
         public virtual bool Disable { get; set; }
 
         /// <summary>The node takes no touch itself, its children still do.</summary>

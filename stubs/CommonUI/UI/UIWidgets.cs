@@ -160,15 +160,6 @@ namespace CommonUI.UI
             }
         }
 
-        public override void TouchClick(MFTouch touch)
-        {
-            if (Disable)
-            {
-                return;
-            }
-            base.TouchClick(touch);
-        }
-
         protected override bool HasTouchHandler()
         {
             return true;
@@ -190,20 +181,8 @@ namespace CommonUI.UI
 
         public override void TouchBegin(MFTouch touch)
         {
-            if (!Disable)
-            {
-                IsSelect = !IsSelect;
-            }
+            IsSelect = !IsSelect;
             base.TouchBegin(touch);
-        }
-
-        public override void TouchClick(MFTouch touch)
-        {
-            if (Disable)
-            {
-                return;
-            }
-            base.TouchClick(touch);
         }
 
         public override string DumpText()
