@@ -4,7 +4,7 @@
 //   CommonUI.UIDriver.Update(float dt)         once per frame: runs every stage's frame (actions advance, finish callbacks fire).
 //   CommonUI.UIConsole.Dump()                  text of the visible tree of every stage (one node a line, indented).
 //   CommonUI.UIConsole.Tap(string name)        a click (begin, end, click) on the front-most visible node of that name
-//                                              (or on the parent that keeps touches from its children).
+//                                              (or on the parent that keeps touches from its children); NAME@N is the N-th.
 //   CommonUI.UIConsole.Text(string name, string value)   types into an input (then its finish callback runs) or sets a label's text.
 using System;
 using System.Collections.Generic;
@@ -97,43 +97,49 @@ namespace CommonUI
 
         /// <summary>
         /// The front-most visible node of that name in all stages (null when none); "NAME/TYPE" is the
-        /// front-most nameless node of that type inside it (an item icon the code adds to a named slot).
+        /// front-most nameless node of that type inside it (an item icon the code adds to a named slot);
+        /// "NAME@N" is the N-th visible node of that name in the order Dump lists them (from 1).
         /// </summary>
         public static DisplayNode Find(string name)
         {
-            int slash = name.IndexOf('/');
-            if (slash > 0)
-            {
-                DisplayNode parent = Find(name.Substring(0, slash));
-                return parent == null ? null : FindLast(parent, name.Substring(slash + 1));
-            }
-            DisplayNode found = null;
-            foreach (DisplayStage stage in DisplayStage.Stages)
-            {
-                DisplayNode n = FindLast(stage, name);
-                if (n != null)
-                {
-                    found = n;
-                }
-            }
-            return found;
+            return Find(new List<DisplayNode>(DisplayStage.Stages), name);
         }
 
-        private static DisplayNode FindLast(DisplayNode node, string name)
+        private static DisplayNode Find(List<DisplayNode> roots, string name)
+        {
+            int slash = name.IndexOf('/');
+            string head = slash > 0 ? name.Substring(0, slash) : name;
+            int at = head.LastIndexOf('@');
+            int nth;
+            if (at <= 0 || !int.TryParse(head.Substring(at + 1), out nth))
+            {
+                nth = 0;
+                at = head.Length;
+            }
+            List<DisplayNode> found = new List<DisplayNode>();
+            foreach (DisplayNode root in roots)
+            {
+                FindAll(root, head.Substring(0, at), found);
+            }
+            DisplayNode node = nth == 0 ? (found.Count > 0 ? found[found.Count - 1] : null) : (nth <= found.Count ? found[nth - 1] : null);
+            return node == null || slash <= 0 ? node : Find(new List<DisplayNode> { node }, name.Substring(slash + 1));
+        }
+
+        /// <summary>The visible nodes of that name (or nameless ones of that type) below node, in Dump's order.</summary>
+        private static void FindAll(DisplayNode node, string name, List<DisplayNode> found)
         {
             if (node == null || !node.Visible || node.IsDispose)
             {
-                return null;
+                return;
             }
-            for (int i = node.NumChildren - 1; i >= 0; i--)
+            if (node.Name == name || (string.IsNullOrEmpty(node.Name) && node.GetType().Name == name))
             {
-                DisplayNode n = FindLast(node.GetChildAt(i), name);
-                if (n != null)
-                {
-                    return n;
-                }
+                found.Add(node);
             }
-            return node.Name == name || (string.IsNullOrEmpty(node.Name) && node.GetType().Name == name) ? node : null;
+            for (int i = 0; i < node.NumChildren; i++)
+            {
+                FindAll(node.GetChildAt(i), name, found);
+            }
         }
 
         /// <summary>
