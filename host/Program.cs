@@ -11,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// A running client: the scenes registered, Logo loaded, and frames run on demand. Commands:
-    /// show, tap NAME [X Y] (at that point of the node), hold NAME MS (pressed for MS milliseconds of frames), text NAME VALUE, wait N, until NAME [N], quit.
+    /// show, tap NAME [X Y] (at that point of the node), hold NAME MS [show] (pressed for MS milliseconds of frames; show: the tree before the release), text NAME VALUE, wait N, until NAME [N], quit.
     /// </summary>
     public class Session
     {
@@ -140,12 +140,20 @@ namespace Host
                     RunFrames(1);
                     break;
                 case "hold":
+                    // hold NAME MS show: the visible tree is printed before the release (a preview shown while pressed).
                     int ms;
-                    if (parts.Length < 3 || !int.TryParse(parts[2], NumberStyles.Integer, CultureInfo.InvariantCulture, out ms))
+                    string[] held = parts.Length > 2 ? parts[2].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+                    if (held.Length < 1 || !int.TryParse(held[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out ms))
                     {
-                        return "usage: hold NAME MS";
+                        return "usage: hold NAME MS [show]";
                     }
-                    result = UiConsole.Tap(parts[1], delegate { RunFrames((int)Math.Ceiling(ms / 1000f / FrameSeconds)); });
+                    string pressed = null;
+                    result = UiConsole.Tap(parts[1], delegate
+                    {
+                        RunFrames((int)Math.Ceiling(ms / 1000f / FrameSeconds));
+                        pressed = held.Length > 1 && held[1] == "show" ? UiConsole.Show() : null;
+                    });
+                    result = pressed == null ? result : pressed + result;
                     RunFrames(1);
                     break;
                 case "text":
@@ -183,7 +191,7 @@ namespace Host
                     result = "bye";
                     break;
                 default:
-                    result = "commands: show | tap NAME [X Y] | hold NAME MS | text NAME VALUE | wait N | until NAME [N] | quit";
+                    result = "commands: show | tap NAME [X Y] | hold NAME MS [show] | text NAME VALUE | wait N | until NAME [N] | quit";
                     break;
             }
             return result;
@@ -243,7 +251,7 @@ namespace Host
             }
             else
             {
-                Console.WriteLine("host: commands: show | tap NAME [X Y] | hold NAME MS | text NAME VALUE | wait N | until NAME [N] | quit");
+                Console.WriteLine("host: commands: show | tap NAME [X Y] | hold NAME MS [show] | text NAME VALUE | wait N | until NAME [N] | quit");
                 Thread reader = new Thread(delegate ()
                 {
                     string l;
