@@ -364,7 +364,7 @@ namespace Servers
             if (result == 0)
             {
                 int limit = ClientTables.Int(level, "levelLimitTime");
-                star = (byte)(1 + (hp > 0 ? 1 : 0) + (limit == 0 || time <= limit * 1000 ? 1 : 0));
+                star = (byte)(1 + (hp > 0 ? 1 : 0) + (limit == 0 || time <= limit ? 1 : 0));
                 byte had;
                 role.LevelStars.TryGetValue(ClientTables.Int(level, "levelId"), out had);
                 role.LevelStars[ClientTables.Int(level, "levelId")] = Math.Max(had, star);
