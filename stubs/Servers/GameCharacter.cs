@@ -1,4 +1,4 @@
-// Stand-in for the game server's character replies (titles, look-up) and the map's players seeing each other; not the real server.
+// Stand-in for the game server's character replies (titles, look-up, record) and the map's players seeing each other; not the real server.
 using System.Collections.Generic;
 
 namespace Servers
@@ -21,6 +21,26 @@ namespace Servers
         public float[] Pos = new float[6];
         /// <summary>Roles whose look this role's client has got (MapPlayerSyncInfoResponse).</summary>
         public HashSet<long> SeenInfo = new HashSet<long>();
+        /// <summary>The record's counts (RecordInfoResponse): battles fought and won, seconds fought, damage dealt, players and monsters felled, deaths.</summary>
+        public int Battles;
+        public int Wins;
+        public int BattleSeconds;
+        public long Hurt;
+        public int PlayerKills;
+        public int NpcKills;
+        public int Deaths;
+
+        /// <summary>Counts one battle's result for the record.</summary>
+        public void CountBattle(bool won, int seconds, long hurt, int playerKills, int npcKills, int deaths)
+        {
+            Battles++;
+            Wins += won ? 1 : 0;
+            BattleSeconds += seconds;
+            Hurt += hurt;
+            PlayerKills += playerKills;
+            NpcKills += npcKills;
+            Deaths += deaths;
+        }
     }
 
     public partial class GameSession
@@ -79,8 +99,45 @@ namespace Servers
             {
                 b.Write(w);
             }
-            w.Byte(0);
+            // The worn fashion, when the role lets others see it (FashionShowRequest).
+            List<BagItem> dress = role.ShowFashion ? new List<BagItem>(role.Dress.Values) : new List<BagItem>();
+            w.Byte((byte)dress.Count);
+            foreach (BagItem b in dress)
+            {
+                b.Write(w);
+            }
             Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// RecordInfoResponse 10039: the role's counts as the record panel lists them (battles, time, wins,
+        /// damage, players felled, deaths, monsters felled); the buildings, armies and kill streaks it has no
+        /// source for are 0, and no match rows.
+        /// </summary>
+        [Request("RecordInfoRequest")]
+        private void RecordInfo(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            Reply(f, 0, new FieldWriter().Int(role.Battles).Int(role.BattleSeconds).Int(role.Wins).Long(role.Hurt)
+                .Int(role.PlayerKills).Int(role.Deaths).Int(role.NpcKills).Int(0).Int(0).Int(0).Int(0).Int(0).Byte(0));
+        }
+
+        /// <summary>
+        /// A network battle ended: each role in it counts it for its record, with the room's time and its
+        /// player's damage, kills (of players when the sides are players, else of monsters) and deaths.
+        /// </summary>
+        public static void CountRecord(GameServer server, BattleRoom room, byte winForce)
+        {
+            int seconds = (int)(System.DateTime.UtcNow - room.StartTime).TotalSeconds;
+            bool monsters = room.Players.TrueForAll(p => p.Force == room.Players[0].Force);
+            foreach (BattlePlayer p in room.Players)
+            {
+                Role role = server.Accounts.RoleById(p.RoleId);
+                if (role != null)
+                {
+                    role.CountBattle(p.Force == winForce, seconds, p.Hurt, monsters ? 0 : p.Kills, monsters ? p.Kills : 0, p.Deaths);
+                }
+            }
         }
 
         /// <summary>A client entering the city has got no other role's look yet.</summary>

@@ -42,7 +42,7 @@ namespace Servers
             Reply(f, 0, null);
         }
 
-        /// <summary>The invited role's answer: 1 accepts (both enter a sparring battle), else the inviter is told no.</summary>
+        /// <summary>The invited role's answer: 1 accepts (answered, both enter a sparring battle), else only the inviter is told no.</summary>
         [Request("LearnSubmitInviteRequest")]
         private void LearnAnswer(Frame f, FieldReader r)
         {
@@ -54,12 +54,13 @@ namespace Servers
                 Refuse(f, GameServer.MsgLearnNoInvite);
                 return;
             }
-            Reply(f, 0, null);
             if (result != 1)
             {
+                // The decliner gets no answer: the client opens the match panel on a success.
                 inviter.Send(GameServer.LearnSendInviteResponse, 1, new FieldWriter().Message(GameServer.MsgLearnRefused, Role.Name).ToBytes());
                 return;
             }
+            Reply(f, 0, null);
             StartNetBattle(mServer, new List<GameSession> { inviter, this }, GameServer.MapTypeSparring, ArenaScene(), LearnOver);
         }
 

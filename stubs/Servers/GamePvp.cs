@@ -182,6 +182,7 @@ namespace Servers
                 {
                     lock (server.StateLock)
                     {
+                        CountRecord(server, ended, winForce);
                         over(server, ended, winForce);
                     }
                     Task.Delay(5000).ContinueWith(delegate { ended.Close(); });

@@ -9,6 +9,24 @@ namespace Servers
         public int Popularity;
         /// <summary>Roles this role worshipped (gameConfig rankingsInteractTimes a day).</summary>
         public List<long> Worshipped = new List<long>();
+
+        /// <summary>The role's power as the client reads it: the combat of its worn equipment.</summary>
+        public int Power()
+        {
+            int power = 0;
+            foreach (BagItem b in Worn.Values)
+            {
+                power += b.Combat;
+            }
+            return power;
+        }
+
+        /// <summary>The role's class name (roleProf.csv roleProfName's text).</summary>
+        public string ProfName()
+        {
+            Dictionary<string, string> text = ClientTables.Row("language", "id", ClientTables.Int(ClientTables.Row("roleProf", "roleProfEnumValue", Prof), "roleProfName"));
+            return text == null ? string.Empty : text["Text"];
+        }
     }
 
     public partial class GameSession
@@ -46,13 +64,14 @@ namespace Servers
                 {
                     mine = (short)(i + 1);
                 }
-                // The columns (param2, param3) as the tab's headers name them: level | guild (none
-                // kept), popularity | power (not kept), level.
+                // The columns (param2, param3, param4) as the tab's headers name them: level, power,
+                // class | guild (none kept), popularity | power, level, class.
                 string level = role.Level.ToString();
+                string power = role.Power().ToString();
                 w.Short((short)(i + 1)).Int(0).Long(role.RoleId).String(role.Name)
-                    .String(rankType == RankLevel ? level : string.Empty)
-                    .String(rankType == RankStanding ? role.Popularity.ToString() : rankType == RankBattle ? level : string.Empty)
-                    .String(string.Empty).String(string.Empty);
+                    .String(rankType == RankLevel ? level : rankType == RankBattle ? power : string.Empty)
+                    .String(rankType == RankStanding ? role.Popularity.ToString() : rankType == RankBattle ? level : power)
+                    .String(rankType == RankStanding ? string.Empty : role.ProfName()).String(string.Empty);
             }
             w.Short(mine).String(System.DateTime.Now.ToString("HH:mm"));
             if (range == RangeServer && rankType == RankStanding)

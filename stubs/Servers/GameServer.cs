@@ -355,7 +355,7 @@ namespace Servers
             w.Long(role.RoleId).String(string.Empty).String(role.Name).Byte(role.Prof)
                 .Int(role.Level).Int(role.Exp).Int(role.NextExp).Int(role.VipLevel).Int(role.VipExp)
                 .Int(role.Vit).Int(role.MaxVit)
-                .Int(0).Byte(0).Int(0).Byte(1).Byte(1).Int(15)
+                .Int(0).Byte(0).Int(0).Byte(role.SyncPlayers).Byte(1).Int(15)
                 .Byte(0).Byte(0);
             Send(GameServer.CharacterInitInfoNotify, 0, w.ToBytes());
             role.Start();

@@ -82,6 +82,11 @@ namespace Servers
                 Refuse(f, GameServer.MsgNoAttempt);
                 return;
             }
+            if (Role.Vit < ByGrade(level, "levelSpCost"))
+            {
+                Refuse(f, MsgNoStamina);
+                return;
+            }
             if (Role.Team != null && Role.Team.Members[0] != Role.RoleId)
             {
                 Refuse(f, GameServer.MsgTeamNotLeader);
@@ -131,7 +136,7 @@ namespace Servers
 
         /// <summary>
         /// Opens the dungeon's room (its levelRes scene, whose monsters fight the team) for the members
-        /// who entered; each uses one attempt.
+        /// who entered; each uses one attempt and the level's stamina (levelSpCost), as a dungeon does.
         /// </summary>
         private static void StartReplica(GameServer server, ReplicaEntry entry)
         {
@@ -150,6 +155,7 @@ namespace Servers
                 s.Role.ModeUsed.TryGetValue(GameServer.MapTypeReplica, out used);
                 s.Role.ModeUsed[GameServer.MapTypeReplica] = used + 1;
                 s.Role.BattleLevel = ClientTables.Int(entry.Level, "levelId");
+                s.UseLevel(s.Role, entry.Level, 1);
             }
             StartNetBattle(server, entry.Entered, GameServer.MapTypeReplica, BattleScene(entry.Level), ReplicaOver, GameServer.ReplicaTeamForce);
         }
