@@ -12,6 +12,8 @@ namespace Servers
         public short Level = 1;
         /// <summary>The contributions given to it (guildDonate.csv reward of guild contribution).</summary>
         public int Donate;
+        /// <summary>Its tokens: the income (guildDonate.csv guildDonateIncome) of the contributions given to it.</summary>
+        public int Tokens;
         /// <summary>Its join settings: needs approval, minimum level, minimum power.</summary>
         public byte NeedAudit = 1;
         public short NeedLv;
@@ -100,7 +102,7 @@ namespace Servers
             return false;
         }
 
-        /// <summary>GuildOverView → 10499: name, level, leader, member count, notice; no log lines.</summary>
+        /// <summary>GuildOverView → 10499: name, level, leader, power (its members'), member count, contributions, tokens, notice; no log lines.</summary>
         [Request("GuildOverView")]
         private void GuildOverView(Frame f, FieldReader r)
         {
@@ -111,13 +113,15 @@ namespace Servers
                 return;
             }
             string leader = string.Empty;
+            int power = 0;
             foreach (KeyValuePair<long, byte> m in g.Members)
             {
                 Role o = m.Value == RankLeader ? Server.Accounts.RoleById(m.Key) : null;
                 leader = o != null ? o.Name : leader;
+                power += Server.Accounts.RoleById(m.Key).Power();
             }
-            Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(0).Short((short)g.Members.Count)
-                .Int(g.Donate).Int(0).Int(g.Prestige).String(g.Notice).String(leader).String(string.Empty).Byte(0)
+            Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(power).Short((short)g.Members.Count)
+                .Int(g.Donate).Int(g.Tokens).Int(g.Prestige).String(g.Notice).String(leader).String(string.Empty).Byte(0)
                 .Int(DonateLeft(Role)));
         }
 

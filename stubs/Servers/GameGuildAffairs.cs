@@ -8,6 +8,9 @@ namespace Servers
         /// <summary>The guild dungeon open now (guildLevel.csv id, 0 when none) and when it ends.</summary>
         public int OpenLevel;
         public System.DateTime OpenUntil;
+        /// <summary>The open dungeon's boss HP left (percent; 0: beaten, the dungeon can't be fought again) and each member's damage to it.</summary>
+        public int BossHp = 100;
+        public Dictionary<long, int> WarHurt = new Dictionary<long, int>();
     }
 
     public partial class Role
@@ -92,6 +95,7 @@ namespace Servers
                     role.Guild.Prestige += g.Value * count;
                 }
             }
+            Role.Pairs(row["guildDonateIncome"]).ForEach(i => role.Guild.Tokens += i.Value * count);
             role.GuildDonateTimes += count;
             SendMoney();
             SendBagChanges();
@@ -274,7 +278,7 @@ namespace Servers
         /// <summary>
         /// GuildReplicInfo 10598 → 10599: with no dungeon open, id 0, and each guildLevel.csv dungeon ready to open
         /// (1) or above the guild's level (4) with its level.csv MVP and win rewards; with one open, its id, the members
-        /// in it of its limit, the boss whole, the seconds left, nobody queued or ranked yet.
+        /// who fought it of its limit, the boss HP left, the seconds left, nobody queued, the damage ranking and the role's place in it.
         /// </summary>
         [Request("GuildReplicInfo")]
         private void GuildReplicInfo(Frame f, FieldReader r)
@@ -312,9 +316,22 @@ namespace Servers
             else
             {
                 Dictionary<string, string> l = ClientTables.Row("guildLevel", "guildLevelId", g.OpenLevel);
-                w.Int(g.OpenLevel).Short(0).Short((short)ClientTables.Int(l, "guildLevelEnterLimit")).String("100")
-                    .Int((int)(g.OpenUntil - System.DateTime.UtcNow).TotalSeconds).Int(0).Byte(0).Short(0).Byte(0)
-                    .Int(0).Int(0).String("0");
+                int left = (int)(g.OpenUntil - System.DateTime.UtcNow).TotalSeconds;
+                List<KeyValuePair<long, int>> ranked = new List<KeyValuePair<long, int>>(g.WarHurt);
+                ranked.Sort((a, b) => b.Value.CompareTo(a.Value));
+                int total = 0;
+                ranked.ForEach(h => total += h.Value);
+                // A beaten boss greys the challenge for the time left.
+                w.Int(g.OpenLevel).Short((short)g.WarHurt.Count).Short((short)ClientTables.Int(l, "guildLevelEnterLimit")).String(g.BossHp.ToString())
+                    .Int(left).Int(g.BossHp == 0 ? left : 0).Byte(0).Short(0).Byte((byte)ranked.Count);
+                foreach (KeyValuePair<long, int> h in ranked)
+                {
+                    Role o = s.Server.Accounts.RoleById(h.Key);
+                    w.String(o == null ? string.Empty : o.Name).Int(h.Value).String(total == 0 ? "0" : (h.Value * 100 / total).ToString());
+                }
+                int mine = ranked.FindIndex(h => h.Key == s.Role.RoleId);
+                int hurt = mine < 0 ? 0 : ranked[mine].Value;
+                w.Int(mine + 1).Int(hurt).String(total == 0 ? "0" : (hurt * 100 / total).ToString());
             }
             s.Send(10599, 0, w.ToBytes());
         }
@@ -351,6 +368,8 @@ namespace Servers
                 role.Pay(c.Key, c.Value);
             }
             g.OpenLevel = levelId;
+            g.BossHp = 100;
+            g.WarHurt.Clear();
             g.OpenUntil = System.DateTime.UtcNow.AddSeconds(ClientTables.Int(ClientTables.Row("level", "levelId", levelId), "levelLimitTime"));
             SendMoney();
             SendGuildInfo(this, 10535);

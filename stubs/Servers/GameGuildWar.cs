@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using CommonAI.Zone;
+using CommonAI.Zone.Instance;
 
 namespace Servers
 {
@@ -55,7 +56,7 @@ namespace Servers
         private void GuildReplicWar(Frame f, FieldReader r)
         {
             Guild g = Role.Guild;
-            if (g == null || g.OpenLevel == 0 || g.OpenUntil <= DateTime.UtcNow)
+            if (g == null || g.OpenLevel == 0 || g.OpenUntil <= DateTime.UtcNow || g.BossHp == 0)
             {
                 Refuse(f, GameServer.MsgGuildDungeonClosed);
                 return;
@@ -88,15 +89,34 @@ namespace Servers
         }
 
         /// <summary>
-        /// The room ended: on a win each member gets the ranked result (0) with the damage ranking, the MVP
-        /// (most damage) and the level's levelRewardWin, the MVP also levelRewardMvp; on a loss the death
-        /// result (2) with its damage.
+        /// The room ended: the guild's dungeon counts each member's damage and keeps the boss HP left (0 on a
+        /// win: beaten, it can't be fought again). On a win each member gets the ranked result (0) with the
+        /// damage ranking, the MVP (most damage) and the level's levelRewardWin, the MVP also levelRewardMvp,
+        /// the top three of the ranking (the panel's Cvs_1st..3rd) guildLevel.csv's guildLevelRewardTop; on a
+        /// loss the death result (2) with its damage.
         /// </summary>
         private static void GuildWarOver(GameServer server, BattleRoom room, byte winForce)
         {
             List<BattlePlayer> ranked = new List<BattlePlayer>(room.Players);
             ranked.Sort(delegate (BattlePlayer a, BattlePlayer b) { return b.Hurt.CompareTo(a.Hurt); });
             int seconds = (int)(DateTime.UtcNow - room.StartTime).TotalSeconds;
+            Role first = server.Accounts.RoleById(ranked[0].RoleId);
+            Guild g = first == null ? null : first.Guild;
+            if (g != null)
+            {
+                foreach (BattlePlayer p in ranked)
+                {
+                    int hurt;
+                    g.WarHurt.TryGetValue(p.RoleId, out hurt);
+                    g.WarHurt[p.RoleId] = hurt + p.Hurt;
+                }
+                int left = 0;
+                foreach (InstanceUnit u in room.Zone.AllUnits)
+                {
+                    left = u.Force != 0 && u.Force != GameServer.GuildWarForce ? Math.Max(left, (int)Math.Ceiling(u.CurrentHP_Pct)) : left;
+                }
+                g.BossHp = winForce == GameServer.GuildWarForce ? 0 : left;
+            }
             foreach (BattlePlayer p in ranked)
             {
                 GameSession s = server.SessionOf(p.RoleId);
@@ -114,6 +134,11 @@ namespace Servers
                 if (p == ranked[0] && level != null)
                 {
                     items.AddRange(Pairs(level["levelRewardMvp"]));
+                }
+                Dictionary<string, string> top = ClientTables.Row("guildLevel", "guildLevelLevelId", s.Role.BattleLevel);
+                if (ranked.IndexOf(p) < 3 && top != null)
+                {
+                    items.AddRange(Pairs(top["guildLevelRewardTop"]));
                 }
                 s.GiveRewards(s.Role, items);
                 FieldWriter w = new FieldWriter().Byte(0).Byte((byte)ranked.Count);
