@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommonUI.Editor.UI;
 using Talnenia.Net;
 using Xunit;
 
@@ -54,6 +55,34 @@ namespace Talnenia.Tests.Jobs
 
             mClient.Push(4361, 0, s => { s.writeByte(1); s.writeInt(gold); s.writeInt(300); });
             Assert.Equal(300, RoleDataManager.getInstance().getItemCount(gold));
+        }
+
+        [Fact]
+        public void TheRecordShowsTheBattlesItsReplyCounts()
+        {
+            MFUICharacterRecordPanel panel = new MFUICharacterRecordPanel();
+            try
+            {
+                mClient.Sent(10038);
+                // A won dungeon: 1 battle of 95 s, 1 win, no damage, kills or deaths counted, no rows.
+                JobSystems.Deliver(10039, fs =>
+                {
+                    fs.writeInt(1); fs.writeInt(95); fs.writeInt(1); fs.writeLong(0);
+                    for (int i = 0; i < 8; i++)
+                    {
+                        fs.writeInt(0);
+                    }
+                    fs.writeByte(0);
+                });
+                Assert.Equal("1", ((UELabel)panel.GetUI("Txt_shuzhi1")).Text);
+                Assert.Equal("00:01:35", ((UELabel)panel.GetUI("Txt_shuzhi2")).Text);
+                Assert.Equal("1", ((UELabel)panel.GetUI("Txt_shuzhi3")).Text);
+            }
+            finally
+            {
+                panel.UnInit();
+                panel.Dispose();
+            }
         }
     }
 }
