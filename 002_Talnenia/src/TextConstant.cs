@@ -137,6 +137,7 @@ public class TextConstant
         {
             // On a parse failure ini keeps its previous value, which may be null.
             ini = new IniParser(content, true);
+            Talnenia.Net.HerosComAny.Parser = ini;
         }
         catch (Exception e)
         {

@@ -13,6 +13,9 @@ namespace Servers
     public partial class GameSession
     {
         public const int TextNoEquipmentToDecompose = 96160;
+        /// <summary>Message codes (Data/TextConstant, read by HerosComAny.ComCode): too few diamonds, no equipment.</summary>
+        public const short CodeNoDiamond = 1001;
+        public const short CodeNoEquipment = 1003;
 
         /// <summary>
         /// The source of equipment as a list guide (guideType 2): one usable entry, the equipment
@@ -20,7 +23,7 @@ namespace Servers
         /// </summary>
         public void SendDrawGuide()
         {
-            FieldWriter w = new FieldWriter().Byte(2).Short(0).Byte(0).Byte(1);
+            FieldWriter w = new FieldWriter().Byte(2).Short(CodeNoEquipment).Byte(0).Byte(1);
             w.Byte(1).String("extract").Byte(10).Byte(0);
             Send(ResourceGuideNotify, 0, w.ToBytes());
         }
@@ -56,7 +59,7 @@ namespace Servers
             bool free = FreeDrawIn() == 0;
             if (equips.Count == 0 || (!free && Role.CountOf(GameServer.ItemDiamond) < price))
             {
-                Reply(f, 1, new FieldWriter().Short(0).Byte(0));
+                Reply(f, 1, new FieldWriter().Short(CodeNoDiamond).Byte(0));
                 return;
             }
             if (free)

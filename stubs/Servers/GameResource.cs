@@ -15,6 +15,8 @@ namespace Servers
         public const ushort ResRewardNotify = 0x1029;
         public const int MsgResRewardTaken = 102000;
         public const int MsgNoResReward = 102001;
+        /// <summary>Message code (Data/TextConstant) of the guide's line: "You need more {0}." with the material's name.</summary>
+        public const short CodeMaterialShort = 1002;
 
         /// <summary>
         /// The sources of a material the role lacks, as a list guide (guideType 2): the bag and the
@@ -28,7 +30,7 @@ namespace Servers
             {
                 return;
             }
-            FieldWriter w = new FieldWriter().Byte(2).Short(0).Byte(0).Byte(2);
+            FieldWriter w = new FieldWriter().Byte(2).Short(CodeMaterialShort).Byte(1).String(ClientTables.Row("language", "id", item["itemName"])["Text"]).Byte(2);
             w.Byte(1).String("bag").Byte(3).Byte(0);
             w.Byte((byte)(ClientTables.Row("autoShop", "itemId", itemId) != null ? 1 : 0)).String("mall").Byte(16).Byte(0);
             Send(ResourceGuideNotify, 0, w.ToBytes());

@@ -55,6 +55,8 @@ namespace Talnenia.Tests.Jobs
             GameData.Instance.m_Data_LoginInfo.m_serverID = 7;
             // MpqEntity's Csv step loads the tables before a server is picked.
             ItemManager.getInstance.init();
+            // GameLogic's start loads the default texts, the server's message codes among them.
+            TextConstant.DefaultIni(Resources.Load<TextAsset>("Data/TextConstant").text);
             // Its Template step loads the battle templates, which the session's codec takes.
             CommonAI.Zone.ZoneEditor.EditorTemplates.DEFAULT_LOAD_FROM_BIN = true;
             BattleTemplate.LoadTemplates(BundlePath.PathXML);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommonUI;
 using Talnenia.Net;
 using Xunit;
 
@@ -34,6 +35,25 @@ namespace Talnenia.Tests.Jobs
                 s.writeByte(0);
             });
             Assert.Empty(mClient.Sent(4962).toBytes());
+        }
+
+        [Fact]
+        public void APaidDrawRefusedForDiamondsShowsItsMessageCodesText()
+        {
+            // The tips other tests left would show first. The refusal carries message code 1001
+            // and no parameters.
+            MFUIAlertManager.Instance.ClearAllFloatingTips();
+            mClient.Push(4965, 1, s =>
+            {
+                s.writeShort(1001);
+                s.writeByte(0);
+            });
+            // The UI's frame (the host's) starts the tip.
+            for (int i = 0; i < 60 && !UIConsole.Dump().Contains("Not enough diamonds."); i++)
+            {
+                UIDriver.Update(0.03f);
+            }
+            Assert.Contains("Not enough diamonds.", UIConsole.Dump());
         }
     }
 }
