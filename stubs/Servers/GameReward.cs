@@ -266,7 +266,7 @@ namespace Servers
 
         /// <summary>
         /// Today's liveness, the chests (need, status 1 locked, 2 claimable, 3 claimed, reward) and the
-        /// daily tasks (TaskData: id, stage, status 1 open or 3 done with its points counted, exp, reward).
+        /// daily tasks (TaskData: id, stage, status 0 not done ('Go') or 3 done with its points counted, exp, reward).
         /// </summary>
         [Request("GetDailyActivityInfoRequest")]
         private void GetDailyActivityInfo(Frame f, FieldReader r)
@@ -285,7 +285,7 @@ namespace Servers
             for (int i = 0; i < GameServer.DailyTasks.GetLength(0); i++)
             {
                 bool done = DailyDone(GameServer.DailyTasks[i, 0]);
-                w.Int(GameServer.DailyTasks[i, 0]).Int(done ? 1 : 0).Byte((byte)(done ? 3 : 1)).Int(0)
+                w.Int(GameServer.DailyTasks[i, 0]).Int(done ? 1 : 0).Byte((byte)(done ? 3 : 0)).Int(0)
                     .Int(1).Int(GameServer.ItemActive).Int(GameServer.DailyTasks[i, 1]);
             }
             Reply(f, 0, w);

@@ -24,6 +24,7 @@ namespace Servers
         public const int MsgSkillLearned = 97010;
         public const int MsgTalentSet = 97011;
         public const int MsgNotEnough = 97013;
+        public const int MsgSkillTopLevel = 97014;
         public const int SkillCoin = 20100003;
         public const int SkillPoint = 20100005;
 
@@ -167,7 +168,7 @@ namespace Servers
                 }
                 if (skill.Level == before)
                 {
-                    Refuse(f, MsgNotEnough);
+                    Refuse(f, skill.Level + 1 >= costs.Length ? MsgSkillTopLevel : MsgNotEnough);
                     return;
                 }
                 SendMoney();

@@ -36,6 +36,7 @@ namespace Servers
         public const int TextSpiritTakenOff = 96081;
         public const int TextSpiritUpgraded = 96150;
         public const int TextSpiritConverted = 96151;
+        public const int TextNoQualityTicked = 96152;
 
         /// <summary>SpiritSytemResponse: int summoner, the spirit bag (short slot, int id, int level), the worn spirits (int groove, int id, int level).</summary>
         [Request("SpiritSytemRequest")]
@@ -217,7 +218,8 @@ namespace Servers
 
         /// <summary>
         /// OneKeyConvertRequest: byte isExchange, byte count, the qualities (item.csv itemColor)
-        /// chosen; every spirit of the bag of those qualities is converted, its slots answered.
+        /// chosen; every spirit of the bag of those qualities is converted, its slots answered. With
+        /// no quality ticked it is refused (no slots, the text).
         /// </summary>
         [Request("OneKeyConvertRequest")]
         private void OnOneKeyConvert(Frame f, FieldReader r)
@@ -227,6 +229,11 @@ namespace Servers
             for (int n = r.Byte(); n > 0; n--)
             {
                 qualities.Add(r.Byte());
+            }
+            if (qualities.Count == 0)
+            {
+                Reply(f, 1, new FieldWriter().Byte(0).Message(TextNoQualityTicked));
+                return;
             }
             List<short> slots = new List<short>();
             foreach (KeyValuePair<short, Spirit> s in Role.SpiritBag)
