@@ -497,10 +497,10 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
             BaseTask task = updateTask(taskId, stage, status);
 
             //追踪任务更新，判断是否有引导系统
-            if (task.status == 4)
+            if (task.status == 4 || task.status == 5)
             {
-                // Only status 4 updates can start a scripted guide, and only when the trace holds
-                // a LUA id.
+                // A status 4 (achieved) or 5 (handed in) update runs the scripted guide's function
+                // of that status, only when the trace holds a LUA id.
                 string taskTraceLuaId = getTaskTraceLuaId(taskId);
                 if (taskTraceLuaId == null)
                 {

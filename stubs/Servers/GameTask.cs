@@ -139,7 +139,8 @@ namespace Servers
         }
 
         /// <summary>
-        /// Hands in a done task (status 4): status 5 and the task's exp (taskRoleExp); the tasks it
+        /// Hands in a done task (status 4): status 5, told as a TaskUpdateNotify (which runs the
+        /// trace's guide for a handed-in task), and the task's exp (taskRoleExp); the tasks it
         /// leads to (taskPostTask) open and reach the client before the answer, which paths on to the next one.
         /// </summary>
         [Request("SubmitTask")]
@@ -159,6 +160,7 @@ namespace Servers
                 return;
             }
             t.Status = 5;
+            Send(TaskUpdateNotify, 0, new FieldWriter().Int(1).Int(t.Id).Int(t.Stage).Byte(t.Status).ToBytes());
             Dictionary<string, string> row = ClientTables.Row("task", "taskId", id);
             GainExp(ClientTables.Int(row, "taskRoleExp"));
             if (ClientTables.Int(row, "taskType") == TypeBounty)

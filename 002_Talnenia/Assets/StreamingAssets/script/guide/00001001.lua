@@ -21,8 +21,11 @@ function onRequestAchievedEvent(api)
     })
 end
 
+-- The task is handed in: a pause of no seconds on the HUD is the guide's last step, so the
+-- player ends the guide after it (its pointer gone, the task bar's effect back).
 function onRequestSubmitedEvent(api)
     api:debug("guide 1001 submitted")
+    api:Wait(0, 0)
 end
 
 function onRequestFailedEvent(api)
