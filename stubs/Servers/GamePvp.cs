@@ -199,11 +199,13 @@ namespace Servers
 
         /// <summary>
         /// The room's battle ended: each role is told its result (0 won, 1 lost, as the result
-        /// panel reads it) with both sides' counts, and its arena record counts it.
+        /// panel reads it) with both sides' counts, and its arena record counts it; the winner
+        /// gets the arena level's levelRewardWin, whose honor the result shows.
         /// </summary>
         private static void PvpOver(GameServer server, BattleRoom room, byte winForce)
         {
             int seconds = (int)(DateTime.UtcNow - room.StartTime).TotalSeconds;
+            Dictionary<string, string> level = GameServer.ArenaLevel();
             foreach (BattlePlayer p in room.Players)
             {
                 bool won = p.Force == winForce;
@@ -218,7 +220,14 @@ namespace Servers
                 {
                     continue;
                 }
-                FieldWriter w = new FieldWriter().Byte(won ? (byte)0 : (byte)1).Int(0).Int(seconds)
+                int honor = 0;
+                if (won && level != null)
+                {
+                    List<int[]> items = Pairs(level["levelRewardWin"]);
+                    s.GiveRewards(role, items);
+                    items.ForEach(delegate (int[] i) { honor += i[0] == GameServer.ItemHonor ? i[1] : 0; });
+                }
+                FieldWriter w = new FieldWriter().Byte(won ? (byte)0 : (byte)1).Int(honor).Int(seconds)
                     .Int(won ? 1 : 0).Int(won ? 0 : 1);
                 foreach (byte side in new byte[] { 1, 2 })
                 {
