@@ -128,7 +128,7 @@ namespace Servers
 
         /// <summary>
         /// SophonRequest: byte place, byte n, n locked extra ids; the star row's equipExtraNum
-        /// extras are drawn anew from equipExtra.csv, the locked ones kept, for equipBaptizeCost.
+        /// extras are drawn anew from equipExtra.csv, the locked ones kept, for equipBaptizeCost and the locks' cost.
         /// </summary>
         [Request("SophonRequest")]
         private void OnRefine(Frame f, FieldReader r)
@@ -146,7 +146,14 @@ namespace Servers
             }
             Dictionary<string, string> star = ClientTables.Row("equipStar", "equipStar", b.Star);
             List<Dictionary<string, string>> extras = ClientTables.Rows("equipExtra");
-            if (star == null || extras.Count == 0 || !PayOrRefuse(f, star["equipBaptizeCost"]))
+            string cost = star == null ? null : star["equipBaptizeCost"];
+            if (locked.Count > 0 && cost != null)
+            {
+                // As the client's EquipStarCsv: n locked lines add gameConfig equipExtraLockCost's n-th entry.
+                string[] lockCost = ClientTables.Row("gameConfig", "gameConfigName", "equipExtraLockCost")["gameConfigValue"].Split(';');
+                cost += ";" + lockCost[Math.Min(locked.Count, lockCost.Length) - 1];
+            }
+            if (star == null || extras.Count == 0 || !PayOrRefuse(f, cost))
             {
                 if (star == null || extras.Count == 0)
                 {
