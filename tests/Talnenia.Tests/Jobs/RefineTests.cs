@@ -24,5 +24,15 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(11, sent.readInt());
             Assert.Equal(12, sent.readInt());
         }
+
+        [Fact]
+        public void ALockedLineAddsTheLockCostToTheRefine()
+        {
+            EquipStarCsv star = ItemManager.getInstance.equipStarMap[1];
+            star.init();
+            Assert.Equal(2, star.equipBaptizeCostList.Count);
+            Assert.Equal(10, star.equipBaptizeCostList[1][20100002]);
+            Assert.Equal(star.equipBaptizeCostList[0][20400001], star.equipBaptizeCostList[1][20400001]);
+        }
     }
 }
