@@ -40,6 +40,28 @@ namespace Servers
             int v;
             return level != null && level.TryGetValue("levelDailyLimit", out cell) && int.TryParse(cell.Split(',')[0], out v) ? v : 0;
         }
+
+        /// <summary>
+        /// An attempt's price: levelDailyLimit's second field (the client's LevelCsv.levelPrice), 0
+        /// where the level names none.
+        /// </summary>
+        public static int AttemptPrice(Dictionary<string, string> level)
+        {
+            string cell;
+            int v;
+            string[] limit = level != null && level.TryGetValue("levelDailyLimit", out cell) ? cell.Split(',') : new string[0];
+            return limit.Length > 1 && int.TryParse(limit[1], out v) ? v : 0;
+        }
+
+        /// <summary>
+        /// Attempts of a level type the role may buy a day: vip.csv vipLevelTypeTimes ("type,times;...")
+        /// at its VIP level, as the client's Vip.getLevelTimes reads it; 0 for a type it doesn't name.
+        /// </summary>
+        public int AttemptBuyLimit(int type)
+        {
+            Dictionary<string, string> vip = ClientTables.Row("vip", "vipLv", VipLevel);
+            return GameSession.CostOf(vip == null ? null : vip["vipLevelTypeTimes"]).Find(kv => kv.Key == type).Value;
+        }
     }
 
     public partial class GameServer
@@ -48,6 +70,7 @@ namespace Servers
         public const byte MapTypeMurlocs = 5;
         public const byte MapTypeAbyss = 10;
         public const int MsgBoughtAttempt = 101070;
+        public const int MsgNoAttemptToBuy = 101072;
         public const int MsgEndlessReset = 101203;
         public const int MsgEndlessRefreshed = 101204;
         public const int MsgEndlessBuffBought = 101205;
@@ -67,7 +90,16 @@ namespace Servers
             return ClientTables.Row("level", "levelType", levelType);
         }
 
-        /// <summary>One entry per row of actLevel.csv: open, with the attempts its first level has left.</summary>
+        /// <summary>A mode's attempt to buy as the activity panels read it: price, bought today, the day's limit.</summary>
+        private FieldWriter WriteAttemptBuy(FieldWriter w, Dictionary<string, string> level)
+        {
+            int type = ClientTables.Int(level, "levelType");
+            int bought;
+            Role.ModeBought.TryGetValue(type, out bought);
+            return w.Int(Role.AttemptPrice(level)).Byte((byte)bought).Byte((byte)Role.AttemptBuyLimit(type));
+        }
+
+        /// <summary>One entry per row of actLevel.csv: open, with the attempts its first level has left and its attempt to buy.</summary>
         [Request("ActivityListRequest")]
         private void ActivityList(Frame f, FieldReader r)
         {
@@ -76,24 +108,38 @@ namespace Servers
             foreach (Dictionary<string, string> act in rows)
             {
                 Dictionary<string, string> level = ClientTables.Row("level", "levelId", act["actLevelList"].Split(',')[0]);
-                w.Int(ClientTables.Int(act, "actLevelId")).Byte(1).Int(Role.ModeLeft(level))
-                    .Int(Role.DailyLimit(level)).Int(0).Byte(0).Byte(0);
+                WriteAttemptBuy(w.Int(ClientTables.Int(act, "actLevelId")).Byte(1).Int(Role.ModeLeft(level))
+                    .Int(Role.DailyLimit(level)), level);
             }
             Reply(f, 0, w);
         }
 
-        /// <summary>Buys one more attempt of a level type.</summary>
+        /// <summary>
+        /// Buys one more attempt of a level type, up to the day's limit (Role.AttemptBuyLimit), for
+        /// its level's price in bound diamonds (the currency the client's buy prompt names).
+        /// </summary>
         [Request("BuyLevelNumRequest")]
         private void BuyLevelNum(Frame f, FieldReader r)
         {
             byte type = r.Byte();
-            if (ModeLevel(type) == null)
+            Dictionary<string, string> level = ModeLevel(type);
+            if (level == null)
             {
                 Refuse(f, GameServer.MsgNotAvailable, type.ToString());
                 return;
             }
             int bought;
             Role.ModeBought.TryGetValue(type, out bought);
+            if (bought >= Role.AttemptBuyLimit(type))
+            {
+                Refuse(f, GameServer.MsgNoAttemptToBuy);
+                return;
+            }
+            int price = Role.AttemptPrice(level);
+            if (price > 0 && !PayOrRefuse(f, GameServer.ItemBoundDiamond + "," + price))
+            {
+                return;
+            }
             Role.ModeBought[type] = bought + 1;
             Reply(f, 0, new FieldWriter().Message(GameServer.MsgBoughtAttempt));
         }
@@ -102,8 +148,7 @@ namespace Servers
         private void MurlocsInfo(Frame f, FieldReader r)
         {
             Dictionary<string, string> level = ModeLevel(GameServer.MapTypeMurlocs);
-            Reply(f, 0, new FieldWriter().Byte(1).Int(Role.ModeLeft(level)).Int(ClientTables.Int(level, "levelDailyLimit"))
-                .Int(0).Byte(0).Byte(0));
+            Reply(f, 0, WriteAttemptBuy(new FieldWriter().Byte(1).Int(Role.ModeLeft(level)).Int(ClientTables.Int(level, "levelDailyLimit")), level));
         }
 
         /// <summary>The abyss's stages: level.csv's levels of type 10, by id.</summary>
