@@ -343,6 +343,7 @@ namespace Servers
                 return;
             }
             role.BattleLevel = 0;
+            role.CountBattle(result == 0, time / 1000, 0, 0, 0, hp > 0 ? 0 : 1);
             if (ClientTables.Int(level, "levelType") == GameServer.MapTypeMurlocs)
             {
                 MurlocsResult(f, role, level, result);
@@ -364,7 +365,7 @@ namespace Servers
             if (result == 0)
             {
                 int limit = ClientTables.Int(level, "levelLimitTime");
-                star = (byte)(1 + (hp > 0 ? 1 : 0) + (limit == 0 || time <= limit * 1000 ? 1 : 0));
+                star = (byte)(1 + (hp > 0 ? 1 : 0) + (limit == 0 || time <= limit ? 1 : 0));
                 byte had;
                 role.LevelStars.TryGetValue(ClientTables.Int(level, "levelId"), out had);
                 role.LevelStars[ClientTables.Int(level, "levelId")] = Math.Max(had, star);
