@@ -81,12 +81,11 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Message(type == 0 ? GameServer.MsgTitleWorn : GameServer.MsgTitleRemoved).Byte(type).Int(id).Int(0));
         }
 
-        /// <summary>CharacterInfoResponse 4371: an online role's name, level, title, worn equipment and fashion.</summary>
+        /// <summary>CharacterInfoResponse 4371: a role's name (online or not), level, title, worn equipment and fashion.</summary>
         [Request("CharacterInfoRequest")]
         private void CharacterInfo(Frame f, FieldReader r)
         {
-            GameSession other = Server.SessionOf(r.Long());
-            Role role = other == null ? null : other.Role;
+            Role role = Server.Accounts.RoleById(r.Long());
             if (role == null)
             {
                 Refuse(f, GameServer.MsgNoRole);

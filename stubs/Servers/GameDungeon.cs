@@ -343,7 +343,7 @@ namespace Servers
                 return;
             }
             role.BattleLevel = 0;
-            role.CountBattle(result == 0, time / 1000, 0, 0, 0, hp > 0 ? 0 : 1);
+            role.CountBattle(result == 0, time, 0, 0, 0, hp > 0 ? 0 : 1);
             if (ClientTables.Int(level, "levelType") == GameServer.MapTypeMurlocs)
             {
                 MurlocsResult(f, role, level, result);
