@@ -2,11 +2,12 @@
 -- The task bar is ZZ0103 of the HUD's left-centre form (anchor 6).
 -- GuideLuaManager.startGuide picks the function by task status (2 accept, 3 active, 4 achieved,
 -- 5 submitted, 6 failed) and calls it with a GuideAPI on the guide thread.
+-- A step is { piece of the tutorial layer (yindao/UI_tutoial.gui.xml: textCanvas holds the tip), direction, touch, x, y, tip }.
 
 function onRequestActiveEvent(api)
     api:debug("guide 1001 active")
     api:drawMultipleHUDGuide("ZZ0103", HUD_NORMAL, 6, {
-        { "ZZ0103", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to go on" },
+        { "textCanvas", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to go on" },
     })
 end
 
@@ -17,7 +18,7 @@ end
 function onRequestAchievedEvent(api)
     api:debug("guide 1001 achieved")
     api:drawMultipleHUDGuide("ZZ0103", HUD_NORMAL, 6, {
-        { "ZZ0103", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to hand it in" },
+        { "textCanvas", DIR_DOWN, TOUCH_CLICK, 0, 0, "Tap the task to hand it in" },
     })
 end
 
