@@ -37,6 +37,7 @@ namespace Servers
         public const int TextSpiritUpgraded = 96150;
         public const int TextSpiritConverted = 96151;
         public const int TextNoQualityTicked = 96152;
+        public const int TextNothingToConvert = 96153;
 
         /// <summary>SpiritSytemResponse: int summoner, the spirit bag (short slot, int id, int level), the worn spirits (int groove, int id, int level).</summary>
         [Request("SpiritSytemRequest")]
@@ -219,7 +220,7 @@ namespace Servers
         /// <summary>
         /// OneKeyConvertRequest: byte isExchange, byte count, the qualities (item.csv itemColor)
         /// chosen; every spirit of the bag of those qualities is converted, its slots answered. With
-        /// no quality ticked it is refused (no slots, the text).
+        /// no quality ticked, or no spirit of them, it is refused (no slots, the text).
         /// </summary>
         [Request("OneKeyConvertRequest")]
         private void OnOneKeyConvert(Frame f, FieldReader r)
@@ -242,6 +243,11 @@ namespace Servers
                 {
                     slots.Add(s.Key);
                 }
+            }
+            if (slots.Count == 0)
+            {
+                Reply(f, 1, new FieldWriter().Byte(0).Message(TextNothingToConvert));
+                return;
             }
             FieldWriter w = new FieldWriter().Byte((byte)slots.Count);
             foreach (short slot in slots)
