@@ -166,8 +166,8 @@ namespace Servers
             {
                 int old = i < b.Extra.Count ? b.Extra[i] : 0;
                 int drawn = locked.Contains(old) ? old : 0;
-                // No extra twice: the client keys an item's extras by id.
-                while (drawn == 0 || (result.Contains(drawn) && result.Count < extras.Count))
+                // No extra twice, nor a locked line's extra on another line: the client keys an item's extras by id.
+                while (drawn == 0 || ((result.Contains(drawn) || drawn != old && locked.Contains(drawn)) && result.Count + locked.Count < extras.Count))
                 {
                     drawn = ClientTables.Int(extras[sForgeRandom.Next(extras.Count)], "equipExtraId");
                 }
