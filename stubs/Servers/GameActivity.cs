@@ -351,15 +351,20 @@ namespace Servers
             int id = r.Int();
             Role role = Role;
             Dictionary<string, string> buff = ClientTables.Row("battleBuff", "battleBuffId", id);
+            // A refusal carries the held buff: the client shows the buff of any answer but reads it from option 0 only.
             if (buff == null || role.EndlessOffer == null || !role.EndlessOffer.Contains(id))
             {
-                Refuse(f, GameServer.MsgNotAvailable, id.ToString());
+                Reply(f, 0, new FieldWriter().Message(GameServer.MsgNotAvailable, id.ToString()).Int(role.EndlessBuff));
                 return;
             }
-            if (!PayOrRefuse(f, buff["everGuardPrice"]))
+            int lacking = CostOf(buff["everGuardPrice"]).Find(c => role.CountOf(c.Key) < c.Value).Key;
+            if (lacking != 0)
             {
+                Reply(f, 0, new FieldWriter().Message(TextNotEnough, "[" + ClientTables.Int(ClientTables.Row("item", "itemId", lacking), "itemName") + ",1]").Int(role.EndlessBuff));
+                SendMaterialGuide(lacking);
                 return;
             }
+            PayOrRefuse(f, buff["everGuardPrice"]);
             role.EndlessBuff = id;
             Reply(f, 0, new FieldWriter().Message(GameServer.MsgEndlessBuffBought).Int(id));
         }
