@@ -17,6 +17,7 @@ namespace Servers
         public const int MsgNowLeader = 102143;
         public const int MsgGuildUpgraded = 102144;
         public const int MsgPrestigeLacking = 102145;
+        public const int MsgGuildTopLevel = 91466;
 
         /// <summary>GuildFire 10560 → 10561: a rank that manages members removes a lower-ranked one, who is told (10597).</summary>
         [Request("GuildFire")]
@@ -119,7 +120,7 @@ namespace Servers
             Dictionary<string, string> next = g == null ? null : ClientTables.Row("guildLv", "guildLv", g.Level + 1);
             if (next == null || !RankMay(role, "guildManageInfo"))
             {
-                Refuse(f, g == null ? MsgNoGuild : MsgRankMayNot);
+                Refuse(f, g == null ? MsgNoGuild : next == null ? MsgGuildTopLevel : MsgRankMayNot);
                 return;
             }
             int cost = 0;

@@ -44,6 +44,7 @@ namespace Servers
         /// <summary>Seconds after the first challenge in which other members join; then the room opens.</summary>
         public const int GuildWarGatherSeconds = 3;
         public const int MsgGuildDungeonClosed = 102151;
+        public const int MsgGuildBossBeaten = 102152;
     }
 
     public partial class GameSession
@@ -56,9 +57,10 @@ namespace Servers
         private void GuildReplicWar(Frame f, FieldReader r)
         {
             Guild g = Role.Guild;
-            if (g == null || g.OpenLevel == 0 || g.OpenUntil <= DateTime.UtcNow || g.BossHp == 0)
+            bool open = g != null && g.OpenLevel != 0 && g.OpenUntil > DateTime.UtcNow;
+            if (!open || g.BossHp == 0)
             {
-                Refuse(f, GameServer.MsgGuildDungeonClosed);
+                Refuse(f, open ? GameServer.MsgGuildBossBeaten : GameServer.MsgGuildDungeonClosed);
                 return;
             }
             Reply(f, 0, new FieldWriter().Byte(0));
