@@ -17,6 +17,7 @@ public class MFItemOP
 {
 	private static MFUIItemInfoPanelNew itemInfoPanel = null;
 	private static EquipInfoPanel itemEquipPanel = null;
+	private static MFUIEquipInfoPanel equipInfoPanel = null;
 	private static MFUIRuneInfoPanelNew runeInfoPanel = null;
 	private static MFUIFashionTipsPanel itemFashionPanel = null;
 	private static MFUIResItemInfoPanel resItemPanel = null;
@@ -188,10 +189,10 @@ public class MFItemOP
 		MFItemInfoBase mMFItemInfoBase = null;
 		switch (info.ptype) {
 		case 0:
-			if (itemEquipPanel == null) {
-				itemEquipPanel = new EquipInfoPanel();
+			if (equipInfoPanel == null) {
+				equipInfoPanel = new MFUIEquipInfoPanel();
 			}
-			mMFItemInfoBase = itemEquipPanel;
+			mMFItemInfoBase = equipInfoPanel;
 			break;
 		case 4:
 			if (itemInfoPanel == null) {
@@ -267,6 +268,7 @@ public class MFItemOP
 		MFUISystem.UIStage.LayerRemoveChild (itemInfoPanel, true);
 		MFUISystem.UIStage.LayerRemoveChild (runeInfoPanel, true);
 		MFUISystem.UIStage.LayerRemoveChild (itemEquipPanel, true);
+		MFUISystem.UIStage.LayerRemoveChild (equipInfoPanel, true);
 		MFUISystem.UIStage.LayerRemoveChild (itemFashionPanel, true);
 		MFUISystem.UIStage.LayerRemoveChild (mPurchaseConfirmPanel, true);
 		MFUISystem.UIStage.LayerRemoveChild (itemBasePanel, true);
@@ -276,6 +278,7 @@ public class MFItemOP
 		itemInfoPanel = null;
 		runeInfoPanel = null;
 		itemEquipPanel = null;
+		equipInfoPanel = null;
 		itemFashionPanel = null;
 		mPurchaseConfirmPanel = null;
 		itemBasePanel = null;

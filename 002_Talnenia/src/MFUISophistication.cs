@@ -628,7 +628,7 @@ public class MFUISophistication : MFUIFormBase {
         mCurBiptizep = mPropList[(int)nums].Clone() as MFItemNew;
         mCurPropSource = system.sourceList[(int)nums];
         ChangeBaptizeProp();
-        EquipInfoPanel itemInfoBox =(EquipInfoPanel) MFItemOP.ShowItemInfoBox(mCurBiptizep.GetItemBaseInfo(), mRoot, null);
+        MFItemInfoBase itemInfoBox = MFItemOP.ShowItemInfoBox(mCurBiptizep.GetItemBaseInfo(), mRoot, null);
         itemInfoBox.SetType(MFItemInfoBase.PanelType.eSophn,OnClickDialogBox);
         mPitchOnAnimation.Visible = true;
         DEBUG.GYMLog("mPitchOnAnimation.position:" + mPitchOnAnimation.X + mPitchOnAnimation.Y);
