@@ -34,6 +34,9 @@ namespace Servers
             return Math.Max(0, (int)Math.Ceiling((Role.FreeDrawAt - DateTime.UtcNow).TotalSeconds));
         }
 
+        /// <summary>equip.csv's base property columns by the client's prop key (TextConstant.PropTypeToString: 1 HP, 2 attack, 3 defence, 6 armour break, 7 crit resistance, 8 crit).</summary>
+        private static readonly string[] sDrawPropColumns = { null, "equipHp", "equipAtk", "equipDef", null, null, "equipBreakDef", "equipDecrit", "equipCrit" };
+
         private static int DrawConfig(string name)
         {
             return ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", name), "gameConfigValue");
@@ -70,13 +73,26 @@ namespace Servers
             {
                 Role.Pay(GameServer.ItemDiamond, price);
             }
-            int id = ClientTables.Int(equips[sForgeRandom.Next(equips.Count)], "equipId");
+            Dictionary<string, string> equip = equips[sForgeRandom.Next(equips.Count)];
+            int id = ClientTables.Int(equip, "equipId");
             Dictionary<string, string> item = ClientTables.Row("item", "itemId", id);
             Role.AddItem(id, 1);
             SendBagChanges();
             SendMoney();
-            FieldWriter w = new FieldWriter().Byte(0).Int(id).String(item["itemName"]).Byte(1).Byte(0).String(item["itemDesc"]).Int(ClientTables.Int(item, "itemPrice"))
-                .String(item["itemIcon"]).Short(1).Byte(0).Byte(0).Byte((byte)ClientTables.Int(item, "itemColor")).Byte(0);
+            List<int> props = new List<int>();
+            for (int key = 1; key < sDrawPropColumns.Length; key++)
+            {
+                if (sDrawPropColumns[key] != null && ClientTables.Int(equip, sDrawPropColumns[key]) != 0)
+                {
+                    props.Add(key);
+                }
+            }
+            FieldWriter w = new FieldWriter().Byte(0).Int(id).String(ClientTables.Row("language", "id", item["itemName"])["Text"]).Byte(1).Byte(0).String(item["itemDesc"]).Int(ClientTables.Int(item, "itemPrice"))
+                .String(item["itemIcon"]).Short(1).Byte(0).Byte((byte)ClientTables.Int(equip, "equipPlace")).Byte((byte)ClientTables.Int(item, "itemColor")).Byte((byte)props.Count);
+            foreach (int key in props)
+            {
+                w.Byte((byte)key).Int(ClientTables.Int(equip, sDrawPropColumns[key]));
+            }
             w.Int(Role.Level).Byte(Role.Prof).Int(0).String(string.Empty).String(string.Empty).Byte((byte)ClientTables.Int(item, "itemBind")).Byte(1).Byte(0).Byte(0).Int(0);
             Reply(f, 0, w.Int(FreeDrawIn()).Int(price).Byte(0));
         }
