@@ -86,6 +86,7 @@ public class UETutoialRenderLayer : DisplayNode
         // The skip button takes its editor name as its runtime name. The touch filter compares
         // node names against "_skip", so changing this name breaks the skip exemption.
         mSkipButton.Name    = mSkipButton.EditName;
+        mSkipButton.OnTouchClick = OnClick_Skip;
 
         mImg_Down = mRoot.GetUI("down") as UEImageBox;
         mImg_Down.RemoveFromParent(false);
