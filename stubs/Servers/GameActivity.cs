@@ -357,14 +357,10 @@ namespace Servers
                 Reply(f, 0, new FieldWriter().Message(GameServer.MsgNotAvailable, id.ToString()).Int(role.EndlessBuff));
                 return;
             }
-            int lacking = CostOf(buff["everGuardPrice"]).Find(c => role.CountOf(c.Key) < c.Value).Key;
-            if (lacking != 0)
+            if (!PayOrRefuse(f, buff["everGuardPrice"], w => w.Int(role.EndlessBuff)))
             {
-                Reply(f, 0, new FieldWriter().Message(TextNotEnough, "[" + ClientTables.Int(ClientTables.Row("item", "itemId", lacking), "itemName") + ",1]").Int(role.EndlessBuff));
-                SendMaterialGuide(lacking);
                 return;
             }
-            PayOrRefuse(f, buff["everGuardPrice"]);
             role.EndlessBuff = id;
             Reply(f, 0, new FieldWriter().Message(GameServer.MsgEndlessBuffBought).Int(id));
         }

@@ -38,16 +38,25 @@ namespace Servers
 
         /// <summary>
         /// Takes a whole cost when the role has all of it and sends the changed bag and money; else
-        /// takes nothing, refuses the request with the item that is short and sends its sources.
+        /// takes nothing, refuses the request with the item that is short and sends its sources. Where the
+        /// client reads a refusal's fields from option 0 only, refusalFields answers it as option 0 with them.
         /// </summary>
-        public bool PayOrRefuse(Frame f, string cell)
+        public bool PayOrRefuse(Frame f, string cell, Func<FieldWriter, FieldWriter> refusalFields = null)
         {
             List<KeyValuePair<int, int>> cost = CostOf(cell);
             foreach (KeyValuePair<int, int> c in cost)
             {
                 if (Role.CountOf(c.Key) < c.Value)
                 {
-                    Refuse(f, TextNotEnough, "[" + ClientTables.Int(ClientTables.Row("item", "itemId", c.Key), "itemName") + ",1]");
+                    string name = "[" + ClientTables.Int(ClientTables.Row("item", "itemId", c.Key), "itemName") + ",1]";
+                    if (refusalFields == null)
+                    {
+                        Refuse(f, TextNotEnough, name);
+                    }
+                    else
+                    {
+                        Reply(f, 0, refusalFields(new FieldWriter().Message(TextNotEnough, name)));
+                    }
                     SendMaterialGuide(c.Key);
                     return false;
                 }
