@@ -19,6 +19,7 @@ namespace Servers
         public const int MsgCodeUsed = 98027;
         public const int MsgCodeExchanged = 98028;
         public const int MsgAlreadyClaimed = 98029;
+        public const int MsgMealEaten = 98043;
         /// <summary>Liveness points (item 20100009, DailyActivitySystem.ACTIVITY_ID) in a daily task's reward.</summary>
         public const int ItemActive = 20100009;
 
@@ -27,8 +28,13 @@ namespace Servers
         /// <summary>Daily tasks (type 4 rows of task.csv), each done by one of these jobs today: task id, liveness points.</summary>
         public static readonly int[,] DailyTasks = { { 4001, 20 }, { 4002, 20 }, { 4003, 20 } };
         public static readonly int[,] LivenessChests = { { 20, 20100008, 50 }, { 40, 20700001, 2 }, { 60, 20100002, 100 } };
-        /// <summary>Events: act id, big type (tab), style (kOperStyle), name text; style 1 has one target claimable once, with its reward.</summary>
-        public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100001, 200 }, { 2, 2, 2, 98041, 0, 0 } };
+        /// <summary>
+        /// Events: act id, big type (tab), style (kOperStyle), name text, reward item, count; style 1 has one target
+        /// claimable once, style 3 (the meal, on the Daily tab) gives its reward once a day.
+        /// </summary>
+        public static readonly int[,] Events = { { 1, 1, 1, 98040, 20100001, 200 }, { 2, 2, 2, 98041, 0, 0 }, { 3, 3, 3, 98042, 20100003, 100 } };
+        /// <summary>The meal event's picture (actPic).</summary>
+        public const string MealPic = "meal";
         /// <summary>Gift codes: the code, item id, count.</summary>
         public static readonly string[,] GiftCodes = { { "TALNENIA", "20100002", "200" } };
     }
@@ -40,6 +46,8 @@ namespace Servers
         public int StaminaBuys;
         public int SignTimes;
         public DateTime SignedOn;
+        /// <summary>The day the meal event was last eaten.</summary>
+        public DateTime AteOn;
         public int OnlineStage;
         public DateTime OnlineSince = DateTime.UtcNow;
         public HashSet<int> ChestsClaimed = new HashSet<int>();
@@ -328,6 +336,12 @@ namespace Servers
             return -1;
         }
 
+        /// <summary>True while the role has not eaten the meal today.</summary>
+        private bool MealReady()
+        {
+            return Role.AteOn != DateTime.UtcNow.Date;
+        }
+
         /// <summary>Events by big type (tab): each act's id, name, sort and hint dot (1 while claimable).</summary>
         [Request("OperActivityInfoListRequest")]
         private void OperActivityInfoList(Frame f, FieldReader r)
@@ -336,13 +350,18 @@ namespace Servers
             FieldWriter w = new FieldWriter().Byte((byte)n);
             for (int i = 0; i < n; i++)
             {
-                byte dot = (byte)(GameServer.Events[i, 2] == 1 && !Role.EventsClaimed.Contains(GameServer.Events[i, 0]) ? 1 : 0);
+                int style = GameServer.Events[i, 2];
+                bool ready = style == 1 ? !Role.EventsClaimed.Contains(GameServer.Events[i, 0]) : style == 3 && MealReady();
+                byte dot = (byte)(ready ? 1 : 0);
                 w.Int(GameServer.Events[i, 1]).Byte(dot).Int(1).Int(GameServer.Events[i, 0]).String(Text(GameServer.Events[i, 3])).Int(i + 1).Byte(dot);
             }
             Reply(f, 0, w);
         }
 
-        /// <summary>An event's page: style 1 with its one target (reached, claimable once: joinNum 1, claims left 1 or 0), style 2 the gift-code page.</summary>
+        /// <summary>
+        /// An event's page: style 1 with its one target (reached, claimable once: joinNum 1, claims left 1 or 0), style 2
+        /// the gift-code page, style 3 the meal's picture and button state (1 until eaten today).
+        /// </summary>
         [Request("OperActivityInfoRequest")]
         private void OperActivityInfo(Frame f, FieldReader r)
         {
@@ -354,7 +373,7 @@ namespace Servers
                 return;
             }
             int style = GameServer.Events[i, 2];
-            FieldWriter w = new FieldWriter().Int(actId).String(string.Empty).Byte((byte)style);
+            FieldWriter w = new FieldWriter().Int(actId).String(style == 3 ? GameServer.MealPic : string.Empty).Byte((byte)style);
             if (style == 1)
             {
                 bool claimed = Role.EventsClaimed.Contains(actId);
@@ -363,7 +382,34 @@ namespace Servers
                     .Byte(1).Int(GameServer.Events[i, 4]).Int(GameServer.Events[i, 5])
                     .Byte(0).Byte((byte)(claimed ? 2 : 1)).String(Text(GameServer.MsgClaim));
             }
+            else if (style == 3)
+            {
+                w.Byte((byte)(MealReady() ? 1 : 0));
+            }
             Reply(f, 0, w);
+        }
+
+        /// <summary>EatOperRequest: int act id; the meal's reward once a day, then its hint dot (xiaohongdian) 0.</summary>
+        [Request("EatOperRequest")]
+        private void EatOper(Frame f, FieldReader r)
+        {
+            int actId = r.Int();
+            int i = EventRow(actId);
+            if (i < 0 || GameServer.Events[i, 2] != 3)
+            {
+                Refuse(f, GameServer.MsgUnknownGoods);
+                return;
+            }
+            if (!MealReady())
+            {
+                Refuse(f, GameServer.MsgAlreadyClaimed);
+                return;
+            }
+            Role.AteOn = DateTime.UtcNow.Date;
+            Role.AddItem(GameServer.Events[i, 4], GameServer.Events[i, 5]);
+            SendMoney();
+            SendBagChanges();
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgMealEaten).Int(actId).Byte(0));
         }
 
         [Request("OperActivityRewardRequest")]
