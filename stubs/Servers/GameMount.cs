@@ -46,6 +46,7 @@ namespace Servers
         public const int TextMountReborn = 96142;
         public const int TextMountSkillUp = 96143;
         public const int TextMountTokensPut = 96144;
+        public const int TextMountDismounted = 96149;
 
         /// <summary>MountsListResponse: byte count, then each mount.csv row as MountInfo (the role's state where it has the mount).</summary>
         [Request("MountsListRequest")]
@@ -84,12 +85,12 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Int(id).Short((short)Role.CountOf(ClientTables.Int(row, "spallId"))).Message(TextMountGot));
         }
 
-        /// <summary>MountRideRequest: int mount id; that mount is ridden, the others not.</summary>
+        /// <summary>MountRideRequest: int mount id; that mount is ridden, the others not; id 0 dismounts the ridden mount.</summary>
         [Request("MountRideRequest")]
         private void OnMountRide(Frame f, FieldReader r)
         {
             int id = r.Int();
-            if (!Role.Mounts.ContainsKey(id))
+            if (id != 0 && !Role.Mounts.ContainsKey(id))
             {
                 Refuse(f, TextNoSuchItem);
                 return;
@@ -98,7 +99,7 @@ namespace Servers
             {
                 m.Value.Ridden = m.Key == id && !m.Value.Ridden;
             }
-            Reply(f, 0, new FieldWriter().Message(TextMountRidden));
+            Reply(f, 0, new FieldWriter().Message(id == 0 ? TextMountDismounted : TextMountRidden));
         }
 
         /// <summary>MountUpgradeRequest: int mount id; one level up for the next mountDomes row's needItem.</summary>
