@@ -761,6 +761,7 @@ public class MFUIMountListPanel : MFUIFormBase
         {
             case kMountTable.kMountDomes:
                 mMFUIMountDomesPanel.OnClickMount(mMount);
+                mSelectedMFUI = mMFUIMountDomesPanel;
                 break;
             case kMountTable.kMountSkill:
                 mMFUIMountSkillPanel.OnClickMount(mMount);
