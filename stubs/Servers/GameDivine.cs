@@ -1,4 +1,4 @@
-// Stand-in for the game server's divination: draws from the client's drawoff.csv at gameConfig's costs; not the real server.
+// Stand-in for the game server's divination: draws from the client's drawoff.csv at gameConfig's costs, and friends' help; not the real server.
 using System;
 using System.Collections.Generic;
 
@@ -8,13 +8,23 @@ namespace Servers
     {
         /// <summary>Free coin draws taken (gameConfig drawoffFreeTimes a day).</summary>
         public int DivineFreeUsed;
+        /// <summary>Whether the role asked its friends for divination help (DivineHelpOneKey).</summary>
+        public bool DivineHelpAsked;
+        /// <summary>The friends who helped (Help on the call, at most interact.csv 61000001 interactBackNum).</summary>
+        public List<long> DivineHelpers = new List<long>();
     }
 
     public partial class GameSession
     {
         public const ushort DivineInfoRequest = 0x3800;
         public const ushort DivineRequest = 0x3802;
+        public const ushort DivineHelpInfoRequest = 0x3804;
+        public const ushort DivineHelpOneKeyRequest = 0x3806;
         public const int MsgNotEnoughCost = 99024;
+        public const int MsgHelpAsked = 99063;
+        public const int MsgNoFriendToAsk = 99064;
+        /// <summary>The interact.csv row of the call for divination help.</summary>
+        public const int InteractDivineHelp = 61000001;
         private static readonly Random sDraw = new Random();
 
         private static int ConfigInt(string name)
@@ -35,6 +45,52 @@ namespace Servers
             Role role = Role;
             bool free = role.DivineFreeUsed < ConfigInt("drawoffFreeTimes");
             Reply(f, 0, new FieldWriter().Int(role.DivineFreeUsed).Byte((byte)(free ? 1 : 0)).Long(0).Byte(0).Long(0).Byte(0));
+        }
+
+        /// <summary>DivineHelpInfo 0x3804: the friends who helped (id, name, level, favour) and whether the role asked.</summary>
+        [Request(DivineHelpInfoRequest)]
+        private void DivineHelpInfo(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            List<Role> helpers = RolesOf(role.DivineHelpers);
+            FieldWriter w = new FieldWriter().Int(helpers.Count);
+            foreach (Role o in helpers)
+            {
+                w.Long(o.RoleId).String(o.Name).Int(o.Level).Int(0);
+            }
+            Reply(f, 0, w.Byte((byte)(role.DivineHelpAsked ? 1 : 0)));
+        }
+
+        /// <summary>
+        /// DivineHelpOneKey 0x3806: each friend gets a call for help (friend message type 1); a
+        /// friend's Help on it adds it to the role's helpers (ManageFriendMessage).
+        /// </summary>
+        [Request(DivineHelpOneKeyRequest)]
+        private void DivineHelpOneKey(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            List<Role> friends = RolesOf(role.Friends);
+            if (friends.Count == 0)
+            {
+                Refuse(f, MsgNoFriendToAsk);
+                return;
+            }
+            foreach (Role o in friends)
+            {
+                Tell(o, 1);
+            }
+            role.DivineHelpAsked = true;
+            Reply(f, 0, new FieldWriter().Message(MsgHelpAsked, friends.Count.ToString()));
+        }
+
+        /// <summary>Adds a friend who helped to the asker's helpers, up to interact.csv's interactBackNum.</summary>
+        private static void AddDivineHelper(Role asker, Role helper)
+        {
+            int max = ClientTables.Int(ClientTables.Row("interact", "InteractID", InteractDivineHelp), "interactBackNum");
+            if (!asker.DivineHelpers.Contains(helper.RoleId) && asker.DivineHelpers.Count < max)
+            {
+                asker.DivineHelpers.Add(helper.RoleId);
+            }
         }
 
         /// <summary>

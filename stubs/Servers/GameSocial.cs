@@ -281,8 +281,9 @@ namespace Servers
         }
 
         /// <summary>
-        /// ManageFriendMessage 0x1812: accepting a friend request makes both roles friends; every
-        /// handled message leaves the list. The reply repeats the type and the one-key flag.
+        /// ManageFriendMessage 0x1812: accepting a friend request makes both roles friends; Help on a
+        /// call for help adds the role to the asker's divination helpers; every handled message
+        /// leaves the list. The reply repeats the type and the one-key flag.
         /// </summary>
         [Request("ManageFriendMessage")]
         private void ManageFriendMessage(Frame f, FieldReader r)
@@ -309,6 +310,10 @@ namespace Servers
                     other.Friends.Add(role.RoleId);
                     role.Blacklist.Remove(other.RoleId);
                     SendFriendsOf(other);
+                }
+                if (type == 1 && m.Type == 1 && other != null)
+                {
+                    AddDivineHelper(other, role);
                 }
             }
             if (done == 0)
