@@ -1,4 +1,4 @@
-// Stand-in for the game server's ranking lists and worship: rows of the roles it holds; not the real server.
+// Stand-in for the game server's ranking lists, worship and the loading hint's top three: rows of the roles it holds; not the real server.
 using System.Collections.Generic;
 
 namespace Servers
@@ -49,12 +49,7 @@ namespace Servers
             byte range = r.Byte();
             byte rankType = r.Byte();
             Role me = Role;
-            List<Role> roles = rankType <= RankStanding ? Server.Accounts.AllRoles() : new List<Role>();
-            roles.Sort(delegate (Role a, Role b)
-            {
-                int c = rankType == RankStanding ? b.Popularity.CompareTo(a.Popularity) : b.Level.CompareTo(a.Level);
-                return c != 0 ? c : a.RoleId.CompareTo(b.RoleId);
-            });
+            List<Role> roles = Ranked(rankType);
             FieldWriter w = new FieldWriter().Byte(range).Byte(rankType).Byte(2).Short((short)roles.Count);
             short mine = 0;
             for (int i = 0; i < roles.Count; i++)
@@ -86,6 +81,35 @@ namespace Servers
                         w.Long(id);
                     }
                 }
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>The roles of a ranking list in its order: by popularity on the standing list, by level otherwise.</summary>
+        private List<Role> Ranked(byte rankType)
+        {
+            List<Role> roles = rankType <= RankStanding ? Server.Accounts.AllRoles() : new List<Role>();
+            roles.Sort(delegate (Role a, Role b)
+            {
+                int c = rankType == RankStanding ? b.Popularity.CompareTo(a.Popularity) : b.Level.CompareTo(a.Level);
+                return c != 0 ? c : a.RoleId.CompareTo(b.RoleId);
+            });
+            return roles;
+        }
+
+        /// <summary>
+        /// RankingTips 0x3508 → 0x3509 (the loading hint): the level list's type (1, as the hint's title
+        /// reads it) and its top three, name and level.
+        /// </summary>
+        [Request("RankingTips")]
+        private void RankingTips(Frame f, FieldReader r)
+        {
+            List<Role> roles = Ranked(RankLevel);
+            int count = System.Math.Min(3, roles.Count);
+            FieldWriter w = new FieldWriter().Byte(RankLevel).Byte((byte)count);
+            for (int i = 0; i < count; i++)
+            {
+                w.String(roles[i].Name).Int(roles[i].Level);
             }
             Reply(f, 0, w);
         }
