@@ -411,6 +411,45 @@ namespace Servers
             SendEnterMap(role);
         }
 
+        /// <summary>
+        /// The player quits the battle (BattlePlayerLeaveRequest, no response): the attempt ends with no reward and
+        /// the role is back in the city's map (EnterMapResponse); a repeated request, with no attempt open, is ignored.
+        /// </summary>
+        [Request("BattlePlayerLeaveRequest")]
+        private void BattlePlayerLeave(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            if (role.BattleLevel == 0)
+            {
+                return;
+            }
+            role.BattleLevel = 0;
+            SendEnterMap(role);
+        }
+
+        /// <summary>
+        /// The fallen actor revives (BattleRebirthRequest): the cost of the first "itemId,count" pair of the
+        /// level type's levelReliveMode ("count;itemId,count;...") is taken and success answered; a role
+        /// short of it is refused with the item it lacks.
+        /// </summary>
+        [Request("BattleRebirthRequest")]
+        private void BattleRebirth(Frame f, FieldReader r)
+        {
+            Dictionary<string, string> level = ClientTables.Row("level", "levelId", Role.BattleLevel);
+            Dictionary<string, string> type = level == null ? null : ClientTables.Row("levelType", "levelTypeId", level["levelType"]);
+            string[] relive = (type == null ? string.Empty : type["levelReliveMode"] ?? string.Empty).Split(';');
+            if (relive.Length < 2)
+            {
+                Refuse(f, MsgLevelLocked);
+                return;
+            }
+            if (!PayOrRefuse(f, relive[1]))
+            {
+                return;
+            }
+            Reply(f, 0, null);
+        }
+
         /// <summary>Takes a level's stamina (CharacterVitNotify tells the client) and attempts for a number of runs.</summary>
         private void UseLevel(Role role, Dictionary<string, string> level, int runs)
         {
