@@ -1,7 +1,8 @@
 /// <summary>
-/// Chat channel of a chat record, as its byte code.
+/// Chat channel of a chat record, as its byte code: World is the combined channel's
+/// (Talnenia.Net.ChannelType.CHANNEL_BATTLE).
 /// </summary>
 public enum EChatRecordType
 {
-    World = 0,
+    World = 6,
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Talnenia.Net;
 using Xunit;
 
@@ -51,6 +52,39 @@ namespace Talnenia.Tests.Jobs
 
             Assert.Equal(5, shownIn.Count);
             Assert.True(chat.CurrentPrivateMainCity);
+        }
+
+        [Fact]
+        public void AnItemLinkInAnAllLineAsksForItsItemWhenTapped()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            ChatRecord line = null;
+            chat.ReceiveChatMsgCallback = (record, channel) => line = record;
+
+            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
+            {
+                s.writeLong(42);
+                s.writeString("Bo");
+                s.writeInt(0);
+                s.writeByte((byte)chatTextType.isText);
+                s.writeString("|<a>1,42,7,Iron Ore,1</a>|");
+                s.writeByte(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_COMPREHENSIVE);
+            });
+            ChatLinkEquip link = ChatRecord.DecodeChatInfo(line.Content).OfType<ChatLinkEquip>().Single();
+            chat.RichTextOnLinkClick(link.GetAttr().GetAttribute(0).link, null);
+
+            Assert.Equal(7, mClient.Sent<SeachItemRequest>().unique);
+            mClient.Push((ushort)MsgID.SC_SearchItem, 0, s =>
+            {
+                s.writeInt(20400001);
+                s.writeByte(0);
+                s.writeInt(20);
+                s.writeByte(0);
+                s.writeByte(0);
+                s.writeInt(0);
+                s.writeInt(0);
+            });
+            Assert.Equal(20400001, chat.m_SeachItemResponse.item.itemId);
         }
 
         [Fact]

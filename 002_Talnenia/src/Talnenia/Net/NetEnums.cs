@@ -61,11 +61,12 @@ namespace Talnenia.Net
     }
 
     /// <summary>
-    /// Chat channel byte on the wire. CHANNEL_BATTLE is the combined channel.
+    /// Chat channel byte on the wire. CHANNEL_BATTLE is the combined channel; it is not 0, which
+    /// ChatSystem.CurrentFilterChannel's setter passes on to no callback.
     /// </summary>
     public enum ChannelType : byte
     {
-        CHANNEL_BATTLE = 0,
+        CHANNEL_BATTLE = 6,
         CHANNEL_WORLD = 1,
         CHANNEL_GUILD = 2,
         CHANNEL_TEAM = 3,
