@@ -183,8 +183,6 @@ public class MFUIChatBtnGoodsPanelNew : MFUIFormBase
             else
             {
                 element = mGoodsTemplate.Clone() as UECanvas;
-                // A clone of the hidden template is hidden too; the cell is shown.
-                element.Visible = true;
             }
              
 

@@ -340,6 +340,8 @@ namespace CommonUI.UI
                     {
                         continue;
                     }
+                    // A cell laid out in view is shown, a clone of a hidden template too.
+                    cell.Visible = true;
                     cell.X = gx * mCellWidth;
                     cell.Y = gy * mCellHeight;
                     mCells[k] = cell;
