@@ -52,7 +52,8 @@ namespace Servers
         /// <summary>
         /// EquipExtractionCoinRequest: one equip.csv row of the role's class goes to the bag; free
         /// once per gameConfig equipExtractFreeTime seconds, else for equipExtractCost diamonds.
-        /// Answered with the item as GoodProp (equipment), the next free time, the price and no coins.
+        /// Answered with the item as GoodProp (equipment; its level and class are equip.csv's
+        /// equipStrenLv and equipProf, 0 any class), the next free time, the price and no coins.
         /// </summary>
         [Request("EquipExtractionCoinRequest")]
         private void OnDraw(Frame f, FieldReader r)
@@ -93,7 +94,7 @@ namespace Servers
             {
                 w.Byte((byte)key).Int(ClientTables.Int(equip, sDrawPropColumns[key]));
             }
-            w.Int(Role.Level).Byte(Role.Prof).Int(0).String(string.Empty).String(string.Empty).Byte((byte)ClientTables.Int(item, "itemBind")).Byte(1).Byte(0).Byte(0).Int(0);
+            w.Int(ClientTables.Int(equip, "equipStrenLv")).Byte((byte)ClientTables.Int(equip, "equipProf")).Int(0).String(string.Empty).String(string.Empty).Byte((byte)ClientTables.Int(item, "itemBind")).Byte(1).Byte(0).Byte(0).Int(0);
             Reply(f, 0, w.Int(FreeDrawIn()).Int(price).Byte(0));
         }
     }

@@ -113,7 +113,11 @@ namespace Servers
             return w;
         }
 
-        /// <summary>ReadMail 8708 → 8709: the mail's texts, its attachments and whether they can still be taken (2) or were taken (1).</summary>
+        /// <summary>
+        /// ReadMail 8708 → 8709: the mail's texts, its attachments and their state: none (1), still
+        /// to take (2) or taken (3); with attachments the first one's icon follows, which the client
+        /// reads above 1 and shows with its claimed stamp for any state but 2.
+        /// </summary>
         [Request("ReadMail")]
         private void ReadMail(Frame f, FieldReader r)
         {
@@ -134,8 +138,8 @@ namespace Servers
                 {
                     BagItem.Of(item[0], item[1]).Write(w);
                 }
-                w.Byte((byte)(m.Received || m.Items.Count == 0 ? 1 : 2));
-                if (!m.Received && m.Items.Count > 0)
+                w.Byte((byte)(m.Items.Count == 0 ? 1 : m.Received ? 3 : 2));
+                if (m.Items.Count > 0)
                 {
                     w.String(ClientTables.Row("item", "itemId", m.Items[0][0])["itemIcon"]);
                 }

@@ -45,6 +45,8 @@ namespace Servers
         public HashSet<int> ChestsClaimed = new HashSet<int>();
         public HashSet<int> EventsClaimed = new HashSet<int>();
         public HashSet<string> CodesUsed = new HashSet<string>();
+        /// <summary>When the interval that gives the next stamina point began.</summary>
+        public DateTime VitSince = DateTime.UtcNow;
 
         /// <summary>Starts a new day's counters when the date has changed.</summary>
         public void Today()
@@ -130,11 +132,51 @@ namespace Servers
             Reply(f, 0, GoldExchangeState(new FieldWriter().Int(gold).String(string.Empty)));
         }
 
-        /// <summary>Buys used today, the daily cap (vip.csv vipSpPayTimes) and the refill times.</summary>
+        /// <summary>Seconds one stamina point takes: gameConfig recoverSpInterval, in minutes as the client reads it.</summary>
+        private static int VitInterval()
+        {
+            return ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", "recoverSpInterval"), "gameConfigValue") * 60;
+        }
+
+        /// <summary>
+        /// Gives the role a stamina point for each whole interval since VitSince, up to its cap, and
+        /// tells the client its stamina; at the cap the next interval starts from now.
+        /// </summary>
+        public void RecoverVit()
+        {
+            lock (mServer.StateLock)
+            {
+                Role role = Role;
+                DateTime now = DateTime.UtcNow;
+                if (role.Vit >= role.MaxVit)
+                {
+                    role.VitSince = now;
+                    return;
+                }
+                int interval = VitInterval();
+                int points = (int)((now - role.VitSince).TotalSeconds / interval);
+                if (points == 0)
+                {
+                    return;
+                }
+                role.Vit = Math.Min(role.MaxVit, role.Vit + points);
+                role.VitSince = role.Vit >= role.MaxVit ? now : role.VitSince.AddSeconds(points * interval);
+                Send(GameServer.CharacterVitNotify, 0, new FieldWriter().Short((short)role.Vit).Short((short)role.MaxVit).ToBytes());
+            }
+        }
+
+        /// <summary>Buys used today, the daily cap (vip.csv vipSpPayTimes), and the seconds to the next stamina point and to the cap (0 at the cap).</summary>
         private FieldWriter StaminaState(FieldWriter w)
         {
-            int interval = Role.Vit >= Role.MaxVit ? 0 : ClientTables.Int(ClientTables.Row("gameConfig", "gameConfigName", "recoverSpInterval"), "gameConfigValue");
-            return w.Int(Role.StaminaBuys).Int(ClientTables.Int(VipRow(), "vipSpPayTimes")).Int(interval).Int(interval);
+            int next = 0;
+            int full = 0;
+            if (Role.Vit < Role.MaxVit)
+            {
+                int interval = VitInterval();
+                next = (int)Math.Ceiling(interval - (DateTime.UtcNow - Role.VitSince).TotalSeconds);
+                full = next + (Role.MaxVit - Role.Vit - 1) * interval;
+            }
+            return w.Int(Role.StaminaBuys).Int(ClientTables.Int(VipRow(), "vipSpPayTimes")).Int(next).Int(full);
         }
 
         [Request("BuyPhysicalPromptRequest")]

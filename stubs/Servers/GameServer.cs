@@ -246,6 +246,10 @@ namespace Servers
                 Console.WriteLine("game: <- " + f.Type + " (0x" + f.Type.ToString("X4") + ") option " + f.Option + ", " + f.Body.Length + " bytes");
             }
             FieldReader r = new FieldReader(f.Body);
+            if (Role != null)
+            {
+                RecoverVit();
+            }
             switch (f.Type)
             {
                 case GameServer.HeartBeatRequest:
