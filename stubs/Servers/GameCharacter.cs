@@ -29,6 +29,8 @@ namespace Servers
         public int PlayerKills;
         public int NpcKills;
         public int Deaths;
+        /// <summary>The record's rows: one per network battle the role fought, oldest first.</summary>
+        public List<BattleRecord> Records = new List<BattleRecord>();
 
         /// <summary>Counts one battle's result for the record.</summary>
         public void CountBattle(bool won, int seconds, long hurt, int playerKills, int npcKills, int deaths)
@@ -43,8 +45,33 @@ namespace Servers
         }
     }
 
+    /// <summary>One row of the record (RecordInfo): when, against whom, kills, deaths, result (1 won, 2 lost) and MVP.</summary>
+    public class BattleRecord
+    {
+        public long Id;
+        public string Time;
+        public string Other;
+        public int Kills;
+        public int Deaths;
+        public byte Result;
+        public bool Mvp;
+    }
+
     public partial class GameSession
     {
+        /// <summary>Message codes (Data/TextConstant, read by HerosComAny.ComCode): a shared report, no such report.</summary>
+        public const short CodeRecordShared = 1040;
+        public const short CodeNoRecord = 1041;
+        /// <summary>Texts (language.csv) of a report: its title, kills and deaths, won, lost, MVP.</summary>
+        public const int TextRecordTitle = 105400;
+        public const int TextRecordKills = 105401;
+        public const int TextRecordWon = 105402;
+        public const int TextRecordLost = 105403;
+        public const int TextRecordMvp = 105404;
+        /// <summary>The chat's world channel and text line type, which a shared report goes out on.</summary>
+        public const byte ChannelWorld = 1;
+        public const byte ChatTypeText = 1;
+
         /// <summary>CharacterTitleListResponse 4403: each title.csv row, state 0 not owned, 1 owned, 2 worn.</summary>
         [Request("CharacterTitleListRequest")]
         private void CharacterTitleList(Frame f, FieldReader r)
@@ -111,14 +138,79 @@ namespace Servers
         /// <summary>
         /// RecordInfoResponse 10039: the role's counts as the record panel lists them (battles, time, wins,
         /// damage, players felled, deaths, monsters felled); the buildings, armies and kill streaks it has no
-        /// source for are 0, and no match rows.
+        /// source for are 0; then its rows, newest first (at most 255).
         /// </summary>
         [Request("RecordInfoRequest")]
         private void RecordInfo(Frame f, FieldReader r)
         {
             Role role = Role;
-            Reply(f, 0, new FieldWriter().Int(role.Battles).Int(role.BattleSeconds).Int(role.Wins).Long(role.Hurt)
-                .Int(role.PlayerKills).Int(role.Deaths).Int(role.NpcKills).Int(0).Int(0).Int(0).Int(0).Int(0).Byte(0));
+            FieldWriter w = new FieldWriter().Int(role.Battles).Int(role.BattleSeconds).Int(role.Wins).Long(role.Hurt)
+                .Int(role.PlayerKills).Int(role.Deaths).Int(role.NpcKills).Int(0).Int(0).Int(0).Int(0).Int(0);
+            int count = System.Math.Min(role.Records.Count, 255);
+            w.Byte((byte)count);
+            for (int i = role.Records.Count - 1; i >= role.Records.Count - count; i--)
+            {
+                BattleRecord b = role.Records[i];
+                w.Long(b.Id).String(b.Time).String(b.Other).Int(b.Kills).Int(b.Deaths).Byte(b.Result).Byte(b.Mvp ? (byte)1 : (byte)0);
+            }
+            Reply(f, 0, w);
+        }
+
+        /// <summary>
+        /// RecordDetailResponse 10041: the row's report in the client's rich text (its time; the role against
+        /// the other side; kills and deaths; won or lost, and MVP), shareable (state 1).
+        /// </summary>
+        [Request("RecordDetailRequest")]
+        private void RecordDetail(Frame f, FieldReader r)
+        {
+            long playerId = r.Long();
+            long reportId = r.Long();
+            Role role = Server.Accounts.RoleById(playerId);
+            BattleRecord b = role == null ? null : role.Records.Find(x => x.Id == reportId);
+            if (b == null)
+            {
+                Reply(f, 1, new FieldWriter().Short(CodeNoRecord));
+                return;
+            }
+            string result = b.Result == 1 ? "<font color='40ff40ff'>" + Text(TextRecordWon) + "</font>" : "<font color='ff4040ff'>" + Text(TextRecordLost) + "</font>";
+            string report = "<f><font color='ffd040ff'>" + Escape(b.Time) + "</font><br/>"
+                + Escape(string.Format(Text(TextRecordTitle), role.Name, b.Other)) + "<br/>"
+                + Escape(string.Format(Text(TextRecordKills), b.Kills, b.Deaths)) + "<br/>"
+                + result + (b.Mvp ? "<font color='ffd040ff'> " + Text(TextRecordMvp) + "</font>" : string.Empty) + "</f>";
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(report);
+            FieldWriter w = new FieldWriter().Long(playerId).Long(reportId).Int(bytes.Length);
+            foreach (byte x in bytes)
+            {
+                w.Byte(x);
+            }
+            Reply(f, 0, w.Byte(1));
+        }
+
+        /// <summary>
+        /// RecordShareResponse 10049: the notice that the report is shared, and the role's line on the world
+        /// channel with the report's link ("&lt;a&gt;2,,,id,title&lt;/a&gt;", ChatLinkBattleRecord).
+        /// </summary>
+        [Request("RecordShareRequest")]
+        private void RecordShare(Frame f, FieldReader r)
+        {
+            long playerId = r.Long();
+            long reportId = r.Long();
+            Role role = Server.Accounts.RoleById(playerId);
+            BattleRecord b = role == null ? null : role.Records.Find(x => x.Id == reportId);
+            if (b == null)
+            {
+                Reply(f, 0, new FieldWriter().Short(CodeNoRecord).Byte(0));
+                return;
+            }
+            Reply(f, 0, new FieldWriter().Short(CodeRecordShared).Byte(0));
+            string title = string.Format(Text(TextRecordTitle), role.Name, b.Other).Replace(",", " ").Replace("|", " ");
+            SendLine(ChannelWorld, -1, ChatTypeText, "|<a>2,,," + b.Id + "," + title + "</a>|");
+        }
+
+        /// <summary>Text as it stands inside the report's markup.</summary>
+        private static string Escape(string text)
+        {
+            return System.Security.SecurityElement.Escape(text);
         }
 
         /// <summary>
@@ -129,14 +221,51 @@ namespace Servers
         {
             int seconds = (int)(System.DateTime.UtcNow - room.StartTime).TotalSeconds;
             bool monsters = room.Players.TrueForAll(p => p.Force == room.Players[0].Force);
+            BattlePlayer mvp = room.Players[0];
+            foreach (BattlePlayer p in room.Players)
+            {
+                mvp = p.Kills > mvp.Kills ? p : mvp;
+            }
             foreach (BattlePlayer p in room.Players)
             {
                 Role role = server.Accounts.RoleById(p.RoleId);
                 if (role != null)
                 {
                     role.CountBattle(p.Force == winForce, seconds, p.Hurt, monsters ? 0 : p.Kills, monsters ? p.Kills : 0, p.Deaths);
+                    AddRecord(role, room, p, winForce, p == mvp);
                 }
             }
+        }
+
+        /// <summary>
+        /// The role's row for a network battle: its start time, the other side (the other players' names, or
+        /// against the scene's monsters the level's name), the player's kills and deaths, won or lost, MVP (the
+        /// most kills, as the team dungeon's result names it).
+        /// </summary>
+        private static void AddRecord(Role role, BattleRoom room, BattlePlayer p, byte winForce, bool mvp)
+        {
+            List<string> others = new List<string>();
+            foreach (BattlePlayer o in room.Players)
+            {
+                if (o.Force != p.Force)
+                {
+                    others.Add(o.Name);
+                }
+            }
+            if (others.Count == 0)
+            {
+                Dictionary<string, string> level = ClientTables.Row("level", "levelId", role.BattleLevel);
+                others.Add(level == null ? string.Empty : Text(ClientTables.Int(level, "levelName")));
+            }
+            BattleRecord b = new BattleRecord();
+            b.Id = role.Records.Count + 1;
+            b.Time = room.StartTime.ToLocalTime().ToString("yyyy-MM-dd HH:mm");
+            b.Other = string.Join(" / ", others);
+            b.Kills = p.Kills;
+            b.Deaths = p.Deaths;
+            b.Result = p.Force == winForce ? (byte)1 : (byte)2;
+            b.Mvp = mvp;
+            role.Records.Add(b);
         }
 
         /// <summary>A client entering the city has got no other role's look yet.</summary>

@@ -9,6 +9,8 @@ namespace Servers
     {
         public int LadderScore;
         public int LadderHighest;
+        /// <summary>The best rank the role has held on the ladder (0: never ranked).</summary>
+        public short LadderBestRank;
         public int LadderFought;
         public int LadderWon;
     }
@@ -28,6 +30,7 @@ namespace Servers
     public partial class GameServer
     {
         public const ushort LadderResultResponse = 8565;
+        public const ushort ApplyEnterResponse = 9985;
         /// <summary>Map type of the ladder (BattleEnum.BattleType.TianTi).</summary>
         public const byte MapTypeLadder = 6;
         public const int MsgNoAttempt = 101071;
@@ -42,6 +45,17 @@ namespace Servers
             roles.Sort(delegate (Role a, Role b) { return b.LadderScore.CompareTo(a.LadderScore); });
             return roles;
         }
+
+        /// <summary>The role's rank in the ranking (0: not in it), kept as its best rank when better.</summary>
+        public short LadderRank(List<Role> ranking, Role role)
+        {
+            short rank = (short)(ranking.IndexOf(role) + 1);
+            if (rank > 0 && (role.LadderBestRank == 0 || rank < role.LadderBestRank))
+            {
+                role.LadderBestRank = rank;
+            }
+            return rank;
+        }
     }
 
     public partial class GameSession
@@ -51,10 +65,10 @@ namespace Servers
         {
             Role role = Role;
             List<Role> ranking = mServer.LadderRanking();
-            short rank = (short)(ranking.IndexOf(role) + 1);
+            short rank = mServer.LadderRank(ranking, role);
             FieldWriter w = new FieldWriter().Byte(1).Short(rank).Int(role.LadderScore).Int(role.LadderFought)
                 .String(role.LadderFought == 0 ? "0" : (100 * role.LadderWon / role.LadderFought).ToString())
-                .Short(rank).Int(role.LadderHighest).Byte((byte)Math.Min(ranking.Count, 255));
+                .Short(role.LadderBestRank).Int(role.LadderHighest).Byte((byte)Math.Min(ranking.Count, 255));
             for (int i = 0; i < ranking.Count && i < 255; i++)
             {
                 w.Short((short)(i + 1)).Long(ranking[i].RoleId).String(ranking[i].Name).Int(ranking[i].LadderScore);
@@ -62,7 +76,11 @@ namespace Servers
             Reply(f, 0, w.Byte(0));
         }
 
-        /// <summary>Joins the ladder queue (exit 0) or leaves it; two roles waiting fight in the arena.</summary>
+        /// <summary>
+        /// Joins the ladder queue (exit 0) or leaves it; the queued role's wait panel gets the ladder's level and
+        /// wait time (ApplyEnterResponse, as the 1v1 queue sends it); two roles waiting are told the match
+        /// (EnterPromptResponse) and fight in the arena.
+        /// </summary>
         [Request("LadderEnterRequest")]
         private void LadderEnter(Frame f, FieldReader r)
         {
@@ -85,6 +103,8 @@ namespace Servers
                 queue.Add(this);
             }
             Reply(f, 0, null);
+            int levelId = ClientTables.Int(level, "levelId");
+            Send(GameServer.ApplyEnterResponse, 0, new FieldWriter().Int(levelId).Int(queue.Count > 1 ? 0 : 60).ToBytes());
             if (queue.Count < 2)
             {
                 return;
@@ -96,6 +116,7 @@ namespace Servers
                 int used;
                 s.Role.ModeUsed.TryGetValue(GameServer.MapTypeLadder, out used);
                 s.Role.ModeUsed[GameServer.MapTypeLadder] = used + 1;
+                s.Send(GameServer.EnterPromptResponse, 0, new FieldWriter().Int(levelId).ToBytes());
             }
             int sceneId = BattleScene(level);
             GameServer server = mServer;
@@ -122,6 +143,15 @@ namespace Servers
                     role.LadderWon++;
                     role.LadderScore++;
                     role.LadderHighest = Math.Max(role.LadderHighest, role.LadderScore);
+                }
+            }
+            List<Role> ranking = server.LadderRanking();
+            foreach (BattlePlayer p in room.Players)
+            {
+                GameSession s = server.SessionOf(p.RoleId);
+                if (s != null)
+                {
+                    server.LadderRank(ranking, s.Role);
                 }
             }
             foreach (BattlePlayer p in room.Players)

@@ -114,10 +114,11 @@ namespace Servers
             });
         }
 
+        /// <summary>The wait panel's cancel: leaves the 1v1 or the ladder queue.</summary>
         [Request("CancelWaitRequest")]
         private void PvpCancel(Frame f, FieldReader r)
         {
-            if (!mServer.PvpQueue.Remove(this))
+            if (!mServer.PvpQueue.Remove(this) & !mServer.LadderQueue.Remove(this))
             {
                 Refuse(f, GameServer.MsgNotInQueue);
                 return;
