@@ -118,7 +118,8 @@ namespace Servers
         [Request("CancelWaitRequest")]
         private void PvpCancel(Frame f, FieldReader r)
         {
-            if (!mServer.PvpQueue.Remove(this) & !mServer.LadderQueue.Remove(this))
+            bool left = mServer.PvpQueue.Remove(this) | mServer.LadderQueue.Remove(this);
+            if (!left)
             {
                 Refuse(f, GameServer.MsgNotInQueue);
                 return;
