@@ -8,9 +8,9 @@ namespace Servers
     {
         /// <summary>Free coin draws taken (gameConfig drawoffFreeTimes a day).</summary>
         public int DivineFreeUsed;
-        /// <summary>Whether the role asked its friends for divination help (DivineHelpOneKey).</summary>
+        /// <summary>Whether the role asked its friends for divination help today (DivineHelpOneKey).</summary>
         public bool DivineHelpAsked;
-        /// <summary>The friends who helped (Help on the call, at most interact.csv 61000001 interactBackNum).</summary>
+        /// <summary>The friends who helped today (Help on the call, at most interact.csv 61000001 interactBackNum).</summary>
         public List<long> DivineHelpers = new List<long>();
     }
 
@@ -52,6 +52,7 @@ namespace Servers
         private void DivineHelpInfo(Frame f, FieldReader r)
         {
             Role role = Role;
+            role.Today();
             List<Role> helpers = RolesOf(role.DivineHelpers);
             FieldWriter w = new FieldWriter().Int(helpers.Count);
             foreach (Role o in helpers)
@@ -69,6 +70,7 @@ namespace Servers
         private void DivineHelpOneKey(Frame f, FieldReader r)
         {
             Role role = Role;
+            role.Today();
             List<Role> friends = RolesOf(role.Friends);
             if (friends.Count == 0)
             {

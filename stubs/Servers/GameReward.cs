@@ -65,6 +65,8 @@ namespace Servers
                 GoldExchanges = 0;
                 StaminaBuys = 0;
                 ChestsClaimed.Clear();
+                DivineHelpAsked = false;
+                DivineHelpers.Clear();
             }
         }
     }
