@@ -81,7 +81,7 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Message(type == 0 ? GameServer.MsgTitleWorn : GameServer.MsgTitleRemoved).Byte(type).Int(id).Int(0));
         }
 
-        /// <summary>CharacterInfoResponse 4371: a role's name (online or not), level, title, worn equipment and fashion.</summary>
+        /// <summary>CharacterInfoResponse 4371: a role's name (online or not), level, guild name, title, worn equipment and fashion.</summary>
         [Request("CharacterInfoRequest")]
         private void CharacterInfo(Frame f, FieldReader r)
         {
@@ -92,7 +92,7 @@ namespace Servers
                 return;
             }
             FieldWriter w = new FieldWriter().Long(role.RoleId).String(string.Empty).String(role.Name).Byte(role.Prof)
-                .Int(role.Level).Int(role.VipLevel).String(string.Empty).Int(role.TitleId).Int(0);
+                .Int(role.Level).Int(role.VipLevel).String(role.Guild == null ? string.Empty : role.Guild.Name).Int(role.TitleId).Int(0);
             w.Byte((byte)role.Worn.Count);
             foreach (BagItem b in role.Worn.Values)
             {

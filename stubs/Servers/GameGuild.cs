@@ -200,14 +200,19 @@ namespace Servers
         [Request("GuildAppList")]
         private void GuildAppList(Frame f, FieldReader r)
         {
-            Guild g = Role.Guild;
+            Reply(f, 0, GuildApplicants(Role.Guild));
+        }
+
+        /// <summary>The guild's member count and the roles asking to join (ApplyData), as the request list reads them.</summary>
+        private FieldWriter GuildApplicants(Guild g)
+        {
             List<Role> apps = g == null ? new List<Role>() : RolesOf(g.Applicants);
             FieldWriter w = new FieldWriter().Short((short)(g == null ? 0 : g.Members.Count)).Short((short)apps.Count);
             foreach (Role o in apps)
             {
                 w.Long(o.RoleId).String(o.Name).Short((short)o.Level).Short((short)o.VipLevel).Byte(o.Prof).Int(0);
             }
-            Reply(f, 0, w);
+            return w;
         }
 
         /// <summary>GuildApprove 10514 → 10515: the asking role joins as a member and is told its guild.</summary>
@@ -230,6 +235,58 @@ namespace Servers
                 SendGuildInfo(s, 10537);
             }
             Reply(f, 0, new FieldWriter().Long(id));
+        }
+
+        /// <summary>
+        /// GuildApproveBatch 10516 → 10517: every asking role joins as a member while the guild is below its
+        /// level's guildLv.csv guildMemberNum, and is told its guild as a single approve tells it; a role in
+        /// a guild already is taken off the list. The member count and the roles still asking.
+        /// </summary>
+        [Request("GuildApproveBatch")]
+        private void GuildApproveBatch(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            if (g == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            int cap = ClientTables.Int(ClientTables.Row("guildLv", "guildLv", g.Level), "guildMemberNum");
+            foreach (long id in g.Applicants.ToArray())
+            {
+                Role other = Server.Accounts.RoleById(id);
+                if (other != null && other.Guild == null && g.Members.Count >= cap)
+                {
+                    continue;
+                }
+                g.Applicants.Remove(id);
+                if (other == null || other.Guild != null)
+                {
+                    continue;
+                }
+                g.Members[id] = RankMember;
+                other.Guild = g;
+                GameSession s = Server.SessionOf(id);
+                if (s != null)
+                {
+                    SendGuildInfo(s, 10537);
+                }
+            }
+            Reply(f, 0, GuildApplicants(g));
+        }
+
+        /// <summary>GuildApplyReject 10518 → 10519: the guild's requests to join are cleared.</summary>
+        [Request("GuildApplyReject")]
+        private void GuildApplyReject(Frame f, FieldReader r)
+        {
+            Guild g = Role.Guild;
+            if (g == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            g.Applicants.Clear();
+            Reply(f, 0, null);
         }
 
         /// <summary>GuildMemberList → 10501: each member with rank, class, level and power.</summary>

@@ -225,13 +225,55 @@ namespace Servers
                 Refuse(f, MsgNoGuild);
                 return;
             }
+            Reply(f, 0, GuildShopPage());
+        }
+
+        /// <summary>The guild shop's page (GuildShopResponse): the goods, the seconds to the restock and the role's feats.</summary>
+        private FieldWriter GuildShopPage()
+        {
             List<Dictionary<string, string>> goods = ClientTables.Rows("autoShop");
             FieldWriter w = new FieldWriter().Short((short)goods.Count);
             foreach (Dictionary<string, string> g in goods)
             {
                 WriteGuildGoods(w, g);
             }
-            Reply(f, 0, w.Int(NextRestock()).Int(Role.CountOf(20100092)));
+            return w.Int(NextRestock()).Int(Role.CountOf(20100092));
+        }
+
+        /// <summary>
+        /// GuildShopRefresh 10594 → 10595: restocks the guild shop (the goods bought since the last restock are
+        /// counted anew) for gameConfig guildShopRefreshCost, and sends the shop again (10585).
+        /// </summary>
+        [Request("GuildShopRefresh")]
+        private void GuildShopRefresh(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            if (role.Guild == null)
+            {
+                Refuse(f, MsgNoGuild);
+                return;
+            }
+            List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildShopRefreshCost")["gameConfigValue"]);
+            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            {
+                Refuse(f, MsgNotEnough);
+                return;
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+            {
+                role.Pay(c.Key, c.Value);
+            }
+            foreach (string key in new List<string>(role.Bought.Keys))
+            {
+                if (key.StartsWith("0/"))
+                {
+                    role.Bought.Remove(key);
+                }
+            }
+            SendMoney();
+            SendGuildInfo(this, 10535);
+            Reply(f, 0, new FieldWriter().Message(GameServer.MsgRefreshed));
+            Send(10585, 0, GuildShopPage().ToBytes());
         }
 
         /// <summary>GuildShopBuy 10592 → 10593: pays the goods in guild contribution and adds them to the bag.</summary>

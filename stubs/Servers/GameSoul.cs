@@ -12,6 +12,9 @@ namespace Servers
 
     public partial class Role
     {
+        /// <summary>The slots of the client's spirit bag (UISoulBagPage: 5 rows of 5).</summary>
+        public const int SpiritBagSize = 25;
+
         /// <summary>The summoner whose slot is lit (soulSummon.csv id); 0 until the spirit panel first asks.</summary>
         public int SummonerId;
         /// <summary>The spirit bag by slot.</summary>
@@ -38,6 +41,7 @@ namespace Servers
         public const int TextSpiritConverted = 96151;
         public const int TextNoQualityTicked = 96152;
         public const int TextNothingToConvert = 96153;
+        public const int TextSpiritBagFull = 96154;
 
         /// <summary>SpiritSytemResponse: int summoner, the spirit bag (short slot, int id, int level), the worn spirits (int groove, int id, int level).</summary>
         [Request("SpiritSytemRequest")]
@@ -70,12 +74,7 @@ namespace Servers
         private void OnSummon(Frame f, FieldReader r)
         {
             Dictionary<string, string> summoner = ClientTables.Row("soulSummon", "soulSummonId", r.Int());
-            List<Dictionary<string, string>> souls = ClientTables.Rows("soul");
-            int total = 0;
-            foreach (Dictionary<string, string> s in souls)
-            {
-                total += summoner == null ? 0 : ClientTables.Int(s, summoner["soulSummonWeField"]);
-            }
+            int total = SummonWeight(summoner);
             if (total <= 0)
             {
                 Refuse(f, TextNoSuchItem);
@@ -85,6 +84,16 @@ namespace Servers
             {
                 return;
             }
+            short slot = Role.FreeSpiritSlot();
+            Spirit spirit = DrawSpirit(summoner, total);
+            Role.SpiritBag[slot] = spirit;
+            Reply(f, 0, new FieldWriter().Int(Role.SummonerId).Short(slot).Int(spirit.ItemId).Int(spirit.Level));
+        }
+
+        /// <summary>A spirit of soul.csv drawn by the summoner's weight column (soulSummonWeField), whose weights add up to total.</summary>
+        private static Spirit DrawSpirit(Dictionary<string, string> summoner, int total)
+        {
+            List<Dictionary<string, string>> souls = ClientTables.Rows("soul");
             int pick = sForgeRandom.Next(total);
             Dictionary<string, string> soul = souls[0];
             foreach (Dictionary<string, string> s in souls)
@@ -96,10 +105,81 @@ namespace Servers
                     break;
                 }
             }
-            Spirit spirit = new Spirit { ItemId = ClientTables.Int(soul, "soulId"), Level = ClientTables.Int(soul, "soulLv") };
-            short slot = Role.FreeSpiritSlot();
-            Role.SpiritBag[slot] = spirit;
-            Reply(f, 0, new FieldWriter().Int(Role.SummonerId).Short(slot).Int(spirit.ItemId).Int(spirit.Level));
+            return new Spirit { ItemId = ClientTables.Int(soul, "soulId"), Level = ClientTables.Int(soul, "soulLv") };
+        }
+
+        /// <summary>The weights of soul.csv's spirits in a summoner's weight column (soulSummonWeField) added up; 0 for no summoner.</summary>
+        private static int SummonWeight(Dictionary<string, string> summoner)
+        {
+            int total = 0;
+            foreach (Dictionary<string, string> s in ClientTables.Rows("soul"))
+            {
+                total += summoner == null ? 0 : ClientTables.Int(s, summoner["soulSummonWeField"]);
+            }
+            return total;
+        }
+
+        /// <summary>Whether the role has opened a summoner as the client locks it: type 1 by level, type 2 by VIP level (soulSummonLv).</summary>
+        private bool SummonerOpen(Dictionary<string, string> summoner)
+        {
+            int need = ClientTables.Int(summoner, "soulSummonLv");
+            int type = ClientTables.Int(summoner, "soulSummonType");
+            return !((type == 1 && need > Role.Level) || (type == 2 && need > Role.VipLevel));
+        }
+
+        /// <summary>
+        /// OneKeySummonRequest: the single summon repeated from the role's summoner while the role can pay
+        /// its soulSummonCost and the spirit bag has a free slot; after each summon the summoner goes up to
+        /// soulSummonUp when the role has opened that one, else back to soulSummonBack. Answered with the
+        /// message, the count, each summon's summoner, bag slot, spirit and level, then the summoner lit
+        /// next; with none summoned, the refusal of the full bag or of the cost.
+        /// </summary>
+        [Request("OneKeySummonRequest")]
+        private void OnOneKeySummon(Frame f, FieldReader r)
+        {
+            Role role = Role;
+            Dictionary<string, string> summoner = ClientTables.Row("soulSummon", "soulSummonId", role.SummonerId);
+            if (SummonWeight(summoner) <= 0)
+            {
+                Refuse(f, TextNoSuchItem);
+                return;
+            }
+            if (role.SpiritBag.Count >= Role.SpiritBagSize)
+            {
+                Refuse(f, TextSpiritBagFull);
+                return;
+            }
+            List<KeyValuePair<int, short>> summons = new List<KeyValuePair<int, short>>();
+            while (SummonWeight(summoner) > 0 && role.SpiritBag.Count < Role.SpiritBagSize)
+            {
+                List<KeyValuePair<int, int>> cost = CostOf(summoner["soulSummonCost"]);
+                if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+                {
+                    break;
+                }
+                cost.ForEach(c => role.Pay(c.Key, c.Value));
+                short slot = role.FreeSpiritSlot();
+                Spirit spirit = DrawSpirit(summoner, SummonWeight(summoner));
+                role.SpiritBag[slot] = spirit;
+                summons.Add(new KeyValuePair<int, short>(role.SummonerId, slot));
+                Dictionary<string, string> up = ClientTables.Row("soulSummon", "soulSummonId", ClientTables.Int(summoner, "soulSummonUp"));
+                role.SummonerId = up != null && SummonerOpen(up) ? ClientTables.Int(up, "soulSummonId") : ClientTables.Int(summoner, "soulSummonBack");
+                summoner = ClientTables.Row("soulSummon", "soulSummonId", role.SummonerId);
+            }
+            if (summons.Count == 0)
+            {
+                PayOrRefuse(f, summoner["soulSummonCost"]);
+                return;
+            }
+            SendBagChanges();
+            SendMoney();
+            FieldWriter w = new FieldWriter().Message(0).Int(summons.Count);
+            foreach (KeyValuePair<int, short> s in summons)
+            {
+                Spirit spirit = role.SpiritBag[s.Value];
+                w.Int(s.Key).Short(s.Value).Int(spirit.ItemId).Int(spirit.Level);
+            }
+            Reply(f, 0, w.Int(role.SummonerId));
         }
 
         /// <summary>EquipSpiritRequest: short bag slot, int groove (-1: a free one); a spirit worn there before goes to that bag slot.</summary>

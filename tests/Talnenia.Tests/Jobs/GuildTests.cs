@@ -59,6 +59,61 @@ namespace Talnenia.Tests.Jobs
         }
 
         [Fact]
+        public void ApprovingAllGivesTheRequestsLeftAndRejectingClearsThem()
+        {
+            GuildSystem guild = JobClient.Sys<GuildSystem>();
+            GuildApproveBatchResponse approved = null;
+            int rejected = 0;
+            GuildSystem.OnGuildApproveBatchHandler onApproved = r => approved = r;
+            GuildSystem.OnGuildRejectApplyandler onRejected = r => rejected++;
+            guild.OnRecvGuildApproveBatchHandler += onApproved;
+            guild.OnRecvRejectApplyHandler += onRejected;
+            try
+            {
+                guild.ReqApproveBatchGuild();
+                mClient.Sent(10516);
+                // 30 members (the cap): Carol's request is left.
+                mClient.Push(10517, 0, s =>
+                {
+                    s.writeShort(30); s.writeShort(1);
+                    s.writeLong(9); s.writeString("Carol"); s.writeShort(1); s.writeShort(0); s.writeByte(2); s.writeInt(0);
+                });
+                guild.ReqRejectGuildApply();
+                mClient.Sent(10518);
+                mClient.Push(10519, 0, null);
+            }
+            finally
+            {
+                guild.OnRecvGuildApproveBatchHandler -= onApproved;
+                guild.OnRecvRejectApplyHandler -= onRejected;
+            }
+            Assert.Equal(30, approved.memberCount);
+            Assert.Equal("Carol", approved.applyDataList[0].roleName);
+            Assert.Equal(1, rejected);
+        }
+
+        [Fact]
+        public void ARestockSendsItsRequestAndTheShopSentAgainReachesTheShop()
+        {
+            GuildSystem guild = JobClient.Sys<GuildSystem>();
+            GuildShopResponse shop = null;
+            guild.OnRecvGuildShopHandler = r => shop = r;
+            try
+            {
+                guild.ReqGuildShopRefresh();
+                mClient.Sent(10594);
+                mClient.Push(10595, 0, MailTests.WriteMessage);
+                // No goods, the next restock in an hour, no feats.
+                mClient.Push(10585, 0, s => { s.writeShort(0); s.writeInt(3600); s.writeInt(0); });
+            }
+            finally
+            {
+                guild.OnRecvGuildShopHandler = null;
+            }
+            Assert.Equal(3600, shop.remainSeconds);
+        }
+
+        [Fact]
         public void AFiredMemberIsToldAndLosesItsGuild()
         {
             GuildSystem guild = JobClient.Sys<GuildSystem>();
