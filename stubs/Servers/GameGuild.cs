@@ -255,21 +255,20 @@ namespace Servers
             foreach (long id in g.Applicants.ToArray())
             {
                 Role other = Server.Accounts.RoleById(id);
-                if (other != null && other.Guild == null && g.Members.Count >= cap)
-                {
-                    continue;
-                }
-                g.Applicants.Remove(id);
                 if (other == null || other.Guild != null)
                 {
-                    continue;
+                    g.Applicants.Remove(id);
                 }
-                g.Members[id] = RankMember;
-                other.Guild = g;
-                GameSession s = Server.SessionOf(id);
-                if (s != null)
+                else if (g.Members.Count < cap)
                 {
-                    SendGuildInfo(s, 10537);
+                    g.Applicants.Remove(id);
+                    g.Members[id] = RankMember;
+                    other.Guild = g;
+                    GameSession s = Server.SessionOf(id);
+                    if (s != null)
+                    {
+                        SendGuildInfo(s, 10537);
+                    }
                 }
             }
             Reply(f, 0, GuildApplicants(g));

@@ -74,8 +74,7 @@ namespace Servers
         private void OnSummon(Frame f, FieldReader r)
         {
             Dictionary<string, string> summoner = ClientTables.Row("soulSummon", "soulSummonId", r.Int());
-            int total = SummonWeight(summoner);
-            if (total <= 0)
+            if (SummonWeight(summoner) <= 0)
             {
                 Refuse(f, TextNoSuchItem);
                 return;
@@ -85,16 +84,16 @@ namespace Servers
                 return;
             }
             short slot = Role.FreeSpiritSlot();
-            Spirit spirit = DrawSpirit(summoner, total);
+            Spirit spirit = DrawSpirit(summoner);
             Role.SpiritBag[slot] = spirit;
             Reply(f, 0, new FieldWriter().Int(Role.SummonerId).Short(slot).Int(spirit.ItemId).Int(spirit.Level));
         }
 
-        /// <summary>A spirit of soul.csv drawn by the summoner's weight column (soulSummonWeField), whose weights add up to total.</summary>
-        private static Spirit DrawSpirit(Dictionary<string, string> summoner, int total)
+        /// <summary>A spirit of soul.csv drawn by the summoner's weight column (soulSummonWeField).</summary>
+        private static Spirit DrawSpirit(Dictionary<string, string> summoner)
         {
             List<Dictionary<string, string>> souls = ClientTables.Rows("soul");
-            int pick = sForgeRandom.Next(total);
+            int pick = sForgeRandom.Next(SummonWeight(summoner));
             Dictionary<string, string> soul = souls[0];
             foreach (Dictionary<string, string> s in souls)
             {
@@ -159,7 +158,7 @@ namespace Servers
                 }
                 cost.ForEach(c => role.Pay(c.Key, c.Value));
                 short slot = role.FreeSpiritSlot();
-                Spirit spirit = DrawSpirit(summoner, SummonWeight(summoner));
+                Spirit spirit = DrawSpirit(summoner);
                 role.SpiritBag[slot] = spirit;
                 summons.Add(new KeyValuePair<int, short>(role.SummonerId, slot));
                 Dictionary<string, string> up = ClientTables.Row("soulSummon", "soulSummonId", ClientTables.Int(summoner, "soulSummonUp"));
