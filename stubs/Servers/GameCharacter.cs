@@ -68,9 +68,6 @@ namespace Servers
         public const int TextRecordWon = 105402;
         public const int TextRecordLost = 105403;
         public const int TextRecordMvp = 105404;
-        /// <summary>The chat's world channel and text line type, which a shared report goes out on.</summary>
-        public const byte ChannelWorld = 1;
-        public const byte ChatTypeText = 1;
 
         /// <summary>CharacterTitleListResponse 4403: each title.csv row, state 0 not owned, 1 owned, 2 worn.</summary>
         [Request("CharacterTitleListRequest")]

@@ -9,10 +9,12 @@ namespace Servers
         public const int MsgChatEmpty = 97060;
         /// <summary>The combined channel (the client's ChannelType.CHANNEL_BATTLE): reaches everyone online.</summary>
         public const byte ChannelAll = 6;
+        public const byte ChannelWorld = 1;
         public const byte ChannelGuild = 2;
         public const byte ChannelTeam = 3;
         public const byte ChannelPersonal = 4;
         public const byte ChatTypeVoice = 0;
+        public const byte ChatTypeText = 1;
         public const byte LinkFromWorn = 0;
         public const byte LinkFromBag = 1;
         public const byte LinkFromFashion = 2;

@@ -227,14 +227,20 @@ namespace Servers
                 Refuse(f, MsgNoGuild);
                 return;
             }
-            g.Members[id] = RankMember;
+            Admit(g, other);
+            Reply(f, 0, new FieldWriter().Long(id));
+        }
+
+        /// <summary>An asking role joins the guild as a member and is told its guild (10537) when online.</summary>
+        private void Admit(Guild g, Role other)
+        {
+            g.Members[other.RoleId] = RankMember;
             other.Guild = g;
-            GameSession s = Server.SessionOf(id);
+            GameSession s = Server.SessionOf(other.RoleId);
             if (s != null)
             {
                 SendGuildInfo(s, 10537);
             }
-            Reply(f, 0, new FieldWriter().Long(id));
         }
 
         /// <summary>
@@ -262,13 +268,7 @@ namespace Servers
                 else if (g.Members.Count < cap)
                 {
                     g.Applicants.Remove(id);
-                    g.Members[id] = RankMember;
-                    other.Guild = g;
-                    GameSession s = Server.SessionOf(id);
-                    if (s != null)
-                    {
-                        SendGuildInfo(s, 10537);
-                    }
+                    Admit(g, other);
                 }
             }
             Reply(f, 0, GuildApplicants(g));

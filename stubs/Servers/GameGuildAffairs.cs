@@ -147,15 +147,9 @@ namespace Servers
             {
                 return;
             }
-            List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildRenameCost")["gameConfigValue"]);
-            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            if (!PayGuildCost(f, ClientTables.Row("gameConfig", "gameConfigName", "guildRenameCost")["gameConfigValue"]))
             {
-                Refuse(f, MsgNotEnough);
                 return;
-            }
-            foreach (KeyValuePair<int, int> c in cost)
-            {
-                role.Pay(c.Key, c.Value);
             }
             role.Guild.Name = name;
             SendMoney();
@@ -240,6 +234,23 @@ namespace Servers
             return w.Int(NextRestock()).Int(Role.CountOf(20100092));
         }
 
+        /// <summary>Pays a cost ("item,count;..."), or refuses it with MsgNotEnough (false) when the role lacks any of it.</summary>
+        private bool PayGuildCost(Frame f, string cell)
+        {
+            Role role = Role;
+            List<KeyValuePair<int, int>> cost = Role.Pairs(cell);
+            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            {
+                Refuse(f, MsgNotEnough);
+                return false;
+            }
+            foreach (KeyValuePair<int, int> c in cost)
+            {
+                role.Pay(c.Key, c.Value);
+            }
+            return true;
+        }
+
         /// <summary>
         /// GuildShopRefresh 10594 → 10595: restocks the guild shop (the goods bought since the last restock are
         /// counted anew) for gameConfig guildShopRefreshCost, and sends the shop again (10585).
@@ -253,15 +264,9 @@ namespace Servers
                 Refuse(f, MsgNoGuild);
                 return;
             }
-            List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildShopRefreshCost")["gameConfigValue"]);
-            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            if (!PayGuildCost(f, ClientTables.Row("gameConfig", "gameConfigName", "guildShopRefreshCost")["gameConfigValue"]))
             {
-                Refuse(f, MsgNotEnough);
                 return;
-            }
-            foreach (KeyValuePair<int, int> c in cost)
-            {
-                role.Pay(c.Key, c.Value);
             }
             foreach (string key in new List<string>(role.Bought.Keys))
             {
@@ -399,15 +404,9 @@ namespace Servers
                 Refuse(f, MsgRankMayNot);
                 return;
             }
-            List<KeyValuePair<int, int>> cost = Role.Pairs(l["guildLevelOpenCost"]);
-            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            if (!PayGuildCost(f, l["guildLevelOpenCost"]))
             {
-                Refuse(f, MsgNotEnough);
                 return;
-            }
-            foreach (KeyValuePair<int, int> c in cost)
-            {
-                role.Pay(c.Key, c.Value);
             }
             g.OpenLevel = levelId;
             g.BossHp = 100;

@@ -85,15 +85,9 @@ namespace Servers
                 Refuse(f, MsgRankMayNot);
                 return;
             }
-            List<KeyValuePair<int, int>> cost = Role.Pairs(ClientTables.Row("gameConfig", "gameConfigName", "guildLeaderReplaceCost")["gameConfigValue"]);
-            if (cost.Exists(c => role.CountOf(c.Key) < c.Value))
+            if (!PayGuildCost(f, ClientTables.Row("gameConfig", "gameConfigName", "guildLeaderReplaceCost")["gameConfigValue"]))
             {
-                Refuse(f, MsgNotEnough);
                 return;
-            }
-            foreach (KeyValuePair<int, int> c in cost)
-            {
-                role.Pay(c.Key, c.Value);
             }
             long leader = new List<long>(g.Members.Keys).Find(id => g.Members[id] == RankLeader);
             g.Members[leader] = g.Members[role.RoleId];

@@ -32,6 +32,20 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(0, sent.readByte());
         }
 
+        /// <summary>A text line of role 42 ("Bo") from the server on a channel.</summary>
+        private void PushLine(string content, byte channel)
+        {
+            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
+            {
+                s.writeLong(42);
+                s.writeString("Bo");
+                s.writeInt(0);
+                s.writeByte((byte)chatTextType.isText);
+                s.writeString(content);
+                s.writeByte(channel);
+            });
+        }
+
         [Fact]
         public void APrivateLineFromTheServerShowsInEveryChannelAndMarksTheCity()
         {
@@ -40,15 +54,7 @@ namespace Talnenia.Tests.Jobs
             chat.ReceiveChatMsgCallback = (record, channel) => shownIn.Add(channel);
             chat.CurrentPrivateMainCity = false;
 
-            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
-            {
-                s.writeLong(42);
-                s.writeString("Bo");
-                s.writeInt(0);
-                s.writeByte((byte)chatTextType.isText);
-                s.writeString("psst");
-                s.writeByte(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE);
-            });
+            PushLine("psst", CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_PRIVATE);
 
             Assert.Equal(5, shownIn.Count);
             Assert.True(chat.CurrentPrivateMainCity);
@@ -61,15 +67,7 @@ namespace Talnenia.Tests.Jobs
             ChatRecord line = null;
             chat.ReceiveChatMsgCallback = (record, channel) => line = record;
 
-            mClient.Push((ushort)MsgID.SC_ChatMsg, 0, s =>
-            {
-                s.writeLong(42);
-                s.writeString("Bo");
-                s.writeInt(0);
-                s.writeByte((byte)chatTextType.isText);
-                s.writeString("|<a>1,42,7,Iron Ore,1</a>|");
-                s.writeByte(CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_COMPREHENSIVE);
-            });
+            PushLine("|<a>1,42,7,Iron Ore,1</a>|", CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_COMPREHENSIVE);
             ChatLinkEquip link = ChatRecord.DecodeChatInfo(line.Content).OfType<ChatLinkEquip>().Single();
             chat.RichTextOnLinkClick(link.GetAttr().GetAttribute(0).link, null);
 
