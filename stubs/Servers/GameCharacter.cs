@@ -162,8 +162,8 @@ namespace Servers
         {
             long playerId = r.Long();
             long reportId = r.Long();
-            Role role = Server.Accounts.RoleById(playerId);
-            BattleRecord b = role == null ? null : role.Records.Find(x => x.Id == reportId);
+            Role role;
+            BattleRecord b = RecordOf(playerId, reportId, out role);
             if (b == null)
             {
                 Reply(f, 1, new FieldWriter().Short(CodeNoRecord));
@@ -192,8 +192,8 @@ namespace Servers
         {
             long playerId = r.Long();
             long reportId = r.Long();
-            Role role = Server.Accounts.RoleById(playerId);
-            BattleRecord b = role == null ? null : role.Records.Find(x => x.Id == reportId);
+            Role role;
+            BattleRecord b = RecordOf(playerId, reportId, out role);
             if (b == null)
             {
                 Reply(f, 0, new FieldWriter().Short(CodeNoRecord).Byte(0));
@@ -202,6 +202,13 @@ namespace Servers
             Reply(f, 0, new FieldWriter().Short(CodeRecordShared).Byte(0));
             string title = string.Format(Text(TextRecordTitle), role.Name, b.Other).Replace(",", " ").Replace("|", " ");
             SendLine(ChannelWorld, -1, ChatTypeText, "|<a>2,,," + b.Id + "," + title + "</a>|");
+        }
+
+        /// <summary>A report's row in its role's record (RecordDetail, RecordShare); null when the role or the report is unknown.</summary>
+        private BattleRecord RecordOf(long playerId, long reportId, out Role role)
+        {
+            role = Server.Accounts.RoleById(playerId);
+            return role == null ? null : role.Records.Find(x => x.Id == reportId);
         }
 
         /// <summary>Text as it stands inside the report's markup.</summary>
