@@ -1,6 +1,7 @@
 // Stand-in for CommonUI's scroll pans (CommonUI.UI): a content node that holds cells; grid pans create the cells in view through the code's callbacks.
 using System;
 using System.Collections.Generic;
+using CommonUI.Action;
 using CommonUI.Display.Text;
 using CommonUI.Gemo;
 using CommonUI.Node;
@@ -93,12 +94,25 @@ namespace CommonUI.UI
             ScrollTo(p == null ? 0 : p.x, p == null ? 0 : p.y);
         }
 
-        protected virtual void ScrollTo(float x, float y)
+        protected virtual void ScrollTo(float x, float y, bool animate = false)
         {
             if (OnStart != null)
             {
                 OnStart(this);
             }
+            if (animate)
+            {
+                // An animated scroll ends (position set, OnStop) on a later frame of the stage.
+                DelayAction end = new DelayAction();
+                end.ActionFinishCallBack = u => EndScroll(x, y);
+                AddAction(end);
+                return;
+            }
+            EndScroll(x, y);
+        }
+
+        private void EndScroll(float x, float y)
+        {
             float maxX = Math.Max(0, ContentWidth - Width);
             float maxY = Math.Max(0, ContentHeight - Height);
             ScrollX = Math.Max(0, Math.Min(maxX, x));
@@ -244,7 +258,7 @@ namespace CommonUI.UI
         /// <summary>Scrolls so that the cell (gx, gy) is at the top-left.</summary>
         public void ShowAt(int gx, int gy, bool animate = false)
         {
-            ScrollTo(gx * mCellWidth, gy * mCellHeight);
+            ScrollTo(gx * mCellWidth, gy * mCellHeight, animate);
         }
 
         public int GetCurrentPage()
