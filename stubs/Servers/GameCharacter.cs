@@ -225,10 +225,10 @@ namespace Servers
         {
             int seconds = (int)(System.DateTime.UtcNow - room.StartTime).TotalSeconds;
             bool monsters = room.Players.TrueForAll(p => p.Force == room.Players[0].Force);
-            BattlePlayer mvp = room.Players[0];
+            BattlePlayer mvp = null;
             foreach (BattlePlayer p in room.Players)
             {
-                mvp = p.Kills > mvp.Kills ? p : mvp;
+                mvp = p.Kills > (mvp == null ? 0 : mvp.Kills) ? p : mvp;
             }
             foreach (BattlePlayer p in room.Players)
             {

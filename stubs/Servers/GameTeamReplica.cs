@@ -167,10 +167,10 @@ namespace Servers
         private static void ReplicaOver(GameServer server, BattleRoom room, byte winForce)
         {
             bool won = winForce == GameServer.ReplicaTeamForce;
-            BattlePlayer mvp = room.Players[0];
+            BattlePlayer mvp = null;
             foreach (BattlePlayer p in room.Players)
             {
-                mvp = p.Kills > mvp.Kills ? p : mvp;
+                mvp = p.Kills > (mvp == null ? 0 : mvp.Kills) ? p : mvp;
             }
             foreach (BattlePlayer p in room.Players)
             {
