@@ -20,6 +20,8 @@ namespace Servers
         public int NeedBattle;
         public Dictionary<long, byte> Members = new Dictionary<long, byte>();
         public List<long> Applicants = new List<long>();
+        /// <summary>Its log, oldest first (the overview shows it newest first): each event's text id and values.</summary>
+        public List<KeyValuePair<int, string[]>> Log = new List<KeyValuePair<int, string[]>>();
     }
 
     public partial class Role
@@ -37,6 +39,9 @@ namespace Servers
         public const int MsgNoGuild = 97073;
         public const int MsgGuildApplied = 97074;
         public const int MsgInGuild = 97075;
+        public const int MsgGuildJoined = 102160;
+        /// <summary>The log lines the overview's news holds (MFUIGuildOverview's pageCount).</summary>
+        public const int GuildLogLines = 13;
 
         private static readonly List<Guild> sGuilds = new List<Guild>();
         private static long sNextGuildId = 1;
@@ -75,6 +80,16 @@ namespace Servers
             SendGuildInfo(this, 10537);
         }
 
+        /// <summary>Adds an event to the guild's log; the oldest goes past GuildLogLines.</summary>
+        private static void GuildLog(Guild g, int id, params string[] args)
+        {
+            g.Log.Add(new KeyValuePair<int, string[]>(id, args));
+            if (g.Log.Count > GuildLogLines)
+            {
+                g.Log.RemoveAt(0);
+            }
+        }
+
         /// <summary>GuildNameVerify → 10533: option 0 when the name is free, else a refusal.</summary>
         [Request("GuildNameVerify")]
         private void GuildNameVerify(Frame f, FieldReader r)
@@ -102,7 +117,7 @@ namespace Servers
             return false;
         }
 
-        /// <summary>GuildOverView → 10499: name, level, leader, power (its members'), member count, contributions, tokens, notice; no log lines.</summary>
+        /// <summary>GuildOverView → 10499: name, level, leader, power (its members'), member count, contributions, tokens, notice, its log.</summary>
         [Request("GuildOverView")]
         private void GuildOverView(Frame f, FieldReader r)
         {
@@ -120,9 +135,10 @@ namespace Servers
                 leader = o != null ? o.Name : leader;
                 power += Server.Accounts.RoleById(m.Key).Power();
             }
-            Reply(f, 0, new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(power).Short((short)g.Members.Count)
-                .Int(g.Donate).Int(g.Tokens).Int(g.Prestige).String(g.Notice).String(leader).String(string.Empty).Byte(0)
-                .Int(DonateLeft(Role)));
+            FieldWriter w = new FieldWriter().String(g.Name).Short(g.Level).String(leader).Int(power).Short((short)g.Members.Count)
+                .Int(g.Donate).Int(g.Tokens).Int(g.Prestige).String(g.Notice).String(leader).String(string.Empty).Byte((byte)g.Log.Count);
+            g.Log.ForEach(e => w.Message(e.Key, e.Value));
+            Reply(f, 0, w.Int(DonateLeft(Role)));
         }
 
         /// <summary>GuildCreate 10504 → 10505: a new guild led by the role, paid by guildLv.csv's level-1 cost.</summary>
@@ -154,6 +170,7 @@ namespace Servers
             guild.Members[role.RoleId] = RankLeader;
             sGuilds.Add(guild);
             role.Guild = guild;
+            GuildLog(guild, MsgGuildCreated, name);
             SendMoney();
             SendGuildInfo(this, 10537);
             Reply(f, 0, new FieldWriter().Message(MsgGuildCreated, name));
@@ -236,6 +253,7 @@ namespace Servers
         {
             g.Members[other.RoleId] = RankMember;
             other.Guild = g;
+            GuildLog(g, MsgGuildJoined, other.Name);
             GameSession s = Server.SessionOf(other.RoleId);
             if (s != null)
             {

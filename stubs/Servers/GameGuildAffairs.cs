@@ -30,6 +30,7 @@ namespace Servers
         public const int MsgGuildRenamed = 102113;
         public const int MsgAppointed = 102114;
         public const int MsgRankMayNot = 102116;
+        public const int MsgGuildLogContributed = 102161;
 
         /// <summary>Contributions left today: guildLv.csv guildDonateNum of the guild's level less those given.</summary>
         private static int DonateLeft(Role role)
@@ -97,6 +98,7 @@ namespace Servers
             }
             Role.Pairs(row["guildDonateIncome"]).ForEach(i => role.Guild.Tokens += i.Value * count);
             role.GuildDonateTimes += count;
+            GuildLog(role.Guild, MsgGuildLogContributed, role.Name, count.ToString());
             SendMoney();
             SendBagChanges();
             SendGuildInfo(this, 10535);
@@ -152,6 +154,7 @@ namespace Servers
                 return;
             }
             role.Guild.Name = name;
+            GuildLog(role.Guild, MsgGuildRenamed, name);
             SendMoney();
             Reply(f, 0, new FieldWriter().Message(MsgGuildRenamed, name));
         }
@@ -182,7 +185,9 @@ namespace Servers
                 SendGuildInfo(s, 10535);
             }
             Dictionary<string, string> title = ClientTables.Row("language", "id", row["guildRankTitle"]);
-            Reply(f, 0, new FieldWriter().Message(MsgAppointed, other.Name, title == null ? string.Empty : title["Text"]));
+            string rankName = title == null ? string.Empty : title["Text"];
+            GuildLog(role.Guild, MsgAppointed, other.Name, rankName);
+            Reply(f, 0, new FieldWriter().Message(MsgAppointed, other.Name, rankName));
         }
 
         /// <summary>A guild shop cell (GuildItemData): the autoShop.csv goods priced in guild contribution.</summary>

@@ -38,6 +38,7 @@ namespace Servers
             }
             role.Guild.Members.Remove(id);
             other.Guild = null;
+            GuildLog(role.Guild, MsgFired, other.Name);
             GameSession s = Server.SessionOf(id);
             if (s != null)
             {
@@ -131,6 +132,7 @@ namespace Servers
             }
             g.Donate -= cost;
             g.Level++;
+            GuildLog(g, MsgGuildUpgraded, g.Level.ToString());
             Reply(f, 0, new FieldWriter().Message(MsgGuildUpgraded, g.Level.ToString()));
         }
     }

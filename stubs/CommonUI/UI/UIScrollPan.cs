@@ -407,6 +407,8 @@ namespace CommonUI.UI
             {
                 child.Y = pos;
             }
+            // A record the pan is handed is shown, a clone of a hidden template too.
+            child.Visible = true;
             mContainer.AddChild(child);
             while (CacheRecordNum > 0 && mContainer.NumChildren > CacheRecordNum)
             {
