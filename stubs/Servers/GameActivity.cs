@@ -477,7 +477,7 @@ namespace Servers
 
         /// <summary>
         /// Enters the murlocs (exit 0): one attempt of the mode is used and the level is played as a
-        /// local battle (EnterBattleResponse type 5) on the scene its levelRes names.
+        /// local battle (EnterBattleResponse type 5) on its own scene.
         /// </summary>
         [Request("MurlocsEnterRequest")]
         private void MurlocsEnter(Frame f, FieldReader r)

@@ -127,11 +127,18 @@ namespace Servers
             Reply(f, 0, null);
         }
 
-        /// <summary>The scene of GameEditor/data whose file the level names (levelRes).</summary>
+        /// <summary>
+        /// The scene of GameEditor/data under the level's own id (the client reads the scene id as its level), else the
+        /// first whose file the level names (levelRes).
+        /// </summary>
         private static int BattleScene(Dictionary<string, string> level)
         {
             string res = level == null ? null : level["levelRes"];
             BattleTemplate.LoadTemplates(BundlePath.PathXML);
+            if (level != null && BattleTemplate.Templates.Data.Scenes.ContainsKey(ClientTables.Int(level, "levelId")))
+            {
+                return ClientTables.Int(level, "levelId");
+            }
             foreach (CommonAI.Zone.ZoneEditor.SceneData s in BattleTemplate.Templates.Data.Scenes.Values)
             {
                 if (s.FileName == res)

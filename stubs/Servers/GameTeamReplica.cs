@@ -135,7 +135,7 @@ namespace Servers
         }
 
         /// <summary>
-        /// Opens the dungeon's room (its levelRes scene, whose monsters fight the team) for the members
+        /// Opens the dungeon's room (its own scene, whose monsters fight the team) for the members
         /// who entered; each uses one attempt and the level's stamina (levelSpCost), as a dungeon does.
         /// </summary>
         private static void StartReplica(GameServer server, ReplicaEntry entry)
