@@ -81,6 +81,7 @@ namespace HerosCommon.Plugins
         private int mIsInvincible = 0;
         private bool mYuXue = false;
         private float mYuXueFactor = 1.4f;
+        private int mHPRecoveryTime = 0;
         // 人物属性表
         private TriggerProperty mHealth;
         private TriggerProperty mAttack;
@@ -1139,6 +1140,7 @@ namespace HerosCommon.Plugins
                 // The buff amounts are computed once from the unit's base stats and stored, so
                 // OnBuffEnd removes exactly what was added even if those stats change in between.
                 BuffValue value = new BuffValue(prop, this);
+                value.Level = level;
                 
                 this.mHealth.AddValue(value.HealthPoint * level);
                 // MaxHP follows the health stat whenever a buff adds or removes health.
@@ -1219,8 +1221,8 @@ namespace HerosCommon.Plugins
         {
             BuffTemplate template = state.Data;
             HerosBuffProperties prop = template.Properties as HerosBuffProperties;
-            // The level is read again at the end, so a stack count that changed while the buff ran
-            // removes a different amount than was added.
+            // The level recorded at the start is used at the end, so the amount removed matches
+            // the amount that was added.
             int level = state.OverlayLevel + 1;
 
             // Only buffs recorded in OnBuffBegin are reverted; an unknown id leaves the stats
@@ -1228,6 +1230,7 @@ namespace HerosCommon.Plugins
             BuffValue value = this.mBuffValues.RemoveByKey(template.ID);
             if (value != null)
             {
+                level = value.Level;
                 this.mHealth.AddValue(-value.HealthPoint * level);
                 this.mUnit.MaxHP = this.mHealth.GetValue();
 
@@ -1296,9 +1299,15 @@ namespace HerosCommon.Plugins
             {
                 if (this.mProp != null && this.mProp.HealthRecoveryPct > 0)
                 {
-                    // Guards with no target regain HealthRecoveryPct per whole second. Integer
-                    // division means updates shorter than 1000 ms heal nothing.
-                    this.mUnit.AddHP_Pct((time/1000)*this.mProp.HealthRecoveryPct, this.mUnit);
+                    // Guards with no target regain HealthRecoveryPct per whole second. Update
+                    // time is accumulated so short updates add up to whole seconds.
+                    this.mHPRecoveryTime += time;
+                    int seconds = this.mHPRecoveryTime / 1000;
+                    this.mHPRecoveryTime -= seconds * 1000;
+                    if (seconds > 0)
+                    {
+                        this.mUnit.AddHP_Pct(seconds*this.mProp.HealthRecoveryPct, this.mUnit);
+                    }
                 }
             }
         }
@@ -1326,6 +1335,7 @@ namespace HerosCommon.Plugins
             public int HitPct;
             public int DodgePct;
             public float MoveSpeed;
+            public int Level;
 
             public BuffValue(HerosBuffProperties buff_prop, VirtualUnit unit)
             {

@@ -222,5 +222,18 @@ namespace Talnenia.Tests.Heros
             // HealthRecoveryPct 10 of 1000 (monster.csv's 2000 at the training level's 50%).
             Assert.Equal(600, wolf.CurrentHP);
         }
+
+        [Fact]
+        public void IdleGuardRegeneratesOverShortUpdates()
+        {
+            InstanceUnit a = Hero(null);
+            InstanceUnit wolf = HerosBattle.Add(mZone, HerosBattle.Unit(2001, null), 1);
+            wolf.ReduceHP(500, a);
+
+            mZone.Update(500);
+            mZone.Update(500);
+
+            Assert.Equal(600, wolf.CurrentHP);
+        }
     }
 }
