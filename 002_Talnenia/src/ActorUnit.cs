@@ -206,8 +206,7 @@ public class ActorUnit : UnitCell
 
         if (IsShowBirth && Info.SpawnEffect != null)
         {
-            // If the model lacks f_out, outTime stays 0 and UpdateStory never advances past step
-            // 1, so a spawn-effect unit needs this clip.
+            // If the model lacks f_out, the sequence skips straight to the story step.
             if (charactor.animation["f_out"] != null)
             {
                 float t = charactor.animation["f_out"].length;
@@ -217,6 +216,10 @@ public class ActorUnit : UnitCell
 				BattleAPI.BattlePause (true);
                 m_GWA.InitAnimation(charactor.animation, "f_out", WrapMode.Once, 1);
                 m_GWA.Play();
+			}
+			else
+			{
+				DoLua();
 			}
 			FieldMgr.PlayUnitEffect(Info.SpawnEffect, Root, ID);
 		}
