@@ -52,9 +52,10 @@ public class AnimItem : MonoBehaviour
 	{
 		if(mAnimCallBack != null)
 		{
-			// Cleared after the call so the callback runs only once even if the event fires again.
-			mAnimCallBack();
+			// Cleared before the call so the callback runs only once even if the event fires again.
+			AnimCallBack cb = mAnimCallBack;
 			mAnimCallBack = null;
+			cb();
 		}
 	}
 	
