@@ -34,6 +34,7 @@ public class AnimationFrameMono : MonoBehaviour
 
             state.time = 0;
             state.speed = speed;
+            isPaused = false;
             state.wrapMode = mode;
             // Layer 1 lets this clip take priority over clips left on layer 0.
             state.layer = 1;
@@ -84,12 +85,12 @@ public class AnimationFrameMono : MonoBehaviour
     }
 
     /// <summary>
-    /// The current speed is saved so Regain can bring it back; calling Pause twice would save the
-    /// speed as 0.
+    /// The current speed is saved so Regain can bring it back; calling Pause again while paused
+    /// does nothing.
     /// </summary>
     public void Pause()
     {
-        if (IsCanPlay(AnimationName))
+        if (IsCanPlay(AnimationName) && !isPaused)
         {
             pauseSpeed = Animations[AnimationName].speed;
             Animations[AnimationName].speed = 0;
