@@ -228,11 +228,12 @@ using CommonUI.Editor;
         }
 
         /// <summary>
-        /// Only the shown offer label changes here. The stored offer used for validation and
-        /// clamping keeps the value from SetContent.
+        /// Updates both the shown offer label and the stored offer used for validation and
+        /// clamping.
         /// </summary>
         public void UpdateBudding(int price)
         {
+            this.offer = price;
             this.lbOfferPrice.Text = price.ToString();
         }
 
