@@ -49,9 +49,14 @@ namespace Assets.Scripts.Game.Soul.Entity
                 case 1:
                     if (this.groove.soulGrooveLv <= roleLv)
                     {
-                        // Unlike the VIP case, this adds the slot with no Contains check, so
-                        // calling this again can list the same canvas twice.
-                        uiBase.rangeList.Add(mCvsSlot);
+                        // Like the VIP case, the guard keeps repeated refreshes from adding the
+                        // slot twice or resetting an equipped mServPos back to 0.
+                        if (!uiBase.rangeList.Contains(mCvsSlot))
+                        {
+                            mServPos = 0;
+                            uiBase.rangeList.Add(mCvsSlot);
+                            this.setVisible(false);
+                        }
                         mLocked.Visible = false;
                     }
                     else
@@ -562,9 +567,9 @@ namespace Assets.Scripts.Game.Soul.Entity
         /// </summary>
         public void OnBtnSpiritGridClick(DisplayNode sender)
         {
-            if (basePanel != null)
+            if (basePanel != null && mSpiritInfo != null)
             {
-                // mSpiritInfo is read without a null check, so clicking an empty item throws.
+                // Clicking an empty item does nothing.
                 if (mSpiritInfo.itemProp.soulType != 99)
                 {
                     UECanvas cvs = base.Parent as UECanvas;
