@@ -823,10 +823,10 @@ namespace Assets.Scripts.Game.Soul
                         mLastTriggerTime = Time.realtimeSinceStartup;
                         mTriggerInterval = 0.3f;
                         bSimulateSummon = true;
-                        // Input stays off until the single flight ends (flyCount 1) and
-                        // flyEndCallback runs.
-                        mRoot.Enable = false;
-                        flyCount = 1;
+                        // When a cell was found, input stays off until the single flight ends
+                        // (flyCount 1) and flyEndCallback runs.
+                        mRoot.Enable = bagNull == -1;
+                        flyCount = bagNull != -1 ? 1 : 0;
                         flyTempStep = 0;
 
                         RefreshTitleData();
@@ -845,10 +845,15 @@ namespace Assets.Scripts.Game.Soul
                         for (int index = 0; index < summonResponse.summonInfoList.Count; index++)
                         {
                             // Each loop adds a placeholder to the cell it gets, so every result in
-                            // the batch receives a different free cell.
+                            // the batch that finds a free cell receives a different one.
                             short bagIndex = uiSoulBagPage.GetFirstNullGrid();
-                            mRoot.Enable = false;
                             summonResponse.summonInfoList[index].bagIndex = bagIndex;
+                            if (bagIndex == -1)
+                            {
+                                flyCount--;
+                                continue;
+                            }
+                            mRoot.Enable = false;
                             FSItem item = new FSItem(this);
                             item.SetSpiritInfo(summonResponse.summonInfoList[index].spiritInfo);
                             item.X = 8;
