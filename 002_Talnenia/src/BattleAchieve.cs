@@ -784,7 +784,7 @@ public class BattleAchieve
 	/// </summary>
 	public void LastTime(long time)
 	{
-		 BattleTime = time - mBattleStartTime * 1000;
+		 BattleTime = time - mBattleStartTime * 1000L;
 		BattleTime = BattleTime > 0 ? BattleTime : 0;
 		if (mBattleData != null && mBattleData.Configs != null)
 		{
