@@ -54,7 +54,7 @@ public class BattleCsvConfig {
     /// </summary>
     public int CardMoney(int index)
     {
-        if (index < mCards.Count)
+        if (mCards != null && index < mCards.Count)
         {
             return mCards[index];
         }
