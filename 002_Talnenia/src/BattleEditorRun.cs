@@ -269,6 +269,10 @@ public class BattleEditorRun : MonoBehaviour, IDevice
                     _BattleRes.LoadBefore(_BattleInit.Res[i], LoadBeforeOK);
                 }
             }
+            if (resCount == 0)
+            {
+                InitCamera();
+            }
         }
     }
 
