@@ -136,6 +136,11 @@ public class BattleScene : IDevice
                     _BattleRes.LoadBefore(_BattleInit.Res[i], new BattleRes.LoadDone(LoadBeforeOK));
                 }
             }
+            if (resCount == 0)
+            {
+                InitUI();
+                AppUserBehavior.GameBehavior("InitUI()");
+            }
         }
     }
 
