@@ -508,6 +508,10 @@ public class BattleStoryCamera
         }
         else
         {
+            if (obj != mLastFeatureObj)
+            {
+                mLastLayer = obj.layer;
+            }
             mLastFeatureObj = obj;
             Transform[] tfs = obj.GetComponentsInChildren<Transform>(true);
             for (int i = 0, imax = tfs.Length; i < imax; i++)
