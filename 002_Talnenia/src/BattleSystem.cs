@@ -52,6 +52,8 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
         if (sender.EnteringScene == ESCENE.Stage)
         {
             Debuger.LogWarning("     ---------      HandlePrepareEnterScene ");
+            // The previous scene is released first: its OnDestroy clears BattleAPI's handlers.
+            ClearScene();
             BattleAPI.AddHandler(this);
             // The scene manager waits on this callback, so scene loading only finishes when
             // BattleStart runs.
