@@ -127,9 +127,9 @@ public class BattleYaoGan : MonoBehaviour
                         // Saved as the centre the drag branch measures from.
                         MiddlePos = TempBgPos;
 
-                        // The offset is measured from the default spot, not the new centre.
-                        X1 = (TempPos.x - DefaultPos.x) / DIS;
-                        Y1 = (TempPos.y - DefaultPos.y) / DIS;
+                        // The offset is measured from the new centre.
+                        X1 = (TempPos.x - MiddlePos.x) / DIS;
+                        Y1 = (TempPos.y - MiddlePos.y) / DIS;
                     }
                     else
                     {
