@@ -715,7 +715,7 @@ public class ActorUnit : UnitCell
 	public override void OnEffect(UnitEffectEvent me)
 	{
 		FieldMgr.PlayUnitEffect(me.effect, Root, ID);
-		if (!string.IsNullOrEmpty(me.effect.Name))
+		if (me.effect != null && !string.IsNullOrEmpty(me.effect.Name))
 		{
 			curEffect = me.effect.Name;
 		}
@@ -723,11 +723,11 @@ public class ActorUnit : UnitCell
 
 	public override void OnDead(UnitDeadEvent me)
 	{
-		if (m_GWA == null || charactor == null || charactor.animation == null)
-            return;
-
 		ClearBuff();
         FieldMgr.OnHandleUnitDead(this, -1);
+
+		if (m_GWA == null || charactor == null || charactor.animation == null)
+            return;
 
         isGoingToDead = true;
 		

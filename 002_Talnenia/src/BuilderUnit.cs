@@ -206,20 +206,21 @@ public class BuilderUnit : UnitCell
 			me.effect.EarthQuakeMS = 0;
 		}
 		FieldMgr.PlayUnitEffect(me.effect, Root, ID);
-		curEffect = me.effect.Name;
+		if(me.effect != null)
+		{
+			curEffect = me.effect.Name;
+		}
 	}
 
 	public override void OnDead (CommonAI.Zone.UnitDeadEvent me)
 	{
-		if(m_GWA == null || charactor == null || charactor.animation == null)
-		{
-			return ;	
-		}	
-		
 		ClearBuff();
 		
-		m_GWA.InitAnimation(charactor.animation, "f_dead", WrapMode.Once);
-		m_GWA.Play();
+		if(m_GWA != null && charactor != null && charactor.animation != null)
+		{
+			m_GWA.InitAnimation(charactor.animation, "f_dead", WrapMode.Once);
+			m_GWA.Play();
+		}
 		FieldMgr.OnHandleUnitDead (this, -1);
 	}
 

@@ -415,10 +415,10 @@ public class MonsterUnit : UnitCell
         {
             m_BM.HitEnd();
         }
-		if (null==m_GWA || null==charactor || null==charactor.animation)
-			return;
         ClearBuff();
 		FieldMgr.OnHandleUnitDead(this,-1);
+		if (null==m_GWA || null==charactor || null==charactor.animation)
+			return;
         // A crushed unit gets no death animation and is not marked as going to die.
         if (me.Crushed)
         {

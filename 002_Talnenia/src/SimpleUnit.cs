@@ -199,10 +199,10 @@ public class SimpleUnit : UnitCell
 
 	public override void OnDead(UnitDeadEvent me)
 	{  
-		if (null==m_GWA || null==charactor || null==charactor.animation)
-			return;
         ClearBuff();
 		FieldMgr.OnHandleUnitDead(this,-1);
+		if (null==m_GWA || null==charactor || null==charactor.animation)
+			return;
         if (me.Crushed)
         {
             return;
