@@ -60,9 +60,6 @@ public class CamController : MonoBehaviour {
 
     public void ReSetCamCGTf()
     {
-        mtfCamCGPosition = CloneVec(mCamCG.transform.localPosition);
-        mtfCamCGEulerAngles = CloneVec(mCamCG.transform.localEulerAngles);
-
         mCamCG.transform.localPosition = CloneVec(mtfCamCGPosition);
         mCamCG.transform.localEulerAngles = CloneVec(mtfCamCGEulerAngles);
     }
