@@ -40,10 +40,10 @@ public class CameraLook : MonoBehaviour
         {
             float length = mCameraRange.localScale.x;
             float startX = mCameraRange.position.x;
-            // Both bounds are halved, so the range is (x ± scale) / 2, not x ± scale / 2. Example:
-            // x 4, scale 10 gives left 7 and right -3.
-            mLeftRange = (startX + length) / 2;
-            mRightRange = (startX - length) / 2;
+            // The range is x ± scale / 2. Example:
+            // x 4, scale 10 gives left 9 and right -1.
+            mLeftRange = startX + length / 2;
+            mRightRange = startX - length / 2;
         }
     }
 
