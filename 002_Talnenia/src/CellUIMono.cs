@@ -143,10 +143,10 @@ public class CellUIMono : MFMonoBehaviour
                 continue;
             }
 
-            matrix = matrix * Matrix4x4.TRS(
-                new Vector3(-n.X, -n.Y, 0),
+            matrix = Matrix4x4.TRS(
+                new Vector3(-n.X / n.ScaleX, -n.Y / n.ScaleY, 0),
                 Quaternion.identity,
-                new Vector3(1 / n.ScaleX, 1 / n.ScaleY, 1));
+                new Vector3(1 / n.ScaleX, 1 / n.ScaleY, 1)) * matrix;
         }
     }
 
