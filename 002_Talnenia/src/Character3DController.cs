@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using Talnenia.Net;
 using System;
@@ -291,6 +292,14 @@ public class Character3DController : MFMonoBehaviour, IScene
             int h = (int)m_Instance.mUECanvas.Height;
             // Both textures match the canvas size in pixels, e.g. a 300 x 400 canvas gives a 300 x
             // 400 ARGB32 texture with a 32-bit depth buffer.
+            if (m_Instance.mTex != null)
+                Destroy(m_Instance.mTex);
+            if (m_Instance.targetTexture != null)
+            {
+                m_Instance.m_Camera.camera.targetTexture = null;
+                m_Instance.targetTexture.Release();
+                Destroy(m_Instance.targetTexture);
+            }
             m_Instance.mTex = new Texture2D(w, h, TextureFormat.ARGB32, false);
             m_Instance.targetTexture = new RenderTexture(w, h, 32, RenderTextureFormat.ARGB32);
             m_Instance.m_Camera.camera.targetTexture = m_Instance.targetTexture;
@@ -426,10 +435,15 @@ public class Character3DController : MFMonoBehaviour, IScene
     }
 
     /// <summary>
-    /// Waits for at least one cell to finish, since the flags are ORed. The loop blocks the calling
-    /// thread, so it never ends if no cell has loaded when it is called.
+    /// Waits for at least one cell to finish, since the flags are ORed. The check repeats once per
+    /// frame until a cell has loaded.
     /// </summary>
     public void HandlePrepareEnterScene(SceneManager sender, PrepareDone done)
+    {
+        StartCoroutine(WaitPrepareEnterScene(done));
+    }
+
+    private IEnumerator WaitPrepareEnterScene(PrepareDone done)
     {
         while (true)
         {
@@ -443,6 +457,7 @@ public class Character3DController : MFMonoBehaviour, IScene
             {
                 break;
             }
+            yield return null;
         }
         done(this, 1.0f);
     }

@@ -63,6 +63,8 @@ namespace UnityEngine
 
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
+
+        public void Release() { }
     }
 
     /// <summary>A shader placeholder found by name.</summary>
