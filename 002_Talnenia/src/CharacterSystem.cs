@@ -123,6 +123,11 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
                 ShowItemValueEffect(itemResponse.infoList);
                 break;
             default:
+                CharacterTitleInfoResponse titleInfoResponse = protocol as CharacterTitleInfoResponse;
+                if (titleInfoResponse != null)
+                {
+                    HandleCharacterTilteInfo(titleInfoResponse);
+                }
                 break;
         }
     }
