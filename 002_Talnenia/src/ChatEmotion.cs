@@ -29,10 +29,14 @@ public class ChatEmotion : ChatBase
     static Regex reg = new Regex(pattern, RegexOptions.IgnoreCase);
 
     /// <summary>
-    /// This uses originStr, which is null on instances made by the name-only constructor.
+    /// Instances made by the name-only constructor have no originStr and are cloned by name.
     /// </summary>
     public override ChatBase Clone()
     {
+        if (originStr == null)
+        {
+            return new ChatEmotion(emotionName);
+        }
         return new ChatEmotion(originStr, -1);
     }
 
