@@ -240,6 +240,7 @@ public class ChatSystem : GameSystemBase
                 else
                 {
                     HerosPrompt.Prompt(real_response.message);
+                    voiceData = null;
                 }
                 // Hides the loading overlay on both outcomes.
                 MFUIAlertManager.ShowLoadings(false);

@@ -98,5 +98,23 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal("Voice", sent.readString());
             chat.voiceData = null;
         }
+
+        [Fact]
+        public void AFailedVoiceSendLeavesNoVoiceLineForTheNextTextSent()
+        {
+            ChatSystem chat = JobClient.Sys<ChatSystem>();
+            List<ChatRecord> shown = new List<ChatRecord>();
+            chat.ReceiveChatMsgCallback = (record, channel) => shown.Add(record);
+            chat.CurrentSelectChannel = CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_WORLD;
+            chat.HandleClickSender(new List<ChatBase> { new ChatVoice(0, new byte[12000], CHANNEL_CHANNEL_ID.CHANNEL_CHANNEL_ID_WORLD, 1.5f) });
+            mClient.Sent((ushort)MsgID.CS_ChatMsg);
+            mClient.Push((ushort)MsgID.SC_NoviceChat, 1, s => { s.writeInt(0); MailTests.WriteMessage(s); });
+
+            chat.HandleClickSender(new List<ChatBase> { new ChatDefault("hi") });
+            mClient.Sent((ushort)MsgID.CS_ChatMsg);
+            mClient.Push((ushort)MsgID.SC_NoviceChat, 0, s => s.writeInt(0));
+
+            Assert.Empty(shown);
+        }
     }
 }
