@@ -36,9 +36,8 @@ public class CustomTweenWidget : MonoBehaviour
         }
         else
         {
-            // PingPong over half TweenTime goes up and back within the tween window, so the factor
-            // peaks at TweenTime*0.5, not 1.
-            OnUpdate(Mathf.PingPong(mTime - ShowHoldTime, TweenTime * 0.5f));
+            // The factor rises linearly from 0 to 1 across the tween window.
+            OnUpdate(Mathf.Clamp01((mTime - ShowHoldTime) / TweenTime));
         }
     }
 
