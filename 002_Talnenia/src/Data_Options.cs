@@ -295,8 +295,8 @@ public class OptionData
                     int sID = 0;
                     if (int.TryParse(ids[i], out sID))
                     {
-                        // Add throws when two tab 3 rows list the same id.
-                        newNoMorePushDict.Add(sID, TargetValue);
+                        // A duplicate id across rows keeps the value from the last row iterated.
+                        newNoMorePushDict[sID] = TargetValue;
                     }
                 }
             }
