@@ -12,7 +12,7 @@ public class DecoCell
             CellSkinProperty csp = _s.gameObject.GetComponent<CellSkinProperty>();
             if (csp != null)
             {
-                UnityEngine.Object.Destroy(csp);
+                UnityEngine.Object.DestroyImmediate(csp);
             }
         }
 
@@ -23,12 +23,12 @@ public class DecoCell
 
             if (csp != null)
             {
-                UnityEngine.Object.Destroy(csp);
+                UnityEngine.Object.DestroyImmediate(csp);
             }
         }
 
-        // Destroy is deferred, so GetComponent may still find the old component and skip to the
-        // next renderer.
+        // Old components are destroyed immediately, so GetComponent no longer finds them and the
+        // first renderer receives the new one.
         foreach (UnityEngine.SkinnedMeshRenderer _s in _smra)
         {
             CellSkinProperty csp = _s.gameObject.GetComponent<CellSkinProperty>();
