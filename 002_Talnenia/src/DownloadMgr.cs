@@ -55,7 +55,7 @@ public class DownloadMgr
 		{
 			HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
 			
-			using(Stream stream = request.GetResponse().GetResponseStream())
+			using(Stream stream = request.EndGetResponse(asynchronousResult).GetResponseStream())
 			using(MemoryStream mstream = new MemoryStream(1000))
 			{
 				int length = 0;
