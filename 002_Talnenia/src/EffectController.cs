@@ -187,8 +187,8 @@ public class EffectController : MonoBehaviour
 
     public void CheckDisable()
     {
-        // This checks the renderer on this object, not the renders array.
-        if (renderer != null)
+        // This checks the renders array.
+        if (renders != null)
         {
             for (int i = 0; i < renders.Length; i++)
             {
@@ -211,9 +211,8 @@ public class EffectController : MonoBehaviour
                 if (smr.enabled)
                 {
                     anim = smr.gameObject.animation;
-                    // No null check here, unlike the mesh loop, so every enabled skinned renderer
-                    // needs an Animation.
-                    if (!anim.isPlaying)
+                    // Skinned renderers without an Animation are left as they are, like the mesh loop.
+                    if (anim != null && !anim.isPlaying)
                     {
                         smr.enabled = false;
                     }
@@ -228,9 +227,12 @@ public class EffectController : MonoBehaviour
                 tr = traillRenderers[i];
                 if (tr.enabled)
                 {
-                    // Trails are turned off on every frame that CheckDisable runs, even while they
-                    // are playing.
-                    tr.enabled = false;
+                    // Trails are turned off once the animation on their object has stopped.
+                    anim = tr.gameObject.animation;
+                    if (anim != null && !anim.isPlaying)
+                    {
+                        tr.enabled = false;
+                    }
                 }
             }
         }
@@ -265,7 +267,7 @@ public class EffectController : MonoBehaviour
 	/// <returns></returns>
     public bool IsFinshPlay()
 	{
-		if (renderer != null)
+		if (renders != null)
         {
             for (int i = 0; i < renders.Length; i++)
             {
@@ -273,7 +275,7 @@ public class EffectController : MonoBehaviour
                 if (mr.enabled)
                 {
                     anim = mr.gameObject.animation;
-                    if (anim.isPlaying)
+                    if (anim != null && anim.isPlaying)
                     {
                         return false;
                     }
@@ -288,7 +290,7 @@ public class EffectController : MonoBehaviour
                 if (smr.enabled)
                 {
                     Animation a =smr.gameObject.animation;
-                    if (a.isPlaying)
+                    if (a != null && a.isPlaying)
                     {
                         return false;
                     }
@@ -304,7 +306,7 @@ public class EffectController : MonoBehaviour
                 if (tr.enabled)
                 {
                     anim = tr.gameObject.animation;
-                    if (anim.isPlaying)
+                    if (anim != null && anim.isPlaying)
                     {
                         return false;
                     }
