@@ -499,6 +499,10 @@ public class EffectManager : MonoBehaviour
                         for (int j = 0; j < eg.m_Effects.Length; j++)
                         {
                             Effect effects = eg.m_Effects[j];
+                            if (effects.m_EffectObject == null)
+                            {
+                                continue;
+                            }
                             GameObject go = null;
 
                             if (m_ParentObject != null)
@@ -552,6 +556,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -612,6 +620,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -676,6 +688,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -743,6 +759,10 @@ public class EffectManager : MonoBehaviour
                         break;
                     }
                     Effect effects = eg.m_Effects[index];
+                    if (effects.m_EffectObject == null)
+                    {
+                        break;
+                    }
 
                     {
                         
@@ -843,10 +863,14 @@ public class EffectManager : MonoBehaviour
 					m_SpecialEffectIndex = m_SpecialEffectIndex % m_Indexs.Length;
 				}
 				// Without looping the position runs past the end. The current group index is then
-				// left unchanged.
+				// moved past the last group, so nothing more is played.
 				if (m_SpecialEffectIndex < m_Indexs.Length)
 				{
 					m_CurrentAniamtionEffectIndex = m_Indexs[m_SpecialEffectIndex];
+				}
+				else
+				{
+					m_CurrentAniamtionEffectIndex = m_EffectGroup.Length;
 				}
 			}
 			else
@@ -915,6 +939,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -981,6 +1009,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -1030,6 +1062,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
@@ -1098,6 +1134,10 @@ public class EffectManager : MonoBehaviour
                     for (int j = 0; j < eg.m_Effects.Length; j++)
                     {
                         Effect effects = eg.m_Effects[j];
+                        if (effects.m_EffectObject == null)
+                        {
+                            continue;
+                        }
                         GameObject go = null;
 
                         if (m_ParentObject != null)
