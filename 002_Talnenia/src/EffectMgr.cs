@@ -110,9 +110,11 @@ public class EffectMgr : MonoBehaviour {
         if (null == m_em)
         {
             Debug.LogWarning("EffectManager is not exist!!!");
+            Destroy(go_Prefab);
+            return;
         }
 
-        // m_Init is set even when m_em was not found, so later calls go straight to m_em.
+        // m_Init is set only once m_em was found, so later calls can go straight to m_em.
         m_Init = true;
 
     }
