@@ -312,6 +312,7 @@ public class EquipInfoCompmentNew : UICompment
         proFrame.RemoveAllChildren(true);
         EquipItem eqi = item as EquipItem;
         List<ItemBase.BaseProperty> bPList = eqi.getTips().basePList;
+        float listHeight = proTextCvs.Height;
 
         for (int i = 0; i < bPList.Count; ++i)
         {
@@ -332,16 +333,15 @@ public class EquipInfoCompmentNew : UICompment
              {
                  proUpLb.Visible = false;
              }
-            // The template's height, not the frame's, is set to the total list height because the
-            // section height below is read from proTextCvs. With no base stats it keeps its
-            // previous height.
-            proTextCvs.setSize(proTextCvs.Width, bItem.Height * i + bItem.Height);
+            // The list height follows the bottom of the last row, and the section height below is
+            // read from it. With no base stats it keeps the template's height.
+            listHeight = bItem.Height * i + bItem.Height;
 
         }
 
         UELabel basePropertyLb = basePropertyCvs.GetUI("Lab_JBXS") as UELabel;
 
-        basePropertyCvs.setSize(basePropertyCvs.Width, proTextCvs.Height + basePropertyLb.Height);
+        basePropertyCvs.setSize(basePropertyCvs.Width, listHeight + basePropertyLb.Height);
         // The base stat section is always shown, so its bottom edge becomes the first running
         // height that the refined, gem or unidentified sections are placed under.
         totalHeight = basePropertyCvs.Y + basePropertyCvs.Height;
