@@ -121,6 +121,9 @@ public class EquipItem : ItemBase
 
 	public EquipStrenUI doStrenEquip(int _newEquipStrenLv){
 		equipStrenCsv = ItemManager.getInstance.equipStrenMap.getValue(itemEquipCsv.equipPlace,"equipStrenMap1").getValue(_newEquipStrenLv,"equipStrenMap2");
+		if(equipNetData != null){
+			equipNetData.strenLv = _newEquipStrenLv;
+		}
 
 		// The cached tips must be dropped before getTips, or power and stats would keep the values
 		// from before the change. The same holds in the other do* methods.
@@ -190,8 +193,11 @@ public class EquipItem : ItemBase
 			return null;
 		}
 
-		// Clears the existing list in place; this needs the list to exist already, which holds
-		// only when the item was built with bonus data.
+		// Clears the existing list in place, creating it first when the item was built without
+		// bonus data.
+		if(equipExtraCsvList == null){
+			equipExtraCsvList = new List<EquipExtraCsv>();
+		}
 		equipExtraCsvList.Clear();
 		foreach(int _exId in _extraIds){
 			if(_exId == 0){
@@ -214,6 +220,9 @@ public class EquipItem : ItemBase
 			return null;
 		}
 		
+		if(equipExtraCsvList == null){
+			equipExtraCsvList = new List<EquipExtraCsv>();
+		}
 		equipExtraCsvList.Clear();
 		foreach(int _exId in _extraIds){
 			if(_exId == 0){
@@ -259,10 +268,13 @@ public class EquipItem : ItemBase
 	}
 
 	public void setIdentify(int _isIdentify){
-		// This replaces the whole net data object, so strengthen level, star, bonuses and gems
-		// held in it are lost.
-		equipNetData = new EquipNetData ();
+		// Creates net data only when the item has none, so existing strengthen level, star,
+		// bonuses and gems are kept.
+		if(equipNetData == null){
+			equipNetData = new EquipNetData ();
+		}
 		equipNetData.isIdentify = (byte)_isIdentify;
+		equipTips = null;
 	}
 
 	public int getIdentify(){
