@@ -61,14 +61,24 @@ public class Esper3DController : MonoBehaviour
     }
 
     /// <summary>
-    /// mMountsName is set before the load, and LoadRide uses it to name and key the object. If a
-    /// second request starts before the first load returns, the first model gets the later name.
+    /// mMountsName holds the latest request. Each load sets it to its own name while LoadRide names
+    /// and keys the object, then restores it; a model whose request is no longer the latest is hidden.
     /// </summary>
     IEnumerator GetMountsModelByName(string name)
     {
         mMountsName = name;
 
-        RegionAPI.GetRegionRes().GetRidingObjectRes(name, RideDone);
+        RegionAPI.GetRegionRes().GetRidingObjectRes(name, res =>
+        {
+            string requested = mMountsName;
+            mMountsName = name;
+            RideDone(res);
+            mMountsName = requested;
+            if (requested != name && mDirMounts.ContainsKey(name))
+            {
+                mDirMounts[name].SetActive(false);
+            }
+        });
 
         yield return 0;
     }
@@ -91,6 +101,10 @@ public class Esper3DController : MonoBehaviour
     {
         if (mDirMounts.ContainsKey(mMountsName))
         {
+            if (res != null && mDirMounts[mMountsName] != res)
+            {
+                res.SetActive(false);
+            }
             return;
         }
 
