@@ -602,6 +602,10 @@ public class FBSystem : GameSystemBase, IFeedBack
 	{
 		// GetCurrentFBSmallItemInfo may return null when the current id is not in the list.
 		Talnenia.Net.FBSmallItemInfo smallItemInfo = GameSystem.GetInstance ().GetFBSystem().GetCurrentFBSmallItemInfo ();
+		if (smallItemInfo == null)
+		{
+			return;
+		}
 
 		PopupSD(smallItemInfo.did , m_FBType);
 	}
