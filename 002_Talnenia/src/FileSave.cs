@@ -92,7 +92,7 @@ public class FileSave
 		StreamWriter streamWriter = null;
 		try
 		{
-			fileStream = new FileStream(filepath + "/" + filename, FileMode.OpenOrCreate);
+			fileStream = new FileStream(filepath + "/" + filename, FileMode.Create);
 			streamWriter = new StreamWriter(fileStream);
 			foreach (byte b in byteArr)
 			{
@@ -217,6 +217,8 @@ public class FileSave
         {
             readCallBackFileResponse = readCallBackFileResponse + sstrResult + "\n";
         }
+        sr.Close();
+        response.Close();
 		#endregion
 		#region 结尾返回数据
         fs.Flush();
@@ -254,7 +256,7 @@ public class FileSave
 	private void downloadReadCallback(IAsyncResult asynchronousResult)
     {
         HttpWebRequest request = (HttpWebRequest)asynchronousResult.AsyncState;
-        Stream resStream = request.GetResponse().GetResponseStream();
+        Stream resStream = request.EndGetResponse(asynchronousResult).GetResponseStream();
         StreamReader reader = new StreamReader(resStream);
 
 		reader.Close();

@@ -96,7 +96,7 @@ public class LocalVoiceFileMgr
 		{
 			// Naming by the MD5 of FileName gives a fixed 32-character hex name, so path
 			// characters in FileName cannot leave the folder.
-			fileStream = new FileStream(path + calculateMD5Hash(data.FileName), FileMode.OpenOrCreate);
+			fileStream = new FileStream(path + calculateMD5Hash(data.FileName), FileMode.Create);
 			streamWriter = new StreamWriter(fileStream);
 			
 			streamWriter.Write(data.GetData());
