@@ -10,6 +10,7 @@ namespace Game.Guide.Action
     {
         public List<TalkActionData> TalkData;
         private int                 mItemId;
+        private readonly HashSet<UETutoialSystem.TutoialData> mConvertedRects = new HashSet<UETutoialSystem.TutoialData>();
 
         public DrawAction()
         {
@@ -25,9 +26,10 @@ namespace Game.Guide.Action
                     if (item.mDataType == UETutoialSystem.TutoialData.DataType.eRect)
                     {
                         // Converts the rectangle from the alert layer's local coordinates to
-                        // global ones. Running this a second time would convert an already global
-                        // rect again.
-                        item.golbalRect = MFUISystem.UIStage.GetUIAlertLayer().LocalToGlobal(item.golbalRect);
+                        // global ones. Each rect is converted only once, so a retried step does not
+                        // convert an already global rect again.
+                        if (mConvertedRects.Add(item))
+                            item.golbalRect = MFUISystem.UIStage.GetUIAlertLayer().LocalToGlobal(item.golbalRect);
                         mExecuted = true;
                     }
                     else if (item.mDataType == UETutoialSystem.TutoialData.DataType.eText)
