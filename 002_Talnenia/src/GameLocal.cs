@@ -40,6 +40,7 @@ public class GameLocal
 
     int mCountFiles                 = 0;
     int curCount                    = 0;
+    bool mUnpackFailed              = false;
 
     public GameLocal(MpqEntity mgr)
     {
@@ -132,7 +133,7 @@ public class GameLocal
         try
         {
             string loadPath = packageversiontxtPath + UPDATE_VERIFY;
-            if(!File.Exists(packageBundleTmp))
+            if(mUnpackFailed || !File.Exists(packageBundleTmp))
             {
                 return;
             }
@@ -444,7 +445,7 @@ public class GameLocal
                 string fileName = Path.GetFileName(theEntry.Name);
                 // Path.GetDirectoryName is assumed to return forward slashes here. On a platform
                 // that returns backslashes, no entry would match.
-                int i = directoryName.IndexOf("MPQ/");
+                int i = (directoryName + "/").IndexOf("MPQ/");
                 if (i == -1)
                 {
                     continue;
@@ -488,7 +489,7 @@ public class GameLocal
             {
                 string directoryName = Path.GetDirectoryName(theEntry.Name);
                 string fileName = Path.GetFileName(theEntry.Name);
-                int i = directoryName.IndexOf("MPQ/");
+                int i = (directoryName + "/").IndexOf("MPQ/");
                 if (i == -1)
                 {
                     continue;
@@ -538,6 +539,7 @@ public class GameLocal
         }
         catch (Exception e)
         {
+            mUnpackFailed = true;
             Debug.LogException(e);
             GameLocalHelper.JugeException(e, TextConstant.GetValue(TextConstantName.BTN_RECONNECT), (e == null) ? string.Empty : e.Message, HandleGameUpdaterError);
         }
