@@ -136,7 +136,7 @@ public class GameSystem : MFMonoBehaviour
     {
         // Only the first subsystem whose id matches gets the open request. Returns false when no
         // subsystem has that id.
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -148,16 +148,15 @@ public class GameSystem : MFMonoBehaviour
         return false;
     }
     /// <summary>
-    /// These static fields are shared by every lookup and broadcast below.
+    /// This static field is shared by every lookup and broadcast below; each walks its own enumerator.
     /// </summary>
-    static System.Collections.IDictionaryEnumerator gsbEnumerator = null;
     static GameSystemBase gsb = null;
     /// <summary>
     /// Linear search by system id; returns null when no subsystem matches.
     /// </summary>
     public static GameSystemBase GetGameSystem(uint SysId)
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -174,7 +173,7 @@ public class GameSystem : MFMonoBehaviour
     /// </summary>
     public static void RecvDataEventHandler(Protocol protocol)
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -183,7 +182,7 @@ public class GameSystem : MFMonoBehaviour
     }
     public static void ConnectEventHandler()
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -193,7 +192,7 @@ public class GameSystem : MFMonoBehaviour
 
     public static void DisconnectEventHandler()
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -202,7 +201,7 @@ public class GameSystem : MFMonoBehaviour
     }
     public static void ErrorEventHandler(Int32 errorCode)
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
@@ -212,7 +211,7 @@ public class GameSystem : MFMonoBehaviour
 
     public static void OnOption()
     {
-        gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
+        System.Collections.IDictionaryEnumerator gsbEnumerator = m_Instance.mSystemsHash.GetEnumerator();
         while (gsbEnumerator.MoveNext())
         {
             gsb = (GameSystemBase)gsbEnumerator.Value;
