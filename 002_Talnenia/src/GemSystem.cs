@@ -129,7 +129,10 @@ public class GemSystem : GameSystemBase
                 continue;
             }
             List<RuneHoleProp> openLevelHoleList = equip.unopenRuneHoleList;
-            RuneHoleProp runeHoleProp = null;
+            RuneHoleProp runeHoleProp;
+            do
+            {
+            runeHoleProp = null;
             foreach (RuneHoleProp rune in openLevelHoleList)
             {
                 if (rune.openLv <= GameData.Instance.m_Data_CharacterInfo.lvl)
@@ -145,6 +148,7 @@ public class GemSystem : GameSystemBase
                 runeHoleProp.isNeed = 0;
                 equip.runeHoleList.Add(runeHoleProp);
             }
+            } while (runeHoleProp != null);
         }
     }
     
