@@ -73,10 +73,13 @@
 			}
 			else if (touchData.TouchType == TouchEvent.TouchEnum.TOUCH_END)
 			{
-				this.hasBegin = false;
 				// The start point is not reset on release, but hasBegin stops further moves from
 				// using it.
-				this.Check(this.mBeginX, point2D.x);
+				if (this.hasBegin)
+				{
+					this.hasBegin = false;
+					this.Check(this.mBeginX, point2D.x);
+				}
 			}
 			return null;
 		}
