@@ -72,18 +72,20 @@ public class GoPlayMovieNGUI: MonoBehaviour
 	{	
 		// Each call stops the other fade, so the last caller wins. A second call of the same kind
 		// is ignored while its flag is set.
-		StopAllCoroutines();
 		if (bLight == false)
 		{
+			StopAllCoroutines();
+			bDark = false;
 			StartCoroutine("ToLight");
 		}
 	}
 
 	public void Dark()
 	{
-		StopAllCoroutines();
 		if (bDark == false)
 		{
+			StopAllCoroutines();
+			bLight = false;
 			StartCoroutine("ToDark");
 		}
 	}
