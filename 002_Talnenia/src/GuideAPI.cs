@@ -31,9 +31,8 @@ public class GuideAPI
     /// </summary>
     private void WaitAction(GuideAction act)
     {
-        // Reset before polling so a stale true from an earlier use cannot release the wait at
-        // once.
-        act.mMutex = false;
+        // Callers reset mMutex before queuing, so a stale true from an earlier use cannot release
+        // the wait at once.
         while (!act.mMutex)
         {
             // Polls every 10 ms; there is no timeout, so the thread stays here until the player or
@@ -189,6 +188,7 @@ public class GuideAPI
         }
 
         action.Init();       
+        action.mMutex = false;
         _events.Add(action);
         // Added before waiting, so the main thread can pick the action up while this thread polls.
         WaitAction(action);
@@ -216,6 +216,7 @@ public class GuideAPI
         if (_events == null) return false;
         Assets.Scripts.Game.Guide.Action.DailyTreasureAction action = new Assets.Scripts.Game.Guide.Action.DailyTreasureAction();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.canReward;
@@ -227,6 +228,7 @@ public class GuideAPI
         if (_events == null) return false;
         Assets.Scripts.Game.Guide.Action.DailyActiveAction action = new Assets.Scripts.Game.Guide.Action.DailyActiveAction();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.canReward;
@@ -237,6 +239,7 @@ public class GuideAPI
         if (_events == null) return false;
         Assets.Scripts.Game.Guide.Action.GetFirstMount action = new Assets.Scripts.Game.Guide.Action.GetFirstMount();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.canGetFirstMount;
@@ -247,6 +250,7 @@ public class GuideAPI
         if (_events == null) return false;
         Assets.Scripts.Game.Guide.Action.GetD1IsFree action = new Assets.Scripts.Game.Guide.Action.GetD1IsFree();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.canD1IsFree;
@@ -261,6 +265,7 @@ public class GuideAPI
         if (_events == null) return 0;
         var action = new Assets.Scripts.Game.Guide.Action.GetFirstSoul();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.itemId;
@@ -271,6 +276,7 @@ public class GuideAPI
         if (_events == null) return false;
         var action = new Assets.Scripts.Game.Guide.Action.HasSoulSpirit();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.hasSoulSpirit;
@@ -281,6 +287,7 @@ public class GuideAPI
         if (_events == null) return string.Empty;
         var action = new Assets.Scripts.Game.Guide.Action.GetUpgradeStarEquip();
         action.mActionId = uiid;
+        action.mMutex = false;
         _events.Add(action);
         WaitAction(action);
         return action.editName;
