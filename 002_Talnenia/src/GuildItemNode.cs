@@ -198,7 +198,7 @@ public class GuildItemNode :DisplayNode
         {
             EquipItem equipItem = itemBase as EquipItem;
             byte prof = RoleDataManager.getInstance().characterInfo.prof;
-            // Stores the equipment worn in the same place. A previous value is kept when nothing
+            // Stores the equipment worn in the same place. It is cleared when nothing
             // is worn there.
             GetEquipElementItemId((byte)equipItem.getEquipPlace());
             // The compare panel opens only if the item fits the player's profession and there is
@@ -233,6 +233,10 @@ public class GuildItemNode :DisplayNode
         if (equipItem != null)
         {
             mCompareItem = equipItem as EquipItem;
+        }
+        else
+        {
+            mCompareItem = null;
         }
     }
 

@@ -221,8 +221,7 @@ public class HonorShopItemNode
     }
 
     /// <summary>
-    /// A null result leaves mCompareItem as it was, so an item equipped earlier can still count as
-    /// the compare target.
+    /// A null result clears mCompareItem, so nothing is compared when that place is empty.
     /// </summary>
     private void GetEquipElementItemId(byte type)
     {
@@ -230,6 +229,10 @@ public class HonorShopItemNode
         if (item != null)
         {
             mCompareItem = item as EquipItem;//嵌入到可比较物品类中
+        }
+        else
+        {
+            mCompareItem = null;
         }
     }
 

@@ -219,8 +219,7 @@ public class StoreItemNode
         {
             EquipItem equipItem = data as EquipItem;
             byte prof = RoleDataManager.getInstance().characterInfo.prof;
-            // Sets mCompareItem only when something is worn in that place, so a value left from an
-            // earlier click can stay.
+            // Sets mCompareItem to what is worn in that place, or null when nothing is.
             GetEquipElementItemId((byte)equipItem.getEquipPlace());
             if (equipItem.getEquipProf() == prof && mCompareItem != null)
             {
@@ -245,6 +244,10 @@ public class StoreItemNode
         if (item != null)
         {
             mCompareItem = item as EquipItem;
+        }
+        else
+        {
+            mCompareItem = null;
         }
     }
 
