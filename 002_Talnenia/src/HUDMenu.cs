@@ -115,8 +115,7 @@ public class HUDMenu
             return false;
         }
         // Opening a child always turns the parent on. Closing one leaves the parent on only if
-        // some child still has a normal hint, so parent state follows hints, not children's
-        // IsTurnOn.
+        // some child is still turned on, so parent state follows children's IsTurnOn.
         if (parentid != 0)
         {
             if (dicMenuCell.TryGetValue(parentid, out cell))
@@ -133,7 +132,7 @@ public class HUDMenu
                     {
                         if (v.openFunParentId == parentid)
                         {
-                            hide |= v.IsNormalHint;
+                            hide |= v.IsTurnOn;
                         }
                     }
                     cell.IsTurnOn = hide;
