@@ -112,7 +112,7 @@ public class HonorShopItemNode
 
     /// <summary>
     /// Only the first price entry is used. With no prices the price becomes 0, but the currency id
-    /// and item keep their last values.
+    /// and item keep their last values; a fresh cell looks up the item from the default id.
     /// </summary>
     private void SetPrice(MallItemData data)
     {
@@ -127,6 +127,10 @@ public class HonorShopItemNode
         {
             mCurrencyPrice = 0;
             mItemPrice.Text = "0";
+            if (mCurrencySnap == null)
+            {
+                mCurrencySnap = ItemManager.getInstance.getItem(mCurrencyItemId);
+            }
         }
     }
 
@@ -140,6 +144,8 @@ public class HonorShopItemNode
         {
             mItemNumTitle.Visible = false;
             mItemNum.Visible = false;
+            mBtnExchange.Enable = true;
+            mBtnExchange.Disable = false;
         }
         else
         {

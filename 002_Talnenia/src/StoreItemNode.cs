@@ -126,8 +126,7 @@ public class StoreItemNode
 
     private void SetIcon(MallItemData data)
     {
-        // Uses mCurrencySnap from SetPrice, so it must run after it; with an empty price list, the
-        // snapshot from the previous item is kept.
+        // Uses mCurrencySnap from SetPrice, so it must run after it.
         Image img = MFUICommon.CreateImage(mCurrencySnap.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
         Rectangle2D rect = new Rectangle2D(0, 0, img.Width, img.Height);
         mImgIcon.SetImage(img, rect);
@@ -135,7 +134,7 @@ public class StoreItemNode
 
     /// <summary>
     /// Only the first price entry is used; an empty list shows a price of 0 and keeps the previous
-    /// currency id.
+    /// currency id; a fresh cell looks up the item from the default id.
     /// </summary>
     private void SetPrice(MallItemData data)
     {
@@ -150,18 +149,24 @@ public class StoreItemNode
         {
             mCurrencyPrice = 0;
             mItemPrice.Text = "0";
+            if (mCurrencySnap == null)
+            {
+                mCurrencySnap = ItemManager.getInstance.getItem(mCurrencyItemId);
+            }
         }
     }
 
     private void SetRestric(MallItemData data)
     {
         mImgOutStock.Visible = false;
-        // A limit type of 0 means no purchase limit, so the remaining count is hidden; the button
-        // state is left as it was.
+        // A limit type of 0 means no purchase limit, so the remaining count is hidden and the
+        // button is enabled.
         if (data.limitType == 0) 
         {
             mItemNumTitle.Visible = false;
             mItemNum.Visible = false;
+            mBtnExchange.Enable = true;
+            mBtnExchange.Disable = false;
         }
         else
         {
