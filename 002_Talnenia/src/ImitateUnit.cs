@@ -217,6 +217,7 @@ public class ImitateUnit
 			// the last one the unit goes idle and reports NPCSkill.
 			if(m_ActionTime > m_ActionTimeCount)
 			{
+				DoSkillKey();
 				m_ActionTime = 0;
 				m_ActionTimeCount = 0;
 				if(++m_ActionIndex < m_ActionQueue.Count)
