@@ -41,9 +41,9 @@ public class InventoryElement : MonoBehaviour {
             return;
         }
 		CharacterInventoryNotify data = GameData.Instance.Data_Inventory;
-		// Slots below packNum use the unlocked background and the rest use the locked one; data is
-		// dereferenced here before the null check below.
-		if (GetIndex() < data.packNum) {
+		// Slots below packNum use the unlocked background and the rest use the locked one; without
+		// data every slot uses the locked one.
+		if (data != null && GetIndex() < data.packNum) {
 			m_IconBG.spriteName = "1";
 		} else {
 			m_IconBG.spriteName = "2";
