@@ -224,6 +224,12 @@ public class InventorySystem : GameSystemBase, IFeedBack
     /// </summary>
     protected override void HandleOnRecvData(Protocol protocol)
     {
+        GetItemDecompositionInfoResponse decompositionInfo = protocol as GetItemDecompositionInfoResponse;
+        if (decompositionInfo != null)
+        {
+            HandleGetItemDescompositionInfoResponse(decompositionInfo);
+            return;
+        }
         switch (protocol.MessageId())
         {
             case 4865:
@@ -478,7 +484,7 @@ public class InventorySystem : GameSystemBase, IFeedBack
     #endregion
     #region 获取分解物品信息
     /// <summary>
-    /// Not reached from HandleOnRecvData, since the switch has no case for this reply.
+    /// Reached from HandleOnRecvData by type, before the message id switch.
     /// </summary>
     private void HandleGetItemDescompositionInfoResponse(GetItemDecompositionInfoResponse protocol)
     {
@@ -877,9 +883,9 @@ public class InventorySystem : GameSystemBase, IFeedBack
         List<PackElement> list = GameData.Instance.Data_Inventory.packList;
         for (int i = 0; i < list.Count; i++)
         {
-            // Each entry is cast to GEquipItem. Non-equipment entries give null here.
+            // Each entry is cast to GEquipItem. Non-equipment entries give null here and are skipped.
             GEquipItem gei = list[i].itemProp as GEquipItem;
-            if (gei.isIdentify == 0)
+            if (gei != null && gei.isIdentify == 0)
                 return true;
         }
         if (hasRecommondEquip)
