@@ -16,7 +16,7 @@ public class ItemDressCsv : DreCsvRaw
 			// dressProf value.
 			this.dressProfLang = ItemManager.getInstance.gameDictMap.getValue ("dressProf", "gameDictMap1").getValue (this.dressProf, "gameDictMap2");
 			// Needs "key,value;key,value" text. A duplicate key or a missing comma throws.
-			foreach (string priceString in this.dressRenewPrice.Split(';')) {
+			foreach (string priceString in this.dressRenewPrice.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries)) {
 				string[] priceArray = priceString.Split(',');
 				this.dressRenewPriceMap.Add (int.Parse (priceArray [0]), int.Parse (priceArray [1]));
 			}
