@@ -124,6 +124,10 @@ public class ItemUnit : CellBase
             if(Info.UseBuffs.Count > 0)
             {
                 int buff = Info.UseBuffs[0].BuffID;
+                if (DoPick != null)
+                {
+                    DoPick(buff);
+                }
             }
 			return true;
 		}
