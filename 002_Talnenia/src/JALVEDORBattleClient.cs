@@ -857,9 +857,9 @@ public class UnityGuardBattle : UnityLocalBattle
                 if (buff != null)
                 {
                     string type = "0";
-                    // A buff_type that is present but empty counts as "0". Type "1" buffs go to
+                    // A missing or empty buff_type counts as "0". Type "1" buffs go to
                     // the VIP and type "0" buffs to the player, and both last the whole battle.
-                    if (UnitAttri.UnitCellAttri(buff.Attributes,AttrDefine.buff_type, out type) && string.IsNullOrEmpty(type)) 
+                    if (!UnitAttri.UnitCellAttri(buff.Attributes,AttrDefine.buff_type, out type) || string.IsNullOrEmpty(type)) 
                     {
                         type = "0";
                     }
@@ -895,7 +895,7 @@ public class UnityGuardBattle : UnityLocalBattle
                     if (buff != null)
                     {
                         string type = "0";
-                        if (UnitAttri.UnitCellAttri(buff.Attributes, AttrDefine.buff_type, out type) && string.IsNullOrEmpty(type))
+                        if (!UnitAttri.UnitCellAttri(buff.Attributes, AttrDefine.buff_type, out type) || string.IsNullOrEmpty(type))
                         {
                             type = "0";
                         }
