@@ -55,6 +55,12 @@ using System.Collections.Generic;
             if (success == false)
             {
                 Debuger.LogError("[CG][LoginABDownLoad][AssetBundleUtiCallBack]error url:"+url+"\t\t resname:"+resname+"\t\t type:"+type);
+                if (mFinishABDownLoad != null)
+                {
+                    FinishABDownLoad finish = mFinishABDownLoad;
+                    mFinishABDownLoad = null;
+                    finish(false);
+                }
                 return;
             }
 
