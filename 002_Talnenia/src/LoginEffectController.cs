@@ -169,7 +169,7 @@ using System.Collections.Generic;
 
         /// <summary>
         /// Hides renderers whose Animation has stopped; renderers without an Animation stay
-        /// visible. Trails are hidden unconditionally.
+        /// visible. Trails follow the same rule.
         /// </summary>
         public void CheckDisable()
         {
@@ -206,7 +206,12 @@ using System.Collections.Generic;
             {
                 if (tr.enabled)
                 {
-                    tr.enabled = false;
+                    Animation a = tr.gameObject.animation;
+                    if (a == null) continue;
+                    if (!a.isPlaying)
+                    {
+                        tr.enabled = false;
+                    }
                 }
             }
 

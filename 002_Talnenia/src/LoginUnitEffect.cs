@@ -357,7 +357,9 @@ public class LoginUnitEffect : MonoBehaviour
             {
                 if (tr.enabled)
                 {
-                    tr.enabled = false;
+                    Animation ani = tr.gameObject.GetComponent<Animation>();
+                    if (ani != null && !ani.isPlaying)
+                        tr.enabled = false;
                 }
             }
         }
