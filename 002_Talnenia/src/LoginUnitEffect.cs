@@ -417,12 +417,13 @@ public class LoginUnitEffect : MonoBehaviour
     /// <returns></returns>
     IEnumerator CheckDestroy()
     {
-        // Starts false, so the loop never runs and the object is destroyed as soon as Start
-        // reaches this point.
-        bool stillPlaying = false;
+        // Starts true so the loop runs at least once; each pass resets it and the checks below
+        // set it again while anything is still playing.
+        bool stillPlaying = true;
         while (stillPlaying)
         {
             yield return new WaitForSeconds(delay + 0.1f);
+            stillPlaying = false;
             //检查粒子，当然这里计算粒子时间没必要一直检查，比如只需要检查最久时间一次就可以了
             if (particles.Length != 0)
             {
