@@ -147,7 +147,7 @@ public class LookAtObject : MonoBehaviour {
                 {
                     if (mainCam != null)
                     {
-                        Vector3 p = mainCam.WorldToScreenPoint(targetMonster);
+                        Vector3 p = mainCam.WorldToScreenPoint(targetFlag);
                         // A screen point strictly inside 0..width and 0..height counts as on
                         // screen, so the arrow is hidden.
                         if (p.x > 0 && p.x < Screen.width && p.y > 0 && p.y < Screen.height)
