@@ -121,6 +121,8 @@ public class MFEasyInputText : UETextInput
                 else if (dtemp == 2)
                 {
                     //显示实际值的时候长度没超限制多输入一个中文字符，然后返回
+                    length += dtemp;
+                    count++;
                     break;
                 }
             }
