@@ -144,9 +144,9 @@ public class MFUIAccumulativeRechargePanel : MaskScreenUI
     private void ReceiveRewardSuccess()
     {
         SetRewardInfoState();
-        // Moves the scroll pan one page forward after a claim. On the last page showIndex equals
-        // Count, so ShowAt gets an index one past the end.
-        if (mCurPage < mInfoList.Count)
+        // Moves the scroll pan one page forward after a claim. On the last page there is no next
+        // page, so the scroll pan stays where it is.
+        if (mCurPage < mInfoList.Count - 1)
         {
             int showIndex = mCurPage + 1;
             UEScrollPan scrollPanel = mRoot.GetUI("yidongkuang") as UEScrollPan;
