@@ -36,8 +36,8 @@ public class MFUIAlertManager
     /// </summary>
     private int frameCount = 7;
     /// <summary>
-    /// Static so ShowLoadings can be called without an instance, but LoadingTimesUp still reads
-    /// mInstance, so Instance must have been touched first.
+    /// Static so ShowLoadings can be called without an instance; ShowLoadings creates the
+    /// instance through Instance, since LoadingTimesUp reads mInstance.
     /// </summary>
     private static MFUILoading mLoading;
     private MFUILoadingTimesUp mTimeUp;
@@ -373,7 +373,7 @@ public class MFUIAlertManager
         }
 
         // Overwrites any earlier timeout callback; only the latest caller's callback fires.
-        mInstance.mTimeUp = callBack;
+        Instance.mTimeUp = callBack;
         mLoading.Show(flag, showImmediately,waitTime, LoadingTimesUp);
     }
 
