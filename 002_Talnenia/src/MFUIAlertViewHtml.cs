@@ -52,6 +52,8 @@ public class MFUIAlertViewHtml : MaskLayerUI
         UETextButton btncancel = mRoot.GetUI("quxiao") as UETextButton;
         btncancel.SetButtonText(btnCancelName);
         btncancel.OnTouchClick = OnBtnCancel;
+        btncancel.Visible = cancelBtn;
+        btncancel.Enable = cancelBtn;
         Show();
     }
     private void OnBtnCancel(DisplayNode sender)
@@ -95,6 +97,7 @@ public class MFUIAlertViewHtml : MaskLayerUI
     public override void Hide()
     {
         isShow = false;
+        Enable = false;
         mRoot.ScaleX = mRoot.ScaleY = 1.0f;
         ScaleAction scaleHide = new ScaleAction();
         scaleHide.ScaleX = 0.1f;
