@@ -189,7 +189,7 @@ public class MFUIAlertViewNew : MaskScreenUI
         // is unknown is ignored.
         if (int.TryParse(key, out id) && mDriShow.ContainsKey(id))
         {
-            mDriShow[id] = value ? PromptEnum.Prompt : PromptEnum.DontPrompt;
+            mDriShow[id] = value ? PromptEnum.Prompt : PromptEnum.DontPromptAndCancel;
         }
     }
 
@@ -412,7 +412,7 @@ public class MFUIAlertViewNew : MaskScreenUI
             UETextButton btn = sender as UETextButton;
             // Cast without a null check: every sender that reaches this line is the cancel button,
             // which Init always gives a bool. With the box ticked, cancelling records
-            // PromptEnum.DontPrompt for the key.
+            // PromptEnum.DontPromptAndCancel for the key.
             if (btn != null && (bool)btn.UserData && m_TogNotShow.Visible && m_TogNotShow.IsSelect)
             {
                 noMorePrompt(mKey, false);
