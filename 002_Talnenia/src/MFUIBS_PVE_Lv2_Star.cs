@@ -147,6 +147,7 @@ public class MFUIBS_PVE_Lv2_Star
         int mSelectChapter;
         BSD_PVE_Enum.LevelType mChapterType;
         List<float> mPos = new List<float>();
+        HashSet<UECanvas> mBobbing = new HashSet<UECanvas>();
         public StarNode(MFUIBS_PVE_Lv2_StarItem item, DoStar star)
         {
             mItem = item;
@@ -283,6 +284,11 @@ public class MFUIBS_PVE_Lv2_Star
         private void OnUpFinish(IActionCompment sender)
         {
             UECanvas cvs = sender as UECanvas;
+            if (!cvs.Visible)
+            {
+                mBobbing.Remove(cvs);
+                return;
+            }
             OnTop(cvs);
         }
         //jiangli2
@@ -316,6 +322,11 @@ public class MFUIBS_PVE_Lv2_Star
         private void OnTopFinish(IActionCompment sender)
         {
             UECanvas cvs = sender as UECanvas;
+            if (!cvs.Visible)
+            {
+                mBobbing.Remove(cvs);
+                return;
+            }
             OnUp(cvs);
         }
         /// <summary>
@@ -365,7 +376,10 @@ public class MFUIBS_PVE_Lv2_Star
                         {
                             can.X = 13f;
                         }
-                        OnUp(can);
+                        if (mBobbing.Add(can))
+                        {
+                            OnUp(can);
+                        }
                     }
                 }
             }
@@ -390,7 +404,7 @@ public class MFUIBS_PVE_Lv2_Star
         /// </summary>
         private void OnGet_Click(DisplayNode sender)
         {
-            if (mData.State == BSD_PVE_Enum.StarState.YiKaiQi)
+            if (mData != null && mData.State == BSD_PVE_Enum.StarState.YiKaiQi)
             {
                 if (GetStar != null)
                 {
@@ -446,7 +460,7 @@ public class MFUIBS_PVE_Lv2_Star
         /// </summary>
         private void OnGet_Long(DisplayNode sender)
         {
-            if (mData.State == BSD_PVE_Enum.StarState.WeiKaiQi)
+            if (mData != null && mData.State == BSD_PVE_Enum.StarState.WeiKaiQi)
             {
                 mItem.ShowItem(mData);
                 mCanvas.Parent.Parent.Parent.AddChild(mItem.GetShow());
@@ -460,7 +474,7 @@ public class MFUIBS_PVE_Lv2_Star
         /// </summary>
         private void OnGet_End(DisplayNode sender)
         {
-            if (mData.State == BSD_PVE_Enum.StarState.WeiKaiQi)
+            if (mData != null && mData.State == BSD_PVE_Enum.StarState.WeiKaiQi)
             {
                 mCanvas.Parent.Parent.Parent.RemoveChild(mItem.GetShow());
             }

@@ -1,3 +1,6 @@
+using CommonUI.Editor;
+using CommonUI.Editor.UI;
+using CommonUI.Node;
 using Talnenia.Net;
 using Xunit;
 
@@ -22,6 +25,24 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(2, sweep.readInt());
             Assert.Equal(5, sweep.readInt());
             Assert.Equal(10, sweep.readShort());
+        }
+
+        [Fact]
+        public void StarSlotsWithoutARewardTakeTapsQuietly()
+        {
+            // Chapter 1 has one star reward, shown in the third slot; the first two slots' float
+            // layers stay on screen with their touch handlers.
+            UERoot root = (UERoot)UIEditor.Instance.CreateFromFile("/ui_edit/xml/guanqia/ui_level.gui.xml");
+            int asked = 0;
+            MFUIBS_PVE_Lv2_Star star = new MFUIBS_PVE_Lv2_Star(root, new MFUIBS_PVE_Lv2_StarItem(), (c, t, s) => asked++);
+            star.InitData(new BSD_PVE());
+            star.ShowChapter(1, BSD_PVE_Enum.LevelType.PuTong);
+            DisplayNode slot = root.GetUI("Cvs_piaofu1");
+            Assert.True(slot.Visible);
+            slot.OnTouchBegin(slot);
+            slot.OnTouchClick(slot);
+            slot.OnTouchEnd(slot);
+            Assert.Equal(0, asked);
         }
 
         [Fact]
