@@ -110,7 +110,7 @@ public class MFUIBS_PVE_Lv3_Result
         }
         // The content height is the running y returned by the last SetY, which includes a 5-unit
         // gap after the last row.
-        mCanvas_Scroll.setSize(mCanvas_Scroll.X, y);
+        mCanvas_Scroll.setSize(mCanvas_Scroll.Width, y);
         mScroll.Initialize(mCanvas_Scroll.Width, mCanvas_Scroll.Height, 1, 1);
         Show();
     }
