@@ -137,8 +137,8 @@ public class MFUIBaptizePanel : MFUIEquipment
                 lockNum++;
             }
 
-            lockNum = TEST_PROPERTY_NUM;
-            while (lockNum >= extraUI.maxExtraByStar)
+            lockNum = extraUI.maxExtraByStar + 1;
+            while (lockNum <= extraUI.maxExtraByGame)
             {
                 this.root.GetUI("suo" + lockNum).Visible = false;
 
