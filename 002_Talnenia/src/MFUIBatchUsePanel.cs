@@ -128,7 +128,7 @@ public class MFUIBatchUsePanel : MaskLayerUI
 
     /// <summary>
     /// Sets the minus and plus buttons for the count. At 1 minus is off; at the maximum plus is
-    /// off. With a maximum of 1, num==1 matches first, so plus stays on.
+    /// off. With a maximum of 1, both are off.
     /// </summary>
     void IsOnClick(int num)
     {
@@ -136,8 +136,8 @@ public class MFUIBatchUsePanel : MaskLayerUI
         {
             mLeftBtn.Disable = true;
             mLeftBtn.Enable = false;
-            mRightBtn.Disable = false;
-            mRightBtn.Enable = true;
+            mRightBtn.Disable = num >= mMaxNum;
+            mRightBtn.Enable = num < mMaxNum;
         }
         else if (num > 1 && num < mMaxNum)
         {
