@@ -818,6 +818,7 @@ public class MFUIBattleForm : MFUIFormBaseHud
         // The counter is reset so the next tip gets its full time. The text alpha is restored to 1
         // in ShowTips.
         mTipsTime = 0;
+        mBeginTips = false;
     }
 
     public void SetBossHP(float cur, float total, string text)
