@@ -598,8 +598,7 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
             {
                 mTipsTime++;
 
-                // mBeginTips is never cleared, so after the first tip the counter keeps ticking.
-                // HideCallBack resets it to zero, which restarts the count for the next tip.
+                // ShowTips and HideCallBack stop the counter and reset it to zero.
                 if (mTipsTime > 2)
                 {
                     HideTips();
@@ -626,6 +625,8 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
     public void ShowTips(string str)
     {
         mTipsCvs.Visible = true;
+        mBeginTips = false;
+        mTipsTime = 0;
         // The shared rich-text helper is pointed at a target box before setting text, so both
         // calls must stay in this order and target the intended box.
         RichTextHtmlInstents.setUETextBoxHtml(mTipsHtml);
@@ -647,6 +648,7 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
 
     private void ScaleCallBack(IActionCompment sender)
     {
+        mTipsLastTime = Time.realtimeSinceStartup;
         mBeginTips = true;
     }
 
@@ -663,6 +665,7 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
     {
         mTipsCvs.Visible = false;
         mTipsTime = 0;
+        mBeginTips = false;
     }
 
     /// <summary>
@@ -989,7 +992,7 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
         FadeAction fade = new FadeAction();
         fade.TargetAlpha = 0.0f;
         fade.Duration = 1.0f;
-        mTipsHtml.AddAction(fade);
+        cvs.AddAction(fade);
     }
 
     private void OnMoveFinish(IActionCompment sender)
