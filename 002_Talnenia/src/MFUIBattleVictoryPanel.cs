@@ -371,7 +371,7 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
 
         // The exact float equality holds once all three counters have snapped to their targets,
         // because their sum then equals mTotal; this stops counting and starts the star chain.
-        if (mTotal == num)
+        if (!mEnterFlop && mTotal == num)
         {
             PlayStarAin(mIndex);
             mBeginCount = false;
