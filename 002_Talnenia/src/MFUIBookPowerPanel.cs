@@ -373,6 +373,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 			(mUpBatttleCanvas.GetUI(cShadowImg) as UEImageBox).Visible =true;
 			(mUpBatttleCanvas.GetUI(cOpenRequireText) as UELabel).Visible = true;
 			(mUpBatttleCanvas.GetUI(cXiaohongdian) as UEImageBox).Visible = false;
+			(mUpBatttleCanvas.GetUI(cOpenFunIcon) as UEImageBox).Enable = false;
 			mUpBatttleCanvas.UserData = null;
 			mUpBatttleCanvas.UserTag = index;
 		}
@@ -469,6 +470,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 			(mGetResCanvas.GetUI(cOpenArrow) as UEImageBox).Visible = false;
 			(mGetResCanvas.GetUI(cOpenRequireText) as UELabel).Visible = true;
 			(mGetResCanvas.GetUI(cXiaohongdian) as UEImageBox).Visible = false;
+			(mGetResCanvas.GetUI(cOpenFunIcon) as UEImageBox).Enable = false;
 			mGetResCanvas.UserData = null;
 			mGetResCanvas.UserTag = index;
 		}
