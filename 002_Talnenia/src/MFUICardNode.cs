@@ -136,8 +136,9 @@ public class MFUICardNode : ActionNode
 	{
 		if(FlipActionCallBack != null)
 		{
-			FlipActionCallBack(this);
+			FlipCallBack callBack = FlipActionCallBack;
 			FlipActionCallBack = null;
+			callBack(this);
 		}
 	}
 	
