@@ -452,6 +452,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		GameSystem.GetInstance().GetInventorySystem().OnUnlockSlot -= this.HandleOnUnlockSlot;
 		GameSystem.GetInstance().GetCharacterSystem().OnRecvCharacterInfoMsg -= this.HandleUpdateCharacterInfo;        
 		GameSystem.GetInstance().GetFashionSystem().OnRecvFashionMsg -= this.HandleUpdateFashionInfo;
+		GameSystem.GetInstance().GetInventorySystem().OnEquipChangeNotify -= this.HandleEquipChangeNotify;
          ///<summary>
          ///装备皮肤部分
          ///</summary>
