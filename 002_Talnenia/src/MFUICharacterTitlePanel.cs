@@ -83,6 +83,17 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 		mCondHtml = null;
 		mLoadBtn = null;
 		mUnloadBtn = null;
+		if (mSystem != null)
+		{
+			if (mSystem.CharacterTitleListInfo != null && mSystem.CharacterTitleListInfo.Target == this)
+			{
+				mSystem.CharacterTitleListInfo = null;
+			}
+			if (mSystem.EquipTitleSuccess != null && mSystem.EquipTitleSuccess.Target == this)
+			{
+				mSystem.EquipTitleSuccess = null;
+			}
+		}
 		base.Dispose();
 	}
 
@@ -293,7 +304,7 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 		{
 			if (mTitleInfo[i].id == titleId)
 			{
-				uEScrollPan.ShowAt(i, 0);
+				uEScrollPan.ShowAt(0, i);
 				return;
 			}
 		}
