@@ -126,9 +126,11 @@ public class MFUIChatBtnFriendsPanelNew : MFUIFormBase
     public override void Hide()
     {
         this.Visible = false;
-        // Assumes a friend list has already arrived; Hide before any response would find
-        // friendList still null.
-        friendList.Clear();
+        // Hide before any response finds friendList still null, so there is nothing to clear.
+        if (friendList != null)
+        {
+            friendList.Clear();
+        }
         mScrollPanel.ClearGrid(false);
     }
 
