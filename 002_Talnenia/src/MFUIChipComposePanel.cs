@@ -141,9 +141,12 @@ public class MFUIChipComposePanel : MaskLayerUI
 		EquipItem equipItem = item as EquipItem;
 		UECanvas cvsClone = mRoot.GetUI("Cvs_xingji") as UECanvas;
 		UECanvas uECanvas = cvsClone.GetUI("Cvs_xing1") as UECanvas;
-		// The output item is treated as EquipItem for its star row, so a non-equipment output
-		// would leave this null.
-		SetStar(cvsClone, uECanvas, equipItem.getTips().equipStar, equipItem.getTips().equipStarMax);
+		// Only an EquipItem output has a star row; a non-equipment output leaves this null and
+		// sets no stars.
+		if (equipItem != null)
+		{
+			SetStar(cvsClone, uECanvas, equipItem.getTips().equipStar, equipItem.getTips().equipStarMax);
+		}
 	}
 
 	private void SetStar(UECanvas cvsFrame, UECanvas starCvs, int star, int maxStar)
