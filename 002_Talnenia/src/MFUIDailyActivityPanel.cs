@@ -237,11 +237,12 @@ public class MFUIDailyActivityPanel : MaskScreenUI
 
     /// <summary>
     /// A submitted task adds its activity value to the cached total and swaps in the updated task,
-    /// then redraws everything. It needs a cached info response, so it fails if a task is submitted
-    /// before the first 5653 reply arrives.
+    /// then redraws everything. It needs a cached info response, so it does nothing if a task is
+    /// submitted before the first 5653 reply arrives.
     /// </summary>
     private void RefreshTreasureInfo(BaseTask task)
     {
+        if (mGetActivityInfoResponse == null) return;
         mGetActivityInfoResponse.currentActive += mDailyActivitySys.GetActivityValue(task.reward);
         foreach (BaseTask item in mDataList)
         {
@@ -282,7 +283,8 @@ public class MFUIDailyActivityPanel : MaskScreenUI
         mScrollPan.OnChildEnterBounds = OnEnterChild;
         mScrollPan.OnChildExitBounds = OnExitChild;
 
-        // Every row shares the size of the first node. This throws if the task list is empty.
+        // Every row shares the size of the first node.
+        if (mNodeList.Count == 0) return;
         DisplayNode child = mNodeList[0];
         mScrollPan.Initialize(child.Bounds.width, child.Bounds.height, length, 1);
     }
