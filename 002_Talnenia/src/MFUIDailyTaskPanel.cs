@@ -201,6 +201,15 @@ public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, ITask
             return;
         }
         mTaskList.Sort(this);
+        if (mNodeList == null)
+        {
+            if (mTaskList.Count > 0)
+            {
+                CreateCacheNode();
+                InitScrollPan(mTaskList.Count);
+            }
+            return;
+        }
         mScrollPan.SetRows(mTaskList.Count);
     }
 
