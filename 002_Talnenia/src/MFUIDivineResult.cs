@@ -439,8 +439,12 @@ public class MFUIDivineResult : MaskScreenUI
     private bool StartShowEffect()
     {
         // This looks at the current reward only, so mIndex must be reset before it is called.
+        if (mIndex >= drawoffIds.Count)
+        {
+            return false;
+        }
         var drawoff = DictionaryTools.getValue(ItemManager.getInstance.drawoffMap, drawoffIds[mIndex], null);
-        if (drawoff.drawoffEffect != null)
+        if (drawoff != null && drawoff.drawoffEffect != null)
         {
             var res = DoScaleInEffectShow(drawoff);
             if (res)
@@ -511,7 +515,7 @@ public class MFUIDivineResult : MaskScreenUI
         var drawoff = DictionaryTools.getValue(ItemManager.getInstance.drawoffMap, drawoffIds[mIndex], null);
         // Rewards that have an effect, or that are of drawoff type 3, keep a highlight on their
         // slot.
-        if (drawoff.drawoffEffect != null || drawoff.drawoffType == 3)
+        if (drawoff != null && (drawoff.drawoffEffect != null || drawoff.drawoffType == 3))
         {
             item.GetUI("Eff_item").Visible = true;
         }
@@ -521,7 +525,7 @@ public class MFUIDivineResult : MaskScreenUI
         if (mIndex > 0 && mIndex < drawoffIds.Count)
         {
             var lastDrawOff = DictionaryTools.getValue(ItemManager.getInstance.drawoffMap, drawoffIds[mIndex], null);
-            if (lastDrawOff.drawoffEffect != null || lastDrawOff.drawoffType == 3)
+            if (lastDrawOff != null && (lastDrawOff.drawoffEffect != null || lastDrawOff.drawoffType == 3))
             {
                 var res = DoScaleInEffectShow(lastDrawOff);
                 if (res)
