@@ -214,19 +214,19 @@ public class MFUIDivineRewardPool:  MFUIFormBase
         }
 
         drawX = mCanvas_Item.X;
+        int shown = 0;
         for (int i = 0; i < drawoffs.Count; ++i)
         {
             DrawoffCsv drawoff = drawoffs[i];
-            // Entries with sort value 0 are skipped but still use up their index, so the row
-            // breaks on i keep counting them.
+            // Entries with sort value 0 are skipped and do not count toward the row breaks.
             if (drawoff.GetDrawoffSort() == 0)
                 continue;
-            // A new row starts every six indices, for example at i = 0, 6, 12; each new row adds
+            // A new row starts every six shown items, for example at 0, 6, 12; each new row adds
             // itemHeight + 10 to the total height.
-            if (i % rolwCount == 0)
+            if (shown % rolwCount == 0)
             {
                 drawX = mCanvas_Item.X;
-                int row = i / rolwCount;
+                int row = shown / rolwCount;
                 // The first row of a group sits right under the title, so only later rows move
                 // drawY down.
                 if (row>0)
@@ -240,6 +240,7 @@ public class MFUIDivineRewardPool:  MFUIFormBase
                 
             }
             ShowItem(drawoff);
+            ++shown;
 
             drawX = drawX + itemWidth  ;
 
@@ -301,7 +302,7 @@ public class MFUIDivineRewardPool:  MFUIFormBase
         }
 
         // The content height is the sum of all rows and titles added while drawing.
-        mCanvas_Scroll.setSize(mCanvas_Scroll.X, totalHeight);
+        mCanvas_Scroll.setSize(mCanvas_Scroll.Width, totalHeight);
 
         mScroll.Initialize(mCanvas_Scroll.Width, mCanvas_Scroll.Height, 1, 1);
     }
