@@ -599,7 +599,7 @@ public class MFUIEquipInfoPanel : MFItemInfoBase
             int missing = propCount - childCount;
             for (int i = 0; i < missing; i++)
             {
-                string name = i % 2 == 0 ? "ew_shuxing1" : "ew_shuxing2";
+                string name = (childCount + i) % 2 == 0 ? "ew_shuxing1" : "ew_shuxing2";
                 CommonUI.Editor.UI.UELabel template = cvs.GetUI(name) as CommonUI.Editor.UI.UELabel;
                 CommonUI.Editor.UI.UELabel clone = template.Clone() as CommonUI.Editor.UI.UELabel;
                 cvs.AddChild(clone);
