@@ -108,9 +108,7 @@ public class MFUIEquipRoleInfoPanel : MFUIFormBase {
             mStarCasList.Add(temp);
             // Only the first cur stars get their inner image turned on. When cur is greater than
             // or equal to max, every star is filled.
-            if(i < cur) {
-                temp.GetUI("Img_xing1").Visible = true;
-            }
+            temp.GetUI("Img_xing1").Visible = i < cur;
             temp.Visible = true;
             temp.X = temp.Width * i;
             starFrameCvs.AddChild(temp);
