@@ -231,14 +231,15 @@ public class MFUIFBAwardElement
                     //领取动画
                     BtnCanAward.Visible = true;
                     // The clone is placed at the button's position under the root. The fly path is
-                    // attached to the button itself, and the button gets no click handler in this
+                    // attached to the clone, and the button gets no click handler in this
                     // branch.
                     UECanvas canMove = BtnCanAward.Clone() as UECanvas;
+                    BtnCanAward.Visible = false;
                     Point2D point = mRoot.GlobalToLocal(BtnCanAward.GetGlobalPoint());
                     canMove.X = point.x;
                     canMove.Y = point.y;
                     mRoot.AddChild(canMove);
-                    BtnCanAward.AddAction(FlyMove());
+                    canMove.AddAction(FlyMove());
                     break;
                 case 0:
                 default:
