@@ -20,7 +20,7 @@ public class MFUIFBLevelList
     private List<MFUIFBLevelElement> m_LevelList = new List<MFUIFBLevelElement>();
 
     /// <summary>
-    /// Index of the last stage before the first SS_UNLOCK entry; -1 means no unlock effect is
+    /// Index of the first SS_UNLOCK entry; -1 means no unlock effect is
     /// pending.
     /// </summary>
     private short lastUnlockIndex = -1;
@@ -82,21 +82,25 @@ public class MFUIFBLevelList
             m_LevelList.Add(element);
         }
 
-        // Counts stages up to but not including the first SS_UNLOCK one. Example: states complete,
-        // complete, unlock gives index 1; if no stage is SS_UNLOCK, it ends at the last stage.
+        // Finds the first SS_UNLOCK stage. Example: states complete,
+        // complete, unlock gives index 2; if no stage is SS_UNLOCK, it stays -1.
         lastUnlockIndex = -1;
         FBSmallItemInfo lastUnlockSmallInfo = null;
         foreach (Talnenia.Net.FBSmallItemInfo lastUnlock in response.fbsmallItemlist)
         {
+            lastUnlockIndex++;
             if (lastUnlock.state == (byte)eFB_STATE.SS_UNLOCK)
             {
+                lastUnlockSmallInfo = lastUnlock;
                 break;
             }
-            lastUnlockSmallInfo = lastUnlock;
-            lastUnlockIndex++;
+        }
+        if (lastUnlockSmallInfo == null)
+        {
+            lastUnlockIndex = -1;
         }
         // 只需要对最后一个解锁的副本做显示特效
-        if (GameSystem.GetInstance().GetFBSystem().m_FBListResponse.showAnimal == 1 && lastUnlockIndex > 0 && lastUnlockSmallInfo.state == (byte)eFB_STATE.SS_COMPLETE)
+        if (GameSystem.GetInstance().GetFBSystem().m_FBListResponse.showAnimal == 1 && lastUnlockIndex >= 0)
         {
             MFUIFBLevelElement preElement =  m_LevelList[lastUnlockIndex];
             preElement.SetFBDisable();
@@ -114,7 +118,7 @@ public class MFUIFBLevelList
         {
             Debuger.Log("lastUnlockIndex:" + lastUnlockIndex);
             // Reset to -1 after playing so the effect and sound run only once per Init.
-            if (lastUnlockIndex > 0)
+            if (lastUnlockIndex >= 0)
             {
                 MFUIFBLevelElement element = m_LevelList[lastUnlockIndex];
                 m_ImgEffectTemplate.Visible = true;
