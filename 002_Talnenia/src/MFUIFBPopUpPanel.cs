@@ -272,6 +272,11 @@ public class MFUIFBPopUpPanel : MaskLayerUI
     {
         var resp = GameSystem.GetInstance().GetFBSystem().m_FBDescriptionResponse;
 
+        for (int i = 0; i < m_CanIconList.Count; ++i)
+            m_CanIconList[i].Visible = false;
+        for (int i = 0; i < m_LblIconNameList.Count; ++i)
+            m_LblIconNameList[i].Visible = false;
+
         for (int i = 0; i < resp.dropItemSize; ++i)
         {
             GoodItemBase itemBase = resp.itemBaseList[i];
