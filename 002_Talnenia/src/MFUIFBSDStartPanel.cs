@@ -502,15 +502,15 @@ public class MFUIFBSDStartPanel : MaskLayerUI
     /// </summary>
     public void SDCountValid()
     {
-        // An empty field is treated as 1.
-        if(string.IsNullOrEmpty(mTxtNum.Text))
+        // An empty or non-numeric field is treated as 1.
+        if(string.IsNullOrEmpty(mTxtNum.Text) || !IsNumber(mTxtNum.Text))
             mTxtNum.Text = "1";
 
         short currentIndex = 0;
         int temp = 0;
         short maxSDCount = GameSystem.GetInstance().GetFBSystem().GetMaxFBSD();
-        // int.Parse throws on non-numeric text such as a minus sign or letters. IsNumber is not
-        // used here. Parsing into int before short lets a large value like "999" be clamped to the
+        // Non-numeric text such as a minus sign or letters has already been replaced above by
+        // the IsNumber check. Parsing into int before short lets a large value like "999" be clamped to the
         // maximum rather than overflow a short.
         temp = int.Parse(mTxtNum.Text);
         if (temp > maxSDCount)
