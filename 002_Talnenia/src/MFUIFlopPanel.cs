@@ -176,6 +176,8 @@ public class MFUIFlopPanel : MaskScreenUI
 
     private void OnHandleFlipCard(BRS_PVE_Response_Card info)
     {
+        MFUICardNode card = mCurrentCard;
+        mCurrentCard = null;
         if (info.Success)
         {
             // Clamped so a stray extra response cannot drive the count below zero.
@@ -189,8 +191,11 @@ public class MFUIFlopPanel : MaskScreenUI
             itemBase.setItemNum((int)info.ItemNum);
             // The front is filled only now from the reply, replacing the item shown during the
             // intro, so the card must open after this.
-            SetFontSideContent(mCurrentCard.GetFontSide(), itemBase);
-            mCurrentCard.Open(null);
+            if (card != null)
+            {
+                SetFontSideContent(card.GetFontSide(), itemBase);
+                card.Open(null);
+            }
 
             SetFlipPrice((int)info.NextPrice);
         }
@@ -411,7 +416,7 @@ public class MFUIFlopPanel : MaskScreenUI
     }
     private void OnCardItemClick(DisplayNode sender)
     {
-        if (this.mIsInRuffle)
+        if (this.mIsInRuffle || this.mCurrentCard != null)
         {
             return;
         }

@@ -36,6 +36,38 @@ namespace Talnenia.Tests.Jobs
         }
 
         [Fact]
+        public void ACardTappedBeforeTheFirstTurnsReplyLeavesThatReplyToTheFirstCard()
+        {
+            FlipCards cards = new FlipCards { freeFilpNum = 1 };
+            for (int i = 0; i < 3; i++)
+            {
+                cards.itemList.Add(new ItemInfo { itemId = 20100003, itemNum = 200 });
+            }
+            JobSystems.System<EndlessDefenceSystem>().cardInfo = cards;
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_EndlessDefenceSettle);
+            try
+            {
+                // The cards are shown, turned, gathered and dealt before they take a tap.
+                for (int i = 0; i < 200; i++)
+                {
+                    UIDriver.Update(0.05f);
+                }
+                MFUICardNode first = (MFUICardNode)UIConsole.Find("MFUICardNode@1");
+                MFUICardNode second = (MFUICardNode)UIConsole.Find("MFUICardNode@2");
+                UIConsole.Tap("MFUICardNode@1");
+                UIConsole.Tap("MFUICardNode@2");
+                JobSystems.Sent(9492);
+                JobSystems.Deliver(9493, fs => { fs.writeInt(20100003); fs.writeInt(200); fs.writeInt(0); });
+                Assert.True(first.IsOpen());
+                Assert.False(second.IsOpen());
+            }
+            finally
+            {
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_EndlessDefenceSettle);
+            }
+        }
+
+        [Fact]
         public void DefencePanelShowsTheOfferedAndTheBoughtBuffsFromBattleBuffCsv()
         {
             MFUIMgr.OpenUIPanel(637730815u);
