@@ -153,14 +153,13 @@ public class MFUIFormBase : MFActionUI
             Debuger.Log(string.Format("Tab[id:{0}] is already opened", tabId));
             return;
         }
-        bool isTabOn = false;
+        bool isTabOn = true;
         // Tab ids are 1-based: tab 1 reads turnOnOff[0].
         int tabIndex = (int)tabId - 1;
         if (turnOnOff != null && tabIndex < turnOnOff.Length && tabIndex >= 0)
         {
             isTabOn = turnOnOff[tabIndex];
         }
-		isTabOn = true;
         if (isTabOn)
         {
             UIData tabdata = MFUIMgr.GetUIData(GetID());
