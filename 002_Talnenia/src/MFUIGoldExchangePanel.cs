@@ -338,9 +338,13 @@ public class MFUIGoldExchangePanel : MaskScreenUI
         btnLook = null;
         btnClose = null;
         
-        // The handler is detached before the base dispose, so replies that arrive later do not
+        // The handlers are detached before the base dispose, so replies that arrive later do not
         // reach a disposed panel.
         removeEventListener();
+        if (mSystem.OnGoldExchangInfo != null && mSystem.OnGoldExchangInfo.Target == this)
+            mSystem.OnGoldExchangInfo = null;
+        if (mSystem.OnGetGoldNum != null && mSystem.OnGetGoldNum.Target == this)
+            mSystem.OnGetGoldNum = null;
 
         base.Dispose();
     }
