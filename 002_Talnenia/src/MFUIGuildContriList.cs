@@ -161,6 +161,7 @@ class MFUIGuildContriList : MFUIFormBase
         for (int i = 0; i < pageCount; ++i)
         {
             var g = mGuildCvs.Clone() as UECanvas;
+            g.Visible = true;
             mScrContriList.Add(g);
         }
     }
