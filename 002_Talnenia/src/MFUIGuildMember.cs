@@ -23,6 +23,7 @@ class MFUIGuildMember: MFUIFormBase
     private float itemHeight;
     private float titleHeight;
     private float totalHeight;
+    private string onlineText;
 
     private UETextButton approveBtn;
     private UETextButton viewPermissionBtn;
@@ -88,6 +89,7 @@ class MFUIGuildMember: MFUIFormBase
         mCanvas_Title.Visible = false;
         mCanvas_Item = mCanvas_Scroll.GetUI("menbersub") as UECanvas;
         mCanvas_Item.Visible = false;
+        onlineText = (mCanvas_Item.GetUI("onlinestate") as UELabel).Text;
         // Row heights are read from the template canvases so the layout follows the XML;
         // totalHeight is reset again before every redraw.
         titleHeight = mCanvas_Title.Height;
@@ -181,9 +183,9 @@ class MFUIGuildMember: MFUIFormBase
                     if (data.offlineTime == 0)
                         memberTotal++;
 
-                    // While i is 0 every member of that rank is written into the one template item
-                    // without moving it, so only the last of them stays visible.
-                    if (i == 0)
+                    // Only the first shown member of the first rank uses the template item;
+                    // the others get clones.
+                    if (i == 0 && !mCanvas_Item.Visible)
                     {
                         SetItemInfo(mCanvas_Item, data);
                         
@@ -214,7 +216,7 @@ class MFUIGuildMember: MFUIFormBase
 
         // The scroll canvas must be resized to the summed height before the scroll pane is
         // initialized, or rows beyond the old height cannot be scrolled to.
-        mCanvas_Scroll.setSize(mCanvas_Scroll.X, totalHeight);
+        mCanvas_Scroll.setSize(mCanvas_Scroll.Width, totalHeight);
         mScroll.Initialize(mCanvas_Scroll.Width, mCanvas_Scroll.Height);
     }
 
@@ -363,8 +365,8 @@ class MFUIGuildMember: MFUIFormBase
         
 
         UELabel onLineStr = canvas.GetUI("onlinestate") as UELabel;
-        // Offline rows are disabled, and only they get the time label set. Online rows keep
-        // whatever text the template or clone already had.
+        // Offline rows are disabled and get the time label set. Online rows get the template's
+        // original text.
         if (offLineTime>0)
         {
             canvas.Disable = true;
@@ -373,6 +375,7 @@ class MFUIGuildMember: MFUIFormBase
         else
         {
             canvas.Disable = false;
+            onLineStr.Text = onlineText;
         }
 
         // Only byProf 1 and 3 switch the head image; other values leave the images as they were.
@@ -545,6 +548,8 @@ class MFUIGuildMember: MFUIFormBase
     void OnShowOnline(DisplayNode sender)
     {
         UEToggleButton isShowOnline = sender as UEToggleButton;
+        if (memberMap == null)
+            return;
         showMember(isShowOnline.IsSelect);
     }
 
