@@ -163,6 +163,11 @@ public class MFUIGuildReName : MFUIFormBase
 	
 	public override void Dispose()
 	{
+		if(mGuildSystem != null)
+		{
+			mGuildSystem.OnRecvGuildNameVerifyHandler -= HandleGuildNameVerify;
+			mGuildSystem.OnRecvGuildNameChangeHandler -= HandleGuildNameChange;
+		}
 		mRoot = null;
 		base.Dispose();
 	}
