@@ -424,11 +424,14 @@ public class MFUIGuildReplic : MFUIFormBase
         UECanvas rewardCvs = mNoOpenCvs.GetUI("Cvs_rewardshow") as UECanvas;
         for (int i = 0; i < itemInfo.Count; i++)
         {
-            // Slots are only ever made visible here, never hidden again, so slots left over from a
-            // level with more rewards stay on screen.
+            // Used slots are made visible here; slots past the reward count are hidden below.
             UECanvas itemCvs = rewardCvs.GetUI("Cvs_daoju" + (i + 1)) as UECanvas;
             itemCvs.Visible = true;
             SetItem(itemInfo[i], itemCvs);
+        }
+        for (int i = itemInfo.Count; rewardCvs.GetUI("Cvs_daoju" + (i + 1)) != null; i++)
+        {
+            rewardCvs.GetUI("Cvs_daoju" + (i + 1)).Visible = false;
         }
     }
     //额外奖励
@@ -440,6 +443,10 @@ public class MFUIGuildReplic : MFUIFormBase
             UECanvas itemCvs = rewardCvs.GetUI("Cvs_daoju" + (i + 1)) as UECanvas;
             itemCvs.Visible = true;
             SetItem(itemInfo[i], itemCvs);
+        }
+        for (int i = itemInfo.Count; rewardCvs.GetUI("Cvs_daoju" + (i + 1)) != null; i++)
+        {
+            rewardCvs.GetUI("Cvs_daoju" + (i + 1)).Visible = false;
         }
     }
     //活动mvp奖励
