@@ -374,7 +374,12 @@ public class MFUIHonorShopPanel : MaskScreenUI
         // The early restock price is read back from the label text, so that label must hold a
         // plain integer; flag 1 requests the paid restock, sent only if the player has enough
         // currency.
-        itemIDs.Add(mCurrencyItem.getItemId(), int.Parse(mNeedHonor.Text));
+        int price;
+        if (mCurrencyItem == null || !int.TryParse(mNeedHonor.Text, out price))
+        {
+            return;
+        }
+        itemIDs.Add(mCurrencyItem.getItemId(), price);
         RoleDataManager.getInstance().checkStuffIsEnough(itemIDs, delegate() {
             GameSystem.GetInstance().GetHonorShopSystem().SendHonorShopRefreshReq(1);
         });
