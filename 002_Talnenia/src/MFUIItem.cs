@@ -385,6 +385,7 @@ public class MFItemNew : DisplayNode
 			CreateTextField(num);
 			// CreateTextField leaves an existing label's text alone, so the text is set here.
 			mTextField.Text = num + string.Empty;
+			mTextField.Visible = mIsShowNum;
 		}
 	}
 
