@@ -47,6 +47,10 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
     /// 成功获取所有的ui组件
     /// </summary>
     private bool mBFindCompment;
+    /// <summary>
+    /// 当前道具节点
+    /// </summary>
+    private MFItemNew mItem;
 
     /// <summary>
     /// 类别信息
@@ -139,8 +143,7 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
     /// </summary>
     public override void Dispose()
     {
-        // UnInit must run before the root is released because it reads mBtnGuanBi; calling Dispose
-        // twice would dereference a null button.
+        // UnInit must run before the root is released because it reads mBtnGuanBi.
         UnInit();
         base.Dispose();
         mRoot = null;
@@ -151,7 +154,8 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
     public void UnInit()
     {
         // The click handler is detached before the reference is dropped.
-        mBtnGuanBi.OnTouchClick = null;
+        if (mBtnGuanBi != null)
+            mBtnGuanBi.OnTouchClick = null;
         mLblLeiBieXinXi = null;
         mLblTiaoJian = null;
         mLblDaoJuMingCheng = null;
@@ -176,8 +180,11 @@ public class MFUILiBaoTipsPanel : MaskLayerUI
         mLblLeiBieXinXi.Text = TextConstant.ItemPTypeToString(goodItem.ptype);
         mLblDaoJuMingCheng.Text = goodItem.name;
         mTbShuoMingXinXi.Text = goodItem.desc;
-        // Each call adds one more item node to the picture canvas without removing earlier ones.
+        // Each call replaces the item node on the picture canvas.
+        if (mItem != null)
+            mItem.RemoveFromParent(true);
         MFItemNew item = new MFItemNew(goodItem);
+        mItem = item;
         mCanDaoJuTuPian.AddChild(item);
         mLblTiaoJian.Text = desc;
     }
