@@ -68,7 +68,7 @@ public class MFUIMainCityFormBase : MFUIFormBase
             // UnInit runs again from Dispose, so the cell UI is only dropped when it reports
             // itself as dynamic; otherwise the same instance is kept and Init reuses it instead of
             // building a second one.
-            mRoot.RemoveChild(mMFUIMainCityCellUI, bDynamicUI);
+            CanMain.RemoveChild(mMFUIMainCityCellUI, bDynamicUI);
             if (bDynamicUI)
                 mMFUIMainCityCellUI = null;
         }
@@ -313,6 +313,7 @@ public abstract class MFUIMainCityFormData : MFUIFormBase
                 nStep = 2;
                 break;
             default:
+                nStep = 1;
                 break;
         }
         m_bUnlock = true;
