@@ -512,10 +512,11 @@ public class MFUIMainCityFormRC : MFUIMainCityFormData
     public void TipRemove(CommonUI.UI.UICompment tip)
     {
         // Only tips shown through FlushNew carry a TipCell as UserData. A tip that is only waiting
-        // has none and returns here, so it stays in the wait queue.
+        // has none and is taken out of the wait queue here.
         TipCell cell = (TipCell)tip.UserData;
         if (cell == null)
         {
+            mListTips.Remove(tip);
             return;
         }
         //在显示队列中删除
