@@ -223,7 +223,7 @@ public class MFUIManager
 				{
 					if (mFUIFormBase.Parent != null)
 					{
-						mFUIFormBase.RemoveFromParent(true);
+						RemoveUIFromStage(mFUIFormBase);
 					}
 					else
 					{
