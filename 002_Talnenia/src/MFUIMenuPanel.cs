@@ -125,6 +125,7 @@ public class MFUIMenuPanel : MFUIFormBase
         mOnCloseMenu = closeMenu;
 
         mMfuiMenu_Type = mfuiMenu_Type;
+        m_LblPlayer.Visible = false;
         if(mMfuiMenu_Type == MFUIMENU_TYPE.E_MENU_HAS_TITLE)
         {
             m_LblPlayer.Visible = true;
@@ -143,6 +144,7 @@ public class MFUIMenuPanel : MFUIFormBase
         mOnCloseMenu = closeMenu;
 
         mMfuiMenu_Type = mfuiMenu_Type;
+        m_LblPlayer.Visible = false;
         if (mMfuiMenu_Type == MFUIMENU_TYPE.E_MENU_HAS_TITLE)
         {
             m_LblPlayer.Visible = true;
