@@ -573,7 +573,7 @@ public class MFUIMountDomesPanel : MFUIFormBase
         {
             int curCount = mMount.getMountSpall();
             int maxCount = mMount.getAdvanceSpall();
-            if (curCount >= maxCount)
+            if (curCount >= maxCount && maxCount != 0)
             {
                 mBtnAdvance.Enable = true;
                 mBtnAdvance.Disable = false;
@@ -585,8 +585,8 @@ public class MFUIMountDomesPanel : MFUIFormBase
                 mBtnAdvance.Enable = false;
                 mBtnAdvance.Disable = true;
             }
-            // A required fragment count of 0 means the mount is at maximum quality; that case also
-            // passes the check above, so the advance button is enabled and its dot is shown.
+            // A required fragment count of 0 means the mount is at maximum quality; that case fails
+            // the check above, so the advance button stays disabled and its dot hidden.
             if (curCount >= maxCount && maxCount != 0)
             {
                 mBlueSuipianGuage.Visible = true;

@@ -489,7 +489,7 @@ public class MFUIMountListPanel : MFUIFormBase
         {
             int mountSpall = mMount.getMountSpall();
             int advancedSpall = mMount.getAdvanceSpall();
-            if (mountSpall >= advancedSpall)
+            if (mountSpall >= advancedSpall && advancedSpall != 0)
             {
                 imgTiShowTianJia.Visible = true;
             }
