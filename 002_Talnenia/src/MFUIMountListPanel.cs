@@ -901,6 +901,7 @@ public class MFUIMountListPanel : MFUIFormBase
         mMountsSystem.OnReBirthEvent = null;
         mMountsSystem.OnUpgradeEvent = null;
         mMountsSystem.OnAdvancedEvent = null;
+        mMountsSystem.OnGetMountEvent = null;
         mMountsSystem.OnUpdateSpallEvent = null;
 
         mParent = null;
