@@ -246,6 +246,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			// their items in the same order.
 			foreach (KeyValuePair<int, int> item3 in lvCost)
 			{
+				array3[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
 				((CommonUI.UI.UILabel)array3[num]).Text = item3.Value.ToString();
 				num++;
 			}
