@@ -222,6 +222,10 @@ public class MFUIMountSkillPanel : MFUIFormBase
 
         // UserData is set in showMountSkill, so a slot with no skill gives a null skillInfo here.
         MountSkill skillInfo = imageIcon.UserData as MountSkill;
+        if (skillInfo == null)
+        {
+            return;
+        }
         int index = imageIcon.UserTag;
         // Clicking the slot that is already selected does nothing, which avoids redrawing the same
         // detail.
@@ -414,6 +418,15 @@ public class MFUIMountSkillPanel : MFUIFormBase
             }
 
             i++;
+        }
+        // Slots past the current mount's skills drop any skill left from a previous mount.
+        for (; i < 4; i++)
+        {
+            icomImage[i].UserData = null;
+            icomImage[i].SetImage(null);
+            skillName[i].Text = string.Empty;
+            skillLevel[i].Visible = false;
+            this.setSkillUpVisible(i, false);
         }
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommonUI.Node;
 using Talnenia.Net;
 using Xunit;
 
@@ -58,6 +59,30 @@ namespace Talnenia.Tests.Jobs
                 s.writeByte(0);
             });
             Assert.Equal(2, RoleDataManager.getInstance().getMountById(1).getSkillMap()[1001].GetSkillLv());
+        }
+
+        [Fact]
+        public void ATapOnAnEmptySkillSlotKeepsTheShownSkill()
+        {
+            // Mount 1, not yet called, has one skill (Whirlwind); slots 2 to 4 hold none.
+            mClient.Push(new MountsListResponse().MessageId(), 0, s =>
+            {
+                s.writeByte(1); s.writeInt(1); s.writeShort(2); s.writeByte(0); s.writeByte(2);
+                s.writeByte(0); s.writeByte(0); s.writeShort(0); s.writeByte(0);
+            });
+            MFUIMountSkillPanel panel = new MFUIMountSkillPanel();
+            try
+            {
+                panel.OnClickMount(RoleDataManager.getInstance().getMountById(1));
+                DisplayNode slot4 = panel.GetUI("Img_jinengicon4");
+                slot4.OnTouchClick(slot4);
+                Assert.True(panel.GetUI("Img_xuanzhong1").Visible);
+                Assert.False(panel.GetUI("Img_xuanzhong4").Visible);
+            }
+            finally
+            {
+                panel.Dispose();
+            }
         }
     }
 }
