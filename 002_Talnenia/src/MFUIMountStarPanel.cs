@@ -843,6 +843,7 @@ public class MFUIMountStarPanel : MFUIFormBase
                 {
                     mIsUpStar = true;
                 }
+                OnClickMount(mMountInfo);
                 break;
             case BREAK_KIND.JINJIE:
             default:
