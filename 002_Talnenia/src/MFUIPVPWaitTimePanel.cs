@@ -22,10 +22,10 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 	PVPSystem mSystem;
 
 	/// <summary>
-	/// Both counters share this timestamp, so when both run in the same frame the first one updates
-	/// it and the second can skip that second.
+	/// Timestamp of the last elapsed-counter tick; the entry countdown keeps its own in mlastWaitTime.
 	/// </summary>
 	float mlastTime;
+	float mlastWaitTime;
 	bool mStartWait = false;
 	int mWaitTime;
 	float mUpdateInterval = 1f;
@@ -125,7 +125,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 		if (mStartWait)
 		{
 			float curTime = Time.realtimeSinceStartup;
-			if (curTime > mlastTime + mUpdateInterval)
+			if (curTime > mlastWaitTime + mUpdateInterval)
 			{
 				mWaitTime --;
 				
@@ -139,7 +139,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 				
 				SetWaitTime(mWaitTime);
 				
-				mlastTime = curTime;
+				mlastWaitTime = curTime;
 			}
 		}
 	}
