@@ -72,6 +72,7 @@ public class MFUIPhysicalReply : MFUIFormBase
         }
         else
         {
+            mBeginCount = false;
             IsVitFull(true);
         }
     }
@@ -109,6 +110,7 @@ public class MFUIPhysicalReply : MFUIFormBase
             int max = RoleDataManager.getInstance().characterInfo.maxvit;
             if (current == max)
             {
+                mBeginCount = false;
                 IsVitFull(true);
             }
             else
