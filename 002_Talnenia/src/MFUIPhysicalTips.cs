@@ -226,7 +226,7 @@ public class MFUIPhysicalTips : MaskScreenUI
 
         // When one point's interval expires, its countdown restarts from the config interval in
         // minutes, times 60; that second's labels are not refreshed.
-        if (replyTime == 0)
+        if (replyTime <= 0)
         {
             mReplyTime = int.Parse(ItemManager.getInstance.gameConfigMap.getValue("recoverSpInterval", "gameConfigMap").gameConfigValue) * 60;
         }
