@@ -104,8 +104,9 @@ public class MFUIRankingTipsPanel : MFUIFormBase
         mSystem = GameSystem.GetGameSystem<RankingListSystem>() as RankingListSystem;
         if (mSystem != null)
         {
-            // The request is sent first, and any response already held is drawn at once; a null
-            // response leaves the frame and the three rows hidden.
+            // The callback is registered before the request is sent, and any response already held
+            // is drawn at once; a null response leaves the frame and the three rows hidden.
+            mSystem.OnRankingTips = RankingListInfo;
             mSystem.RankingTipsRequest();
             if (mSystem.rankingTispresponse != null)
                 RankingListInfo(mSystem.rankingTispresponse.type, mSystem.rankingTispresponse.tipsInfo);

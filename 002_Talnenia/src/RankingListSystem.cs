@@ -30,9 +30,9 @@ public class RankingListSystem : GameSystemBase
     {
         switch (protocol.MessageId())
         {
-            // Each reply closes the loading overlay opened by its request. The tips reply is only
-            // stored, because RankingTipsRequest opens no overlay and OnRankingTips is never
-            // invoked here.
+            // Each reply closes the loading overlay opened by its request. The tips reply closes
+            // none, because RankingTipsRequest opens no overlay; it is stored and handed to
+            // OnRankingTips.
             case 13569:
                 RankingListResponse rankingListResponse = protocol as RankingListResponse;
                 HandleRankingListResponse(rankingListResponse);
@@ -66,6 +66,8 @@ public class RankingListSystem : GameSystemBase
             case 13577:
                 RankingTipsResponse tipsResponse = protocol as RankingTipsResponse;
                 this.rankingTispresponse = tipsResponse;
+                if (OnRankingTips != null)
+                    OnRankingTips(tipsResponse.type, tipsResponse.tipsInfo);
                 break;
 
             default:

@@ -1,3 +1,4 @@
+using CommonUI.Editor.UI;
 using Talnenia.Net;
 using Xunit;
 
@@ -36,6 +37,25 @@ namespace Talnenia.Tests.Jobs
             finally
             {
                 sys.OnEnterWorshipHandler -= h;
+            }
+        }
+
+        [Fact]
+        public void LoadingHintDrawsTheTipsAnswerWhenItArrives()
+        {
+            // The first loading hint holds no answer yet; the answer to its request comes after it opened.
+            JobSystems.System<RankingListSystem>().rankingTispresponse = null;
+            MFUIRankingTipsPanel panel = new MFUIRankingTipsPanel();
+            try
+            {
+                JobSystems.Sent(13576);
+                JobSystems.Deliver(13577, fs => { fs.writeByte(1); fs.writeByte(1); fs.writeString("Alice"); fs.writeInt(3); });
+                Assert.Equal("Alice", ((UELabel)panel.GetUI("Cvs_1st").GetUI("Txt_neirong2")).Text);
+                Assert.Equal("3", ((UELabel)panel.GetUI("Cvs_1st").GetUI("Txt_neirong3")).Text);
+            }
+            finally
+            {
+                panel.Dispose();
             }
         }
     }
