@@ -151,6 +151,8 @@ public class MFUIReplicaListPanel:MaskScreenUI
         if (mSystem != null)
         {
             mSystem.OnResetReplicaNum = null;
+            mSystem.OnReplicaList = null;
+            mSystem.OnEnterSuccess = null;
         }
         base.Dispose();
 
