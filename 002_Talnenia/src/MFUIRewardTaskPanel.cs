@@ -174,17 +174,23 @@ public class MFUIRewardTaskPanel : MFUIFormBase
             blinkImg.Visible = false;
         }
         Dictionary<int, int> reward = task.reward;
+        int index = 1;
         if (reward != null) //奖励
         {
-            int index = 1;
             // Reward slots are filled in dictionary order as Cvs_item1, Cvs_item2 and so on. Slots
-            // beyond the reward count keep whatever they showed before.
+            // beyond the reward count are hidden.
             foreach (KeyValuePair<int, int> item in reward)
             {
                 ItemBase tempItem = ItemManager.getInstance.getItem(item.Key);
                 ShowProp(taskCanvas, "Cvs_item" + index, tempItem, item.Value);
                 index += 1;
             }
+        }
+        UECanvas unusedSlot;
+        while ((unusedSlot = taskCanvas.GetUI("Cvs_item" + index) as UECanvas) != null)
+        {
+            unusedSlot.Visible = false;
+            index += 1;
         }
         // Status 5 is always disabled. Status 2 is disabled only while another listed task is in
         // state 3 or 4, so only one task can be active at a time.
