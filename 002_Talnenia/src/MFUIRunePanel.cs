@@ -58,6 +58,19 @@ public class MFUIRunePanel : MFUIEquipment
             UECanvas ueCanvas = (UECanvas)gemList[i].GetUI(SLOT_ICON_NAME);
             ueCanvas.RemoveAllChildren(true);
         }
+        mRuneList.Clear();
+        foreach (var slot in gemList)
+        {
+            slot.RemoveFromParent(false);
+            slot.Dispose();
+        }
+        gemList.Clear();
+        foreach (var page in m_ScrollGemList)
+        {
+            page.RemoveFromParent(true);
+            page.Dispose();
+        }
+        m_ScrollGemList.Clear();
 
         GemSystem gemSystem = GameSystem.GetInstance().GetGemSystem();
         gemSystem.ShowSemPack();
