@@ -399,8 +399,8 @@ public class MFUISignPanel : MaskScreenUI
 
     private void HandleVipUpdateHandler(int vipLevle)
     {
-        // mSignInCsv is set only once today's cell has been filled; before that this throws.
-        if(vipLevle >= mSignInCsv.signVipDouble)
+        // mSignInCsv is set only once today's cell has been filled; before that the update is ignored.
+        if(mSignInCsv != null && vipLevle >= mSignInCsv.signVipDouble)
         {
             UELabel vipLevel = vipAddItem.GetUI("Txt_vipdengji")as UELabel;
             vipLevel.SetTextColor(TextConstant.COLOR_WHITE);
