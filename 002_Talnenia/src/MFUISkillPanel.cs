@@ -222,6 +222,7 @@ public class MFUISkillPanel : MFUIFormBase
     public void SetSkillList(int talentId, PANEL_SKILL_TYPE type1, SKILLIST_TYPE type2)
     {
         mSkillType = type1;
+        mSkillList.Clear();
         if (type2 == SKILLIST_TYPE.TALENT_CHANGE)
         {
             mCurSelectId = 0;
