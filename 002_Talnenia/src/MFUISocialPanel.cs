@@ -167,6 +167,13 @@ public class MFUISocialPanel:MFUIFormBase
             mMessages = null;
         }
 
+        if (mMail != null)
+        {
+            mMail.RemoveFromParent(false);
+            mMail.Dispose();
+            mMail = null;
+        }
+
         diamond = null;
         money = null;
         diamond1 = null;
