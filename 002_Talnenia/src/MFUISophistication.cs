@@ -217,8 +217,12 @@ public class MFUISophistication : MFUIFormBase {
 
         }
 
-        // Assumes ShowSophonInfo has already filled mBaptizePropertyList, and that it has more
+        // Until ShowSophonInfo has filled the lists the toggle is undone. The list must have more
         // entries than this button's index; SetLock hides buttons beyond its count.
+        if (null == mBaptizePropertyList || null == mPriceList) {
+            button.IsSelect = !button.IsSelect;
+            return;
+        }
         byte propKey = mBaptizePropertyList[((UICompment)sender).UserTag].propertyKey;
         if (button.IsSelect) {
             // The price list length is the lock limit, so one price exists per lock count.
@@ -677,7 +681,7 @@ public class MFUISophistication : MFUIFormBase {
 
         // Nothing happens with no condition. Below, the lock fee uses the same price indexing as
         // LockProperty.
-        if (null == condition) {
+        if (null == condition || null == mBiptizeCondition) {
             return;
         }
 
