@@ -346,7 +346,7 @@ public class MFUIStage : DisplayStage
 
     public DisplayNode GetUIAlertLayer()
     {
-        return GetLayer(UILayer.UI);
+        return GetLayer(UILayer.Alert);
     }
 
     public HUDLayer GetHUDLayer()
