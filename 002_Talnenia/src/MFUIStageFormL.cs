@@ -208,9 +208,9 @@ public class MFUIStageFormL : MFUIFormBase
 
     public void OpenPanel()
     {
-        // Clearing the selection before the click handler makes it slide the panel to the closed
-        // position of -186.
-        BtnToggle.IsSelect = false;
+        // Selecting the toggle before the click handler makes it slide the panel to the open
+        // position of 0.
+        BtnToggle.IsSelect = true;
         OnBtnToggleClick(BtnToggle);
     }
 
