@@ -264,6 +264,10 @@ public class MFUIStorePanel : MaskScreenUI
 
     private void UpdateCurrencyInfo()
     {
+        if (mCurrencyItem == null)
+        {
+            return;
+        }
         mCurrentHonor.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(mCurrencyItem.getItemId()));
     }
 
@@ -289,7 +293,7 @@ public class MFUIStorePanel : MaskScreenUI
                 SetCurrencyItem(response.itemId);
             }
         }
-        // Reads mCurrencyItem, so it fails if the first response was not a success and the
+        // Reads mCurrencyItem, so it does nothing if the first response was not a success and the
         // currency was never set.
         UpdateCurrencyInfo();
         base.BeginTutoial();
@@ -420,6 +424,10 @@ public class MFUIStorePanel : MaskScreenUI
     /// </summary>
     private void OnClick_Random(DisplayNode sender)
     {
+        if (mCurrencyItem == null)
+        {
+            return;
+        }
         Dictionary<int,int> stuffInfos =new Dictionary<int,int>();
         stuffInfos.Add(mCurrencyItem.getItemId(),int.Parse(mNeedHonor.Text));
         RoleDataManager.getInstance().checkStuffIsEnough(stuffInfos,

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using CommonUI.Editor.UI;
+using CommonUI.Node;
 using Talnenia.Net;
 using Xunit;
 
@@ -24,6 +26,24 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(1, sent.readByte());
             Assert.Equal(500, sent.readInt());
             Assert.Equal(2, sent.readShort());
+        }
+
+        [Fact]
+        public void ARefusedFirstPageLeavesTheShopWorking()
+        {
+            MFUIStorePanel panel = new MFUIStorePanel();
+            try
+            {
+                // The first page is refused (opt 1, no data): the shop's currency is not known yet.
+                JobSystems.Deliver(5905, 1, fs => { });
+                DisplayNode refresh = panel.GetUI("Btn_shuaxin");
+                refresh.OnTouchClick(refresh);
+                Assert.True(string.IsNullOrEmpty(((UELabel)panel.GetUI("Txt_duihuanshinum")).Text));
+            }
+            finally
+            {
+                panel.Dispose();
+            }
         }
     }
 }
