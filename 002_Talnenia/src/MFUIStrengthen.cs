@@ -158,8 +158,9 @@ public class MFUIStrengthen : MFUIEquipment
     private void ClickStrengthen(DisplayNode sender)
     {
         EquipItem equipItem = RoleDataManager.getInstance().getEquipDataByPlace(curEquipmentLoc) as EquipItem;
-        if (equipItem != null)
+        if (equipItem == null)
         {
+            return;
        
         } 
 
