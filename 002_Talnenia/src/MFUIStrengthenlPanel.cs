@@ -411,6 +411,7 @@ public class MFUIStrengthenlPanel : MFUIFormBase
         mRoleInfoPanel.isStrengthen = false;
         mRoleInfoPanel.isBaptize = false;
         mRoleInfoPanel.isPromote = false;
+        mRoleInfoPanel.isInherit = false;
         mRoleInfoPanel.HideRemind();
 
         switch (tab)
