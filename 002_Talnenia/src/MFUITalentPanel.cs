@@ -93,7 +93,20 @@ public class MFUITalentPanel : MFUIFormBase
         }
         mCurTalentIndex = 1;
         mCurTalentId = 0;
-        isSlide = false;
+        isSlide = true;
+
+        SkillSystem skillSys = GameSystem.GetGameSystem<SkillSystem>() as SkillSystem;
+        if (skillSys != null)
+        {
+            if (skillSys.OnTalentEquip == TalentEquip)
+            {
+                skillSys.OnTalentEquip = null;
+            }
+            if (skillSys.OnSkillListChangeNotify == SkillListChangeNotify)
+            {
+                skillSys.OnSkillListChangeNotify = null;
+            }
+        }
 
         base.Dispose();
     }
