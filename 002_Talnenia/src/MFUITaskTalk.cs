@@ -312,13 +312,13 @@ public class MFUITaskTalk : MFUIFormBaseFun, ITask
 		{
 			this.mCurrentTask = task;
 		}
-		// task is read here even when null, while mCurrentTask is only replaced for a non-null
+		// task is read here only when non-null, and mCurrentTask is only replaced for a non-null
 		// task.
-		if (task.status == 4)
+		if (task != null && task.status == 4)
 		{
 			this.RefreshDialog(task.submitNpcId);
 		}
-		if (task.status == 2)
+		if (task != null && task.status == 2)
 		{
 			this.RefreshDialog(task.acceptNpcId);
 		}
