@@ -647,7 +647,7 @@ public class MFUIVIPPanel : MaskScreenUI
         }
         else
         {
-            mPrivilegeScrollPan.SetRows(this.privilegeList.Count);
+            mPrivilegeScrollPan.Initialize(mPrivilegeCanvas.Width, mPrivilegeCanvas.Height, 1, this.privilegeList.Count);
         }
     }
 
