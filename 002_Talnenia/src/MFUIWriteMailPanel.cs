@@ -22,6 +22,8 @@ public class MFUIWriteMailPanel : MaskScreenUI
     const string FriendBtn = "yj_btn_tianjia";
     const string CloseBtn = "yj_btn_fanhui";
     MFUIFriendListPanel mFreindList; 
+    // Full subject as typed; the input box may only hold its shortened form.
+    string mThemeText = string.Empty;
 
   /// <summary>
     /// 构造
@@ -171,12 +173,21 @@ public class MFUIWriteMailPanel : MaskScreenUI
     private void HandleThemeInputFinishCallBack(string rlt)
     {
         // Subjects longer than 10 characters are cut to 10 characters plus "...", so a
-        // 15-character subject becomes 13 characters on screen.
+        // 15-character subject becomes 13 characters on screen. The full text is kept for sending.
+        if (rlt != ShortTheme(mThemeText))
+        {
+            mThemeText = rlt;
+        }
         if (rlt.Length > 10)
         {
             UETextInput theme = (UETextInput)mRoot.GetUI(Theme);
             theme.Text = rlt.Substring(0, 10) + "...";
         }
+    }
+
+    private string ShortTheme(string text)
+    {
+        return text.Length > 10 ? text.Substring(0, 10) + "..." : text;
     }
 
     /// <summary>
@@ -242,6 +253,10 @@ public class MFUIWriteMailPanel : MaskScreenUI
     {
         string recipient = ((UETextInput)mRoot.GetUI(Recipient)).Text;
         string theme = ((UETextInput)mRoot.GetUI(Theme)).Text;
+        if (theme == ShortTheme(mThemeText))
+        {
+            theme = mThemeText;
+        }
         string content = ((UETextInput)mRoot.GetUI(Content)).Text;
         // Only an empty recipient is blocked here; an empty subject or body is still sent.
         if (recipient != string.Empty)

@@ -1,3 +1,5 @@
+using CommonUI.Editor.UI;
+using CommonUI.Events;
 using Talnenia.Net;
 using Xunit;
 
@@ -36,6 +38,27 @@ namespace Talnenia.Tests.Jobs
             Assert.Equal(0, closed);
             mClient.Push(8723, 0, WriteMessage);
             Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void ALongSubjectIsShownShortAndSentWhole()
+        {
+            MFUIWriteMailPanel panel = new MFUIWriteMailPanel();
+            try
+            {
+                ((UETextInput)panel.GetUI("yj_ipt_sjr")).Text = "Bobby";
+                UETextInput theme = (UETextInput)panel.GetUI("yj_ipt_zt");
+                theme.FinishInput("Meet at the gate");
+                Assert.Equal("Meet at th...", theme.Text);
+                panel.GetUI("yj_btn_fs").TouchClick(new MFTouch());
+                FieldStream sent = mClient.Sent(8722);
+                Assert.Equal("Bobby", sent.readString());
+                Assert.Equal("Meet at the gate", sent.readString());
+            }
+            finally
+            {
+                panel.Dispose();
+            }
         }
     
         [Fact]
