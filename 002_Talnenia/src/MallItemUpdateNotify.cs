@@ -27,7 +27,7 @@ public class MallItemUpdateNotify : Protocol
         {
             return 0;
         }
-        FieldStream stream = new FieldStream(bytes, 0);
+        FieldStream stream = new FieldStream(bytes, begin);
 
         // Only opt 0 carries the label, item and remaining count; otherwise the fields keep their
         // defaults.
