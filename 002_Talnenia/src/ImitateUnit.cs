@@ -107,7 +107,7 @@ public class ImitateUnit
 			{	
 				
 				var collider = mRoot.AddComponent<BoxCollider> ();		
-			    collider.size = new Vector3 (mInfo.BodySize, mInfo.BodySize, mInfo.BodyHeight);
+			    collider.size = new Vector3 (mInfo.BodySize, mInfo.BodyHeight, mInfo.BodySize);
 			    collider.center = new Vector3 (0, mInfo.BodyHeight / 2, 0);
 			}			
 			

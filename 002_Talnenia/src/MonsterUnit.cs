@@ -140,7 +140,7 @@ public class MonsterUnit : UnitCell
             if (null == charactor.GetComponent<BoxCollider>())
             {
                 BoxCollider box = Root.AddComponent<BoxCollider>();
-                box.size = new Vector3(Info.BodySize, Info.BodySize, Info.BodyHeight);
+                box.size = new Vector3(Info.BodySize, Info.BodyHeight, Info.BodySize);
                 box.center = new Vector3(0, Info.BodyHeight / 2, 0);
             }
 
