@@ -97,8 +97,8 @@ public class Mount {
 	/// </summary>
 	/// <returns>The advance level.</returns>
 	public int getAdvanceNeedLv(){
-		if (mountDomesCsv == null) {
-			// 65536 stands in as a level that can never be reached when no next level row exists.
+		if (mountPromCsv == null) {
+			// 65536 stands in as a level that can never be reached when no promotion row exists.
 			return 65536;
 		}
 		return mountPromCsv.mountDomesLvMax;

@@ -84,5 +84,26 @@ namespace Talnenia.Tests.Jobs
                 panel.Dispose();
             }
         }
+
+        [Theory]
+        [InlineData(5, 1, 1)]
+        [InlineData(2, 3, 65536)]
+        public void TheAdvanceLevelComesFromTheNextColoursRow(short level, byte color, int needLv)
+        {
+            // Mount 1 at that level and colour (mountProm.csv: colour 2 needs level 1; no colour 4).
+            mClient.Push(new MountsListResponse().MessageId(), 0, s =>
+            {
+                s.writeByte(1);
+                s.writeInt(1);
+                s.writeShort(level);
+                s.writeByte(0);
+                s.writeByte(color);
+                s.writeByte(0);
+                s.writeByte(1);
+                s.writeShort(0);
+                s.writeByte(0);
+            });
+            Assert.Equal(needLv, RoleDataManager.getInstance().getMountById(1).getAdvanceNeedLv());
+        }
     }
 }
