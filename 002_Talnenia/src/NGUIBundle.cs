@@ -110,6 +110,10 @@ public class NGUIBundle : MFMonoBehaviour
         ABData objectByBytes = AssetBundleUti.GetObject(url, resname, type);
         if (objectByBytes == null)
         {
+            if (this.mHandleNGUIBundleEvent != null && mRegistList.Count <= 0)
+            {
+                mHandleNGUIBundleEvent.Invoke(null, 0u, true);
+            }
             return;
         }
         if (this.mHandleNGUIBundleEvent != null)
