@@ -131,7 +131,7 @@ public class NetPlayer : MonoBehaviour
 
     public void SetSpeed(float speed, float animationspeed)
     {
-        SyncSpeed = DEFAULT_SPEED;
+        SyncSpeed = speed;
         if (m_PA != null)
             m_PA.SetSpeed(animationspeed);
         if (mCellRidingAnimationMono != null)
