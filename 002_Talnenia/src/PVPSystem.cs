@@ -305,9 +305,10 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
     private void HandleEnterPromptResposne(byte type, string name)
     {
         CommonUI.Sound.SoundManager.GetInstance().PlaySound("s_matchok");
-        // HidePVPMatch clears matchName only when a panel exists. Without a panel the name
-        // remains, and a later region load shows the queue panel again.
+        // HidePVPMatch clears matchName only when a panel exists, so the name is also cleared
+        // here to keep a later region load from showing the queue panel again.
         HidePVPMatch ();
+        matchName = string.Empty;
         MFUIMgr.OpenUIPanel(805699583u);
         isMatch = false;
     }
@@ -316,6 +317,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
     {
         CommonUI.Sound.SoundManager.GetInstance().PlaySound("s_matchok");
         HidePVPMatch ();
+        matchName = string.Empty;
         enterName = name;
         MFUIMgr.OpenUIPanel(805765119u);
         isMatch = false;
@@ -392,9 +394,9 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
     }
     public void ShowWaitTime()
     {
-            // waitTimePanel is read directly and is only created by GetWaitTimePanel, so this
-            // throws if called before that.
-            if (!waitTimePanel.Visible) {
+            // waitTimePanel is only created by GetWaitTimePanel, so a missing panel counts as
+            // hidden.
+            if (waitTimePanel == null || !waitTimePanel.Visible) {
                 int type = ItemManager.getInstance.levelMap [levelId].levelType;
                 string name = ItemManager.getInstance.levelTypeMap [type].levelTypeNameLang;
                 GetWaitTimePanel () .SetPVPTime (name, averageTime);
