@@ -98,7 +98,7 @@ public class PassportVersionUpdateBack
                 }
                 else if (xn1.Name.Equals("update_version_url"))
                 {
-                    this.UpdateVersionUrl = xn1.InnerXml;
+                    this.UpdateVersionUrl = xn1.InnerText;
                     Debuger.Log("update_version_url:" + xn1.InnerXml);
                 }
                 else if (xn1.Name.Equals("resckeck"))
@@ -173,7 +173,7 @@ public class PassportVersionUpdateBack
                 }
                 else if (xn1.Name.Equals("updateurl"))
                 {
-                    this.Updateurl = xn1.InnerXml;
+                    this.Updateurl = xn1.InnerText;
                     Debuger.Log("updateurl:" + xn1.InnerXml);
                 }
             }
