@@ -62,6 +62,7 @@ public class PlayerFactory
             mRidingEffect = null;
         if (mCurRidingCell != null)
         {
+            mPlayerFactoryPool.NoUse(mCurRidingCell);
             mCurRidingCell = null;
         }
     }
@@ -151,6 +152,7 @@ public class PlayerFactory
         // same model is requested again.
         RemoveRide();
         OnRiding(false);
+        mRidingEffectParam = effect;
 
         PlayerFactoryPool.PFPoolCell ridingCell = null;
         // A free pooled mount is reused when one exists. Otherwise the model is loaded, and
@@ -162,7 +164,7 @@ public class PlayerFactory
         else
         {
             mRidingResName = model;
-            mMgr.RegionRes.GetRidingObjectRes(model, RideDone);
+            mMgr.RegionRes.GetRidingObjectRes(model, (UnityEngine.Object o) => { mRidingResName = model; RideDone(o); });
         }
     }
 
@@ -201,7 +203,7 @@ public class PlayerFactory
 
         }
         PlayerFactoryPool.PFPoolCell ridingCell = null;
-        if (mPlayerFactoryPool.GetUse(mRidingName, out ridingCell))
+        if (mCurRidingCell == null && mPlayerFactoryPool.GetUse(mRidingName, out ridingCell))
         {
             RideDonePool(ridingCell);
             return;
