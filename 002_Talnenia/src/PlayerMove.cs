@@ -224,10 +224,11 @@ public class PlayerMove : MonoBehaviour {
       mNavMeshAgent.Stop();
     }
 
+    gameObject.transform.position = target;
     gameObject.transform.eulerAngles = eulerAngles;
 
-    mNavMeshAgent.enabled = false;
-    m_PE.GetFSM().ChangeState(PEIdleState.Instance());
+    if (mNavMeshAgent != null) mNavMeshAgent.enabled = false;
+    if (m_PE != null) m_PE.GetFSM().ChangeState(PEIdleState.Instance());
   }
 
   /// <summary>
