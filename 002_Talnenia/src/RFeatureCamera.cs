@@ -56,7 +56,7 @@ public class RFeatureCamera
     /// </summary>
     void IsFeatureRepeat(GameObject obj)
     {
-        if (mLastFeatureObj == null) return;
+        if (mLastFeatureObj == null) { mLastLayer = obj.layer; return; }
 
         if (obj != mLastFeatureObj)
         {
