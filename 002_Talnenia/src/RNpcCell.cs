@@ -108,12 +108,12 @@ public class RNpcCell : IRegionData
 	
 	public bool PlayAnimation(string name)
 	{
-		if(null == root.animation)
+		if(null == mNpc || null == mNpc.animation)
 		{
 			return false;
 		}
 
-		return  root.animation.Play(name);
+		return  mNpc.animation.Play(name);
 	}
 
     public float GetHeight()
