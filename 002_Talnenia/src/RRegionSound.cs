@@ -46,6 +46,12 @@ public class RRegionSound
             UnityEngine.Object.Destroy(mASource);
             mASource = null;
         }
+        if (mAsGgm != null)
+        {
+            mAsGgm.clip = null;
+            UnityEngine.Object.Destroy(mAsGgm);
+            mAsGgm = null;
+        }
         mRegionResContainer = null;
     }
 
