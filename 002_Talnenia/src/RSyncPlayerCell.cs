@@ -341,8 +341,8 @@ public class RSyncPlayerCell : PlayerFactory, IRegionData
 
         root.name = Talnenia.Net.NetConstant.GetResNameByProf(mProf) + info.name;
 
-        // Speed is only pushed while mounted, using the mount's play rate.
-        if (netPlayer != null && mountcsv != null)
+        // Speed is always pushed, using the mount's play rate while mounted.
+        if (netPlayer != null)
         {
             netPlayer.SetSpeed(info.speed, mountcsv != null ? mountcsv.mountPlayrate : 1);
         }
@@ -357,6 +357,10 @@ public class RSyncPlayerCell : PlayerFactory, IRegionData
                 MountsSystem mount = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
                 string str = mount.GetMountEffectCity(mountcsv.mountId, info.mountColor);
                 ChangeRinding(mountcsv.mountModule, str);
+            }
+            else
+            {
+                ChangeRinding(string.Empty, string.Empty);
             }
         }
 

@@ -281,7 +281,8 @@ namespace Servers
 
         /// <summary>
         /// MapPlayerSyncResponse: the other roles on the role's map with where they stand; the look
-        /// (MapPlayerSyncInfoResponse) of each one this client has not got yet goes first.
+        /// (MapPlayerSyncInfoResponse: on foot, at the client's default speed 6) of each one this client
+        /// has not got yet goes first.
         /// </summary>
         [Request("MapPlayerSyncRequest")]
         private void MapPlayerSync(Frame f, FieldReader r)
@@ -312,7 +313,7 @@ namespace Servers
                     {
                         info.Int(b.ItemId);
                     }
-                    info.Byte(0).Int(o.TitleId).Int(0).Byte(0).Int(0);
+                    info.Byte(0).Int(o.TitleId).Int(0).Byte(0).Int(6);
                     role.SeenInfo.Add(o.RoleId);
                 }
                 Send(GameServer.MapPlayerSyncInfoResponse, 0, info.ToBytes());
