@@ -124,6 +124,8 @@ public class RedPacketScript : MFUIFormBase
             baozha[i].Visible = false;
         }
         ShowReward = false;
+        gameWidth = Screen.width;
+        gameHeight = Screen.height;
     }
 
 
@@ -537,6 +539,7 @@ public class RedPacketScript : MFUIFormBase
         if (acceleration_speed_2 < shakeThreshold)
         {
             disableTimes++;
+            diffTime = 0f;
             return;
         }
         shakeTimes++;
