@@ -145,10 +145,16 @@ public class RegionAPI {
   }
 
   public static REffectCell EffectAdd(string name, string modelname, Vector3 pos, Quaternion qua) {
+    if (mMapMgr == null || mMapMgr.mRRegionEffect == null) {
+      return null;
+    }
     return mMapMgr.mRRegionEffect.AddEffect(name, modelname, pos, qua);
   }
   public static void SpawnEffect(string name,bool bEndDestory)
   {
+      if (mMapMgr == null || mMapMgr.mRRegionEffect == null) {
+        return;
+      }
       mMapMgr.mRRegionEffect.SpawnEffect(name,bEndDestory);
   }
 
@@ -181,6 +187,9 @@ public class RegionAPI {
   }
 
   public static void WeatherSet(WeatherType type) {
+    if (mMapMgr == null || mMapMgr.mRRegionWeather == null) {
+      return;
+    }
     mMapMgr.mRRegionWeather.WeatherSet(type);
   }
 
