@@ -324,9 +324,9 @@ public class RRegionNavigate
         float dy = begin.z - end.z;
         float rdis = (float)Mathf.Sqrt(dx * dx + dy * dy);
         Debuger.Log("RRegionNavigate.IsNeedNavigate realDis: " + rdis + " minDis: " + mindistance);
-        // Returns true whenever the distance differs from mindistance by more than 0.01, in either
-        // direction. For example, a distance of 5 against 0.5 gives true.
-        if (Mathf.Abs(rdis - mindistance) > 0.01f)
+        // Returns true only when the distance exceeds mindistance by more than 0.01.
+        // For example, a distance of 5 against 0.5 gives true.
+        if (rdis - mindistance > 0.01f)
         {
             return true;
         }
