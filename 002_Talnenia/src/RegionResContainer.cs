@@ -380,7 +380,7 @@ public class RegionResContainer : MFMonoBehaviour
         if (!hashWeathers.ContainsKey(name))
         {
             string bundlePath = "/res/effect/" + name + ".assetBundles";
-            _GetObjectRes(bundlePath, WeatherDone, typeof(GameObject));
+            _GetObjectRes(bundlePath, obj => WeatherLoaded(name, obj), typeof(GameObject));
         }
     }
 
@@ -389,10 +389,15 @@ public class RegionResContainer : MFMonoBehaviour
     /// </summary>
     public void WeatherDone(UnityEngine.Object obj)
     {
+        WeatherLoaded(obj.name, obj);
+    }
+
+    private void WeatherLoaded(string weatherName, UnityEngine.Object obj)
+    {
         GameObject go = (GameObject)UnityEngine.Object.Instantiate(obj);
         go.transform.parent = objWeather.transform;
         go.transform.localPosition = Vector3.zero;
-        hashWeathers.Add(name, go);
+        hashWeathers.Add(weatherName, go);
     }
 
     public void RemoveWeather(string name)
