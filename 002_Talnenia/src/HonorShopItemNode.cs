@@ -112,7 +112,7 @@ public class HonorShopItemNode
 
     /// <summary>
     /// Only the first price entry is used. With no prices the price becomes 0, but the currency id
-    /// and item keep their last values.
+    /// and item keep their last values; a fresh cell looks up the item from the default id.
     /// </summary>
     private void SetPrice(MallItemData data)
     {
@@ -127,6 +127,10 @@ public class HonorShopItemNode
         {
             mCurrencyPrice = 0;
             mItemPrice.Text = "0";
+            if (mCurrencySnap == null)
+            {
+                mCurrencySnap = ItemManager.getInstance.getItem(mCurrencyItemId);
+            }
         }
     }
 
@@ -140,6 +144,8 @@ public class HonorShopItemNode
         {
             mItemNumTitle.Visible = false;
             mItemNum.Visible = false;
+            mBtnExchange.Enable = true;
+            mBtnExchange.Disable = false;
         }
         else
         {
@@ -221,8 +227,7 @@ public class HonorShopItemNode
     }
 
     /// <summary>
-    /// A null result leaves mCompareItem as it was, so an item equipped earlier can still count as
-    /// the compare target.
+    /// A null result clears mCompareItem, so nothing is compared when that place is empty.
     /// </summary>
     private void GetEquipElementItemId(byte type)
     {
@@ -230,6 +235,10 @@ public class HonorShopItemNode
         if (item != null)
         {
             mCompareItem = item as EquipItem;//嵌入到可比较物品类中
+        }
+        else
+        {
+            mCompareItem = null;
         }
     }
 

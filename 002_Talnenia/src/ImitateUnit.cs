@@ -107,7 +107,7 @@ public class ImitateUnit
 			{	
 				
 				var collider = mRoot.AddComponent<BoxCollider> ();		
-			    collider.size = new Vector3 (mInfo.BodySize, mInfo.BodySize, mInfo.BodyHeight);
+			    collider.size = new Vector3 (mInfo.BodySize, mInfo.BodyHeight, mInfo.BodySize);
 			    collider.center = new Vector3 (0, mInfo.BodyHeight / 2, 0);
 			}			
 			
@@ -217,6 +217,7 @@ public class ImitateUnit
 			// the last one the unit goes idle and reports NPCSkill.
 			if(m_ActionTime > m_ActionTimeCount)
 			{
+				DoSkillKey();
 				m_ActionTime = 0;
 				m_ActionTimeCount = 0;
 				if(++m_ActionIndex < m_ActionQueue.Count)

@@ -489,7 +489,7 @@ public class MFUIMountListPanel : MFUIFormBase
         {
             int mountSpall = mMount.getMountSpall();
             int advancedSpall = mMount.getAdvanceSpall();
-            if (mountSpall >= advancedSpall)
+            if (mountSpall >= advancedSpall && advancedSpall != 0)
             {
                 imgTiShowTianJia.Visible = true;
             }
@@ -901,6 +901,7 @@ public class MFUIMountListPanel : MFUIFormBase
         mMountsSystem.OnReBirthEvent = null;
         mMountsSystem.OnUpgradeEvent = null;
         mMountsSystem.OnAdvancedEvent = null;
+        mMountsSystem.OnGetMountEvent = null;
         mMountsSystem.OnUpdateSpallEvent = null;
 
         mParent = null;

@@ -140,7 +140,7 @@ public class MonsterUnit : UnitCell
             if (null == charactor.GetComponent<BoxCollider>())
             {
                 BoxCollider box = Root.AddComponent<BoxCollider>();
-                box.size = new Vector3(Info.BodySize, Info.BodySize, Info.BodyHeight);
+                box.size = new Vector3(Info.BodySize, Info.BodyHeight, Info.BodySize);
                 box.center = new Vector3(0, Info.BodyHeight / 2, 0);
             }
 
@@ -415,10 +415,10 @@ public class MonsterUnit : UnitCell
         {
             m_BM.HitEnd();
         }
-		if (null==m_GWA || null==charactor || null==charactor.animation)
-			return;
         ClearBuff();
 		FieldMgr.OnHandleUnitDead(this,-1);
+		if (null==m_GWA || null==charactor || null==charactor.animation)
+			return;
         // A crushed unit gets no death animation and is not marked as going to die.
         if (me.Crushed)
         {

@@ -52,7 +52,7 @@ public class SimpleUnit : UnitCell
             if (null == charactor.GetComponent<BoxCollider>())
             {
                 BoxCollider box = Root.AddComponent<BoxCollider>();
-                box.size = new Vector3(Info.BodySize, Info.BodySize, Info.BodyHeight);
+                box.size = new Vector3(Info.BodySize, Info.BodyHeight, Info.BodySize);
                 box.center = new Vector3(0, Info.BodyHeight / 2, 0);
             }
 
@@ -199,10 +199,10 @@ public class SimpleUnit : UnitCell
 
 	public override void OnDead(UnitDeadEvent me)
 	{  
-		if (null==m_GWA || null==charactor || null==charactor.animation)
-			return;
         ClearBuff();
 		FieldMgr.OnHandleUnitDead(this,-1);
+		if (null==m_GWA || null==charactor || null==charactor.animation)
+			return;
         if (me.Crushed)
         {
             return;

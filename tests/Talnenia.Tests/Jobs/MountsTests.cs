@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CommonUI.Node;
 using Talnenia.Net;
 using Xunit;
 
@@ -58,6 +59,51 @@ namespace Talnenia.Tests.Jobs
                 s.writeByte(0);
             });
             Assert.Equal(2, RoleDataManager.getInstance().getMountById(1).getSkillMap()[1001].GetSkillLv());
+        }
+
+        [Fact]
+        public void ATapOnAnEmptySkillSlotKeepsTheShownSkill()
+        {
+            // Mount 1, not yet called, has one skill (Whirlwind); slots 2 to 4 hold none.
+            mClient.Push(new MountsListResponse().MessageId(), 0, s =>
+            {
+                s.writeByte(1); s.writeInt(1); s.writeShort(2); s.writeByte(0); s.writeByte(2);
+                s.writeByte(0); s.writeByte(0); s.writeShort(0); s.writeByte(0);
+            });
+            MFUIMountSkillPanel panel = new MFUIMountSkillPanel();
+            try
+            {
+                panel.OnClickMount(RoleDataManager.getInstance().getMountById(1));
+                DisplayNode slot4 = panel.GetUI("Img_jinengicon4");
+                slot4.OnTouchClick(slot4);
+                Assert.True(panel.GetUI("Img_xuanzhong1").Visible);
+                Assert.False(panel.GetUI("Img_xuanzhong4").Visible);
+            }
+            finally
+            {
+                panel.Dispose();
+            }
+        }
+
+        [Theory]
+        [InlineData(5, 1, 1)]
+        [InlineData(2, 3, 65536)]
+        public void TheAdvanceLevelComesFromTheNextColoursRow(short level, byte color, int needLv)
+        {
+            // Mount 1 at that level and colour (mountProm.csv: colour 2 needs level 1; no colour 4).
+            mClient.Push(new MountsListResponse().MessageId(), 0, s =>
+            {
+                s.writeByte(1);
+                s.writeInt(1);
+                s.writeShort(level);
+                s.writeByte(0);
+                s.writeByte(color);
+                s.writeByte(0);
+                s.writeByte(1);
+                s.writeShort(0);
+                s.writeByte(0);
+            });
+            Assert.Equal(needLv, RoleDataManager.getInstance().getMountById(1).getAdvanceNeedLv());
         }
     }
 }
