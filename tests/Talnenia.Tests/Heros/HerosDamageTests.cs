@@ -210,29 +210,22 @@ namespace Talnenia.Tests.Heros
             Assert.Throws<NullReferenceException>(() => TemplateManager.Formula.OnUnitDead(wolf, null));
         }
 
-        [Fact]
-        public void IdleGuardRegeneratesEachSecond()
+        [Theory]
+        [InlineData(1000, 1)]
+        [InlineData(500, 2)]
+        public void IdleGuardRegeneratesEachSecond(int step, int updates)
         {
             InstanceUnit a = Hero(null);
             InstanceUnit wolf = HerosBattle.Add(mZone, HerosBattle.Unit(2001, null), 1);
             wolf.ReduceHP(500, a);
 
-            mZone.Update(1000);
+            // Updates shorter than a second add up to one.
+            for (int i = 0; i < updates; i++)
+            {
+                mZone.Update(step);
+            }
 
             // HealthRecoveryPct 10 of 1000 (monster.csv's 2000 at the training level's 50%).
-            Assert.Equal(600, wolf.CurrentHP);
-        }
-
-        [Fact]
-        public void IdleGuardRegeneratesOverShortUpdates()
-        {
-            InstanceUnit a = Hero(null);
-            InstanceUnit wolf = HerosBattle.Add(mZone, HerosBattle.Unit(2001, null), 1);
-            wolf.ReduceHP(500, a);
-
-            mZone.Update(500);
-            mZone.Update(500);
-
             Assert.Equal(600, wolf.CurrentHP);
         }
     }
