@@ -333,8 +333,8 @@ public class RichTextHtml
         switch (type)
         {
             case "LNK":
-                string parm_LNK = parm.Split('_')[0];
-                string text_LNK = parm.Split('_')[1];
+                string parm_LNK = parm.Split('_')[1];
+                string text_LNK = parm.Substring(parm.IndexOf('_', 1));
                 result = this.getLinkNode(list[int.Parse(parm_LNK)], text_LNK);
                 break;
             case "SIZ":
