@@ -67,7 +67,7 @@ public class RidingAnimation : MonoBehaviour {
     }
 
     // Acts only on a change of target, so the crossfade is not restarted every frame.
-    if (mTargetAnimationState == mCurAnimationState) {
+    if (mTargetAnimationState == null || mTargetAnimationState == mCurAnimationState) {
       return;
     }
 
