@@ -78,7 +78,9 @@ public class RidingEffect : MFMonoBehaviour {
           // finishes in UpdateEffectDone.
           if (mBones[i].bone.name == mPetEffect[u].parent && mBones[i].effectname != mPetEffect[u].effect) {
             mBones[i].effectname = mPetEffect[u].effect;
-            RegionAPI.GetRegionRes().GetRidinEffectRes(mPetEffect[u].effect, UpdateEffectDone);
+            int bone = i;
+            string effectname = mPetEffect[u].effect;
+            RegionAPI.GetRegionRes().GetRidinEffectRes(effectname, loaded => UpdateEffectDone(loaded, bone, effectname));
             break;
           }
         }
@@ -93,44 +95,33 @@ public class RidingEffect : MFMonoBehaviour {
 
 
   /// <summary>
-  /// The loaded object goes to the first bone whose effectname is part of the object's name. Any
-  /// effect already on that bone is destroyed first.
+  /// The loaded object goes to the bone it was requested for, if that bone still wants this effect.
+  /// Any effect already on that bone is destroyed first; otherwise the loaded object is destroyed.
   /// </summary>
-  private void UpdateEffectDone(UnityEngine.Object obj) {
-    if (bDestroyed) {
+  private void UpdateEffectDone(UnityEngine.Object obj, int bone, string effectname) {
+    if (obj == null) return;
+    if (bDestroyed || mBones[bone].effectname != effectname) {
+      GameObject.Destroy(obj);
       return;
     }
-    if (obj == null) return;
     GameObject gameObj = (GameObject)obj;
-    for (int i = 0; i < mBones.Length; ++i) {
-      if (string.IsNullOrEmpty(mBones[i].effectname)) {
-        continue;
-      }
-
-      if (gameObj.name.Contains(mBones[i].effectname)) {
-        if (mBones[i].effectobj != null) {
-          GameObject.Destroy(mBones[i].effectobj);
-          mBones[i].effectobj = null;
-        }
-
-        if (mBones[i].bone != null) {
-          mBones[i].effectobj = gameObj;
-          // Once parented to the bone, the effect takes the bone's world position and local
-          // rotation. The layer is copied to every child so layer-based camera culling treats the
-          // effect like the bone.
-          mBones[i].effectobj.transform.parent = mBones[i].bone.transform;
-          mBones[i].effectobj.transform.position = mBones[i].bone.transform.position;
-          mBones[i].effectobj.transform.localRotation = mBones[i].bone.transform.localRotation;
-          mBones[i].effectobj.transform.parent = mBones[i].bone.transform;
-          Transform[] transformArray = mBones[i].effectobj.GetComponentsInChildren<Transform>();
-          foreach (Transform transform in transformArray) {
-            transform.gameObject.layer = mBones[i].bone.transform.gameObject.layer;
-          }
-        } else {
-          Debuger.LogError("RidingEffect.UpdateEffectDone mBones[j].bone is " + mBones[i].bone);
-        }
-        return;
-      }
+    if (mBones[bone].bone == null) {
+      Debuger.LogError("RidingEffect.UpdateEffectDone mBones[j].bone is " + mBones[bone].bone);
+      GameObject.Destroy(gameObj);
+      return;
+    }
+    if (mBones[bone].effectobj != null) {
+      GameObject.Destroy(mBones[bone].effectobj);
+    }
+    mBones[bone].effectobj = gameObj;
+    // Once parented to the bone, the effect takes the bone's world position and local
+    // rotation. The layer is copied to every child so layer-based camera culling treats the
+    // effect like the bone.
+    gameObj.transform.parent = mBones[bone].bone.transform;
+    gameObj.transform.position = mBones[bone].bone.transform.position;
+    gameObj.transform.localRotation = mBones[bone].bone.transform.localRotation;
+    foreach (Transform transform in gameObj.GetComponentsInChildren<Transform>()) {
+      transform.gameObject.layer = mBones[bone].bone.transform.gameObject.layer;
     }
   }
 
