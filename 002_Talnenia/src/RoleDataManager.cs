@@ -74,7 +74,7 @@ public class RoleDataManager
 		packList.Clear();
 		for(int i=0; i<itemList.Count; i++)
 		{
-			// Empty slots are kept as null entries so positions line up with the server's list.
+			// Empty slots are skipped, so every entry kept here has an item.
 			// Other methods here read mItem without a null check.
 			if(itemList[i].itemData != null)
 			{
@@ -85,7 +85,7 @@ public class RoleDataManager
 			}
 			else
 			{
-				packList.Add (null);
+				continue;
 			}
 		}
 		
@@ -512,14 +512,14 @@ public class RoleDataManager
 	
 	public void DeleteDressData(byte place)
 	{
-		// Removing while moving forward skips the entry after each removal, so two consecutive
-		// outfits for one place leave the second in the list.
+		// The index steps back after each removal so the next entry is still checked.
 		for(int i=0; i<dressList.Count; i++)
 		{
 			EquipDress eDress = dressList[i] as EquipDress;
 			if(eDress.getTips().place == place)
 			{
 				dressList.RemoveAt(i);
+				i--;
 			}
 		}
 
