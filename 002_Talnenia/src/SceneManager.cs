@@ -86,13 +86,14 @@ public class SceneManager
         if (m_bChanging)
         {
             Debuger.LogError("LoadScene is Changing From " + m_LeavingScene.ToString() + " to " + m_EnteringScene.ToString());
+            return false;
         }
         else
         {
             AppUserBehavior.GameBehavior("SceneManager.LoadScene   " + m_LeavingScene.ToString() + " to " + m_EnteringScene.ToString() + " " + PlatformMgr.PluginGetUsedMemory().ToString());
             Time.timeScale = 1.0f;
-            // The previous target becomes the scene being left; after a failed call both are reset
-            // to NULL, so the next success records NULL as the leaving scene.
+            // The previous target becomes the scene being left; a call rejected during a switch
+            // leaves both untouched.
             m_LeavingScene = m_EnteringScene;
             m_EnteringScene = scenetype;
             m_SceneName = scenename;
@@ -107,13 +108,6 @@ public class SceneManager
             GetSceneManagerhelp().StartCoroutine(GetSceneManagerhelp().PrepareLeave());
             return true;
         }
-        
-        m_LeavingScene = ESCENE.NULL;
-        m_EnteringScene = ESCENE.NULL;
-        m_SceneName = String.Empty;
-        m_AditiveSceneName = String.Empty;
-
-        return false;
     }
     public bool LoadStreamScene(ESCENE scenetype, string scenename, string aditivename, string targetPath)
     {
@@ -122,6 +116,7 @@ public class SceneManager
         if (m_bChanging)
         {
             Debuger.LogError("LoadScene is Changing From " + m_LeavingScene.ToString() + " to " + m_EnteringScene.ToString());
+            return false;
         }
         else
         {
