@@ -147,6 +147,9 @@ public class SceneManagerhelp : MFMonoBehaviour
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debuger.LogError(www.error);
+                www.Dispose();
+                www = null;
+                yield break;
             }
             else
             {
