@@ -80,8 +80,16 @@ public class SkillColorDetailSnap
         SkillCsv skillCsv = ItemManager.getInstance.skillMap.getValue(skillId, "skillMap");
         SkillColorCsv[] skillColorCsv = new SkillColorCsv[2];
         skillColorCsv[0] = ItemManager.getInstance.skillColorMap[skillId][skillColor[0]];
-        // Needs quality rows for both the current and the next quality.
-        skillColorCsv[1] = ItemManager.getInstance.skillColorMap[skillId][skillColor[1]];
+        // At the highest quality there is no next row, so the current row is used for both.
+        try
+        {
+            skillColorCsv[1] = ItemManager.getInstance.skillColorMap[skillId][skillColor[1]];
+        }
+        catch (KeyNotFoundException)
+        {
+            skillColor[1] = skillColor[0];
+            skillColorCsv[1] = skillColorCsv[0];
+        }
 
         skillDesc[0] = skillColorCsv[0].skillColorDescLang;
         skillDesc[1] = skillColorCsv[1].skillColorDescLang;
