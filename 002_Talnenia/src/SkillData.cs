@@ -130,6 +130,7 @@ public class SkillData
         foreach (string _skillTreeId in roleProfSkillTreeIds) {
             skillTree = new SkillTree();
             skillTreeCsv = ItemManager.getInstance.skillTreeMap.getValue(int.Parse(_skillTreeId), "skillTreeMap");
+            if (skillTreeCsv.skillTreeBattleSkillList != null)
             foreach (int skillId in skillTreeCsv.skillTreeBattleSkillList) {
                 skill = new Skill(skillId, 0);
                 skillTree.skillTreeBattleSkillList.Add(skill);
@@ -137,6 +138,7 @@ public class SkillData
                 // setSkillData changes what both views read.
                 allSkillMap.Add(skillId, skill);
             }
+            if (skillTreeCsv.skillTreePassiveSkillList != null)
             foreach (int skillId in skillTreeCsv.skillTreePassiveSkillList) {
                 skill = new Skill(skillId, 0);
                 skillTree.skillTreePassiveSkillList.Add(skill);
