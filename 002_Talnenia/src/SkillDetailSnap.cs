@@ -100,9 +100,8 @@ public class SkillDetailSnap
         // Holds the power adjustment percentage from the quality row, for example 20 means +20%.
         // It stays 0 for skills that have no quality map.
         int coolDowmColor = 0;    //记录战力调整百分比
-        if (ItemManager.getInstance.skillColorMap.ContainsKey(skillId))
+        if (ItemManager.getInstance.skillColorMap.ContainsKey(skillId) && ItemManager.getInstance.skillColorMap[skillId].ContainsKey(skillColor))
         {//是被动技能
-            // Here the quality row for the current quality must exist, or the indexer throws.
             coolDown = skillCsv.skillCoolDown + ItemManager.getInstance.skillColorMap[skillId][skillColor].skillColorCoolDown;
             coolDowmColor = ItemManager.getInstance.skillColorMap.getValue(skillId, "skillColorMap").getValue(skillColor, "skillColorMap").skillColorBpWorth;
         }
