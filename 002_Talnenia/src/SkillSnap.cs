@@ -218,7 +218,12 @@ public class SkillSnap {
             }
 
             //觉醒所需物品数量
-            SkillColorCsv skillColorCsv = ItemManager.getInstance.skillColorMap[_skillCsv.skillId][_skillColor + 1];
+            SkillColorCsv skillColorCsv = null;
+            if (ItemManager.getInstance.skillColorMap[_skillCsv.skillId].ContainsKey(_skillColor + 1))
+            {
+                skillColorCsv = ItemManager.getInstance.skillColorMap[_skillCsv.skillId][_skillColor + 1];
+            }
+            if (skillColorCsv != null)
             foreach (var kvp in skillColorCsv.skillColorCostMap)
             {
                 ItemBaseCsv itemBaseCsv = ItemManager.getInstance.itemBaseMap.getValue(kvp.Key, "itemBaseMap");
@@ -248,7 +253,7 @@ public class SkillSnap {
                 skillIconStatus = (int)SkillIconStatus.ACTIVATED;
                 // Awakening is flagged only when every material is enough and the level reaches
                 // the next quality's skillLvNeed.
-                if (haveEnoughStuff && _skillLv >= ItemManager.getInstance.skillColorMap[skillId][_skillColor + 1].skillLvNeed)
+                if (skillColorCsv != null && haveEnoughStuff && _skillLv >= ItemManager.getInstance.skillColorMap[skillId][_skillColor + 1].skillLvNeed)
                 {
                     skillRemindStatus = (int)SkillRemindStatus.ENLIGHTENMENT;
                 }
