@@ -167,7 +167,7 @@ public class SophisticationSystem : GameSystemBase, IFeedBack
     protected override void HandleOnRecvData(Protocol protocol)
 	{
         DEBUG.GYMLog("HandleOnRecvData");
-		// Only replace and re-roll replies are dispatched. Other message ids are ignored.
+		// Replace, re-roll and info replies are dispatched. Other message ids are ignored.
 		switch (protocol.MessageId())
 		{
 		case (int)RequestID.MSC_SOPHON_REPLACE_RESPONSE:
@@ -175,6 +175,12 @@ public class SophisticationSystem : GameSystemBase, IFeedBack
 			break;
 		case (int)RequestID.MSC_SOPHON_RESPONSE:
 			HandleEquipSophonResponse(protocol as SophonResponse);
+			break;
+		default:
+			if (protocol is SophonInfoResponse)
+			{
+				HandleEquipSophonInfoResponse(protocol);
+			}
 			break;
 		}
 	}
