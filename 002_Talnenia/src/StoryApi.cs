@@ -204,7 +204,8 @@ public class StoryMgr : MonoBehaviour,  IRegionCellHandler, IRegionHandler
             GameObject.Destroy(mStoryCamera.gameObject);
         }
 
-        mDefaultCamera.EnableCamera(true);
+        if (mDefaultCamera != null)
+            mDefaultCamera.EnableCamera(true);
     }
 
     public virtual void CameraMoveAndLookAt(Transform trans, float time)
