@@ -434,6 +434,7 @@ public class NavigateTalk : StoryAction, IAction, INavigateTalk
         string head,
         object o)
     {
+        storyTalkSingle = new StoryTalkSingle(name, desc, type, head, string.Empty);
         // The table must be non-null, and each button key must exist for every index up to the key
         // count. With 3 keys the entries read are button1, button2 and button3.
         LuaTable t = o as LuaInterface.LuaTable;
