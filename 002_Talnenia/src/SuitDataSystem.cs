@@ -8,7 +8,7 @@ using Talnenia;
 using Talnenia.Net;
 
 /// <summary>
-/// Caches suit details by id and hands each reply to a single waiting callback.
+/// Caches suit details by id and hands each reply to the waiting callbacks that asked for its id.
 /// </summary>
 public class SuitDataSystem : GameSystemBase
 {
@@ -25,6 +25,8 @@ public class SuitDataSystem : GameSystemBase
 
     private Dictionary<int, GSuitItem> mDicGSuit = new Dictionary<int, GSuitItem>();
     private List<SuitActiveData> mSuitActive = new List<SuitActiveData>();
+    private int mCharacterSuitId;
+    private int mPackSuitId;
 
     public SuitDataSystem()
     {
@@ -89,15 +91,13 @@ public class SuitDataSystem : GameSystemBase
         else
             mDicGSuit.Add(item.id, item);
 
-        // A reply goes to the character callback if one is waiting, else to the bag callback. It
-        // is not matched to the requesting id. With both slots waiting, the bag callback waits for
-        // a second reply.
-        if (GetCharacterGSuitItem != null)
+        // A reply goes to each waiting callback whose requested id matches the reply's id.
+        if (GetCharacterGSuitItem != null && item.id == mCharacterSuitId)
         {
             GetCharacterGSuitItem(item);
             GetCharacterGSuitItem = null;
         }
-        else if ( GetPackGSuitItem != null)
+        if ( GetPackGSuitItem != null && item.id == mPackSuitId)
         {
             GetPackGSuitItem(item);
             GetPackGSuitItem = null;
@@ -121,9 +121,15 @@ public class SuitDataSystem : GameSystemBase
         }
 
         if (source == 1)
+        {
             GetCharacterGSuitItem = itemDone;
+            mCharacterSuitId = id;
+        }
         else
+        {
             GetPackGSuitItem = itemDone;
+            mPackSuitId = id;
+        }
 
         SuitDataRequest(id);
     }
