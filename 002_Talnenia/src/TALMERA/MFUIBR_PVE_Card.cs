@@ -299,6 +299,10 @@ namespace TALMERA
         public void FanPai_Over()
         {
             // Runs after each flip, both picks and reveal flips, so the count drops once per flip.
+            if (IsXiPai)
+            {
+                return;
+            }
             ClickIndex--;
             if (IsClosing)
             {
