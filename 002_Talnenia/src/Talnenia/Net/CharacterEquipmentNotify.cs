@@ -24,8 +24,8 @@ namespace Talnenia.Net
             return null;
         }
         /// <summary>
-        /// equipList is cleared but stays empty; equipDataList is not cleared, so a second parse
-        /// appends to it.
+        /// equipList is cleared but stays empty; equipDataList is cleared too, so a second parse
+        /// replaces its contents.
         /// </summary>
         public override int parseBytes(Byte[] bytes, int begin)
         {
@@ -34,6 +34,7 @@ namespace Talnenia.Net
                 return 0;
             }
             equipList.Clear();
+            equipDataList.Clear();
             FieldStream fStream = new FieldStream(bytes, 0);
             equipNum = fStream.readByte();
             // equipNum is a byte, which caps the list at 255 items.
