@@ -42,9 +42,10 @@ namespace Talnenia.Net
             {
                 return 0;
             }
-            // packList is cleared but never filled; packItemLsit, which receives the items, is not
-            // cleared, so a repeat parse appends.
+            // packList is cleared but never filled; packItemLsit, which receives the items, is
+            // cleared as well.
             packList.Clear();
+            packItemLsit.Clear();
             FieldStream fStream = new FieldStream(bytes, 0);
             
             packNum = fStream.readShort();
