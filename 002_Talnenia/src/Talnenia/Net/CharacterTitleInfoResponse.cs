@@ -42,8 +42,8 @@ namespace Talnenia.Net
 				this.propList[i].toBytes(fieldStream);
 			}
 			fieldStream.writeByte(this.state);
-			// cond is written only when state is 1, but parseBytes always reads it, so the two are
-			// symmetric only for state 1.
+			// cond is written only when state is 1, and parseBytes reads it under the same
+			// condition.
 			if (this.state == 1)
 			{
 				fieldStream.writeString(this.cond);
@@ -74,7 +74,10 @@ namespace Talnenia.Net
 					this.propList.Add(prop);
 				}
 				this.state = fieldStream.readByte();
-				this.cond = fieldStream.readString();
+				if (this.state == 1)
+				{
+					this.cond = fieldStream.readString();
+				}
 				result = fieldStream.currentPos();
 			}
 			return result;
