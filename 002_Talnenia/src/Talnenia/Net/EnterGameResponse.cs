@@ -25,8 +25,8 @@ namespace Talnenia.Net
         override public int parseBytes(byte[] bytes, int begin)
         {
             if (bytes == null) return 0;
-            // Parsing always starts at offset 0, and begin is ignored.
-            FieldStream fs = new FieldStream(bytes, 0);
+            // Parsing starts at offset begin.
+            FieldStream fs = new FieldStream(bytes, begin);
 
             // The error message body is present only when the response is not a success.
             if (!Success)
