@@ -32,6 +32,7 @@ namespace Talnenia.Net
         {
             strengthPropList.Clear();
             runeHoleList.Clear();
+            unopenRuneHoleList.Clear();
             equipLoc = stream.readByte();
             isNeed = stream.readByte();
             // The item block is present only when isNeed is 1; otherwise itemProp keeps its
