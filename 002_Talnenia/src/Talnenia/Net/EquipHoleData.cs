@@ -42,13 +42,13 @@ namespace Talnenia.Net
             }
         }
         /// <summary>
-        /// qualityLvl is not written, and the count comes from gemPropList.Count rather than
-        /// gemPropNum, so this output differs from the read layout.
+        /// The prop count comes from gemPropList.Count rather than gemPropNum.
         /// </summary>
         public override void toBytes(FieldStream stream)
         {
             stream.writeString(gemName);
             stream.writeByte(gemCtype);
+            stream.writeByte(qualityLvl);
             stream.writeString(gemIcon);
             stream.writeInt(level);
             stream.writeInt(combatEffect);
