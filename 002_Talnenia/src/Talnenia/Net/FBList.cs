@@ -868,9 +868,9 @@ namespace Talnenia.Net
                     needVit = stream.readShort();
                     break;
                 case 1:
-                    // On the error branch the code is read as a single byte, while toBytes writes
-                    // it as a short.
-                    errorCode = stream.readByte();
+                    // On the error branch the code is read as a short, matching how toBytes
+                    // writes it.
+                    errorCode = stream.readShort();
                     errorMsg = HerosComAny.ComCode(errorCode);
                     break;
             }
