@@ -1006,9 +1006,11 @@ namespace Talnenia.Net
                 return 0;
             FieldStream fs = new FieldStream(bytes, 0);
             memberCount = fs.readShort();
+            memberList.Clear();
+            memberMap.Clear();
 
-            // Neither memberList nor memberMap is cleared first, so parsing twice into the same
-            // instance appends duplicates.
+            // memberList and memberMap are cleared first, so each parse holds only this message's
+            // members.
             for (int i = 0; i < memberCount; ++i)
             {
                 GuildMemberEntity entity = new GuildMemberEntity();
