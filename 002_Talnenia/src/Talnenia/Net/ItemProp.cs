@@ -102,9 +102,9 @@ namespace Talnenia.Net
             stream.writeString(iconFile);
             stream.writeShort(packNum);
             stream.writeByte(ptype);
-            // ctype is written as an int here but read as a byte in parserBytes, so the two
-            // layouts differ by 3 bytes.
-            stream.writeInt(ctype);
+            // ctype is written as a byte here and read as a byte in parserBytes, so the two
+            // layouts match.
+            stream.writeByte(ctype);
             stream.writeByte(qLvl);
             stream.writeByte(propNum);
             // This indexes propList by propNum, so the list must hold at least propNum entries.
