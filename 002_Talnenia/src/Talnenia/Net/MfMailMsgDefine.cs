@@ -274,6 +274,7 @@ namespace Talnenia.Net
 		{
 			if(bytes == null) return 0;
 
+            rewardItem.Clear();
 			FieldStream s = new FieldStream(bytes,0);
             // Success is checked before reading. A failed reply's body is a Message rather than
             // mail fields.
