@@ -342,17 +342,23 @@ namespace Talnenia.Net{
                         throw new IOException("Body length " + header.length + " exceeds proxy frame size " + bodysize);
                     }
                     Protocol message_p = ProtocolFactory.createProtocol(header.type);
-                    message_p.header = header;
-                    message = message_p;
+                    if (message_p != null)
+                    {
+                        message_p.header = header;
+                        message = message_p;
+                    }
 
                     if (header.length > 0)
                     {
                         // The check above keeps this allocation below 0xFFFFFF bytes.
                         byte[] buffer = new byte[header.length];
                         IOUtil.ReadToEnd(input, buffer, 0, (int)header.length);
-                        //Message parser.
-                        message_p.parseBytes(buffer, 0);
-                        DEBUG.NETParserMsg(header.type);
+                        if (message_p != null)
+                        {
+                            //Message parser.
+                            message_p.parseBytes(buffer, 0);
+                            DEBUG.NETParserMsg(header.type);
+                        }
                     }
                 }
                 catch (Exception e)
