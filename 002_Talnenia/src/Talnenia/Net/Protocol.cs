@@ -72,9 +72,8 @@ namespace Talnenia.Net
         }
 
         /// <summary>
-        /// This write layout does not match parserBytes: the friend branch has no giftType and the
-        /// recommend branch has no shVipLevel, so bytes written here cannot be read back with the
-        /// same type.
+        /// This write layout matches parserBytes for each type, so bytes written here can be read
+        /// back with the same type.
         /// </summary>
         public override void toBytes(FieldStream stream)
         {
@@ -83,6 +82,7 @@ namespace Talnenia.Net
                 stream.writeLong(nRoleId);
                 stream.writeByte(byOnline);
                 stream.writeByte(teamStatus);
+                stream.writeByte(giftType);
                 stream.writeString(strRoleName);
                 stream.writeByte(byProf);
                 stream.writeShort(shLevel);
@@ -96,6 +96,7 @@ namespace Talnenia.Net
                 stream.writeString(strRoleName);
                 stream.writeByte(byProf);
                 stream.writeShort(shLevel);
+                stream.writeShort(shVipLevel);
                 stream.writeInt(CombatEffect);
             }
             else if (kFriendType == FRIEND_TYPE.kBlackList)
