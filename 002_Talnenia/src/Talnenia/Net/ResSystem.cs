@@ -335,9 +335,12 @@ public class MFUIResUpdate : MFUIFormBase
     void OnBtn_Update(DisplayNode sender)
     {
         MFUISystem.UIStage.LayerRemoveChild(this, true);
-        // A null mResPartCsv throws here, because the constructor accepts null.
-        PlayerProfile.SaveResName(mResPartCsv.resPartName);
-        ProjectSystem.UPDATE_DEFAULT_RESNAME = mResPartCsv.resPartName;
+        // The constructor accepts null, so the part name is only set when a config row exists.
+        if (mResPartCsv != null)
+        {
+            PlayerProfile.SaveResName(mResPartCsv.resPartName);
+            ProjectSystem.UPDATE_DEFAULT_RESNAME = mResPartCsv.resPartName;
+        }
         GameLogic.Instance.UpdateRes();
     }
 
