@@ -53,10 +53,11 @@ namespace Talnenia.Net
         {
             stream.writeByte(holeIndex);
             stream.writeByte(isNeed);
-            // runeType is read in parserBytes but not written here, so this output does not match
+            // runeType is read in parserBytes and written here, so this output matches
             // that reader's layout.
             if (isNeed == 1)
             {
+                stream.writeByte(runeType);
                 stream.writeString(runeName);
                 stream.writeString(runeIcon);
                 stream.writeString(holeIcon);
