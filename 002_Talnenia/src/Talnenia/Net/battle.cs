@@ -252,9 +252,12 @@ namespace Talnenia.Net
             }
             FieldStream _fieldStream_ = new FieldStream(bytes, 0);
 
-            health = _fieldStream_.readInt();
             win = _fieldStream_.readByte();
-            combos = _fieldStream_.readShort();
+            if (BattleAPI.Type != BattleType.YuRen)
+            {
+                health = _fieldStream_.readInt();
+                combos = _fieldStream_.readShort();
+            }
             if (BattleAPI.Type == BattleType.YuRen)
             {
                 yrCount = _fieldStream_.readByte();
