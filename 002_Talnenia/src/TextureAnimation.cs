@@ -79,8 +79,9 @@ public class TextureAnimation : MonoBehaviour {
 		if( End == true )
 			return;
 
-	    // With FPS 10 and 36 frames, 4 s gives 40 % 36 = frame 4.
-	    int offset = Mathf.FloorToInt( (Time.time-fStartTime) * FPS % nTotalFrames );
+	    // With FPS 10 and 36 frames, 4 s gives 40 % 36 = frame 4 when looping, else the last frame 35.
+	    float elapsed = (Time.time-fStartTime) * FPS;
+	    int offset = Mathf.FloorToInt( Loop ? elapsed % nTotalFrames : Mathf.Min( elapsed, nTotalFrames-1 ) );
 
 		if( offset == CurFrame )
 			return;
