@@ -356,7 +356,8 @@ public class UETutoialSystem
             }
             else
             {
-                mITCI.OnTutoialAbort(node);
+                if (mITCI != null)
+                    mITCI.OnTutoialAbort(node);
             }
             //进行中断操作
  
@@ -501,13 +502,15 @@ public class UETutoialSystem
     }
 
     /// <summary>
-    /// This overload does not set targetCompment, so a step with text and an object target has no
-    /// node for touches to hit.
+    /// This overload sets targetCompment, so a step with text and an object target has a node for
+    /// touches to hit.
     /// </summary>
     public void ShowTutoialTextBox(DisplayNode node, string animateName, string content, UETutoialRenderLayer.CompmentDirection direction, float offsetX, float offsetY, DisplayStage.TouchType touchType = DisplayStage.TouchType.eTouch_Motion)
     {
         if (touchType != DisplayStage.TouchType.eTouch_Motion)
             targetType = touchType;
+
+        targetCompment = node as UICompment;
 
         Point2D sp = new Point2D(node.X + offsetX, node.Y + offsetY);
 
