@@ -162,6 +162,7 @@ public class UIGameLoadingMask : BaseUI
             // Each second of elapsed time moves the clip by clipRange.z / mDuringTime. With
             // mDuringTime 0.5 and width 800, that is 1600 per second.
             tmpRange.x -= Time.deltaTime / mDuringTime * mPanel.clipRange.z;
+            mPanel.clipRange = tmpRange;
             // The mask offset grows by 1 over the full mDuringTime, in step with the clip.
             mLogoMaskOffset.x += Time.deltaTime / mDuringTime;
             mLogoMaskOffset.y += Time.deltaTime / mDuringTime;
