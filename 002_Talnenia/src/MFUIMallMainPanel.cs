@@ -705,7 +705,6 @@ public class MFUIMallMainPanel : MFUIFormBase
 		
 		if(mHotItemListData != null)
 		{
-			mHotItemListData.Clear();
 			mHotItemListData = null;
 		}
 		

@@ -726,7 +726,6 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		}
 		if (mFashionItemListData != null)
 		{
-			mFashionItemListData.Clear();
 			mFashionItemListData = null;
 		}
 		if (mAssemblerMap != null)

@@ -241,7 +241,9 @@ public class UIMallItemPanel : DisplayNode, IRefreshData {
 			mMallItemList = null;
 		}
 		if (mMallItemListData != null) {
-			mMallItemListData.Clear ();
+			if (mMallItemListData != GameSystem.GetInstance ().GetMallSystem ().otherItemList) {
+				mMallItemListData.Clear ();
+			}
 			mMallItemListData = null;
 		}
 		if (itemLine != null) {
