@@ -138,7 +138,7 @@ public class MFUIBattleCT : MFUIFormBase
         UpdateGauge();
     }
     /// <summary>
-    /// Steps the drained boss value down once per frame by mLast divided by the target frame rate,
+    /// Steps the drained boss value down each frame by mLast per second times the frame's time,
     /// so a hit takes about one second. The bar is split into five equal parts.
     /// </summary>
     private void UpdateTime()
@@ -151,12 +151,12 @@ public class MFUIBattleCT : MFUIFormBase
             }
             if(mCurHp<mNeedHp-mLastHp)
             {
-                mNeedHp-= mLast / (Application.targetFrameRate * 1f);
+                mNeedHp-= mLast / 1f * Time.deltaTime;
                
                 HPFade(mBossHP);
                 // Example: total 500 gives parts of 100, so a drained value of 340 shows as 0.4.
                 mBossHP.Percent = Mathf.Clamp01((mNeedHp % (mTotalHp / 5)) / (mTotalHp / 5));
-                mFastHp-= mFast / (Application.targetFrameRate * 0.5f);
+                mFastHp-= mFast / 0.5f * Time.deltaTime;
             }
            
         }
@@ -332,29 +332,28 @@ public class MFUIBattleCT : MFUIFormBase
 
     /// <summary>
     /// Four trailing values drain at different speeds, about 1, 0.8, 0.6 and 0.4 seconds for one
-    /// hit, each working on a fifth of the total. Application.targetFrameRate must be positive, or
-    /// these steps are not finite.
+    /// hit, each working on a fifth of the total.
     /// </summary>
     private void UpdateBossHP()
     {
         if (mCurHpValue < mHP1)
         {
-            mHP1 -= mLastValue / (Application.targetFrameRate * 1f);
+            mHP1 -= mLastValue / 1f * Time.deltaTime;
             SetHp(GetCurDan(mHP1, mTotalHpValue), 1, mHP1 % mTotalHpValue / mTotalHpValue);
         }
         if (mCurHpValue < mHP2)
         {
-            mHP2 -= mLastValue / (Application.targetFrameRate * 0.8f);
+            mHP2 -= mLastValue / 0.8f * Time.deltaTime;
             SetHp(GetCurDan(mHP2, mTotalHpValue), 2, mHP2 % mTotalHpValue / mTotalHpValue);
         }
         if (mCurHpValue < mHP3)
         {
-            mHP3 -= mLastValue / (Application.targetFrameRate * 0.6f);
+            mHP3 -= mLastValue / 0.6f * Time.deltaTime;
             SetHp(GetCurDan(mHP3, mTotalHpValue), 3, mHP3 % mTotalHpValue / mTotalHpValue);
         }
         if (mCurHpValue < mHP4)
         {
-            mHP4 -= mLastValue / (Application.targetFrameRate * 0.4f);
+            mHP4 -= mLastValue / 0.4f * Time.deltaTime;
             SetHp(GetCurDan(mHP4, mTotalHpValue), 4, mHP4 % mTotalHpValue / mTotalHpValue);
         }
     }

@@ -252,10 +252,10 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
     {
         if (lastNum < beatNum)
         {
-            // Each frame adds a fixed slice of the target, so counting takes about 1.5 seconds at
-            // the target frame rate; at 60 fps and a target of 888 the step is 888 / 90, about
-            // 9.87. The last step can overshoot, and the next call snaps it back to the target.
-            lastNum += beatNum / (Application.targetFrameRate * 1.5f);
+            // Each frame adds beatNum / 1.5 per second of real time, so counting takes about 1.5
+            // seconds; at 60 fps and a target of 888 the step is 888 / 90, about 9.87. The last
+            // step can overshoot, and the next call snaps it back to the target.
+            lastNum += beatNum / 1.5f * Time.unscaledDeltaTime;
         }
         else
         {

@@ -75,10 +75,9 @@ public class MFUIValueAction
 
 		mTotalCirleNum = mCirleNum;
 
-		// Step per frame assumes one onUpdate per frame at Application.targetFrameRate; deltaTime
-		// is not used. Example: 1 lap, 0 to 0.5 over 2 s at 30 fps gives (1 + 0.5) / 60 = 0.025
-		// per call.
-		mSpaceValue = (1 * mCirleNum + mTargetValue - mStartValue) / ((float)(Application.targetFrameRate * mTotalTime));
+		// Step per second; onUpdate scales it by its deltaTime. Example: 1 lap, 0 to 0.5 over 2 s
+		// gives (1 + 0.5) / 2 = 0.75 per second, 0.025 per call at 30 fps.
+		mSpaceValue = (1 * mCirleNum + mTargetValue - mStartValue) / mTotalTime;
 
 		mCurrentValue = mStartValue;
 
@@ -126,7 +125,7 @@ public class MFUIValueAction
 				return;
 			}
 		}
-		mCurrentValue += mSpaceValue;
+		mCurrentValue += mSpaceValue * deltaTime;
 
 		if (m_MFUIValueActionUpdateHandler != null)
 		{

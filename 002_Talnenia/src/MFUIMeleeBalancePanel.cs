@@ -154,9 +154,9 @@ public class MFUIMeleeBalancePanel : MFUIFormBase
     {
         if (lastNum < beatNum)
         {
-            // Same per-frame step as the victory panel: about 1.5 seconds to reach the target at
-            // the target frame rate, with any overshoot snapped back on the next call.
-            lastNum += beatNum / (Application.targetFrameRate * 1.5f);
+            // Same step as the victory panel: about 1.5 seconds of real time to reach the target,
+            // with any overshoot snapped back on the next call.
+            lastNum += beatNum / 1.5f * Time.unscaledDeltaTime;
         }
         else
         {

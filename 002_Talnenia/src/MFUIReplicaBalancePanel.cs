@@ -140,18 +140,16 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
     }
 
     /// <summary>
-    /// Adds beatNum / (targetFrameRate * 1.5) each call, so a count-up lasts about 1.5 seconds.
-    /// With 60 fps and a total of 900 the step is 900 / 90 = 10. Once the shown value reaches or
-    /// passes the total, it snaps to the exact total.
+    /// Adds beatNum / 1.5 per second of real time each call, rounded up, so a count-up lasts about
+    /// 1.5 seconds. With 60 fps and a total of 900 the step is 900 / 90 = 10. Once the shown value
+    /// reaches or passes the total, it snaps to the exact total.
     /// </summary>
     void SetBeatNum(int lastNum, int beatNum, NUM_TYPE type)
     {
         if (lastNum < beatNum)
         {
-            // The cast truncates toward zero, so a targetFrameRate below 1 (for example -1) makes
-            // the divisor zero or negative. Totals of at least 200 keep the step at 1 or more when
-            // the divisor is positive.
-            lastNum += beatNum / (int)(UnityEngine.Application.targetFrameRate * 1.5f);
+            // Rounded up, so the step stays at 1 or more at any frame rate.
+            lastNum += UnityEngine.Mathf.CeilToInt(beatNum / 1.5f * UnityEngine.Time.unscaledDeltaTime);
         }
         else
         {

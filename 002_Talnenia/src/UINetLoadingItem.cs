@@ -37,15 +37,14 @@ public class UINetLoadingItem : MonoBehaviour
     void InitBg()
     {
 		mLocEulerAngles = mSpBg.transform.localEulerAngles;
-		// Degrees per frame for one turn every half second, assuming the target frame rate is
-		// reached; a rate of -1 or 0 gives a negative or infinite step.
-		mRoteSpeed = 360f/( 0.5f * Application.targetFrameRate );
+		// Degrees per second for one turn every half second.
+		mRoteSpeed = 360f/0.5f;
     }
     
     void RoteBg() {
 		
 		Vector3 curAngles = mSpBg.transform.localEulerAngles;
-		curAngles.z -= mRoteSpeed;
+		curAngles.z -= mRoteSpeed * Time.unscaledDeltaTime;
 		mSpBg.transform.localEulerAngles = curAngles;
 		
 	}
