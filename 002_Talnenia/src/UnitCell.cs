@@ -869,7 +869,7 @@ public class UnitCell : CellBase
 
     public void doSkillAction(List<UnitActionData> ActionQueue, int[] times, float speed)
     {
-        isDoSkillAction = true;
+        isDoSkillAction = ActionQueue.Count > 0;
         m_ActionQueue = ActionQueue;
         m_TimeQueue = times;
 
@@ -877,8 +877,8 @@ public class UnitCell : CellBase
         m_ActionTime = 0;
         m_ActionTimeCount = 0;
         m_Speed = speed;
-        // An empty queue still leaves isDoSkillAction true, so upDateSkillAction reads
-        // m_SkillAction from any earlier skill.
+        // An empty queue leaves isDoSkillAction false, so upDateSkillAction does not read
+        // m_SkillAction.
         if (m_ActionQueue.Count > 0)
         {
             m_SkillAction = m_ActionQueue[m_ActionIndex];
