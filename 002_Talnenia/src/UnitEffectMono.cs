@@ -196,6 +196,9 @@ public class UnitEffectMono : MonoBehaviour
 
         UnitId = id;
 
+        lastTime = 0.0f;
+        tempLastTime = 0.0f;
+
         PlayAnimation();
 
         PlayParticles();
@@ -595,7 +598,7 @@ public class UnitEffectMono : MonoBehaviour
             for (int i = 0; i < mParticleSystems.Length; ++i)
             {
                 // Play continues a paused particle system from where it stopped, not from zero.
-                mParticleSystems[i].Play();
+                if (mParticleSystems[i].isPaused) mParticleSystems[i].Play(false);
             }
         }
     }

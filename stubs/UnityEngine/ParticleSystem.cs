@@ -29,6 +29,8 @@ namespace UnityEngine
             }
         }
 
+        public bool isPaused { get { return m_Paused; } }
+
         public void Play() { Play(true); }
 
         public void Play(bool withChildren)
