@@ -78,15 +78,15 @@ public class UploadMgr
                 // The keys are all distinct, since a duplicate Add would throw.
                 foreach (string key in Params.Keys)
                 {
-                    builder.Append(boundary + Environment.NewLine);
-                    builder.Append(string.Format("Content-Disposition: form-data; name=\"{0}\"{1}{1}", key, Environment.NewLine));
-                    builder.Append(Params[key] + Environment.NewLine);
+                    builder.Append(boundary + "\r\n");
+                    builder.Append(string.Format("Content-Disposition: form-data; name=\"{0}\"{1}{1}", key, "\r\n"));
+                    builder.Append(Params[key] + "\r\n");
                 }
-                builder.Append(boundary + Environment.NewLine);
+                builder.Append(boundary + "\r\n");
                 // The file part comes last, and its bytes are written raw after the header text
                 // rather than through the UTF8 builder.
-                builder.Append(string.Format("Content-Disposition: form-data; name=\"userfile\"; filename=\"{0}\"{1}", data.FileName, Environment.NewLine));
-                builder.Append(string.Format("Content-Type: application/octet-stream{0}{0}", Environment.NewLine));
+                builder.Append(string.Format("Content-Disposition: form-data; name=\"userfile\"; filename=\"{0}\"{1}", data.FileName, "\r\n"));
+                builder.Append(string.Format("Content-Type: application/octet-stream{0}{0}", "\r\n"));
 
                 bytes = Encoding.UTF8.GetBytes(builder.ToString());
                 rs.Write(bytes, 0, bytes.Length);
@@ -98,7 +98,7 @@ public class UploadMgr
                 builder = new StringBuilder();
                 // The closing boundary takes a trailing "--" and must follow a line break after
                 // the file bytes.
-                builder.Append(Environment.NewLine);
+                builder.Append("\r\n");
                 builder.Append(boundary + "--");
                 bytes = Encoding.UTF8.GetBytes(builder.ToString());
                 rs.Write(bytes, 0, bytes.Length);

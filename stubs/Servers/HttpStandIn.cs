@@ -306,7 +306,7 @@ namespace Servers
                 {
                     break;
                 }
-                // The line break after the delimiter: CRLF or LF (UploadMgr writes Environment.NewLine).
+                // The line break after the delimiter: CRLF (UploadMgr writes it) or LF.
                 if (start < body.Length && body[start] == '\r')
                 {
                     start++;
