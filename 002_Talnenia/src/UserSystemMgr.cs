@@ -98,6 +98,7 @@ public class PPSDK : IOSSDK
 		base.LoginSucess(sid);
 		Debuger.Log("PPSDK.LoginSucess");
         MFUIAlertManager.ShowLoadings(true, false, 10);
+		_TelveVoSDK.YHTLogin2ndVerify(sid, string.Empty, string.Empty);
 	}
 	public override void LoginFail()
 	{
