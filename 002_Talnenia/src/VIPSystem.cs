@@ -122,6 +122,13 @@ public class VIPSystem : GameSystemBase, IFeedBack
                     OnVipUpdateHandler(updateResponse.vipLv);
                 }
                 break;
+            default:
+                VipPrivilegeResponse privilegeResponse = protocol as VipPrivilegeResponse;
+                if (privilegeResponse != null)
+                {
+                    HandleVipPrivilegeResponse(privilegeResponse);
+                }
+                break;
         }
     }
 
