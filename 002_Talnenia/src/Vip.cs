@@ -139,6 +139,10 @@ public class Vip
         {
             return 0;
         }
+        if (_payTotalPay < list[0].payTotalPay)
+        {
+            return (list[0].payTotalPay - _payTotalPay);
+        }
         for (int i = list.Count - 1; i > 0; i--)
         {//从大到小查就可实现最近一次小于差值查找
             if (_payTotalPay < list[i].payTotalPay && _payTotalPay >= list[i-1].payTotalPay)
