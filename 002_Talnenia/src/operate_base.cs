@@ -26,7 +26,7 @@ public class operate_base
     {
         if (!String.IsNullOrEmpty(query_value))
         {
-            sqlRead += query_index + "|" + query_value;
+            return sqlRead + query_index + "|" + query_value;
         }
         return sqlRead;
     }
