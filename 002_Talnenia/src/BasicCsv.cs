@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// 场景
 /// </summary>
-public class SceneCsv : EneCsvRaw
+public class SceneCsv : SceneCsvRaw
 {
 }
 
@@ -58,13 +58,13 @@ public class SignInCsv
 /// <summary>
 /// 游戏设置
 /// </summary>
-public class SettingsCsv : EttingCsvRaw
+public class SettingsCsv : SettingsCsvRaw
 {
     public SettingsCsv()
     { 
     }
     /// <summary>
-    /// Copies every field of the settings row one by one. A field added to EttingCsvRaw must also
+    /// Copies every field of the settings row one by one. A field added to SettingsCsvRaw must also
     /// be added here, or copies will leave it at its default.
     /// </summary>
     public SettingsCsv(SettingsCsv item)

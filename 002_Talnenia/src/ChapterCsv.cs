@@ -1,4 +1,4 @@
-public class ChapterCsv : HapterCsvRaw
+public class ChapterCsv : ChapterCsvRaw
 {
 	public string chapterDescOpenLang;
 	public string chapterTitleLang;

@@ -36,7 +36,7 @@ public class GameDictCsvRaw
 /// <summary>
 /// 游戏设置表
 /// </summary>
-public class EttingCsvRaw
+public class SettingsCsvRaw
 {
     public int settingId;
     public int settingTabEnum;
@@ -49,7 +49,7 @@ public class EttingCsvRaw
 /// <summary>
 /// 章节表
 /// </summary>
-public class HapterCsvRaw
+public class ChapterCsvRaw
 {
     public int chapterId;
     public string chapterRes;
@@ -171,7 +171,7 @@ public class PromptCsvRaw
 /// <summary>
 /// 声音表
 /// </summary>
-public class OundCsvRaw
+public class SoundCsvRaw
 {
     public int soundId;
     public string soundName;
@@ -181,7 +181,7 @@ public class OundCsvRaw
 /// <summary>
 /// NPC表
 /// </summary>
-public class NpCsvRaw
+public class NpcCsvRaw
 {
     public int npcId;
     public string npcIcon;
@@ -235,7 +235,7 @@ public class LoadingTipCsvRaw
 /// <summary>
 /// 签到表
 /// </summary>
-public class IgnInCsvRaw
+public class SignInCsvRaw
 {
     public int signId;
     public int signSort;
@@ -261,7 +261,7 @@ public class LanguageCsvRaw
 /// <summary>
 /// VIP表
 /// </summary>
-public class IpCsvRaw
+public class VipCsvRaw
 {
     public int vipId;
     public string vipPic;
@@ -319,7 +319,7 @@ public class PropCsvRaw
 /// <summary>
 /// 补给表
 /// </summary>
-public class UpplyCsvRaw
+public class SupplyCsvRaw
 {
     public int supplyId;
     public string useBattle;
@@ -330,7 +330,7 @@ public class UpplyCsvRaw
 /// <summary>
 /// 战魂表
 /// </summary>
-public class OulCsvRaw
+public class SoulCsvRaw
 {
     public int soulId;
     public int soulType;
@@ -366,7 +366,7 @@ public class OulCsvRaw
 /// <summary>
 /// 战魂洞表
 /// </summary>
-public class OulGrooveCsvRaw
+public class SoulGrooveCsvRaw
 {
     public int soulGrooveId;
     public int soulGrooveOpenType;
@@ -376,7 +376,7 @@ public class OulGrooveCsvRaw
 /// <summary>
 /// 战魂召唤表
 /// </summary>
-public class OulSummonCsvRaw
+public class SoulSummonCsvRaw
 {
     public int soulSummonId;
     public int soulSummonIcon;
@@ -651,7 +651,7 @@ public class PartCsvRaw
 /// <summary>
 /// 商店表
 /// </summary>
-public class HopCsvRaw
+public class ShopCsvRaw
 {
     public int goodsId;
     public string goodsIcon;
@@ -715,7 +715,7 @@ public class PayRewardCsvRaw
 /// <summary>
 /// 精力商店表
 /// </summary>
-public class PShopCsvRaw
+public class SpShopCsvRaw
 {
     public int spShopId;
     public int spPayTimes;
@@ -743,7 +743,7 @@ public class GuildLevelCsvRaw
 /// <summary>
 /// 公会等级信息
 /// </summary>
-public class GuildLCsvRaw
+public class GuildLvCsvRaw
 {
     public int guildLvId;
     public int guildLv;
@@ -973,7 +973,7 @@ public class EquipExtraCsvRaw
 /// <summary>
 /// 攻击技能表
 /// </summary>
-public class KillCsvRaw
+public class SkillCsvRaw
 {
     public int skillId;                              //技能ID
     public int skillName;                            //技能名称
@@ -1008,7 +1008,7 @@ public class KillCsvRaw
 /// <summary>
 /// 攻击技能附魔表
 /// </summary>
-public class KillColorCsvRaw
+public class SkillColorCsvRaw
 {
     public int skillColorId;                         //技能颜色ID
     public int skillColorDesc;                       //技能颜色描述
@@ -1026,7 +1026,7 @@ public class KillColorCsvRaw
 /// <summary>
 /// 攻击技能树表
 /// </summary>
-public class KillTreeCsvRaw
+public class SkillTreeCsvRaw
 {
     public int skillTreeId;							//技能树ID
     public int skillTreeName;						//技能树名称

@@ -5,7 +5,7 @@ using System.Reflection;
 /// <summary>
 /// 战魂解析类(根据CSV自动生成)
 /// </summary>
-public class SoulCsv : OulCsvRaw
+public class SoulCsv : SoulCsvRaw
 {
     /// <summary>
     /// Stays null until init runs, and init uses that null as its run-once check. Keys are attrText
@@ -20,7 +20,7 @@ public class SoulCsv : OulCsvRaw
             attrMap = new System.Collections.Generic.Dictionary<int, int[]>();
             Type type = typeof(SoulCsv);
             // GetFields returns public instance fields, including the ones inherited from
-            // OulCsvRaw. A field counts as an attribute only when its name is a key in
+            // SoulCsvRaw. A field counts as an attribute only when its name is a key in
             // ItemManager.getInstance.attrMap.
             FieldInfo[] fcInfos = type.GetFields();
             foreach (FieldInfo fcInfo in fcInfos)
@@ -53,6 +53,6 @@ public class SoulCsv : OulCsvRaw
 /// <summary>
 /// 战魂洞解析类
 /// </summary>
-public class SoulGrooveCsv : OulGrooveCsvRaw
+public class SoulGrooveCsv : SoulGrooveCsvRaw
 {
 }

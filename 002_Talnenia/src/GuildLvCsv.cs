@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 //公会升级表格
-public class GuildLvCsv : GuildLCsvRaw
+public class GuildLvCsv : GuildLvCsvRaw
 {
 	private bool isInit = false;		
 	public Dictionary<int, int> guildUpCostMap = new Dictionary<int, int>();	//升级花费 声望值

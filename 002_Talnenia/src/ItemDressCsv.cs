@@ -1,4 +1,4 @@
-public class ItemDressCsv : DreCsvRaw
+public class ItemDressCsv : DressCsvRaw
 {
 	public string dressProfLang;
 	public ADictionary<int, int> attrMap;

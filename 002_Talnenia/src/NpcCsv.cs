@@ -1,5 +1,5 @@
 //NPC
-public class NpcCsv : NpCsvRaw
+public class NpcCsv : NpcCsvRaw
 {
 	public NpcCsv ()
 	{

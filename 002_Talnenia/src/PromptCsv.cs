@@ -144,7 +144,7 @@ public class DrawoffCsvRaw {
 /// <summary>
 /// Stat fields count as attributes only when their names are keys in ItemManager.attrMap.
 /// </summary>
-public class DreCsvRaw {
+public class DressCsvRaw {
 	public int dressId;
 	//3D特效id
 	public string effect3D;
@@ -223,7 +223,7 @@ public class DropCsvRaw {
 /// csv
 /// 玩家场景表
 /// </summary>
-public class EneCsvRaw {
+public class SceneCsvRaw {
 	//场景ID
 	public int sceneId;
 	//场景资源

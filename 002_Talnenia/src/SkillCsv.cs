@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 技能解析类(根据CSV自动生成)
 /// </summary>
-public class SkillCsv : KillCsvRaw
+public class SkillCsv : SkillCsvRaw
 {
     public string skillNameLang;
     public string skillDescLang;
@@ -92,7 +92,7 @@ public class SkillCsv : KillCsvRaw
 /// <summary>
 /// 技能书CSV解析
 /// </summary>
-public class SkillTreeCsv : KillTreeCsvRaw
+public class SkillTreeCsv : SkillTreeCsvRaw
 {
     public string skillTreeNameLang;
     public string skillTreeDescLang;
@@ -136,7 +136,7 @@ public class SkillTreeCsv : KillTreeCsvRaw
 /// <summary>
 /// 技能颜色解析类(根据CSV自动生成)
 /// </summary>
-public class SkillColorCsv : KillColorCsvRaw
+public class SkillColorCsv : SkillColorCsvRaw
 {
     public string skillColorDescLang;
     public Dictionary<int, int> skillColorCostMap;

@@ -7,7 +7,7 @@ using System.Reflection;
 /// Config row for a soul summon. init resolves the localized name once and builds attrMap from
 /// every public string field whose name is a key in the item manager's attribute table.
 /// </summary>
-public class SoulSummonCsv : OulSummonCsvRaw
+public class SoulSummonCsv : SoulSummonCsvRaw
 {
     public string soulSummonNameLang;
     public Dictionary<int, int[] > attrMap;

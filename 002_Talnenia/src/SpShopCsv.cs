@@ -3,5 +3,5 @@ using UnityEngine;
 /// <summary>
 /// Shop row. It adds nothing to the generated raw fields.
 /// </summary>
-public class SpShopCsv : PShopCsvRaw {
+public class SpShopCsv : SpShopCsvRaw {
 }

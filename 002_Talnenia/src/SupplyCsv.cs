@@ -1,6 +1,6 @@
 /// <summary>
 /// Supply row. It adds nothing to the generated raw fields.
 /// </summary>
-public class SupplyCsv : UpplyCsvRaw
+public class SupplyCsv : SupplyCsvRaw
 {
 }

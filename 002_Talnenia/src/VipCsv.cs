@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// VIP row with its localized description resolved once.
 /// </summary>
-public class VipCsv : IpCsvRaw
+public class VipCsv : VipCsvRaw
 {
     public string vipDescLang;
     bool canInit = true;

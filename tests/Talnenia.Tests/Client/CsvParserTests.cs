@@ -25,7 +25,7 @@ namespace Talnenia.Tests
             Assert.Equal(6, profs[2].roleProfMoveCity);
 
             // scene.csv writes its birth point as a quoted cell with commas in it.
-            ADictionary<int, EneCsvRaw> scenes = CsvParser.LoadCSVObjectMap<int, EneCsvRaw>(File.ReadAllText(CsvPath("scene.csv")), "sceneId");
+            ADictionary<int, SceneCsvRaw> scenes = CsvParser.LoadCSVObjectMap<int, SceneCsvRaw>(File.ReadAllText(CsvPath("scene.csv")), "sceneId");
             Assert.Equal("maincity", scenes[1].sceneRes);
             Assert.Equal("0,0,0", scenes[1].sceneBirthCoods);
             Assert.Equal(string.Empty, CsvParser.GetError);
