@@ -96,7 +96,7 @@ public class ActorItems
                     MFUIAlertManager.Instance.ShowAlert("Salve", "NumUsedOutOfRange1", "OK", null, false);
                     Application.Quit();
                 }
-                (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestUseItem(SalveId, 1);
+                GameSystem.GetGameSystem<BattleSystem>().RequestUseItem(SalveId, 1);
             }
         }
     }

@@ -81,7 +81,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseViewResponse = response as AuctionHouseViewResponse;
+        auctionHouseViewResponse = response;
         // The search flag comes from the last view request and decides whether the result message
         // is shown.
         if (mSearchFlag)
@@ -98,7 +98,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseShowBiddingResponse = response as AuctionHouseShowBiddingResponse;
+        auctionHouseShowBiddingResponse = response;
     }
 
     // 竞价返回 AuctionHouseBiddingResponse
@@ -126,7 +126,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseShowAuctionResponse = response as AuctionHouseShowAuctionResponse;
+        auctionHouseShowAuctionResponse = response;
     }
 
     // 拍卖返回

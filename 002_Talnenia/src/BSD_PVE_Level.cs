@@ -38,7 +38,7 @@ public class BSD_PVE_Level
         // value.
         if (Enum.IsDefined(typeof(BSD_PVE_Enum.LevelType), mCsv.levelType))
         {
-            mType = (BSD_PVE_Enum.LevelType)((int)mCsv.levelType);
+            mType = (BSD_PVE_Enum.LevelType)mCsv.levelType;
         }
         // Entries that fail to parse are dropped, so "101,x,103" gives two items; an empty column
         // leaves RewardShow null, not empty.

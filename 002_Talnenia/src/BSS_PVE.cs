@@ -46,7 +46,7 @@ public class BSS_PVE : BSS_Mgr
     public void InitData()
     {
         mUI.InitLv1(mData);
-        ((PVPSystem)GameSystem.GetGameSystem<PVPSystem>()).OnExitMatch += ExitMatch;
+        GameSystem.GetGameSystem<PVPSystem>().OnExitMatch += ExitMatch;
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ public class BSS_PVE : BSS_Mgr
 
     private void OnBtnConfirm(DisplayNode sender)
     {
-        RegionUISystem sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem sys = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = sys.GetCell("button_spShop");
         sys.OpenSys(cell);
     }

@@ -93,12 +93,12 @@ public class BattleBalanceSystem : GameSystemBase, IRegionHandler
     {
         mFailureType = type;
         SoundManager.GetInstance().PlaySound("s_lose");
-        (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+        GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
     }
 
     public void ShowGoPanel(GOPANEL_TYPE type)
     {
-        StrengthenSystem mStrengthen = (StrengthenSystem)GameSystem.GetGameSystem<StrengthenSystem>();
+        StrengthenSystem mStrengthen = GameSystem.GetGameSystem<StrengthenSystem>();
         switch (type)
         {
             case GOPANEL_TYPE.STRENGTHEN: //打开强化装备面板
@@ -117,7 +117,7 @@ public class BattleBalanceSystem : GameSystemBase, IRegionHandler
                 MFUIMgr.OpenUIPanel(40140500u);
                 break;
             case GOPANEL_TYPE.MOUNTS: //打开坐骑面板
-                var mMountsGemoMannger = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+                var mMountsGemoMannger = GameSystem.GetGameSystem<MountsSystem>();
                 mMountsGemoMannger.OpenMountsSystem(kMountTable.kMountDomes);
                 break;
             case GOPANEL_TYPE.FIRSTRECHARGE: //打开首充面板

@@ -17,7 +17,7 @@ public class BattleFailureEvent : IRegionEvent
     {
         if (data is BattleFailureData)
         {
-            var mBBS = (BattleBalanceSystem)GameSystem.GetGameSystem<BattleBalanceSystem>();
+            var mBBS = GameSystem.GetGameSystem<BattleBalanceSystem>();
             mBBS.ShowGoPanel(((BattleFailureData)data).type);
             return true;
         }

@@ -32,7 +32,7 @@ public class BattleNewbieGate : BattleInit
     /// </summary>
     public override void Result(bool win, int hp, int combos, int time = 0)
     {
-        (GameSystem.GetGameSystem<NewbieGateSystem>() as NewbieGateSystem).FinishNewbie();
+        GameSystem.GetGameSystem<NewbieGateSystem>().FinishNewbie();
     }
 	
 	public override void GetTemplateId (byte prof)

@@ -106,7 +106,7 @@ public class BattleScene : IDevice
 
 	private void InitData()
 	{
-        _BattleInit = (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit;
+        _BattleInit = GameSystem.GetGameSystem<BattleSystem>().battleInit;
         InitBGM();
         AppUserBehavior.GameBehavior("InitBGM()");
         InitCamera();

@@ -240,7 +240,7 @@ public class BattleSelectSystem : GameSystemBase,IRegionCellHandler
     {
         if (mRegionMapSystem == null)
         {
-            mRegionMapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+            mRegionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         }
         if (target is RNpcCell)
         {

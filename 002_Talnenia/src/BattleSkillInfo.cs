@@ -109,7 +109,7 @@ public class BattleSkillInfo : MonoBehaviour
 	{
 		// Only two digits are shown. For example, 123 gives ten = 12, and the sprite named "12" is
 		// used.
-		int ten = (int)(time / 10);
+		int ten = time / 10;
 		int bit = time % 10;
 
 		if (ten > 0)

@@ -36,7 +36,7 @@ public class Battle_Guard : Battle_PVE
     {
         // The package counter is advanced before each request and the new value is sent with it.
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);
-        (GameSystem.GetGameSystem<EndlessDefenceSystem>() as EndlessDefenceSystem).SendEndlessDefenceRoundRequest(mPackageLinear, Vip, Actor, Dead); 
+        GameSystem.GetGameSystem<EndlessDefenceSystem>().SendEndlessDefenceRoundRequest(mPackageLinear, Vip, Actor, Dead); 
     }
 
     public void DoAdd(GuardInfo info)
@@ -82,7 +82,7 @@ public class Battle_Guard : Battle_PVE
     {
         // Sends only the win flag; hp, combos and time are ignored in this mode.
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);
-        (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestResult(mPackageLinear, win); 
+        GameSystem.GetGameSystem<BattleResultSystem>().RequestResult(mPackageLinear, win); 
     }
 }
 

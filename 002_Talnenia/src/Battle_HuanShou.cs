@@ -51,7 +51,7 @@ public class Battle_HuanShou : Battle_PVE
     public override void Result(bool win, int hp, int combos, int time = 0)
     { 
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);
-        (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestHuanResult(mPackageLinear, win); 
+        GameSystem.GetGameSystem<BattleResultSystem>().RequestHuanResult(mPackageLinear, win); 
     }
 
     public void RequestNext(int id, int type, int time, int hp, int kill)
@@ -61,7 +61,7 @@ public class Battle_HuanShou : Battle_PVE
         {
             isFirst = false; 
         }else{ 
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestShenYuan(id, type, time, hp, kill); 
+            GameSystem.GetGameSystem<BattleSystem>().RequestShenYuan(id, type, time, hp, kill); 
             // The battle stays paused until ResponseNext is called.
             BattleAPI.BattlePause(true);
         }       

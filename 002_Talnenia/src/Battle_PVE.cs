@@ -69,7 +69,7 @@ public class Battle_PVE : BattleInit
                 if (lvSkill != null)
                 {
                     HerosCommon.Plugins.Skills.HerosUnitSkillInfo skillinfo = new HerosCommon.Plugins.Skills.HerosUnitSkillInfo();
-                    int pro = (int)lvSkill.prof;
+                    int pro = lvSkill.prof;
                     if (Enum.IsDefined(typeof(HerosCommon.Plugins.Skills.CareerInnate), pro))
                     {
                         skillinfo.CharacterInnate = (HerosCommon.Plugins.Skills.CareerInnate)pro;
@@ -135,12 +135,12 @@ public class Battle_PVE : BattleInit
 				MFUIMgr.CloseUIPanel(537395199);
         // The counter is advanced before every result request and the new value is sent.
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);                               
-        (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestPVEResult(mPackageLinear, win, hp, combos, time); 
+        GameSystem.GetGameSystem<BattleResultSystem>().RequestPVEResult(mPackageLinear, win, hp, combos, time); 
     }
 
     public override void PlayerDead(int type)
     {
-        (GameSystem.GetGameSystem<BattleBalanceSystem>() as BattleBalanceSystem).OpenFailurePanel(type);
+        GameSystem.GetGameSystem<BattleBalanceSystem>().OpenFailurePanel(type);
     }
 
     public override void InitTask()
@@ -153,7 +153,7 @@ public class Battle_PVE : BattleInit
         // Derived modes inherit this override, so the check keeps the start request to plain PVE.
         if (BattleAPI.Type == BattleType.PVE)
         {
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerStart();
+            GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerStart();
         }
     }
 

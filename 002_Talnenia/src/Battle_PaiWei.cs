@@ -61,7 +61,7 @@ public class Battle_PaiWei : Battle_PVE
                     if (paiwei.lvSkill != null && paiwei.lvSkill.skillCount > 0)
                     {
                         HerosCommon.Plugins.Skills.HerosUnitSkillInfo skillinfo = new HerosCommon.Plugins.Skills.HerosUnitSkillInfo();
-                        int pro = (int)paiwei.lvSkill.prof;
+                        int pro = paiwei.lvSkill.prof;
                         if (Enum.IsDefined(typeof(HerosCommon.Plugins.Skills.CareerInnate), pro))
                         {
                             skillinfo.CharacterInnate = (HerosCommon.Plugins.Skills.CareerInnate)pro;

@@ -48,7 +48,7 @@ public class Battle_YuRen : Battle_PVE
     {
         GetYuRenCount();
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);
-        (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestResult(mPackageLinear, win, yrId, idCount);
+        GameSystem.GetGameSystem<BattleResultSystem>().RequestResult(mPackageLinear, win, yrId, idCount);
     }
 
     public override int MonsterDead(int id)

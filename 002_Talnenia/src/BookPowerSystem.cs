@@ -81,7 +81,7 @@ public class BookPowerSystem : GameSystemBase
         {
             isMini = false;
 
-            RegionUISystem regionSys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+            RegionUISystem regionSys = GameSystem.GetGameSystem<RegionUISystem>();
             OpenFunCsvCell cell = regionSys.GetCell("shortcut_resourceAccept");
 
             if (cell != null && !cell.IsTurnOn)

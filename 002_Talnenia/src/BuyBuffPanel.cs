@@ -142,7 +142,7 @@ public class BuyBuffPanel : MaskLayerUI
         Image itemImg = MFUICommon.CreateImage(item.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
         if (mImgJB != null)
         {
-            mImgJB.SetImage(itemImg as Image);
+            mImgJB.SetImage(itemImg);
         }
         // The price reads as a count, so num 5 shows "X5".
         mLbPrice.Text = "X"+num;

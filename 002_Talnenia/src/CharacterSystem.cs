@@ -377,7 +377,7 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
             OnRecvCharacterInfoMsg();
         }
 
-        OptionsSystem system = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        OptionsSystem system = GameSystem.GetGameSystem<OptionsSystem>();
         if (system != null)
         {
             system.OnCharacterUpdate();

@@ -261,7 +261,7 @@ public class ChatSystem : GameSystemBase
         Talnenia.Net.GlobalChatResponse response = protocol as Talnenia.Net.GlobalChatResponse;
         if (mRegionMapSystem == null)
         {
-            mRegionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>() as RegionMapSystem;
+            mRegionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         }
 
         if (mRegionMapSystem != null)
@@ -364,7 +364,7 @@ public class ChatSystem : GameSystemBase
                 if (Int64.TryParse(tokens[1], out roleId))
                 {
                     string name = tokens[2];
-                    TeamSystem teamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+                    TeamSystem teamSystem = GameSystem.GetGameSystem<TeamSystem>();
                     teamSystem.RequetTouchMenu(kTouchFrom.kChatRoom, roleId);
                 }
                 break;
@@ -379,7 +379,7 @@ public class ChatSystem : GameSystemBase
                 int raidsId = 0;
                 if (Int64.TryParse(tokens[1], out reportId) && Int32.TryParse(tokens[3], out raidsId))
                 {
-                    RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>() as RecordSystem;
+                    RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>();
                     recordSystem.RecordBalanceRequest(reportId, raidsId);
                 }
                 break;
@@ -548,7 +548,7 @@ public class ChatSystem : GameSystemBase
             PackData tmpItem = obj as PackData;
             tempItem = tmpItem.mItem;
             equipIndex = (int)ItemFromType.BagFrom;
-            index = (short)tmpItem.mIndex;
+            index = tmpItem.mIndex;
         }
         else if (obj is EquipDress)//时装
         {

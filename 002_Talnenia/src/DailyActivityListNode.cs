@@ -71,7 +71,7 @@ public class DailyActivityListNode : UECanvas
 
 	public DailyActivityListNode()
 	{
-		this.mTaskSys = GameSystem.GetGameSystem<TaskSystem>() as TaskSystem;
+		this.mTaskSys = GameSystem.GetGameSystem<TaskSystem>();
 		
 		// Dispose removes this handler, so the TaskSystem event does not keep disposed rows alive.
 		mTaskSys.OnSubmitTaskEvent += SetInfo;

@@ -458,7 +458,7 @@ public class OptionData
             dict = new Dictionary<int, bool>();
         }
         QualitySettingDict = new Dictionary<int, bool>(dict);
-        OptionsSystem optionsSystem = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        OptionsSystem optionsSystem = GameSystem.GetGameSystem<OptionsSystem>();
         if (optionsSystem != null)
         {
             optionsSystem.Save(this, true, false);
@@ -487,7 +487,7 @@ public class OptionData
         }
 
         EquipDecomposeDict = new Dictionary<int, bool>(dict);
-        OptionsSystem optionsSystem = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        OptionsSystem optionsSystem = GameSystem.GetGameSystem<OptionsSystem>();
         if (optionsSystem != null)
         {
             optionsSystem.Save(this, true, false);

@@ -15,7 +15,7 @@ public class DivineCDTimeNotify : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_CD_NOTIFY;
+        return GameProtocol.DIVINE_CD_NOTIFY;
     }
 
 

@@ -13,7 +13,7 @@ public class DivineHelpInfoRequest : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_HELP_INFO_REQUEST;
+        return GameProtocol.DIVINE_HELP_INFO_REQUEST;
     }
 
 

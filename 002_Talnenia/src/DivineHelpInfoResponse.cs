@@ -47,7 +47,7 @@ public class DivineHelpInfoResponse : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_HELP_INFO_RESPONSE;
+        return GameProtocol.DIVINE_HELP_INFO_RESPONSE;
     }
 
 

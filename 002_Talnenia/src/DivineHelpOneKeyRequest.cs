@@ -12,7 +12,7 @@ public class DivineHelpOneKeyRequest : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_HELP_ONE_KEY_REQUEST;
+        return GameProtocol.DIVINE_HELP_ONE_KEY_REQUEST;
     }
 
 

@@ -16,7 +16,7 @@ public class DivineHelpOneKeyResponse : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_HELP_ONE_KEY_RESPONSE;
+        return GameProtocol.DIVINE_HELP_ONE_KEY_RESPONSE;
     }
 
 

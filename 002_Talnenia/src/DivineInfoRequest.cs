@@ -12,7 +12,7 @@ public class DivineInfoRequest : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_INFO_REQUEST;
+        return GameProtocol.DIVINE_INFO_REQUEST;
     }
 
 

@@ -111,7 +111,7 @@ namespace CommonUI
         /// </summary>
         public override void Init()
         {
-            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
             mGuildSystem.OnRecvGuildApplyListHandler += HandleGuildApplyList;
             mGuildSystem.OnRecvGuildApproveHandler += HandleGuildApprove;
             mGuildSystem.OnRecvGuildApproveBatchHandler += HandleGuildApproveBatch;
@@ -126,7 +126,7 @@ namespace CommonUI
             {
                 short applyCount = response.applyCount;
 
-                applyNo.Text = ((short)applyCount).ToString();
+                applyNo.Text = applyCount.ToString();
                 noData.Visible = applyCount > 0 ? false : true;
                 this.mMemberCount = response.memberCount;
                 guildNo.Text = ((int)response.memberCount).ToString();
@@ -152,7 +152,7 @@ namespace CommonUI
                         appDatas.RemoveAt(i);
                         newApplyCount--;
                         this.mMemberCount++;
-                        guildNo.Text = ((int)mMemberCount).ToString();
+                        guildNo.Text = mMemberCount.ToString();
                         this.isChange = true;
                         break;
                     }

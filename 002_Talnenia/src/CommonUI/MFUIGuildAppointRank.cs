@@ -100,7 +100,7 @@ namespace CommonUI
         }
         public override void Init()
         {
-            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
             mGuildSystem.OnRecvGuildAppointHandler += HandleGuildAppoint;
             GuildInfo guildInfo = mGuildSystem.GuildInfo;
             this.mMyRankId = guildInfo.RankId;

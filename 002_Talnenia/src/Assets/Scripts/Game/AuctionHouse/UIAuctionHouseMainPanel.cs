@@ -191,7 +191,7 @@ using CommonUI.Editor;
 
         private void OnRechageClick(DisplayNode sender)
         {
-            VIPSystem gameSystem = (VIPSystem) GameSystem.GetGameSystem<VIPSystem>();
+            VIPSystem gameSystem = GameSystem.GetGameSystem<VIPSystem>();
             gameSystem.OpenRechargePanel();
         }
 

@@ -45,7 +45,7 @@ namespace Assets.Scripts.Game.BattleGuide
 		{
 			// Assumes BattleGuideSystem is registered. With no Effect set, the warning stays in
 			// its layout state and does not play.
-			BattleEffectAction effectaction = (GameSystem.GetGameSystem<BattleGuideSystem>() as BattleGuideSystem).Effect;
+			BattleEffectAction effectaction = GameSystem.GetGameSystem<BattleGuideSystem>().Effect;
 			if (warningTip!=null && effectaction!=null) {
 				warningTip.Visible = true;
 				// Any earlier animation is stopped before replaying, so reopening restarts it. The

@@ -132,7 +132,7 @@ namespace Assets.Scripts.Game.Soul
             GameSystem.GetInstance().GetFightingSpiritSystem().OnRecvMsgHandler += OnReceiveMsgProcess;
             GameSystem.GetInstance().GetCharacterSystem().OnRecvCharacterInfoMsg += RecCharacterInfo;
 
-            RegionUISystem mRegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+            RegionUISystem mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
             GameSystem.GetInstance().GetRegionUISystem().OnUpdateMapButtonHint += this.UpdateMapButtonNotifyEvent;
         }
         /// <summary>
@@ -154,7 +154,7 @@ namespace Assets.Scripts.Game.Soul
         /// </summary>
         public void UpdateMapButtonNotifyEvent()
         {
-            RegionUISystem mRegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+            RegionUISystem mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 
             for (int ii = 0; ii < btnTab.Count; ++ii)
             {
@@ -1009,7 +1009,7 @@ namespace Assets.Scripts.Game.Soul
 
         private void OnRechageClick(DisplayNode sender)
         {
-            VIPSystem mVIPSystem = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+            VIPSystem mVIPSystem = GameSystem.GetGameSystem<VIPSystem>();
             mVIPSystem.OpenRechargePanel();
         }
 

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Game.Guide.Action
 
         public override void onStart(GuidePlayer gp)
         {
-            DivineSystem divineSystem = (DivineSystem)GameSystem.GetGameSystem<DivineSystem>();
+            DivineSystem divineSystem = GameSystem.GetGameSystem<DivineSystem>();
             canD1IsFree = divineSystem.GetD1IsFree();
             mMutex    = true;
             mExecuted = true;

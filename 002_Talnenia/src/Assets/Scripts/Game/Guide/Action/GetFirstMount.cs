@@ -14,7 +14,7 @@ namespace Assets.Scripts.Game.Guide.Action
 
         public override void onStart(GuidePlayer gp)
         {
-            MountsSystem mountSystem = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+            MountsSystem mountSystem = GameSystem.GetGameSystem<MountsSystem>();
             canGetFirstMount         = mountSystem.CanGetFirstMount;
             mMutex    = true;
             mExecuted = true;

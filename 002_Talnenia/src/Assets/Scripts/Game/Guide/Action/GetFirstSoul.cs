@@ -15,7 +15,7 @@ namespace Assets.Scripts.Game.Guide.Action
 
         public override void onStart(GuidePlayer gp)
         {
-            FightingSpiritSystem soulSystem = (FightingSpiritSystem)GameSystem.GetGameSystem<FightingSpiritSystem>();
+            FightingSpiritSystem soulSystem = GameSystem.GetGameSystem<FightingSpiritSystem>();
             if (soulSystem.GetFirstSpirit() != 0)
             {
                 itemId = soulSystem.GetFirstSpirit();

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Game.Guide.Action
 
         public override void onStart(GuidePlayer gp)
         {
-            EquipPromoteSystem equipPromoteSystem = (EquipPromoteSystem)GameSystem.GetGameSystem<EquipPromoteSystem>();
+            EquipPromoteSystem equipPromoteSystem = GameSystem.GetGameSystem<EquipPromoteSystem>();
             editName                              = equipPromoteSystem.GetStarCasName();
             mMutex    = true;
             mExecuted = true;

@@ -14,7 +14,7 @@ namespace Assets.Scripts.Game.Guide.Action
 
         public override void onStart(GuidePlayer gp)
         {
-            FightingSpiritSystem soulSystem = (FightingSpiritSystem)GameSystem.GetGameSystem<FightingSpiritSystem>();
+            FightingSpiritSystem soulSystem = GameSystem.GetGameSystem<FightingSpiritSystem>();
             hasSoulSpirit = soulSystem.GetFirstSpirit() == 0 ? false : true;
             mMutex    = true;
             mExecuted = true;

@@ -269,7 +269,7 @@ namespace Assets.Scripts.Game.Soul.Entity
             if (oldValue != mHunYuanSZ.UserTag)
             {
                 int startnumber = (int)mHunYuanSZ.UserTag;
-                int endnumber = (int)oldValue;
+                int endnumber = oldValue;
                 // The spirit count rolls over 1 second, the chip count over 0.1 seconds, starting
                 // from the last shown value.
                 mSpiritNumHelper.Start(UnityEngine.Time.realtimeSinceStartup, startnumber, endnumber, 1f);
@@ -279,7 +279,7 @@ namespace Assets.Scripts.Game.Soul.Entity
             if (oldValue2 != mSuipianSz.UserTag)
             {
                 int startnumber = (int)mSuipianSz.UserTag;
-                int endnumber = (int)oldValue2;
+                int endnumber = oldValue2;
                 mSpiritChipNumHelper.Start(UnityEngine.Time.realtimeSinceStartup, startnumber, endnumber, 0.1f);
                 // The sound plays only when the chip count changed.
                 SoundManager.GetInstance().PlaySound("fullproperty");

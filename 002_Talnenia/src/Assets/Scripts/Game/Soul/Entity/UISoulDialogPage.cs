@@ -317,11 +317,11 @@ namespace Assets.Scripts.Game.Soul.Entity
                 {
                     // Colour for the case where the owned count covers the cost. The other branch
                     // marks a shortfall.
-                    this.mLabelUpgrade.SetTextColor((uint)4075146239);
+                    this.mLabelUpgrade.SetTextColor(4075146239);
                 }
                 else
                 {
-                    this.mLabelUpgrade.SetTextColor((uint)3405775103);
+                    this.mLabelUpgrade.SetTextColor(3405775103);
                 }
             }
         }

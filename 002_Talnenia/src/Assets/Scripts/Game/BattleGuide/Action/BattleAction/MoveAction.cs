@@ -249,7 +249,7 @@ namespace Assets.Scripts.Game.BattleGuide.Action.BattleAction
 
         public override void onStart(StoryPlayer sp)
         {
-            (GameSystem.GetGameSystem<BattleBalanceSystem>() as BattleBalanceSystem).OpenFailurePanel(0);
+            GameSystem.GetGameSystem<BattleBalanceSystem>().OpenFailurePanel(0);
             isEnded = true;
         }
     }
@@ -263,7 +263,7 @@ namespace Assets.Scripts.Game.BattleGuide.Action.BattleAction
 
         public override void onStart(StoryPlayer sp)
         {
-            (GameSystem.GetGameSystem<BattleGuideSystem>() as BattleGuideSystem).Effect = this;
+            GameSystem.GetGameSystem<BattleGuideSystem>().Effect = this;
             // Stores this step where the guide system can read it before the panel opens.
             MFUIMgr.OpenUIPanel(805634047);
             isEnded = true;
