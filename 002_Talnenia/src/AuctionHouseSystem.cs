@@ -72,8 +72,7 @@ public class AuctionHouseSystem : GameSystemBase
     public override bool Open(UIData data, ref string errorcode)
     {
         errorcode = string.Empty;
-        bool b = MFUIMgr.OpenUIPanel((uint)PanelID.AuctionHousePanel);
-        return b;
+        return MFUIMgr.OpenUIPanel((uint)PanelID.AuctionHousePanel);
     }
 
     // 查看拍卖信息返回

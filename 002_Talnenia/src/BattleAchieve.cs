@@ -438,8 +438,7 @@ public class BattleAchieve
 		{
 			Vector3 v3 = mActorCell.Root.transform.position;
 			Vector3 SceenPos = mainCamera.WorldToScreenPoint(v3);
-			Vector3 v3c = SceenPos + new Vector3(x, y, 0) * 1000;
-			Vector3 MovePos = mainCamera.ScreenToWorldPoint(v3c);
+			Vector3 MovePos = mainCamera.ScreenToWorldPoint(SceenPos + new Vector3(x, y, 0) * 1000);
 			CommonAI.RTS.Vector2 oldPos = mFieldMgr.GetUnitPosByU3DPos(v3);
 			CommonAI.RTS.Vector2 newPos = mFieldMgr.GetUnitPosByU3DPos(MovePos);
 
@@ -1055,8 +1054,7 @@ public class BattleAchieve
 			if (mStory != null && IsActorOut && mActorCell != null && mActorCell.Root != null)
 			{
 				CameraRotateToEvent crte = ce as CameraRotateToEvent;
-				Vector3 ve = mActorCell.Root.transform.position;
-				mStory.CameraRotate(ve, crte.RotateAngle, crte.RotateSpeedSec);
+				mStory.CameraRotate(mActorCell.Root.transform.position, crte.RotateAngle, crte.RotateSpeedSec);
 			}
 		}
 		else if (ce is CameraResetEvent)

@@ -391,8 +391,7 @@ public class BattlePanelManager : BaseUI
 	public void paintJianTou(Vector3 actor,Vector3 vip)
 	{
 		m_Arrow.SetActive(true);
-		Vector3 v1 = ScreenPointToNGUIInScreenWithoutAnchor(vip);
-		m_Arrow.transform.localPosition = v1;
+		m_Arrow.transform.localPosition = ScreenPointToNGUIInScreenWithoutAnchor(vip);
 		m_Arrow.transform.localScale = new Vector3(30f, 30f, 1);
 		Vector3 myV3 = vip - actor;
 		// Atan covers only -90 to 90, so when x > 0 the angle is shifted by 180 to flip the arrow.

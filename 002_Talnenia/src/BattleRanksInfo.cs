@@ -117,8 +117,7 @@ public class BattleRanksInfo : MonoBehaviour
 		go.transform.parent = m_TeamInfo.transform.parent;
 		go.transform.localScale = new Vector3(1, 1, 1);
 		BattleTeamInfo teamInfo = go.GetComponent<BattleTeamInfo>();
-		string str = "LV." + ranks.UnitLvl + ranks.UnitName;
-		teamInfo.SetName(str, ranks.UnitForce);
+		teamInfo.SetName("LV." + ranks.UnitLvl + ranks.UnitName, ranks.UnitForce);
 		teamInfo.SetWork(ranks.UnitProf);
 		m_TeamInfoList.Add(teamInfo);
 

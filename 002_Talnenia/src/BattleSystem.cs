@@ -135,20 +135,17 @@ public class BattleSystem : GameSystemBase, IBattleMgrHandler
         {
             case (ushort)MessageType.ENTER_BATTLE_RESPONSE: //进入关卡消息回复据码
                 {
-                    var tmp = (EnterBattleResponse)protocol;
-                    HandleEnterBattleResponse(tmp);
+                    HandleEnterBattleResponse((EnterBattleResponse)protocol);
                 }
                 break;
             case (ushort)MessageType.BATTLE_REBIRTH_RESPONSE:
                 {
-                    var tmp = ((BattleRebirthResponse)protocol).Clone<BattleRebirthResponse>();
-                    HandleBattleRebirthResponse(tmp);
+                    HandleBattleRebirthResponse(((BattleRebirthResponse)protocol).Clone<BattleRebirthResponse>());
                 }
                 break;
             case (ushort)MessageType.ENTER_SHENYUAN_RESPONSE:
                 {
-                    EnterShenYuanResponse temp = ((EnterShenYuanResponse)protocol).Clone<EnterShenYuanResponse>();
-                    ResponseShenYuan(temp);
+                    ResponseShenYuan(((EnterShenYuanResponse)protocol).Clone<EnterShenYuanResponse>());
                 }
                 break;
             default:

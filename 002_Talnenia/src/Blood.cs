@@ -172,9 +172,7 @@ public class Blood : MFMonoBehaviour
             if (root!=null && Camera.main != null && transform!=null)
             {
                 transform.localEulerAngles = Vector3.zero;
-                Vector3 p1 = Camera.main.WorldToScreenPoint(root.GetHeadPos());
-                Vector3 p2 = ScreenPointToNGUIInScreenWithoutAnchor(p1);
-                transform.position = p2;
+                transform.position = ScreenPointToNGUIInScreenWithoutAnchor(Camera.main.WorldToScreenPoint(root.GetHeadPos()));
                 //设置为同一个缩放
                 float uilocalscalef = UICamera.currentCamera.orthographicSize;
                 transform.localScale = new Vector3(uilocalscalef, uilocalscalef, uilocalscalef);

@@ -53,8 +53,7 @@ public class ChatLinkBattleRecord : ChatBase
     public override string Encode()
     {
         // The two empty fields keep the field positions that the parse regex expects.
-        string s = string.Format("|<a>{0},{1},{2},{3},{4}</a>|", LinkID, string.Empty, string.Empty, battleId, battleRecordName);
-        return s;
+        return string.Format("|<a>{0},{1},{2},{3},{4}</a>|", LinkID, string.Empty, string.Empty, battleId, battleRecordName);
     }
 
     public override string EncodeToSendFormat()

@@ -98,8 +98,7 @@ public class DailyActivitySystem : GameSystemBase
 	public override bool Open(UIData data, ref string errorcode)
 	{
 		uint uid = data.ToFullId();
-		bool ret = MFUIMgr.OpenUIPanel((uint)UIControllerID.DailyActivity);
-		return ret;
+		return MFUIMgr.OpenUIPanel((uint)UIControllerID.DailyActivity);
 	}
 
 	/// <summary>

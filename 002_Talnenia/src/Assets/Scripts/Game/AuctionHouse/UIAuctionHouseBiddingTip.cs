@@ -38,8 +38,7 @@ using CommonUI.Editor;
 
         public UIAuctionHouseBiddingTip()
         {
-            string[] textArray1 = new string[] { "/ui_edit/xml/paimaihang/TIPS_jingbiao.gui.xml" };
-            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(textArray1)) as UERoot;
+            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(new string[] { "/ui_edit/xml/paimaihang/TIPS_jingbiao.gui.xml" })) as UERoot;
             this.Bounds = new Rectangle2D(0f, 0f, (float) MFUISystem.UIStage.SCREEN_WIDTH, (float) MFUISystem.UIStage.SCREEN_HEIGHT);
             this.mRoot.X = this.Bounds.width * 0.5f;
             this.mRoot.Y = this.Bounds.height * 0.5f;

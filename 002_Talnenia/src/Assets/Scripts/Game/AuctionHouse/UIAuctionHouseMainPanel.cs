@@ -34,8 +34,7 @@ using CommonUI.Editor;
         public UIAuctionHouseMainPanel(MFUIAuctionHousePanel root)
         {
             this.rootPanel = root;
-            string[] textArray1 = new string[] { "/ui_edit/xml/paimaihang/UI_auctionmain.gui.xml" };
-            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(textArray1)) as UERoot;
+            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(new string[] { "/ui_edit/xml/paimaihang/UI_auctionmain.gui.xml" })) as UERoot;
             base.AddChild(this.mRoot);
             this.FindCompment();
             this.Init();

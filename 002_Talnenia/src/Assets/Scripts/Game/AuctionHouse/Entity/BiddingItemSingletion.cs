@@ -107,8 +107,7 @@ namespace Assets.Scripts.Game.AuctionHouse.Entity
             {
                 // The prompt receives two text parameters, the constant 20100001 and the buy-out
                 // price.
-                String[] tmpparam = new String[] {(20100001.ToString()), entity.price.ToString()};
-                Talnenia.Net.Message msg = new Talnenia.Net.Message(60300056, tmpparam);
+                Talnenia.Net.Message msg = new Talnenia.Net.Message(60300056, new String[] {(20100001.ToString()), entity.price.ToString()});
                 HerosPrompt.Prompt(msg, OnBtnConfirm);
             }
 

@@ -244,8 +244,7 @@ namespace Assets.Scripts.Game.Soul.Entity
                 mSoulProp = GameSystem.GetInstance().GetFightingSpiritSystem().GetSoulProperty(itemInfo.itemCode);
                 UEImageBox img = new UEImageBox();
                 img.setSize(64.0f, 64.0f);
-                Image ll = MFUICommon.CreateImage(itemInfo.itemSnap.getItemIcon(), "/Icon/", ".png");
-                img.SetImage(ll);
+                img.SetImage(MFUICommon.CreateImage(itemInfo.itemSnap.getItemIcon(), "/Icon/", ".png"));
                 btnIcon.AddChild(img);
                 // The 64x64 icon is offset by 2 pixels so it sits inside the icon canvas.
                 img.X = img.Y = 2;
