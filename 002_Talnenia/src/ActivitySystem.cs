@@ -146,7 +146,7 @@ public class ActivitySystem : GameSystemBase
                 MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502059);
                 break;
             case 7:
-                MFUIMgr.OpenUIPanel(637861887u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_LadderPanel);
                 break;
         }
         return true;

@@ -167,7 +167,7 @@ public class BSS_PVE : BSS_Mgr
             // after the level list arrives.
             if (mTaskLevelId == 0)
             {
-                MFUIMgr.OpenUIPanel(40130100);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
             }
             
             if (IsMax)
@@ -208,7 +208,7 @@ public class BSS_PVE : BSS_Mgr
             {
                 mData.InitTask(mTaskLevelId);
                 mTaskLevelId = 0;
-                MFUIMgr.OpenUIPanel(40130100);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
             }
 
             mUI.InitLv2(mData, mRequestChapterId, mRequestChapterType);

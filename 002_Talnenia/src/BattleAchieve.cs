@@ -1177,12 +1177,12 @@ public class BattleAchieve
 
 				if (e.DiamondCost > 0)
 				{
-					type = 20100001;
+					type = (int)ItemBase.CurrencyCode.DIAMOND;
 					count = e.DiamondCost;
 				}
 				else
 				{
-					type = 20100003;
+					type = (int)ItemBase.CurrencyCode.COIN;
 					count = e.GoldCost;
 				}
 				// Remaining revivals shown to the player. Example: FuHuoCount 3 and DeadCount 1

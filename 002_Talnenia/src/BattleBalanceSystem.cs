@@ -105,16 +105,16 @@ public class BattleBalanceSystem : GameSystemBase, IRegionHandler
                 mStrengthen.OpenStrengthenPanel(StrengthenSystem.StrengthenType.show_Strengthen, 0);
                 break;
             case GOPANEL_TYPE.FIGHT: //打开属性面板
-                MFUIMgr.OpenUIPanel(40140400u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FightingSpiritPanel);
                 break;
             case GOPANEL_TYPE.EQUIP: //打开装备面板
-                MFUIMgr.OpenUIPanel(40140100u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Character_Group_New);
                 break;
             case GOPANEL_TYPE.RUNE: //打开符文面板
                 mStrengthen.OpenStrengthenPanel(StrengthenSystem.StrengthenType.show_Mosaic, 0);
                 break;
             case GOPANEL_TYPE.SKILL: //打开技能面板
-                MFUIMgr.OpenUIPanel(40140500u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SkillPanel);
                 break;
             case GOPANEL_TYPE.MOUNTS: //打开坐骑面板
                 var mMountsGemoMannger = GameSystem.GetGameSystem<MountsSystem>();

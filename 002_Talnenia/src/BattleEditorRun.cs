@@ -325,7 +325,7 @@ public class BattleEditorRun : MonoBehaviour, IDevice
             NGUIApi.OpenUIPanel(805371904u);
 
             MFUIMgr.CloseAllUI();
-            MFUIMgr.OpenUIPanel(537395199u);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_StagePanel);
 
             _BattleUI = new MFUIBattleHUD(mBattleMgr);
             _BattleUI.UIInit();

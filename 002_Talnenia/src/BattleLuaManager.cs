@@ -105,20 +105,20 @@ public class BattleLuaManager : LuaManager,UETutoialSystem.ITutoialCommunicateIn
     {
         if (MFUIMgr.GetInstance() != null)
         {
-            if (MFUIMgr.GetInstance().IsActive(570490879))
+            if (MFUIMgr.GetInstance().IsActive(MFUIConstant.UI_ID_StoryPanel))
             {
-                MFUIMgr.CloseUIPanel(570490879);
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StoryPanel);
             }
-            if (MFUIMgr.GetInstance().IsActive(855834623))
+            if (MFUIMgr.GetInstance().IsActive(MFUIConstant.UI_ID_BattleGuidePanel))
             {
-                MFUIMgr.CloseUIPanel(855834623);
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_BattleGuidePanel);
             }
-            if (MFUIMgr.GetInstance().IsActive(855900159))
+            if (MFUIMgr.GetInstance().IsActive(MFUIConstant.UI_ID_BattleNoticePanel))
             {
-                MFUIMgr.CloseUIPanel(855900159);
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_BattleNoticePanel);
             }
             // Closed unconditionally without first checking whether it is active.
-            MFUIMgr.CloseUIPanel(570556415);//强制关闭的面板
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_BlackBorderPanel);//强制关闭的面板
         }
         OnTutoialEnd();
     }

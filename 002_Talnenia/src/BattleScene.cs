@@ -197,8 +197,8 @@ public class BattleScene : IDevice
         {
             NGUIApi.OpenUIPanel(805371904u);
             MFUIMgr.CloseAllUI();
-            MFUIMgr.OpenUIPanel(537395199u);
-            MFUIMgr.GetMFUI(537395199u).Visible = false;
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_StagePanel);
+            MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StagePanel).Visible = false;
             _BattleUI = new MFUIBattleHUD(mBattleMgr);
             _BattleUI.UIInit();
             InitInput();

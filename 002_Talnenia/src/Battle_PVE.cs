@@ -132,7 +132,7 @@ public class Battle_PVE : BattleInit
             CommonUI.Sound.SoundManager.GetInstance().PlaySound("s_lose");
         }
         	NGUIApi.CloseUIPanel(805371904);
-				MFUIMgr.CloseUIPanel(537395199);
+				MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StagePanel);
         // The counter is advanced before every result request and the new value is sent.
         mPackageLinear = CheckUtility.GetLinearCongruence(mPackageLinear);                               
         GameSystem.GetGameSystem<BattleResultSystem>().RequestPVEResult(mPackageLinear, win, hp, combos, time); 

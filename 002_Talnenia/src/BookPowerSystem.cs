@@ -60,10 +60,10 @@ public class BookPowerSystem : GameSystemBase
     {
         uint fullId = data.ToFullId();
 
-        bool openSuccess = MFUIMgr.OpenUIPanel(40121200);
+        bool openSuccess = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BookPowerPanel);
         if (openSuccess)
         {
-            MFUIBookPowerPanel panel = (MFUIBookPowerPanel)MFUIMgr.GetMFUI(40121200);
+            MFUIBookPowerPanel panel = (MFUIBookPowerPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_BookPowerPanel);
 
             panel.OpenTab(data.TabId);
         }
@@ -89,7 +89,7 @@ public class BookPowerSystem : GameSystemBase
                 return;
             }
 
-            MFUIMgr.OpenUIPanel(40121203);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BookPowerMiniPanel);
         }
     }
 
@@ -99,7 +99,7 @@ public class BookPowerSystem : GameSystemBase
     /// </summary>
     public void RestorePanel(uint uiid)
     {
-        if (uiid != 40121200)
+        if (uiid != MFUIConstant.UI_ID_BookPowerPanel)
         {
             bool isSameSys = false;
             // An exact panel id match counts, except id 0.
@@ -118,10 +118,10 @@ public class BookPowerSystem : GameSystemBase
             }
             if (isSameSys)
             {
-                bool openSuccess = MFUIMgr.OpenUIPanel(40121200);
+                bool openSuccess = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BookPowerPanel);
                 if (openSuccess && LastOpenTab>0)
                 {
-                    MFUIBookPowerPanel panel = (MFUIBookPowerPanel)MFUIMgr.GetMFUI(40121200);
+                    MFUIBookPowerPanel panel = (MFUIBookPowerPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_BookPowerPanel);
 
                     panel.OpenTab(LastOpenTab);
                     LastOpenTab = 0;

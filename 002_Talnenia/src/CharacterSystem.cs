@@ -65,10 +65,10 @@ public class CharacterSystem : GameSystemBase,IRegionHandler
         uint fullId = data.ToFullId();
         // The panel is fetched and its tab opened only when the open succeeds; otherwise the
         // result is returned with mTabId unchanged.
-        bool idStatE = MFUIMgr.OpenUIPanel(40140100u);
+        bool idStatE = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Character_Group_New);
         if (idStatE)
         {
-            MFUICharacterGroupNew group = (MFUICharacterGroupNew)MFUIMgr.GetMFUI(40140100u);
+            MFUICharacterGroupNew group = (MFUICharacterGroupNew)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_Character_Group_New);
             group.OpenTab(data.TabId);
             mTabId = data.TabId; 
         }

@@ -589,8 +589,8 @@ public class ChatSystem : GameSystemBase
     {
         GameSystem.GetInstance().GetTaskSystem().StopAutoRountingTask();
         GameSystem.GetInstance().GetFeedBackSystem().StopMaterialWay();
-        MFUIMgr.OpenUIPanel(0x2050FFFFu);
-        MFUIChatPanelNew mFUIChat = MFUIMgr.GetMFUI(0x2050FFFFu) as MFUIChatPanelNew;
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_ChatPanel);
+        MFUIChatPanelNew mFUIChat = MFUIMgr.GetMFUI(MFUIConstant.UI_ID_ChatPanel) as MFUIChatPanelNew;
         if (isPrivateChat && mFUIChat != null)
         {
             mFUIChat.OpenPrivateChat();

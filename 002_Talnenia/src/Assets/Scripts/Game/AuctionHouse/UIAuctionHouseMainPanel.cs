@@ -246,9 +246,9 @@ using CommonUI.Editor;
         {
             // Item ids 20100003, 20100002 and 20100001 are read as the gold, diamond and
             // unbound-diamond counts shown in the header.
-            this.lbGold.Text = this.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
-            this.lbDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-            this.lbUnbindDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+            this.lbGold.Text = this.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
+            this.lbDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+            this.lbUnbindDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
         }
 
         public void reqAuctionHouseCurrentPage()

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.BattleGuide
         
         public override uint GetID()
         {
-            return 855834623;
+            return MFUIConstant.UI_ID_BattleGuidePanel;
         }
         
         public override bool IsFullScreen()

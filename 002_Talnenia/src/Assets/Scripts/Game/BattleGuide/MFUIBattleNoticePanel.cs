@@ -34,7 +34,7 @@ namespace Assets.Scripts.Game.BattleGuide
 
         public override uint GetID()
         {
-            return 855900159;
+            return MFUIConstant.UI_ID_BattleNoticePanel;
         }
 
         public override bool IsFullScreen()

@@ -48,7 +48,7 @@ namespace Assets.Scripts.Game.BattleGuide
 
         public override uint GetID()
         {
-            return 40040001;
+            return MFUIConstant.UI_ID_BattleResurgencePanel;
         }
 
         public override bool IsFullScreen()

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Game.BattleGuide
 
         public override uint GetID()
         {
-            return 805634047;
+            return MFUIConstant.UI_ID_BattleTipPanel;
         }
 
         public override bool IsFullScreen()

@@ -119,7 +119,7 @@ namespace Assets.Scripts.Game.Soul
         }
         public override uint GetID()
         {
-            return 40140400u;
+            return MFUIConstant.UI_ID_FightingSpiritPanel;
         }
         protected override void BeginTutoial()
         {
@@ -1086,13 +1086,13 @@ namespace Assets.Scripts.Game.Soul
         public void RecCharacterInfo()
         {
             int jinbiLastValue = (int)mJinbiSZ.UserTag;
-            int jinbiValue = RoleDataManager.getInstance().getItemCount(20100003);
+            int jinbiValue = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN);
 
             int zuanshiLastValue = (int)mZuanshiSZ.UserTag;
-            int zuanshiValue = RoleDataManager.getInstance().getItemCount(20100001);
+            int zuanshiValue = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND);
 
             int bindZuanshiLastValue = (int)mBindZuanshiSZ.UserTag;
-            int bindZuanshiValue = RoleDataManager.getInstance().getItemCount(20100002);
+            int bindZuanshiValue = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
 
             if (jinbiLastValue != jinbiValue)
             {
@@ -1155,15 +1155,15 @@ namespace Assets.Scripts.Game.Soul
         public void RefreshTitleData()
         {
 
-            mJinbiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount(20100003));
-            mJinbiSZ2.Text = FormatValue(RoleDataManager.getInstance().getItemCount(20100003));
-            mJinbiSZ.UserTag = RoleDataManager.getInstance().getItemCount(20100003);
+            mJinbiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
+            mJinbiSZ2.Text = FormatValue(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
+            mJinbiSZ.UserTag = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN);
 
-            mZuanshiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount(20100001));
-            mZuanshiSZ.UserTag = RoleDataManager.getInstance().getItemCount(20100001);
+            mZuanshiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+            mZuanshiSZ.UserTag = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND);
 
-            mBindZuanshiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount(20100002));
-            mBindZuanshiSZ.UserTag = RoleDataManager.getInstance().getItemCount(20100002);
+            mBindZuanshiSZ.Text = FormatValue(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+            mBindZuanshiSZ.UserTag = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
 
             mPiecesSZ.Text = GetSpiritChipCount().ToString();
             if (uiSoulBagPage != null)

@@ -24,9 +24,9 @@ namespace Assets.Scripts.Game.BattleGuide.Action
 
             // Closes panel 570490879 before any highlight is drawn, so that panel cannot sit over
             // the tutorial layer.
-            if(MFUIMgr.GetInstance().IsActive(570490879))
+            if(MFUIMgr.GetInstance().IsActive(MFUIConstant.UI_ID_StoryPanel))
             {
-                MFUIMgr.CloseUIPanel(570490879);//这个关闭技能动画UI
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StoryPanel);//这个关闭技能动画UI
             }
 			if(tutoialData!=null)
 			{

@@ -11,8 +11,8 @@ namespace Assets.Scripts.Game.BattleGuide.Action
 
         public override void onStart(StoryPlayer sp)
         {
-            MFUIMgr.CloseUIPanel(570490879);
-            MFUIMgr.OpenUIPanel(855834623);
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StoryPanel);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BattleGuidePanel);
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace Assets.Scripts.Game.BattleGuide.Action
         /// </summary>
         public override void onUpdate(StoryPlayer sp)
         {
-            if (MFUIMgr.GetMFUI(855834623) != null)
+            if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_BattleGuidePanel) != null)
                 setComplete();
         }
     }
@@ -70,7 +70,7 @@ namespace Assets.Scripts.Game.BattleGuide.Action
 
         public override void onStart(StoryPlayer sp)
         {
-            MFUIMgr.CloseUIPanel(855834623);
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_BattleGuidePanel);
             setComplete();
         }
     }

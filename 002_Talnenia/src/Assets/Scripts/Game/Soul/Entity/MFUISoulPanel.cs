@@ -313,7 +313,7 @@ namespace Assets.Scripts.Game.Soul.Entity
         {
             // Tips can open only while the spirit panel (MFUI id 40140400) exists. Otherwise the
             // click does nothing.
-            MFUISoulPanel ui = (MFUISoulPanel)MFUIMgr.GetMFUI(40140400u);
+            MFUISoulPanel ui = (MFUISoulPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_FightingSpiritPanel);
             if (ui != null)
             {
                 SpiritData spiritInfo = new SpiritData();

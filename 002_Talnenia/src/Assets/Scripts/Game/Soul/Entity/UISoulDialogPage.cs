@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Soul.Entity
         }
         public override uint GetID()
         {
-            return 40180601;
+            return MFUIConstant.UI_ID_SoulTips;
         }
         public override void Init()
         {

@@ -265,7 +265,7 @@ namespace Assets.Scripts.Game.BattleGuide.Action.BattleAction
         {
             GameSystem.GetGameSystem<BattleGuideSystem>().Effect = this;
             // Stores this step where the guide system can read it before the panel opens.
-            MFUIMgr.OpenUIPanel(805634047);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BattleTipPanel);
             isEnded = true;
         }
     }
