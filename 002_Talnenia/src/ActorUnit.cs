@@ -978,8 +978,8 @@ public class ActorUnit : UnitCell
 			mCameraLook.Init(Root.transform, Camera.main.gameObject);
             // Layer 9 and ground layer 13 are what the camera and mesh-move components expect.
             Root.layer = 9;
-            MoveMesh mmm = Root.AddComponent<MoveMesh>();
-            mmm.groundLayers = 1 << 13;
+            MoveMesh moveMesh = Root.AddComponent<MoveMesh>();
+            moveMesh.groundLayers = 1 << 13;
 		}
 	}
     

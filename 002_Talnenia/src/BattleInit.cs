@@ -224,20 +224,20 @@ public class BattleInit
 
     public virtual string InitWeapon()
     {
-        string wingId = string.Empty;
+        string weaponSkin = string.Empty;
 
-        // Only the entry with key 1 is used; despite the local name, its chartlet is returned, or
-        // an empty string when there is no such entry.
+        // Only the entry with key 1 is used; its chartlet is returned, or an empty string when
+        // there is no such entry.
         foreach (var kv in GameSystem.GetInstance().GetFashionSystem().fashionItemList)
         {
             GFashionItem fi = kv.Value;
             if (kv.Key == 1)
             {
                 // 1 主武器皮肤，左武器皮肤
-                wingId = fi.chartlet;
+                weaponSkin = fi.chartlet;
             }
         }
-        return wingId;
+        return weaponSkin;
     }
 
     public virtual void GetTemplateId(byte prof)

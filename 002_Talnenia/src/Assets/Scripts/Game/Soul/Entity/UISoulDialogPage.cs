@@ -241,15 +241,14 @@ namespace Assets.Scripts.Game.Soul.Entity
                 mBtn_SJ.Visible = true;
                 tempBtnList.Add(mBtn_SJ);
             }
-            // The upgrade-cost row is tied to the upgrade flag only, not to the equip flag its
-            // name suggests.
-            bool isEquip = (mMask & (uint)UISoulDialogPage.FUNCTION_TYPE.FT_UPGRADE) != 0 ? true : false;
-            CleanCvs(isEquip);
+            // The upgrade-cost row is tied to the upgrade flag only, not to the equip flag.
+            bool showUpgrade = (mMask & (uint)UISoulDialogPage.FUNCTION_TYPE.FT_UPGRADE) != 0 ? true : false;
+            CleanCvs(showUpgrade);
             SetCovert();
             SetAttribute();
             UpgradeUse();
         }
-        private void CleanCvs(bool isEquip)
+        private void CleanCvs(bool showUpgrade)
         {
             for (int i = 0; i < 2; i++)
             {
@@ -269,7 +268,7 @@ namespace Assets.Scripts.Game.Soul.Entity
             {
                 this.mCvsNextAttritube.Visible = true;
             }
-            if (isEquip && (this.mSpiritInfo.level < this.mSoulMaxLevel))
+            if (showUpgrade && (this.mSpiritInfo.level < this.mSoulMaxLevel))
             {
                 this.mCvsUpgrade.Visible = true;
                 this.mLabelUpgrade.Visible = true;
