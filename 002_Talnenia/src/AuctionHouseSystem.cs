@@ -72,8 +72,7 @@ public class AuctionHouseSystem : GameSystemBase
     public override bool Open(UIData data, ref string errorcode)
     {
         errorcode = string.Empty;
-        bool b = MFUIMgr.OpenUIPanel((uint)PanelID.AuctionHousePanel);
-        return b;
+        return MFUIMgr.OpenUIPanel((uint)PanelID.AuctionHousePanel);
     }
 
     // 查看拍卖信息返回
@@ -81,7 +80,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseViewResponse = response as AuctionHouseViewResponse;
+        auctionHouseViewResponse = response;
         // The search flag comes from the last view request and decides whether the result message
         // is shown.
         if (mSearchFlag)
@@ -98,7 +97,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseShowBiddingResponse = response as AuctionHouseShowBiddingResponse;
+        auctionHouseShowBiddingResponse = response;
     }
 
     // 竞价返回 AuctionHouseBiddingResponse
@@ -126,7 +125,7 @@ public class AuctionHouseSystem : GameSystemBase
     {
         MFUIAlertManager.ShowLoadings(false);
 
-        auctionHouseShowAuctionResponse = response as AuctionHouseShowAuctionResponse;
+        auctionHouseShowAuctionResponse = response;
     }
 
     // 拍卖返回

@@ -46,7 +46,7 @@ public class BSS_PVE : BSS_Mgr
     public void InitData()
     {
         mUI.InitLv1(mData);
-        ((PVPSystem)GameSystem.GetGameSystem<PVPSystem>()).OnExitMatch += ExitMatch;
+        GameSystem.GetGameSystem<PVPSystem>().OnExitMatch += ExitMatch;
     }
 
     /// <summary>
@@ -167,7 +167,7 @@ public class BSS_PVE : BSS_Mgr
             // after the level list arrives.
             if (mTaskLevelId == 0)
             {
-                MFUIMgr.OpenUIPanel(40130100);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
             }
             
             if (IsMax)
@@ -208,7 +208,7 @@ public class BSS_PVE : BSS_Mgr
             {
                 mData.InitTask(mTaskLevelId);
                 mTaskLevelId = 0;
-                MFUIMgr.OpenUIPanel(40130100);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
             }
 
             mUI.InitLv2(mData, mRequestChapterId, mRequestChapterType);
@@ -305,7 +305,7 @@ public class BSS_PVE : BSS_Mgr
 
     private void OnBtnConfirm(DisplayNode sender)
     {
-        RegionUISystem sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem sys = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = sys.GetCell("button_spShop");
         sys.OpenSys(cell);
     }

@@ -93,31 +93,31 @@ public class BattleBalanceSystem : GameSystemBase, IRegionHandler
     {
         mFailureType = type;
         SoundManager.GetInstance().PlaySound("s_lose");
-        (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+        GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
     }
 
     public void ShowGoPanel(GOPANEL_TYPE type)
     {
-        StrengthenSystem mStrengthen = (StrengthenSystem)GameSystem.GetGameSystem<StrengthenSystem>();
+        StrengthenSystem mStrengthen = GameSystem.GetGameSystem<StrengthenSystem>();
         switch (type)
         {
             case GOPANEL_TYPE.STRENGTHEN: //打开强化装备面板
                 mStrengthen.OpenStrengthenPanel(StrengthenSystem.StrengthenType.show_Strengthen, 0);
                 break;
             case GOPANEL_TYPE.FIGHT: //打开属性面板
-                MFUIMgr.OpenUIPanel(40140400u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FightingSpiritPanel);
                 break;
             case GOPANEL_TYPE.EQUIP: //打开装备面板
-                MFUIMgr.OpenUIPanel(40140100u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Character_Group_New);
                 break;
             case GOPANEL_TYPE.RUNE: //打开符文面板
                 mStrengthen.OpenStrengthenPanel(StrengthenSystem.StrengthenType.show_Mosaic, 0);
                 break;
             case GOPANEL_TYPE.SKILL: //打开技能面板
-                MFUIMgr.OpenUIPanel(40140500u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SkillPanel);
                 break;
             case GOPANEL_TYPE.MOUNTS: //打开坐骑面板
-                var mMountsGemoMannger = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+                var mMountsGemoMannger = GameSystem.GetGameSystem<MountsSystem>();
                 mMountsGemoMannger.OpenMountsSystem(kMountTable.kMountDomes);
                 break;
             case GOPANEL_TYPE.FIRSTRECHARGE: //打开首充面板

@@ -34,8 +34,7 @@ using CommonUI.Editor;
         public UIAuctionHouseMainPanel(MFUIAuctionHousePanel root)
         {
             this.rootPanel = root;
-            string[] textArray1 = new string[] { "/ui_edit/xml/paimaihang/UI_auctionmain.gui.xml" };
-            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(textArray1)) as UERoot;
+            this.mRoot = UIEditor.Instance.CreateFromFile(string.Concat(new string[] { "/ui_edit/xml/paimaihang/UI_auctionmain.gui.xml" })) as UERoot;
             base.AddChild(this.mRoot);
             this.FindCompment();
             this.Init();
@@ -191,7 +190,7 @@ using CommonUI.Editor;
 
         private void OnRechageClick(DisplayNode sender)
         {
-            VIPSystem gameSystem = (VIPSystem) GameSystem.GetGameSystem<VIPSystem>();
+            VIPSystem gameSystem = GameSystem.GetGameSystem<VIPSystem>();
             gameSystem.OpenRechargePanel();
         }
 
@@ -247,9 +246,9 @@ using CommonUI.Editor;
         {
             // Item ids 20100003, 20100002 and 20100001 are read as the gold, diamond and
             // unbound-diamond counts shown in the header.
-            this.lbGold.Text = this.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
-            this.lbDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-            this.lbUnbindDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+            this.lbGold.Text = this.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
+            this.lbDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+            this.lbUnbindDiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
         }
 
         public void reqAuctionHouseCurrentPage()

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Game.Soul.Entity
         }
         public override uint GetID()
         {
-            return 40180601;
+            return MFUIConstant.UI_ID_SoulTips;
         }
         public override void Init()
         {
@@ -241,15 +241,14 @@ namespace Assets.Scripts.Game.Soul.Entity
                 mBtn_SJ.Visible = true;
                 tempBtnList.Add(mBtn_SJ);
             }
-            // The upgrade-cost row is tied to the upgrade flag only, not to the equip flag its
-            // name suggests.
-            bool isEquip = (mMask & (uint)UISoulDialogPage.FUNCTION_TYPE.FT_UPGRADE) != 0 ? true : false;
-            CleanCvs(isEquip);
+            // The upgrade-cost row is tied to the upgrade flag only, not to the equip flag.
+            bool showUpgrade = (mMask & (uint)UISoulDialogPage.FUNCTION_TYPE.FT_UPGRADE) != 0 ? true : false;
+            CleanCvs(showUpgrade);
             SetCovert();
             SetAttribute();
             UpgradeUse();
         }
-        private void CleanCvs(bool isEquip)
+        private void CleanCvs(bool showUpgrade)
         {
             for (int i = 0; i < 2; i++)
             {
@@ -269,7 +268,7 @@ namespace Assets.Scripts.Game.Soul.Entity
             {
                 this.mCvsNextAttritube.Visible = true;
             }
-            if (isEquip && (this.mSpiritInfo.level < this.mSoulMaxLevel))
+            if (showUpgrade && (this.mSpiritInfo.level < this.mSoulMaxLevel))
             {
                 this.mCvsUpgrade.Visible = true;
                 this.mLabelUpgrade.Visible = true;
@@ -317,11 +316,11 @@ namespace Assets.Scripts.Game.Soul.Entity
                 {
                     // Colour for the case where the owned count covers the cost. The other branch
                     // marks a shortfall.
-                    this.mLabelUpgrade.SetTextColor((uint)4075146239);
+                    this.mLabelUpgrade.SetTextColor(4075146239);
                 }
                 else
                 {
-                    this.mLabelUpgrade.SetTextColor((uint)3405775103);
+                    this.mLabelUpgrade.SetTextColor(3405775103);
                 }
             }
         }
