@@ -35,7 +35,7 @@ public class DivineInfoResponse : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_INFO_RESPONSE;
+        return GameProtocol.DIVINE_INFO_RESPONSE;
     }
 
 

@@ -19,7 +19,7 @@ public class DivineRequest : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_REQUEST;
+        return GameProtocol.DIVINE_REQUEST;
     }
 
 

@@ -19,7 +19,7 @@ public class DivineResponse : Protocol
 
     public override ushort MessageId()
     {
-        return (ushort)GameProtocol.DIVINE_RESPONSE;
+        return GameProtocol.DIVINE_RESPONSE;
     }
 
 

@@ -45,7 +45,7 @@ public class EndlessDefenceSystem : GameSystemBase
                 this.DispatchProtocol((ResetEndlessDefenceProcessResponse)protocol);
                 break;
             case (ushort)ProtoMessage.EndlessDefenceMid_Response:
-                (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).HandleEnterGuardResponse((EndlessDefenceRoundResponse)protocol);
+                GameSystem.GetGameSystem<BattleSystem>().HandleEnterGuardResponse((EndlessDefenceRoundResponse)protocol);
                 this.DispatchProtocol((EndlessDefenceRoundResponse)protocol);
                 break;
 

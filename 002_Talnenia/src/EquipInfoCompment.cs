@@ -972,7 +972,7 @@ public class EquipInfoCompment : UICompment
     /// </summary>
     public void HideSuitPanel()
     {
-        SuitDataSystem system = (SuitDataSystem)GameSystem.GetGameSystem<SuitDataSystem>();
+        SuitDataSystem system = GameSystem.GetGameSystem<SuitDataSystem>();
         if (system != null)
         {
             if (system.GetCharacterGSuitItem != null)

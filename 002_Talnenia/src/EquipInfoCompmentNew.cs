@@ -122,7 +122,7 @@ public class EquipInfoCompmentNew : UICompment
 
     public void HideSuitPanel()
     {
-        SuitDataSystem TSuitDataSystem = (SuitDataSystem)GameSystem.GetGameSystem<SuitDataSystem>();
+        SuitDataSystem TSuitDataSystem = GameSystem.GetGameSystem<SuitDataSystem>();
         if (TSuitDataSystem != null)
         {
             if (TSuitDataSystem.GetCharacterGSuitItem != null)

@@ -33,7 +33,7 @@ public class EquipPromoteSystem : GameSystemBase
     {
         switch (protocol.MessageId())
         {
-            case (ushort)ProtocolID.EQUIP_PROMOTE_RESPONSE:
+            case ProtocolID.EQUIP_PROMOTE_RESPONSE:
                 HandleEquipPromoteResponse((EquipPromoteResponse)protocol);
                 break;
         }

@@ -175,7 +175,7 @@ public class EquipSuitInfoPanel : MFUIFormBase
     {
         mIsCharacter = false;
         if (source == 1) mIsCharacter = true;
-        SuitDataSystem suitDataSys = GameSystem.GetGameSystem<SuitDataSystem>() as SuitDataSystem;
+        SuitDataSystem suitDataSys = GameSystem.GetGameSystem<SuitDataSystem>();
         suitDataSys.GetGSuitItem(equip.suitId, source, SuitDataDone);
     }
 
@@ -184,7 +184,7 @@ public class EquipSuitInfoPanel : MFUIFormBase
         Init();
         if (mIsCharacter)
         {
-            SuitDataSystem suitDataSys = GameSystem.GetGameSystem<SuitDataSystem>() as SuitDataSystem;
+            SuitDataSystem suitDataSys = GameSystem.GetGameSystem<SuitDataSystem>();
             mSuitActiveInfo = suitDataSys.GetActiveDataById(item.id);
         }
         SetSuitTalentName(item.talent, item.talentName);

@@ -466,7 +466,7 @@ public class FightingSpiritSystem : GameSystemBase
         for (int i = 0; i < mSpiritSystemReponse.spiritBagList.Count; i++)
         {
             SpiritData info = mSpiritSystemReponse.spiritBagList[i];
-            if (info.itemIndex == (short)bagIndex)
+            if (info.itemIndex == bagIndex)
             {
                 return info;
             }
@@ -490,7 +490,7 @@ public class FightingSpiritSystem : GameSystemBase
         for (int i = 0; i < mSpiritSystemReponse.spiritBagList.Count; i++)
         {
             SpiritData info = mSpiritSystemReponse.spiritBagList[i];
-            if (info.itemIndex == (short)bagIndex)
+            if (info.itemIndex == bagIndex)
             {
                 mSpiritSystemReponse.spiritBagList.Remove(info);
 

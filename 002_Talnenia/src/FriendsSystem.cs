@@ -238,7 +238,7 @@ public class FriendsSystem:GameSystemBase
 
         for (int i = 0; i < messageIds.Count; i++)
         {
-            Int64 id = (Int64)messageIds[i];
+            Int64 id = messageIds[i];
             request.addMessageId(id);
         }
         NetModule.SendProtocol(request);
@@ -297,7 +297,7 @@ public class FriendsSystem:GameSystemBase
 
         for (int i = 0; i < roleIds.Count; i++)
         {
-            Int64 id = (Int64)roleIds[i];
+            Int64 id = roleIds[i];
             request.addRoleId(id);
         }
 

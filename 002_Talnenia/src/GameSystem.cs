@@ -224,165 +224,165 @@ public class GameSystem : MFMonoBehaviour
     /// </summary>
     public TaskSystem GetTaskSystem()
     {
-        return (TaskSystem)GetGameSystem<TaskSystem>();
+        return GetGameSystem<TaskSystem>();
     }
 
     public FeedBackSystem GetFeedBackSystem()
     {
-        return (FeedBackSystem)GetGameSystem<FeedBackSystem>();
+        return GetGameSystem<FeedBackSystem>();
     }
 
     public RegionUISystem GetRegionUISystem()
     {
-        return (RegionUISystem)GetGameSystem<RegionUISystem>();
+        return GetGameSystem<RegionUISystem>();
     }
 
     public StorySystem GetStorySystem()
     {
-        return (StorySystem)GetGameSystem<StorySystem>();
+        return GetGameSystem<StorySystem>();
     }
 
     public FBSystem GetFBSystem()
     {
-        return (FBSystem)GetGameSystem<FBSystem>();
+        return GetGameSystem<FBSystem>();
     }
 
     public InventorySystem GetInventorySystem()
     {
-        return (InventorySystem)GetGameSystem<InventorySystem>();
+        return GetGameSystem<InventorySystem>();
     }
 
     public SkillSystem GetSkillSystem()
     {
-        return (SkillSystem)GetGameSystem<SkillSystem>();
+        return GetGameSystem<SkillSystem>();
     }
 
     public LookUpCharactorSystem GetLookUpCharactorSystem()
     {
-        return (LookUpCharactorSystem)GetGameSystem<LookUpCharactorSystem>();
+        return GetGameSystem<LookUpCharactorSystem>();
     }
 
     public MailSystem GetMailSystem()
     {
-        return (MailSystem)GetGameSystem<MailSystem>();
+        return GetGameSystem<MailSystem>();
     }
     public CharacterSystem GetCharacterSystem()
     {
-        return (CharacterSystem)GetGameSystem<CharacterSystem>();
+        return GetGameSystem<CharacterSystem>();
     }
     public FightingSpiritSystem GetFightingSpiritSystem()
     {
-        return (FightingSpiritSystem)GetGameSystem<FightingSpiritSystem>();
+        return GetGameSystem<FightingSpiritSystem>();
     }
     public FriendsSystem GetFriendsSystem()
     {
-        return (FriendsSystem)GetGameSystem<FriendsSystem>();
+        return GetGameSystem<FriendsSystem>();
     }
     public StoreSystem GetShopSystem()
     {
-        return (StoreSystem)GetGameSystem<StoreSystem>();
+        return GetGameSystem<StoreSystem>();
     }
 
     public HonorShopSystem GetHonorShopSystem()
     {
-        return (HonorShopSystem)GetGameSystem<HonorShopSystem>();
+        return GetGameSystem<HonorShopSystem>();
     }
 
     public StrengthenSystem GetStrengthenSystem()
     {
-        return (StrengthenSystem)GetGameSystem<StrengthenSystem>();
+        return GetGameSystem<StrengthenSystem>();
     }
 
     public WaySystem GetWaySystem()
     {
-        return (WaySystem)GetGameSystem<WaySystem>();
+        return GetGameSystem<WaySystem>();
     }
 
 
 
     public GemSystem GetGemSystem()
     {
-        return (GemSystem)GetGameSystem<GemSystem>();
+        return GetGameSystem<GemSystem>();
     }
 
     public SophisticationSystem GetSophonSystem()
     {
-        return (SophisticationSystem)GetGameSystem<SophisticationSystem>();
+        return GetGameSystem<SophisticationSystem>();
     }
 
     public FashionSystem GetFashionSystem()
     {
-        return (FashionSystem)GetGameSystem<FashionSystem>();
+        return GetGameSystem<FashionSystem>();
     }
 
     public BattleSystem GetBattleSystem()
     {
-        return (BattleSystem)GetGameSystem<BattleSystem>();
+        return GetGameSystem<BattleSystem>();
     }
 
     public TeamSystem GetTeamSystem()
     {
-        return (TeamSystem)GetGameSystem<TeamSystem>();
+        return GetGameSystem<TeamSystem>();
     }
 
     public GuildSystem GetGuildSystem()
     {
-        return (GuildSystem)GetGameSystem<GuildSystem>();
+        return GetGameSystem<GuildSystem>();
     }
 
     public EndlessDefenceSystem GetEndlessDefenceSystem()
     {
-        return (EndlessDefenceSystem)GetGameSystem<EndlessDefenceSystem>();
+        return GetGameSystem<EndlessDefenceSystem>();
     }
 
     public GoldExchangeSystem GetGoldExchangeSystem()
     {
-        return (GoldExchangeSystem)GetGameSystem<GoldExchangeSystem>();
+        return GetGameSystem<GoldExchangeSystem>();
     }
 
     public HonorSystem GetHonorSystem()
     {
-        return (HonorSystem)GetGameSystem<HonorSystem>();
+        return GetGameSystem<HonorSystem>();
     }
 
     public DailyTaskSystem GetDailyTaskSystem()
     {
-        return (DailyTaskSystem)GetGameSystem<DailyTaskSystem>();
+        return GetGameSystem<DailyTaskSystem>();
     }
 
     public DailyActivitySystem GetDailyActivitySystem()
     {
-        return (DailyActivitySystem)GetGameSystem<DailyActivitySystem>();
+        return GetGameSystem<DailyActivitySystem>();
     }
 
     public GuideSystem GetGuideSystem()
     {
-        return (GuideSystem)GetGameSystem<GuideSystem>();
+        return GetGameSystem<GuideSystem>();
     }
 
     public MallSystem GetMallSystem()
     {
-        return (MallSystem)GetGameSystem<MallSystem>();
+        return GetGameSystem<MallSystem>();
     }
 
     public OnlineCumulativeSystem GetOnlineCumulativeSystem()
     {
-        return (OnlineCumulativeSystem)GetGameSystem<OnlineCumulativeSystem>();
+        return GetGameSystem<OnlineCumulativeSystem>();
     }
 
     public AuctionHouseSystem GetAuctionHouseSystem()
     {
-        return (AuctionHouseSystem)GetGameSystem<AuctionHouseSystem>();
+        return GetGameSystem<AuctionHouseSystem>();
     }
 
     public RecordSystem GetRecordSystem()
     {
-        return (RecordSystem)GetGameSystem<RecordSystem>();
+        return GetGameSystem<RecordSystem>();
     }
 
 	public SignSystem GetSignSystem()
 	{
-		return (SignSystem)GetGameSystem<SignSystem>();
+		return GetGameSystem<SignSystem>();
 	}
     #endregion
 }

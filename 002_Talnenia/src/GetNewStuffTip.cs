@@ -145,7 +145,7 @@ public class GetNewStuffTip : MFActionUI
         titleCanvas.Visible = true;
         TipType = GetNewStuffTipHelper.NewStuffTipType.Title;
         GameSystem.GetInstance().GetInventorySystem().GetEquipRecommondHelper().Add(this);
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISystem.GetCell("tab_title");
         // When the function cell is missing, targetData becomes default(UIData) instead of
         // null-dereferencing the cell.
@@ -155,7 +155,7 @@ public class GetNewStuffTip : MFActionUI
 
     private void OnBtnTitleClick(DisplayNode sender)
     {
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISystem.GetCell("tab_title");
         regionUISystem.OpenSys(cell);
         // This panel id is looked up right after OpenSys, so it is only found if opening the title
@@ -212,7 +212,7 @@ public class GetNewStuffTip : MFActionUI
         TipType = GetNewStuffTipHelper.NewStuffTipType.Skill;
         skillCanvas.Visible = true;
         GameSystem.GetInstance().GetInventorySystem().GetEquipRecommondHelper().Add(this);
-        RegionUISystem regionUISysytem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISysytem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISysytem.GetCell("tab_skillTree");
         targetData = cell != null ? MFUIMgr.GetUIData((uint)cell.openFunTarget) : default(UIData);
         Show();
@@ -220,7 +220,7 @@ public class GetNewStuffTip : MFActionUI
 
     private void OnBtnSkillClick(DisplayNode sender)
     {
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISystem.GetCell("tab_skillTree");
         regionUISystem.OpenSys(cell);
         MFUISkillGroupPanel skillPanel = MFUIMgr.GetMFUI(40140500u) as MFUISkillGroupPanel;
@@ -278,7 +278,7 @@ public class GetNewStuffTip : MFActionUI
                 }
             }
         }
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISystem.GetCell("tab_roleBag");
         targetData = cell != null ? MFUIMgr.GetUIData((uint)cell.openFunTarget) : default(UIData);
 
@@ -299,7 +299,7 @@ public class GetNewStuffTip : MFActionUI
         if (packItem != null)
         {
             EquipItem itemBase = ItemManager.getInstance.getItem(packItem.itemData) as EquipItem;
-            RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+            RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
             OpenFunCsvCell cell = regionUISystem.GetCell("tab_roleBag");
             regionUISystem.OpenSys(cell);
             MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(40140100u) as MFUICharacterGroupNew;
@@ -344,7 +344,7 @@ public class GetNewStuffTip : MFActionUI
                 }
                 else
                 {
-                    RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+                    RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
                     OpenFunCsvCell cell = regionUISystem.GetCell("tab_roleBag");
                     regionUISystem.OpenSys(cell);
                     MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(40140100u) as MFUICharacterGroupNew;
@@ -381,7 +381,7 @@ public class GetNewStuffTip : MFActionUI
         UELabel nameText = strongerCanvas.GetUI("Txt_mingcheng") as UELabel;
         UELabel percentText = strongerCanvas.GetUI("Txt_percent") as UELabel;
         nameText.Text = string.Empty;
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         if (regionUISystem != null)
         {
             OpenFunCsvCell cell = regionUISystem.GetCell(data.GameHelp.gameHelpOpenFun);

@@ -195,7 +195,7 @@ public class GetNewStuffTipHelper
 
     public void Remove(UIData data)
     {
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         if (sys != null)
         {
             lock (lockObj)
@@ -276,7 +276,7 @@ public class GetNewStuffTipHelper
 
     private void refreshEquipTips(bool needShowAgain = false)
     {
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         if (sys != null)
         {
             var openCell = sys.GetCell("float_newEquip");
@@ -328,7 +328,7 @@ public class GetNewStuffTipHelper
 
     private void refreshTitleTips(bool needShowAgain = false)
     {
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         if (sys != null)
         {
             var openCell = sys.GetCell("float_newTitle");
@@ -363,7 +363,7 @@ public class GetNewStuffTipHelper
     private void refreshSkillTips(bool needShowAgain = false)
     {
         
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         if (sys != null)
         {
             var openCell = sys.GetCell("float_newSkill");
@@ -398,7 +398,7 @@ public class GetNewStuffTipHelper
     private void refreshStrongerTips(bool needShowAgain = false)
     {
         
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         if (sys != null)
         {
             var openCell = sys.GetCell("float_handbook");

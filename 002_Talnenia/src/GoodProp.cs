@@ -22,20 +22,20 @@ public class GoodProp : global::Talnenia.Net.Parserable
         // earlier parse would pile up.
         mItemBase.propList.Clear();
 
-        mItemBase.source = (byte)stream.readByte();
-        mItemBase.code = (int)stream.readInt();
-        mItemBase.name = (string)stream.readString();
-        mItemBase.sell = (byte)stream.readByte();
-        mItemBase.canUse = (byte)stream.readByte();
-        mItemBase.desc = (string)stream.readString();
-        mItemBase.price = (int)stream.readInt();
-        mItemBase.iconFile = (string)stream.readString();
-        mItemBase.packNum = (short)stream.readShort();
-        mItemBase.ptype = (byte)stream.readByte();
-        mItemBase.ctype = (byte)stream.readByte();
-        mItemBase.qLvl = (byte)stream.readByte();
+        mItemBase.source = stream.readByte();
+        mItemBase.code = stream.readInt();
+        mItemBase.name = stream.readString();
+        mItemBase.sell = stream.readByte();
+        mItemBase.canUse = stream.readByte();
+        mItemBase.desc = stream.readString();
+        mItemBase.price = stream.readInt();
+        mItemBase.iconFile = stream.readString();
+        mItemBase.packNum = stream.readShort();
+        mItemBase.ptype = stream.readByte();
+        mItemBase.ctype = stream.readByte();
+        mItemBase.qLvl = stream.readByte();
         // propNum is one byte on the wire, so at most 255 props follow.
-        mItemBase.propNum = (byte)stream.readByte();
+        mItemBase.propNum = stream.readByte();
         for (int i = 0; i < mItemBase.propNum; ++i)
         {
             global::Talnenia.Net.Prop item = new global::Talnenia.Net.Prop();

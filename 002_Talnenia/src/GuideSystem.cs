@@ -25,7 +25,7 @@ public class GuideSystem : GameSystemBase
     /// </summary>
     public void checkAndBeginGuide(string scriptName)
     {
-        RegionUISystem RegionSystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem RegionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         bool isHUDGuide = RegionSystem.HasHUDFunction;
         if (isHUDGuide)
         {

@@ -376,7 +376,7 @@ public class HerosPrompt
                 MFUIAlertManager.Instance.ShowAlert(string.Empty, displayText, okStr,
                     delegate(MFUIAlertViewNew T)
                     {
-                        VIPSystem _vipSystem = GameSystem.GetGameSystem<VIPSystem>() as VIPSystem;
+                        VIPSystem _vipSystem = GameSystem.GetGameSystem<VIPSystem>();
                         _vipSystem.OpenRechargePanel();
                     }
                     , cancelStr, onCancel);

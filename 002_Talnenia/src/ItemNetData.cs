@@ -15,13 +15,13 @@ public class ItemNetData : global::Talnenia.Net.Parserable
     /// </summary>
     public override void parserBytes(global::Talnenia.Net.FieldStream stream)
     {
-        mItemBase.itemId = (int)stream.readInt();
-        mItemBase.itemType = (byte)stream.readByte();
-        mItemBase.itemNum = (int)stream.readInt();
-        mItemBase.itemStar = (byte)stream.readByte();
-        mItemBase.itemBind = (byte)stream.readByte();
-        mItemBase.itemPeriod = (int)stream.readInt();
-        mItemBase.itemCombat = (int)stream.readInt();
+        mItemBase.itemId = stream.readInt();
+        mItemBase.itemType = stream.readByte();
+        mItemBase.itemNum = stream.readInt();
+        mItemBase.itemStar = stream.readByte();
+        mItemBase.itemBind = stream.readByte();
+        mItemBase.itemPeriod = stream.readInt();
+        mItemBase.itemCombat = stream.readInt();
 
         switch(mItemBase.itemType)
         {
@@ -38,13 +38,13 @@ public class ItemNetData : global::Talnenia.Net.Parserable
         // above.
         mEquip.Copy(mItemBase);
 
-        mEquip.isIdentify = (byte)stream.readByte();
-        mEquip.strenLv = (int)stream.readInt();
-        mEquip.extraNum = (byte)stream.readByte();
+        mEquip.isIdentify = stream.readByte();
+        mEquip.strenLv = stream.readInt();
+        mEquip.extraNum = stream.readByte();
         for (int i = 0; i < mEquip.extraNum; ++i)
-            mEquip.extraProp.Add((int)stream.readInt());
+            mEquip.extraProp.Add(stream.readInt());
 
-        mEquip.gemNum = (byte)stream.readByte();
+        mEquip.gemNum = stream.readByte();
         for (int j = 0; j < mEquip.gemNum; ++j)
         {
             GemData item = new GemData();
@@ -85,8 +85,8 @@ public class GemData : global::Talnenia.Net.Parserable
 
     public override void parserBytes(global::Talnenia.Net.FieldStream stream)
     {
-        place = (byte)stream.readByte();
-        id = (int)stream.readInt();
+        place = stream.readByte();
+        id = stream.readInt();
     }
 
     public override void toBytes(global::Talnenia.Net.FieldStream stream) { }

@@ -17,7 +17,7 @@ public class LoginFingerGesture : FingerControlBase {
 
 	void Start () 
     {
-        loginSystem = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+        loginSystem = GameSystem.GetGameSystem<RoleSystem>();
 	}
 
     void OnDestory()

@@ -136,7 +136,7 @@ public class LoginSystem : GameSystemBase
         this.mRegionStatus = RegionStatus.Region;
         GameData.Instance.m_Data_LoginInfo.m_randName = response.name;
         GameLogic.m_GameServerLoginResponse = SerializeHelper.Clone<GameServerLoginResponse>(response);
-        ((RoleSystem) GameSystem.GetGameSystem<RoleSystem>()).EnterLoginCameraSwitch();
+        GameSystem.GetGameSystem<RoleSystem>().EnterLoginCameraSwitch();
     }
 
     private void ActiveCode(GameServerLoginResponse response)
@@ -178,7 +178,7 @@ public class LoginSystem : GameSystemBase
         _msgRequest.clientVersion = PassportConstant.VERSION_ID;
         // A serverId of -1 is sent with every request.
         _msgRequest.serverId = -1;
-        _msgRequest.resid = ((ResSystem) GameSystem.GetGameSystem<ResSystem>()).GetResIDByName(ProjectSystem.UPDATE_DEFAULT_RESNAME);
+        _msgRequest.resid = GameSystem.GetGameSystem<ResSystem>().GetResIDByName(ProjectSystem.UPDATE_DEFAULT_RESNAME);
         NetModule.SendProtocol(_msgRequest);
     }
 
@@ -198,7 +198,7 @@ public class LoginSystem : GameSystemBase
         }
         else
         {
-            RoleSystem gameSystem = (RoleSystem) GameSystem.GetGameSystem<RoleSystem>();
+            RoleSystem gameSystem = GameSystem.GetGameSystem<RoleSystem>();
             if (gameSystem != null)
             {
                 gameSystem.ExitLoginSelectEvent();
@@ -219,7 +219,7 @@ public class LoginSystem : GameSystemBase
         }
         else
         {
-            RoleSystem gameSystem = (RoleSystem) GameSystem.GetGameSystem<RoleSystem>();
+            RoleSystem gameSystem = GameSystem.GetGameSystem<RoleSystem>();
             gameSystem.ExitLoginSelectEvent();
             GameLogic.Instance.QuitGame();
             GameLogic.Instance.QuitMPQ();

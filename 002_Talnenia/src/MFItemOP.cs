@@ -445,44 +445,44 @@ public class MFPlayerMenu
 	{
 		switch (id) {
 		case (byte)kMenuType.kLookOver:
-			LookUpCharactorSystem lookSys = (LookUpCharactorSystem)GameSystem.GetGameSystem<LookUpCharactorSystem>();
+			LookUpCharactorSystem lookSys = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 			lookSys.Look(mRoleId, PANEL_TYPE.FRIEND_PANEL);
 			break;
 		case (byte)kMenuType.kFight:
-			LearnSystem pkSys = (LearnSystem)GameSystem.GetGameSystem<LearnSystem>();
+			LearnSystem pkSys = GameSystem.GetGameSystem<LearnSystem>();
 			pkSys.LearnSendInviteRequest(mRoleId);
 			break;
 		case (byte)kMenuType.kChat:
-			ChatSystem chatSys = (ChatSystem)GameSystem.GetGameSystem<ChatSystem>();
+			ChatSystem chatSys = GameSystem.GetGameSystem<ChatSystem>();
 			chatSys.OpenPrivateChat(mRoleId, mRoleName);
 			break;
 		case (byte)kMenuType.kMail:
-			MailSystem mailSys = (MailSystem)GameSystem.GetGameSystem<MailSystem>();
+			MailSystem mailSys = GameSystem.GetGameSystem<MailSystem>();
 			mailSys.OpenWriteMail(mRoleName);
 			break;
 		case (byte)kMenuType.kInvTeam:
-			TeamSystem teamSys = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+			TeamSystem teamSys = GameSystem.GetGameSystem<TeamSystem>();
 			teamSys.TeamApplyRequest(mRoleId);
 			break;
 		// Both team entries send the same apply request.
 		case (byte)kMenuType.kAddTeam:
-			TeamSystem teamSys2 = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+			TeamSystem teamSys2 = GameSystem.GetGameSystem<TeamSystem>();
 			teamSys2.TeamApplyRequest(mRoleId);
 			break;
 		case (byte)kMenuType.kAddFriend:
-			FriendsSystem friendSys = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
+			FriendsSystem friendSys = GameSystem.GetGameSystem<FriendsSystem>();
 			friendSys.RequestAddFriendOrBlackById((byte)FRIEND_TYPE.kFriend, mRoleId);
 			break;
 		case (byte)kMenuType.kRemFriend:
-			FriendsSystem friendSys1 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
+			FriendsSystem friendSys1 = GameSystem.GetGameSystem<FriendsSystem>();
 			friendSys1.RequestRemoveFriendOrBlack((int)FRIEND_TYPE.kFriend, mRoleId);
 			break;
 		case (byte)kMenuType.kAddBlack:
-			FriendsSystem friendSys2 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
+			FriendsSystem friendSys2 = GameSystem.GetGameSystem<FriendsSystem>();
 			friendSys2.RequestAddFriendOrBlackById((byte)FRIEND_TYPE.kBlackList, mRoleId);
 			break;
 		case (byte)kMenuType.kRemBlack:
-			FriendsSystem friendSys3 = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
+			FriendsSystem friendSys3 = GameSystem.GetGameSystem<FriendsSystem>();
 			friendSys3.RequestRemoveFriendOrBlack((int)FRIEND_TYPE.kBlackList, mRoleId);
 			break;
 		case (byte)kMenuType.kReplaceRank:
@@ -496,11 +496,11 @@ public class MFPlayerMenu
 			HerosPrompt.Prompt(mMSG, OnReplaceLeaderOK, OnClickCanel, false);
 			break;
 		case (byte)kMenuType.kAppointRank:
-			GuildSystem appoint = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+			GuildSystem appoint = GameSystem.GetGameSystem<GuildSystem>();
 			appoint.OpenApoointRuakUI(mRoleId, mRoleName);
 			break;
 		case (byte)kMenuType.kInvGuild:
-			GuildSystem invGuild = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+			GuildSystem invGuild = GameSystem.GetGameSystem<GuildSystem>();
 			invGuild.ReqInviteGuild(mRoleId);
 			break;
 		case (byte)kMenuType.kRemGuild:
@@ -515,13 +515,13 @@ public class MFPlayerMenu
 	
 	void OnReplaceLeaderOK(MFUIAlertViewNew sender)
 	{
-		GuildSystem replaceLeader = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+		GuildSystem replaceLeader = GameSystem.GetGameSystem<GuildSystem>();
 		replaceLeader.ReqReplaceLeader();
 	}
 	
 	void OnClickRemGuildOk(MFUIAlertViewNew sender)
 	{
-		GuildSystem remGuild = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+		GuildSystem remGuild = GameSystem.GetGameSystem<GuildSystem>();
 		remGuild.ReqFireGuildMember(mRoleId);
 	}
 	

@@ -64,7 +64,7 @@ public class MFUIAccumulativeRechargePanel : MaskScreenUI
         // The info callback is assigned rather than added, so it replaces any handler another
         // panel set on the shared system. Request type 2 asks for the cumulative list; the
         // first-top-up panel asks for 1.
-        mSystem = GameSystem.GetGameSystem<RechargeRewardSystem>() as RechargeRewardSystem;
+        mSystem = GameSystem.GetGameSystem<RechargeRewardSystem>();
         mSystem.OnRechargeRewardInfo = SetRechargeInfo;
         mSystem.OnReceiveReward += ReceiveRewardSuccess;
         mSystem.RechargeRewardRequest(2);
@@ -110,7 +110,7 @@ public class MFUIAccumulativeRechargePanel : MaskScreenUI
     }
     private void OnBtn_Recharge(DisplayNode sender)
     {
-        VIPSystem system = GameSystem.GetGameSystem<VIPSystem>() as VIPSystem;
+        VIPSystem system = GameSystem.GetGameSystem<VIPSystem>();
         system.OpenRechargePanel();
         CloseSelf();
     }

@@ -71,7 +71,7 @@ public class MFUIActivityPanel : MaskScreenUI
         mClose = mRoot.GetUI("Btn_close") as UETextButton;
         mClose.OnTouchClick = OnClickClose;
 
-        mActivitySystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+        mActivitySystem = GameSystem.GetGameSystem<ActivitySystem>();
         // Plain assignment replaces any handler another screen set, while OnBuyLevelNum is added
         // with += and must be removed with -= in UnInit.
         mActivitySystem.OnActivityList = HanlerOnActivityListInfo;
@@ -425,7 +425,7 @@ public class MFUIActivityPanel : MaskScreenUI
     void OnClickEnter(DisplayNode sender)
     {
         UETextButton enter = sender as UETextButton;
-        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionSystem.GetCell(enter.UserTag);
         regionSystem.OpenSys(cell);
         CloseSelf();
@@ -446,7 +446,7 @@ public class MFUIActivityPanel : MaskScreenUI
         // type name and purchases used/max.
         if (info.price == 0)
         {
-            ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+            ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
             system.BuyLevelNumRequest((byte)btn.UserTag);
         }
         else
@@ -457,7 +457,7 @@ public class MFUIActivityPanel : MaskScreenUI
             HerosPrompt.Prompt(new Message(60300048, new string[] { "20100002", info.price.ToString(), typeName, info.buyNum.ToString() + "/" + info.maxBuyNum.ToString() }), (MFUIAlertViewNew OnClick) =>
             {
 
-                ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+                ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
                 system.BuyLevelNumRequest((byte)btn.UserTag);
 
             }, null, false);

@@ -93,7 +93,7 @@ public class MFUIAddFriendPanel : MaskLayerUI
             if (CheckInputName(str))
             {
                 FriendsSystem system = null;
-                system = (FriendsSystem)GameSystem.GetInstance().GetFriendsSystem();
+                system = GameSystem.GetInstance().GetFriendsSystem();
                 system.RequestAddFriendByName(str);
                 // The panel hides right after the request is sent, without waiting for the
                 // server's answer.
