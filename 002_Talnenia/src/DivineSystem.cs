@@ -191,8 +191,7 @@ public class DivineSystem : GameSystemBase
     {
         // Always clears the error code, even when the panel fails to open.
         errorcode = string.Empty;
-        bool ret = MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6422472);// 占卜占卜界面ID
-        return ret;
+        return MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6422472);// 占卜占卜界面ID
     }
 
     public override uint GetSysID()

@@ -461,8 +461,7 @@ public class EquipInfoCompmentNew : UICompment
             {
                 mosaic.X = mosaic.Width;
             }
-            int num = j/2;
-            mosaic.Y = mosaic.Height*num;
+            mosaic.Y = mosaic.Height*(j/2);
             // The holder height follows the row of the last slot, so five gems give three rows.
             mosaicCanvas.setSize(mosaicCanvas.Width, mosaic.Y + mosaic.Height);
             mosaicCanvas.AddChild(mosaic);

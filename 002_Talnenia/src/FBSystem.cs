@@ -147,8 +147,7 @@ public class FBSystem : GameSystemBase, IFeedBack
     public override bool Open(UIData data, ref string errorcode)
     {
         uint uiId = data.ToFullId();
-        bool bRet = MFUIMgr.OpenUIPanel(40130100u);
-        return bRet;
+        return MFUIMgr.OpenUIPanel(40130100u);
     }
 
 

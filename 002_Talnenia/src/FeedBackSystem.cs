@@ -228,8 +228,7 @@ public class FeedBackSystem : GameSystemBase,IRegionCellHandler
     /// </summary>
     public void Open(FeedBackSysType type, List<string> parmList)
     {
-        var go = mSystemsHash[type];
-        go.Open(type, parmList);
+        mSystemsHash[type].Open(type, parmList);
         mCurGuideData = null;
     }
 

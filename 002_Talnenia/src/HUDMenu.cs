@@ -243,8 +243,7 @@ public class HUDMenu
     }
     private int ID2UISeques(int id)
     {
-        int con = id;
-        return con ;
+        return id;
     }
     /// <summary>
     /// Empty or null input gives null, which FreshSceneID skips. An entry that fails to parse is

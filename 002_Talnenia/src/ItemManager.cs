@@ -140,8 +140,7 @@ public class ItemManager
             // Skip the byte-order mark so it does not end up as a stray character at the start of
             // the first header name; the length passed is the remaining byte count, so a 3-byte
             // mark on a 100-byte buffer decodes bytes 3 to 99.
-            string text = _encoding.GetString(fileBuffer, _bom, fileBuffer.Length - _bom);
-            return text;
+            return _encoding.GetString(fileBuffer, _bom, fileBuffer.Length - _bom);
 		}
         Debuger.LogError("ItemManager.LoadData " + mpqPath);
         // Callers receive null when neither source has the file. Most tables hand that straight to

@@ -43,8 +43,7 @@ public abstract class UnityBattleClient
         {
 			// Converts seconds to whole milliseconds for the engine, truncating: 0.0167 s becomes
 			// 16 ms.
-			int num = (int)(Time.deltaTime * 1000f);
-            client.Update(num);
+            client.Update((int)(Time.deltaTime * 1000f));
             UpDateTime();
         }
         if (isInit && contral != null)

@@ -129,8 +129,7 @@ public class MFEconomy : DisplayNode
         // 20000 shows as 2.
         if (num > 9999)
         {
-            float temp = num / 10000f;
-            float num1 = float.Parse(temp.ToString("#0.0"));
+            float num1 = float.Parse((num / 10000f).ToString("#0.0"));
             text = num1 + TextConstant.GetValue(TextConstantName.THOUSAND);
         }
         else
