@@ -24,7 +24,7 @@ public class HonorShopItemNode
 	private UEImageBox mImgOutStock;
     private UETextButton mBtnExchange;
     private ItemBase mCurrencySnap = null;
-	private int mCurrencyItemId = 20100008;//可以做配置
+	private int mCurrencyItemId = (int)ItemBase.CurrencyCode.HONOR;//可以做配置
 	private int mCurrencyPrice = 0;
     private MallItemData itemData;
     private EquipItem mCompareItem = null;

@@ -102,7 +102,7 @@ public class ItemEffect : MFMonoBehaviour
 			// float is truncated.
 			int num = (int)Random.Range(Gold * 0.9f,Gold*1.1f);
 
-            HerosPrompt.Prompt(new Message(60300110, new string[] { 20100003.ToString(), 20100003.ToString(), num.ToString() }), null, null, false);
+            HerosPrompt.Prompt(new Message(60300110, new string[] { ((int)ItemBase.CurrencyCode.COIN).ToString(), ((int)ItemBase.CurrencyCode.COIN).ToString(), num.ToString() }), null, null, false);
         }
     }
 }
