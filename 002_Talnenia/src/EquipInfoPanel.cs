@@ -106,7 +106,7 @@ public class EquipInfoPanel : MFItemInfoBase
 
     public override uint GetID()
     {
-        return 40180201u;
+        return MFUIConstant.UI_ID_EquipInfoPanel;
     }
 
     public override bool IsDynamicUI()

@@ -141,13 +141,13 @@ public class FBSystem : GameSystemBase, IFeedBack
 
 	public override uint GetSysID()
 	{
-		return MFUIMgr.GetUIData (40130100u).SysId;
+		return MFUIMgr.GetUIData (MFUIConstant.UI_ID_FBPanel).SysId;
 	}
 
     public override bool Open(UIData data, ref string errorcode)
     {
         uint uiId = data.ToFullId();
-        return MFUIMgr.OpenUIPanel(40130100u);
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
     }
 
 
@@ -285,7 +285,7 @@ public class FBSystem : GameSystemBase, IFeedBack
 	private void HandleFBAwardListResponse(Talnenia.Net.FBAwardListResponse response)
 	{
         MFUIAlertManager.ShowLoadings(false, false, 10.0F, null);
-        MFUIMgr.OpenUIPanel(40130100u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
         if(OnFBAwardListResponse != null)
 		{
 			OnFBAwardListResponse();

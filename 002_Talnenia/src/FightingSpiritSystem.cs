@@ -69,13 +69,13 @@ public class FightingSpiritSystem : GameSystemBase
 
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40140400u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_FightingSpiritPanel).SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
     {
         uint id = data.ToFullId();
-        bool success = MFUIMgr.OpenUIPanel(40140400u);
+        bool success = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FightingSpiritPanel);
 
         return success;
     }

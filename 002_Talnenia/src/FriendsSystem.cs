@@ -80,10 +80,10 @@ public class FriendsSystem:GameSystemBase
         UInt32 TabId = data.ToFullId();
         // Opening the friends system actually opens the social panel and switches it to the
         // requested tab. The result is false when the panel cannot be opened.
-        bool openUIResult = MFUIMgr.OpenUIPanel(40140600u);
+        bool openUIResult = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SocialPanel);
         if (openUIResult)
         {
-            MFUISocialPanel socialPanel = (MFUISocialPanel)MFUIMgr.GetMFUI(40140600u);
+            MFUISocialPanel socialPanel = (MFUISocialPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_SocialPanel);
             socialPanel.OpenTab(data.TabId);
         }
         return openUIResult;

@@ -160,7 +160,7 @@ public class GetNewStuffTip : MFActionUI
         regionUISystem.OpenSys(cell);
         // This panel id is looked up right after OpenSys, so it is only found if opening the title
         // tab has already created it.
-        MFUICharacterGroupNew propretyPanel = MFUIMgr.GetMFUI(40140100u) as MFUICharacterGroupNew;
+        MFUICharacterGroupNew propretyPanel = MFUIMgr.GetMFUI(MFUIConstant.UI_ID_Character_Group_New) as MFUICharacterGroupNew;
         if (propretyPanel != null)
         {
             UETextButton titleBtn = sender as UETextButton;
@@ -223,7 +223,7 @@ public class GetNewStuffTip : MFActionUI
         RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = regionUISystem.GetCell("tab_skillTree");
         regionUISystem.OpenSys(cell);
-        MFUISkillGroupPanel skillPanel = MFUIMgr.GetMFUI(40140500u) as MFUISkillGroupPanel;
+        MFUISkillGroupPanel skillPanel = MFUIMgr.GetMFUI(MFUIConstant.UI_ID_SkillPanel) as MFUISkillGroupPanel;
         UETextButton btn = sender as UETextButton;
         if (skillPanel != null)
         {
@@ -302,7 +302,7 @@ public class GetNewStuffTip : MFActionUI
             RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
             OpenFunCsvCell cell = regionUISystem.GetCell("tab_roleBag");
             regionUISystem.OpenSys(cell);
-            MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(40140100u) as MFUICharacterGroupNew;
+            MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(MFUIConstant.UI_ID_Character_Group_New) as MFUICharacterGroupNew;
             if (roleInfoPanel != null)
             {
                 // itemBase comes from an `as` cast and is not checked for null on this path,
@@ -347,7 +347,7 @@ public class GetNewStuffTip : MFActionUI
                     RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
                     OpenFunCsvCell cell = regionUISystem.GetCell("tab_roleBag");
                     regionUISystem.OpenSys(cell);
-                    MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(40140100u) as MFUICharacterGroupNew;
+                    MFUICharacterGroupNew roleInfoPanel = MFUIMgr.GetMFUI(MFUIConstant.UI_ID_Character_Group_New) as MFUICharacterGroupNew;
                     if (roleInfoPanel != null)
                     {
                         UICompment compoment = roleInfoPanel.GetItemComponent(itemBase.getItemId());

@@ -36,7 +36,7 @@ public class GoldExchangeSystem : GameSystemBase, IFeedBack
 	public override bool Open(UIData data, ref string errorcode)
 	{
 		uint uiFullID = data.ToFullId();
-		bool opened = MFUIMgr.OpenUIPanel(40150201u);
+		bool opened = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GoldExchangePanel);
 		return opened;
 	}
 	
@@ -104,7 +104,7 @@ public class GoldExchangeSystem : GameSystemBase, IFeedBack
 	public bool Open(FeedBackSystem.FeedBackSysType type, List<string> parmList)
 	{
 		//打开 金币兑换
-		MFUIMgr.OpenUIPanel(40150201u);
+		MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GoldExchangePanel);
 		return true;
 	}
 	#endregion

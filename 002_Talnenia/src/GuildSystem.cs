@@ -98,19 +98,19 @@ public class GuildSystem : GameSystemBase
         // the guild main panel. The tab id is passed on to whichever panel opens.
         if (this.guildInfo != null && this.guildInfo.GuildId != 0L)
         {
-            result = MFUIMgr.OpenUIPanel(40140800u);
+            result = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GuildPanel);
             if (result)
             {
-                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(40140800u);
+                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_GuildPanel);
                 mFUI.OpenTab(data.TabId);
             }
         }
         else
         {
-            result = MFUIMgr.OpenUIPanel(40140806u);
+            result = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GuildList);
             if (result)
             {
-                MFUIGuildList mFUI2 = (MFUIGuildList)MFUIMgr.GetMFUI(40140806u);
+                MFUIGuildList mFUI2 = (MFUIGuildList)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_GuildList);
                 mFUI2.OpenTab(data.TabId);
             }
         }
@@ -425,7 +425,7 @@ public class GuildSystem : GameSystemBase
                          HerosPrompt.Prompt(gulidReplicWatResponse.messageTip);
                      }else
                      {
-                         MFUIMgr.CloseUIPanel(40140800u);
+                         MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_GuildPanel);
                      }
                  }else
                  {
@@ -564,10 +564,10 @@ public class GuildSystem : GameSystemBase
             {
                 OnRecvGuildCreateHandler(response);
             }
-            bool isOk = MFUIMgr.OpenUIPanel(40140800u);
+            bool isOk = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GuildPanel);
             if (isOk)
             { 
-                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(40140800u);
+                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_GuildPanel);
             }
         }
     }
@@ -592,10 +592,10 @@ public class GuildSystem : GameSystemBase
         // notified for every result.
         if (response.Opt() == 0 && response.resultType == 1)
         {
-            bool isOk = MFUIMgr.OpenUIPanel(40140800u);
+            bool isOk = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_GuildPanel);
             if (isOk)
             { 
-                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(40140800u);
+                MFUIGuildMain mFUI = (MFUIGuildMain)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_GuildPanel);
             }
         }
     }

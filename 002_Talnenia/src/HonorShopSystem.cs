@@ -31,7 +31,7 @@ public class HonorShopSystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        return MFUIMgr.OpenUIPanel(40199100u);
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_HonorShopPanel);
     }
 
     //与服务器交互

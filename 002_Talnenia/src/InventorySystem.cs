@@ -356,7 +356,7 @@ public class InventorySystem : GameSystemBase, IFeedBack
 
         // New items are queued as new-stuff tips only while that panel is closed. RemoveEquip runs
         // either way.
-        if (!MFUIMgr.GetInstance().IsActive(40140100u))
+        if (!MFUIMgr.GetInstance().IsActive(MFUIConstant.UI_ID_Character_Group_New))
         {
             foreach (PackItem item in notify.m_CoverItemList)
             {
@@ -1162,7 +1162,7 @@ public class InventorySystem : GameSystemBase, IFeedBack
     /// </summary>
     public bool Open(FeedBackSystem.FeedBackSysType type, List<string> parmList)
     {
-        MFUIMgr.OpenUIPanel(40140100u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Character_Group_New);
         return true;
     }
 

@@ -158,7 +158,7 @@ public class MFUIActivityPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40121000u;
+        return MFUIConstant.UI_ID_ActivityPanel;
     }
 
     /// <summary>
