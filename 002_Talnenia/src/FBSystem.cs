@@ -662,7 +662,7 @@ public class FBSystem : GameSystemBase, IFeedBack
     /// </summary>
     public bool Open(FeedBackSystem.FeedBackSysType type, List<string> parmList)
     {
-        if (parmList.Count < 3)
+        if (parmList.Count < OPENCOMMONFBNEEDNUM)
         {
              return false;
         }
