@@ -9,9 +9,9 @@ public class LoginSystem : GameSystemBase
         RoleSelect,
         Region,
     }
-    private const uint ACTIVATECODE_PANEL_ID = 1342373889u;
-    private const uint SERVERLIST_PANEL_ID = 1342242817u;
-    private const uint REREGIST_PANEL_ID = 1342767105u;
+    private const uint USER_SERVER_PANEL_ID = 1342373889u;
+    private const uint REGIST_PANEL_ID = 1342242817u;
+    private const uint SDK_LOGIN_PANEL_ID = 1342767105u;
     private const uint ACTIVATECODE_OPEN_PANEL_ID = 1342636033u;
     private bool mFirstLogin = true;
     private bool mOnConnect = true;
@@ -48,9 +48,9 @@ public class LoginSystem : GameSystemBase
     {
         if (sender.LeavingScene == ESCENE.RegistScene)
         {
-            if (MFUIMgr.GetInstance().IsActive(ACTIVATECODE_PANEL_ID))
+            if (MFUIMgr.GetInstance().IsActive(USER_SERVER_PANEL_ID))
             {
-                MFUIMgr.CloseUIPanel(ACTIVATECODE_PANEL_ID);
+                MFUIMgr.CloseUIPanel(USER_SERVER_PANEL_ID);
             }
         }
     }
@@ -71,7 +71,7 @@ public class LoginSystem : GameSystemBase
         // button sends the player back to registration. The case 1 branch below is never reached.
         if (Response.Opt() == 1)
         {
-            MFUIMgr.CloseUIPanel(ACTIVATECODE_PANEL_ID);
+            MFUIMgr.CloseUIPanel(USER_SERVER_PANEL_ID);
             PromptType type = HerosPrompt.Prompt(Response.message, new MFAlertEventHandler(this.HandleMSGGameServerLoginResponse), null, false);
             if (type != PromptType.AlertOk)
             {
@@ -84,9 +84,9 @@ public class LoginSystem : GameSystemBase
             // The chosen server id is saved only when the login is not refused.
             PlayerPrefs.DeleteKey("serverId");
             PlayerPrefs.SetInt("serverId", GameData.Instance.m_Data_LoginInfo.m_serverID);
-            MFUIMgr.CloseUIPanel(ACTIVATECODE_PANEL_ID);
-            MFUIMgr.CloseUIPanel(SERVERLIST_PANEL_ID);
-            MFUIMgr.CloseUIPanel(REREGIST_PANEL_ID);
+            MFUIMgr.CloseUIPanel(USER_SERVER_PANEL_ID);
+            MFUIMgr.CloseUIPanel(REGIST_PANEL_ID);
+            MFUIMgr.CloseUIPanel(SDK_LOGIN_PANEL_ID);
             switch (Response.Opt())
             {
                 case 0:
@@ -190,7 +190,7 @@ public class LoginSystem : GameSystemBase
     {
         Debuger.Log("LoginSystem.HandleMSGGameServerLoginResponseTimesUpcallBack ");
         MFUIAlertManager.Instance.ShowFloatingTips(TextConstant.GetValue(TextConstantName.SERVER_NORESPONSE));
-        MFUIMgr.CloseUIPanel(ACTIVATECODE_PANEL_ID);
+        MFUIMgr.CloseUIPanel(USER_SERVER_PANEL_ID);
         GameLogic.Instance.QuitGame();
         if (this.mFirstLogin)
         {
