@@ -46,8 +46,8 @@ public class MFEasyInputText : UETextInput
     {
         // The instance is reachable only through the delegates assigned in Init, so it lives as
         // long as the input field keeps them.
-        MFEasyInputText testiii = new MFEasyInputText();
-        testiii.Init(inputText, maxLength, OnInputFinishCallBack, OnTouchClick, label);
+        MFEasyInputText easyInput = new MFEasyInputText();
+        easyInput.Init(inputText, maxLength, OnInputFinishCallBack, OnTouchClick, label);
     }
 
     private void OnInputClick(DisplayNode sender)
