@@ -141,14 +141,13 @@ public class FBSystem : GameSystemBase, IFeedBack
 
 	public override uint GetSysID()
 	{
-		return MFUIMgr.GetUIData (40130100u).SysId;
+		return MFUIMgr.GetUIData (MFUIConstant.UI_ID_FBPanel).SysId;
 	}
 
     public override bool Open(UIData data, ref string errorcode)
     {
         uint uiId = data.ToFullId();
-        bool bRet = MFUIMgr.OpenUIPanel(40130100u);
-        return bRet;
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
     }
 
 
@@ -286,7 +285,7 @@ public class FBSystem : GameSystemBase, IFeedBack
 	private void HandleFBAwardListResponse(Talnenia.Net.FBAwardListResponse response)
 	{
         MFUIAlertManager.ShowLoadings(false, false, 10.0F, null);
-        MFUIMgr.OpenUIPanel(40130100u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FBPanel);
         if(OnFBAwardListResponse != null)
 		{
 			OnFBAwardListResponse();
@@ -663,7 +662,7 @@ public class FBSystem : GameSystemBase, IFeedBack
     /// </summary>
     public bool Open(FeedBackSystem.FeedBackSysType type, List<string> parmList)
     {
-        if (parmList.Count < 3)
+        if (parmList.Count < OPENCOMMONFBNEEDNUM)
         {
              return false;
         }

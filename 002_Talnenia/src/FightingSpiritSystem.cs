@@ -69,13 +69,13 @@ public class FightingSpiritSystem : GameSystemBase
 
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40140400u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_FightingSpiritPanel).SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
     {
         uint id = data.ToFullId();
-        bool success = MFUIMgr.OpenUIPanel(40140400u);
+        bool success = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_FightingSpiritPanel);
 
         return success;
     }
@@ -466,7 +466,7 @@ public class FightingSpiritSystem : GameSystemBase
         for (int i = 0; i < mSpiritSystemReponse.spiritBagList.Count; i++)
         {
             SpiritData info = mSpiritSystemReponse.spiritBagList[i];
-            if (info.itemIndex == (short)bagIndex)
+            if (info.itemIndex == bagIndex)
             {
                 return info;
             }
@@ -490,7 +490,7 @@ public class FightingSpiritSystem : GameSystemBase
         for (int i = 0; i < mSpiritSystemReponse.spiritBagList.Count; i++)
         {
             SpiritData info = mSpiritSystemReponse.spiritBagList[i];
-            if (info.itemIndex == (short)bagIndex)
+            if (info.itemIndex == bagIndex)
             {
                 mSpiritSystemReponse.spiritBagList.Remove(info);
 
