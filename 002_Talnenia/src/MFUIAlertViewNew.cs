@@ -161,7 +161,7 @@ public class MFUIAlertViewNew : MaskScreenUI
             FindCompment();
         }
 
-        OptionsSystem optionsSys = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        OptionsSystem optionsSys = GameSystem.GetGameSystem<OptionsSystem>();
 
         if (optionsSys != null)
         {
@@ -199,7 +199,7 @@ public class MFUIAlertViewNew : MaskScreenUI
         m_1BtnOK.OnTouchClick = null;
         m_2BtnOK.OnTouchClick = null;
         m_TogNotShow.OnTouchBegin = null;
-        OptionsSystem optionsSys = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        OptionsSystem optionsSys = GameSystem.GetGameSystem<OptionsSystem>();
         if (optionsSys != null)
         {
             optionsSys.OnOptionDataUpdateCallback -= RefreshData;

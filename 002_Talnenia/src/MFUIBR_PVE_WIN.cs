@@ -212,11 +212,11 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
             // reward could open mid-animation.
             IsCanClick = false;
             mStarIndex = 0;
-            if ((GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit != null)
+            if (GameSystem.GetGameSystem<BattleSystem>().battleInit != null)
             {
-                if (!string.IsNullOrEmpty((GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit.BattleTarget))
+                if (!string.IsNullOrEmpty(GameSystem.GetGameSystem<BattleSystem>().battleInit.BattleTarget))
                 {
-                    mLabel_Target.Text = (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit.BattleTarget;
+                    mLabel_Target.Text = GameSystem.GetGameSystem<BattleSystem>().battleInit.BattleTarget;
                 }
                 // The target goal always counts as met whenever battleInit exists. IsHP and IsTime
                 // stay false unless their config entries are found.
@@ -236,9 +236,9 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
                         }
                     }
                 }
-                if ((GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit.Configs != null)
+                if (GameSystem.GetGameSystem<BattleSystem>().battleInit.Configs != null)
                 {
-                    int max = (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit.Configs.MaxScore;
+                    int max = GameSystem.GetGameSystem<BattleSystem>().battleInit.Configs.MaxScore;
                     if (max > 0 && ItemManager.getInstance.mathConfigMap.getValue("levelScoreTimeFix1", "mathConfigMap") != null)
                     {
                         int time = ItemManager.getInstance.mathConfigMap.getValue("levelScoreTimeFix1", "mathConfigMap").mathConfigValue;
@@ -430,14 +430,14 @@ public class MFUIBR_PVE_WIN : MFUIBattleResultPanel
         else
         {
             CloseSelf();
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattleLeave();
+            GameSystem.GetGameSystem<BattleSystem>().RequestBattleLeave();
         }
     }
 
     public void CloseCard()
     {
         CloseSelf();
-        (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattleLeave();
+        GameSystem.GetGameSystem<BattleSystem>().RequestBattleLeave();
     }
 
 }

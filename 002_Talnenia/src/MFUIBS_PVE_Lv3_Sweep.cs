@@ -78,7 +78,7 @@ public class MFUIBS_PVE_Lv3_Sweep
     {
         mData = data;
         // May be null; Show then always makes the sweep canvas visible.
-        regionSys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        regionSys = GameSystem.GetGameSystem<RegionUISystem>();
     }
 
     public void Dispose()
@@ -270,7 +270,7 @@ public class MFUIBS_PVE_Lv3_Sweep
     //直接打开体力界面
     void OnBtnConfirm(DisplayNode sender)
     {
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         var cell = sys.GetCell("button_spShop");
         sys.OpenSys(cell);
     }

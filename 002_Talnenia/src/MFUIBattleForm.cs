@@ -424,7 +424,7 @@ public class MFUIBattleForm : MFUIFormBaseHud
         {
             MFUIAlertManager.Instance.CloseAllAlertUI();
             MFUIMgr.CloseUIPanel(537395199u);
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();           
+            GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();           
         }
     }
 

@@ -130,7 +130,7 @@ public class MFUIBattleHUD : IBattleHandler
         // this event has no effect here.
         if (BattleAPI.Type == BattleType.TYPE_MATRIX)
         {
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattleMonsterDead(unitID);
+            GameSystem.GetGameSystem<BattleSystem>().RequestBattleMonsterDead(unitID);
         }
     }
 
@@ -559,7 +559,7 @@ public class MFUIBattleHUD : IBattleHandler
     {
         if (start == false)
         {
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).BattleStart();
+            GameSystem.GetGameSystem<BattleSystem>().BattleStart();
         }
         // The alert is shown in both cases; only when start is false is the battle started first,
         // so the player always ends on the disconnect path.

@@ -147,7 +147,7 @@ public class MFUIBattleHUDPanel : MFUIFormBaseHud
 
         // The guild callback is a single delegate slot, so this panel replaces any previous
         // handler; Dispose clears it.
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
         mGuildSystem.OnRecvGuildReplicBattleInfo = OnGuildBattle;
 
         SetHead();

@@ -172,7 +172,7 @@ public class MFUIBattleOptions : MaskLayerUI
 
     void findComponent()
     {
-        optionSys = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        optionSys = GameSystem.GetGameSystem<OptionsSystem>();
         SettingsCsv g;
         IEnumerator enable;
         g = getItem(92001001);
@@ -346,7 +346,7 @@ public class MFUIBattleOptions : MaskLayerUI
         MFUIAlertManager.Instance.CloseAllAlertUI();
         NGUIApi.CloseUIPanel(0x30010000u);
         MFUIMgr.CloseUIPanel(0x2007FFFFu);
-        (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+        GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
 
         // UserTag holds the quit mode placed by SetQuitBtn.
         UETextButton v = sender as UETextButton;
@@ -356,7 +356,7 @@ public class MFUIBattleOptions : MaskLayerUI
             // In COMMOM mode the leave request is sent a second time, on top of the unconditional
             // one above.
             case (int)LevelTypeCsv.QuitMode.COMMOM:
-                (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+                GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
                 break;
             case (int)LevelTypeCsv.QuitMode.GUANQIA:
                 if (mInput != null)

@@ -309,7 +309,7 @@ public class MFUIBattleRelive : MaskScreenUI {
         btn.Disable = true;
         btn.Enable = false;
 
-        BattleSystem bsys = (BattleSystem)GameSystem.GetGameSystem<BattleSystem>();
+        BattleSystem bsys = GameSystem.GetGameSystem<BattleSystem>();
 
         // PVP sends false as the first flag and other battle types send true. The second flag is
         // false for a click and true in TimeEnd.
@@ -333,7 +333,7 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void TimeEnd() {
-        BattleSystem bsys = (BattleSystem)GameSystem.GetGameSystem<BattleSystem>();
+        BattleSystem bsys = GameSystem.GetGameSystem<BattleSystem>();
 
         if (BattleAPI.Type == BattleType.PVP) {
             bsys.RequestBattleRebirth(false, true);

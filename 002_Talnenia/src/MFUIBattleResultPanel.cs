@@ -22,7 +22,7 @@ public abstract class MFUIBattleResultPanel : MaskScreenUI {
     public MFUIBattleResultPanel()
         : base()
     {
-        mSysyem = (BattleResultSystem)GameSystem.GetGameSystem<BattleResultSystem>();
+        mSysyem = GameSystem.GetGameSystem<BattleResultSystem>();
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public abstract class MFUIBattleSelectPanel : MaskScreenUI
     {
         // The system is fetched in the constructor, so it must already be registered before any
         // panel is created.
-        mSysyem = (BattleSelectSystem)GameSystem.GetGameSystem<BattleSelectSystem>();
+        mSysyem = GameSystem.GetGameSystem<BattleSelectSystem>();
     }
 
     public override void Init()

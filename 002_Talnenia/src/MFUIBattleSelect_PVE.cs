@@ -176,7 +176,7 @@ public class MFUIBattleSelect_PVE : MFUIBattleSelectPanel
     private void OnBack_Click(DisplayNode sender)
     {
         CloseSelf();
-        (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).PlayTaskEffect(true);
+        GameSystem.GetGameSystem<TaskSystem>().PlayTaskEffect(true);
     }
    
     public void OnGoIn()

@@ -99,7 +99,7 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
     {
         UECanvas uj = mRoot.GetUI("Cvs_jiesuan") as UECanvas;
         uj.Enable = false;
-        mSystem = (BattleBalanceSystem)GameSystem.GetGameSystem<BattleBalanceSystem>();
+        mSystem = GameSystem.GetGameSystem<BattleBalanceSystem>();
         mHead = mRoot.GetUI("Head") as UEImageBox;
         (mRoot.GetUI("Effect_guanglun") as UECanvas).TouchPassHere=true;
         (mRoot.GetUI("Effect_guanglun") as UECanvas).TouchStopHere = false;
@@ -472,7 +472,7 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
         if (mEnterFlop)
         {
             CloseSelf();
-            (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattleLeave();
+            GameSystem.GetGameSystem<BattleSystem>().RequestBattleLeave();
         }
     }
 

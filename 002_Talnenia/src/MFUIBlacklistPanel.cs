@@ -74,7 +74,7 @@ public class MFUIBlacklistPanel : MFUIFormBase
 
     public override void Init()
     {
-        mFriendSystem = (FriendsSystem)GameSystem.GetGameSystem<FriendsSystem>();
+        mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>();
         // Assignment (not +=) replaces any earlier blacklist handler, and UnInit clears it to
         // null.
         mFriendSystem.OnBlackListEnter = HandleBalckListsEnter;

@@ -58,7 +58,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
         // The tapped button and icon sit inside an entry canvas whose UserData holds that entry's
         // gameHelpOpenFun value, set when the entry is filled in Init.
         int openFunID =(int)((sender.Parent as CommonUI.Editor.UI.UECanvas).UserData);
-        RegionUISystem gameSys = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem gameSys = GameSystem.GetGameSystem<RegionUISystem>();
         // Stage shortcuts are recognised by matching the entry's value against the openFunId of
         // the stage tabs. The normal tab sends wayfinding mode 1 and the elite tab mode 2. Any
         // other value opens its feature by cell.
@@ -66,14 +66,14 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
         int eliId = gameSys.GetCell("tab_eliteLevel").openFunId;
         if (openFunID == comId)
         {
-            TaskSystem task = (TaskSystem)GameSystem.GetGameSystem<TaskSystem> ();
+            TaskSystem task = GameSystem.GetGameSystem<TaskSystem> ();
             task.wayFinding2gateWay (1);
         
         
         }
         else if (openFunID == eliId)
         {
-            TaskSystem task = (TaskSystem)GameSystem.GetGameSystem<TaskSystem>();
+            TaskSystem task = GameSystem.GetGameSystem<TaskSystem>();
             task.wayFinding2gateWay(2);
 
         }
@@ -107,7 +107,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
 
     public override void Init()
     {
-        List<BookPowerMiniResponse.BookPowerMiniData> gameHelpId_List = ((BookPowerSystem)GameSystem.GetGameSystem<BookPowerSystem>()).gameHelpId_List;
+        List<BookPowerMiniResponse.BookPowerMiniData> gameHelpId_List = GameSystem.GetGameSystem<BookPowerSystem>().gameHelpId_List;
 
         int offsetNumb = 0;
         // With more than one entry, the template canvas is cloned once per entry and then hidden.

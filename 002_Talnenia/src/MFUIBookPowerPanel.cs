@@ -525,25 +525,25 @@ public class MFUIBookPowerPanel:MaskScreenUI
 		int mFunId = (int)mUiNode.UserData;
 		if(mFunId == regionUiSys.GetCell("tab_commonLevel").openFunId)
 		{
-			TaskSystem tsystem = GameSystem.GetGameSystem<TaskSystem>() as TaskSystem;
+			TaskSystem tsystem = GameSystem.GetGameSystem<TaskSystem>();
 			tsystem.wayFinding2gateWay(1);
-			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>();
 			// The two level tabs use path-finding instead of OpenSys. Every branch records
 			// TargetData for BookPowerSystem before this panel closes.
 			bpsystem.TargetData = 40130100;
 		}
 		else if(mFunId == regionUiSys.GetCell("tab_eliteLevel").openFunId)
 		{
-			TaskSystem tsystem = GameSystem.GetGameSystem<TaskSystem>() as TaskSystem;
+			TaskSystem tsystem = GameSystem.GetGameSystem<TaskSystem>();
 			tsystem.wayFinding2gateWay(2);
-			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>();
 			bpsystem.TargetData = 40130100;
 		}
 		else
 		{
 			OpenFunCsvCell cell = regionUiSys.GetCell(mFunId);
 			regionUiSys.OpenSys(cell);
-			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+			BookPowerSystem bpsystem = GameSystem.GetGameSystem<BookPowerSystem>();
 			if(mFunId == regionUiSys.GetCell("tab_teamLevel").openFunId)	//试客
 			{
 				bpsystem.TargetData = 637665279;
@@ -636,8 +636,8 @@ public class MFUIBookPowerPanel:MaskScreenUI
 		mbattleGaugeRed.Text = mAllData.ToString()+"/" + mNeedData;
 		initImage();
 		InitCanvasList();
-		regionUiSys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
-		bpSystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+		regionUiSys = GameSystem.GetGameSystem<RegionUISystem>();
+		bpSystem = GameSystem.GetGameSystem<BookPowerSystem>();
 		// The server reply arrives through this handler, which fills the lists and then makes the
 		// panel visible.
 		bpSystem.enterBpInfoHandle = OnHandleBpInfos;
@@ -712,7 +712,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 				itemType[itemNum] = item.Value;
 				itemNum++;
 			}
-			isOpen = (GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem).GetCell(mGameHelpCsv.gameHelpOpenFun).IsTurnOn;
+			isOpen = GameSystem.GetGameSystem<RegionUISystem>().GetCell(mGameHelpCsv.gameHelpOpenFun).IsTurnOn;
 		}
 		public void setNetData(BookPowerData netData)
 		{

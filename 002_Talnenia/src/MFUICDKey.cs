@@ -39,7 +39,7 @@ public class MFUICDKey : MFUIFormBase
    
         // The system is fetched on every Show, so the confirm button works only after Show has
         // been called once.
-        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
         mActId = actId;
 
         mRoot.Visible = true;

@@ -145,7 +145,7 @@ public class MFUICharacterGroupNew : MFUIFormBase, IGuideComponent
 
     private void SetBtnTag(string openFunConstant)
     {
-        RegionUISystem _RegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem _RegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         bool show = _RegionUISystem.IsNormalHit(openFunConstant);
         switch (openFunConstant)
         {
@@ -193,7 +193,7 @@ public class MFUICharacterGroupNew : MFUIFormBase, IGuideComponent
 
         btnTitle.Visible = true;
 
-        mRegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // This subscription is removed in Dispose. Without that, the region system would keep
         // calling into a disposed form.
         mRegionUISystem.OnUpdateMapButtonHint += OnUpdateMapButton; 
@@ -420,7 +420,7 @@ public class MFUICharacterGroupNew : MFUIFormBase, IGuideComponent
     private void OnBtnCloseClick(DisplayNode sender)
     {
         //添加有魂斗帝的入口变回角色功能
-        CharacterSystem _CharacterSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem _CharacterSystem = GameSystem.GetGameSystem<CharacterSystem>();
         // The panel type goes back to CHARACTER before closing, so the next opening does not reuse
         // another entry mode.
         _CharacterSystem.mPanelType = CharacterSystem.PANEL_TYPE.CHARACTER;

@@ -163,7 +163,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		this.SetPageType(PageType.eCharactor);
 		this.mCharacterBagPanel.ShowAt(0);
 
-        RegionUISystem mRegionSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem mRegionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         // Auto-decomposition in the bag follows the same region switch that gates the Decompose
         // button.
         bool iAutoDecomOpen = mRegionSystem.IsTurnOn("button_equipDecom");
@@ -297,7 +297,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 
         mScoreHelper = new ScoreHelper();
 
-        mRegionMapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        mRegionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
     }
 
     /// <summary>
@@ -493,7 +493,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("Role_LVSZ")).Text = RoleDataManager.getInstance().characterInfo.lvl.ToString();
 		((CommonUI.UI.UILabel)((UECompment)mRootCharacter).GetUI("ID")).Text = RoleDataManager.getInstance().characterInfo.name;
 		CommonUI.UI.UILabel mLBVip = ((UECompment)mRootCharacter).GetUI("vipdj") as UELabel;
-		mLBVip.Text = (int)RoleDataManager.getInstance().characterInfo.vipLvl + "";
+		mLBVip.Text = RoleDataManager.getInstance().characterInfo.vipLvl + "";
 	}
 
     private void SetEquipGridInfo()
@@ -687,7 +687,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 			MFItemNew temp = this.mCurrentSelectItem as MFItemNew;
 			if (null != temp)
 			{
-				var itemInfo = (GoodItemBase)temp.GetItemBaseInfo();
+				var itemInfo = temp.GetItemBaseInfo();
 				ShowDecompositionPanel(itemInfo, response);
 			}
 		}
@@ -1062,7 +1062,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		// appears only while the region switch "button_equipDecom" is on.
 		if(tEquipItem.getIdentify() == (int)MFUIItemTipIdentifyState.eIdentify_IS)
 		{
-			RegionUISystem mRegionSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+			RegionUISystem mRegionSystem = GameSystem.GetGameSystem<RegionUISystem>();
 			bool mDecomp = mRegionSystem.IsTurnOn("button_equipDecom");
 			if (mDecomp)
 			{
@@ -1374,7 +1374,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 		// The strengthen screen is opened with this item's equip place after panel 40140100 is
 		// closed.
 		MFUIMgr.CloseUIPanel(40140100u);
-		StrengthenSystem mStrengthenSystem = (StrengthenSystem)GameSystem.GetGameSystem<StrengthenSystem>();
+		StrengthenSystem mStrengthenSystem = GameSystem.GetGameSystem<StrengthenSystem>();
 		mStrengthenSystem.OpenStrengthenPanel(StrengthenSystem.StrengthenType.show_Strengthen, equipItem.getEquipPlace());
 	}
 	
@@ -1573,10 +1573,10 @@ public class MFUICharacterPanelNew : MFUIFormBase
                 {
    					HerosPrompt.Prompt(new Message(60300171,new string[]{tempItem.GetItemInfo().getItemId().ToString(), "5"}), delegate(MFUIAlertViewNew OnClick)
 					{
-						GameSystem.GetInstance().GetInventorySystem().SendUseItemRequest(this.GetItemBtnIndexByUIBase(this.mCurrentSelectItem), (int)(1));
+						GameSystem.GetInstance().GetInventorySystem().SendUseItemRequest(this.GetItemBtnIndexByUIBase(this.mCurrentSelectItem), 1);
 					});
                 }else{
-                     GameSystem.GetInstance().GetInventorySystem().SendUseItemRequest(this.GetItemBtnIndexByUIBase(this.mCurrentSelectItem), (int)(1));
+                     GameSystem.GetInstance().GetInventorySystem().SendUseItemRequest(this.GetItemBtnIndexByUIBase(this.mCurrentSelectItem), 1);
                 }
 			}
 
@@ -1640,7 +1640,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
         }
         else
         {
-			RegionUISystem mRegionSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+			RegionUISystem mRegionSystem = GameSystem.GetGameSystem<RegionUISystem>();
 			bool mDecomp = mRegionSystem.IsTurnOn("button_equipDecom");
 			if (mDecomp)
 			{

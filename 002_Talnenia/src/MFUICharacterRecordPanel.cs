@@ -43,7 +43,7 @@ public class MFUICharacterRecordPanel : MFUIFormBase
         // The record row is only a template for clones, so it is hidden.
         mRoot.GetUI("Cvs_zhandoujilu1").Visible = false;
 
-        mSystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+        mSystem = GameSystem.GetGameSystem<RecordSystem>();
         // The handler is registered before the request is sent, so the response is never missed.
         // UnInit clears it again.
         mSystem.OnRecordInfo = this.SetBaseRecordInfo;

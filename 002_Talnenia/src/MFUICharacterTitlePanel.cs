@@ -62,7 +62,7 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 		mUnloadBtn = mRoot.GetUI("Btn_xiexia") as UETextButton;
 		mLoadBtn.OnTouchClick = OnClickLoad;
 		mUnloadBtn.OnTouchClick = OnClickUnload;
-		mSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+		mSystem = GameSystem.GetGameSystem<CharacterSystem>();
 		// Both callbacks are assigned, not added, so only the most recently built panel receives
 		// list and equip replies.
 		mSystem.CharacterTitleListInfo = SetTitleListInfo;

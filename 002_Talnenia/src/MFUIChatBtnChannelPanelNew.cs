@@ -70,7 +70,7 @@ public class MFUIChatBtnChannelPanelNew : MFUIFormBase
         mBtnChanelGuild.OnTouchClick = onClick_Channel;
         mBtnChanelTeam.OnTouchClick = onClick_Channel;
         mBtnChanelPrivate.OnTouchClick = onClick_Channel;
-        chatsystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        chatsystem = GameSystem.GetGameSystem<ChatSystem>();
     }
     private void OnClick_Close(CommonUI.Node.DisplayNode sender)
     {

@@ -210,7 +210,7 @@ public class MFUIChatBtnExpressionPanelNew : MFUIFormBase
 
     private void OnClick_ExpressionItem(CommonUI.Node.DisplayNode sender)
     {
-        var chatSys = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        var chatSys = GameSystem.GetGameSystem<ChatSystem>();
         chatSys.HandleClickExpressionItem((sender as UECanvas).Name);
     }
 

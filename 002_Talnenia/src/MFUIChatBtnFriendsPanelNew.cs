@@ -95,7 +95,7 @@ public class MFUIChatBtnFriendsPanelNew : MFUIFormBase
 
     void friendsListInit()
     {
-        friendSys = GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem;
+        friendSys = GameSystem.GetGameSystem<FriendsSystem>();
         friendSys.OnFriendListEnter += HandleFriendsEnter;
         friendSys.OnRemoveFriendOrBlack += HandleRemoveFriendOrBlack;
     }
@@ -267,7 +267,7 @@ public class MFUIChatBtnFriendsPanelNew : MFUIFormBase
         lastSelectedFriend = (sender as UECanvas).GetUI("btn_haoyou") as UEToggleButton;
         lastSelectedFriend.IsSelect = true;
 
-        TeamSystem teamSys = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        TeamSystem teamSys = GameSystem.GetGameSystem<TeamSystem>();
         teamSys.RequetTouchMenu(kTouchFrom.kChatRoomFriend, ((sender as UECanvas).UserData as RoleElement).roleId);
     }
 

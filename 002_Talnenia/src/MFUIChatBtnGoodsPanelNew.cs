@@ -243,7 +243,7 @@ public class MFUIChatBtnGoodsPanelNew : MFUIFormBase
         if (item != null)
         {
 
-            ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+            ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>();
             chatSystem.HandleShowEquipItem(item.UserData);
         }
     }

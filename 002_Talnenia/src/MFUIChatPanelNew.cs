@@ -256,7 +256,7 @@ public class MFUIChatPanelNew : MFUIFormBase
         m_BtnSender.OnTouchClick = OnClick_Sender;
 
         // Chat System
-        chatsystem =  GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        chatsystem =  GameSystem.GetGameSystem<ChatSystem>();
 
         // ChatPanel Template
         mScrollPanTemplate = m_Root.GetUI("scroll_liaotian") as UEScrollPan;
@@ -278,7 +278,7 @@ public class MFUIChatPanelNew : MFUIFormBase
         onBtnChanelClick(m_TogComprehensive);
 
 
-        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         mTeamSystem.OnTouchMenuHandler += this.TouchMenuHandler;
 
         chatsystem.CurrentChatPanelOpen = true;
@@ -854,7 +854,7 @@ public class MFUIChatPanelNew : MFUIFormBase
     private void setVisible(CommonUI.Action.IActionCompment sender)
     {
         m_Root_Voice.Visible = false;
-        ((UERoot)m_Root).GetUI("cav_liaotianxianshi").EnableChildren = true;
+        m_Root.GetUI("cav_liaotianxianshi").EnableChildren = true;
     }
 
     /// <summary>

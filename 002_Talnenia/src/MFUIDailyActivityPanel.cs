@@ -194,7 +194,7 @@ public class MFUIDailyActivityPanel : MaskScreenUI
         // Plain assignment rather than +=, so any earlier handler on the daily activity system is
         // replaced while this panel is open.
         mDailyActivitySys.OnMsgHandle = OnHandleSystemMsg;
-        mTaskSys = GameSystem.GetGameSystem<TaskSystem>() as TaskSystem;
+        mTaskSys = GameSystem.GetGameSystem<TaskSystem>();
         mTaskSys.OnSubmitTaskEvent += RefreshTreasureInfo;
     }
 

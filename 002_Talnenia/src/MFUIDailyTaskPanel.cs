@@ -66,7 +66,7 @@ public class MFUIDailyTaskPanel : MFUIFormBase, IComparer<BaseTask>, ITask
 
     public override uint GetID()
     {
-        return (uint)UIFormIDs.eUIDailyTaskPanel;
+        return UIFormIDs.eUIDailyTaskPanel;
     }
 
     public override void Init()

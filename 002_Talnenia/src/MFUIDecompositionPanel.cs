@@ -100,7 +100,7 @@ public class MFUIDecompositionPanel : MaskLayerUI
 		// stays open either way.
 		if (list.Count > 0)
 		{
-			InventorySystem inventorySystem = (InventorySystem)GameSystem.GetGameSystem<InventorySystem>();
+			InventorySystem inventorySystem = GameSystem.GetGameSystem<InventorySystem>();
 			inventorySystem.AllDecompositionRequest(list);
 		}
 		else

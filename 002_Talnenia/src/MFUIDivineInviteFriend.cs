@@ -86,7 +86,7 @@ public class MFUIDivineInviteFriend : MFUIFormBase
             InteractCsv data1 = mapData[61000001];
             mMaxNum = data1.interactBackNum;
         }
-        mDivineSystem = GameSystem.GetGameSystem<DivineSystem>() as DivineSystem;
+        mDivineSystem = GameSystem.GetGameSystem<DivineSystem>();
         // The callbacks are assigned, not added, so this form replaces any earlier handler; UnInit
         // clears them so the system no longer calls into a disposed form.
         mDivineSystem.OnHelpInfoEnter = HandleDivineHelpInfo;

@@ -92,7 +92,7 @@ public class MFUIDivinePanel : MaskScreenUI
     // The balances are filled once right away, because the notify event only fires on a later
     // change.
     this.HandleChangeMoney();
-    (GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem).OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
+    GameSystem.GetGameSystem<CharacterSystem>().OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
   }
 
   private void InitIcon()
@@ -133,7 +133,7 @@ public class MFUIDivinePanel : MaskScreenUI
     // and re-binding buttons again.
     if (!this.mHasFindCompment)
       this.FindCompment();
-    this.mDivineSystem = GameSystem.GetGameSystem<DivineSystem>() as DivineSystem;
+    this.mDivineSystem = GameSystem.GetGameSystem<DivineSystem>();
     this.addMoneyChange();
     this.InitIcon();
     this.freeCountDesc = this.mDivineSystem.countDesc;
@@ -511,7 +511,7 @@ public class MFUIDivinePanel : MaskScreenUI
 
   public override void UnInit()
   {
-    (GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem).OnCurrencyNotify -= new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
+    GameSystem.GetGameSystem<CharacterSystem>().OnCurrencyNotify -= new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
     this.mDivineSystem.OnDivineInfoEnter = (DivineSystem.DivineEnterEventHandler) null;
     this.mDivineSystem.OnUpdateCD = (DivineSystem.DoDivineUpdateCDNotify) null;
     this.mDivineSystem.OnDoDivine -= new DivineSystem.DoDivineEventHandler(this.HandlerDoDivine);

@@ -104,7 +104,7 @@ public class MFUIDivineResult : MaskScreenUI
 
     public override void Init()
     {
-        mDivineSystem = (GameSystem.GetGameSystem<DivineSystem>() as DivineSystem);
+        mDivineSystem = GameSystem.GetGameSystem<DivineSystem>();
         mDivineSystem.OnDoDivine += HandlerDoDivine;
         //初始化，发送协议
 

@@ -80,7 +80,7 @@ public class MFUIEatOper : MFUIFormBase
 
         FindCompment();
 
-        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
         // Registering here makes this the single OnEatOper handler, and any handler set earlier is
         // replaced.
         mOperActivitySysytem.OnEatOper = HandlerEatOper;

@@ -128,14 +128,14 @@ public class MFUIEndlessDefencePanel : MaskScreenUI
 		mDekaronBtn = (this.mRoot as UICompment).GetUI("Btn_zhandou") as UETextButton;
 		mDekaronBtn.OnTouchClick = this.OnClickDekaron;
 		
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell c = regionUISystem.GetCellByOpenFunTarget(40121001);
-		mSystem = GameSystem.GetGameSystem <EndlessDefenceSystem>() as EndlessDefenceSystem;
+		mSystem = GameSystem.GetGameSystem <EndlessDefenceSystem>();
 		mSystem.OnMsgHandle = this.OnHandleSystemMsg;
 		// Opening the panel requests its info; the panel is shown at once, before the reply.
 		mSystem.SendGetEndlessDefenceInfoRequest(c.openFunId);
 		
-		mPVPSystem = GameSystem.GetGameSystem <PVPSystem>() as PVPSystem;
+		mPVPSystem = GameSystem.GetGameSystem <PVPSystem>();
 		mPVPSystem.OnExitMatch += ExitMatch;
 		
 		this.Show();
@@ -193,7 +193,7 @@ public class MFUIEndlessDefencePanel : MaskScreenUI
 	   	}
 		else
 		{
-			ActivitySystem activitySystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+			ActivitySystem activitySystem = GameSystem.GetGameSystem<ActivitySystem>();
 			activitySystem.activityOpen = false;
 			Hide ();
 		}
@@ -407,7 +407,7 @@ public class MFUIEndlessDefencePanel : MaskScreenUI
 	private void OnBtnCloseClick(DisplayNode sender)
 	{
 		this.Hide();
-		ActivitySystem activitySystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+		ActivitySystem activitySystem = GameSystem.GetGameSystem<ActivitySystem>();
 		activitySystem.OpenActivity();
 	}
 	
@@ -425,7 +425,7 @@ public class MFUIEndlessDefencePanel : MaskScreenUI
 	private void OnClickReset(DisplayNode sender)
 	{
 		UETextButton btn = sender as UETextButton;
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell c = regionUISystem.GetCellByOpenFunTarget(40121001);
 		// With free resets left a plain confirm is shown; otherwise the first paid reset is sent
 		// without a prompt, and later ones show the cost and the reset count.

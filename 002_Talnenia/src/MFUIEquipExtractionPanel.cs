@@ -105,7 +105,7 @@ public class MFUIEquipExtractionPanel : MaskScreenUI
         canvas.X = -canvas.Width * 0.5f;
         canvas.Y = -canvas.Height * 0.5f;
 
-        mSystem = GameSystem.GetGameSystem<EquipExtractionSystem>() as EquipExtractionSystem;
+        mSystem = GameSystem.GetGameSystem<EquipExtractionSystem>();
         mSystem.OnEquipExtractionInfo = SetEquipExtractionInfo;
         mSystem.OnEquipExtractionCoin = SetEquipExtractionCoin;
         mSystem.EquipExtractionInfoRequest();

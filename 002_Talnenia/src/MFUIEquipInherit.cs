@@ -62,7 +62,7 @@ public class MFUIEquipInherit : MFUIEquipment
         CloneCanvas(mPropertyCanvas);
         CloneCanvas(mInheritProtyCanvas);
         UpdateInheritData();
-        InheritSystem mInheritSystem = (InheritSystem)GameSystem.GetGameSystem<InheritSystem>();
+        InheritSystem mInheritSystem = GameSystem.GetGameSystem<InheritSystem>();
         // Subscribing here and unsubscribing in Uninit must stay paired, or a closed tab keeps
         // getting responses.
         mInheritSystem.OnInheritResponse += ShowInheritedInfo;
@@ -81,7 +81,7 @@ public class MFUIEquipInherit : MFUIEquipment
         // has enough.
         RoleDataManager.getInstance().checkStuffIsEnough(item.getEquipInheritUI().needStuffList, delegate()
         {
-            InheritSystem inheriSystem = (InheritSystem)GameSystem.GetGameSystem<InheritSystem>();
+            InheritSystem inheriSystem = GameSystem.GetGameSystem<InheritSystem>();
             inheriSystem.SendInheritRequest(mBackpackIndex, curEquipmentLoc);
         });
     }
@@ -249,7 +249,7 @@ public class MFUIEquipInherit : MFUIEquipment
     }
     public override void Uninit()
     {
-        InheritSystem mInheritSystem = (InheritSystem)GameSystem.GetGameSystem<InheritSystem>();
+        InheritSystem mInheritSystem = GameSystem.GetGameSystem<InheritSystem>();
         mInheritSystem.OnInheritResponse -= ShowInheritedInfo;
         base.Uninit();
     }

@@ -290,7 +290,7 @@ public class MFUIEquipRoleInfoPanel : MFUIFormBase {
 
         if (isPromote) {
             // 判断是否都有足够装备或者魂晶
-			EquipPromoteSystem promoteSys = GameSystem.GetGameSystem<EquipPromoteSystem>() as EquipPromoteSystem;
+			EquipPromoteSystem promoteSys = GameSystem.GetGameSystem<EquipPromoteSystem>();
             EquipItem.EquipStarUI starUI = equipmentInfo.getEquipStarUI();
             // When the required level has not been reached, the required level is shown and the
             // label turns red. This overrides the color SetStrenLvlColor set, and the material

@@ -119,16 +119,16 @@ public class MFUIEudemonsAbyssPanel : MaskScreenUI
         mDekaronStart.OnTouchClick = OnClickDekaron;
         mDekaronContinue.OnTouchClick = OnClickDekaron;
 
-        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         // The returned cell is not used afterwards.
         OpenFunCsvCell cell = regionSystem.GetCellByOpenFunTarget(41200006);
 
-        mSystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         // Handlers are attached before the info request so the reply is not lost.
         mSystem.OnEudemonsAbyssInfo = SetEudemonsAbyssInfo;
         mSystem.OnEnterSuccess = EnterSuccess;
 
-        mPVPSystem = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+        mPVPSystem = GameSystem.GetGameSystem<PVPSystem>();
         mPVPSystem.OnExitMatch += ExitMatch;
 
         mSystem.EudemonsAbyssRequest();

@@ -50,7 +50,7 @@ public class MFUIEudemonsAbyssResult : MaskScreenUI
     }
     public override void Init()
     {
-        mSystem = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         // Plain assignment, not +=, so only the most recently built result screen receives
         // results.
         mSystem.OnEudemonsAbyssResult = OnEudemonsAbyssInfo;

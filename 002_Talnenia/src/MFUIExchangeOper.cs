@@ -42,7 +42,7 @@ public class MFUIExchangeOper : MFUIFormBase
 		
 		InitOperScrollPanUI();
 		
-		mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+		mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
 		mOperActivitySysytem.OnOperReward = HandlerOperReward;
 	}
 	
@@ -335,7 +335,7 @@ public class MFUIExchangeOper : MFUIFormBase
         mSelectedCanvas = button.Parent as UECanvas;
         int targetId = button.UserTag;
 
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // The go-to button's UserTag is used as a region function id, not as an entry target id.
         // FillOperInfoData never sets it, so it keeps whatever tag the template canvas had.
         OpenFunCsvCell cell = regionUISystem.GetCell(targetId);

@@ -79,7 +79,7 @@ public class MFUIFBNewLevelBigList
         {
             return;
         }
-        CommonUI.Node.DisplayNode displayNode = (DisplayNode)mDisplayList[m_Current];
+        CommonUI.Node.DisplayNode displayNode = mDisplayList[m_Current];
         if (displayNode != null)//交替时，记录的entity可能为空
         {
             if (m_Current != m_ScrollPanTemplate.GetCurrentPage())
@@ -260,7 +260,7 @@ public class MFUIFBNewLevelBigList
     {
         bool ret = false;
         // Looks for cached data of the neighbouring chapter under the current type.
-        FBListResponse response = ((FBSystem)GameSystem.GetGameSystem<FBSystem>()).m_Data_FBData.GetFBListByTypeAndFBId(GameSystem.GetInstance().GetFBSystem().CurrentSDFBType, pdid);
+        FBListResponse response = GameSystem.GetGameSystem<FBSystem>().m_Data_FBData.GetFBListByTypeAndFBId(GameSystem.GetInstance().GetFBSystem().CurrentSDFBType, pdid);
         
 		// Requests from the server when nothing is cached for a non-zero id, or when IsSwitch
 		// forces a reload; IsSwitch is reset after the request.

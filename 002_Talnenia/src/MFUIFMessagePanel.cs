@@ -78,7 +78,7 @@ public class MFUIFMessagePanel : MFUIFormBase
         mImgArrowDown = mRoot.GetUI("down") as UEImageBox;
         mImgArrowUp.Visible = false;
         mImgArrowDown.Visible = false;
-        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         // Subscribed in the constructor and removed again in UnInit, so the handler stays attached
         // for the panel's whole life.
         mTeamSystem.OnTouchMenuHandler += TouchMenuHandler;
@@ -108,7 +108,7 @@ public class MFUIFMessagePanel : MFUIFormBase
 
     public override void Init()
     {        
-        mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem;
+        mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>();
 
         // 组件事件初始化
         (mRoot.GetUI("Btn_tianjia")).OnTouchClick = OnClickAcceptFrienAll;
@@ -119,7 +119,7 @@ public class MFUIFMessagePanel : MFUIFormBase
 
         CreateFMessageList();
         
-        mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem;
+        mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>();
         // These callbacks are plain assignments, so they replace any handler already set. UnInit
         // clears them to null.
         mFriendSystem.OnMessageListEnter = HandleFriendsEnter;
@@ -468,7 +468,7 @@ public class MFUIFMessagePanel : MFUIFormBase
         else
         {
             // When there are no friend requests, a prompt is shown and nothing is sent.
-            Message message = new Message(60300029) as Message;
+            Message message = new Message(60300029);
             HerosPrompt.Prompt(message, null, null);
         }
     }
@@ -503,7 +503,7 @@ public class MFUIFMessagePanel : MFUIFormBase
         }
         else
         {
-            Message message = new Message(60300030) as Message;
+            Message message = new Message(60300030);
             HerosPrompt.Prompt(message, null, null);
         }
     }
@@ -538,7 +538,7 @@ public class MFUIFMessagePanel : MFUIFormBase
         }
         else
         {
-            Message message = new Message(60300031) as Message;
+            Message message = new Message(60300031);
             HerosPrompt.Prompt(message, null, null);
         }
     }

@@ -387,7 +387,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
             {
                 // An item from this source has a period counted in hours. For example, a period of
                 // 24 gives 86 400 seconds, which FormattedTime shows as "1" plus the day suffix.
-                faText.Text = FormattedTime((int)(itemBase.getItemPeriod() * 3600));
+                faText.Text = FormattedTime(itemBase.getItemPeriod() * 3600);
 
             }
             else

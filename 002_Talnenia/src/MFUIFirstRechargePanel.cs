@@ -41,7 +41,7 @@ public class MFUIFirstRechargePanel : MaskScreenUI
         btnReqGift = mRoot.GetUI("lingquchongzhianniu") as UEToggleButton;
         btnReqGift.OnTouchBegin = OnBtn_Click;
         ImgRewardEffect = mRoot.GetUI("libaoanniucpj") as UEImageBox;
-        mSystem = GameSystem.GetGameSystem<RechargeRewardSystem>() as RechargeRewardSystem;
+        mSystem = GameSystem.GetGameSystem<RechargeRewardSystem>();
         // This assignment replaces whichever info handler the cumulative panel set. Request type 1
         // asks for the first top-up reward.
         mSystem.OnRechargeRewardInfo = SetRechargeInfo;
@@ -179,7 +179,7 @@ public class MFUIFirstRechargePanel : MaskScreenUI
         else
         {
             reqGiftTB.IsSelect = false;
-            VIPSystem system = GameSystem.GetGameSystem<VIPSystem>() as VIPSystem;
+            VIPSystem system = GameSystem.GetGameSystem<VIPSystem>();
             system.OpenRechargePanel();
             CloseSelf();
         }

@@ -73,7 +73,7 @@ public class MFUIFlopPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return (uint)MFUIConstant.UI_ID_EndlessDefenceSettle;
+        return MFUIConstant.UI_ID_EndlessDefenceSettle;
     }
 
     public override bool IsFullScreen()
@@ -187,8 +187,8 @@ public class MFUIFlopPanel : MaskScreenUI
             }
             SetFlipCardsNum(this.mFlipCardsNum);
 
-            ItemBase itemBase = ItemManager.getInstance.getItem((int)info.ItemId);
-            itemBase.setItemNum((int)info.ItemNum);
+            ItemBase itemBase = ItemManager.getInstance.getItem(info.ItemId);
+            itemBase.setItemNum(info.ItemNum);
             // The front is filled only now from the reply, replacing the item shown during the
             // intro, so the card must open after this.
             if (card != null)
@@ -197,7 +197,7 @@ public class MFUIFlopPanel : MaskScreenUI
                 card.Open(null);
             }
 
-            SetFlipPrice((int)info.NextPrice);
+            SetFlipPrice(info.NextPrice);
         }
     }
 
@@ -293,7 +293,7 @@ public class MFUIFlopPanel : MaskScreenUI
         // leaves, otherwise leave now.
         if (this.mFlipCardsNum > 0)
         {
-            (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestSurplusCard(false);
+            GameSystem.GetGameSystem<BattleResultSystem>().RequestSurplusCard(false);
         }
         else
         {
@@ -431,7 +431,7 @@ public class MFUIFlopPanel : MaskScreenUI
     private void CardFlip(MFUICardNode node)
     {
         this.mCurrentCard = node;
-        (GameSystem.GetGameSystem<BattleResultSystem>() as BattleResultSystem).RequestFlipCard();
+        GameSystem.GetGameSystem<BattleResultSystem>().RequestFlipCard();
     }
     #endregion
     #region Animation

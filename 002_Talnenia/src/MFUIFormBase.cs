@@ -61,7 +61,7 @@ public class MFUIFormBase : MFActionUI
 	/// </summary>
 	public bool TestOpen()
 	{
-		RegionUISystem uisystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem uisystem = GameSystem.GetGameSystem<RegionUISystem>();
 		if (uisystem != null)
 		{
 			OpenFunCsvCell rootcell = uisystem.GetCellByOpenFunTarget((int)GetID());
@@ -85,7 +85,7 @@ public class MFUIFormBase : MFActionUI
     {
         currentTabId = 0;
         turnOnOff = null;
-        RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>();
         if (system != null)
         {
             OpenFunCsvCell rootCell = system.GetCellByOpenFunTarget((int)GetID());

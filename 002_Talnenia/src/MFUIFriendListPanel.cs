@@ -102,7 +102,7 @@ public class MFUIFriendListPanel : MFUIFormBase
         mFriendCvs = mRoot.GetUI("friendCvs") as UECanvas;
         mFriendCvs.Visible = false;
         mRoot.GetUI(ReturnBtn).OnTouchClick = OnClickReturn;
-        FriendsSystem _sys = GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem;
+        FriendsSystem _sys = GameSystem.GetGameSystem<FriendsSystem>();
         // Subscribe before requesting so a response arriving at once is not missed.
         _sys.OnFriendListEnter += GetFriendList;
         _sys.RequestFriendList();
@@ -117,7 +117,7 @@ public class MFUIFriendListPanel : MFUIFormBase
     #region uninit
     public override void UnInit()
     {
-        FriendsSystem _sys = GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem;
+        FriendsSystem _sys = GameSystem.GetGameSystem<FriendsSystem>();
         _sys.OnFriendListEnter -= GetFriendList;
         if (mScrollPanList != null)
         {

@@ -85,7 +85,7 @@ public class MFUIFriendPanel : MFUIFormBase
     {
         TouchStopHere = false;
         LoadFile();
-        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         // Subscribed in the constructor, not in Init, so UnInit must remove this handler.
         mTeamSystem.OnTouchMenuHandler += (TouchMenuHandler);
     }
@@ -355,10 +355,10 @@ public class MFUIFriendPanel : MFUIFormBase
             mFriendScrollPan.OnChildEnterBounds = EnterFriendChild;
             mFriendScrollPan.OnChildExitBounds = ExitFriendChild;
             mFriendScrollPan.OnStop = StopFriendChild;
-            mFriendScrollPan.Initialize(mFriend.Width, mFriend.Height, (int)m_friendData.Count, 1);
+            mFriendScrollPan.Initialize(mFriend.Width, mFriend.Height, m_friendData.Count, 1);
         }
         else
-            mFriendScrollPan.SetRows((int)m_friendData.Count);
+            mFriendScrollPan.SetRows(m_friendData.Count);
 
         // The empty-list label is shown exactly when there are no friends.
         if (m_friendData.Count == 0)
@@ -526,8 +526,8 @@ public class MFUIFriendPanel : MFUIFormBase
         Point2D index = pan.GetChildIndexInView(sender.Parent);
         int index2 = (int)(index.y);
         mFriendIndex = index2;
-        mRoleId = m_friendData[(int)index2].nRoleId;
-        mRoleName = m_friendData[(int)index2].strRoleName;
+        mRoleId = m_friendData[index2].nRoleId;
+        mRoleName = m_friendData[index2].strRoleName;
 
         // The menu opens later from TouchMenuHandler when the server replies.
         mTeamSystem.RequetTouchMenu(kTouchFrom.kSocial, mRoleId);
@@ -543,8 +543,8 @@ public class MFUIFriendPanel : MFUIFormBase
         Point2D index = pan.GetChildIndexInView(sender.Parent);
         int index2 = (int)(index.y);
         mFriendIndex = index2;
-        mRoleId = m_friendData[(int)index2].nRoleId;
-        mRoleName = m_friendData[(int)index2].strRoleName;
+        mRoleId = m_friendData[index2].nRoleId;
+        mRoleName = m_friendData[index2].strRoleName;
     }
 
     /// <summary>
@@ -559,7 +559,7 @@ public class MFUIFriendPanel : MFUIFormBase
         UIScrollPan pan = mRoot.GetUI(cFriendScrollPanName) as UIScrollPan;
         Point2D index = pan.GetChildIndexInView(sender.Parent);
         int index2 = (int)(index.y);
-        mRoleId = m_friendData[(int)index2].nRoleId;
+        mRoleId = m_friendData[index2].nRoleId;
 
         mFriendSystem.RequestGiveGift(mRoleId);
     }

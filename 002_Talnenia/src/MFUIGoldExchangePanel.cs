@@ -155,7 +155,7 @@ public class MFUIGoldExchangePanel : MaskScreenUI
         // Callbacks are assigned with plain "=", so a second panel instance would take them over
         // from the first. The main info request is sent only after they are set, so the reply has
         // a handler.
-        mSystem = (GoldExchangeSystem)GameSystem.GetGameSystem<GoldExchangeSystem>();
+        mSystem = GameSystem.GetGameSystem<GoldExchangeSystem>();
         mSystem.OnGoldExchangInfo     = SetGoldExchangeInfo;
         mSystem.OnGetGoldNum          = SetGoldNumInfo;
         mSystem.requestGoldExchangeMain();
@@ -169,7 +169,7 @@ public class MFUIGoldExchangePanel : MaskScreenUI
     /// </summary>
     private void OnClickPrivilege(DisplayNode sender)
     {
-        VIPSystem vip = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+        VIPSystem vip = GameSystem.GetGameSystem<VIPSystem>();
         vip.OpenVIPPanel();
     }
 

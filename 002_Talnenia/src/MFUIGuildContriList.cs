@@ -217,7 +217,7 @@ class MFUIGuildContriList : MFUIFormBase
 
     public override void Init()
     {
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 
         mGuildSystem.OnRecvGuildContriListHandler += HandleGuildContriList;
 

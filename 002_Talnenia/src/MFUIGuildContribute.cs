@@ -117,7 +117,7 @@ internal class MFUIGuildContribute : MFUIFormBase
 
 	public override void Init()
 	{
-		this.mGuildSystem = (GameSystem.GetGameSystem<GuildSystem>() as GuildSystem);
+		this.mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 		this.mGuildSystem.OnRecvGuildAddContribute += new GuildSystem.OnGuildAddContribute(this.HandleGuildAddContribute);
 		this.mItemId = 20001007;
 		this.mMaxText.Text = this.mGuildSystem.AddContriMax.ToString();

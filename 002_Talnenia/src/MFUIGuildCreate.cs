@@ -122,7 +122,7 @@ public class MFUIGuildCreate : MaskScreenUI
 
         // Cost comes from the level 1 entry; at most two cost entries fit, as there are only two
         // icon and label slots.
-        GuildLvCsv guildLv = (GuildLvCsv)ItemManager.getInstance.guildLvMap[1];
+        GuildLvCsv guildLv = ItemManager.getInstance.guildLvMap[1];
         guildLv.init();
         Dictionary<int, int> costMap = guildLv.guildUpCostMap;
 
@@ -147,7 +147,7 @@ public class MFUIGuildCreate : MaskScreenUI
 	public override void Init()
     {
         mInputName.Text = string.Empty;
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
         // Subscribed with += and removed in Dispose, so closing the dialog without Dispose would
         // leave this handler attached.
         mGuildSystem.OnRecvGuildNameVerifyHandler += HandleGuildNameVerify;
