@@ -234,7 +234,7 @@ public class MFUIBS_PVE_Lv3_Result
             foreach (BSS_PVE_Response_Sweep.SweepItem sweepItem in data.Items)
             {
                 // 特殊处理
-                if (sweepItem.ItemId == 20100003)
+                if (sweepItem.ItemId == (int)ItemBase.CurrencyCode.COIN)
                 {
                     money += sweepItem.ItemNum;
                     continue;

@@ -200,7 +200,7 @@ public class BRD_PVE
         foreach (BRS_PVE_Response_Result.ResultItem item in mData.Items)
         {
             // Only this item id counts as gold; several entries with it are added together.
-            if (item.Id == 20100003) //游戏币
+            if (item.Id == (int)ItemBase.CurrencyCode.COIN) //游戏币
             {
                 mGold += item.Num;
             }

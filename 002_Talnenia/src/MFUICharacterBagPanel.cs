@@ -272,12 +272,12 @@ public class MFUICharacterBagPanel : CommonUI.Node.DisplayNode
         InfoCvs.Visible = true;
 
         UELabel wldlwebRoot = mRoot.GetUI("20100003") as UELabel;
-        wldlwebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+        wldlwebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
 
         UELabel xyzzWebRoot = mRoot.GetUI("20100002") as UELabel;
-        xyzzWebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
+        xyzzWebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
         UELabel jinbiWebRoot = mRoot.GetUI("20100001") as UELabel;
-        jinbiWebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+        jinbiWebRoot.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
     }
 
 

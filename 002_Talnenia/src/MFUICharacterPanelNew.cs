@@ -1533,7 +1533,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 				request.count = 1;
 				NetModule.SendProtocol(request);
 			} else {
-				int curHuangjindingNum = RoleDataManager.getInstance().getItemCount(20100003);
+				int curHuangjindingNum = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN);
 				MFItemOP.ShowItemSellPanel((short)itemInfo.getItemNum(), itemInfo.getItemPrice(), this.OnCellSellSubmitBtnClick, MFUIItemSellPanelNew.PANELTYPE.eSale, MFUIItemSellPanelNew.ECONOMICTYPE.eGold, curHuangjindingNum, mRootCharacter);
 			}
 		}

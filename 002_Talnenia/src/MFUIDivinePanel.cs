@@ -455,9 +455,9 @@ public class MFUIDivinePanel : MaskScreenUI
 
   private void HandleChangeMoney()
   {
-    this.diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
-    this.bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-    this.money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+    this.diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+    this.bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+    this.money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
   }
 
   /// <summary>

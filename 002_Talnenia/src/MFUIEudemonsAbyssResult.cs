@@ -236,7 +236,7 @@ public class MFUIEudemonsAbyssResult : MaskScreenUI
         int num = 0;
         for (int i = 0; i < itemInfo.Count; i++)
         {
-            if (itemInfo[i].itemId == 20100003)
+            if (itemInfo[i].itemId == (int)ItemBase.CurrencyCode.COIN)
             {
                 txtNum.Text = "X" + itemInfo[i].itemNum;
                 txtNum.Visible = true;
