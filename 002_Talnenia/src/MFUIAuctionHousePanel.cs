@@ -31,7 +31,7 @@ public class MFUIAuctionHousePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40199800;
+        return MFUIConstant.UI_ID_AuctionHousePanel;
     }
 
     protected override void OnPanelOpen(bool[] tabSwitch)

@@ -42,7 +42,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
     private void OnBtn_BookPower(CommonUI.Node.DisplayNode sender)
     {
         // Opens the full guide panel and then plays the closing animation for this pop-up.
-        MFUIMgr.OpenUIPanel(40121200);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_BookPowerPanel);
         Hide();
     }
 
@@ -91,7 +91,7 @@ public class MFUIBookPowerMiniPanel:MaskScreenUI
 
 	public override uint GetID()
 	{
-		return 40121203;
+		return MFUIConstant.UI_ID_BookPowerMiniPanel;
 	}
 
 	protected override void FindCompment()

@@ -589,7 +589,7 @@ public class MFUIBookPowerPanel:MaskScreenUI
 	
 	public override uint GetID()
 	{
-		return 40121200;
+		return MFUIConstant.UI_ID_BookPowerPanel;
 	}
 	protected override void FindCompment()
 	{

@@ -41,7 +41,7 @@ public class MFUIChatBtnExpressionPanelNew : MFUIFormBase
     }
     public override uint GetID()
     {
-        return 0x2053FFFF;
+        return MFUIConstant.UI_ID_ChatExpressionPanel;
     }
     public override bool IsDynamicUI()
     {

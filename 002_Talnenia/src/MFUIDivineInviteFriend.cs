@@ -60,7 +60,7 @@ public class MFUIDivineInviteFriend : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40180501;
+        return MFUIConstant.UI_ID_DivineFriendPanel;
     }
 
     public override bool IsDynamicUI()

@@ -211,7 +211,7 @@ public class MFUIDivinePanel : MaskScreenUI
 
   public override uint GetID()
   {
-    return 40120200;
+    return MFUIConstant.UI_ID_DivinePanel;
   }
 
   private void SetGlFreeVisible(bool visible)

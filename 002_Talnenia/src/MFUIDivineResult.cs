@@ -99,7 +99,7 @@ public class MFUIDivineResult : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40180502;
+        return MFUIConstant.UI_ID_DivineResult;
     }
 
     public override void Init()

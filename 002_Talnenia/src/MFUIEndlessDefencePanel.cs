@@ -36,7 +36,7 @@ public class MFUIEndlessDefencePanel : MaskScreenUI
 	
 	public override uint GetID ()
 	{
-		return 0x2602FFFF;
+		return MFUIConstant.UI_ID_EndlessDefencePanel;
 	}
 	
 	private void LoadFile ()

@@ -28,7 +28,7 @@ public class MFUIEndlessDefenceResult : MaskScreenUI
 	
 	public override uint GetID ()
 	{
-		return 0x5002FFFF;
+		return MFUIConstant.UI_ID_EndlessDefenceResult;
 	}
 	
 	public override void Init()
@@ -58,7 +58,7 @@ public class MFUIEndlessDefenceResult : MaskScreenUI
 	{
 		this.CloseSelf();
 		
-		MFUIMgr.OpenUIPanel(0x5001FFFF);
+		MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_EndlessDefenceSettle);
 		Camera.main.enabled = false;
     }
 }

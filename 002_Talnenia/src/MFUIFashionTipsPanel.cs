@@ -90,7 +90,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
 
     public override uint GetID()
     {
-        return 40180101;
+        return MFUIConstant.UI_ID_FashionTipsPanel;
     }
     public override void SetInfo(GoodItemBase itemInfo)
     {

@@ -113,7 +113,7 @@ public class MFUIFriendPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140601;
+        return MFUIConstant.UI_ID_FriendPanel;
     }
 
     /// <summary>
@@ -586,7 +586,7 @@ public class MFUIFriendPanel : MFUIFormBase
 	/// <param name="sender">事件触发组件对象</param>
     private void OnClickRecommend(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(40180401);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RecommFriendsPanel);
     }
 
     /// <summary>
