@@ -223,7 +223,7 @@ public class MFUIBS_PVE_Lv3_Sweep
         {
             if (mManyNum <= 0)
             {
-                HerosPrompt.Prompt(new Message() { id = 60309015 });
+                HerosPrompt.Prompt(new Message() { id = BSS_PVE.CISHUTIP });
                 return;
             }
 
@@ -233,7 +233,7 @@ public class MFUIBS_PVE_Lv3_Sweep
             if (RoleDataManager.getInstance().characterInfo.vit < totalSp)
             {
                 // Not enough stamina: the prompt's confirm opens the stamina shop.
-                HerosPrompt.Prompt(new Message() { id = 60301003 }, OnBtnConfirm);
+                HerosPrompt.Prompt(new Message() { id = BSS_PVE.TILITIP }, OnBtnConfirm);
                 return;
             }
 
@@ -250,7 +250,7 @@ public class MFUIBS_PVE_Lv3_Sweep
             // A single sweep still needs at least one remaining attempt.
             if (mManyNum <= 0)
             {
-                HerosPrompt.Prompt(new Message() { id = 60309015 });
+                HerosPrompt.Prompt(new Message() { id = BSS_PVE.CISHUTIP });
                 return;
             }
 
@@ -259,7 +259,7 @@ public class MFUIBS_PVE_Lv3_Sweep
             int totalSp = many * mLevel.LevelSp;
             if (RoleDataManager.getInstance().characterInfo.vit < totalSp)
             {
-                HerosPrompt.Prompt(new Message() { id = 60301003 }, OnBtnConfirm);
+                HerosPrompt.Prompt(new Message() { id = BSS_PVE.TILITIP }, OnBtnConfirm);
                 return;
             }
 
