@@ -178,8 +178,7 @@ public class MFUIBatchUsePanel : MaskLayerUI
             {
                 return;
             }
-            int num = int.Parse(mInputNum.Text);
-            OnUse(num);
+            OnUse(int.Parse(mInputNum.Text));
             Hide();
         }
     }

@@ -391,8 +391,7 @@ public class MFUIBattleOptions : MaskLayerUI
         // Only the first comma-separated entry of levelQuitMode is used. A missing level type or a
         // non-numeric entry throws.
         LevelTypeCsv ltc = ItemManager.getInstance.levelTypeMap[(int)BattleAPI.CsvType];
-        string[] arr = ltc.levelQuitMode.Split(new char[] { ',' });
-        int tag = int.Parse(arr[0]);
+        int tag = int.Parse(ltc.levelQuitMode.Split(new char[] { ',' })[0]);
         mQuitBtn.UserTag = tag;
         // When the mode is NOBODY, the quit button is disabled.
         if (tag == (int)LevelTypeCsv.QuitMode.NOBODY)

@@ -344,8 +344,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
         OpenCharacter3D();
 
         // The avatar on the region map is refreshed too, so it matches the 3D model in this panel.
-        AssemblerInfo tmp = RoleDataManager.getInstance().GetPlayerAvatatr();
-        mRegionMapSystem.UpdateAvatar(tmp);
+        mRegionMapSystem.UpdateAvatar(RoleDataManager.getInstance().GetPlayerAvatatr());
     }
 
 	private void InitBagPanel()
@@ -1441,8 +1440,7 @@ public class MFUICharacterPanelNew : MFUIFormBase
 	{
 		this.RefreshFashionInfo();
 		this.RefreshBeiBao(true);
-        AssemblerInfo tmp = RoleDataManager.getInstance().GetPlayerAvatatr();
-        mRegionMapSystem.UpdateAvatar(tmp);
+        mRegionMapSystem.UpdateAvatar(RoleDataManager.getInstance().GetPlayerAvatatr());
     }
 
 	private void ResetFashionIcon()

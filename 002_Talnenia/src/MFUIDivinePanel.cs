@@ -273,8 +273,7 @@ public class MFUIDivinePanel : MaskScreenUI
   /// </summary>
   private string FormatTimes(long seconds)
   {
-    string str = CUtils.FormatTime((int) seconds, "hh:mm:ss");
-    return string.Format(this.mDivineSystem.timesDesc, (object) str);
+    return string.Format(this.mDivineSystem.timesDesc, (object) CUtils.FormatTime((int) seconds, "hh:mm:ss"));
   }
 
   protected override void Update(float delatTime)

@@ -446,8 +446,7 @@ public class MFUIDivineResult : MaskScreenUI
         var drawoff = DictionaryTools.getValue(ItemManager.getInstance.drawoffMap, drawoffIds[mIndex], null);
         if (drawoff != null && drawoff.drawoffEffect != null)
         {
-            var res = DoScaleInEffectShow(drawoff);
-            if (res)
+            if (DoScaleInEffectShow(drawoff))
             {
                 return true;
             }
@@ -527,8 +526,7 @@ public class MFUIDivineResult : MaskScreenUI
             var lastDrawOff = DictionaryTools.getValue(ItemManager.getInstance.drawoffMap, drawoffIds[mIndex], null);
             if (lastDrawOff != null && (lastDrawOff.drawoffEffect != null || lastDrawOff.drawoffType == 3))
             {
-                var res = DoScaleInEffectShow(lastDrawOff);
-                if (res)
+                if (DoScaleInEffectShow(lastDrawOff))
                 {
                     return;
                 }

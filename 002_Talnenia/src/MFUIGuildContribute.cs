@@ -130,8 +130,7 @@ internal class MFUIGuildContribute : MFUIFormBase
 		// type 3.
 		string value = ItemManager.getInstance.gameDictMap.getValue("exploitExchange", "gameDictMap1").getValue(1, "gameDictMap2");
 		GuildDonateCsv guildDonateTyp = ItemManager.getInstance.guildDonateTyp3;
-		int num = guildDonateTyp.donateIncomeMap[GuildDonateItem.FEATS];
-		string text = string.Format(value, num);
+		string text = string.Format(value, guildDonateTyp.donateIncomeMap[GuildDonateItem.FEATS]);
 		UELabel uELabel = this.mRoot.GetUI("txt_title3") as UELabel;
 		uELabel.Text = text;
 	}
