@@ -660,9 +660,9 @@ public class MFUIBattleCT : MFUIFormBase
     /// </summary>
     private void FinishCallBack(IActionCompment sender)
     {
-        UEImageBox msg = sender as UEImageBox;
-        msg.Visible = false;
-        msg.RemoveFromParent(true);
+        UEImageBox img = sender as UEImageBox;
+        img.Visible = false;
+        img.RemoveFromParent(true);
         mStart = true;
         
     }

@@ -273,12 +273,12 @@ public class MFUIBattleForm : MFUIFormBaseHud
             }
         }
 
-        UEGauge uiPlayerHp = mRoot.GetUI("nuqi_jindu") as UEGauge;
-        if (uiPlayerHp != null)
+        UEGauge nirvanaGauge = mRoot.GetUI("nuqi_jindu") as UEGauge;
+        if (nirvanaGauge != null)
         {
             // The gauge fills from right to left; the input is clamped to 0..1 before it is drawn.
-            uiPlayerHp.GaugeType = UIGauge.GAUGE_TYPE.HORIZONTAL_RIGHT_TO_LEFT;
-            uiPlayerHp.Percent = Mathf.Clamp01(num);
+            nirvanaGauge.GaugeType = UIGauge.GAUGE_TYPE.HORIZONTAL_RIGHT_TO_LEFT;
+            nirvanaGauge.Percent = Mathf.Clamp01(num);
         }
     }
 
@@ -308,11 +308,11 @@ public class MFUIBattleForm : MFUIFormBaseHud
 
     public void SetReplyTime(float num)
     {
-        UEGauge uiPlayerHp = (UEGauge)mRoot.GetUI("lengque");
-        uiPlayerHp.GaugeType = UIGauge.GAUGE_TYPE.HORIZONTAL_RIGHT_TO_LEFT;
-        if (uiPlayerHp != null)
+        UEGauge replyGauge = (UEGauge)mRoot.GetUI("lengque");
+        replyGauge.GaugeType = UIGauge.GAUGE_TYPE.HORIZONTAL_RIGHT_TO_LEFT;
+        if (replyGauge != null)
         {
-            uiPlayerHp.Percent = Mathf.Clamp01(num);
+            replyGauge.Percent = Mathf.Clamp01(num);
         }
     }
 
@@ -802,12 +802,12 @@ public class MFUIBattleForm : MFUIFormBaseHud
 
     private void HideTips()
     {
-        UETextBoxHtml hideScale = mRoot.GetUI("Tips") as UETextBoxHtml;
+        UETextBoxHtml tips = mRoot.GetUI("Tips") as UETextBoxHtml;
         FadeAction sa = new FadeAction();
         sa.TargetAlpha = 0f;
         sa.Duration = 0.5f;
         sa.ActionFinishCallBack = HideCallBack;
-        hideScale.AddAction(sa);
+        tips.AddAction(sa);
     }
 
     protected override void HideCallBack(IActionCompment sender)

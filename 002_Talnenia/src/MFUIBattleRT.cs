@@ -368,8 +368,8 @@ public class MFUIBattleRT : MFUIFormBase
 
     void PlayCallback(IActionCompment callback)
     {
-        UEImageBox asd = callback as UEImageBox;
-        asd.Visible = false;
+        UEImageBox img = callback as UEImageBox;
+        img.Visible = false;
     }
 
     private void OnClickAttack(DisplayNode sender)

@@ -371,8 +371,8 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void SetDisNum(int num) {
-        UELabel guanqia = mRoot.GetUI("Txt_zuanshi") as UELabel;
-        guanqia.Text = num.ToString();
+        UELabel diamondLb = mRoot.GetUI("Txt_zuanshi") as UELabel;
+        diamondLb.Text = num.ToString();
     }
 
     /// <summary>
@@ -405,8 +405,8 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void SetLastTime(int time) {
-        UELabel cishu = mRoot.GetUI("Txt_time") as UELabel;
-        cishu.Text = time.ToString();
+        UELabel timeLb = mRoot.GetUI("Txt_time") as UELabel;
+        timeLb.Text = time.ToString();
     }
 
     /// <summary>

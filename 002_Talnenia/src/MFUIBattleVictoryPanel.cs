@@ -97,8 +97,8 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
     
     public override void  Init()
     {
-        UECanvas uj = mRoot.GetUI("Cvs_jiesuan") as UECanvas;
-        uj.Enable = false;
+        UECanvas settleCvs = mRoot.GetUI("Cvs_jiesuan") as UECanvas;
+        settleCvs.Enable = false;
         mSystem = GameSystem.GetGameSystem<BattleBalanceSystem>();
         mHead = mRoot.GetUI("Head") as UEImageBox;
         (mRoot.GetUI("Effect_guanglun") as UECanvas).TouchPassHere=true;
@@ -387,8 +387,8 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
         {
             // Gives the gauge fraction of the full-mark value; with mFullMarks 8888 and num 4444,
             // the fill is 0.5.
-            float speed = (float)num / mFullMarks;
-            SetScoreProportion(speed);
+            float proportion = (float)num / mFullMarks;
+            SetScoreProportion(proportion);
         }
     }
 
@@ -442,9 +442,9 @@ public class MFUIBattleVictoryPanel : MFUIFormBase
             SoundManager.GetInstance().PlaySound("s_starhit");
 
             // Expects children named Effect_star1 up to Effect_star{mStarNum} in the layout.
-            UEImageBox eight = mRoot.GetUI("Effect_star" + index) as UEImageBox;
-            eight.Visible = true;
-            eight.PlayAnimate(0, 1, PlayCallback);
+            UEImageBox starEffect = mRoot.GetUI("Effect_star" + index) as UEImageBox;
+            starEffect.Visible = true;
+            starEffect.PlayAnimate(0, 1, PlayCallback);
         }
         else
         {

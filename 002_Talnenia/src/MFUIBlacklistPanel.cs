@@ -96,20 +96,20 @@ public class MFUIBlacklistPanel : MFUIFormBase
             {
                 return;
             }
-            bool friendIndex = false;
+            bool isContain = false;
             // The loop stops at the first entry with the stored role id, and the pan is rebuilt
             // only when something was removed.
             for (int i = m_friendData.Count; i > 0; i--)
             {
                 if (m_friendData[i - 1].nRoleId == mRoleId)
                 {
-                    friendIndex = true;
+                    isContain = true;
                     m_friendData.Remove(m_friendData[i - 1]);
                     break;
                 }
             }
 
-            if (friendIndex)
+            if (isContain)
             {
                 InitFriendScrollPan();
             }

@@ -380,8 +380,8 @@ public class MFUIEquipment : MFUIFormBase
         materialCanvas.Visible = true;
         StrengthenSystem mStrengthenSystem = GameSystem.GetInstance().GetStrengthenSystem();
         UECanvas iconButton = (UECanvas)materialCanvas.GetUI(iconButtonName);
-        ItemBase action = ItemManager.getInstance.getItem(equipStrenCost.itemId);
-        SetPropInfo(iconButton, action);
+        ItemBase costItem = ItemManager.getInstance.getItem(equipStrenCost.itemId);
+        SetPropInfo(iconButton, costItem);
 
         // number2 is the amount required and number1 is the amount the player owns.
         Int32 iNeed = equipStrenCost.number2;

@@ -106,14 +106,14 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
         SetFashionProperty(itemInfo); 
         SetFashionInfo(itemInfo);
         // itemInfo must be an EquipDress. SetFashionProperty and getTips depend on this.
-        EquipDress show = itemInfo as EquipDress;
-        List<EquipItem.EquipGroupUI> nameList = show.getTips().dressGroupNameList;
-        List<EquipItem.EquipGroupUI> attrList = show.getTips().dressGroupAttrList;
+        EquipDress dress = itemInfo as EquipDress;
+        List<EquipItem.EquipGroupUI> nameList = dress.getTips().dressGroupNameList;
+        List<EquipItem.EquipGroupUI> attrList = dress.getTips().dressGroupAttrList;
         // The set bonus panel is shown only when the item has set names. attrList is passed
         // through as it stands.
         if (nameList != null && nameList.Count > 0)
         {
-            ShowSuitPanel(nameList, attrList, show.getTips().dressGroupName);
+            ShowSuitPanel(nameList, attrList, dress.getTips().dressGroupName);
         }
 
     }
@@ -470,7 +470,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
     }
     private void SetFashionProperty(ItemBase item)
     {
-        EquipDress show = item as EquipDress;
+        EquipDress dress = item as EquipDress;
         MFItem icon = new MFItem(item);
         icon.SetIsShowNum(false);
         UECanvas mIcon = mRoot.GetUI("Cvs_SH1") as UECanvas;
@@ -483,7 +483,7 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
         UELabel profText = mRoot.GetUI("Lab_SH4") as UELabel;
         // A prof value of 0 means any class may use the item, so only a specific different class
         // is shown in red.
-        if (show.getTips().prof != _mineInfo.prof && show.getTips().prof != 0)
+        if (dress.getTips().prof != _mineInfo.prof && dress.getTips().prof != 0)
         {
             profText.SetTextColor(TextConstant.COLOR_RED);
         }
@@ -491,9 +491,9 @@ public class MFUIFashionTipsPanel : MFItemInfoBase
         {
             profText.SetTextColor(TextConstant.COLOR_TUHUANG);
         }
-        profText.Text = show.getTips().profLang;
-        ((UELabel)mRoot.GetUI("Lab_SX1")).Text = show.getTips().power.ToString();
-        List<EquipDress.EquipDressBaseProperty> list = show.getTips().basePList;
+        profText.Text = dress.getTips().profLang;
+        ((UELabel)mRoot.GetUI("Lab_SX1")).Text = dress.getTips().power.ToString();
+        List<EquipDress.EquipDressBaseProperty> list = dress.getTips().basePList;
         // Each base stat fills the label named Lab_JBXS1, Lab_JBXS2 and so on. Those labels must
         // exist in the layout file for every entry. The property canvas and background grow so
         // that they end at the last label.

@@ -511,8 +511,8 @@ public class MFUIFriendPanel : MFUIFormBase
             m_ScrFriendList[0].GetUI("btn_gongji").Visible = false;
         }
 
-		UEImageBox var = m_ScrFriendList[0].GetUI ("ZuDui") as UEImageBox;
-        var.Visible = m_friendData[index].teamStatus == 1 ? true : false;   // 组队图标是否隐藏
+		UEImageBox teamIcon = m_ScrFriendList[0].GetUI ("ZuDui") as UEImageBox;
+        teamIcon.Visible = m_friendData[index].teamStatus == 1 ? true : false;   // 组队图标是否隐藏
     }
 
     /// <summary>

@@ -152,8 +152,8 @@ class MFUIGuildContriList : MFUIFormBase
     /// </summary>
     void OnGuildExit(int gx, int gy, DisplayNode obj)
     {
-        UECanvas writeList = obj as UECanvas;
-        mScrContriList.Add(writeList);
+        UECanvas row = obj as UECanvas;
+        mScrContriList.Add(row);
     }
 
     void initScroll()
