@@ -199,13 +199,13 @@ public class MFUIExchangeOper : MFUIFormBase
 																		false);
 		int curJoinNum = operInfo.curJoinNum;
 		int totalNum = mJoinNum;
-		UETextBoxHtml btnCrumbs = temoNode.GetUI("Txt_kecanyu") as UETextBoxHtml;
+		UETextBoxHtml joinNumText = temoNode.GetUI("Txt_kecanyu") as UETextBoxHtml;
 		if(curJoinNum >= 0)
 		{
 			string format = ItemManager.getInstance.gameDictMap.getValue("activityNumber", "gameDictMap1").getValue(1, "gameDictMap2");
 			string richText = string.Format(format, curJoinNum, totalNum);
-			btnCrumbs.Visible = true;
-			RichTextHtml.RichTextHtmlInstents.setUETextBoxHtml(btnCrumbs);
+			joinNumText.Visible = true;
+			RichTextHtml.RichTextHtmlInstents.setUETextBoxHtml(joinNumText);
 			RichTextHtml.RichTextHtmlInstents.SetHtmlRichText(richText, string.Empty,
 																		string.Empty,
 																		string.Empty,
@@ -213,7 +213,7 @@ public class MFUIExchangeOper : MFUIFormBase
 		}
 		else
 		{
-			btnCrumbs.Visible = false;
+			joinNumText.Visible = false;
 		}
 		
 		List<OperReward> exchangeItemList = operInfo.exchangeItems;
