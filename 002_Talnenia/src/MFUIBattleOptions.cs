@@ -172,7 +172,7 @@ public class MFUIBattleOptions : MaskLayerUI
 
     void findComponent()
     {
-        optionSys = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        optionSys = GameSystem.GetGameSystem<OptionsSystem>();
         SettingsCsv g;
         IEnumerator enable;
         g = getItem(92001001);
@@ -346,7 +346,7 @@ public class MFUIBattleOptions : MaskLayerUI
         MFUIAlertManager.Instance.CloseAllAlertUI();
         NGUIApi.CloseUIPanel(0x30010000u);
         MFUIMgr.CloseUIPanel(0x2007FFFFu);
-        (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+        GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
 
         // UserTag holds the quit mode placed by SetQuitBtn.
         UETextButton v = sender as UETextButton;
@@ -356,7 +356,7 @@ public class MFUIBattleOptions : MaskLayerUI
             // In COMMOM mode the leave request is sent a second time, on top of the unconditional
             // one above.
             case (int)LevelTypeCsv.QuitMode.COMMOM:
-                (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).RequestBattlePlayerLeave();
+                GameSystem.GetGameSystem<BattleSystem>().RequestBattlePlayerLeave();
                 break;
             case (int)LevelTypeCsv.QuitMode.GUANQIA:
                 if (mInput != null)
@@ -391,8 +391,7 @@ public class MFUIBattleOptions : MaskLayerUI
         // Only the first comma-separated entry of levelQuitMode is used. A missing level type or a
         // non-numeric entry throws.
         LevelTypeCsv ltc = ItemManager.getInstance.levelTypeMap[(int)BattleAPI.CsvType];
-        string[] arr = ltc.levelQuitMode.Split(new char[] { ',' });
-        int tag = int.Parse(arr[0]);
+        int tag = int.Parse(ltc.levelQuitMode.Split(new char[] { ',' })[0]);
         mQuitBtn.UserTag = tag;
         // When the mode is NOBODY, the quit button is disabled.
         if (tag == (int)LevelTypeCsv.QuitMode.NOBODY)

@@ -309,7 +309,7 @@ public class MFUIBattleRelive : MaskScreenUI {
         btn.Disable = true;
         btn.Enable = false;
 
-        BattleSystem bsys = (BattleSystem)GameSystem.GetGameSystem<BattleSystem>();
+        BattleSystem bsys = GameSystem.GetGameSystem<BattleSystem>();
 
         // PVP sends false as the first flag and other battle types send true. The second flag is
         // false for a click and true in TimeEnd.
@@ -333,7 +333,7 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void TimeEnd() {
-        BattleSystem bsys = (BattleSystem)GameSystem.GetGameSystem<BattleSystem>();
+        BattleSystem bsys = GameSystem.GetGameSystem<BattleSystem>();
 
         if (BattleAPI.Type == BattleType.PVP) {
             bsys.RequestBattleRebirth(false, true);
@@ -371,8 +371,8 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void SetDisNum(int num) {
-        UELabel guanqia = mRoot.GetUI("Txt_zuanshi") as UELabel;
-        guanqia.Text = num.ToString();
+        UELabel diamondLb = mRoot.GetUI("Txt_zuanshi") as UELabel;
+        diamondLb.Text = num.ToString();
     }
 
     /// <summary>
@@ -405,8 +405,8 @@ public class MFUIBattleRelive : MaskScreenUI {
     }
 
     private void SetLastTime(int time) {
-        UELabel cishu = mRoot.GetUI("Txt_time") as UELabel;
-        cishu.Text = time.ToString();
+        UELabel timeLb = mRoot.GetUI("Txt_time") as UELabel;
+        timeLb.Text = time.ToString();
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ public class MFUIChatBtnExpressionPanelNew : MFUIFormBase
     }
     public override uint GetID()
     {
-        return 0x2053FFFF;
+        return MFUIConstant.UI_ID_ChatExpressionPanel;
     }
     public override bool IsDynamicUI()
     {
@@ -210,7 +210,7 @@ public class MFUIChatBtnExpressionPanelNew : MFUIFormBase
 
     private void OnClick_ExpressionItem(CommonUI.Node.DisplayNode sender)
     {
-        var chatSys = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        var chatSys = GameSystem.GetGameSystem<ChatSystem>();
         chatSys.HandleClickExpressionItem((sender as UECanvas).Name);
     }
 

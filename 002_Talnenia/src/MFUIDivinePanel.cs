@@ -92,7 +92,7 @@ public class MFUIDivinePanel : MaskScreenUI
     // The balances are filled once right away, because the notify event only fires on a later
     // change.
     this.HandleChangeMoney();
-    (GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem).OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
+    GameSystem.GetGameSystem<CharacterSystem>().OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
   }
 
   private void InitIcon()
@@ -133,7 +133,7 @@ public class MFUIDivinePanel : MaskScreenUI
     // and re-binding buttons again.
     if (!this.mHasFindCompment)
       this.FindCompment();
-    this.mDivineSystem = GameSystem.GetGameSystem<DivineSystem>() as DivineSystem;
+    this.mDivineSystem = GameSystem.GetGameSystem<DivineSystem>();
     this.addMoneyChange();
     this.InitIcon();
     this.freeCountDesc = this.mDivineSystem.countDesc;
@@ -211,7 +211,7 @@ public class MFUIDivinePanel : MaskScreenUI
 
   public override uint GetID()
   {
-    return 40120200;
+    return MFUIConstant.UI_ID_DivinePanel;
   }
 
   private void SetGlFreeVisible(bool visible)
@@ -273,8 +273,7 @@ public class MFUIDivinePanel : MaskScreenUI
   /// </summary>
   private string FormatTimes(long seconds)
   {
-    string str = CUtils.FormatTime((int) seconds, "hh:mm:ss");
-    return string.Format(this.mDivineSystem.timesDesc, (object) str);
+    return string.Format(this.mDivineSystem.timesDesc, (object) CUtils.FormatTime((int) seconds, "hh:mm:ss"));
   }
 
   protected override void Update(float delatTime)
@@ -455,9 +454,9 @@ public class MFUIDivinePanel : MaskScreenUI
 
   private void HandleChangeMoney()
   {
-    this.diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
-    this.bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-    this.money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+    this.diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+    this.bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+    this.money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
   }
 
   /// <summary>
@@ -511,7 +510,7 @@ public class MFUIDivinePanel : MaskScreenUI
 
   public override void UnInit()
   {
-    (GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem).OnCurrencyNotify -= new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
+    GameSystem.GetGameSystem<CharacterSystem>().OnCurrencyNotify -= new CharacterSystem.HandleCurrencyNotify(this.HandleChangeMoney);
     this.mDivineSystem.OnDivineInfoEnter = (DivineSystem.DivineEnterEventHandler) null;
     this.mDivineSystem.OnUpdateCD = (DivineSystem.DoDivineUpdateCDNotify) null;
     this.mDivineSystem.OnDoDivine -= new DivineSystem.DoDivineEventHandler(this.HandlerDoDivine);

@@ -42,7 +42,7 @@ public class MFUIExchangeOper : MFUIFormBase
 		
 		InitOperScrollPanUI();
 		
-		mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+		mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
 		mOperActivitySysytem.OnOperReward = HandlerOperReward;
 	}
 	
@@ -199,13 +199,13 @@ public class MFUIExchangeOper : MFUIFormBase
 																		false);
 		int curJoinNum = operInfo.curJoinNum;
 		int totalNum = mJoinNum;
-		UETextBoxHtml btnCrumbs = temoNode.GetUI("Txt_kecanyu") as UETextBoxHtml;
+		UETextBoxHtml joinNumText = temoNode.GetUI("Txt_kecanyu") as UETextBoxHtml;
 		if(curJoinNum >= 0)
 		{
 			string format = ItemManager.getInstance.gameDictMap.getValue("activityNumber", "gameDictMap1").getValue(1, "gameDictMap2");
 			string richText = string.Format(format, curJoinNum, totalNum);
-			btnCrumbs.Visible = true;
-			RichTextHtml.RichTextHtmlInstents.setUETextBoxHtml(btnCrumbs);
+			joinNumText.Visible = true;
+			RichTextHtml.RichTextHtmlInstents.setUETextBoxHtml(joinNumText);
 			RichTextHtml.RichTextHtmlInstents.SetHtmlRichText(richText, string.Empty,
 																		string.Empty,
 																		string.Empty,
@@ -213,7 +213,7 @@ public class MFUIExchangeOper : MFUIFormBase
 		}
 		else
 		{
-			btnCrumbs.Visible = false;
+			joinNumText.Visible = false;
 		}
 		
 		List<OperReward> exchangeItemList = operInfo.exchangeItems;
@@ -335,7 +335,7 @@ public class MFUIExchangeOper : MFUIFormBase
         mSelectedCanvas = button.Parent as UECanvas;
         int targetId = button.UserTag;
 
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // The go-to button's UserTag is used as a region function id, not as an entry target id.
         // FillOperInfoData never sets it, so it keeps whatever tag the template canvas had.
         OpenFunCsvCell cell = regionUISystem.GetCell(targetId);

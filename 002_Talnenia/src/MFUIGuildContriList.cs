@@ -152,8 +152,8 @@ class MFUIGuildContriList : MFUIFormBase
     /// </summary>
     void OnGuildExit(int gx, int gy, DisplayNode obj)
     {
-        UECanvas writeList = obj as UECanvas;
-        mScrContriList.Add(writeList);
+        UECanvas row = obj as UECanvas;
+        mScrContriList.Add(row);
     }
 
     void initScroll()
@@ -217,7 +217,7 @@ class MFUIGuildContriList : MFUIFormBase
 
     public override void Init()
     {
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 
         mGuildSystem.OnRecvGuildContriListHandler += HandleGuildContriList;
 

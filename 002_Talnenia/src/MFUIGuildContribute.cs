@@ -117,7 +117,7 @@ internal class MFUIGuildContribute : MFUIFormBase
 
 	public override void Init()
 	{
-		this.mGuildSystem = (GameSystem.GetGameSystem<GuildSystem>() as GuildSystem);
+		this.mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 		this.mGuildSystem.OnRecvGuildAddContribute += new GuildSystem.OnGuildAddContribute(this.HandleGuildAddContribute);
 		this.mItemId = 20001007;
 		this.mMaxText.Text = this.mGuildSystem.AddContriMax.ToString();
@@ -130,8 +130,7 @@ internal class MFUIGuildContribute : MFUIFormBase
 		// type 3.
 		string value = ItemManager.getInstance.gameDictMap.getValue("exploitExchange", "gameDictMap1").getValue(1, "gameDictMap2");
 		GuildDonateCsv guildDonateTyp = ItemManager.getInstance.guildDonateTyp3;
-		int num = guildDonateTyp.donateIncomeMap[20100092];
-		string text = string.Format(value, num);
+		string text = string.Format(value, guildDonateTyp.donateIncomeMap[GuildDonateItem.FEATS]);
 		UELabel uELabel = this.mRoot.GetUI("txt_title3") as UELabel;
 		uELabel.Text = text;
 	}
