@@ -117,7 +117,7 @@ using CommonUI.Editor;
         }
         public override void Init()
         {
-            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+            mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
             // Every += here needs a matching -= in Dispose. Otherwise the GuildSystem keeps this
             // closed form alive and keeps calling into it.
             mGuildSystem.OnRecvGuildListHandler += new GuildSystem.OnGuildListHandler(HandleGuildList);
@@ -355,7 +355,7 @@ using CommonUI.Editor;
             if (timeleft > 0)
             {
                 timeleft--;
-                RefreshTime.Text = CommonLang.CUtils.FormatTime((int)timeleft, "hh:mm:ss");
+                RefreshTime.Text = CommonLang.CUtils.FormatTime(timeleft, "hh:mm:ss");
             }else
             {
                 noUpdateTime.Visible = true;

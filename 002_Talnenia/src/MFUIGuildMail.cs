@@ -95,7 +95,7 @@ public class MFUIGuildMail : MFUIFormBase
 
 	public override void Init()
 	{
-		this.mGuildSystem = (GameSystem.GetGameSystem<GuildSystem>() as GuildSystem);
+		this.mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 		this.mGuildSystem.OnRecvGuildMailHandler += new GuildSystem.OnGuildMailHandler(this.HandleGuildMail);
 		this.mMailType = 1;
 		if (this.mMailType == 1)

@@ -100,7 +100,7 @@ public class MFUIGuildMain: MFUIFormBase
 	public override void Init ()
 	{
 
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
         mGuildSystem.OnRecvGuildQuitHandler += new GuildSystem.OnGuildQuitHandler(HandleGuildQuit);
         mGuildSystem.OnRecvGuildFireNotify += new GuildSystem.OnGuildFireNotify(NotifyGuildFire);
         mGuildSystem.OnRecvGuildOverViewHandler += new GuildSystem.OnGuildOverViewHandler(HandleGuildOverView);

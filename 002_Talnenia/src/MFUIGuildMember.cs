@@ -479,8 +479,8 @@ class MFUIGuildMember: MFUIFormBase
 
     public override void Init()
     {
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
-        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
+        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         // These subscriptions are removed in Dispose; skipping that would leave handlers pointing
         // at a disposed form.
         mTeamSystem.OnTouchMenuHandler += TouchMenuHandler;

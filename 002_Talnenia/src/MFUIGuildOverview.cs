@@ -202,7 +202,7 @@ internal class MFUIGuildOverview : MFUIFormBase
 
     public override void Init()
     {
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
         mGuildInfo = mGuildSystem.GuildInfo;
 
         // 注册服务器返回消息

@@ -45,7 +45,7 @@ class MFUIGuildRankList : MFUIFormBase
 
     public override void Init()
     {
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
     }
 
 

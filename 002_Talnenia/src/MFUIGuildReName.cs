@@ -113,7 +113,7 @@ public class MFUIGuildReName : MFUIFormBase
 	public override void Init()
 	{
 		mInputName.Text = string.Empty;
-		mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+		mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 		//监听名称验证
 		mGuildSystem.OnRecvGuildNameVerifyHandler += HandleGuildNameVerify;
 		//监听名称修改

@@ -241,7 +241,7 @@ public class MFUIGuildReplic : MFUIFormBase
                 if (rewardInfo[i].mvpItem.Count > 0)
                 {
                     ItemBase mvpReward = ItemManager.getInstance.getItem(rewardInfo[i].mvpItem[0].itemId);
-                    mvpReward.setItemNum((int)rewardInfo[i].mvpItem[0].itemNum);
+                    mvpReward.setItemNum(rewardInfo[i].mvpItem[0].itemNum);
                     info.MVPReward = mvpReward;
                 }
 
@@ -250,7 +250,7 @@ public class MFUIGuildReplic : MFUIFormBase
                 for (int j = 0; j < rewardInfo[i].winItem.Count; j++)
                 {
                     ItemBase item = ItemManager.getInstance.getItem(rewardInfo[i].winItem[j].itemId);
-                    item.setItemNum((int)rewardInfo[i].winItem[j].itemNum);
+                    item.setItemNum(rewardInfo[i].winItem[j].itemNum);
                     challengeReward.Add(item);
                 }
                 info.challengeReward = challengeReward;

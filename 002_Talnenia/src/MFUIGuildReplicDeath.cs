@@ -57,7 +57,7 @@ public class MFUIGuildReplicDeath : MaskScreenUI
 
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
 
-        GuildSystem guildSys = (GuildSystem)GameSystem.GetGameSystem<GuildSystem>();
+        GuildSystem guildSys = GameSystem.GetGameSystem<GuildSystem>();
         guildSys.OnRecvGuildReplicDeath = OnGuildReplicDeath;
     }
 

@@ -54,7 +54,7 @@ public class MFUIGuildReplicResult : MaskScreenUI
 
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
 
-        GuildSystem guildSys = (GuildSystem)GameSystem.GetGameSystem<GuildSystem>();
+        GuildSystem guildSys = GameSystem.GetGameSystem<GuildSystem>();
         guildSys.OnRecvGuildReplicResult = OnGuildReplicResult;
     }
 

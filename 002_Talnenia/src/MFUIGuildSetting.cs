@@ -100,7 +100,7 @@ public class MFUIGuildSetting : MFUIFormBase
 	
 	public override void Init()
 	{
-		mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+		mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
 		// Handlers are added here and removed in Dispose; keep both lists in step or stale dialogs
 		// keep receiving events.
 		mGuildSystem.OnRecvGuildSettingInfoHandler += HandleGuildSettingInfo;

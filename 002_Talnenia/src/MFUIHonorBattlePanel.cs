@@ -139,7 +139,7 @@ public class MFUIHonorBattlePanel : MFUIFormBase
         {
             int menuId = GameSystem.GetInstance().GetHonorSystem().honorBattleMenuId;
             byte battleType = GameSystem.GetInstance().GetHonorSystem().GetBattleType(menuType);
-            PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+            PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         }
     }
 

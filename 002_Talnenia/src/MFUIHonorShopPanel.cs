@@ -130,7 +130,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
         PrepareListControl(4, 2);
         Show();
         AddDataListener();
-        HonorShopSystem mStoreSystem = GameSystem.GetGameSystem<HonorShopSystem>() as HonorShopSystem;
+        HonorShopSystem mStoreSystem = GameSystem.GetGameSystem<HonorShopSystem>();
         mStoreSystem.SendGetStoreDataRequest();
     }
 

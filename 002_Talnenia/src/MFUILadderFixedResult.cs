@@ -56,7 +56,7 @@ public class MFUILadderFixedResult : MaskScreenUI
         HeadMove();
 
         mTimeLb = mRoot.GetUI("daojishi") as UELabel;
-        mSystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         mSystem.OnLadderFixedResult = SetResultImg;
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
     }
@@ -66,7 +66,7 @@ public class MFUILadderFixedResult : MaskScreenUI
         UEImageBox mHeadImg = mRoot.GetUI("Head") as UEImageBox;
         // A prof value of 1 selects the male head image and every other value selects the female
         // one, so the "img_zs" default is always overwritten.
-        byte mei = (byte)RoleDataManager.getInstance().characterInfo.prof;
+        byte mei = RoleDataManager.getInstance().characterInfo.prof;
         string img = "img_zs";
         if (mei == 1)
         {

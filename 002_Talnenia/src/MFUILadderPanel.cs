@@ -206,14 +206,14 @@ public class MFUILadderPanel : MaskScreenUI
 		this.mChallengeBtn = (this.mRoot.GetUI("Btn_tiaozhan") as UETextButton);
 		this.mChallengeBtn.OnTouchClick = new DisplayNode.TouchClickEventHandler(this.OnClickChallenge);
 		this.mFixedLb = (this.mRoot.GetUI("Txt_dingwei") as UELabel);
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cellByOpenFunTarget = regionUISystem.GetCellByOpenFunTarget(40121007);
 		this.mOpenFunId = cellByOpenFunTarget.openFunId;
 		this.isCurData = true;
-		this.mSystem = (GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem);
+		this.mSystem = GameSystem.GetGameSystem<ActivitySystem>();
 		this.mSystem.OnLadderInfo = new ActivitySystem.HandlerLadderInfo(this.SetLadderInfo);
 		this.mSystem.OnEnterSuccess = new ActivitySystem.HandlerEnterSuccess(this.EnterSuccess);
-		this.mPVPSystem = (GameSystem.GetGameSystem<PVPSystem>() as PVPSystem);
+		this.mPVPSystem = GameSystem.GetGameSystem<PVPSystem>();
 		// If a ladder match is already queued when the panel opens, the "matching" button replaces
 		// the match button so the queue state is shown at once.
 		if (this.mPVPSystem.GetPVPMatchState(41006001))
@@ -230,7 +230,7 @@ public class MFUILadderPanel : MaskScreenUI
 
 	private void EnterSuccess()
 	{
-		BookPowerSystem bookPowerSystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+		BookPowerSystem bookPowerSystem = GameSystem.GetGameSystem<BookPowerSystem>();
 		bookPowerSystem.TargetData = 0u;
 		// A successful entry clears the activity-open flag and the book target, then hides this
 		// panel without reopening the activity list the way the close button does.

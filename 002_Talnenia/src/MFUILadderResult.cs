@@ -57,7 +57,7 @@ public class MFUILadderResult:MaskScreenUI
 		
 		mTimeLb = mRoot.GetUI("daojishi") as UELabel;
 		
-		mSystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+		mSystem = GameSystem.GetGameSystem<ActivitySystem>();
 		// Assigning rather than adding replaces any earlier handler, so only the most recently
 		// created screen receives results.
 		mSystem.OnLadderResult = OnLadderResult;

@@ -48,7 +48,7 @@ public class MFUILearnBalancePanel: MaskScreenUI
 		HeadMove();
 		
 		mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
-		LearnSystem ls = GameSystem.GetGameSystem<LearnSystem>() as LearnSystem;
+		LearnSystem ls = GameSystem.GetGameSystem<LearnSystem>();
 		// This registration is one-shot, because LearnSystem clears it after delivering the
 		// settlement.
 		ls.OnBalanceData = InitData;

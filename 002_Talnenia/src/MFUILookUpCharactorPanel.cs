@@ -120,7 +120,7 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 		}
 		mCharactor.OnTouchBegin = OnClickCharactor;
 		mFashion.OnTouchBegin = OnClickFashion;
-		mLookUpCharactorSystem = (GameSystem.GetGameSystem<LookUpCharactorSystem>() as LookUpCharactorSystem);
+		mLookUpCharactorSystem = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 		mCancelFriend = (mRoot.GetUI("Btnquxiao") as UETextButton);
 		mCancelFriend.OnTouchClick = OnClickCancelFriend;
 		mCancelBlacklist = (mRoot.GetUI("Btn_cancelblack") as UETextButton);
@@ -132,7 +132,7 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 		mCharacter3DCanvas = (mRoot.GetUI("SZ_Cvs_renwu") as UECanvas);
 		mCharacter3DCanvas.Layout.Style = (UILayoutStyle.Style)9;
 		mRoot.GetUI("close").OnTouchClick = OnClickClose;
-		mFriendSystem = (GameSystem.GetGameSystem<FriendsSystem>() as FriendsSystem);
+		mFriendSystem = GameSystem.GetGameSystem<FriendsSystem>();
 		MallGesturesLayer mallGesturesLayer = new MallGesturesLayer();
 		mallGesturesLayer.Bounds = new Rectangle2D(mCharacter3DCanvas.Bounds);
 		mallGesturesLayer.MallOnFingerSwipe = GesturesLayerCallBack;

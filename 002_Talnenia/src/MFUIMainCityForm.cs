@@ -513,7 +513,7 @@ public class MFUIMainCityForm : MFUIFormBaseHud
 
     public bool _OpenFun(int openfunid)
     {
-        RegionUISystem rus = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem rus = GameSystem.GetGameSystem<RegionUISystem>();
 
         // The value from TurnOn is used as a cell id by GetData; -1 means the feature could not be
         // turned on.
@@ -547,7 +547,7 @@ public class MFUIMainCityForm : MFUIFormBaseHud
 
     public void NextFunGuide()
     {
-        RegionUISystem rus = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem rus = GameSystem.GetGameSystem<RegionUISystem>();
 
         OpenFunCsvCell cell = rus.GetCell(mCurOpenfunid);
         // Follow-up features that are already on are skipped by recursion. The callback fires
@@ -586,7 +586,7 @@ public class MFUIMainCityForm : MFUIFormBaseHud
 
     private MFUIMainCityFormData GetData(int openfunid)
     {
-        RegionUISystem rus = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem rus = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell cell = rus.GetCell(openfunid);
 
         // rus.GetCell can return null (NextFunGuide checks for it), and cell is dereferenced here

@@ -137,7 +137,7 @@ public abstract class MFUIMainCityFormData : MFUIFormBase
 
     public MFUIMainCityFormData(MFUIMainCityForm parent, MFUIMainCityHUD hud, OpenFunUIPos pos = OpenFunUIPos.Null)
     {
-        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem; ;
+        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>(); ;
         mMFUIMainCityForm = parent;
         mHud = hud;
         mOpenFunUIPos = pos;
@@ -462,12 +462,12 @@ public abstract class MFUIMainCityFormData : MFUIFormBase
             MoveAction act = new MoveAction();
             act.TargetX = default_pos.x;
             act.TargetY = default_pos.y;
-            act.Duration = (float)FLYINGDURING;
+            act.Duration = FLYINGDURING;
             act.ActionFinishCallBack = FlyOpenBtnCallback;//飞行到目的地时，需要把原按钮显示出来(带飞行消失效果)
             mCanFlyImgBox.Visible = true;
             mCanFlyImgBox.AddAction(act);
         }
-        return (float)FLYINGDURING;
+        return FLYINGDURING;
     }
     private void FlyOpenBtnCallback(IActionCompment sender)
     {
@@ -663,7 +663,7 @@ public class MFUIMainCityFormLB : MFUIMainCityFormData
 
         if (GameSystem.GetGameSystem<ChatSystem>() != null)
         {
-            ((ChatSystem)GameSystem.GetGameSystem<ChatSystem>()).OnChatData -= UpdateChatData;
+            GameSystem.GetGameSystem<ChatSystem>().OnChatData -= UpdateChatData;
         }
     }
 
@@ -673,7 +673,7 @@ public class MFUIMainCityFormLB : MFUIMainCityFormData
         BtnTalk.SetSound("s_zhicaidan");
         if (GameSystem.GetGameSystem<ChatSystem>() != null)
         {
-            ((ChatSystem)GameSystem.GetGameSystem<ChatSystem>()).OnChatData += UpdateChatData;
+            GameSystem.GetGameSystem<ChatSystem>().OnChatData += UpdateChatData;
         }
     }
 
@@ -686,7 +686,7 @@ public class MFUIMainCityFormLB : MFUIMainCityFormData
 
         // While the effect plays, it is stopped as soon as the chat system stops flagging a
         // private message for the main city.
-        if (!(GameSystem.GetGameSystem<ChatSystem>() as ChatSystem).CurrentPrivateMainCity)
+        if (!GameSystem.GetGameSystem<ChatSystem>().CurrentPrivateMainCity)
             StopTalkEffect();
     }
 
@@ -785,7 +785,7 @@ public class MFUIMainCityFormLB : MFUIMainCityFormData
             return;
         }
         byte channelId = newChatRecord.ChannelId;
-        ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>();
         if (chatSystem == null)
         {
             return;
@@ -848,7 +848,7 @@ public class MFUIMainCityFormLB : MFUIMainCityFormData
     {
         ToggleChat(true);
 
-        ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+        ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>();
 
         // The open call is told whether the unread-message effect is currently playing.
         chatSystem.Open(mIsStopTalkEffect == false);

@@ -124,7 +124,7 @@ public class MFUIMainCityFormRB : MFUIMainCityFormData
         if (GameSystem.GetInstance().GetTaskSystem() != null)
         {
             GameSystem.GetInstance().GetTaskSystem().OnSetGuideAvatarEvent -= ShowTaskAvatar;
-            (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).OnPlayAnimationEvent -= PlayTaskEffect;
+            GameSystem.GetGameSystem<TaskSystem>().OnPlayAnimationEvent -= PlayTaskEffect;
         }
         btnNpcMenu.OnTouchClick = null;
     }
@@ -137,7 +137,7 @@ public class MFUIMainCityFormRB : MFUIMainCityFormData
         // These subscriptions must be paired with UninitUICallBack. Dispose calls UnInit, which
         // removes them.
         GameSystem.GetInstance().GetTaskSystem().OnSetGuideAvatarEvent += ShowTaskAvatar;
-        (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).OnPlayAnimationEvent += PlayTaskEffect;
+        GameSystem.GetGameSystem<TaskSystem>().OnPlayAnimationEvent += PlayTaskEffect;
         btnNpcMenu.OnTouchClick = mHud.OnNpcMenu;
     }
 

@@ -29,7 +29,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	private string LBLGOLDNAME = "20100003";
 	private string CANTOPHORIZONTALNAME = "YS02";		//内容图片名字
 	private string XLKName = "xialakuang";        //下拉按钮的name
-	private CharacterSystem mSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+	private CharacterSystem mSystem = GameSystem.GetGameSystem<CharacterSystem>();
 
 	public MFUIMainCityFormRT(MFUIMainCityForm parent, MFUIMainCityHUD hud)
 		: base(parent, hud, OpenFunUIPos.Null)
@@ -107,7 +107,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		// The system is fetched again here so that the handler subscribes on the current instance,
 		// the same one the unsubscribe later uses.
-		mSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+		mSystem = GameSystem.GetGameSystem<CharacterSystem>();
 		mSystem.OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(HandleCurrencyNotify);
 
 		BtnDiamond.OnTouchClick = mHud.OnDiamondFun;
@@ -376,7 +376,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 
 	private void UpdateNormalHint()
 	{
-		RegionUISystem regionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 	}
 	#endregion
 

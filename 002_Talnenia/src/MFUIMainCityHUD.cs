@@ -75,12 +75,12 @@ public class MFUIMainCityHUD
 	#region 主界面右下角–钻石
 	public void OnDiamondFun(DisplayNode sender)
 	{
-		VIPSystem system = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+		VIPSystem system = GameSystem.GetGameSystem<VIPSystem>();
 		system.OpenRechargePanel();
 	}
 	public void OnGoldCoinFun(DisplayNode sender)
 	{
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISystem.GetCell("button_moneyLady");
 		// Each shortcut opens its system only when the config cell for that function is turned on.
 		if ( cell.IsTurnOn ){
@@ -90,7 +90,7 @@ public class MFUIMainCityHUD
 
 	public void OnMailHint(DisplayNode sender)
 	{
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISystem.GetCell("menu_social");
 		if ( cell.IsTurnOn ){
 			regionUISystem.OpenSys(cell);
@@ -104,7 +104,7 @@ public class MFUIMainCityHUD
 
 	public void OnVitFun(DisplayNode sender)
 	{
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISystem.GetCell("button_spShop");
 		if ( cell.IsTurnOn ){
 			regionUISystem.OpenSys(cell);
@@ -118,7 +118,7 @@ public class MFUIMainCityHUD
 	#region 头像按钮
 	public void OnHead(DisplayNode sender)
 	{
-		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISystem.GetCell("menu_role");
 		if ( cell.IsTurnOn ){
 			regionUISystem.OpenSys(cell);
@@ -126,7 +126,7 @@ public class MFUIMainCityHUD
 	}
 	public void OnVip(DisplayNode sender)
 	{
-		VIPSystem system = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+		VIPSystem system = GameSystem.GetGameSystem<VIPSystem>();
 		system.OpenVIPPanel();
 	}
 
@@ -187,7 +187,7 @@ public class MFUIMainCityHUD
 	/// </summary>
 	public void OnNpcMenu(DisplayNode sender)
 	{
-		RegionUISystem regionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		regionUISystem.HudNpcMenuRequest();
 	}
 
@@ -255,7 +255,7 @@ public class MFUIMainCityHUD
 	public void OnHudShow()
 	{
 		GameSystem.GetInstance().GetInventorySystem().GetEquipRecommondHelper().ShowTips();
-		(GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem).OpenBookPowerMini();
+		GameSystem.GetGameSystem<BookPowerSystem>().OpenBookPowerMini();
 		GameSystem.GetInstance().GetTeamSystem().ShowTeamList();
 		GameSystem.GetInstance().GetSignSystem().OpenSignPanel();
 		GameSystem.GetInstance().GetOnlineCumulativeSystem().checkOnlineReward();

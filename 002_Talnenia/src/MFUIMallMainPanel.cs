@@ -145,7 +145,7 @@ public class MFUIMallMainPanel : MFUIFormBase
 
 	private void OnRechageClick(DisplayNode sender)
 	{
-		VIPSystem vipSystem = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+		VIPSystem vipSystem = GameSystem.GetGameSystem<VIPSystem>();
 		vipSystem.OpenRechargePanel();
 	}
 	

@@ -408,7 +408,7 @@ public class MFUIManager
 		{
 			HeroUIEditor.HInstance.CleanResourceMap(true, false);
 		}
-		BookPowerSystem gameSystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+		BookPowerSystem gameSystem = GameSystem.GetGameSystem<BookPowerSystem>();
 		if (gameSystem != null)
 		{
 			// Dereferences ui even when it is null, so callers pass a non-null panel.

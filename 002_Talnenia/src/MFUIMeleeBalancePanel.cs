@@ -87,7 +87,7 @@ public class MFUIMeleeBalancePanel : MFUIFormBase
     
     public override void  Init()
     {
-        mSystem = (BattleBalanceSystem)GameSystem.GetGameSystem<BattleBalanceSystem>();
+        mSystem = GameSystem.GetGameSystem<BattleBalanceSystem>();
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
         base.Init();
     }

@@ -74,7 +74,7 @@ public class MFUIMountListPanel : MFUIFormBase
 
         InitMountScrollPan();
 
-        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>() as MountsSystem;
+        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
         mMountsSystem.OnMountsEnter = HandleMountsEnter;
         mMountsSystem.OnRideEvent = HandleRideMount;
         mMountsSystem.OnReBirthEvent = HandleReBirthMount;
@@ -296,7 +296,7 @@ public class MFUIMountListPanel : MFUIFormBase
         if (mScrMountLists.Count > 0 && gy < mMountDates.Count)
         {
             UECanvas childCanvas = mScrMountLists[0];
-            Mount mount = mMountDates[gy] as Mount;
+            Mount mount = mMountDates[gy];
             // UserTag holds the row index and UserData holds the mount id. The click handlers read
             // both back, so they must be set before the canvas is shown.
             childCanvas.UserTag = gy;
@@ -403,7 +403,7 @@ public class MFUIMountListPanel : MFUIFormBase
         UECanvas newCanvas = sender.Parent as UECanvas;
         mMonsterId = (int)newCanvas.UserData;
         int index = newCanvas.UserTag;
-        mMountInfo = mMountDates[index] as Mount;
+        mMountInfo = mMountDates[index];
         int mountSpall = mMountInfo.getMountSpall();
         int compSpall = mMountInfo.getCompSpall();
 
@@ -443,7 +443,7 @@ public class MFUIMountListPanel : MFUIFormBase
         UECanvas newCanvas = sender as UECanvas;
         mMonsterId = (int)newCanvas.UserData;
         int index = newCanvas.UserTag;
-        mMountInfo = mMountDates[index] as Mount;
+        mMountInfo = mMountDates[index];
         int mountSpall = mMountInfo.getMountSpall();
         int compSpall = mMountInfo.getCompSpall();
         if (mPreSelectedCanvas != null)
@@ -729,7 +729,7 @@ public class MFUIMountListPanel : MFUIFormBase
             case 0:
                 // A new quality colour changes the riding effect, so while riding, the riding look
                 // is applied again with the new colour.
-                byte color = (byte)response.color;
+                byte color = response.color;
                 mMountInfo.setColor(color);
                 if (mMountInfo.getIsAction())
                 {

@@ -80,7 +80,7 @@ public class MFUIMountSkillPanel : MFUIFormBase
     {
         this.FindCompment();
 
-        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>() as MountsSystem;
+        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
         // Assignment rather than +=, so this panel is the only upgrade listener, and UnInit clears
         // it by setting null.
         mMountsSystem.OnSkillUpgradeEvent = HandleSkillUpgrade;
@@ -202,7 +202,7 @@ public class MFUIMountSkillPanel : MFUIFormBase
 
         this.mMountBigPic = this.mRoot.GetUI("Img_huanshou") as UEImageBox;
 
-        for (int i = 0; i < (int)MountConstValue.cStarLength; i++)
+        for (int i = 0; i < MountConstValue.cStarLength; i++)
         {
             string starName = starImageName + (i + 1).ToString();
             mStarImageBox[i] = this.mRoot.GetUI(starName) as UEImageBox;

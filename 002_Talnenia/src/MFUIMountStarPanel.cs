@@ -891,7 +891,7 @@ public class MFUIMountStarPanel : MFUIFormBase
 
         mLabelMountName.Text = mount.getName();
         byte quality = mount.getColor();
-        mLabelMountName.SetTextColor(TextConstant.GetColorByItemLv((byte)quality));
+        mLabelMountName.SetTextColor(TextConstant.GetColorByItemLv(quality));
 
 
         showSeries(mount.getSeries());
@@ -905,7 +905,7 @@ public class MFUIMountStarPanel : MFUIFormBase
 
         mBtnBreak.Visible = mount.getIsHave();
 
-        showQuality((byte)quality);
+        showQuality(quality);
         showStar(mount);
         showAttribute(mount);
         showBattle(mount);

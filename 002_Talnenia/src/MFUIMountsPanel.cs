@@ -91,14 +91,14 @@ public class MFUIMountsPanel:MFUIFormBase
         Debuger.Log("[MFUIMountsPanel][Init]start");
         FindCompment();
 
-        CharacterSystem cs = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem cs = GameSystem.GetGameSystem<CharacterSystem>();
         // Subscribed here and removed in UnInit. The first call fills the labels now instead of
         // waiting for a currency change.
         cs.OnCurrencyNotify += HandleChangeMoney;
         HandleChangeMoney();
 
-        mMountsSystem = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
-        mRegionUISystem = (RegionUISystem)(GameSystem.GetGameSystem<RegionUISystem>());
+        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
+        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         mRegionUISystem.OnUpdateMapButtonHint += UpdateMapButtonNotifyEvent;
     }
 
@@ -289,7 +289,7 @@ public class MFUIMountsPanel:MFUIFormBase
                 funcName = "tab_mountBook";
                 break;
         }
-        RegionUISystem regionSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         bool ishit = regionSystem.IsNormalHit(funcName);
         xiaohongdians[index].Visible = ishit;
     }
@@ -330,7 +330,7 @@ public class MFUIMountsPanel:MFUIFormBase
     public override void UnInit()
     {
         Debuger.Log("[MFUIMountsPanel][UnInit]start");
-        CharacterSystem cs = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem cs = GameSystem.GetGameSystem<CharacterSystem>();
         cs.OnCurrencyNotify -= HandleChangeMoney;
         if (null != mMFUIMountListPanel)
         {

@@ -128,17 +128,17 @@ public class MFUIMurlocsPanel : MaskScreenUI
         mBuyBtn.OnTouchClick = OnClickBuy;
         mBuyBtn.Visible = false;
 
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // Open-function id looked up for the request below; a missing cell throws.
         OpenFunCsvCell cell = regionUISystem.GetCellByOpenFunTarget(40121002);
 
-        mSystem = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         mSystem.OnMurlocsInfo = SetMurlocsInfo;
         // Registered before the request so the reply is not missed.
         mSystem.OnBuyLevelNum += OnBuyNum;
         mSystem.OnEnterSuccess = EnterSuccess;
 
-        mPVPSystem = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        mPVPSystem = GameSystem.GetGameSystem<PVPSystem>();
         mPVPSystem.OnExitMatch += ExitMatch;
 
         mSystem.MurlocsInfoRequest(cell.openFunId);
@@ -255,7 +255,7 @@ public class MFUIMurlocsPanel : MaskScreenUI
         // With a zero price the purchase is sent without a confirmation prompt.
         if (mPrice == 0)
         {
-            ActivitySystem system = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+            ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
             system.BuyLevelNumRequest((byte)5);
         }
         else
@@ -271,7 +271,7 @@ public class MFUIMurlocsPanel : MaskScreenUI
             }),
             (clickOK) =>
             {
-                ActivitySystem system = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+                ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
                 system.BuyLevelNumRequest((byte)5);
             });
         }

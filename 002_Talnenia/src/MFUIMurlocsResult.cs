@@ -54,7 +54,7 @@ public class MFUIMurlocsResult : MaskScreenUI
 
         mTimeLb = ((UICompment)mRoot).GetUI("daojishi") as UELabel;
 
-        mSystem = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         // Single-slot callback; a new result screen replaces the previous handler.
         mSystem.OnMurlocsResult = OnMurlocsResult;
 

@@ -86,7 +86,7 @@ public class MFUINormalOper : MFUIFormBase
         FindCompment();
         InitOperScrollPanUI();
 
-        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
         // Assigning the handler replaces any earlier one, so only the panel created last receives
         // claim replies.
         mOperActivitySysytem.OnOperReward = new OperActivitySystem.OperActivityRewardHandler(HandlerOperReward);
@@ -417,7 +417,7 @@ public class MFUINormalOper : MFUIFormBase
 
         int skipTarget = temBtn.UserTag;
 
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // The skip target selects an open-function entry. The panel opens that system, then hides
         // the parent panel. That parent is expected to be an MFUIOperActivityPanel set through
         // setChangeListener.

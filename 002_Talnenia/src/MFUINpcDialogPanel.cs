@@ -187,7 +187,7 @@ public class MFUINpcDialogPanel : MFUIFormBaseFun
 		
 		MenuOptionCtrl menu = GetMenuObject(sender);
 		
-		RegionUISystem regionUISytem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISytem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISytem.GetCell(menu.menuId);
 		regionUISytem.OpenSys(cell);
 		

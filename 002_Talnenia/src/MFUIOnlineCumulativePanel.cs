@@ -221,7 +221,7 @@ public class MFUIOnlineCumulativePanel : MaskScreenUI
 	{
 		FindCompment();
 		
-		mOLSystem = GameSystem.GetGameSystem<OnlineCumulativeSystem>() as OnlineCumulativeSystem;
+		mOLSystem = GameSystem.GetGameSystem<OnlineCumulativeSystem>();
 		// Listeners are attached before the info request is sent so the response cannot arrive
 		// with no handler set.
 		AddEventListener();

@@ -68,7 +68,7 @@ public class MFUIOperActivityPanel : MaskScreenUI, ChangeListener
         {
             if (mOperActivityList[i].actId == actId)
             {
-                mOperActivityList[i].xiaohongdian = (byte)status;
+                mOperActivityList[i].xiaohongdian = status;
             }
             else
             {
@@ -185,7 +185,7 @@ public class MFUIOperActivityPanel : MaskScreenUI, ChangeListener
         InitOperScrollPanUI();
        
 
-        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
         // The handlers are assigned, not added, so the most recently opened panel receives the
         // system callbacks.
         mOperActivitySysytem.OnOperActivityList = HandlerOperActivityList;

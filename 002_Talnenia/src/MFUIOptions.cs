@@ -111,7 +111,7 @@ public class MFUIOptions : MaskScreenUI
         // Runs before optionSys is fetched; it only depends on the buttons found in the
         // constructor.
         SetMenu(tabSwitch);
-        optionSys = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+        optionSys = GameSystem.GetGameSystem<OptionsSystem>();
         optionSys.OnOptionDataUpdateCallback += OnOptionDataUpdate;
         // Clears any snapshot from an earlier opening so the first edit this time takes a fresh
         // one.
@@ -328,7 +328,7 @@ public class MFUIOptions : MaskScreenUI
         isOptionChanged = false;
         mOldOptionData = null;
 
-        (GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem).Save(mOptionData, true, true);
+        GameSystem.GetGameSystem<OptionsSystem>().Save(mOptionData, true, true);
         Hide();
     }
     void cancelClickCallback(MFUIAlertViewNew sender)

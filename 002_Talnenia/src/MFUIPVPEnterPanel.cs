@@ -58,7 +58,7 @@ public class MFUIPVPEnterPanel : MaskScreenUI {
         var view = mRoot.GetUI("CVS_xinxikuang") as UECanvas;
         view.X = -view.Width * 0.5f;
         view.Y = -view.Height * 0.5f;
-        mSystem = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+        mSystem = GameSystem.GetGameSystem<PVPSystem>();
 
         mWaitCanvas = (mRoot.GetUI("CVS_xinxikuang") as UECanvas);
         mOKBtn = (mRoot.GetUI("queding") as UETextButton);

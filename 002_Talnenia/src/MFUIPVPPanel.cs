@@ -120,15 +120,15 @@ public class MFUIPVPPanel : MaskScreenUI {
         mMatchBtn.OnTouchClick = OnClickMatch;
         mIsMatchBtn.OnTouchClick = OnClickMatch;
 
-        RegionUISystem region = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem region = GameSystem.GetGameSystem<RegionUISystem>();
 
         // The openFunId is looked up from the open-function table and used in every enter request
         // from this panel.
         OpenFunCsvCell cell = region.GetCellByOpenFunTarget(40121003);
         mOpenFunId = cell.openFunId;
-        mSystem = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+        mSystem = GameSystem.GetGameSystem<ActivitySystem>();
         mSystem.OnBuyLevelNum += BuyNum;
-        mPVPSystem = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        mPVPSystem = GameSystem.GetGameSystem<PVPSystem>();
         mPVPSystem.OnPVPInfo = SetPVPInfo;
         mPVPSystem.OnExitMatch += ExitMatch;
         mPVPSystem.HandleMatchSuccess = MatchSuccess;
@@ -155,7 +155,7 @@ public class MFUIPVPPanel : MaskScreenUI {
     void MatchSuccess()
     {
 
-        BookPowerSystem book = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+        BookPowerSystem book = GameSystem.GetGameSystem<BookPowerSystem>();
         book.TargetData = 0;
 
         mSystem.activityOpen = false;
@@ -228,12 +228,12 @@ public class MFUIPVPPanel : MaskScreenUI {
         // A price of zero buys without asking. Otherwise a prompt shows the price, the level name
         // and the purchases so far against the limit.
         if (mPrice == 0) {
-            ActivitySystem system = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+            ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
             system.BuyLevelNumRequest(BUYLEVELTYPE.EBLTYPE_PVP_ARENA);
         } else {
 			string levelName = ItemManager.getInstance.levelTypeMap[(int)BUYLEVELTYPE.EBLTYPE_PVP_ARENA].levelTypeNameLang;
             HerosPrompt.Prompt(new Message(60300048, "20100002", mPrice.ToString(), levelName, mCurBuyNum + "/" + mMaxBuyNum), (view) => {
-                ActivitySystem system = (ActivitySystem)GameSystem.GetGameSystem<ActivitySystem>();
+                ActivitySystem system = GameSystem.GetGameSystem<ActivitySystem>();
                 system.BuyLevelNumRequest(BUYLEVELTYPE.EBLTYPE_PVP_ARENA);
             }, null, false);
         }

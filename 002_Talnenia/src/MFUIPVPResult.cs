@@ -57,7 +57,7 @@ public class MFUIPVPResult : MaskScreenUI
 		mTimeLb = mRoot.GetUI("daojishi") as UELabel;
 		mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
 
-		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
 
 		// Assigning rather than adding means a later screen's handler replaces this one, so only
 		// the most recent result screen receives balance data.

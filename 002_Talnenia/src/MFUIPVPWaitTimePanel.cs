@@ -48,7 +48,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 
 	public override void Init()
 	{
-		mSystem = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+		mSystem = GameSystem.GetGameSystem<PVPSystem>();
 
 		mRoot.GetUI("CVS_pipeitishikuang").Visible = false;
 		mRoot.GetUI("Countdown").Visible = false;
@@ -220,7 +220,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 
 	void ShowResetMatch()
 	{
-		TeamSystem teamSystem = GameSystem.GetGameSystem<TeamSystem> () as TeamSystem;
+		TeamSystem teamSystem = GameSystem.GetGameSystem<TeamSystem> ();
 		// When the player is in a team, only the captain sees the rematch prompt; a player with no
 		// team always sees it.
 		if (teamSystem.teamInfo.Count > 0)
@@ -238,7 +238,7 @@ public class MFUIPVPWaitTimePanel : MFUIFormBase
 
 	void OnClickOK (MFUIAlertViewNew sender)
 	{
-		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
 		system.ResetMatchRequest ();
 	}
 

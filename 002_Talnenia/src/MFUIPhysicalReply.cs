@@ -57,7 +57,7 @@ public class MFUIPhysicalReply : MFUIFormBase
         mReplyLb = mRoot.GetUI("Txt_xiaci") as UELabel;
         mTimeLb = mRoot.GetUI("Txt_daojishi") as UELabel;
 
-        mSystem = GameSystem.GetGameSystem<PhysicalSystem>() as PhysicalSystem;
+        mSystem = GameSystem.GetGameSystem<PhysicalSystem>();
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ public class MFUIPhysicalTips : MaskScreenUI
         mBuyBtn.OnTouchClick = OnClickBuy;
         mCloseBtn.OnTouchClick = OnClickClose;
 
-        mSystem = GameSystem.GetGameSystem<PhysicalSystem>() as PhysicalSystem;
+        mSystem = GameSystem.GetGameSystem<PhysicalSystem>();
         // The callback is registered before the prompt request is sent, so a reply is not missed.
         mSystem.OnPhysicalInfo = InitPhysicalInfo;
         mSystem.BuyPhysicalPromptRequest();
@@ -253,7 +253,7 @@ public class MFUIPhysicalTips : MaskScreenUI
 
     private void OnClickPrivilege(DisplayNode sender)
     {
-        VIPSystem vip = GameSystem.GetGameSystem<VIPSystem>() as VIPSystem;
+        VIPSystem vip = GameSystem.GetGameSystem<VIPSystem>();
         vip.OpenVIPPanel();
     }
 

@@ -85,7 +85,7 @@ public class MFUIRankingListPanel : MFUIFormBase
     {
         mRankingListSystem.OnEnterRankListHandler += new RankingListSystem.OnEnterRankListEventHandler(OnEnterRankListHandler);
         mRankingListSystem.OnEnterWorshipHandler += new RankingListSystem.OnEnterWorshipEventHandler(OnReceiveWorShipHandler);
-        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        mTeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         mTeamSystem.OnTouchMenuHandler += new TeamSystem.TouchMenuEventHandler(TouchMenuHandler);
     }
 
@@ -182,7 +182,7 @@ public class MFUIRankingListPanel : MFUIFormBase
     /// </summary>
     public override void Init()
     {       
-        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>() as RankingListSystem;
+        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>();
         addEventListener();        
         InInScrollPan();
 
@@ -204,7 +204,7 @@ public class MFUIRankingListPanel : MFUIFormBase
             for (int j = 0; j < 5; j++)
             {
                 int index = rankParameter[x, j];
-                menuTitle[x, j] = ItemManager.getInstance.gameDictMap.getValue("rankParameter", "gameDictMap1").getValue((int)index, "gameDictMap2");
+                menuTitle[x, j] = ItemManager.getInstance.gameDictMap.getValue("rankParameter", "gameDictMap1").getValue(index, "gameDictMap2");
             }
         }
         
@@ -320,7 +320,7 @@ public class MFUIRankingListPanel : MFUIFormBase
             scrollPan.OnChildExitBounds = OnExitBounds;
             // The scroll pane is set up only on the first response; later tab or range switches
             // just reset the row count, so the enter and exit handlers are registered once.
-            scrollPan.Initialize(rankSingletion.Width, rankSingletion.Height, (int)rankListData.Count, 1);
+            scrollPan.Initialize(rankSingletion.Width, rankSingletion.Height, rankListData.Count, 1);
         }
         else
         {
@@ -582,7 +582,7 @@ public class MFUIRankingListPanel : MFUIFormBase
     /// </summary>
     private void SetBtnTag(kRankFuncId openFunId)
     {
-        var sys = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        var sys = GameSystem.GetGameSystem<RegionUISystem>();
         bool isVisible = sys.IsTurnOn((int)openFunId);
 
         switch (openFunId)

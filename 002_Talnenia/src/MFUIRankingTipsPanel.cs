@@ -39,7 +39,7 @@ public class MFUIRankingTipsPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return (uint)UI_ID.HintPanel;
+        return UI_ID.HintPanel;
     }
 
     public override void Dispose()
@@ -101,7 +101,7 @@ public class MFUIRankingTipsPanel : MFUIFormBase
         UEImageBox num3ndImg = mRdCvs.GetUI("Img_mingci3") as UEImageBox;
         SetUICompmentImage(num3ndImg, "/dynamic/paihangbang/icon_third03.png", "icon_third03");
 
-        mSystem = GameSystem.GetGameSystem<RankingListSystem>() as RankingListSystem;
+        mSystem = GameSystem.GetGameSystem<RankingListSystem>();
         if (mSystem != null)
         {
             // The callback is registered before the request is sent, and any response already held

@@ -90,7 +90,7 @@ public class MFUIRedPackRewardPanel : MFUIFormBase
 
     public override void Init()
     {
-        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>() as RankingListSystem;
+        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>();
         showReward();
     }
 
@@ -141,7 +141,7 @@ public class MFUIRedPackRewardPanel : MFUIFormBase
 
             // The item from ItemManager gets the count from the packet before it is wrapped for
             // display.
-            ItemBase item = ItemManager.getInstance.getItem(itemData.mItemBase.itemId) as ItemBase;
+            ItemBase item = ItemManager.getInstance.getItem(itemData.mItemBase.itemId);
             item.setItemNum(itemData.mItemBase.itemNum);
             MFItem mFItem = new MFItem(item);
             mFItem.OnTouchBegin = OnItemClick;

@@ -54,7 +54,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
     {
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
 
-        TeamReplicaSystem tl = (TeamReplicaSystem)GameSystem.GetGameSystem<TeamReplicaSystem>();
+        TeamReplicaSystem tl = GameSystem.GetGameSystem<TeamReplicaSystem>();
     }
 
     void InitData(Talnenia.Net.TeamReplicaBalanceResponse res)
@@ -336,7 +336,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
     {
         // The panel closes first, then the return request is sent to PVPSystem.
         CloseSelf();
-        PVPSystem pvpSys = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem pvpSys = GameSystem.GetGameSystem<PVPSystem>();
         pvpSys.PVPReturnRequest();
     }
 }

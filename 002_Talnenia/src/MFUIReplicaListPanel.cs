@@ -243,7 +243,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
     /// </summary>
     void EnterSuccess()
     {
-        BookPowerSystem sys = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+        BookPowerSystem sys = GameSystem.GetGameSystem<BookPowerSystem>();
         sys.TargetData = 0;
         ActivitySystem actsys = GameSystem.GetGameSystem<ActivitySystem>();
         actsys.activityOpen = false;
@@ -555,7 +555,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
         // A free purchase is sent without a confirmation prompt.
         if (mPrice == 0)
         {
-            ActivitySystem sys = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+            ActivitySystem sys = GameSystem.GetGameSystem<ActivitySystem>();
             sys.BuyLevelNumRequest((int)CommonFramework.Definition.LevelType.Replica);
         }
         else
@@ -564,7 +564,7 @@ public class MFUIReplicaListPanel:MaskScreenUI
             HerosPrompt.Prompt(new Message(60300048, new string[] { 20100002.ToString(), mPrice.ToString(), levelType, mCurBuyNum.ToString() + "/" + mMaxBuyNum.ToString() }),
                 OnClick =>
                 {
-                    ActivitySystem sys = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+                    ActivitySystem sys = GameSystem.GetGameSystem<ActivitySystem>();
                     sys.BuyLevelNumRequest((int)CommonFramework.Definition.LevelType.Replica);
                 },
                 null);

@@ -63,7 +63,7 @@ public class MFUIReplicaResult : MaskScreenUI
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
         mRoot.GetUI("Btn_back1").OnTouchClick = OnClickReturn;
 
-        TeamReplicaSystem data = (TeamReplicaSystem)GameSystem.GetGameSystem<TeamReplicaSystem>();
+        TeamReplicaSystem data = GameSystem.GetGameSystem<TeamReplicaSystem>();
         // Results arrive by callback; this replaces any handler set earlier, so only the latest
         // result screen receives data.
         data.OnReplicaBalanceData = InitData;

@@ -100,7 +100,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
 
     private void GoRecharge( DisplayNode sender)
     {
-        VIPSystem system = GameSystem.GetGameSystem<VIPSystem>() as VIPSystem;
+        VIPSystem system = GameSystem.GetGameSystem<VIPSystem>();
         system.OpenRechargePanel();
     }
 
@@ -327,7 +327,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
     private void ExecuteTask(DisplayNode sender)
     {
         mCurTask = sender.UserData as BaseTask;
-        TaskSystem system = GameSystem.GetInstance().GetTaskSystem() as TaskSystem;
+        TaskSystem system = GameSystem.GetInstance().GetTaskSystem();
         system.ExecuteTask(mCurTask);
     }
 
@@ -340,7 +340,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
         {
             mResidueTimeLabel.Text = string.Empty;
             mSurplusTime = -1;
-            TaskSystem system = GameSystem.GetInstance().GetTaskSystem() as TaskSystem;
+            TaskSystem system = GameSystem.GetInstance().GetTaskSystem();
             system.SendRewardAnnouncementRequest(0);
         }
         else if (count > 0)
@@ -355,7 +355,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
     public override void Init()
     {
         FindCompment();
-        mTaskSys = GameSystem.GetInstance().GetTaskSystem() as TaskSystem;
+        mTaskSys = GameSystem.GetInstance().GetTaskSystem();
         // The request is sent before the handlers below are attached, so the response must arrive
         // after Init returns for ShowTaskContent to receive it.
         mTaskSys.SendRewardAnnouncementRequest(0);
@@ -368,7 +368,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
         mRefreshBtn.OnTouchClick = Refresh;
         mCloseBtn.OnTouchClick = CloseCallback;
         mAddBtn.OnTouchClick = AddRewardTask;
-        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem;
+        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>();
         characterSystem.OnCurrencyNotify += UpdateGoldAndDiamond;
 
         mIsFirstGetData = true;
@@ -454,7 +454,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
     private void CloseCallback(bool isCheck)
     {
         CloseSelf();
-        TaskSystem system = GameSystem.GetInstance().GetTaskSystem() as TaskSystem;
+        TaskSystem system = GameSystem.GetInstance().GetTaskSystem();
         system.WayFinding(mCurTask);
     }
 
@@ -482,7 +482,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
         mTaskSys.OnWayFindingEvent -= CloseCallback;
         mTaskSys.OnGiveUpTaskEvent -= ShowTaskList;
         mTaskSys.OnAcceptTaskEvent-= AcceptTaskCallback;
-        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>() as CharacterSystem;
+        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>();
         characterSystem.OnCurrencyNotify -= UpdateGoldAndDiamond;
         RemoveCloneImageBox();
         base.Dispose();

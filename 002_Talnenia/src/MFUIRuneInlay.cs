@@ -117,7 +117,7 @@ public class MFUIRuneInlay : MFUIRunePanel
         EquipItem equip = RoleDataManager.getInstance().getEquipDataByPlace(curEquipmentLoc) as EquipItem;
         if(equip != null)
         {
-            SetStar((int)equip.getTips().equipStar, (int)equip.getTips().equipStarMax);
+            SetStar(equip.getTips().equipStar, equip.getTips().equipStarMax);
             
             // The socket canvas is replaced on every refresh so icons from the previous equipment
             // do not remain.
@@ -154,7 +154,7 @@ public class MFUIRuneInlay : MFUIRunePanel
 
                     SetGemLvl(kuangbg.GetUI("Image_lv"), kuangbg.GetUI("txt_lv") as UELabel, gemItem);
 
-                    GemSystem gemSystem = GameSystem.GetGameSystem<GemSystem>() as GemSystem;
+                    GemSystem gemSystem = GameSystem.GetGameSystem<GemSystem>();
                     UEImageBox upgrade = kuangbg.GetUI("Img_keshengji") as UEImageBox;
                     upgrade.Visible = gemSystem.CheckGemUpgrade(curEquipmentLoc, gemItem);
                 }

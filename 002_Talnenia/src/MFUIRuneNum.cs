@@ -312,7 +312,7 @@ public class MFUIRuneNum : MFUIFormBase
     // 点击合成
     void OnClickSynthesis(DisplayNode sender)
     {
-        GemSystem gemSystem = GameSystem.GetGameSystem<GemSystem>() as GemSystem;
+        GemSystem gemSystem = GameSystem.GetGameSystem<GemSystem>();
         // The first argument is always 1. The count comes from the input box, which Update has
         // already clamped to 0..mFixedNum.
         gemSystem.GemSynthesisHandleClick(1, (short)mRuneIndex, (short)GetInput());

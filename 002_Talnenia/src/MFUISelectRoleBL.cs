@@ -187,7 +187,7 @@ public class MFUISelectRoleBL : MFUIFormBase
     // 设置角色显示内容
     public void InitRole()
     {
-        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>() as RoleSystem;
+        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         byte selectProf = roleSystem.m_MFUISelectCacheData.GetSelectProf();
 
         // Both toggles are cleared first, so a class with no toggle leaves none selected.
@@ -216,7 +216,7 @@ public class MFUISelectRoleBL : MFUIFormBase
 
     public void ToggleRole(byte selectProf,UEToggleButton sender)
     {
-        RoleSystem roleSystem = ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>());
+        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         byte lastSelectJob = roleSystem.m_MFUISelectCacheData.GetSelectProf();
         // Clicking the already selected class only keeps its toggle lit. Nothing is stored and the
         // other panels are not refreshed.
@@ -234,7 +234,7 @@ public class MFUISelectRoleBL : MFUIFormBase
 
     public void ToggleRole()
     {
-        RoleSystem roleSystem = ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>());
+        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         roleSystem.m_MFUISelectCacheData.bIsUpdateData = true;
     }
 

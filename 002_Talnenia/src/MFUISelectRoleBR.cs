@@ -173,7 +173,7 @@ public class MFUISelectRoleBR : MFUIFormBase
             }
         }
 
-        RoleSystem roleSystem = ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>());
+        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         // The name is cached before the create request, so it can still be read if the screen is
         // rebuilt.
         roleSystem.m_MFUISelectCacheData.SetRoleName(name);

@@ -104,7 +104,7 @@ public class MFUISelectRoleCC : MFUIFormBase
         // check, so a disposed panel is not called back.
         if (GameSystem.GetGameSystem<RoleSystem>() != null)
         {
-            ((RoleSystem) GameSystem.GetGameSystem<RoleSystem>()).OnRandomNameEvent += SetName;
+            GameSystem.GetGameSystem<RoleSystem>().OnRandomNameEvent += SetName;
         }
     }
 
@@ -119,7 +119,7 @@ public class MFUISelectRoleCC : MFUIFormBase
 
         if (GameSystem.GetGameSystem<RoleSystem>() != null)
         {
-            ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>()).OnRandomNameEvent -= SetName;          
+            GameSystem.GetGameSystem<RoleSystem>().OnRandomNameEvent -= SetName;          
         }
     }
 
@@ -162,7 +162,7 @@ public class MFUISelectRoleCC : MFUIFormBase
     // 按钮随机
     private void OnClick_Random(DisplayNode sender)
     {
-        ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>()).GetRandomName();
+        GameSystem.GetGameSystem<RoleSystem>().GetRandomName();
     }
 
     private void HandleInputFinish(string str)

@@ -163,7 +163,7 @@ public class MFUISelectRoleR : MFUIFormBase
 
     public void PaintRoleInfo()
     {
-        byte roleProf = ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>()).m_MFUISelectCacheData.GetSelectProf();
+        byte roleProf = GameSystem.GetGameSystem<RoleSystem>().m_MFUISelectCacheData.GetSelectProf();
 
         // An unknown class leaves the picture, texts and stars as they were last drawn.
         ProfInfo profInfo = GetProfInfoByID(roleProf);

@@ -60,7 +60,7 @@ public class MFUISelectRoleTC : MFUIFormBase
      //更新
      public void ReFreshData()
      {
-         RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>() as RoleSystem;
+         RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
          if (roleSystem==null)
          {
              return;
@@ -98,7 +98,7 @@ public class MFUISelectRoleTC : MFUIFormBase
 
     public byte GetRoleProf()
      {
-          RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>() as RoleSystem;
+          RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
          // Reads the class cached by SwitchRoleInfo rather than asking a sub-panel, so it still
          // works after the sub-panels are released.
          byte prof = roleSystem.m_MFUISelectCacheData.GetSelectProf();
@@ -324,7 +324,7 @@ public class MFUISelectRoleTC : MFUIFormBase
 
      public void SwitchRoleInfo(byte type,bool isPlayCamAnim)
      {
-         RoleSystem mroleroleSystem = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+         RoleSystem mroleroleSystem = GameSystem.GetGameSystem<RoleSystem>();
          // Releases the role-system lock before switching, so the switch below can go ahead.
          mroleroleSystem.CurrentLock = false;
          SwitchRoleInfo(type, new FinishSlideHandler(ShowObject), isPlayCamAnim);
@@ -332,7 +332,7 @@ public class MFUISelectRoleTC : MFUIFormBase
 
      public void SwitchRoleInfo(byte type, FinishSlideHandler finishSlideHandler, bool isPlayCamAnim = true)
      {
-         RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>() as RoleSystem;
+         RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
          // Caches the class before the sub-panels repaint, because they read the selection from
          // the cache.
          roleSystem.m_MFUISelectCacheData.SetSelectProf(type);
@@ -360,10 +360,10 @@ public class MFUISelectRoleTC : MFUIFormBase
 
          SetId();
 
-         LoginAnimMgr loginAnim = ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>()).GetLoginAnim();
+         LoginAnimMgr loginAnim = GameSystem.GetGameSystem<RoleSystem>().GetLoginAnim();
          if (loginAnim != null)
          {
-             ((RoleSystem)GameSystem.GetGameSystem<RoleSystem>()).CurrentRoleType = type;
+             GameSystem.GetGameSystem<RoleSystem>().CurrentRoleType = type;
 
              // CurrentRoleType and the animation change only when a login animation exists. The
              // cached class set above changes either way.

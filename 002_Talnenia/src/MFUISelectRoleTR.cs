@@ -106,7 +106,7 @@ public class MFUISelectRoleTR : MFUIFormBase
         // Closes the whole character-selection panel by its ID, then leaves the game state and
         // goes back to registration.
         MFUIMgr.CloseUIPanel(0x50040001);
-        RoleSystem roleSystem = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+        RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         roleSystem.ExitLoginSelectEvent();
         GameLogic.Instance.QuitGame();
         GameLogic.Instance.EnterRegist(true, true);

@@ -129,7 +129,7 @@ public class MFUISelectTalentPanel : MaskScreenUI
 		string text = uETextButton.UserData as string;
 		int id = uETextButton.UserTag;
 		HerosPrompt.Prompt (new Message (60300104, new string[]{ text }), delegate(MFUIAlertViewNew OnClick) {
-			SkillSystem skillSystem = (SkillSystem)GameSystem.GetGameSystem<SkillSystem> ();
+			SkillSystem skillSystem = GameSystem.GetGameSystem<SkillSystem> ();
 			// State 1 is sent. The popup hides only after the player confirms the prompt.
 			skillSystem.TalentEquipRequest (id, 1);
 			this.Hide ();
@@ -146,7 +146,7 @@ public class MFUISelectTalentPanel : MaskScreenUI
 
 		private void OnClickComfirm (MFUIAlertViewNew sender)
 		{
-			SkillSystem skillSystem = (SkillSystem)GameSystem.GetGameSystem<SkillSystem> ();
+			SkillSystem skillSystem = GameSystem.GetGameSystem<SkillSystem> ();
 			skillSystem.TalentEquipRequest (mTalentId, 1);
 		}
 

@@ -294,10 +294,10 @@ public class MFUISignPanel : MaskScreenUI
         InitSiginList();
         Show();
 
-        mVipSystem = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+        mVipSystem = GameSystem.GetGameSystem<VIPSystem>();
         mVipSystem.OnVipUpdateHandler = HandleVipUpdateHandler;
 
-        mSignSystem = (SignSystem)GameSystem.GetGameSystem<SignSystem>();
+        mSignSystem = GameSystem.GetGameSystem<SignSystem>();
         // The callbacks are set before the request goes out, so the reply always has a handler to
         // reach.
         mSignSystem.OnSginInInfo = HandleOnSignInInfo;

@@ -65,7 +65,7 @@ public class MFUISkillGroupPanel : MFUIFormBase
 			this.mTalentPanel.Dispose();
 			this.mTalentPanel = null;
 		}
-		CharacterSystem gameSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+		CharacterSystem gameSystem = GameSystem.GetGameSystem<CharacterSystem>();
 		// Unsubscribing here pairs with the subscriptions in Init. Leaving them would keep this
 		// disposed panel alive and updating.
 		gameSystem.OnCurrencyNotify -= new CharacterSystem.HandleCurrencyNotify(this.UpdateCurrency);
@@ -91,9 +91,9 @@ public class MFUISkillGroupPanel : MFUIFormBase
 		this.mRoot.GetUI("close").OnTouchClick = new DisplayNode.TouchClickEventHandler(this.OnClickClose);
 		this.mGold = (UELabel)this.mRoot.GetUI("lab_gold");
 		this.mSkillPoint = (UELabel)this.mRoot.GetUI("lab_skillPoint");
-		CharacterSystem gameSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+		CharacterSystem gameSystem = GameSystem.GetGameSystem<CharacterSystem>();
 		gameSystem.OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(this.UpdateCurrency);
-		this.mRegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+		this.mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 		this.mRegionUISystem.OnUpdateMapButtonHint += new RegionUISystem.MapButtonHintHandler(this.OnUpdateMapButton);
 		// Fills the gold and skill point labels once now. Later changes arrive through
 		// OnCurrencyNotify.
@@ -178,7 +178,7 @@ public class MFUISkillGroupPanel : MFUIFormBase
 
 	private void SetBtnTag(string openFunConstant)
 	{
-		RegionUISystem gameSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+		RegionUISystem gameSystem = GameSystem.GetGameSystem<RegionUISystem>();
 		// Only the two known constants change a marker. Any other string is looked up and then
 		// ignored.
 		bool flag = gameSystem.IsNormalHit(openFunConstant);
@@ -228,8 +228,8 @@ public class MFUISkillGroupPanel : MFUIFormBase
 	private void UpdateCurrency()
 	{
 		// Item 20100003 is shown as gold and item 20100005 as skill points, matching the labels.
-		this.mGold.Text = TextConstant.NumberToString((int)RoleDataManager.getInstance().getItemCount(20100003));
-		this.mSkillPoint.Text = TextConstant.NumberToString((int)RoleDataManager.getInstance().getItemCount(20100005));
+		this.mGold.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+		this.mSkillPoint.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100005));
 	}
 
 }

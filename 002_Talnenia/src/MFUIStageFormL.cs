@@ -76,7 +76,7 @@ public class MFUIStageFormL : MFUIFormBase
     public override void Init()
     {
         // The region UI system is fetched once here and kept for later use.
-        mRegionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         InitUI();
         InitPanel();
     }
