@@ -226,7 +226,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
     private void UpdateCurrencyInfo()
     {
         // The displayed honor total is the player's stock of item 20100008.
-        mCurrentHonor.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100008));
+        mCurrentHonor.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.HONOR));
     }
     private void OnReceiveGetStoreDataResponse(MallDataResponse response)
     {

@@ -365,9 +365,9 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		// The item ids passed here are the same numbers as the label name constants near the top
 		// of the class.
-		PaintDiamond(RoleDataManager.getInstance().getItemCount(20100001));
-		PaintAttachDiamond(RoleDataManager.getInstance().getItemCount(20100002));
-		PaintGold(RoleDataManager.getInstance().getItemCount(20100003));
+		PaintDiamond(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+		PaintAttachDiamond(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+		PaintGold(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
 	}
 	private void OnNormalHintHandler()
 	{

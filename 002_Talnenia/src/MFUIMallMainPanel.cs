@@ -155,10 +155,10 @@ public class MFUIMallMainPanel : MFUIFormBase
 	/// </summary>
 	private void UpdateCurrencyInfo()
 	{
-		mBindDiamond.Text =  TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-		mBindDiamond.UserTag = RoleDataManager.getInstance().getItemCount(20100002);
-		mDiamond.Text =  TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
-		mDiamond.UserTag = RoleDataManager.getInstance().getItemCount(20100001);
+		mBindDiamond.Text =  TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+		mBindDiamond.UserTag = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
+		mDiamond.Text =  TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+		mDiamond.UserTag = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND);
 	}
 	
 	private void OnHandleSystemMsg(Protocol msg)

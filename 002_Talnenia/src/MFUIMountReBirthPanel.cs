@@ -79,7 +79,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		((CommonUI.UI.UILabel)uELabel).Text = mountDecomCostDiamond;
 		// The diamond colour is decided once here against the held count of item 20100002; it is
 		// not recomputed when the panel is shown again.
-		int num = RoleDataManager.getInstance().getItemCount(20100002);
+		int num = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
 		// int.Parse throws if the configured cost is not a plain integer.
 		needDiamond = int.Parse(mountDecomCostDiamond);
 		if (needDiamond > num)
@@ -285,7 +285,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			buttonIsEnable = true;
 		}
 		((CommonUI.UI.UILabel)array3[num]).Text = starCost.ToString();
-		item4 = ItemManager.getInstance.getItem(21100099);
+		item4 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COMMONSPALLID);
 		image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
 		((CommonUI.UI.UICompment)array[num]).SetImage(image3, (Rectangle2D)null);
 		((DisplayNode)array[num]).Visible = true;
@@ -300,7 +300,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			buttonIsEnable = true;
 		}
 		((CommonUI.UI.UILabel)array3[num]).Text = skillCost.ToString();
-		ItemBase item5 = ItemManager.getInstance.getItem(20100003);
+		ItemBase item5 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COIN);
 		Image image5 = MFUICommon.CreateImage(item5.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
 		((CommonUI.UI.UICompment)array[num]).SetImage(image5, (Rectangle2D)null);
 		((DisplayNode)array[num]).Visible = true;

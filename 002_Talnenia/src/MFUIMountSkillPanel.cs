@@ -400,7 +400,7 @@ public class MFUIMountSkillPanel : MFUIFormBase
                 skillLevel[i].Visible = true;
                 skillLevel[i].Text = skillInfo.getLevelStr();
                 int extraItemNum = int.Parse(skillInfo.getNextSkillGold());
-                int hasItemNum = RoleDataManager.getInstance().getItemCount(20100003);
+                int hasItemNum = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN);
                 // The hint shows only when the skill level is below the mount level and the player
                 // holds enough of item 20100003 for the next level.
                 if (this.mMountInfo.getLevel() > skillInfo.GetSkillLv() && hasItemNum >= extraItemNum)
@@ -499,7 +499,7 @@ public class MFUIMountSkillPanel : MFUIFormBase
             this.mCostIcon.Visible = true;
             this.mColorIcon.Visible = true;
             int extraItemNum = int.Parse(skillInfo.getNextSkillGold());
-            int hasItemNum = RoleDataManager.getInstance().getItemCount(20100003);
+            int hasItemNum = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN);
             this.mCostValue.Visible = true;
             this.mCostValue.Text = skillInfo.getNextSkillGold();
             // Not having enough items only turns the cost red; the button still works and the item

@@ -174,9 +174,9 @@ public class MFUIMountsPanel:MFUIFormBase
     {
         // Item ids 20100001, 20100002 and 20100003 feed the diamond, bound diamond and gold
         // labels.
-        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
-        bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+        bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
     }
 
     private void OnClick_Close(DisplayNode sender)

@@ -228,8 +228,8 @@ public class MFUISkillGroupPanel : MFUIFormBase
 	private void UpdateCurrency()
 	{
 		// Item 20100003 is shown as gold and item 20100005 as skill points, matching the labels.
-		this.mGold.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
-		this.mSkillPoint.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100005));
+		this.mGold.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
+		this.mSkillPoint.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.SKILLPOINT));
 	}
 
 }

@@ -328,10 +328,10 @@ public class MFUISocialPanel:MFUIFormBase
     /// </summary>
     private void ShowMoney()
     {
-        diamond1.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+        diamond1.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
 
-        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
         
     }
 
