@@ -266,12 +266,12 @@ public class MFUIRegistPanel : MFUIFormBase
 		}
 		// Length checks use the trimmed value but the regex checks the untrimmed one, so "abcdef "
 		// passes the length test and then fails the character test.
-		if (GameData.Instance.m_Data_LoginInfo.m_account.Trim().Length < 6)
+		if (GameData.Instance.m_Data_LoginInfo.m_account.Trim().Length < USERNAMEDOWNLEN)
 		{
 			MFUIAlertManager.Instance.ShowAlert(string.Empty, TextConstant.GetValue(TextConstantName.REGIST_USERNAME_LASTLIMIT_TIP), TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
 			return false;
 		}
-		if (GameData.Instance.m_Data_LoginInfo.m_account.Trim().Length > 11)
+		if (GameData.Instance.m_Data_LoginInfo.m_account.Trim().Length > USERNAMEUPLEN)
 		{
 			MFUIAlertManager.Instance.ShowAlert(string.Empty, TextConstant.GetValue(TextConstantName.REGIST_USERNAME_UPLIMIT_TIP), TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
 			return false;
@@ -286,12 +286,12 @@ public class MFUIRegistPanel : MFUIFormBase
 			MFUIAlertManager.Instance.ShowAlert(string.Empty, TextConstant.GetValue(TextConstantName.REGIST_PASSWORD_NOTNULL_TIP), TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
 			return false;
 		}
-		if (GameData.Instance.m_Data_LoginInfo.m_pwd.Trim().Length < 6)
+		if (GameData.Instance.m_Data_LoginInfo.m_pwd.Trim().Length < PASSWORDDOWNLEN)
 		{
 			MFUIAlertManager.Instance.ShowAlert(string.Empty, TextConstant.GetValue(TextConstantName.REGIST_PASSWORD_LASTLIMIT_TIP), TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
 			return false;
 		}
-		if (GameData.Instance.m_Data_LoginInfo.m_pwd.Trim().Length > 13)
+		if (GameData.Instance.m_Data_LoginInfo.m_pwd.Trim().Length > PASSWORDUPLEN)
 		{
 			MFUIAlertManager.Instance.ShowAlert(string.Empty, TextConstant.GetValue(TextConstantName.REGIST_PASSWORD_UPLIMIT_TIP), TextConstant.GetValue(TextConstantName.BTN_COMFIRM), null);
 			return false;

@@ -98,7 +98,7 @@ public class MFUIRunePanel : MFUIEquipment
         List<PackData> listGem = equipGemUI.haveGemList;
         // Each page holds row * 2 slots. For example, with row 3 there are 6 slots per page, so 13
         // gems need 3 pages.
-        int pageCount=row * 2;
+        int pageCount=row * LOW;
         mTotalPage = (int)(System.Math.Ceiling(listGem.Count / (float)pageCount));
         //默认第一页左箭头不可见
         SetArrowVisible(0);
