@@ -69,7 +69,7 @@ using CommonUI.Editor;
 
         public override uint GetID()
         {
-            return 0x02648006;
+            return MFUIConstant.UI_ID_GuildList;
         }
         protected override void FindCompment()
         {

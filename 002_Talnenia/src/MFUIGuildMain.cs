@@ -137,7 +137,7 @@ public class MFUIGuildMain: MFUIFormBase
 
     public override uint GetID()
     {
-        return 0x02648000;
+        return MFUIConstant.UI_ID_GuildPanel;
     }
 
     protected override void BeginTutoial()

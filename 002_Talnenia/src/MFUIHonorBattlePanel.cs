@@ -39,7 +39,7 @@ public class MFUIHonorBattlePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 855769087u;
+        return MFUIConstant.UI_ID_HonorBattlePanel;
     }
 
     public override bool IsFullScreen()

@@ -59,7 +59,7 @@ public class MFUIHonorRankPanel:MFUIFormBase
 
     public override uint GetID()
     {
-        return 855703551u;
+        return MFUIConstant.UI_ID_HonorRankPanel;
     }
 
     private void addEventListener()

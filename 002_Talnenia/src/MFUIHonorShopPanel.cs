@@ -117,7 +117,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40199100u;
+        return MFUIConstant.UI_ID_HonorShopPanel;
     }
     public override Boolean IsFullScreen()
     {

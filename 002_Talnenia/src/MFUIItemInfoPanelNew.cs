@@ -46,7 +46,7 @@ public class MFUIItemInfoPanelNew : MFItemInfoBase
     }
     public override uint GetID()
     {
-        return 40180301u;
+        return MFUIConstant.UI_ID_ItemInfo_New;
     }
     protected virtual void LoadFile()
     {

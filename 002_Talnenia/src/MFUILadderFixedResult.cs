@@ -38,7 +38,7 @@ public class MFUILadderFixedResult : MaskScreenUI
 
     public override uint GetID()
     {
-        return 806682623u;
+        return MFUIConstant.UI_ID_LadderFixedResultPanel;
     }
 
     public override void Dispose()

@@ -127,7 +127,7 @@ public class MFUILadderPanel : MaskScreenUI
 
 	public override uint GetID()
 	{
-		return 637861887u;
+		return MFUIConstant.UI_ID_LadderPanel;
 	}
 
 	public override void Dispose()

@@ -42,7 +42,7 @@ public class MFUILadderResult:MaskScreenUI
 	
 	public override uint GetID()
 	{
-	    return 806551551u;
+	    return MFUIConstant.UI_ID_LadderResultPanel;
 	}
 	
 	public override void Dispose()

@@ -34,7 +34,7 @@ public class MFUILearnBalancePanel: MaskScreenUI
 	
 	public override uint GetID()
 	{
-	    return 805896191u;
+	    return MFUIConstant.UI_ID_LearnBalancePanel;
 	}
 	
 	public override void Dispose()

@@ -46,7 +46,7 @@ public class MFUILearnMatchPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805830655u;
+        return MFUIConstant.UI_ID_LearnMatchSuccessPanel;
     }
 
     public override bool IsFullScreen()

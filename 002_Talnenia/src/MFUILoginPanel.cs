@@ -100,7 +100,7 @@ public class MFUILoginPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 1342177281u;
+        return MFUIConstant.UI_ID_Login_Panel;
     }
 
     protected override void CloseSelf()
@@ -147,7 +147,7 @@ public class MFUILoginPanel : MFUIFormBase
     //点击选择区服。
     private void OnClick_SelectServer(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(1342373889u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_UserServerPanel);
     }
 
     //点击开始游戏。

@@ -70,7 +70,7 @@ public class MFUILookUpCharactorPanel : MaskScreenUI
 
 	public override uint GetID()
 	{
-		return 620822527u;
+		return MFUIConstant.UI_ID_LookUpCharacterPanel;
 	}
 
 	public override void Show()

@@ -40,7 +40,7 @@ public class MFUIMailListPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 541327359u;
+        return MFUIConstant.UI_ID_MailListPanel;
     }
 
     public override void Init()

@@ -61,7 +61,7 @@ public class MFUIMainCityForm : MFUIFormBaseHud
 
     public override uint GetID()
     {
-        return 537001983u;
+        return MFUIConstant.UI_ID_MainCityPanel;
     }
 
     protected override void OnPanelOpen(bool[] tabSwitch)

@@ -143,7 +143,7 @@ public class MFUIMeleeBalancePanel : MFUIFormBase
     }
     public override uint GetID()
     {
-        return 805961727u;
+        return MFUIConstant.UI_ID_MeleeBalancePanel;
     }
     protected override void Update(float delatTime)
     {

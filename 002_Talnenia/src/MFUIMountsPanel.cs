@@ -50,7 +50,7 @@ public class MFUIMountsPanel:MFUIFormBase
     }
     private void OnClickRecharge(DisplayNode sender)
     {
-        uint vipformID = 671350783u;
+        uint vipformID = MFUIConstant.UI_ID_VIPPanel;
         MFUIMgr.OpenUIPanel(vipformID);
     }
     public override bool IsFullScreen()
@@ -60,7 +60,7 @@ public class MFUIMountsPanel:MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140300u;
+        return MFUIConstant.UI_ID_MountsPanel;
     }
 
     protected override void BeginTutoial()

@@ -93,7 +93,7 @@ public class MFUIMurlocsPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 637796351;
+        return MFUIConstant.UI_ID_MurlocsPanel;
     }
 
     public override void Dispose()

@@ -39,7 +39,7 @@ public class MFUIMurlocsResult : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805961727;
+        return MFUIConstant.UI_ID_MeleeBalancePanel;
     }
 
     public override void Dispose()

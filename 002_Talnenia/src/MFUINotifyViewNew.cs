@@ -61,7 +61,7 @@ public class MFUINotifyViewNew : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 268697599u;
+		return MFUIConstant.UI_ID_GENERAL_NOTIFY;
 	}
 
 	protected override void FindCompment()

@@ -73,7 +73,7 @@ public class MFUINpcDialogPanel : MFUIFormBaseFun
 	
 	public override uint GetID()
 	{
-		return 543686655u;
+		return MFUIConstant.UI_ID_NpcDialogPanel;
 	}
 	
 	public override bool IsHideHud()

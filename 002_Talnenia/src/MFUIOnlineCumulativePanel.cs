@@ -43,7 +43,7 @@ public class MFUIOnlineCumulativePanel : MaskScreenUI
 	
 	public override uint GetID()
 	{
-		return 40120700u;
+		return MFUIConstant.UI_ID_OnlineCumulativePanel;
 	}
 	
 	private void AddEventListener()

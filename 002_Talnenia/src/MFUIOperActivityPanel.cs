@@ -99,7 +99,7 @@ public class MFUIOperActivityPanel : MaskScreenUI, ChangeListener
 
     public override uint GetID()
     {
-        return 40120600u;
+        return MFUIConstant.UI_ID_OperActivityPanel;
     }
 
     /* 加载场景 */

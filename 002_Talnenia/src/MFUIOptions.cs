@@ -81,7 +81,7 @@ public class MFUIOptions : MaskScreenUI
     }
     public override uint GetID()
     {
-        return 40140700u;
+        return MFUIConstant.UI_ID_Options;
     }
     void LoadFile()
     {

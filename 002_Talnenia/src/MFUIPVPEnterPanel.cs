@@ -41,7 +41,7 @@ public class MFUIPVPEnterPanel : MaskScreenUI {
 
     public override uint GetID()
     {
-        return 805699583u;
+        return MFUIConstant.UI_ID_PVPMatchSuccessPanel;
     }
 
     private float mUpdateInterval = 1.0f;

@@ -51,7 +51,7 @@ public class MFUIPVPPanel : MaskScreenUI {
 
     public override uint GetID()
     {
-        return 637927423u;
+        return MFUIConstant.UI_ID_PVP1V1Panel;
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ public class MFUIPVPResult : MaskScreenUI
 	
 	public override uint GetID()
 	{
-		return 654376959;
+		return MFUIConstant.UI_ID_PVPEndPanel;
 	}
 	
 	public override void Dispose()

@@ -60,7 +60,7 @@ public class MFUIPhysicalTips : MaskScreenUI
 
     public override uint GetID()
     {
-        return 956366849u;
+        return MFUIConstant.UI_ID_PhysicalBuyPanel;
     }
 
     protected override void FindCompment()

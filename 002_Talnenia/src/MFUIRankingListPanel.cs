@@ -73,7 +73,7 @@ public class MFUIRankingListPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40120100u;
+        return MFUIConstant.UI_ID_RankingListPanel;
     }
 
     protected override void CloseSelf()

@@ -103,7 +103,7 @@ public class MFUIRecommFriendsPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40180401u;
+        return MFUIConstant.UI_ID_RecommFriendsPanel;
     }
 
     public override bool IsDynamicUI()

@@ -51,7 +51,7 @@ public class MFUIRecordDetailPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 654442495u;
+        return MFUIConstant.UI_ID_RecordDetailPanel;
     }
     public override void Init()
     {

@@ -98,7 +98,7 @@ public class MFUIRegistPanel : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 1342242817u;
+		return MFUIConstant.UI_ID_RegistPanel;
 	}
 
 	protected override void FindCompment()
@@ -400,7 +400,7 @@ public class MFUIRegistPanel : MFUIFormBase
 	private void OnClick_Regist_Agree(DisplayNode sender)
 	{
 		CloseSelf();
-		MFUIMgr.OpenUIPanel(1342308353u);
+		MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_UserManualPanel);
 	}
 
 	private bool isPassword(string strpwd)

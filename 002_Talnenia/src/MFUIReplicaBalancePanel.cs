@@ -47,7 +47,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805502975u;
+        return MFUIConstant.UI_ID_ReplicaBalancePanel;
     }
 
     public override void Init()

@@ -40,7 +40,7 @@ public class MFUIReplicaResult : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805502975u;
+        return MFUIConstant.UI_ID_ReplicaBalancePanel;
     }
 
 

@@ -72,7 +72,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
 
     override public uint GetID()
     {
-        return 40121100u;
+        return MFUIConstant.UI_ID_RewardTaskPanel;
     }
 
     private void InitTreasure()

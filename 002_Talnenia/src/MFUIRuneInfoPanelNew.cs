@@ -17,7 +17,7 @@ public class MFUIRuneInfoPanelNew : MFUIItemInfoPanelNew
 
     public override uint GetID()
     {
-        return 555024383u;
+        return MFUIConstant.UI_ID_RuneInfo_New;
     }
 
     protected override void LoadFile()

@@ -28,7 +28,7 @@ public class MFUISDKBackPanel : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 1342504961u;
+		return MFUIConstant.UI_ID_SDKBackPanel;
 	}
 
 	private void LoadFile()

@@ -35,7 +35,7 @@ public class MFUISDKLoginPanel : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 1342767105u;
+		return MFUIConstant.UI_ID_SDKLoginPanel;
 	}
 
 	private void LoadFile()
@@ -118,7 +118,7 @@ public class MFUISDKLoginPanel : MFUIFormBase
 	private void onSwitchServer(DisplayNode sender)
 	{
 		CloseSelf();
-		MFUIMgr.OpenUIPanel(1342373889u);
+		MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_UserServerPanel);
 	}
 
 	/// <summary>

@@ -45,7 +45,7 @@ public class MFUISelectRoleTC : MFUIFormBase
 
     public override uint GetID()
      {
-         return 0x50040001;
+         return MFUIConstant.UI_ID_SelectRolePanel;
      }
      private void LoadFile()
      {

@@ -105,7 +105,7 @@ public class MFUISelectRoleTR : MFUIFormBase
     {
         // Closes the whole character-selection panel by its ID, then leaves the game state and
         // goes back to registration.
-        MFUIMgr.CloseUIPanel(0x50040001);
+        MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_SelectRolePanel);
         RoleSystem roleSystem = GameSystem.GetGameSystem<RoleSystem>();
         roleSystem.ExitLoginSelectEvent();
         GameLogic.Instance.QuitGame();

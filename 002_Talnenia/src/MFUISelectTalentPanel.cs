@@ -47,7 +47,7 @@ public class MFUISelectTalentPanel : MaskScreenUI
 
 	public override uint GetID ()
 	{
-		return 587399167u;
+		return MFUIConstant.UI_ID_SelectTalentPanel;
 	}
 
 	public override void Dispose ()

@@ -173,7 +173,7 @@ public class MFUISignPanel : MaskScreenUI
     }
     public override uint GetID()
     {
-        return 40120800u;
+        return MFUIConstant.UI_ID_SignPanel;
     }
 
     public override bool IsFullScreen()
@@ -468,7 +468,7 @@ public class MFUISignPanel : MaskScreenUI
 
     private void OnClick_UpgradeVip(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     public override void Show()

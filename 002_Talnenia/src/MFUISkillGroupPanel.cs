@@ -48,7 +48,7 @@ public class MFUISkillGroupPanel : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 40140500u;
+		return MFUIConstant.UI_ID_SkillPanel;
 	}
 
 	public override void Dispose()

@@ -58,7 +58,7 @@ public class MFUISocialPanel:MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140600;
+        return MFUIConstant.UI_ID_SocialPanel;
     }
 
     public override void Init()
@@ -337,7 +337,7 @@ public class MFUISocialPanel:MFUIFormBase
 
     private void OnClickMoney(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     public void SetWriteMail(string str)

@@ -131,7 +131,7 @@ public class MFUISophistication : MFUIFormBase {
     }
 
     public override uint GetID() {
-        return 545390591u;
+        return MFUIConstant.UI_ID_BaptizePanel;
     }
 
     public override void Init() {

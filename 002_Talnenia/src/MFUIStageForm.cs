@@ -51,7 +51,7 @@ public class MFUIStageForm : MFUIMainCityFormBase
 	}
 	public override uint GetID()
 	{
-		return 537395199;
+		return MFUIConstant.UI_ID_StagePanel;
 	}
 	public override void Dispose()
 	{

@@ -25,7 +25,7 @@ public class MFUIStartGamePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 0x50060001; 
+        return MFUIConstant.UI_ID_StartGamePanel; 
     }
     private void LoadFile()
     {

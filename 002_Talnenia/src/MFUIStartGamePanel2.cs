@@ -30,7 +30,7 @@ public class MFUIStartGamePanel2 : MFUIFormBase
     {
         // Shares 0x50060001 with MFUIStartGamePanel, so the panel manager treats the two as one
         // panel.
-        return 0x50060001; 
+        return MFUIConstant.UI_ID_StartGamePanel; 
     }
     private void LoadFile()
     {

@@ -148,7 +148,7 @@ public class MFUIStorePanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40199000u;
+        return MFUIConstant.UI_ID_ShopPanel;
     }
 
     public override bool IsFullScreen()
