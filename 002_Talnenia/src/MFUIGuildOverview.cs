@@ -511,10 +511,9 @@ internal class MFUIGuildOverview : MFUIFormBase
                 addMaxPrecent.Text = showPer;
                 
                 int i = 0;
-                Dictionary<int,int> tempMap = mNextGuildLvCsvInfo.guildUpCostMap;
                 // Costs fill costText in the map's enumeration order. There are only two labels,
                 // so the next level's guildUpCostMap is expected to hold at most two entries.
-                foreach (KeyValuePair<int,int> kV in tempMap)
+                foreach (KeyValuePair<int,int> kV in mNextGuildLvCsvInfo.guildUpCostMap)
                 {
                     costText[i].Text = kV.Value.ToString();
                     i++;

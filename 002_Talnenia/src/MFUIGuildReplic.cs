@@ -74,8 +74,7 @@ public class MFUIGuildReplic : MFUIFormBase
 
     public override void Init()
     {
-        string tempValue = ItemManager.getInstance.gameConfigMap.getValue("guildLevelOpenTime", "gameConfigMap").gameConfigValue;
-        string[] tempStrs = tempValue.Split(',');
+        string[] tempStrs = ItemManager.getInstance.gameConfigMap.getValue("guildLevelOpenTime", "gameConfigMap").gameConfigValue.Split(',');
         // The config value is comma-separated, and its first two fields are shown as a "start-end"
         // range. Fewer than two fields would throw here.
         mActivityTime = tempStrs[0] + "-" + tempStrs[1];

@@ -281,9 +281,7 @@ public class MFUIMailListPanel : MFUIFormBase
         mWriteMailPanel.Init();
         mRoot.AddChild(mWriteMailPanel);
         // A reply is prefilled with the sender name of the mail currently open.
-        string str = (mRoot.GetUI("yj_txt_fjrwz") as UELabel).Text;
-
-        mWriteMailPanel.SetMailInfo(str);
+        mWriteMailPanel.SetMailInfo((mRoot.GetUI("yj_txt_fjrwz") as UELabel).Text);
     }
 
     private void IsMailShow(bool isShow)

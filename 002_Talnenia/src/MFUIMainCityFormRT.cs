@@ -402,8 +402,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		foreach (UECanvas canvas in m_DicBtn.Values)
 		{
-			UECanvas temp = canvas;
-			temp.RemoveFromParent(true);
+			canvas.RemoveFromParent(true);
 		}
 		m_DicBtn.Clear();
 		OpenFunCsvCell[] canvasArr = mRegionUISystem.GetByOpenFunUIPos(OpenFunUIPos.R_T);

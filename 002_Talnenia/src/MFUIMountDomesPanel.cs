@@ -563,10 +563,8 @@ public class MFUIMountDomesPanel : MFUIFormBase
             }
             else
             {
-                int tmpColorLv = mMount.getAdvanceNeedLv();
                 // mountColorLv is a format string that takes the required level as {0}.
-                string tmpMountSuipian = string.Format(mountColorLv, tmpColorLv);
-                mSuipianText.Text = tmpMountSuipian;
+                mSuipianText.Text = string.Format(mountColorLv, mMount.getAdvanceNeedLv());
             }
         }
         else

@@ -72,8 +72,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
 		string text = ItemManager.getInstance.gameDictMap.getValue("mountDecomRateDesc", "gameDictMap1").getValue(1, "gameDictMap2");
 		string gameConfigValue = ItemManager.getInstance.gameConfigMap.getValue("mountDecomRate", "gameConfigMap").gameConfigValue;
-		string text2 = string.Format(text, gameConfigValue);
-		((CommonUI.UI.UILabel)(mRoot.GetUI("Txt_miaoshu1") as UELabel)).Text = text2;
+		((CommonUI.UI.UILabel)(mRoot.GetUI("Txt_miaoshu1") as UELabel)).Text = string.Format(text, gameConfigValue);
 		mountDecomCostDiamond = ItemManager.getInstance.gameConfigMap.getValue("mountDecomCostDiamond", "gameConfigMap").gameConfigValue;
 		UELabel uELabel = mRoot.GetUI("Txt_num6") as UELabel;
 		((CommonUI.UI.UILabel)uELabel).Text = mountDecomCostDiamond;
@@ -113,8 +112,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 
 	private void showCard()
 	{
-		string text = mMount.getPic();
-		Image image = MFUICommon.CreateImage(text, "/dynamic/huanshou/", ".png");
+		Image image = MFUICommon.CreateImage(mMount.getPic(), "/dynamic/huanshou/", ".png");
 		((CommonUI.UI.UICompment)mMountBigPic).SetImage(image, (Rectangle2D)null);
 		showSeries(mMount.getSeries());
 		showStar(mMount.getStar());
@@ -217,17 +215,14 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			num = 0;
 			foreach (KeyValuePair<int, int> item in needItemMap)
 			{
-				string name = pName3 + (num + 1);
-				array3[num] = (mRoot.GetUI(name) as UELabel);
+				array3[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
 				((CommonUI.UI.UILabel)array3[num]).Text = "0";
-				string name2 = pName + (num + 1);
-				array[num] = (mRoot.GetUI(name2) as UEImageBox);
+				array[num] = (mRoot.GetUI(pName + (num + 1)) as UEImageBox);
 				((DisplayNode)array[num]).Visible = true;
 				ItemBase item2 = ItemManager.getInstance.getItem(item.Key);
 				Image image = MFUICommon.CreateImage(item2.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
 				((CommonUI.UI.UICompment)array[num]).SetImage(image, (Rectangle2D)null);
-				string name3 = pName2 + (num + 1);
-				array2[num] = (mRoot.GetUI(name3) as UEImageBox);
+				array2[num] = (mRoot.GetUI(pName2 + (num + 1)) as UEImageBox);
 				((DisplayNode)array2[num]).Visible = true;
 				int itemColor = item2.getItemColor();
 				// The frame name is built from the item color minus one, e.g. color 3 gives
@@ -255,13 +250,10 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// 21100099 with the star cost, slot 5 item 20100003 with the skill cost.
 		for (int i = 2; i < 5; i++)
 		{
-			string name4 = pName3 + (i + 1);
-			array3[i] = (mRoot.GetUI(name4) as UELabel);
+			array3[i] = (mRoot.GetUI(pName3 + (i + 1)) as UELabel);
 			((CommonUI.UI.UILabel)array3[i]).Text = "0";
-			string name5 = pName + (i + 1);
-			array[i] = (mRoot.GetUI(name5) as UEImageBox);
-			string name6 = pName2 + (i + 1);
-			array2[i] = (mRoot.GetUI(name6) as UEImageBox);
+			array[i] = (mRoot.GetUI(pName + (i + 1)) as UEImageBox);
+			array2[i] = (mRoot.GetUI(pName2 + (i + 1)) as UEImageBox);
 		}
 		num = 2;
 		int colorCost = getColorCost();
@@ -324,8 +316,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// Overwrites mSeriesImg, mImgQuanityLv, mMountBigPic and mStarImageBox with the
 		// after-reset canvas's controls; they are not restored afterwards.
 		findCard(ueCanvas);
-		string text = mMount.getPic();
-		Image image = MFUICommon.CreateImage(text, "/dynamic/huanshou/", ".png");
+		Image image = MFUICommon.CreateImage(mMount.getPic(), "/dynamic/huanshou/", ".png");
 		((CommonUI.UI.UICompment)mMountBigPic).SetImage(image, (Rectangle2D)null);
 		showSeries(mount.getSeries());
 		showStar(mount.getStar());

@@ -385,8 +385,7 @@ public class MFUINormalOper : MFUIFormBase
 
     private void OnItemRewardClick(DisplayNode sender)
     {
-        MFItem tempItem = sender as MFItem;
-        MFItemOP.ShowItemInfoBox(tempItem.GetItemInfo(), mRoot, null, false);
+        MFItemOP.ShowItemInfoBox((sender as MFItem).GetItemInfo(), mRoot, null, false);
     }
 
     // 领取按钮的监听函数

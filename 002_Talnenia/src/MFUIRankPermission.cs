@@ -146,9 +146,7 @@ public class MFUIRankPermission : MFUIFormBase
 		MFUISystem.UIStage.AddChild(this.permission);
 		// Shifts the popup up by half the height difference to center it on the button; for
 		// example, a 200 high popup over a 40 high button moves up 80.
-		float num = Mathf.Abs((this.permission.GetHeight() - uETextButton.Height) * 0.5f);
-		MFUIGuildPermission expr_DD = this.permission;
-		expr_DD.Y -= num;
+		this.permission.Y -= Mathf.Abs((this.permission.GetHeight() - uETextButton.Height) * 0.5f);
 	}
 
 	/// <summary>

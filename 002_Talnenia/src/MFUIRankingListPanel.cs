@@ -298,8 +298,7 @@ public class MFUIRankingListPanel : MFUIFormBase
         // the popularity from the response has nowhere to be shown.
         if (mSelectedRankSing != null)
         {
-            int num = response.popularity;
-            mSelectedRankSing.ChangeWorkShop(num);
+            mSelectedRankSing.ChangeWorkShop(response.popularity);
         }
     }
 

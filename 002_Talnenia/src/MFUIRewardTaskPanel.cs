@@ -181,8 +181,7 @@ public class MFUIRewardTaskPanel : MFUIFormBase
             // beyond the reward count are hidden.
             foreach (KeyValuePair<int, int> item in reward)
             {
-                ItemBase tempItem = ItemManager.getInstance.getItem(item.Key);
-                ShowProp(taskCanvas, "Cvs_item" + index, tempItem, item.Value);
+                ShowProp(taskCanvas, "Cvs_item" + index, ItemManager.getInstance.getItem(item.Key), item.Value);
                 index += 1;
             }
         }
