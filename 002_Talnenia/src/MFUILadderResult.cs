@@ -185,7 +185,7 @@ public class MFUILadderResult:MaskScreenUI
 				{
 					lbChange.Visible = true;
 					lbChange.Text = infoList[i].scoreOffset.ToString();
-					lbChange.SetTextColor (0xF33333FFu);
+					lbChange.SetTextColor (TextConstant.COLOR_RED);
 				}
 				else if(infoList[i].scoreOffset > 0)
 				{
