@@ -24,8 +24,8 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	private UEToggleButton BtnXLK; //下拉框
 	private UECanvas CanTopHorizontanl; //内容图片
 
-	private string LBLATTACHDIAMONDNAME = "20100001";
-	private string LBLDIAMONDNAME = "20100002";
+	private string LBLDIAMONDNAME = "20100001";
+	private string LBLATTACHDIAMONDNAME = "20100002";
 	private string LBLGOLDNAME = "20100003";
 	private string CANTOPHORIZONTALNAME = "YS02";		//内容图片名字
 	private string XLKName = "xialakuang";        //下拉按钮的name
@@ -84,9 +84,9 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 		CanTopHorizontanl = mRoot.GetUI(CANTOPHORIZONTALNAME) as UECanvas;
 		CanTopHorizontanl.TouchPassHere = true;
 
-		LblAttachDiamond = mRoot.GetUI(LBLDIAMONDNAME) as UELabel;
+		LblAttachDiamond = mRoot.GetUI(LBLATTACHDIAMONDNAME) as UELabel;
 		BtnAttachDiamond = mRoot.GetUI("bangzuan") as UECanvas;
-		LblDiamond = mRoot.GetUI(LBLATTACHDIAMONDNAME) as UELabel;
+		LblDiamond = mRoot.GetUI(LBLDIAMONDNAME) as UELabel;
 		BtnDiamond = mRoot.GetUI("zuanshi") as UECanvas;
 		LblGold = mRoot.GetUI(LBLGOLDNAME) as UELabel;
 		BtnGold = mRoot.GetUI("jinbi") as UECanvas;
@@ -381,13 +381,13 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	#endregion
 
 	#region UI Logic
-	private void PaintDiamond(int gameCoin)
+	private void PaintDiamond(int diamond)
 	{
-		LblDiamond.Text = TextConstant.NumberToString(gameCoin);
+		LblDiamond.Text = TextConstant.NumberToString(diamond);
 	}
-	private void PaintAttachDiamond(int gameCoin)
+	private void PaintAttachDiamond(int attachDiamond)
 	{
-		LblAttachDiamond.Text = TextConstant.NumberToString(gameCoin);
+		LblAttachDiamond.Text = TextConstant.NumberToString(attachDiamond);
 	}
 	private void PaintGold(int gold)
 	{
