@@ -202,9 +202,9 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// buttonIsEnable starts false on every show and is set true by any non-zero return below,
 		// so the rebirth buttons stay disabled when nothing would be returned; showButtonEnable
 		// must run only after all costs are computed.
-		UEImageBox[] array = new UEImageBox[5];
-		UEImageBox[] array2 = new UEImageBox[5];
-		UELabel[] array3 = new UELabel[5];
+		UEImageBox[] resIcons = new UEImageBox[5];
+		UEImageBox[] colorFrames = new UEImageBox[5];
+		UELabel[] numLabels = new UELabel[5];
 		string pName = "Img_res";
 		string pName2 = "Img_color";
 		string pName3 = "Txt_num";
@@ -215,20 +215,20 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			num = 0;
 			foreach (KeyValuePair<int, int> item in needItemMap)
 			{
-				array3[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
-				((CommonUI.UI.UILabel)array3[num]).Text = "0";
-				array[num] = (mRoot.GetUI(pName + (num + 1)) as UEImageBox);
-				((DisplayNode)array[num]).Visible = true;
+				numLabels[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
+				((CommonUI.UI.UILabel)numLabels[num]).Text = "0";
+				resIcons[num] = (mRoot.GetUI(pName + (num + 1)) as UEImageBox);
+				((DisplayNode)resIcons[num]).Visible = true;
 				ItemBase item2 = ItemManager.getInstance.getItem(item.Key);
 				Image image = MFUICommon.CreateImage(item2.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-				((CommonUI.UI.UICompment)array[num]).SetImage(image, (Rectangle2D)null);
-				array2[num] = (mRoot.GetUI(pName2 + (num + 1)) as UEImageBox);
-				((DisplayNode)array2[num]).Visible = true;
+				((CommonUI.UI.UICompment)resIcons[num]).SetImage(image, (Rectangle2D)null);
+				colorFrames[num] = (mRoot.GetUI(pName2 + (num + 1)) as UEImageBox);
+				((DisplayNode)colorFrames[num]).Visible = true;
 				int itemColor = item2.getItemColor();
 				// The frame name is built from the item color minus one, e.g. color 3 gives
 				// "img_ck_002".
 				Image image2 = MFUICommon.CreateImage("img_ck_00" + (itemColor - 1), "/Icon/", ".png");
-				((CommonUI.UI.UICompment)array2[num]).SetImage(image2, (Rectangle2D)null);
+				((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image2, (Rectangle2D)null);
 				num++;
 			}
 		}
@@ -241,8 +241,8 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			// their items in the same order.
 			foreach (KeyValuePair<int, int> item3 in lvCost)
 			{
-				array3[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
-				((CommonUI.UI.UILabel)array3[num]).Text = item3.Value.ToString();
+				numLabels[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
+				((CommonUI.UI.UILabel)numLabels[num]).Text = item3.Value.ToString();
 				num++;
 			}
 		}
@@ -250,10 +250,10 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// 21100099 with the star cost, slot 5 item 20100003 with the skill cost.
 		for (int i = 2; i < 5; i++)
 		{
-			array3[i] = (mRoot.GetUI(pName3 + (i + 1)) as UELabel);
-			((CommonUI.UI.UILabel)array3[i]).Text = "0";
-			array[i] = (mRoot.GetUI(pName + (i + 1)) as UEImageBox);
-			array2[i] = (mRoot.GetUI(pName2 + (i + 1)) as UEImageBox);
+			numLabels[i] = (mRoot.GetUI(pName3 + (i + 1)) as UELabel);
+			((CommonUI.UI.UILabel)numLabels[i]).Text = "0";
+			resIcons[i] = (mRoot.GetUI(pName + (i + 1)) as UEImageBox);
+			colorFrames[i] = (mRoot.GetUI(pName2 + (i + 1)) as UEImageBox);
 		}
 		num = 2;
 		int colorCost = getColorCost();
@@ -261,45 +261,45 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = colorCost.ToString();
+		((CommonUI.UI.UILabel)numLabels[num]).Text = colorCost.ToString();
 		ItemBase item4 = ItemManager.getInstance.getItem(mMount.getSpallId());
 		Image image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image3, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		int itemColor2 = item4.getItemColor();
 		Image image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image4, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
 		num = 3;
 		int starCost = getStarCost();
 		if (starCost > 0)
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = starCost.ToString();
+		((CommonUI.UI.UILabel)numLabels[num]).Text = starCost.ToString();
 		item4 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COMMONSPALLID);
 		image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image3, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		itemColor2 = item4.getItemColor();
 		image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image4, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
 		num = 4;
 		int skillCost = getSkillCost();
 		if (skillCost > 0)
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = skillCost.ToString();
+		((CommonUI.UI.UILabel)numLabels[num]).Text = skillCost.ToString();
 		ItemBase item5 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COIN);
 		Image image5 = MFUICommon.CreateImage(item5.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image5, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image5, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		itemColor2 = item5.getItemColor();
 		Image image6 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image6, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image6, (Rectangle2D)null);
 		showButtonEnable();
 	}
 

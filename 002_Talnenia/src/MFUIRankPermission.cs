@@ -53,42 +53,42 @@ public class MFUIRankPermission : MFUIFormBase
 		this.btnClose.OnTouchClick = new DisplayNode.TouchClickEventHandler(this.OnBtnClose);
 		// Canvas order sets each row's UserTag, which picks the detail shown by
 		// MFUIGuildPermission, so keep it matched to that class.
-		UECanvas[] array = new UECanvas[6];
-		array[0] = (this.mRoot.GetUI("Cvs_guildManageInfo") as UECanvas);
-		array[1] = (this.mRoot.GetUI("Cvs_guildManageMember") as UECanvas);
-		array[2] = (this.mRoot.GetUI("Cvs_guildManageShop") as UECanvas);
-		array[3] = (this.mRoot.GetUI("Cvs_guildManageTask") as UECanvas);
-		array[4] = (this.mRoot.GetUI("Cvs_guildManageTech") as UECanvas);
-		array[5] = (this.mRoot.GetUI("Cvs_guildManageLevel") as UECanvas);
+		UECanvas[] manageCanvases = new UECanvas[6];
+		manageCanvases[0] = (this.mRoot.GetUI("Cvs_guildManageInfo") as UECanvas);
+		manageCanvases[1] = (this.mRoot.GetUI("Cvs_guildManageMember") as UECanvas);
+		manageCanvases[2] = (this.mRoot.GetUI("Cvs_guildManageShop") as UECanvas);
+		manageCanvases[3] = (this.mRoot.GetUI("Cvs_guildManageTask") as UECanvas);
+		manageCanvases[4] = (this.mRoot.GetUI("Cvs_guildManageTech") as UECanvas);
+		manageCanvases[5] = (this.mRoot.GetUI("Cvs_guildManageLevel") as UECanvas);
 		for (int i = 0; i <= 5; i++)
 		{
-			UETextButton uETextButton = array[i].GetUI("Btn_chakan") as UETextButton;
+			UETextButton uETextButton = manageCanvases[i].GetUI("Btn_chakan") as UETextButton;
 			uETextButton.UserTag = i;
 			uETextButton.OnLongTouch = new DisplayNode.LongTouchEventHandler(this.OnLongClickDetial);
 			uETextButton.OnTouchOut = new DisplayNode.TouchOutEventHandler(this.OnEndClickDetial);
 			uETextButton.OnTouchEnd = new DisplayNode.TouchEndEventHandler(this.OnEndClickDetial);
 		}
-		string text = "valid_r";
-		string text2 = "null_r";
+		string validPrefix = "valid_r";
+		string nullPrefix = "null_r";
 		// Only the first five rank slots are bound; slot 5 stays null, so a rank table with more
 		// than five entries fails in Init.
 		for (int j = 0; j < 5; j++)
 		{
 			// Icon names are 1-based, so j = 0 binds "valid_r1" and "null_r1".
-			string text3 = text + (j + 1);
-			string text4 = text2 + (j + 1);
-			this.setting[0, j] = (array[0].GetUI(text3) as UEImageBox);
-			this.setting[1, j] = (array[0].GetUI(text4) as UEImageBox);
-			this.member[0, j] = (array[1].GetUI(text3) as UEImageBox);
-			this.member[1, j] = (array[1].GetUI(text4) as UEImageBox);
-			this.shop[0, j] = (array[2].GetUI(text3) as UEImageBox);
-			this.shop[1, j] = (array[2].GetUI(text4) as UEImageBox);
-			this.task[0, j] = (array[3].GetUI(text3) as UEImageBox);
-			this.task[1, j] = (array[3].GetUI(text4) as UEImageBox);
-			this.tech[0, j] = (array[4].GetUI(text3) as UEImageBox);
-			this.tech[1, j] = (array[4].GetUI(text4) as UEImageBox);
-			this.underCity[0, j] = (array[5].GetUI(text3) as UEImageBox);
-			this.underCity[1, j] = (array[5].GetUI(text4) as UEImageBox);
+			string validName = validPrefix + (j + 1);
+			string nullName = nullPrefix + (j + 1);
+			this.setting[0, j] = (manageCanvases[0].GetUI(validName) as UEImageBox);
+			this.setting[1, j] = (manageCanvases[0].GetUI(nullName) as UEImageBox);
+			this.member[0, j] = (manageCanvases[1].GetUI(validName) as UEImageBox);
+			this.member[1, j] = (manageCanvases[1].GetUI(nullName) as UEImageBox);
+			this.shop[0, j] = (manageCanvases[2].GetUI(validName) as UEImageBox);
+			this.shop[1, j] = (manageCanvases[2].GetUI(nullName) as UEImageBox);
+			this.task[0, j] = (manageCanvases[3].GetUI(validName) as UEImageBox);
+			this.task[1, j] = (manageCanvases[3].GetUI(nullName) as UEImageBox);
+			this.tech[0, j] = (manageCanvases[4].GetUI(validName) as UEImageBox);
+			this.tech[1, j] = (manageCanvases[4].GetUI(nullName) as UEImageBox);
+			this.underCity[0, j] = (manageCanvases[5].GetUI(validName) as UEImageBox);
+			this.underCity[1, j] = (manageCanvases[5].GetUI(nullName) as UEImageBox);
 		}
 		this.Init();
 	}
