@@ -100,7 +100,7 @@ public class MFUIGuildMain: MFUIFormBase
 	public override void Init ()
 	{
 
-        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>() as GuildSystem;
+        mGuildSystem = GameSystem.GetGameSystem<GuildSystem>();
         mGuildSystem.OnRecvGuildQuitHandler += new GuildSystem.OnGuildQuitHandler(HandleGuildQuit);
         mGuildSystem.OnRecvGuildFireNotify += new GuildSystem.OnGuildFireNotify(NotifyGuildFire);
         mGuildSystem.OnRecvGuildOverViewHandler += new GuildSystem.OnGuildOverViewHandler(HandleGuildOverView);
@@ -137,7 +137,7 @@ public class MFUIGuildMain: MFUIFormBase
 
     public override uint GetID()
     {
-        return 0x02648000;
+        return MFUIConstant.UI_ID_GuildPanel;
     }
 
     protected override void BeginTutoial()

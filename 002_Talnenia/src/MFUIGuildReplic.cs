@@ -74,8 +74,7 @@ public class MFUIGuildReplic : MFUIFormBase
 
     public override void Init()
     {
-        string tempValue = ItemManager.getInstance.gameConfigMap.getValue("guildLevelOpenTime", "gameConfigMap").gameConfigValue;
-        string[] tempStrs = tempValue.Split(',');
+        string[] tempStrs = ItemManager.getInstance.gameConfigMap.getValue("guildLevelOpenTime", "gameConfigMap").gameConfigValue.Split(',');
         // The config value is comma-separated, and its first two fields are shown as a "start-end"
         // range. Fewer than two fields would throw here.
         mActivityTime = tempStrs[0] + "-" + tempStrs[1];
@@ -241,7 +240,7 @@ public class MFUIGuildReplic : MFUIFormBase
                 if (rewardInfo[i].mvpItem.Count > 0)
                 {
                     ItemBase mvpReward = ItemManager.getInstance.getItem(rewardInfo[i].mvpItem[0].itemId);
-                    mvpReward.setItemNum((int)rewardInfo[i].mvpItem[0].itemNum);
+                    mvpReward.setItemNum(rewardInfo[i].mvpItem[0].itemNum);
                     info.MVPReward = mvpReward;
                 }
 
@@ -250,7 +249,7 @@ public class MFUIGuildReplic : MFUIFormBase
                 for (int j = 0; j < rewardInfo[i].winItem.Count; j++)
                 {
                     ItemBase item = ItemManager.getInstance.getItem(rewardInfo[i].winItem[j].itemId);
-                    item.setItemNum((int)rewardInfo[i].winItem[j].itemNum);
+                    item.setItemNum(rewardInfo[i].winItem[j].itemNum);
                     challengeReward.Add(item);
                 }
                 info.challengeReward = challengeReward;

@@ -39,7 +39,7 @@ public class MFUIHonorBattlePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 855769087u;
+        return MFUIConstant.UI_ID_HonorBattlePanel;
     }
 
     public override bool IsFullScreen()
@@ -139,7 +139,7 @@ public class MFUIHonorBattlePanel : MFUIFormBase
         {
             int menuId = GameSystem.GetInstance().GetHonorSystem().honorBattleMenuId;
             byte battleType = GameSystem.GetInstance().GetHonorSystem().GetBattleType(menuType);
-            PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+            PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         }
     }
 

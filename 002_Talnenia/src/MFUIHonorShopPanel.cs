@@ -117,7 +117,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 40199100u;
+        return MFUIConstant.UI_ID_HonorShopPanel;
     }
     public override Boolean IsFullScreen()
     {
@@ -130,7 +130,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
         PrepareListControl(4, 2);
         Show();
         AddDataListener();
-        HonorShopSystem mStoreSystem = GameSystem.GetGameSystem<HonorShopSystem>() as HonorShopSystem;
+        HonorShopSystem mStoreSystem = GameSystem.GetGameSystem<HonorShopSystem>();
         mStoreSystem.SendGetStoreDataRequest();
     }
 
@@ -226,7 +226,7 @@ public class MFUIHonorShopPanel : MaskScreenUI
     private void UpdateCurrencyInfo()
     {
         // The displayed honor total is the player's stock of item 20100008.
-        mCurrentHonor.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100008));
+        mCurrentHonor.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.HONOR));
     }
     private void OnReceiveGetStoreDataResponse(MallDataResponse response)
     {

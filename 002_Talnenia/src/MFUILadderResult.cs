@@ -42,7 +42,7 @@ public class MFUILadderResult:MaskScreenUI
 	
 	public override uint GetID()
 	{
-	    return 806551551u;
+	    return MFUIConstant.UI_ID_LadderResultPanel;
 	}
 	
 	public override void Dispose()
@@ -57,7 +57,7 @@ public class MFUILadderResult:MaskScreenUI
 		
 		mTimeLb = mRoot.GetUI("daojishi") as UELabel;
 		
-		mSystem = GameSystem.GetGameSystem<ActivitySystem>() as ActivitySystem;
+		mSystem = GameSystem.GetGameSystem<ActivitySystem>();
 		// Assigning rather than adding replaces any earlier handler, so only the most recently
 		// created screen receives results.
 		mSystem.OnLadderResult = OnLadderResult;
@@ -185,7 +185,7 @@ public class MFUILadderResult:MaskScreenUI
 				{
 					lbChange.Visible = true;
 					lbChange.Text = infoList[i].scoreOffset.ToString();
-					lbChange.SetTextColor (0xF33333FFu);
+					lbChange.SetTextColor (TextConstant.COLOR_RED);
 				}
 				else if(infoList[i].scoreOffset > 0)
 				{

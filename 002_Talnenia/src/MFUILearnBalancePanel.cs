@@ -34,7 +34,7 @@ public class MFUILearnBalancePanel: MaskScreenUI
 	
 	public override uint GetID()
 	{
-	    return 805896191u;
+	    return MFUIConstant.UI_ID_LearnBalancePanel;
 	}
 	
 	public override void Dispose()
@@ -48,7 +48,7 @@ public class MFUILearnBalancePanel: MaskScreenUI
 		HeadMove();
 		
 		mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
-		LearnSystem ls = GameSystem.GetGameSystem<LearnSystem>() as LearnSystem;
+		LearnSystem ls = GameSystem.GetGameSystem<LearnSystem>();
 		// This registration is one-shot, because LearnSystem clears it after delivering the
 		// settlement.
 		ls.OnBalanceData = InitData;

@@ -40,7 +40,7 @@ public class MFUIMailListPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 541327359u;
+        return MFUIConstant.UI_ID_MailListPanel;
     }
 
     public override void Init()
@@ -281,9 +281,7 @@ public class MFUIMailListPanel : MFUIFormBase
         mWriteMailPanel.Init();
         mRoot.AddChild(mWriteMailPanel);
         // A reply is prefilled with the sender name of the mail currently open.
-        string str = (mRoot.GetUI("yj_txt_fjrwz") as UELabel).Text;
-
-        mWriteMailPanel.SetMailInfo(str);
+        mWriteMailPanel.SetMailInfo((mRoot.GetUI("yj_txt_fjrwz") as UELabel).Text);
     }
 
     private void IsMailShow(bool isShow)

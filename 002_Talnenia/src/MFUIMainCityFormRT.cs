@@ -24,12 +24,12 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	private UEToggleButton BtnXLK; //下拉框
 	private UECanvas CanTopHorizontanl; //内容图片
 
-	private string LBLATTACHDIAMONDNAME = "20100001";
-	private string LBLDIAMONDNAME = "20100002";
+	private string LBLDIAMONDNAME = "20100001";
+	private string LBLATTACHDIAMONDNAME = "20100002";
 	private string LBLGOLDNAME = "20100003";
 	private string CANTOPHORIZONTALNAME = "YS02";		//内容图片名字
 	private string XLKName = "xialakuang";        //下拉按钮的name
-	private CharacterSystem mSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+	private CharacterSystem mSystem = GameSystem.GetGameSystem<CharacterSystem>();
 
 	public MFUIMainCityFormRT(MFUIMainCityForm parent, MFUIMainCityHUD hud)
 		: base(parent, hud, OpenFunUIPos.Null)
@@ -84,9 +84,9 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 		CanTopHorizontanl = mRoot.GetUI(CANTOPHORIZONTALNAME) as UECanvas;
 		CanTopHorizontanl.TouchPassHere = true;
 
-		LblAttachDiamond = mRoot.GetUI(LBLDIAMONDNAME) as UELabel;
+		LblAttachDiamond = mRoot.GetUI(LBLATTACHDIAMONDNAME) as UELabel;
 		BtnAttachDiamond = mRoot.GetUI("bangzuan") as UECanvas;
-		LblDiamond = mRoot.GetUI(LBLATTACHDIAMONDNAME) as UELabel;
+		LblDiamond = mRoot.GetUI(LBLDIAMONDNAME) as UELabel;
 		BtnDiamond = mRoot.GetUI("zuanshi") as UECanvas;
 		LblGold = mRoot.GetUI(LBLGOLDNAME) as UELabel;
 		BtnGold = mRoot.GetUI("jinbi") as UECanvas;
@@ -107,7 +107,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		// The system is fetched again here so that the handler subscribes on the current instance,
 		// the same one the unsubscribe later uses.
-		mSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+		mSystem = GameSystem.GetGameSystem<CharacterSystem>();
 		mSystem.OnCurrencyNotify += new CharacterSystem.HandleCurrencyNotify(HandleCurrencyNotify);
 
 		BtnDiamond.OnTouchClick = mHud.OnDiamondFun;
@@ -365,9 +365,9 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		// The item ids passed here are the same numbers as the label name constants near the top
 		// of the class.
-		PaintDiamond(RoleDataManager.getInstance().getItemCount(20100001));
-		PaintAttachDiamond(RoleDataManager.getInstance().getItemCount(20100002));
-		PaintGold(RoleDataManager.getInstance().getItemCount(20100003));
+		PaintDiamond(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+		PaintAttachDiamond(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+		PaintGold(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
 	}
 	private void OnNormalHintHandler()
 	{
@@ -376,18 +376,18 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 
 	private void UpdateNormalHint()
 	{
-		RegionUISystem regionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+		RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
 	}
 	#endregion
 
 	#region UI Logic
-	private void PaintDiamond(int gameCoin)
+	private void PaintDiamond(int diamond)
 	{
-		LblDiamond.Text = TextConstant.NumberToString(gameCoin);
+		LblDiamond.Text = TextConstant.NumberToString(diamond);
 	}
-	private void PaintAttachDiamond(int gameCoin)
+	private void PaintAttachDiamond(int attachDiamond)
 	{
-		LblAttachDiamond.Text = TextConstant.NumberToString(gameCoin);
+		LblAttachDiamond.Text = TextConstant.NumberToString(attachDiamond);
 	}
 	private void PaintGold(int gold)
 	{
@@ -402,8 +402,7 @@ public class MFUIMainCityFormRT : MFUIMainCityFormData
 	{
 		foreach (UECanvas canvas in m_DicBtn.Values)
 		{
-			UECanvas temp = canvas;
-			temp.RemoveFromParent(true);
+			canvas.RemoveFromParent(true);
 		}
 		m_DicBtn.Clear();
 		OpenFunCsvCell[] canvasArr = mRegionUISystem.GetByOpenFunUIPos(OpenFunUIPos.R_T);

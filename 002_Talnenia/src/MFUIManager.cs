@@ -408,7 +408,7 @@ public class MFUIManager
 		{
 			HeroUIEditor.HInstance.CleanResourceMap(true, false);
 		}
-		BookPowerSystem gameSystem = GameSystem.GetGameSystem<BookPowerSystem>() as BookPowerSystem;
+		BookPowerSystem gameSystem = GameSystem.GetGameSystem<BookPowerSystem>();
 		if (gameSystem != null)
 		{
 			// Dereferences ui even when it is null, so callers pass a non-null panel.
@@ -425,163 +425,163 @@ public class MFUIManager
 		layer = UILayer.UI;
 		switch (ID)
 		{
-		case 40040001u:
+		case MFUIConstant.UI_ID_BattleResurgencePanel:
 			return new MFUIBattleResurgencePanel();
-		case 40199000u:
+		case MFUIConstant.UI_ID_ShopPanel:
 			return new MFUIStorePanel();
-		case 40199100u:
+		case MFUIConstant.UI_ID_HonorShopPanel:
 			return new MFUIHonorShopPanel();
-		case 40121100u:
+		case MFUIConstant.UI_ID_RewardTaskPanel:
 			return new MFUIRewardTaskPanel();
-		case 40140500u:
+		case MFUIConstant.UI_ID_SkillPanel:
 			return new MFUISkillGroupPanel();
-		case 587399167u:
+		case MFUIConstant.UI_ID_SelectTalentPanel:
 			return new MFUISelectTalentPanel();
-		case 40140200u:
+		case MFUIConstant.UI_ID_StrengthenPanel:
 			return new MFUIStrengthenlPanel();
-		case 545390591u:
+		case MFUIConstant.UI_ID_BaptizePanel:
 			return new MFUISophistication();
-		case 555941887u:
+		case MFUIConstant.UI_ID_EquipInfoFahion_New:
 			return new MFUIEquipInfoPanelFashionNew();
-		case 40140100u:
+		case MFUIConstant.UI_ID_Character_Group_New:
 			return new MFUICharacterGroupNew();
-		case 555024383u:
+		case MFUIConstant.UI_ID_RuneInfo_New:
 			return new MFUIRuneInfoPanelNew();
-		case 40140600u:
+		case MFUIConstant.UI_ID_SocialPanel:
 			return new MFUISocialPanel();
-		case 40180401u:
+		case MFUIConstant.UI_ID_RecommFriendsPanel:
 			return new MFUIRecommFriendsPanel();
-		case 620822527u:
+		case MFUIConstant.UI_ID_LookUpCharacterPanel:
 			return new MFUILookUpCharactorPanel();
-		case 40121000u:
+		case MFUIConstant.UI_ID_ActivityPanel:
 			return new MFUIActivityPanel();
-		case 40120600u:
+		case MFUIConstant.UI_ID_OperActivityPanel:
 			return new MFUIOperActivityPanel();
-		case 40130100u:
+		case MFUIConstant.UI_ID_FBPanel:
 			return new MFUIBattleSelect_PVE();
-		case 539557887u:
+		case MFUIConstant.UI_ID_FBStarAwardInfoPanel:
 			return new MFUIBattleVictoryPanel();
-		case 542179327u:
+		case MFUIConstant.UI_ID_ChatPanel:
 			return new MFUIChatPanelNew();
-		case 40121200u:
+		case MFUIConstant.UI_ID_BookPowerPanel:
 			return new MFUIBookPowerPanel();
-		case 40121203u:
+		case MFUIConstant.UI_ID_BookPowerMiniPanel:
 			return new MFUIBookPowerMiniPanel();
-		case 805371903u:
+		case MFUIConstant.UI_ID_BattleVictoryPanel:
 			return new MFUIBR_PVE_WIN();
-		case 40140400u:
+		case MFUIConstant.UI_ID_FightingSpiritPanel:
 			return new MFUISoulPanel();
-		case 285212673u:
+		case MFUIConstant.UI_ID_MaterialGuidePanel:
 			return new MFUIGuidePanel();
-		case 40140300u:
+		case MFUIConstant.UI_ID_MountsPanel:
 			return new MFUIMountsPanel();
-		case 654376959u:
+		case MFUIConstant.UI_ID_PVPEndPanel:
 			return new MFUIPVPResult();
-		case 654442495u:
+		case MFUIConstant.UI_ID_RecordDetailPanel:
 			return new MFUIRecordDetailPanel();
-		case 637665279u:
+		case MFUIConstant.UI_ID_ReplicaListPanel:
 			return new MFUIReplicaListPanel();
-		case 805502975u:
+		case MFUIConstant.UI_ID_ReplicaBalancePanel:
 			return new MFUIReplicaResult();
-		case 671350783u:
+		case MFUIConstant.UI_ID_VIPPanel:
 			return new MFUIVIPPanel();
-		case 637730815u:
+		case MFUIConstant.UI_ID_EndlessDefencePanel:
 			return new MFUIEndlessDefencePanel();
-		case 1342308351u:
+		case MFUIConstant.UI_ID_EndlessDefenceSettle:
 			return new MFUIFlopPanel();
-		case 1342373887u:
+		case MFUIConstant.UI_ID_EndlessDefenceResult:
 			return new MFUIEndlessDefenceResult();
-		case 40140800u:
+		case MFUIConstant.UI_ID_GuildPanel:
 			return new MFUIGuildMain();
-		case 40140806u:
+		case MFUIConstant.UI_ID_GuildList:
 			return new MFUIGuildList();
-		case 40150201u:
-		case 687996927u:
-		case 688127999u:
+		case MFUIConstant.UI_ID_GoldExchangePanel:
+		case MFUIConstant.UI_ID_GuildBattlePanel:
+		case MFUIConstant.UI_ID_GuildBattleAppointPanel:
 			return new MFUIGoldExchangePanel();
-		case 855769087u:
+		case MFUIConstant.UI_ID_HonorBattlePanel:
 			return new MFUIHonorBattlePanel();
-		case 855703551u:
+		case MFUIConstant.UI_ID_HonorRankPanel:
 			return new MFUIHonorRankPanel();
-		case 40120400u:
+		case MFUIConstant.UI_ID_DailyActivityPanel:
 			return new MFUIDailyActivityPanel();
-		case 40120900u:
+		case MFUIConstant.UI_ID_MallPanel:
 			return new MFUIMallMainPanel();
-		case 40120100u:
+		case MFUIConstant.UI_ID_RankingListPanel:
 			return new MFUIRankingListPanel();
-		case 40120200u:
+		case MFUIConstant.UI_ID_DivinePanel:
 			return new MFUIDivinePanel();
-		case 40120700u:
+		case MFUIConstant.UI_ID_OnlineCumulativePanel:
 			return new MFUIOnlineCumulativePanel();
-		case 40120301u:
+		case MFUIConstant.UI_ID_FirstRechargePanel:
 			return new MFUIFirstRechargePanel();
-		case 40120302u:
+		case MFUIConstant.UI_ID_PreRechargePanel:
 			return new MFUIAccumulativeRechargePanel();
-		case 40199800u:
+		case MFUIConstant.UI_ID_AuctionHousePanel:
 			return new MFUIAuctionHousePanel();
-		case 1342177281u:
+		case MFUIConstant.UI_ID_Login_Panel:
 			return new MFUILoginPanel();
-		case 1342242817u:
+		case MFUIConstant.UI_ID_RegistPanel:
 			return new MFUIRegistPanel();
-		case 1342308353u:
+		case MFUIConstant.UI_ID_UserManualPanel:
 			return new MFUIUserManualPanel();
-		case 1342373889u:
+		case MFUIConstant.UI_ID_UserServerPanel:
 			return new MFUIUserServerPanel();
-		case 1342767105u:
+		case MFUIConstant.UI_ID_SDKLoginPanel:
 			return new MFUISDKLoginPanel();
-		case 1342439425u:
+		case MFUIConstant.UI_ID_SelectRolePanel:
 			return new MFUISelectRoleTC();
-		case 1342504961u:
+		case MFUIConstant.UI_ID_SDKBackPanel:
 			return new MFUISDKBackPanel();
-		case 1342570497u:
+		case MFUIConstant.UI_ID_StartGamePanel:
 			return new MFUIStartGamePanel();
-		case 1342636033u:
+		case MFUIConstant.UI_ID_ActivationCodePanel:
 			return new MFUIActivationCodePanel();
-		case 1342701569u:
+		case MFUIConstant.UI_ID_BBSPanel:
 			return new MFUIBBSPanel();
-		case 805634047u:
+		case MFUIConstant.UI_ID_BattleTipPanel:
 			return new MFUIBattleTipPanel();
-		case 805699583u:
+		case MFUIConstant.UI_ID_PVPMatchSuccessPanel:
 			return new MFUIPVPEnterPanel();
-		case 805765119u:
+		case MFUIConstant.UI_ID_ReplicaMatchSuccessPanel:
 			return new MFUIReplicaMatchPanel();
-		case 805830655u:
+		case MFUIConstant.UI_ID_LearnMatchSuccessPanel:
 			return new MFUILearnMatchPanel();
-		case 805896191u:
+		case MFUIConstant.UI_ID_LearnBalancePanel:
 			return new MFUILearnBalancePanel();
-		case 1090584575u:
+		case MFUIConstant.UI_ID_EquipExtractionPanel:
 			return new MFUIEquipExtractionPanel();
-		case 805961727u:
+		case MFUIConstant.UI_ID_MeleeBalancePanel:
 			return new MFUIMurlocsResult();
-		case 806420479u:
+		case MFUIConstant.UI_ID_WildLeavePanel:
 			return new MFUIWildLeavePanel();
-		case 806486015u:
+		case MFUIConstant.UI_ID_WildBalancePanel:
 			return new MFUIWildBalancePanel();
-		case 40140700u:
+		case MFUIConstant.UI_ID_Options:
 			return new MFUIOptions();
-		case 855900159u:
+		case MFUIConstant.UI_ID_BattleNoticePanel:
 			return new MFUIBattleNoticePanel();
-		case 40120800u:
+		case MFUIConstant.UI_ID_SignPanel:
 			return new MFUISignPanel();
-		case 956366849u:
+		case MFUIConstant.UI_ID_PhysicalBuyPanel:
 			return new MFUIPhysicalTips();
-		case 637796351u:
+		case MFUIConstant.UI_ID_MurlocsPanel:
 			return new MFUIMurlocsPanel();
-		case 637861887u:
+		case MFUIConstant.UI_ID_LadderPanel:
 			return new MFUILadderPanel();
-		case 806551551u:
+		case MFUIConstant.UI_ID_LadderResultPanel:
 			return new MFUILadderResult();
-		case 806682623u:
+		case MFUIConstant.UI_ID_LadderFixedResultPanel:
 			return new MFUILadderFixedResult();
-		case 637927423u:
+		case MFUIConstant.UI_ID_PVP1V1Panel:
 			return new MFUIPVPPanel();
-		case 637992959u:
+		case MFUIConstant.UI_ID_EudemonsAbyssPanel:
 			return new MFUIEudemonsAbyssPanel();
-		case 806617087u:
+		case MFUIConstant.UI_ID_EudemonsAbyssResultPanel:
 			return new MFUIEudemonsAbyssResult();
-		case 806748159u:
+		case MFUIConstant.UI_ID_GuildReplicDeathPanel:
 			return new MFUIGuildReplicDeath();
-		case 806813695u:
+		case MFUIConstant.UI_ID_GuildReplicResultPanel:
 			return new MFUIGuildReplicResult();
 		}
 		layer = UILayer.HUD;
@@ -589,29 +589,29 @@ public class MFUIManager
 		{
 		// HUD panels are also remembered as the single HUD receiving hide and disable
 		// notifications.
-		case 537001983u:
+		case MFUIConstant.UI_ID_MainCityPanel:
 			mMFUIFormBaseHud = new MFUIMainCityForm();
 			return mMFUIFormBaseHud;
-		case 537395199u:
+		case MFUIConstant.UI_ID_StagePanel:
 			mMFUIFormBaseHud = new MFUIBattleHUDPanel();
 			return mMFUIFormBaseHud;
 		default:
 			layer = UILayer.FUN;
 			switch (ID)
 			{
-			case 543686655u:
+			case MFUIConstant.UI_ID_NpcDialogPanel:
 				return new MFUINpcDialogPanel();
-			case 540147711u:
+			case MFUIConstant.UI_ID_TaskTalkPanel:
 				return new MFUITaskTalk();
-			case 855834623u:
+			case MFUIConstant.UI_ID_BattleGuidePanel:
 				return new MFUIBattleGuidePanel();
-			case 570490879u:
+			case MFUIConstant.UI_ID_StoryPanel:
 				return new MFUIStoryPanel();
-			case 570556415u:
+			case MFUIConstant.UI_ID_BlackBorderPanel:
 				return new MFUIStoryBlackScreenAnimPanel();
 			default:
 				layer = UILayer.GongGao;
-				if (ID == 1124139007u)
+				if (ID == MFUIConstant.UI_ID_RankingTisp)
 				{
 					return new MFUIRankingTipsPanel();
 				}

@@ -87,7 +87,7 @@ public class MFUIMeleeBalancePanel : MFUIFormBase
     
     public override void  Init()
     {
-        mSystem = (BattleBalanceSystem)GameSystem.GetGameSystem<BattleBalanceSystem>();
+        mSystem = GameSystem.GetGameSystem<BattleBalanceSystem>();
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
         base.Init();
     }
@@ -143,7 +143,7 @@ public class MFUIMeleeBalancePanel : MFUIFormBase
     }
     public override uint GetID()
     {
-        return 805961727u;
+        return MFUIConstant.UI_ID_MeleeBalancePanel;
     }
     protected override void Update(float delatTime)
     {

@@ -72,14 +72,13 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
 		string text = ItemManager.getInstance.gameDictMap.getValue("mountDecomRateDesc", "gameDictMap1").getValue(1, "gameDictMap2");
 		string gameConfigValue = ItemManager.getInstance.gameConfigMap.getValue("mountDecomRate", "gameConfigMap").gameConfigValue;
-		string text2 = string.Format(text, gameConfigValue);
-		((CommonUI.UI.UILabel)(mRoot.GetUI("Txt_miaoshu1") as UELabel)).Text = text2;
+		((CommonUI.UI.UILabel)(mRoot.GetUI("Txt_miaoshu1") as UELabel)).Text = string.Format(text, gameConfigValue);
 		mountDecomCostDiamond = ItemManager.getInstance.gameConfigMap.getValue("mountDecomCostDiamond", "gameConfigMap").gameConfigValue;
 		UELabel uELabel = mRoot.GetUI("Txt_num6") as UELabel;
 		((CommonUI.UI.UILabel)uELabel).Text = mountDecomCostDiamond;
 		// The diamond colour is decided once here against the held count of item 20100002; it is
 		// not recomputed when the panel is shown again.
-		int num = RoleDataManager.getInstance().getItemCount(20100002);
+		int num = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
 		// int.Parse throws if the configured cost is not a plain integer.
 		needDiamond = int.Parse(mountDecomCostDiamond);
 		if (needDiamond > num)
@@ -113,8 +112,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 
 	private void showCard()
 	{
-		string text = mMount.getPic();
-		Image image = MFUICommon.CreateImage(text, "/dynamic/huanshou/", ".png");
+		Image image = MFUICommon.CreateImage(mMount.getPic(), "/dynamic/huanshou/", ".png");
 		((CommonUI.UI.UICompment)mMountBigPic).SetImage(image, (Rectangle2D)null);
 		showSeries(mMount.getSeries());
 		showStar(mMount.getStar());
@@ -204,9 +202,9 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// buttonIsEnable starts false on every show and is set true by any non-zero return below,
 		// so the rebirth buttons stay disabled when nothing would be returned; showButtonEnable
 		// must run only after all costs are computed.
-		UEImageBox[] array = new UEImageBox[5];
-		UEImageBox[] array2 = new UEImageBox[5];
-		UELabel[] array3 = new UELabel[5];
+		UEImageBox[] resIcons = new UEImageBox[5];
+		UEImageBox[] colorFrames = new UEImageBox[5];
+		UELabel[] numLabels = new UELabel[5];
 		string pName = "Img_res";
 		string pName2 = "Img_color";
 		string pName3 = "Txt_num";
@@ -217,23 +215,20 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			num = 0;
 			foreach (KeyValuePair<int, int> item in needItemMap)
 			{
-				string name = pName3 + (num + 1);
-				array3[num] = (mRoot.GetUI(name) as UELabel);
-				((CommonUI.UI.UILabel)array3[num]).Text = "0";
-				string name2 = pName + (num + 1);
-				array[num] = (mRoot.GetUI(name2) as UEImageBox);
-				((DisplayNode)array[num]).Visible = true;
+				numLabels[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
+				((CommonUI.UI.UILabel)numLabels[num]).Text = "0";
+				resIcons[num] = (mRoot.GetUI(pName + (num + 1)) as UEImageBox);
+				((DisplayNode)resIcons[num]).Visible = true;
 				ItemBase item2 = ItemManager.getInstance.getItem(item.Key);
 				Image image = MFUICommon.CreateImage(item2.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-				((CommonUI.UI.UICompment)array[num]).SetImage(image, (Rectangle2D)null);
-				string name3 = pName2 + (num + 1);
-				array2[num] = (mRoot.GetUI(name3) as UEImageBox);
-				((DisplayNode)array2[num]).Visible = true;
+				((CommonUI.UI.UICompment)resIcons[num]).SetImage(image, (Rectangle2D)null);
+				colorFrames[num] = (mRoot.GetUI(pName2 + (num + 1)) as UEImageBox);
+				((DisplayNode)colorFrames[num]).Visible = true;
 				int itemColor = item2.getItemColor();
 				// The frame name is built from the item color minus one, e.g. color 3 gives
 				// "img_ck_002".
 				Image image2 = MFUICommon.CreateImage("img_ck_00" + (itemColor - 1), "/Icon/", ".png");
-				((CommonUI.UI.UICompment)array2[num]).SetImage(image2, (Rectangle2D)null);
+				((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image2, (Rectangle2D)null);
 				num++;
 			}
 		}
@@ -246,8 +241,8 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			// their items in the same order.
 			foreach (KeyValuePair<int, int> item3 in lvCost)
 			{
-				array3[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
-				((CommonUI.UI.UILabel)array3[num]).Text = item3.Value.ToString();
+				numLabels[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
+				((CommonUI.UI.UILabel)numLabels[num]).Text = item3.Value.ToString();
 				num++;
 			}
 		}
@@ -255,13 +250,10 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// 21100099 with the star cost, slot 5 item 20100003 with the skill cost.
 		for (int i = 2; i < 5; i++)
 		{
-			string name4 = pName3 + (i + 1);
-			array3[i] = (mRoot.GetUI(name4) as UELabel);
-			((CommonUI.UI.UILabel)array3[i]).Text = "0";
-			string name5 = pName + (i + 1);
-			array[i] = (mRoot.GetUI(name5) as UEImageBox);
-			string name6 = pName2 + (i + 1);
-			array2[i] = (mRoot.GetUI(name6) as UEImageBox);
+			numLabels[i] = (mRoot.GetUI(pName3 + (i + 1)) as UELabel);
+			((CommonUI.UI.UILabel)numLabels[i]).Text = "0";
+			resIcons[i] = (mRoot.GetUI(pName + (i + 1)) as UEImageBox);
+			colorFrames[i] = (mRoot.GetUI(pName2 + (i + 1)) as UEImageBox);
 		}
 		num = 2;
 		int colorCost = getColorCost();
@@ -269,45 +261,45 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = colorCost.ToString();
+		((CommonUI.UI.UILabel)numLabels[num]).Text = colorCost.ToString();
 		ItemBase item4 = ItemManager.getInstance.getItem(mMount.getSpallId());
 		Image image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image3, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		int itemColor2 = item4.getItemColor();
 		Image image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image4, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
 		num = 3;
 		int starCost = getStarCost();
 		if (starCost > 0)
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = starCost.ToString();
-		item4 = ItemManager.getInstance.getItem(21100099);
+		((CommonUI.UI.UILabel)numLabels[num]).Text = starCost.ToString();
+		item4 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COMMONSPALLID);
 		image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image3, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		itemColor2 = item4.getItemColor();
 		image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image4, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
 		num = 4;
 		int skillCost = getSkillCost();
 		if (skillCost > 0)
 		{
 			buttonIsEnable = true;
 		}
-		((CommonUI.UI.UILabel)array3[num]).Text = skillCost.ToString();
-		ItemBase item5 = ItemManager.getInstance.getItem(20100003);
+		((CommonUI.UI.UILabel)numLabels[num]).Text = skillCost.ToString();
+		ItemBase item5 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COIN);
 		Image image5 = MFUICommon.CreateImage(item5.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)array[num]).SetImage(image5, (Rectangle2D)null);
-		((DisplayNode)array[num]).Visible = true;
-		((DisplayNode)array2[num]).Visible = true;
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image5, (Rectangle2D)null);
+		((DisplayNode)resIcons[num]).Visible = true;
+		((DisplayNode)colorFrames[num]).Visible = true;
 		itemColor2 = item5.getItemColor();
 		Image image6 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)array2[num]).SetImage(image6, (Rectangle2D)null);
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image6, (Rectangle2D)null);
 		showButtonEnable();
 	}
 
@@ -324,8 +316,7 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 		// Overwrites mSeriesImg, mImgQuanityLv, mMountBigPic and mStarImageBox with the
 		// after-reset canvas's controls; they are not restored afterwards.
 		findCard(ueCanvas);
-		string text = mMount.getPic();
-		Image image = MFUICommon.CreateImage(text, "/dynamic/huanshou/", ".png");
+		Image image = MFUICommon.CreateImage(mMount.getPic(), "/dynamic/huanshou/", ".png");
 		((CommonUI.UI.UICompment)mMountBigPic).SetImage(image, (Rectangle2D)null);
 		showSeries(mount.getSeries());
 		showStar(mount.getStar());

@@ -50,7 +50,7 @@ public class MFUIMountsPanel:MFUIFormBase
     }
     private void OnClickRecharge(DisplayNode sender)
     {
-        uint vipformID = 671350783u;
+        uint vipformID = MFUIConstant.UI_ID_VIPPanel;
         MFUIMgr.OpenUIPanel(vipformID);
     }
     public override bool IsFullScreen()
@@ -60,7 +60,7 @@ public class MFUIMountsPanel:MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140300u;
+        return MFUIConstant.UI_ID_MountsPanel;
     }
 
     protected override void BeginTutoial()
@@ -91,14 +91,14 @@ public class MFUIMountsPanel:MFUIFormBase
         Debuger.Log("[MFUIMountsPanel][Init]start");
         FindCompment();
 
-        CharacterSystem cs = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem cs = GameSystem.GetGameSystem<CharacterSystem>();
         // Subscribed here and removed in UnInit. The first call fills the labels now instead of
         // waiting for a currency change.
         cs.OnCurrencyNotify += HandleChangeMoney;
         HandleChangeMoney();
 
-        mMountsSystem = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
-        mRegionUISystem = (RegionUISystem)(GameSystem.GetGameSystem<RegionUISystem>());
+        mMountsSystem = GameSystem.GetGameSystem<MountsSystem>();
+        mRegionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         mRegionUISystem.OnUpdateMapButtonHint += UpdateMapButtonNotifyEvent;
     }
 
@@ -174,9 +174,9 @@ public class MFUIMountsPanel:MFUIFormBase
     {
         // Item ids 20100001, 20100002 and 20100003 feed the diamond, bound diamond and gold
         // labels.
-        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
-        bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
+        bddiamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
     }
 
     private void OnClick_Close(DisplayNode sender)
@@ -289,7 +289,7 @@ public class MFUIMountsPanel:MFUIFormBase
                 funcName = "tab_mountBook";
                 break;
         }
-        RegionUISystem regionSystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem regionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         bool ishit = regionSystem.IsNormalHit(funcName);
         xiaohongdians[index].Visible = ishit;
     }
@@ -330,7 +330,7 @@ public class MFUIMountsPanel:MFUIFormBase
     public override void UnInit()
     {
         Debuger.Log("[MFUIMountsPanel][UnInit]start");
-        CharacterSystem cs = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem cs = GameSystem.GetGameSystem<CharacterSystem>();
         cs.OnCurrencyNotify -= HandleChangeMoney;
         if (null != mMFUIMountListPanel)
         {

@@ -86,7 +86,7 @@ public class MFUINormalOper : MFUIFormBase
         FindCompment();
         InitOperScrollPanUI();
 
-        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>() as OperActivitySystem;
+        mOperActivitySysytem = GameSystem.GetGameSystem<OperActivitySystem>();
         // Assigning the handler replaces any earlier one, so only the panel created last receives
         // claim replies.
         mOperActivitySysytem.OnOperReward = new OperActivitySystem.OperActivityRewardHandler(HandlerOperReward);
@@ -385,8 +385,7 @@ public class MFUINormalOper : MFUIFormBase
 
     private void OnItemRewardClick(DisplayNode sender)
     {
-        MFItem tempItem = sender as MFItem;
-        MFItemOP.ShowItemInfoBox(tempItem.GetItemInfo(), mRoot, null, false);
+        MFItemOP.ShowItemInfoBox((sender as MFItem).GetItemInfo(), mRoot, null, false);
     }
 
     // 领取按钮的监听函数
@@ -417,7 +416,7 @@ public class MFUINormalOper : MFUIFormBase
 
         int skipTarget = temBtn.UserTag;
 
-        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
         // The skip target selects an open-function entry. The panel opens that system, then hides
         // the parent panel. That parent is expected to be an MFUIOperActivityPanel set through
         // setChangeListener.

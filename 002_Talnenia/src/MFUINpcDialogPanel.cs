@@ -73,7 +73,7 @@ public class MFUINpcDialogPanel : MFUIFormBaseFun
 	
 	public override uint GetID()
 	{
-		return 543686655u;
+		return MFUIConstant.UI_ID_NpcDialogPanel;
 	}
 	
 	public override bool IsHideHud()
@@ -187,7 +187,7 @@ public class MFUINpcDialogPanel : MFUIFormBaseFun
 		
 		MenuOptionCtrl menu = GetMenuObject(sender);
 		
-		RegionUISystem regionUISytem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+		RegionUISystem regionUISytem = GameSystem.GetGameSystem<RegionUISystem>();
 		OpenFunCsvCell cell = regionUISytem.GetCell(menu.menuId);
 		regionUISytem.OpenSys(cell);
 		

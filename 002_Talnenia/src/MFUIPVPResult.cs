@@ -43,7 +43,7 @@ public class MFUIPVPResult : MaskScreenUI
 	
 	public override uint GetID()
 	{
-		return 654376959;
+		return MFUIConstant.UI_ID_PVPEndPanel;
 	}
 	
 	public override void Dispose()
@@ -57,7 +57,7 @@ public class MFUIPVPResult : MaskScreenUI
 		mTimeLb = mRoot.GetUI("daojishi") as UELabel;
 		mRoot.GetUI("Btn_back").OnTouchClick = OnClickClose;
 
-		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>() as PVPSystem;
+		PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
 
 		// Assigning rather than adding means a later screen's handler replaces this one, so only
 		// the most recent result screen receives balance data.

@@ -47,14 +47,14 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805502975u;
+        return MFUIConstant.UI_ID_ReplicaBalancePanel;
     }
 
     public override void Init()
     {
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
 
-        TeamReplicaSystem tl = (TeamReplicaSystem)GameSystem.GetGameSystem<TeamReplicaSystem>();
+        TeamReplicaSystem tl = GameSystem.GetGameSystem<TeamReplicaSystem>();
     }
 
     void InitData(Talnenia.Net.TeamReplicaBalanceResponse res)
@@ -336,7 +336,7 @@ public class MFUIReplicaBalancePanel : MaskScreenUI
     {
         // The panel closes first, then the return request is sent to PVPSystem.
         CloseSelf();
-        PVPSystem pvpSys = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem pvpSys = GameSystem.GetGameSystem<PVPSystem>();
         pvpSys.PVPReturnRequest();
     }
 }

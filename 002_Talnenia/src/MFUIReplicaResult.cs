@@ -40,7 +40,7 @@ public class MFUIReplicaResult : MaskScreenUI
 
     public override uint GetID()
     {
-        return 805502975u;
+        return MFUIConstant.UI_ID_ReplicaBalancePanel;
     }
 
 
@@ -63,7 +63,7 @@ public class MFUIReplicaResult : MaskScreenUI
         mRoot.GetUI("Btn_back").OnTouchClick = OnClickReturn;
         mRoot.GetUI("Btn_back1").OnTouchClick = OnClickReturn;
 
-        TeamReplicaSystem data = (TeamReplicaSystem)GameSystem.GetGameSystem<TeamReplicaSystem>();
+        TeamReplicaSystem data = GameSystem.GetGameSystem<TeamReplicaSystem>();
         // Results arrive by callback; this replaces any handler set earlier, so only the latest
         // result screen receives data.
         data.OnReplicaBalanceData = InitData;

@@ -173,7 +173,7 @@ public class MFUISignPanel : MaskScreenUI
     }
     public override uint GetID()
     {
-        return 40120800u;
+        return MFUIConstant.UI_ID_SignPanel;
     }
 
     public override bool IsFullScreen()
@@ -294,10 +294,10 @@ public class MFUISignPanel : MaskScreenUI
         InitSiginList();
         Show();
 
-        mVipSystem = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+        mVipSystem = GameSystem.GetGameSystem<VIPSystem>();
         mVipSystem.OnVipUpdateHandler = HandleVipUpdateHandler;
 
-        mSignSystem = (SignSystem)GameSystem.GetGameSystem<SignSystem>();
+        mSignSystem = GameSystem.GetGameSystem<SignSystem>();
         // The callbacks are set before the request goes out, so the reply always has a handler to
         // reach.
         mSignSystem.OnSginInInfo = HandleOnSignInInfo;
@@ -468,7 +468,7 @@ public class MFUISignPanel : MaskScreenUI
 
     private void OnClick_UpgradeVip(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     public override void Show()

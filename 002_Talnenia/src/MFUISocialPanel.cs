@@ -58,7 +58,7 @@ public class MFUISocialPanel:MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140600;
+        return MFUIConstant.UI_ID_SocialPanel;
     }
 
     public override void Init()
@@ -328,16 +328,16 @@ public class MFUISocialPanel:MFUIFormBase
     /// </summary>
     private void ShowMoney()
     {
-        diamond1.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+        diamond1.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND));
 
-        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
+        diamond.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND));
+        money.Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.COIN));
         
     }
 
     private void OnClickMoney(DisplayNode sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     public void SetWriteMail(string str)
