@@ -63,7 +63,7 @@ public class MFUIStrengthen : MFUIEquipment
     {
         // The base runs first because it resolves the labels that UpdateEquipInfo writes to.
         base.Init(controlPanel);
-        mStrengthenSystem = (StrengthenSystem)GameSystem.GetGameSystem<StrengthenSystem>();
+        mStrengthenSystem = GameSystem.GetGameSystem<StrengthenSystem>();
         UECanvas cvs_qianghua = (UECanvas)((UICompment)root).GetUI("Cvs_qianghua");
      
         // Uninit removes this handler. The two must stay paired, or responses would reach a
@@ -116,12 +116,12 @@ public class MFUIStrengthen : MFUIEquipment
             // Level is checked before quality, so only the first failing condition is shown.
             if (!mStrengthenSystem.CheckEnoughLvl(curEquipmentLoc))
             {
-                showMaterial = SetPrompt(ItemManager.getInstance.gameDictMap.getValue("equipStrenError", "gameDictMap1").getValue(LVL_PROMPT, "gameDictMap2") as string);
+                showMaterial = SetPrompt(ItemManager.getInstance.gameDictMap.getValue("equipStrenError", "gameDictMap1").getValue(LVL_PROMPT, "gameDictMap2"));
                                                                                   
             }
             else if (!mStrengthenSystem.CheckNeedQuality(curEquipmentLoc))
             {
-                showMaterial = SetPrompt(ItemManager.getInstance.gameDictMap.getValue("equipStrenError", "gameDictMap1").getValue(QUALITY_PROMPT, "gameDictMap2") as string);    
+                showMaterial = SetPrompt(ItemManager.getInstance.gameDictMap.getValue("equipStrenError", "gameDictMap1").getValue(QUALITY_PROMPT, "gameDictMap2"));    
             }
             else
             {

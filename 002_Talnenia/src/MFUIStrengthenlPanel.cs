@@ -247,14 +247,14 @@ public class MFUIStrengthenlPanel : MFUIFormBase
             mContentCanvas.Visible = false;
         }
 
-        CharacterSystem characterSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>();
 
         // Paired with the removal in UnInit; without it the currency labels would keep updating a
         // disposed panel.
         characterSystem.OnCurrencyNotify += this.UpdateGoldAndDiamond;
         
 
-        mCitySystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        mCitySystem = GameSystem.GetGameSystem<RegionUISystem>();
 
         InitStrength();
         InitRolePanel();
@@ -274,7 +274,7 @@ public class MFUIStrengthenlPanel : MFUIFormBase
     /// </summary>
     private void ShowMarkByOpenFunId(int openFunId, UEImageBox markImageBox)
     {
-        RegionUISystem system = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>();
         if (system.IsNormalHit(openFunId))
         {
             markImageBox.Visible = true;
@@ -302,7 +302,7 @@ public class MFUIStrengthenlPanel : MFUIFormBase
     /// <param name="sender"></param>
     void GoRecharge(DisplayNode sender)
     {
-        VIPSystem vipSystem = (VIPSystem)GameSystem.GetGameSystem<VIPSystem>();
+        VIPSystem vipSystem = GameSystem.GetGameSystem<VIPSystem>();
         vipSystem.OpenRechargePanel();
     }
 
@@ -353,7 +353,7 @@ public class MFUIStrengthenlPanel : MFUIFormBase
         mEquipInherit.Uninit();
         mEquipQualityPromote.Uninit();
 
-        CharacterSystem characterSystem = (CharacterSystem)GameSystem.GetGameSystem<CharacterSystem>();
+        CharacterSystem characterSystem = GameSystem.GetGameSystem<CharacterSystem>();
 
         characterSystem.OnCurrencyNotify -= this.UpdateGoldAndDiamond;
         
@@ -704,7 +704,7 @@ public class XMLTable
         Table = new Hashtable();
         ResData resData = MFResources.LoadTextAsset(filePath);
         xd.LoadXml(resData.textasset.text);
-        ((ResData)resData).Dispose();
+        resData.Dispose();
 
         return xd.SelectSingleNode(inquireNode).ChildNodes;
     }

@@ -71,7 +71,7 @@ public class MFUITalentPanel : MFUIFormBase
 
         // Registering here replaces any earlier OnTalentEquip / OnSkillListChangeNotify handler,
         // since plain assignment is used rather than +=.
-        SkillSystem skillSys = GameSystem.GetGameSystem<SkillSystem>() as SkillSystem;
+        SkillSystem skillSys = GameSystem.GetGameSystem<SkillSystem>();
         skillSys.OnTalentEquip = TalentEquip;
         skillSys.OnSkillListChangeNotify = SkillListChangeNotify;
 
@@ -95,7 +95,7 @@ public class MFUITalentPanel : MFUIFormBase
         mCurTalentId = 0;
         isSlide = true;
 
-        SkillSystem skillSys = GameSystem.GetGameSystem<SkillSystem>() as SkillSystem;
+        SkillSystem skillSys = GameSystem.GetGameSystem<SkillSystem>();
         if (skillSys != null)
         {
             if (skillSys.OnTalentEquip == TalentEquip)

@@ -122,7 +122,7 @@ public class MFUITaskTrace : MFUIFormBase
 					traceFormat = ItemManager.getInstance.gameDictMap.getValue("npcTaskTrace", "gameDictMap1").getValue(task.status, "gameDictMap2");
 					break;
 				}
-				((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng1"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskType", "gameDictMap1").getValue((int)task.type, "gameDictMap2");
+				((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng1"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskType", "gameDictMap1").getValue(task.type, "gameDictMap2");
 				((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng"))).Text = task.name;
 				// The rich text helper targets the box set here, so the set call must come before
 				// SetHtmlRichText.
@@ -130,7 +130,7 @@ public class MFUITaskTrace : MFUIFormBase
 				RichTextHtml.RichTextHtmlInstents.SetHtmlRichText(traceText, string.Empty, string.Empty, string.Empty, false);
 				if (task.status == 2 || task.status == 4)
 				{
-					((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng2"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskStatus", "gameDictMap1").getValue((int)task.status, "gameDictMap2");
+					((CommonUI.UI.UILabel)((UELabel)((UICompment)traceItem).GetUI("renwumingcheng2"))).Text = ItemManager.getInstance.gameDictMap.getValue("taskStatus", "gameDictMap1").getValue(task.status, "gameDictMap2");
 				}
 				if (task.status == 3)
 				{
@@ -151,7 +151,7 @@ public class MFUITaskTrace : MFUIFormBase
 		// Content height counts only the rows that were built, so skipped quests leave no gaps.
 		this.mTraceScrollPan.ContentHeight = template.Height * (float)count;
 		this.mTraceScrollPan.Initialize(template.Width, template.Height, count, 1);
-		this.mTaskSys = (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem);
+		this.mTaskSys = GameSystem.GetGameSystem<TaskSystem>();
 		// Removed again in Dispose; without that the task system would keep calling into a
 		// disposed panel.
 		this.mTaskSys.OnPlayTraceAnimationEvent += new TaskSystem.PlayTraceAnimationEventHandler(this.PlayTaskEffect);

@@ -76,7 +76,7 @@ public class MFUITeamPanel : MFUIFormBase
         // itself.
         mTeamCanvas.Visible = false;
 
-        mSystem = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+        mSystem = GameSystem.GetGameSystem<TeamSystem>();
     }
 
     public override void UnInit()
@@ -188,7 +188,7 @@ public class MFUITeamPanel : MFUIFormBase
             return;
         }
         TeamInfo info = (TeamInfo)(sender as UECanvas).UserData;
-        TeamSystem system = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+        TeamSystem system = GameSystem.GetGameSystem<TeamSystem>();
         // The chosen target is stored on the system before the menu opens, so menu actions act on
         // this member.
         system.roleId = info.roleId;
@@ -231,7 +231,7 @@ public class MFUITeamPanel : MFUIFormBase
             mInvite.Visible = false;
             mApply.Visible = false;
         }
-        TeamSystem system = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+        TeamSystem system = GameSystem.GetGameSystem<TeamSystem>();
         system.ShowApplyPrompt();
         mTeamNum--;
         SetTeamNum(mTeamNum);
@@ -284,7 +284,7 @@ public class MFUITeamPanel : MFUIFormBase
                     {
                         mTeamNum--;
                         SetTeamNum(mTeamNum);
-                        TeamSystem system = (TeamSystem)GameSystem.GetGameSystem<TeamSystem>();
+                        TeamSystem system = GameSystem.GetGameSystem<TeamSystem>();
                         system.ClearPrompt();
                     }
                 }

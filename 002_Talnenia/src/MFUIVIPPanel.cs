@@ -590,7 +590,7 @@ public class MFUIVIPPanel : MaskScreenUI
             Image img1 = MFUICommon.CreateImage(url, "/dynamic/vip/", ".png");
             if (img1 != null)
             {
-                (img_biaotou as UEImageBox).SetImage(img1);
+                img_biaotou.SetImage(img1);
                 img_biaotou.Visible = true;
             }
         }

@@ -155,18 +155,18 @@ public class MFUIWildBalancePanel : MaskScreenUI
     private void OnClickReturn(DisplayNode sender)
     {
         // Asks the PVP system to return first, then closes this screen.
-        PVPSystem pvpSystem = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem pvpSystem = GameSystem.GetGameSystem<PVPSystem>();
         pvpSystem.PVPReturnRequest();
         CloseSelf();
     }
     private void OnClickShare(DisplayNode sender)
     {
-        RecordSystem recordSystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+        RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>();
         recordSystem.RecordShareRequest(mPlayerId, mReportId);
     }
     private void OnClickRecord(DisplayNode sender)
     {
-        RecordSystem recordSystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+        RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>();
         recordSystem.RecordDetailRequest(mPlayerId, mReportId);
     }
     private void OnClickPlayback(DisplayNode sender)
@@ -362,7 +362,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
         // UserData holds the id that was stored in SetPlayerInfo and is unboxed straight to int.
         // This cast throws if WildPlayerInfo.id is not an int.
         int pid = (int)((UECanvas)sender).UserData;
-        LookUpCharactorSystem sys = (LookUpCharactorSystem)GameSystem.GetGameSystem<LookUpCharactorSystem>();
+        LookUpCharactorSystem sys = GameSystem.GetGameSystem<LookUpCharactorSystem>();
         sys.Look(pid, PANEL_TYPE.NONE);
     }
 

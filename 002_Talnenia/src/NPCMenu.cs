@@ -265,7 +265,7 @@ public class NpcMenu : MaskScreenUI
         int id = (int)p.y;
         Debuger.Log(id);
 
-        RegionUISystem r = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem r = GameSystem.GetGameSystem<RegionUISystem>();
 
         // The menu closes only when auto-routing starts; otherwise a floating tip is shown and the
         // menu stays.

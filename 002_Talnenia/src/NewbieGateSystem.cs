@@ -57,7 +57,7 @@ public class NewbieGateSystem : GameSystemBase
         init.trigger = null;
         init.LoadTemplate();
 		
-		(GameSystem.GetGameSystem<BattleSystem>() as BattleSystem).battleInit = init;
+		GameSystem.GetGameSystem<BattleSystem>().battleInit = init;
         GameLogic.LoadScene(ESCENE.Stage, ESCENE.Stage.ToString(), init.LoadSceneData.FileName, false);
     }
 

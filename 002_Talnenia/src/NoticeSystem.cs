@@ -288,7 +288,7 @@ public class Notice
                 // The announcement goes to chat only on the first play of each entry.
                 if (!systemInfoList[0].isPlay)
                 {
-                    ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+                    ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>();
 
                     if (chatSystem != null)
                     {
@@ -323,7 +323,7 @@ public class Notice
 
                 if (!gmInfoList[0].isPlay)
                 {
-                    ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+                    ChatSystem chatSystem = GameSystem.GetGameSystem<ChatSystem>();
 
                     if (chatSystem != null)
                     {

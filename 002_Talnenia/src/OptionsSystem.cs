@@ -34,7 +34,7 @@ public class OptionsSystem : GameSystemBase
             if (value != mOptionData)
             {
                 mOptionData = value;
-                var optionsSystem = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+                var optionsSystem = GameSystem.GetGameSystem<OptionsSystem>();
                 if (optionsSystem != null && optionsSystem.OnOptionDataUpdateCallback != null)
                 {
                     optionsSystem.OnOptionDataUpdateCallback(value);

@@ -174,7 +174,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
                     MFUIMgr.CloseUIPanel(537395199u);
 
                     MFUIMgr.OpenUIPanel(654376959u);
-                    RecordSystem recordsystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+                    RecordSystem recordsystem = GameSystem.GetGameSystem<RecordSystem>();
                     // IsBalance is set for RecordSystem after the result panel has been opened.
                     recordsystem.IsBalance = true;
                 }

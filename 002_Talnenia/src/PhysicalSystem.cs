@@ -218,7 +218,7 @@ public class PhysicalSystem : GameSystemBase, IFeedBack, IRegionHandler
     public bool Open(FeedBackSystem.FeedBackSysType type, List<string> parmList)
     {
         // Goes through the registered system instance rather than this object.
-        PhysicalSystem system = GameSystem.GetGameSystem<PhysicalSystem>() as PhysicalSystem;
+        PhysicalSystem system = GameSystem.GetGameSystem<PhysicalSystem>();
         system.BuyBuyPhysical();
         return true;
     }

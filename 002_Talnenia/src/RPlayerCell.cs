@@ -170,7 +170,7 @@ public class RPlayerCell : PlayerFactory, IPlayer, IRegionData
         AssemblerInfo info = RoleDataManager.getInstance().GetPlayerAvatatr();
         CreatePlayerAssembler(info);
 
-        MountsSystem mount_sys = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+        MountsSystem mount_sys = GameSystem.GetGameSystem<MountsSystem>();
         int mountid = GameData.Instance.m_Data_CharacterInfo.mountsId;
         byte mountcolor = GameData.Instance.m_Data_CharacterInfo.mountsColor;
         MountCsv pMountCsv = mount_sys.getMountInfoById(mountid);

@@ -146,7 +146,7 @@ public class RSceneData : IRegionData
         if (OptionsSystem.Option.IsFirstLogin)
         {
             OptionsSystem.Option.IsFirstLogin = false;
-            OptionsSystem op = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+            OptionsSystem op = GameSystem.GetGameSystem<OptionsSystem>();
             if (op != null)
             {
                 op.Save(OptionsSystem.Option, true, false);

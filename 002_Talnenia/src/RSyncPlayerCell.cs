@@ -354,7 +354,7 @@ public class RSyncPlayerCell : PlayerFactory, IRegionData
 
             if (mountcsv != null)
             {
-                MountsSystem mount = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+                MountsSystem mount = GameSystem.GetGameSystem<MountsSystem>();
                 string str = mount.GetMountEffectCity(mountcsv.mountId, info.mountColor);
                 ChangeRinding(mountcsv.mountModule, str);
             }

@@ -96,7 +96,7 @@ public class RedPacketScript : MFUIFormBase
 
     public override void Init()
     {
-        mRankingListSystem = (RankingListSystem)GameSystem.GetGameSystem<RankingListSystem>();
+        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>();
         mRankingListSystem.OnShakeesponse += new RankingListSystem.HanledShakeOver(OnShakedResponse);
 
         mRoot = CommonUI.Editor.UIEditor.Instance.CreateFromFile("/ui_edit/xml/paihangbang/tips_reward.gui.xml") as CommonUI.Editor.UI.UERoot;

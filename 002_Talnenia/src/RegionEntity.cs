@@ -190,7 +190,7 @@ public class RegionEntity {
 		{
 			// 角色选择大厅
 
-			RoleSystem rs = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+			RoleSystem rs = GameSystem.GetGameSystem<RoleSystem>();
 			rs.ExitLoginSelectEvent();
 			
 			GameLogic.m_ServerList = null;

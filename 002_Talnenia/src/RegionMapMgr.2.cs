@@ -139,9 +139,9 @@ public class RegionMapMgr
         // The main city form must be open before LoadCellMgr, because the cell managers receive it
         // in their constructors. If opening fails they receive null, and the per-frame state
         // checks dereference the form.
-        if (MFUIMgr.OpenUIPanel((uint)MFUIConstant.UI_ID_MainCityPanel))
+        if (MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_MainCityPanel))
         {
-            mMFUIMainCityForm = (MFUIMainCityForm)MFUIMgr.GetMFUI((uint)MFUIConstant.UI_ID_MainCityPanel);
+            mMFUIMainCityForm = (MFUIMainCityForm)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_MainCityPanel);
         }
         else
         {
@@ -181,7 +181,7 @@ public class RegionMapMgr
 
         if (mMFUIMainCityForm != null)
         {
-            MFUIMgr.CloseUIPanel((uint)MFUIConstant.UI_ID_MainCityPanel);
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_MainCityPanel);
             mMFUIMainCityForm = null;
             MFUIMainCityHUD.Instance.SetForm(null);
         }
@@ -640,7 +640,7 @@ public class RegionMapMgr
     {
         if (gateway is RNpcCell)
         {
-            RNpcCell grent = (RNpcCell)gateway;
+            RNpcCell grent = gateway;
             NpcCsvCellType type = grent.GetNpcCsvCell().npcType;
             switch (type)
             {

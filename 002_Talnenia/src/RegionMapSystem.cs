@@ -233,7 +233,7 @@ public partial class RegionMapSystem : GameSystemBase
         mResDatas[4] = MFResources.LoadGameObject(@"Region/RegionResMgr");
 
         AppUserBehavior.GameBehavior("RegionMapSystem.HandlePrepareEnterScene ");
-        RegionUISystem ss = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem ss = GameSystem.GetGameSystem<RegionUISystem>();
         NpcCsvCell[] list = GetNpcCsvByMapid(mEnterMapResponse.mapID).ToArray();
         ss.EnterScene(list);
 
@@ -592,7 +592,7 @@ public partial class RegionMapSystem : GameSystemBase
     /// <returns><c>true</c>, if cell idled was raised, <c>false</c> otherwise.</returns>
     public bool OnCellIdled(IRegionData data, IRegionData target)
     {
-        RegionMapSystem mSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        RegionMapSystem mSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         if (target is RNpcCell)
         {
             NpcCsvCell npc = mSystem.GetNpcByNpcId(target.GetID());

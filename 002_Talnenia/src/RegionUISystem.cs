@@ -432,7 +432,7 @@ public class RegionUISystem : GameSystemBase, IRegionCellHandler
         {
             this.mAutoRoad = false;
             data.GetRoot().transform.LookAt(target.GetRoot().transform);
-            RegionMapSystem mapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+            RegionMapSystem mapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
             if (target is RNpcCell)
             {
                 RNpcCell npc = (RNpcCell)target;
@@ -447,7 +447,7 @@ public class RegionUISystem : GameSystemBase, IRegionCellHandler
                         }
                         break;
                     case NpcCsvCellType.GatewayNpc:
-                        ((BattleSelectSystem)GameSystem.GetGameSystem<BattleSelectSystem>()).GoGateWay(target.GetID());
+                        GameSystem.GetGameSystem<BattleSelectSystem>().GoGateWay(target.GetID());
                         break;
                     default:
                         // Any other NPC type opens the function chosen before the walk, and the
@@ -601,7 +601,7 @@ public class RegionUISystem : GameSystemBase, IRegionCellHandler
     /// </summary>
     public void HudNpcMenuRequest()
     {
-        RegionMapSystem mapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        RegionMapSystem mapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         List<NpcCsvCell> npcs = mapSystem.GetNpcCsvByMapid(mapSystem.mSceneCsvCell.sceneId);
         if (npcs == null)
         {

@@ -536,13 +536,13 @@ public class RichTextHtml
                 if (parm.Substring(1).IndexOf("/") > -1)
                 {
                     int taskId = int.Parse(parm.Substring(1).Replace("/", string.Empty));
-                    NpcCsv npcCsvCell = ItemManager.getInstance.npcCsvMap[(GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).getNpcByTaskId(taskId)];
+                    NpcCsv npcCsvCell = ItemManager.getInstance.npcCsvMap[GameSystem.GetGameSystem<TaskSystem>().getNpcByTaskId(taskId)];
                     result = "<" + type + " font='20' ul='1' link='" + type + "," + parm.Substring(1).Replace("/", string.Empty) + "'>" + ItemManager.getInstance.getLanguageText(npcCsvCell.npcName) + "</" + type + ">";
                 }
                 else
                 {
                     int taskId = int.Parse(parm.Substring(1));
-                    NpcCsv npcCsvCell2 = ItemManager.getInstance.npcCsvMap[(GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).getNpcByTaskId(taskId)];
+                    NpcCsv npcCsvCell2 = ItemManager.getInstance.npcCsvMap[GameSystem.GetGameSystem<TaskSystem>().getNpcByTaskId(taskId)];
                     result = "<" + type + " font='20' ul='1' link='" + type + "," + parm.Substring(1).Replace("/", string.Empty) + "'>";
                 }
                 break;
@@ -588,7 +588,7 @@ public class RichTextHtml
 
     public void TouchMenuHandler(TouchMenuResponse response)
     {
-        TeamSystem _TeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+        TeamSystem _TeamSystem = GameSystem.GetGameSystem<TeamSystem>();
         _TeamSystem.OnTouchMenuHandler -= this.TouchMenuHandler;
         //GM=0
         if (response.Opt() == (int)kTouchOpt.kGM)
@@ -604,7 +604,7 @@ public class RichTextHtml
         Debuger.Log("HandleOnLinkClick:" + link);
         if (!link.Substring(3, 1).Equals(","))
         {
-            ChatSystem mChatSystem = GameSystem.GetGameSystem<ChatSystem>() as ChatSystem;
+            ChatSystem mChatSystem = GameSystem.GetGameSystem<ChatSystem>();
             mChatSystem.RichTextOnLinkClick(link, point);
         }
         else
@@ -633,7 +633,7 @@ public class RichTextHtml
                     break;
                 case "ROL":
                     MFUIAlertManager.Instance.CloseAllAlertUI();
-                    TeamSystem _TeamSystem = GameSystem.GetGameSystem<TeamSystem>() as TeamSystem;
+                    TeamSystem _TeamSystem = GameSystem.GetGameSystem<TeamSystem>();
                     _TeamSystem.RequetTouchMenu(kTouchFrom.kChatRoom, long.Parse(one_id));
                     if (_TeamSystem.OnTouchMenuHandler == null)
                     {
@@ -656,17 +656,17 @@ public class RichTextHtml
                     break;
                 case "LEV":
                     Debuger.Log("[HandleOnLinClick] MF_TEXT_XML_NODE_LEVtype:" + one_type + "ID:" + one_id);
-                    (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).levelFinding(one_id);
+                    GameSystem.GetGameSystem<TaskSystem>().levelFinding(one_id);
                     break;
                 case "NPC":
                     int tempTaskId = 0;
                     int.TryParse(one_id, out tempTaskId);
                     Debuger.Log("[HandleOnLinClick] MF_TEXT_XML_NODE_NPCtype:" + one_type + "ID:" + one_id);
-                    (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).WayFinding(tempTaskId);
+                    GameSystem.GetGameSystem<TaskSystem>().WayFinding(tempTaskId);
                     break;
                 case "LUA":
                     Debuger.Log("[HandleOnLinClick] MF_TEXT_XML_NODE_LUAtype:" + one_type + "ID:" + one_id);
-                    (GameSystem.GetGameSystem<TaskSystem>() as TaskSystem).guideFinding(one_id);
+                    GameSystem.GetGameSystem<TaskSystem>().guideFinding(one_id);
                     break;
                 default:
                     break;
@@ -700,7 +700,7 @@ public class RichTextHtml
 
     public void doOPFLink(string id)
     {
-        RegionUISystem RegionSystem = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem RegionSystem = GameSystem.GetGameSystem<RegionUISystem>();
         OpenFunCsvCell openFunCell = RegionSystem.GetCell(Convert.ToInt32(id));
         RegionSystem.OpenSys(openFunCell);
     }

@@ -108,7 +108,7 @@ public class RoleSystem : GameSystemBase
 				MFUIMgr.CloseUIPanel(UI_ID.PopLogin);
 				// Once the account is verified, the login flow moves on to the region request of
 				// LoginSystem.
-				LoginSystem system = (LoginSystem)GameSystem.GetGameSystem<LoginSystem>();
+				LoginSystem system = GameSystem.GetGameSystem<LoginSystem>();
 				system.RegionRequest();
 				break;
 			case 1:
@@ -250,7 +250,7 @@ public class RoleSystem : GameSystemBase
 			}
 			return;
 		}
-		RoleSystem system = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+		RoleSystem system = GameSystem.GetGameSystem<RoleSystem>();
 		// Types 1 and 3 swap and 2 stays. For example, 1 becomes 3, and 3 becomes 1. Other values
 		// are passed through unchanged.
 		switch(system.CurrentRoleType)

@@ -141,7 +141,7 @@ public class StrengthenSystem : GameSystemBase, IFeedBack
     {
         switch (protocol.MessageId())
         {
-            case (ushort)ProtocolID.EQUIPMENT_STRENGTHEN_RESPONSE:
+            case ProtocolID.EQUIPMENT_STRENGTHEN_RESPONSE:
                 HandleEquipStrengthenResponse((EquipmentStrengthenResponse)protocol);
                 break;
         }
