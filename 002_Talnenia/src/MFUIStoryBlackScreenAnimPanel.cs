@@ -49,12 +49,12 @@ public class MFUIStoryBlackScreenAnimPanel : MFUIFormBaseFun
     protected override void OnPanelOpen(bool[] tabSwitch)
     {
 		// 关闭故事剧情面板
-		MFUIMgr.CloseUIPanel(570490879u);
+		MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StoryPanel);
     }
 
     public override uint GetID()
     {
-        return 570556415u;
+        return MFUIConstant.UI_ID_BlackBorderPanel;
     }
 
     public override bool IsFullScreen()

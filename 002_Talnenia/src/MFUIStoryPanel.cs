@@ -78,7 +78,7 @@ public class MFUIStoryPanel : MFUIFormBaseFun
 
     public override uint GetID()
     {
-        return 570490879u;
+        return MFUIConstant.UI_ID_StoryPanel;
     }
 
     public override bool IsFullScreen()

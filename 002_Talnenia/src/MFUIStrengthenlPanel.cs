@@ -133,7 +133,7 @@ public class MFUIStrengthenlPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140200u;
+        return MFUIConstant.UI_ID_StrengthenPanel;
     }
 
     void FindComponent()

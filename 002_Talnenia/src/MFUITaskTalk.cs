@@ -77,7 +77,7 @@ public class MFUITaskTalk : MFUIFormBaseFun, ITask
 
 	public override uint GetID()
 	{
-		return 540147711u;
+		return MFUIConstant.UI_ID_TaskTalkPanel;
 	}
 
 	public override bool IsHideHud()

@@ -238,7 +238,7 @@ public class MFUITaskTrace : MFUIFormBase
 		// Type 3 quests ready for hand-in open another panel rather than starting travel.
 		if (this.mTask.status == 4 && this.mTask.type == 3)
 		{
-			MFUIMgr.OpenUIPanel(40121100u);
+			MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RewardTaskPanel);
 			this.mWayEffectImageBox.Visible = false;
 			this.mStatusLbl.Visible = true;
 			return;
@@ -282,6 +282,6 @@ public class MFUITaskTrace : MFUIFormBase
 
 	public override uint GetID()
 	{
-		return 540409855u;
+		return MFUIConstant.UI_ID_TaskTracePanel;
 	}
 }

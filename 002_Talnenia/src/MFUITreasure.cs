@@ -18,8 +18,8 @@ public class MFUITreasure
 	/// </summary>
 	public void ShowTreasure(UELabel goldLabel, UELabel diamondLabel, UELabel bindingDiamondLabel)
 	{
-		((CommonUI.UI.UILabel)goldLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100003));
-		((CommonUI.UI.UILabel)bindingDiamondLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100002));
-		((CommonUI.UI.UILabel)diamondLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(20100001));
+		((CommonUI.UI.UILabel)goldLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(GOLD_ID));
+		((CommonUI.UI.UILabel)bindingDiamondLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(BINDING_DIAMOND_ID));
+		((CommonUI.UI.UILabel)diamondLabel).Text = TextConstant.NumberToString(RoleDataManager.getInstance().getItemCount(DIAMOND_ID));
 	}
 }

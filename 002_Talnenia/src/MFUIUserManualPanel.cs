@@ -22,7 +22,7 @@ public class MFUIUserManualPanel : MFUIFormBase
     
     public override uint GetID()
     {
-        return 0x50020001;
+        return MFUIConstant.UI_ID_UserManualPanel;
     }
     private void LoadFile()
     {

@@ -55,7 +55,7 @@ public class MFUIUserServerPanel:MFUIFormBase
 
         public override uint GetID ()
         {
-            return 1342373889u;
+            return MFUIConstant.UI_ID_UserServerPanel;
         }
         
         

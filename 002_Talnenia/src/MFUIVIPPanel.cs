@@ -80,7 +80,7 @@ public class MFUIVIPPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 671350783u;
+        return MFUIConstant.UI_ID_VIPPanel;
     }
 
     public override void Dispose()

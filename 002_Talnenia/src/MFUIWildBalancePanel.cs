@@ -58,7 +58,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 0x3011FFFF;
+        return MFUIConstant.UI_ID_WildBalancePanel;
     }
 
     public override void Init()
@@ -479,7 +479,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 0x3010FFFF;
+        return MFUIConstant.UI_ID_WildLeavePanel;
     }
 
     public override void Dispose()

@@ -34,7 +34,7 @@ public class MilitaryRankSystem : GameSystemBase, IFeedBack
 		// Parameter 0 must be a numeric menu ID, otherwise int.Parse throws.
 		GameSystem.GetInstance().GetHonorSystem().honorRankMenuId = int.Parse(parmList[0]);
 
-        MFUIMgr.OpenUIPanel(855703551);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_HonorRankPanel);
         return true;
     }
 }

@@ -51,7 +51,7 @@ public class MountsSystem : GameSystemBase
 
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40140300u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_MountsPanel).SysId;
     }
 
 
@@ -62,10 +62,10 @@ public class MountsSystem : GameSystemBase
     public override bool Open(UIData data, ref string errorcode)
     {
         uint sysid = data.ToFullId();
-        bool ret = MFUIMgr.OpenUIPanel(40140300u);
+        bool ret = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_MountsPanel);
         if (ret)
         {
-            MFUIMountsPanel mountsPanel = (MFUIMountsPanel)MFUIMgr.GetMFUI(40140300u);
+            MFUIMountsPanel mountsPanel = (MFUIMountsPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_MountsPanel);
             mountsPanel.OpenTab(data.TabId);
         }
         return ret;
@@ -82,7 +82,7 @@ public class MountsSystem : GameSystemBase
     public void OpenMountsSystem(kMountTable mountsPanelType = kMountTable.kMountDomes)
     {
         mMountsPanelType = mountsPanelType;
-        MFUIMgr.OpenUIPanel(40140300u); ;
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_MountsPanel); ;
     }
 
     // Request mount list

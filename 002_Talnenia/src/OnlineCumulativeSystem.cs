@@ -35,14 +35,14 @@ public class OnlineCumulativeSystem : GameSystemBase, IRegionHandler
 	
 	public override UInt32 GetSysID()
 	{
-		var data = MFUIMgr.GetUIData(40120700u);
+		var data = MFUIMgr.GetUIData(MFUIConstant.UI_ID_OnlineCumulativePanel);
 		return data.SysId;
 	}
 	
 	public override bool Open(UIData data, ref string errorcode)
 	{	
 		UInt32 uiId = data.ToFullId();
-		bool result = MFUIMgr.OpenUIPanel(40120700u);
+		bool result = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_OnlineCumulativePanel);
 		return result;
 	}
 	

@@ -10,13 +10,13 @@ public class OperActivitySystem:GameSystemBase
 {
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40120600u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_OperActivityPanel).SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
     {
         UInt32 fullid = data.ToFullId();
-        bool ret = MFUIMgr.OpenUIPanel(40120600u);
+        bool ret = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_OperActivityPanel);
         return ret;
     }
 

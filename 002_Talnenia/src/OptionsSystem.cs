@@ -64,7 +64,7 @@ public class OptionsSystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        bool ret = MFUIMgr.OpenUIPanel(40140700u);
+        bool ret = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Options);
         return ret;
     }
 

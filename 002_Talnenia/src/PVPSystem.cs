@@ -171,16 +171,16 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
                     // result UI animates at normal speed.
                     Time.timeScale = 1.0f;
                     NGUIApi.CloseUIPanel(805371904u);
-                    MFUIMgr.CloseUIPanel(537395199u);
+                    MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StagePanel);
 
-                    MFUIMgr.OpenUIPanel(654376959u);
+                    MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_PVPEndPanel);
                     RecordSystem recordsystem = GameSystem.GetGameSystem<RecordSystem>();
                     // IsBalance is set for RecordSystem after the result panel has been opened.
                     recordsystem.IsBalance = true;
                 }
                 else
                 {
-                    MFUIMgr.OpenUIPanel(654376959u);
+                    MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_PVPEndPanel);
                 }
                 if (OnPVPBalanceInfo != null)
                 {
@@ -201,7 +201,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
                 MFUIPVPTipsPanel mPVPTipPanel = new MFUIPVPTipsPanel ();
                 MFUISystem.UIStage.LayerAddChild (mPVPTipPanel, UILayer.Alert);
                 mPVPTipPanel.SetPVPCDInfo (tip.name, tip.type, tip.limitType,tip.time,tip.battleName);
-                MFUIMgr.CloseUIPanel(855769087u);
+                MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_HonorBattlePanel);
             break;
         case Talnenia.Net.ExitMatchResponse.MessageID:
             MFUIAlertManager.ShowLoadings(false);
@@ -309,7 +309,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
         // here to keep a later region load from showing the queue panel again.
         HidePVPMatch ();
         matchName = string.Empty;
-        MFUIMgr.OpenUIPanel(805699583u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_PVPMatchSuccessPanel);
         isMatch = false;
     }
 
@@ -319,7 +319,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
         HidePVPMatch ();
         matchName = string.Empty;
         enterName = name;
-        MFUIMgr.OpenUIPanel(805765119u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_ReplicaMatchSuccessPanel);
         isMatch = false;
     }
 
@@ -342,7 +342,7 @@ public class PVPSystem : GameSystemBase, IRegionHandler {
             mMatchPanel = new MFUIPVPWaitTimePanel ();
             mMatchPanel.SetPVPTime (matchName, waitTime);
             MFUIMainCityHUD.Instance.GetShowLayer().AddChild (mMatchPanel);
-            MFUIMgr.CloseUIPanel(855769087u);
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_HonorBattlePanel);
             isMatch = true;
         }
     }

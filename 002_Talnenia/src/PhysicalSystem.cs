@@ -64,7 +64,7 @@ public class PhysicalSystem : GameSystemBase, IFeedBack, IRegionHandler
     {
         uint fullid = data.ToFullId();
 
-        bool isopen = MFUIMgr.OpenUIPanel(956366849u);
+        bool isopen = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_PhysicalBuyPanel);
 
         return isopen;
     }
@@ -186,7 +186,7 @@ public class PhysicalSystem : GameSystemBase, IFeedBack, IRegionHandler
 
     private void OnClickVIP(MFUIAlertViewNew sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     private void OnClickBuyCanel(MFUIAlertViewNew sender)
@@ -200,7 +200,7 @@ public class PhysicalSystem : GameSystemBase, IFeedBack, IRegionHandler
 
     private void OnClickRecharge(MFUIAlertViewNew sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     private void OnClickClose(MFUIAlertViewNew sender)

@@ -77,7 +77,7 @@ public class RankingListSystem : GameSystemBase
 
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40120100u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_RankingListPanel).SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
@@ -86,12 +86,12 @@ public class RankingListSystem : GameSystemBase
         // happens after it opens, and it defaults to 0.
         uint fullId = data.ToFullId();
 
-        bool success = MFUIMgr.OpenUIPanel(40120100u);
+        bool success = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RankingListPanel);
 
         if (success)
         {
             // tabid是透传参数，可以由服务器进行设置标识，和打开界面之后发的事情相关联，默认为0
-            MFUIRankingListPanel window = (MFUIRankingListPanel)MFUIMgr.GetMFUI(40120100u);
+            MFUIRankingListPanel window = (MFUIRankingListPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_RankingListPanel);
             window.OpenTab(data.TabId);
         }
         return success;
@@ -170,7 +170,7 @@ public class RankingListSystem : GameSystemBase
 
     public void openRankingList()
     {
-        MFUIMgr.OpenUIPanel(40120100u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RankingListPanel);
     }
 
     /// <summary>

@@ -104,7 +104,7 @@ using Talnenia.Net;
             {
                 // The panel id matches MFUIRecordDetailPanel.GetID(), so the panel can read
                 // mRecordDetailResponse during its Init.
-                MFUIMgr.OpenUIPanel(654442495u);
+                MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RecordDetailPanel);
             }
             else
             {

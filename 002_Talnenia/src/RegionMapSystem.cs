@@ -187,7 +187,7 @@ public partial class RegionMapSystem : GameSystemBase
     /// <param name="sender">Sender.</param>
     public override void HandleOnEnterScene(SceneManager sender)
     {
-        MFUIMgr.CloseUIPanel(1124139007u);
+        MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_RankingTisp);
         if (sender.CurrentScene != ESCENE.Region)
             return;
         AppUserBehavior.GameBehavior("RegionMapSystem.HandleOnEnterScene ");
@@ -202,7 +202,7 @@ public partial class RegionMapSystem : GameSystemBase
     public override void HandleOnLeaveScene(SceneManager sender)
     {
         base.HandleOnLeaveScene(sender);
-        MFUIMgr.OpenUIPanel(1124139007u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RankingTisp);
         if (sender.LeavingScene != ESCENE.Region)
             return;
         AppUserBehavior.GameBehavior("RegionMapSystem.HandleOnLeaveScene ");

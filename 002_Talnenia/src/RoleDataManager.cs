@@ -987,7 +987,7 @@ public class RoleDataManager
 	/// </summary>
 	private void openBookPowerPanel(){
 		string str = string.Empty;
-		GameSystem.OpenGameSystem(MFUIMgr.GetUIData(40121201u),ref str);
+		GameSystem.OpenGameSystem(MFUIMgr.GetUIData(MFUIConstant.UI_ID_BookPowerGetRes),ref str);
 	}
 
 	public delegate void CancelHandle();

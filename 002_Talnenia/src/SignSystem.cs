@@ -91,14 +91,14 @@ public class SignSystem : GameSystemBase
 
     public override uint GetSysID()
     {
-        UIData data =  MFUIMgr.GetUIData(40120800u);
+        UIData data =  MFUIMgr.GetUIData(MFUIConstant.UI_ID_SignPanel);
         return data.SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
     {
         uint key = data.ToFullId();
-        bool isOpen = MFUIMgr.OpenUIPanel(40120800u);
+        bool isOpen = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SignPanel);
         return isOpen;
     }
 

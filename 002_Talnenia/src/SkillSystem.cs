@@ -40,11 +40,11 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 	{
 		uint fullID = data.ToFullId();
 		// 40140500 must match MFUISkillGroupPanel.GetID, or the cast below gets the wrong panel.
-		bool flag = MFUIMgr.OpenUIPanel(40140500u);	//技能面板ID
+		bool flag = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SkillPanel);	//技能面板ID
 		bool result;
 		if (flag)
 		{
-			MFUISkillGroupPanel mFUISkillGroupPanel = (MFUISkillGroupPanel)MFUIMgr.GetMFUI(40140500u);	//技能面板ID
+			MFUISkillGroupPanel mFUISkillGroupPanel = (MFUISkillGroupPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_SkillPanel);	//技能面板ID
 			mFUISkillGroupPanel.OpenTab (data.TabId);
 			result = true;
 		}
@@ -121,7 +121,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 				// Otherwise it is deferred until OnRegionLoaded.
 				if (RegionAPI.IsRegion ()) {
 					// 587399167 is MFUISelectTalentPanel.GetID.
-					MFUIMgr.OpenUIPanel (587399167u);
+					MFUIMgr.OpenUIPanel (MFUIConstant.UI_ID_SelectTalentPanel);
 				} else {
 					this.isSelectTalent = true;
 				}
@@ -195,7 +195,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 		// Consumes the flag set by a SelectTalentResponse that arrived while no region was loaded,
 		// so the popup opens only once.
 		if (this.isSelectTalent) {
-			MFUIMgr.OpenUIPanel (587399167u);
+			MFUIMgr.OpenUIPanel (MFUIConstant.UI_ID_SelectTalentPanel);
 			this.isSelectTalent = false;
 		}
 	}

@@ -41,7 +41,7 @@ public class StoreSystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        return MFUIMgr.OpenUIPanel(40199000u);
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_ShopPanel);
     }
 
     protected override void HandleOnRecvData(Protocol protocol)

@@ -59,8 +59,8 @@ public class StoryCameraMove : StoryAction
             
             // The story panel is locked while the camera moves and unlocked in setComplete, so
             // each start needs a matching completion.
-            if (MFUIMgr.GetMFUI(570490879u) != null)
-                (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).LockStory(true);
+            if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) != null)
+                (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).LockStory(true);
         }
     }
 
@@ -72,8 +72,8 @@ public class StoryCameraMove : StoryAction
     {
         isEnded = true;
 
-        if (MFUIMgr.GetMFUI(570490879u) != null)
-            ((MFUIStoryPanel) MFUIMgr.GetMFUI(570490879u)).LockStory(false);
+        if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) != null)
+            ((MFUIStoryPanel) MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel)).LockStory(false);
     }
 
     public override bool isEnd()
@@ -452,7 +452,7 @@ public class NavigateTalk : StoryAction, IAction, INavigateTalk
         // The step is pushed to the story system before the panel is told to show it, because the
         // panel reads it from there. This cast assumes the panel is already open.
         GameSystem.GetInstance().GetStorySystem().push("StoryNavigateTalk", this);
-        (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).navigateTalk();
+        (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).navigateTalk();
     }
 
     public int Result
@@ -513,15 +513,15 @@ public class StoryTalkSingle : StoryAction, IAction, IStoryTalkSingle
     {
         // Push comes first so that a panel opened or refreshed next can find this line.
         GameSystem.GetInstance().GetStorySystem().push("StoryTalkSingle", this);
-        if (MFUIMgr.GetMFUI(570490879u) == null)
+        if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) == null)
         {
             // TalkMode 1 is set only when the panel must be opened; an open panel is switched
             // straight to the talk box instead.
             GameSystem.GetInstance().GetStorySystem().TalkMode = 1u;
-            MFUIMgr.OpenUIPanel(570490879u);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_StoryPanel);
         }
         else {
-            (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).showStoryTalkBox();
+            (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).showStoryTalkBox();
         }
     }
 
@@ -563,7 +563,7 @@ public class TalkEnd : StoryAction
 
     public override void onStart(StoryPlayer sp)
     {
-        MFUIMgr.CloseUIPanel(570490879u);
+        MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StoryPanel);
         sp.storyHandler.ExitStory();
 
         isEnded = true;
@@ -586,13 +586,13 @@ public class TalkTitleShow : StoryAction, IAction, ITalkTitleShow
     public override void onStart(StoryPlayer sp)
     {
         GameSystem.GetInstance().GetStorySystem().push("TalkTitleShow", this);
-        if (MFUIMgr.GetMFUI(570490879u) == null)
+        if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) == null)
         {
             GameSystem.GetInstance().GetStorySystem().TalkMode = 0u;
-            MFUIMgr.OpenUIPanel(570490879u);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_StoryPanel);
         }
         else {
-            (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).showStoryTitleEffect();
+            (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).showStoryTitleEffect();
         }
     }
 
@@ -616,10 +616,10 @@ public class TalkTitleHide : StoryAction, IAction, ITalkTitleHide
     /// </summary>
     public override void onStart(StoryPlayer sp)
     {
-        if (MFUIMgr.GetMFUI(570490879u) != null)
+        if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) != null)
         {
             GameSystem.GetInstance().GetStorySystem().push("TalkTitleHide", this);
-            (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).hideStoryTitleEffect();
+            (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).hideStoryTitleEffect();
         }
         else {
             isEnded = true;
@@ -643,13 +643,13 @@ public class TalkShowTips : StoryAction, IAction, ITalkShowTips
     public override void onStart(StoryPlayer sp)
     {
         GameSystem.GetInstance().GetStorySystem().push("StoryTipsShow", this);
-        if (MFUIMgr.GetMFUI(570490879u) == null)
+        if (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) == null)
         {
             GameSystem.GetInstance().GetStorySystem().TalkMode = 2u;
-            MFUIMgr.OpenUIPanel(570490879u);
+            MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_StoryPanel);
         }
         else {
-            (MFUIMgr.GetMFUI(570490879u) as MFUIStoryPanel).showStoryTips();
+            (MFUIMgr.GetMFUI(MFUIConstant.UI_ID_StoryPanel) as MFUIStoryPanel).showStoryTips();
         }
     }
 

@@ -28,7 +28,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 10035;
+            return MessageID;
         }
 
         public override byte[] toBytes()

@@ -27,7 +27,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 9985;
+            return MessageID;
         }
 
         public override byte[] toBytes()
