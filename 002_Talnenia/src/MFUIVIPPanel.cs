@@ -485,8 +485,7 @@ public class MFUIVIPPanel : MaskScreenUI
     /// </summary>
     private void GetRechargeChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tempobj = obj as UECanvas;
-        m_ScrRechargeList.Add(tempobj);
+        m_ScrRechargeList.Add(obj as UECanvas);
     }
 
     /// <summary>
@@ -653,8 +652,7 @@ public class MFUIVIPPanel : MaskScreenUI
 
     private void GetPrivilegeChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tempobj = obj as UECanvas;
-        m_ScrPrivilegeList.Add(tempobj);
+        m_ScrPrivilegeList.Add(obj as UECanvas);
     }
 
     /// <summary>

@@ -404,8 +404,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
     /// </summary>
     private void GetItemChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas temp = obj as UECanvas;
-        m_ScrItemList.Add(temp);
+        m_ScrItemList.Add(obj as UECanvas);
     }
     /// <summary>
     /// Takes a pooled cell for column gx. SetItemInfo fills m_ScrItemList[0] and must run before
@@ -588,8 +587,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
     }
     private void GetItemChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas temp = obj as UECanvas;
-        m_ScrItemList.Add(temp);
+        m_ScrItemList.Add(obj as UECanvas);
     }
     private UECanvas SendItemChild(int gx, int gy)
     {

@@ -82,8 +82,7 @@ public class MallSystem : GameSystemBase, IFeedBack
     {
         uint panelId = data.ToFullId();
 
-        bool ret = MFUIMgr.OpenUIPanel(MFUITraderMallManager.PanelID);
-        return ret;
+        return MFUIMgr.OpenUIPanel(MFUITraderMallManager.PanelID);
     }
 
     protected override void HandleOnRecvData(Protocol protocol)

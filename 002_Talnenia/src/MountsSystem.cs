@@ -550,9 +550,7 @@ public class MountsSystem : GameSystemBase
         ADictionary<int, MountCsv> mbkMap = ItemManager.getInstance.mountMap;
         if (mbkMap.ContainsKey(mountId))
         {
-            MountCsv mAgain = mbkMap[mountId];
-
-            return mAgain;
+            return mbkMap[mountId];
         }
 
         return null;

@@ -88,8 +88,7 @@ public class NGUIBundle : MFMonoBehaviour
         gameObject.transform.localScale = Vector3.one;
         gameObject.transform.localRotation = this.m_RootAnchor.transform.localRotation;
         gameObject.name = UIConstant.GetNameByUIID(uiid);
-        BaseUI res2 = gameObject.GetComponent<BaseUI>();
-        return res2;
+        return gameObject.GetComponent<BaseUI>();
     }
 
 

@@ -249,9 +249,8 @@ public class NpcMenu : MaskScreenUI
 
     private void OnChildExitBounds(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tmp = obj as UECanvas;
         // Rows that leave the view go back to the pool for reuse.
-        mPoolItems.Add(tmp);
+        mPoolItems.Add(obj as UECanvas);
     }
 
 

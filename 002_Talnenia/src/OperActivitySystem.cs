@@ -16,8 +16,7 @@ public class OperActivitySystem:GameSystemBase
     public override bool Open(UIData data, ref string errorcode)
     {
         UInt32 fullid = data.ToFullId();
-        bool ret = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_OperActivityPanel);
-        return ret;
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_OperActivityPanel);
     }
 
     /// <summary>
@@ -29,8 +28,7 @@ public class OperActivitySystem:GameSystemBase
         switch (protocol.MessageId())
         {
             case 13859:
-                OperActivityInfoListResponse res13859 = protocol as OperActivityInfoListResponse;
-                HandleActivityListResponse(res13859);
+                HandleActivityListResponse(protocol as OperActivityInfoListResponse);
                 MFUIAlertManager.ShowLoadings(false, false, 10f, null);
                 break;
             case 13861:

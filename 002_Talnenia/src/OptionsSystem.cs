@@ -64,8 +64,7 @@ public class OptionsSystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        bool ret = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Options);
-        return ret;
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Options);
     }
 
     public override bool Command(string[] content)

@@ -128,8 +128,7 @@ public class PetEffectMgr
             {
                 for (int i = 0; i < sp.Length; i++)
                 {
-                    string ss = sp[i];
-                    string[] sp1 = ss.Split(new char[] { ',' });
+                    string[] sp1 = sp[i].Split(new char[] { ',' });
                     if (null != sp1 && sp1.Length == 2)
                     {
                         list.Add(new PetEffect(sp1[0], sp1[1]));

@@ -92,8 +92,7 @@ public class ProtocolFactory
         // The first line is treated as a header row. Rows without exactly six comma fields are
         // skipped. A duplicate id throws from Add.
         data = MFResources.LoadTextAsset("Data/protocol");
-        string str = data.textasset.text.Replace("\r\n","\n");
-        string[] values = str.Split(new char[] { '\n' });
+        string[] values = data.textasset.text.Replace("\r\n","\n").Split(new char[] { '\n' });
 
         for (int i = 1; i < values.Length; i++)
         {

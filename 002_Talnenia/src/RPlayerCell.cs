@@ -58,12 +58,11 @@ public class RPlayerCell : PlayerFactory, IPlayer, IRegionData
     {
         // Builds a font tag with size 24 and white as a hexadecimal colour around the character
         // name.
-        string str = "" +
+        return "" +
             "<font size='" + 24 +
             "' color='" + TextConstant.COLOR_WHITE.ToString("X") + "'>" +
             GameData.Instance.m_Data_CharacterInfo.name +
             "</font>";
-        return str;
     }
     public long GetID()
     {

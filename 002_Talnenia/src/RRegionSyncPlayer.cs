@@ -152,8 +152,7 @@ public class RRegionSyncPlayer
     {
         for(int i = 0; i < response.count; i++)
         {
-            MapSyncPlayerInfo i1 = response.m_MapSyncPlayerInfoList[i];
-            PushCache(i1);
+            PushCache(response.m_MapSyncPlayerInfoList[i]);
         }
     }
 

@@ -355,8 +355,7 @@ public class RSyncPlayerCell : PlayerFactory, IRegionData
             if (mountcsv != null)
             {
                 MountsSystem mount = GameSystem.GetGameSystem<MountsSystem>();
-                string str = mount.GetMountEffectCity(mountcsv.mountId, info.mountColor);
-                ChangeRinding(mountcsv.mountModule, str);
+                ChangeRinding(mountcsv.mountModule, mount.GetMountEffectCity(mountcsv.mountId, info.mountColor));
             }
             else
             {

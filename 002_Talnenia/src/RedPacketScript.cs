@@ -425,8 +425,7 @@ public class RedPacketScript : MFUIFormBase
 				{
 					ItemNetData itemNetData = mResponse.itemDataList[i];
 					int itemId=itemNetData.mItemBase.itemId;
-                    int num=itemNetData.mItemBase.itemNum;
-					HerosPrompt.Prompt(new Talnenia.Net.Message( 60300110, new String[] { itemId.ToString(), itemId.ToString(),num.ToString() }),null,null,false);
+					HerosPrompt.Prompt(new Talnenia.Net.Message( 60300110, new String[] { itemId.ToString(), itemId.ToString(),itemNetData.mItemBase.itemNum.ToString() }),null,null,false);
 				}
 			}
 		}

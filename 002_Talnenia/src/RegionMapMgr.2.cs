@@ -517,8 +517,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellCreate(npc);
+            regioncelllist[i].OnCellCreate(npc);
         }
     }
 
@@ -526,8 +525,7 @@ public class RegionMapMgr
     {
         for(int i=0; i<regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellDestroy(npc);
+            regioncelllist[i].OnCellDestroy(npc);
         }
     }
 
@@ -535,8 +533,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellEnter(data);
+            regioncelllist[i].OnCellEnter(data);
         }
     }
 
@@ -544,8 +541,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellQuit(data);
+            regioncelllist[i].OnCellQuit(data);
         }
     }
 
@@ -568,8 +564,7 @@ public class RegionMapMgr
                 {
                     for (int i = 0; i < regioncelllist.Count; ++i)
                     {
-                        IRegionCellHandler tmp = regioncelllist[i];
-                        tmp.OnNavigateCancel(data);
+                        regioncelllist[i].OnNavigateCancel(data);
                     }
                 }
                 mRRegionNavigate.Remove(data);
@@ -878,8 +873,7 @@ public class RegionMapMgr
             {
                 for (int i = 0; i < regioncelllist.Count; ++i)
                 {
-                    IRegionCellHandler tmp = regioncelllist[i];
-                    tmp.OnNavigateCancel(begin);
+                    regioncelllist[i].OnNavigateCancel(begin);
                 }
             }
         }

@@ -115,8 +115,7 @@ public class RRegionMap
         {
             return int.Parse(scenenpcfun);
         }
-        string str = scenenpcfun.Substring(0, index);
-        return int.Parse(str);
+        return int.Parse(scenenpcfun.Substring(0, index));
     }
 }
 

@@ -420,8 +420,7 @@ public partial class RegionMapSystem : GameSystemBase
                 nc.npcSceneIn = item.Value.npcSceneIn;       //NpcSceneIn
                 ToNpcCsvCoods(item.Value.npcId, item.Value.npcCoods, out nc.npcCoodsPos, out nc.npcCoodsRot);
                 nc.npcListShow = item.Value.npcListShow == 1 ? true : false; //NpcListShow
-                string str = ItemManager.getInstance.getLanguageText(item.Value.npcListDesc);
-                nc.npcListDesc = str;    //NpcListDesc
+                nc.npcListDesc = ItemManager.getInstance.getLanguageText(item.Value.npcListDesc);    //NpcListDesc
                 dicNpcCsvCell.Add(nc.npcId, nc);
             }
         }

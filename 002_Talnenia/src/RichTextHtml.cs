@@ -580,8 +580,7 @@ public class RichTextHtml
 
             if (info.mRegion != null && info.mRegion.Attribute != null && !string.IsNullOrEmpty(info.mRegion.Attribute.link))
             {
-                CommonUI.Gemo.Point2D temppoint = new CommonUI.Gemo.Point2D(cgx, cgy);
-                HandleOnLinkClick(info.mRegion.Attribute.link, temppoint);
+                HandleOnLinkClick(info.mRegion.Attribute.link, new CommonUI.Gemo.Point2D(cgx, cgy));
             }
         }
     }

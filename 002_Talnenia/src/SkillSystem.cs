@@ -83,8 +83,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 		case 5125:
 			{
 				MFUIAlertManager.ShowLoadings (false, false, 10f, null);
-				SkillListResponse res2 = (SkillListResponse)protocol;
-				this.HandleSkillListResponse (res2);
+				this.HandleSkillListResponse ((SkillListResponse)protocol);
 				break;
 			}
 		case 5123:
@@ -110,8 +109,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 			}
 		case 5129:
 			{
-				SkillTipsResponse res3 = (SkillTipsResponse)protocol;
-				this.ShowSkillTips (res3);
+				this.ShowSkillTips ((SkillTipsResponse)protocol);
 				break;
 			}
 		case 5137:
@@ -144,8 +142,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 			@new.tipsIcon = skillCsv.skillIcon;
 			@new.skillType = skillCsv.skillType;
 			@new.skillQuality = qLvl;
-			GetNewStuffTipHelper.NewSkillInfo data = @new;
-			GameSystem.GetInstance ().GetInventorySystem ().GetEquipRecommondHelper ().AddSkill (data);
+			GameSystem.GetInstance ().GetInventorySystem ().GetEquipRecommondHelper ().AddSkill (@new);
 		}
 	}
 

@@ -186,8 +186,7 @@ public class PlayNpc : StoryAction
 
     public override void onStart(StoryPlayer sp)
     {
-        RNpcCell t = Assets.Scripts.Game.Story.Impl.StoryEngine.Instance.eventHandler.GetStoryAPI().NpcGet(this.npcName);
-        t.PlayAnimation(this.animatename);
+        Assets.Scripts.Game.Story.Impl.StoryEngine.Instance.eventHandler.GetStoryAPI().NpcGet(this.npcName).PlayAnimation(this.animatename);
         _time = 1;
     }
 

@@ -269,8 +269,7 @@ namespace Talnenia
             m_FBPathElementTemplate.Visible = false;
             for (int i = 0; i < m_MFUIFBPathElementList.Count; i++)
             {
-                MFUIFBPathElement Temp = m_MFUIFBPathElementList[i];
-                Temp.UnInit();
+                m_MFUIFBPathElementList[i].UnInit();
             }
 
             m_MFUIFBPathElementList.Clear();
