@@ -216,10 +216,10 @@ public class RegionEntity {
 		{
 			switch(protocol.MessageId())
 			{
-			case 8201:
+			case (ushort)MsgID.SC_ChatMsg:
 				m_MsgListChat.Add(protocol);
 				break;
-			case 4611:
+			case ProtocolID.MAP_PLAYER_SYNC_RESPONSE:
 				m_MsgListSync.Add(protocol);
 				break;
 			default:
