@@ -547,10 +547,10 @@ public class MountsSystem : GameSystemBase
     public MountCsv getMountInfoById(int mountId)
     {
 
-        ADictionary<int, MountCsv> mbkMap = ItemManager.getInstance.mountMap;
-        if (mbkMap.ContainsKey(mountId))
+        ADictionary<int, MountCsv> mountCsvMap = ItemManager.getInstance.mountMap;
+        if (mountCsvMap.ContainsKey(mountId))
         {
-            return mbkMap[mountId];
+            return mountCsvMap[mountId];
         }
 
         return null;

@@ -23,11 +23,11 @@ public class TableAnimation
     }
     static char[] splt = new char[] { '|' };
     //获得玩家状态动画
-    public static string[] GetCharactorAnimation(PlayerStatus tcg,Animation ani)
+    public static string[] GetCharactorAnimation(PlayerStatus status,Animation ani)
     {
         if (ani == null) return null;
         string str = string.Empty;
-        switch (tcg)
+        switch (status)
         {
             case PlayerStatus.Normal:
                 {
@@ -66,11 +66,11 @@ public class TableAnimation
     /// For Normal the string "||" splits into three empty names; missing clips are only logged and
     /// the list is returned anyway.
     /// </summary>
-    public static string[] GetRidingAnimation(PlayerStatus tcg, Animation ani)
+    public static string[] GetRidingAnimation(PlayerStatus status, Animation ani)
     {
         if (ani == null) return null;
         string str = string.Empty;
-        switch (tcg)
+        switch (status)
         {
             case PlayerStatus.Normal:
                 {
