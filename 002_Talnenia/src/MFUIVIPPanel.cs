@@ -80,7 +80,7 @@ public class MFUIVIPPanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 671350783u;
+        return MFUIConstant.UI_ID_VIPPanel;
     }
 
     public override void Dispose()
@@ -485,8 +485,7 @@ public class MFUIVIPPanel : MaskScreenUI
     /// </summary>
     private void GetRechargeChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tempobj = obj as UECanvas;
-        m_ScrRechargeList.Add(tempobj);
+        m_ScrRechargeList.Add(obj as UECanvas);
     }
 
     /// <summary>
@@ -590,7 +589,7 @@ public class MFUIVIPPanel : MaskScreenUI
             Image img1 = MFUICommon.CreateImage(url, "/dynamic/vip/", ".png");
             if (img1 != null)
             {
-                (img_biaotou as UEImageBox).SetImage(img1);
+                img_biaotou.SetImage(img1);
                 img_biaotou.Visible = true;
             }
         }
@@ -653,8 +652,7 @@ public class MFUIVIPPanel : MaskScreenUI
 
     private void GetPrivilegeChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tempobj = obj as UECanvas;
-        m_ScrPrivilegeList.Add(tempobj);
+        m_ScrPrivilegeList.Add(obj as UECanvas);
     }
 
     /// <summary>

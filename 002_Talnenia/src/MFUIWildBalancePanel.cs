@@ -58,7 +58,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
 
     public override uint GetID()
     {
-        return 0x3011FFFF;
+        return MFUIConstant.UI_ID_WildBalancePanel;
     }
 
     public override void Init()
@@ -155,18 +155,18 @@ public class MFUIWildBalancePanel : MaskScreenUI
     private void OnClickReturn(DisplayNode sender)
     {
         // Asks the PVP system to return first, then closes this screen.
-        PVPSystem pvpSystem = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem pvpSystem = GameSystem.GetGameSystem<PVPSystem>();
         pvpSystem.PVPReturnRequest();
         CloseSelf();
     }
     private void OnClickShare(DisplayNode sender)
     {
-        RecordSystem recordSystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+        RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>();
         recordSystem.RecordShareRequest(mPlayerId, mReportId);
     }
     private void OnClickRecord(DisplayNode sender)
     {
-        RecordSystem recordSystem = (RecordSystem)GameSystem.GetGameSystem<RecordSystem>();
+        RecordSystem recordSystem = GameSystem.GetGameSystem<RecordSystem>();
         recordSystem.RecordDetailRequest(mPlayerId, mReportId);
     }
     private void OnClickPlayback(DisplayNode sender)
@@ -362,7 +362,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
         // UserData holds the id that was stored in SetPlayerInfo and is unboxed straight to int.
         // This cast throws if WildPlayerInfo.id is not an int.
         int pid = (int)((UECanvas)sender).UserData;
-        LookUpCharactorSystem sys = (LookUpCharactorSystem)GameSystem.GetGameSystem<LookUpCharactorSystem>();
+        LookUpCharactorSystem sys = GameSystem.GetGameSystem<LookUpCharactorSystem>();
         sys.Look(pid, PANEL_TYPE.NONE);
     }
 
@@ -404,8 +404,7 @@ public class MFUIWildBalancePanel : MaskScreenUI
     /// </summary>
     private void GetItemChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas temp = obj as UECanvas;
-        m_ScrItemList.Add(temp);
+        m_ScrItemList.Add(obj as UECanvas);
     }
     /// <summary>
     /// Takes a pooled cell for column gx. SetItemInfo fills m_ScrItemList[0] and must run before
@@ -479,7 +478,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 0x3010FFFF;
+        return MFUIConstant.UI_ID_WildLeavePanel;
     }
 
     public override void Dispose()
@@ -588,8 +587,7 @@ public class MFUIWildLeavePanel : MFUIFormBase
     }
     private void GetItemChild(int gx, int gy, DisplayNode obj)
     {
-        UECanvas temp = obj as UECanvas;
-        m_ScrItemList.Add(temp);
+        m_ScrItemList.Add(obj as UECanvas);
     }
     private UECanvas SendItemChild(int gx, int gy)
     {

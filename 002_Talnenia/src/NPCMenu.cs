@@ -249,9 +249,8 @@ public class NpcMenu : MaskScreenUI
 
     private void OnChildExitBounds(int gx, int gy, DisplayNode obj)
     {
-        UECanvas tmp = obj as UECanvas;
         // Rows that leave the view go back to the pool for reuse.
-        mPoolItems.Add(tmp);
+        mPoolItems.Add(obj as UECanvas);
     }
 
 
@@ -265,7 +264,7 @@ public class NpcMenu : MaskScreenUI
         int id = (int)p.y;
         Debuger.Log(id);
 
-        RegionUISystem r = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+        RegionUISystem r = GameSystem.GetGameSystem<RegionUISystem>();
 
         // The menu closes only when auto-routing starts; otherwise a floating tip is shown and the
         // menu stays.

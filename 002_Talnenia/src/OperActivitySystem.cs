@@ -10,14 +10,13 @@ public class OperActivitySystem:GameSystemBase
 {
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40120600u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_OperActivityPanel).SysId;
     }
 
     public override bool Open(UIData data, ref string errorcode)
     {
         UInt32 fullid = data.ToFullId();
-        bool ret = MFUIMgr.OpenUIPanel(40120600u);
-        return ret;
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_OperActivityPanel);
     }
 
     /// <summary>
@@ -29,8 +28,7 @@ public class OperActivitySystem:GameSystemBase
         switch (protocol.MessageId())
         {
             case 13859:
-                OperActivityInfoListResponse res13859 = protocol as OperActivityInfoListResponse;
-                HandleActivityListResponse(res13859);
+                HandleActivityListResponse(protocol as OperActivityInfoListResponse);
                 MFUIAlertManager.ShowLoadings(false, false, 10f, null);
                 break;
             case 13861:

@@ -34,7 +34,7 @@ public class OptionsSystem : GameSystemBase
             if (value != mOptionData)
             {
                 mOptionData = value;
-                var optionsSystem = GameSystem.GetGameSystem<OptionsSystem>() as OptionsSystem;
+                var optionsSystem = GameSystem.GetGameSystem<OptionsSystem>();
                 if (optionsSystem != null && optionsSystem.OnOptionDataUpdateCallback != null)
                 {
                     optionsSystem.OnOptionDataUpdateCallback(value);
@@ -64,8 +64,7 @@ public class OptionsSystem : GameSystemBase
 
     public override bool Open(UIData data, ref string errorcode)
     {
-        bool ret = MFUIMgr.OpenUIPanel(40140700u);
-        return ret;
+        return MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_Options);
     }
 
     public override bool Command(string[] content)

@@ -58,12 +58,11 @@ public class RPlayerCell : PlayerFactory, IPlayer, IRegionData
     {
         // Builds a font tag with size 24 and white as a hexadecimal colour around the character
         // name.
-        string str = "" +
+        return "" +
             "<font size='" + 24 +
             "' color='" + TextConstant.COLOR_WHITE.ToString("X") + "'>" +
             GameData.Instance.m_Data_CharacterInfo.name +
             "</font>";
-        return str;
     }
     public long GetID()
     {
@@ -170,7 +169,7 @@ public class RPlayerCell : PlayerFactory, IPlayer, IRegionData
         AssemblerInfo info = RoleDataManager.getInstance().GetPlayerAvatatr();
         CreatePlayerAssembler(info);
 
-        MountsSystem mount_sys = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
+        MountsSystem mount_sys = GameSystem.GetGameSystem<MountsSystem>();
         int mountid = GameData.Instance.m_Data_CharacterInfo.mountsId;
         byte mountcolor = GameData.Instance.m_Data_CharacterInfo.mountsColor;
         MountCsv pMountCsv = mount_sys.getMountInfoById(mountid);

@@ -354,9 +354,8 @@ public class RSyncPlayerCell : PlayerFactory, IRegionData
 
             if (mountcsv != null)
             {
-                MountsSystem mount = (MountsSystem)GameSystem.GetGameSystem<MountsSystem>();
-                string str = mount.GetMountEffectCity(mountcsv.mountId, info.mountColor);
-                ChangeRinding(mountcsv.mountModule, str);
+                MountsSystem mount = GameSystem.GetGameSystem<MountsSystem>();
+                ChangeRinding(mountcsv.mountModule, mount.GetMountEffectCity(mountcsv.mountId, info.mountColor));
             }
             else
             {

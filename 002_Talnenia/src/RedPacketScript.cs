@@ -96,7 +96,7 @@ public class RedPacketScript : MFUIFormBase
 
     public override void Init()
     {
-        mRankingListSystem = (RankingListSystem)GameSystem.GetGameSystem<RankingListSystem>();
+        mRankingListSystem = GameSystem.GetGameSystem<RankingListSystem>();
         mRankingListSystem.OnShakeesponse += new RankingListSystem.HanledShakeOver(OnShakedResponse);
 
         mRoot = CommonUI.Editor.UIEditor.Instance.CreateFromFile("/ui_edit/xml/paihangbang/tips_reward.gui.xml") as CommonUI.Editor.UI.UERoot;
@@ -425,8 +425,7 @@ public class RedPacketScript : MFUIFormBase
 				{
 					ItemNetData itemNetData = mResponse.itemDataList[i];
 					int itemId=itemNetData.mItemBase.itemId;
-                    int num=itemNetData.mItemBase.itemNum;
-					HerosPrompt.Prompt(new Talnenia.Net.Message( 60300110, new String[] { itemId.ToString(), itemId.ToString(),num.ToString() }),null,null,false);
+					HerosPrompt.Prompt(new Talnenia.Net.Message( 60300110, new String[] { itemId.ToString(), itemId.ToString(),itemNetData.mItemBase.itemNum.ToString() }),null,null,false);
 				}
 			}
 		}

@@ -190,7 +190,7 @@ public class RegionEntity {
 		{
 			// 角色选择大厅
 
-			RoleSystem rs = (RoleSystem)GameSystem.GetGameSystem<RoleSystem>();
+			RoleSystem rs = GameSystem.GetGameSystem<RoleSystem>();
 			rs.ExitLoginSelectEvent();
 			
 			GameLogic.m_ServerList = null;
@@ -216,10 +216,10 @@ public class RegionEntity {
 		{
 			switch(protocol.MessageId())
 			{
-			case 8201:
+			case (ushort)MsgID.SC_ChatMsg:
 				m_MsgListChat.Add(protocol);
 				break;
-			case 4611:
+			case ProtocolID.MAP_PLAYER_SYNC_RESPONSE:
 				m_MsgListSync.Add(protocol);
 				break;
 			default:

@@ -139,9 +139,9 @@ public class RegionMapMgr
         // The main city form must be open before LoadCellMgr, because the cell managers receive it
         // in their constructors. If opening fails they receive null, and the per-frame state
         // checks dereference the form.
-        if (MFUIMgr.OpenUIPanel((uint)MFUIConstant.UI_ID_MainCityPanel))
+        if (MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_MainCityPanel))
         {
-            mMFUIMainCityForm = (MFUIMainCityForm)MFUIMgr.GetMFUI((uint)MFUIConstant.UI_ID_MainCityPanel);
+            mMFUIMainCityForm = (MFUIMainCityForm)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_MainCityPanel);
         }
         else
         {
@@ -181,7 +181,7 @@ public class RegionMapMgr
 
         if (mMFUIMainCityForm != null)
         {
-            MFUIMgr.CloseUIPanel((uint)MFUIConstant.UI_ID_MainCityPanel);
+            MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_MainCityPanel);
             mMFUIMainCityForm = null;
             MFUIMainCityHUD.Instance.SetForm(null);
         }
@@ -517,8 +517,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellCreate(npc);
+            regioncelllist[i].OnCellCreate(npc);
         }
     }
 
@@ -526,8 +525,7 @@ public class RegionMapMgr
     {
         for(int i=0; i<regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellDestroy(npc);
+            regioncelllist[i].OnCellDestroy(npc);
         }
     }
 
@@ -535,8 +533,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellEnter(data);
+            regioncelllist[i].OnCellEnter(data);
         }
     }
 
@@ -544,8 +541,7 @@ public class RegionMapMgr
     {
         for (int i = 0; i < regioncelllist.Count; ++i)
         {
-            IRegionCellHandler tmp = regioncelllist[i];
-            tmp.OnCellQuit(data);
+            regioncelllist[i].OnCellQuit(data);
         }
     }
 
@@ -568,8 +564,7 @@ public class RegionMapMgr
                 {
                     for (int i = 0; i < regioncelllist.Count; ++i)
                     {
-                        IRegionCellHandler tmp = regioncelllist[i];
-                        tmp.OnNavigateCancel(data);
+                        regioncelllist[i].OnNavigateCancel(data);
                     }
                 }
                 mRRegionNavigate.Remove(data);
@@ -640,7 +635,7 @@ public class RegionMapMgr
     {
         if (gateway is RNpcCell)
         {
-            RNpcCell grent = (RNpcCell)gateway;
+            RNpcCell grent = gateway;
             NpcCsvCellType type = grent.GetNpcCsvCell().npcType;
             switch (type)
             {
@@ -878,8 +873,7 @@ public class RegionMapMgr
             {
                 for (int i = 0; i < regioncelllist.Count; ++i)
                 {
-                    IRegionCellHandler tmp = regioncelllist[i];
-                    tmp.OnNavigateCancel(begin);
+                    regioncelllist[i].OnNavigateCancel(begin);
                 }
             }
         }

@@ -187,7 +187,7 @@ public partial class RegionMapSystem : GameSystemBase
     /// <param name="sender">Sender.</param>
     public override void HandleOnEnterScene(SceneManager sender)
     {
-        MFUIMgr.CloseUIPanel(1124139007u);
+        MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_RankingTisp);
         if (sender.CurrentScene != ESCENE.Region)
             return;
         AppUserBehavior.GameBehavior("RegionMapSystem.HandleOnEnterScene ");
@@ -202,7 +202,7 @@ public partial class RegionMapSystem : GameSystemBase
     public override void HandleOnLeaveScene(SceneManager sender)
     {
         base.HandleOnLeaveScene(sender);
-        MFUIMgr.OpenUIPanel(1124139007u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RankingTisp);
         if (sender.LeavingScene != ESCENE.Region)
             return;
         AppUserBehavior.GameBehavior("RegionMapSystem.HandleOnLeaveScene ");
@@ -233,7 +233,7 @@ public partial class RegionMapSystem : GameSystemBase
         mResDatas[4] = MFResources.LoadGameObject(@"Region/RegionResMgr");
 
         AppUserBehavior.GameBehavior("RegionMapSystem.HandlePrepareEnterScene ");
-        RegionUISystem ss = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+        RegionUISystem ss = GameSystem.GetGameSystem<RegionUISystem>();
         NpcCsvCell[] list = GetNpcCsvByMapid(mEnterMapResponse.mapID).ToArray();
         ss.EnterScene(list);
 
@@ -420,8 +420,7 @@ public partial class RegionMapSystem : GameSystemBase
                 nc.npcSceneIn = item.Value.npcSceneIn;       //NpcSceneIn
                 ToNpcCsvCoods(item.Value.npcId, item.Value.npcCoods, out nc.npcCoodsPos, out nc.npcCoodsRot);
                 nc.npcListShow = item.Value.npcListShow == 1 ? true : false; //NpcListShow
-                string str = ItemManager.getInstance.getLanguageText(item.Value.npcListDesc);
-                nc.npcListDesc = str;    //NpcListDesc
+                nc.npcListDesc = ItemManager.getInstance.getLanguageText(item.Value.npcListDesc);    //NpcListDesc
                 dicNpcCsvCell.Add(nc.npcId, nc);
             }
         }
@@ -592,7 +591,7 @@ public partial class RegionMapSystem : GameSystemBase
     /// <returns><c>true</c>, if cell idled was raised, <c>false</c> otherwise.</returns>
     public bool OnCellIdled(IRegionData data, IRegionData target)
     {
-        RegionMapSystem mSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        RegionMapSystem mSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         if (target is RNpcCell)
         {
             NpcCsvCell npc = mSystem.GetNpcByNpcId(target.GetID());

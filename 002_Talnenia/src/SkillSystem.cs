@@ -40,11 +40,11 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 	{
 		uint fullID = data.ToFullId();
 		// 40140500 must match MFUISkillGroupPanel.GetID, or the cast below gets the wrong panel.
-		bool flag = MFUIMgr.OpenUIPanel(40140500u);	//技能面板ID
+		bool flag = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SkillPanel);	//技能面板ID
 		bool result;
 		if (flag)
 		{
-			MFUISkillGroupPanel mFUISkillGroupPanel = (MFUISkillGroupPanel)MFUIMgr.GetMFUI(40140500u);	//技能面板ID
+			MFUISkillGroupPanel mFUISkillGroupPanel = (MFUISkillGroupPanel)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_SkillPanel);	//技能面板ID
 			mFUISkillGroupPanel.OpenTab (data.TabId);
 			result = true;
 		}
@@ -83,8 +83,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 		case 5125:
 			{
 				MFUIAlertManager.ShowLoadings (false, false, 10f, null);
-				SkillListResponse res2 = (SkillListResponse)protocol;
-				this.HandleSkillListResponse (res2);
+				this.HandleSkillListResponse ((SkillListResponse)protocol);
 				break;
 			}
 		case 5123:
@@ -110,8 +109,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 			}
 		case 5129:
 			{
-				SkillTipsResponse res3 = (SkillTipsResponse)protocol;
-				this.ShowSkillTips (res3);
+				this.ShowSkillTips ((SkillTipsResponse)protocol);
 				break;
 			}
 		case 5137:
@@ -121,7 +119,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 				// Otherwise it is deferred until OnRegionLoaded.
 				if (RegionAPI.IsRegion ()) {
 					// 587399167 is MFUISelectTalentPanel.GetID.
-					MFUIMgr.OpenUIPanel (587399167u);
+					MFUIMgr.OpenUIPanel (MFUIConstant.UI_ID_SelectTalentPanel);
 				} else {
 					this.isSelectTalent = true;
 				}
@@ -144,8 +142,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 			@new.tipsIcon = skillCsv.skillIcon;
 			@new.skillType = skillCsv.skillType;
 			@new.skillQuality = qLvl;
-			GetNewStuffTipHelper.NewSkillInfo data = @new;
-			GameSystem.GetInstance ().GetInventorySystem ().GetEquipRecommondHelper ().AddSkill (data);
+			GameSystem.GetInstance ().GetInventorySystem ().GetEquipRecommondHelper ().AddSkill (@new);
 		}
 	}
 
@@ -195,7 +192,7 @@ public class SkillSystem : GameSystemBase ,IRegionHandler
 		// Consumes the flag set by a SelectTalentResponse that arrived while no region was loaded,
 		// so the popup opens only once.
 		if (this.isSelectTalent) {
-			MFUIMgr.OpenUIPanel (587399167u);
+			MFUIMgr.OpenUIPanel (MFUIConstant.UI_ID_SelectTalentPanel);
 			this.isSelectTalent = false;
 		}
 	}
