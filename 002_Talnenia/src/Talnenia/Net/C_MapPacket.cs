@@ -13,7 +13,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.CHANGE_MAP_REQUEST;
+            return ProtocolID.CHANGE_MAP_REQUEST;
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.MAP_PLAYER_SYNC_INFO_RESPONSE;
+            return ProtocolID.MAP_PLAYER_SYNC_INFO_RESPONSE;
         }
 
         public override int parseBytes(byte[] bytes, int begin)
@@ -277,7 +277,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.PRE_CHANGE_MAP_REQUEST;
+            return ProtocolID.PRE_CHANGE_MAP_REQUEST;
         }
 
         public override byte[] toBytes()
@@ -311,7 +311,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.PRE_CHANGE_MAP_RESPONSE;
+            return ProtocolID.PRE_CHANGE_MAP_RESPONSE;
         }
 
         public override byte[] toBytes()
@@ -347,7 +347,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.ENTER_MAP_REQUEST;
+            return ProtocolID.ENTER_MAP_REQUEST;
         }
 
         public override byte[] toBytes()
@@ -488,7 +488,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.ENTER_MAP_RESPONSE;
+            return ProtocolID.ENTER_MAP_RESPONSE;
         }
 
         /// <summary>
@@ -539,7 +539,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.MAP_PLAYER_SYNC_REQUEST;
+            return ProtocolID.MAP_PLAYER_SYNC_REQUEST;
         }
 
         public override byte[] toBytes()
@@ -604,7 +604,7 @@ namespace Talnenia.Net
         }
         public override ushort MessageId()
         {
-            return (ushort)ProtocolID.MAP_PLAYER_SYNC_RESPONSE;
+            return ProtocolID.MAP_PLAYER_SYNC_RESPONSE;
         }
 
         public override int parseBytes(byte[] bytes, int begin)

@@ -93,19 +93,19 @@ namespace Talnenia.Net
                     break;
                 case 8:
                     baoji = value;
-                    baoji_rate = (float)rate;
+                    baoji_rate = rate;
                     break;
                 case 7:
                      kangji = value;
-                     kangji_rate = (float)rate;
+                     kangji_rate = rate;
                     break;
                 case 6:
                      pojia = value;
-                     pojia_rate = (float)rate;
+                     pojia_rate = rate;
                     break;
                 case 9:
                     renxing = value;
-                    renxing_rate = (float)rate;
+                    renxing_rate = rate;
                     break;
                 case 19: //吸血
                     xixue_rate = value;
@@ -202,7 +202,7 @@ namespace Talnenia.Net
         public override void parserBytes(FieldStream stream)
         {
             attrKey = stream.readByte();
-            attrNum = (int)stream.readInt();
+            attrNum = stream.readInt();
         }
 
         public override void toBytes(FieldStream stream)
@@ -219,7 +219,7 @@ namespace Talnenia.Net
         public override void parserBytes(FieldStream stream)
         {
             type = stream.readByte();
-            combat = (int)stream.readInt();
+            combat = stream.readInt();
         }
 
         public override void toBytes(FieldStream stream)
@@ -327,20 +327,20 @@ namespace Talnenia.Net
             prefix = stream.readString();
             name = stream.readString();
             prof = stream.readByte();
-            lvl = (int)stream.readInt();
-            exp = (int)stream.readInt();
-            nextExp = (int)stream.readInt();
-            vipLvl = (int)stream.readInt();
-            vipExp = (int)stream.readInt();
-            vit = (int)stream.readInt();
-            maxvit = (int)stream.readInt();
+            lvl = stream.readInt();
+            exp = stream.readInt();
+            nextExp = stream.readInt();
+            vipLvl = stream.readInt();
+            vipExp = stream.readInt();
+            vit = stream.readInt();
+            maxvit = stream.readInt();
 
-            mountsId = (int)stream.readInt();
+            mountsId = stream.readInt();
             mountsColor = stream.readByte();
-            titleId = (int)stream.readInt();
+            titleId = stream.readInt();
             setStatus = stream.readByte();
             isDress = stream.readByte();
-            synPlayerNum = (int)stream.readInt();
+            synPlayerNum = stream.readInt();
 
             // Only the nested list form of the abilities is read; the flat "ability" field is left
             // for CharacterAbility1.OnAbilityNotify to fill.
@@ -375,9 +375,9 @@ namespace Talnenia.Net
         {
             if (bytes == null) return 0;
             FieldStream stream = new FieldStream(bytes, 0);
-            lvl = (int)stream.readInt();
-            curExp = (int)stream.readInt();
-            nextExp = (int)stream.readInt();
+            lvl = stream.readInt();
+            curExp = stream.readInt();
+            nextExp = stream.readInt();
             return stream.currentPos();
         }
     }
@@ -393,8 +393,8 @@ namespace Talnenia.Net
 
         public override void parserBytes(FieldStream stream)
         {
-            resId = (int)stream.readInt();
-            num = (int)stream.readInt();
+            resId = stream.readInt();
+            num = stream.readInt();
         }
     }
 

@@ -1269,7 +1269,7 @@ namespace Talnenia.Net
               // skills must hold at least that many.
               for (int i = 0; i < skillcount; i++)
               {
-                  MonsterInfoSkill skill = (MonsterInfoSkill)skills[i];
+                  MonsterInfoSkill skill = skills[i];
                   skill.toBytes(stream);
               }
 

@@ -30,7 +30,7 @@ namespace Talnenia.Net
             }
             else
             {
-                Debuger.LogError("Talnenia.Net.NetModule.SendProtocol " + DecToHex((ushort)protocol.MessageId()));
+                Debuger.LogError("Talnenia.Net.NetModule.SendProtocol " + DecToHex(protocol.MessageId()));
             }
         }
 

@@ -474,7 +474,7 @@ namespace Talnenia.Net{
             {
                 sendBytes = 0;
                 //write proxy header
-                using (MemoryStream ms = new MemoryStream((int)(NetModuleSession.DEFAULT_BUFFER_SIZE)))
+                using (MemoryStream ms = new MemoryStream(NetModuleSession.DEFAULT_BUFFER_SIZE))
                 {
                     if (mCodec.doEncode(ms, send_msg))
                     {

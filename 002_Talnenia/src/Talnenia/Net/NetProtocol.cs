@@ -106,7 +106,7 @@ namespace Talnenia.Net
 			// entries.
 			this.menList.Clear();
 			// The count is one byte, so at most 255 menu entries arrive in one message.
-			this.menuMum = (byte)fieldStream.readByte();
+			this.menuMum = fieldStream.readByte();
 			for (int i = 0; i < (int)this.menuMum; i++)
 			{
 				int menuId = fieldStream.readInt();

@@ -55,7 +55,7 @@ namespace Talnenia.Net
             FieldStream stream = new FieldStream(bytes, 0);
 
 
-            guideType = (byte)stream.readByte();
+            guideType = stream.readByte();
             msg = stream.readShort();
             messageNum = stream.readByte();
 
