@@ -425,7 +425,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
             {
                 int openFunId = int.Parse(openFunInfo.Split(',')[1]);
 
-                OpenFunCsvCell regionOpenCell = ((RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>()).GetCell(openFunId);
+                OpenFunCsvCell regionOpenCell = GameSystem.GetGameSystem<RegionUISystem>().GetCell(openFunId);
 
                 //如果没有指向性
                 if (regionOpenCell.openFunEffect == OpenFunEffect.Null || (int)regionOpenCell.openFunEffect == 0)
@@ -706,7 +706,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
                 case NpcCsvCellType.GatewayNpc:
                     if (wayFindingInfo == null)  //不是来自任务的路径寻径
                     {
-                        ((BattleSelectSystem)GameSystem.GetGameSystem<BattleSelectSystem>()).GoGateWay(target.GetID());
+                        GameSystem.GetGameSystem<BattleSelectSystem>().GoGateWay(target.GetID());
                     }
                     else
                     {
@@ -719,7 +719,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
                             if (Enum.IsDefined(typeof(BSD_PVE_Enum.LevelType), levelId))
                             {
                                 BSD_PVE_Enum.LevelType theEnum = (BSD_PVE_Enum.LevelType)levelId;
-                                ((BattleSelectSystem)GameSystem.GetGameSystem<BattleSelectSystem>()).TaskGateWay(target.GetID(), theEnum);
+                                GameSystem.GetGameSystem<BattleSelectSystem>().TaskGateWay(target.GetID(), theEnum);
                             }
                         }
                         else
@@ -730,7 +730,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
                             int chapterId = int.Parse(getChapterId(levelId + ""));
                             if (Enum.IsDefined(typeof(BSD_PVE_Enum.LevelType), levelCsv.levelType))
                             {
-                                ((BattleSelectSystem)GameSystem.GetGameSystem<BattleSelectSystem>()).TaskGateWay(target.GetID(), chapterId, levelId, (BSD_PVE_Enum.LevelType)levelCsv.levelType);
+                                GameSystem.GetGameSystem<BattleSelectSystem>().TaskGateWay(target.GetID(), chapterId, levelId, (BSD_PVE_Enum.LevelType)levelCsv.levelType);
                             }
                         }
                     }
@@ -784,7 +784,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
                         }
 
                         //遍历功能是否开启
-                        RegionUISystem regionUISystem = (RegionUISystem)GameSystem.GetGameSystem<RegionUISystem>();
+                        RegionUISystem regionUISystem = GameSystem.GetGameSystem<RegionUISystem>();
                         OpenFunCsvCell openFunCell = regionUISystem.GetCellByNpcID(npcId);
                         if (openFunCell != null && openFunCell.IsTurnOn)
                         {
@@ -814,7 +814,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
                     NpcCsv regionNpcCsv = ItemManager.getInstance.npcCsvMap[npcId];
                     if (regionNpcCsv.npcFun != null && regionNpcCsv.npcFun.Length > 0)
                     {
-                        RegionUISystem rs = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+                        RegionUISystem rs = GameSystem.GetGameSystem<RegionUISystem>();
                         OpenFunCsvCell ofc = rs.GetCell(int.Parse(regionNpcCsv.npcFun));
                         rs.OpenSys(ofc);
                     }
@@ -1872,7 +1872,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
     /// <returns></returns>
     private int getGateWayNpc()
     {
-        RegionMapSystem regionMapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        RegionMapSystem regionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         List<NpcCsvCell> npcCsvCellList = regionMapSystem.GetNpcCsvByMapid(regionMapSystem.mSceneCsvCell.sceneId);
 
         foreach (NpcCsvCell npcCsvCell in npcCsvCellList)
@@ -1935,7 +1935,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
 
         string[] npcFuns = null;
 
-        RegionMapSystem regionMapSystem = (RegionMapSystem)GameSystem.GetGameSystem<RegionMapSystem>();
+        RegionMapSystem regionMapSystem = GameSystem.GetGameSystem<RegionMapSystem>();
         List<NpcCsvCell> npcCsvCellList = regionMapSystem.GetNpcCsvByMapid(regionMapSystem.mSceneCsvCell.sceneId);
         foreach (NpcCsvCell npcCSVCell in npcCsvCellList)
         {

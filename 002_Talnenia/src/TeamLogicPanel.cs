@@ -198,7 +198,7 @@ public class TeamLogicPanel
 			switch (index) {				
 				case 0:
 					//聊天
-			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>()as ChatSystem;
+			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>();
 					chat.OpenPrivateChat(mSystem.roleId,mSystem.roleName);
 					break;
 				case 1:
@@ -207,22 +207,22 @@ public class TeamLogicPanel
 					break;
 				case 2:
 					//切磋
-					LearnSystem learnSys = GameSystem.GetGameSystem<LearnSystem>()as LearnSystem;
+					LearnSystem learnSys = GameSystem.GetGameSystem<LearnSystem>();
 					learnSys.LearnSendInviteRequest(mSystem.roleId);
 					break;
 				case 3:
 					//查看
-					LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>()as LookUpCharactorSystem;
+					LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 					look.Look(mSystem.roleId,PANEL_TYPE.NONE);
 					break;
 				case 4:
 					//加好友
-					FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+					FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> ();
 					friend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_FRIEND_REQ, mSystem.roleId);
 					break;
 				case 5:
 					//加黑名单
-					FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+					FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> ();
 					blackFriend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_BLACK_REQ, mSystem.roleId);
 					break;
 			}
@@ -230,22 +230,22 @@ public class TeamLogicPanel
 			switch (index) {				
 				case 0:
 					//聊天
-			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>()as ChatSystem;
+			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>();
 					chat.OpenPrivateChat(mSystem.roleId,mSystem.roleName);
 					break;
 				case 1:
 					//查看
-					LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>()as LookUpCharactorSystem;
+					LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 					look.Look(mSystem.roleId,PANEL_TYPE.NONE);
 					break;
 				case 2:
 					//加好友
-					FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+					FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> ();
 					friend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_FRIEND_REQ, mSystem.roleId);
 					break;
 				case 3:
 					//加黑名单
-					FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+					FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> ();
 					blackFriend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_BLACK_REQ, mSystem.roleId);
 					break;
 			}
@@ -277,22 +277,22 @@ public class TeamLogicPanel
 				break;
 			case 2:
 				//私聊
-			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>()as ChatSystem;
+			ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>();
 				chat.OpenPrivateChat(mSystem.roleId,mSystem.roleName);
 				break;
 			case 3:
 				//查看
-				LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>()as LookUpCharactorSystem;
+				LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 				look.Look(mSystem.roleId,PANEL_TYPE.NONE);
 				break;
 			case 4:
 				//加好友
-			FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+			FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> ();
 				friend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_FRIEND_REQ, mSystem.roleId);
 				break;
 			case 5:
 				//加黑名单
-			FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+			FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> ();
 				blackFriend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_BLACK_REQ, mSystem.roleId);
 				break;
 		}
@@ -312,22 +312,22 @@ public class TeamLogicPanel
 		switch(index){			
 			case 0:
 				//私聊
-				ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>()as ChatSystem;
+				ChatSystem chat = GameSystem.GetGameSystem<ChatSystem>();
 				chat.OpenPrivateChat(mSystem.roleId,mSystem.roleName);
 				break;
 			case 1:
 				//查看
-				LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>()as LookUpCharactorSystem;
+				LookUpCharactorSystem look = GameSystem.GetGameSystem<LookUpCharactorSystem>();
 				look.Look(mSystem.roleId,PANEL_TYPE.NONE);
 				break;
 			case 2:
 				//加好友
-				FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+				FriendsSystem friend = GameSystem.GetGameSystem<FriendsSystem> ();
 				friend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_FRIEND_REQ, mSystem.roleId);
 				break;
 			case 3:
 				//加黑名单
-				FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> () as FriendsSystem;
+				FriendsSystem blackFriend = GameSystem.GetGameSystem<FriendsSystem> ();
 				blackFriend.AddFriendOrBlack(FriendsCommon.kFriendReqType.ADD_BLACK_REQ, mSystem.roleId);
 				break;
 		}

@@ -141,7 +141,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
                     if (!response.Success)
                         HerosPrompt.Prompt(response.message, delegate(MFUIAlertViewNew OnClickOk)
                         {
-                            RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+                            RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>();
                             OpenFunCsvCell cell = system.GetCell(40070200);
                             system.OpenSys(cell);
                         }, null, false);
@@ -210,7 +210,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
 
     private void HandleChallengeResponse(string name, int time)
     {
-        PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         system.SetMatchName(name, time);
     }
 
@@ -306,7 +306,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
         // The PVPSystem instance is fetched here but never used.
         if (!string.IsNullOrEmpty(Name))
         {
-            PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+            PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         }
     }
     public void OnRegionUnloaded()

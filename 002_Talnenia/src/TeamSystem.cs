@@ -108,7 +108,7 @@ public class TeamSystem : GameSystemBase,IRegionCellHandler
 				if(response.touchFrom == (byte)kTouchFrom.kGameRoleSetRightClick)
 				{
 					DisplayNode showNode = MFUIMainCityHUD.Instance.GetShowLayer();
-					MFPlayerMenu.ShowMFUIMenuPanel(showNode, response as TouchMenuResponse);
+					MFPlayerMenu.ShowMFUIMenuPanel(showNode, response);
 				}
 				else if (OnTouchMenuHandler != null) 
 				{// 服务器打开菜单

@@ -82,7 +82,7 @@ public class test_client : MonoBehaviour
             mClient.Dispose();
             mClient = null;
 
-            BattleSystem battle = (GameSystem.GetGameSystem<BattleSystem>() as BattleSystem);
+            BattleSystem battle = GameSystem.GetGameSystem<BattleSystem>();
             battle.RequestBattlePlayerLeave();
         }
     }
