@@ -168,7 +168,6 @@ public class UIConstant
     /// </summary>
     public static uint GetUIIDByName(string name)
     {
-        uint res = UIID_WRONG_ID;
-        return res;
+        return UIID_WRONG_ID;
     }
 }

@@ -130,8 +130,7 @@ public class UIGameLoading : BaseUI
     {
         // Rounds the percentage to two decimals, for example rate 0.12345 gives 12.35 and the
         // label shows "12.35%".
-        float num = float.Parse((rate * 100f).ToString("#0.00"));
-        mLoadingProgress.SetProgressPercentage(rate, num.ToString() + "%", immi);
+        mLoadingProgress.SetProgressPercentage(rate, float.Parse((rate * 100f).ToString("#0.00")).ToString() + "%", immi);
         // 此处特殊要求显示百分比效果
         if (m_pro != null)
         {

@@ -114,29 +114,25 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		uECanvas.UserTag = 1;
 		mFashionCvsMap.Add(1, uECanvas);
 		uECanvas.OnTouchClick = OnEquipFashionClick;
-		UEImageBox value = mRoot.GetUI("Img_icon_wuqi") as UEImageBox;
-		mFashionImgBorderMap.Add(1, value);
+		mFashionImgBorderMap.Add(1, mRoot.GetUI("Img_icon_wuqi") as UEImageBox);
 		UECanvas uECanvas2 = mRoot.GetUI("Cvs_icon_toufa") as UECanvas;
 		uECanvas2.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
 		uECanvas2.UserTag = 2;
 		mFashionCvsMap.Add(2, uECanvas2);
 		uECanvas2.OnTouchClick = OnEquipFashionClick;
-		UEImageBox value2 = mRoot.GetUI("Img_icon_head") as UEImageBox;
-		mFashionImgBorderMap.Add(2, value2);
+		mFashionImgBorderMap.Add(2, mRoot.GetUI("Img_icon_head") as UEImageBox);
 		UECanvas uECanvas3 = mRoot.GetUI("Cvs_icon_yifu") as UECanvas;
 		uECanvas3.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
 		uECanvas3.UserTag = 3;
 		mFashionCvsMap.Add(3, uECanvas3);
 		uECanvas3.OnTouchClick = OnEquipFashionClick;
-		UEImageBox value3 = mRoot.GetUI("Img_icon_body") as UEImageBox;
-		mFashionImgBorderMap.Add(3, value3);
+		mFashionImgBorderMap.Add(3, mRoot.GetUI("Img_icon_body") as UEImageBox);
 		UECanvas uECanvas4 = mRoot.GetUI("Cvs_icon_chibang") as UECanvas;
 		uECanvas4.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
 		uECanvas4.UserTag = 4;
 		mFashionCvsMap.Add(4, uECanvas4);
 		uECanvas4.OnTouchClick = OnEquipFashionClick;
-		UEImageBox value4 = mRoot.GetUI("Img_icon_wing") as UEImageBox;
-		mFashionImgBorderMap.Add(4, value4);
+		mFashionImgBorderMap.Add(4, mRoot.GetUI("Img_icon_wing") as UEImageBox);
 		mImgArrowUp = mRoot.GetUI("img_up_remai") as UEImageBox;
 		mImgArrowUp.Visible = false;
 		mImgArrowDown = mRoot.GetUI("img_down_remai") as UEImageBox;
@@ -290,8 +286,7 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 	private Image GetImage(string path, string name)
 	{
 		AbstractLoader abstractLoader = UIEditor.Instance.AddImage(name);
-		string path2 = UIEditor.Instance.GetRoot() + "/" + path + name + ".png";
-		return abstractLoader.GetImage(path2);
+		return abstractLoader.GetImage(UIEditor.Instance.GetRoot() + "/" + path + name + ".png");
 	}
 
 	private DisplayNode OnFashionItemEnterChild(int gx, int gy)

@@ -119,8 +119,7 @@ public class data_base
             }
             else
             {
-                string tmp = _format_table[row][i].Replace(",", "|");
-                reslut += tmp;
+                reslut += _format_table[row][i].Replace(",", "|");
             }
             if (i != (_col - 1))
             {

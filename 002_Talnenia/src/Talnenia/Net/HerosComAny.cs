@@ -147,10 +147,9 @@ namespace Talnenia.Net
                     if (args2.Length == 2)
                     {
                         string text = args2[0];
-                        string text2 = args2[1];
                         // A non-numeric flag throws from int.Parse, and a text missing from
                         // dicPairs throws from the indexer.
-                        if (int.Parse(text2) == 0)
+                        if (int.Parse(args2[1]) == 0)
                         {
                             args[i] = text;
                         }
