@@ -97,14 +97,14 @@ public class UISoulSummonPage : UICompment, IRefreshData
         int diamondHave = 0;
         // Any other diamond id counts the sum of items 20100001 and 20100002 as the diamonds on
         // hand.
-        if (mDiamondId == 20100001)
+        if (mDiamondId == (int)ItemBase.CurrencyCode.DIAMOND)
         {
             diamondHave = RoleDataManager.getInstance().getItemCount(mDiamondId);
         }
         else
         {
-            diamondHave = RoleDataManager.getInstance().getItemCount(20100001) +
-                          RoleDataManager.getInstance().getItemCount(20100002);
+            diamondHave = RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.DIAMOND) +
+                          RoleDataManager.getInstance().getItemCount((int)ItemBase.CurrencyCode.BINDDIAMOND);
         }
 
         // Price text is read back as a number, so a non-numeric price throws.
@@ -164,7 +164,7 @@ public class UISoulSummonPage : UICompment, IRefreshData
     {
         Dictionary<int, int> itemDict = new Dictionary<int, int>();
         // The coin cost is read from the label, so it is the price of the lit slot shown last.
-        itemDict.Add(20100003, int.Parse(mLabelGoldSummonPrice.Text));
+        itemDict.Add((int)ItemBase.CurrencyCode.COIN, int.Parse(mLabelGoldSummonPrice.Text));
         RoleDataManager.getInstance().checkStuffIsEnough(itemDict, delegate
         {
            uiBase.summonType = FightingSpiritSystem.SummonType.CoinSummon;
