@@ -957,7 +957,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
     //设置系统开启ID，此id在systems.txt表中
     public override uint GetSysID()
     {
-        return MFUIMgr.GetUIData(40121100u).SysId;
+        return MFUIMgr.GetUIData(MFUIConstant.UI_ID_RewardTaskPanel).SysId;
     }
 
     //菜单打开调用方法
@@ -965,7 +965,7 @@ public class TaskSystem : GameSystemBase, IGuideManager, IRegionCellHandler, IRe
     {
         uint id = data.ToFullId();
         //系统判定
-        bool success = MFUIMgr.OpenUIPanel(40121100u);
+        bool success = MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_RewardTaskPanel);
         return success;
     }
 

@@ -183,9 +183,9 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
                     }
                     BattleAPI.BattleResult();
                     Time.timeScale = 1;
-                    NGUIApi.CloseUIPanel(805371904u);
-                    MFUIMgr.CloseUIPanel(537395199u);
-                    MFUIMgr.OpenUIPanel(805502975u);
+                    NGUIApi.CloseUIPanel(UIConstant.UIID_INGAME_HUD);
+                    MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StagePanel);
+                    MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_ReplicaBalancePanel);
                     // Listeners get the response only after the panels have been switched.
                     if (OnReplicaBalanceData != null)
                     {
@@ -205,7 +205,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
 
     private void OnClickVIP(MFUIAlertViewNew sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     private void HandleChallengeResponse(string name, int time)

@@ -144,7 +144,7 @@ public class UnityNativeSdk : MonoBehaviour
 		}
 		if(loginSceneOpen){
 			MFUIMgr.CloseAllUI();
-			MFUIMgr.OpenUIPanel(1342504961u);
+			MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_SDKBackPanel);
 		}
     }
 

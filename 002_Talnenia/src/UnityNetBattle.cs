@@ -167,8 +167,8 @@ public class UnityNetBattle : UnityBattleClient
     void HandleHandleLoadingTimesUpcallBack()
     {              
         BattleAPI.BattleResult();
-        NGUIApi.CloseUIPanel(805371904u);
-        MFUIMgr.CloseUIPanel(537395199u);
+        NGUIApi.CloseUIPanel(UIConstant.UIID_INGAME_HUD);
+        MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StagePanel);
         if (contral != null)
         {
             contral.PVPError(true);

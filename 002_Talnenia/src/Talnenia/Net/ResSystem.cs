@@ -41,7 +41,7 @@ public class MFUIResReward : MFUIFormBase
 
 	public override uint GetID ()
 	{
-        return 1090650111u;
+        return MFUIConstant.UI_ID_ResRewardPanel;
 	}
 
 	protected override void FindCompment()
@@ -204,7 +204,7 @@ public class MFUIResUpdate : MFUIFormBase
 
     public override uint GetID()
     {
-        return 1090715647u;
+        return MFUIConstant.UI_ID_ResUpdatePanel;
     }
 
     protected override void FindCompment()
