@@ -22,7 +22,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 9987;
+            return MessageID;
         }
 
         public override byte[] toBytes()

@@ -19,7 +19,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 9989;
+            return MessageID;
         }
 
         public override byte[] toBytes()

@@ -25,7 +25,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 10025;
+            return MessageID;
         }
 
         public override byte[] toBytes()

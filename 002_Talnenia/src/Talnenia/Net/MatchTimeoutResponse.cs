@@ -32,7 +32,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 10033;
+            return MessageID;
         }
 
         public override byte[] toBytes()

@@ -160,7 +160,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 9993;
+            return MessageID;
         }
 
         public override byte[] toBytes()

@@ -53,7 +53,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 10009;
+            return MessageID;
         }
 
         public override byte[] toBytes()

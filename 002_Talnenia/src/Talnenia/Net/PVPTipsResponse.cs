@@ -38,7 +38,7 @@ namespace Talnenia.Net
 
         public override ushort MessageId()
         {
-            return 10037;
+            return MessageID;
         }
 
         /// <summary>
