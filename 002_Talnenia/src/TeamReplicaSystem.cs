@@ -141,7 +141,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
                     if (!response.Success)
                         HerosPrompt.Prompt(response.message, delegate(MFUIAlertViewNew OnClickOk)
                         {
-                            RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>() as RegionUISystem;
+                            RegionUISystem system = GameSystem.GetGameSystem<RegionUISystem>();
                             OpenFunCsvCell cell = system.GetCell(40070200);
                             system.OpenSys(cell);
                         }, null, false);
@@ -183,9 +183,9 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
                     }
                     BattleAPI.BattleResult();
                     Time.timeScale = 1;
-                    NGUIApi.CloseUIPanel(805371904u);
-                    MFUIMgr.CloseUIPanel(537395199u);
-                    MFUIMgr.OpenUIPanel(805502975u);
+                    NGUIApi.CloseUIPanel(UIConstant.UIID_INGAME_HUD);
+                    MFUIMgr.CloseUIPanel(MFUIConstant.UI_ID_StagePanel);
+                    MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_ReplicaBalancePanel);
                     // Listeners get the response only after the panels have been switched.
                     if (OnReplicaBalanceData != null)
                     {
@@ -205,12 +205,12 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
 
     private void OnClickVIP(MFUIAlertViewNew sender)
     {
-        MFUIMgr.OpenUIPanel(671350783u);
+        MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_VIPPanel);
     }
 
     private void HandleChallengeResponse(string name, int time)
     {
-        PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+        PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         system.SetMatchName(name, time);
     }
 
@@ -306,7 +306,7 @@ public class TeamReplicaSystem : GameSystemBase, IFeedBack, IRegionHandler
         // The PVPSystem instance is fetched here but never used.
         if (!string.IsNullOrEmpty(Name))
         {
-            PVPSystem system = (PVPSystem)GameSystem.GetGameSystem<PVPSystem>();
+            PVPSystem system = GameSystem.GetGameSystem<PVPSystem>();
         }
     }
     public void OnRegionUnloaded()
