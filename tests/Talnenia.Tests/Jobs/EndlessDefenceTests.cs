@@ -26,8 +26,8 @@ namespace Talnenia.Tests.Jobs
                     fs.writeInt(20100003); fs.writeInt(200); fs.writeInt(0);
                 });
                 BRS_PVE_Response_Card card = Assert.IsType<BRS_PVE_Response_Card>(seen);
-                Assert.Equal(20100003, (int)card.ItemId);
-                Assert.Equal(200, (int)card.ItemNum);
+                Assert.Equal(20100003, card.ItemId);
+                Assert.Equal(200, card.ItemNum);
             }
             finally
             {
