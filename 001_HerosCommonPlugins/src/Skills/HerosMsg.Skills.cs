@@ -61,8 +61,7 @@ namespace HerosCommon.Plugins.Skills
 
         public void WriteExternal(IOutputStream output)
         {
-            int offset = (int)this.CharacterInnate;
-            output.PutS32(offset);
+            output.PutS32((int)this.CharacterInnate);
 
             output.PutS32(this.UnitSkills.Count);
             for (int i = 0; i < this.UnitSkills.Count; i++)
