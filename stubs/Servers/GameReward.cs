@@ -136,7 +136,7 @@ namespace Servers
                 return;
             }
             int gold = ClientTables.Int(next, "moneyLadyBase");
-            Role.AddItem(20100003, gold);
+            Role.AddItem(GameServer.ItemGold, gold);
             Role.GoldExchanges++;
             SendMoney();
             Reply(f, 0, GoldExchangeState(new FieldWriter().Int(gold).String(string.Empty)));
@@ -207,7 +207,7 @@ namespace Servers
                 Refuse(f, GameServer.MsgNoTimesLeft);
                 return;
             }
-            if (!Role.Pay(20100002, ClientTables.Int(next, "spPayPrice")))
+            if (!Role.Pay(GameServer.ItemBoundDiamond, ClientTables.Int(next, "spPayPrice")))
             {
                 Refuse(f, GameServer.MsgNoMoney);
                 return;

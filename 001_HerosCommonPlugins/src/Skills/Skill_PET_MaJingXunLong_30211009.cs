@@ -258,7 +258,7 @@ namespace HerosCommon.Plugins.Skills
 
                 // A skill the pet does not have returns null and is skipped, so the debuff
                 // attaches only to the skills that are present.
-                SkillTemplate skill_sg = init.GetCareerSkillByID(30211009);
+                SkillTemplate skill_sg = init.GetCareerSkillByID(Skill_PET_MJXL_30211009.CT_PET_SKILL_ID_);
                 if (skill_sg != null)
                 {
                     foreach (var actionData in skill_sg.ActionQueue)
@@ -275,7 +275,7 @@ namespace HerosCommon.Plugins.Skills
                     }
                 }
 
-                SkillTemplate skill_tgy = init.GetCareerSkillByID(30211010);
+                SkillTemplate skill_tgy = init.GetCareerSkillByID(Skill_PET_MJXL_30211010.CT_PET_SKILL_ID_);
                 if (skill_tgy != null)
                 {
                     foreach (var actionData in skill_tgy.ActionQueue)
