@@ -230,9 +230,9 @@ namespace HerosCommon.Plugins
 
             #region Dam
             int final_attack;
-            float odds_dodge, tmp, odds_critical;
+            float odds_dodge, chance, odds_critical;
             int delt_critical;
-            float antiCrit_fix, factor_defense, attribute_fix;
+            float breakDef_fix, factor_defense, attribute_fix;
             int ronghai;
 
             #region DIRECT
@@ -275,12 +275,12 @@ namespace HerosCommon.Plugins
             // Dodge chance is 0.5 - 1000 / (2000 + dodge surplus) plus the percent difference;
             // with no surplus and no percent it is 0.5 - 0.5 = 0, and a surplus of 2000 gives 0.5
             // - 0.25 = 0.25.
-            tmp = 0.5f - 1000 / (2000 + delt_dodge * 1.0f) + odds_dodge;
-            tmp = tmp < 0 ? 0 : tmp;
-            tmp = tmp > 1 ? 1 : tmp;
+            chance = 0.5f - 1000 / (2000 + delt_dodge * 1.0f) + odds_dodge;
+            chance = chance < 0 ? 0 : chance;
+            chance = chance > 1 ? 1 : chance;
             // The chance is clamped to [0,1] first, so a chance of 1 always dodges and 0 never
             // does, whatever NextDouble returns.
-            if (tmp > random.NextDouble())
+            if (chance > random.NextDouble())
             {
                 this.mUnit.queueEvent(new UnitHitTextEvent(this.mUnit.ID, attacker.mUnit.ID, UnitHitTextEvent.HitType.ShanBi));
                 // On a dodge the method returns 0 and raises the dodge text event. No after-hit
@@ -292,17 +292,17 @@ namespace HerosCommon.Plugins
             odds_critical = attacker.mCritPct.GetValue() / 100.0f - this.mDecritPct.GetValue() / 100.0f;
             // Crit chance is 0.8 - 2800 / (3500 + crit surplus) plus the percent difference; with
             // no surplus it is 0.8 - 0.8 = 0, and a surplus of 3500 gives 0.8 - 0.4 = 0.4.
-            tmp = 0.8f - 2800 / (3500 + delt_critical * 1.0f) + odds_critical;
-            tmp = tmp < 0 ? 0 : tmp;
-            tmp = tmp > 1 ? 1 : tmp;
+            chance = 0.8f - 2800 / (3500 + delt_critical * 1.0f) + odds_critical;
+            chance = chance < 0 ? 0 : chance;
+            chance = chance > 1 ? 1 : chance;
             // The crit result is written to the source before damage is computed, so later
             // handlers and callers see it even when skill ratios bring the damage down.
-            source.OutIsCritical = isCritical = tmp > random.NextDouble();
+            source.OutIsCritical = isCritical = chance > random.NextDouble();
 
             // 防守方防御值 => 固定值
-            antiCrit_fix = (1.0f - 4500 / (4500 + attacker.mBreakDef.GetValue() * 1.0f) + attacker.mBreakDefPct.GetValue() / 100.0f);
-            antiCrit_fix = antiCrit_fix > 1 ? 1 : antiCrit_fix;
-            factor_defense = this.mDefense.GetValue() * (1.0f - antiCrit_fix);
+            breakDef_fix = (1.0f - 4500 / (4500 + attacker.mBreakDef.GetValue() * 1.0f) + attacker.mBreakDefPct.GetValue() / 100.0f);
+            breakDef_fix = breakDef_fix > 1 ? 1 : breakDef_fix;
+            factor_defense = this.mDefense.GetValue() * (1.0f - breakDef_fix);
             // 伤力结果offset，运算范围 = (攻击力 - 防御力)
             if (attacker.mAttack.GetValue() > factor_defense * (1.0f + DamageFixRange))
             {
@@ -389,10 +389,10 @@ namespace HerosCommon.Plugins
             {
                 // The reflect is based on the damage before shields and the shield percent are
                 // applied, since those are handled later in OnHit.
-                int addHP = (int)(final_damage * this.mIronMaidenPct / 100.0f);
+                int reflected = (int)(final_damage * this.mIronMaidenPct / 100.0f);
                 // This reflect uses ReduceHP directly, so it does not go through the attacker's
                 // OnHit, shields or invincibility.
-                attacker.mUnit.ReduceHP(addHP, this.mUnit);
+                attacker.mUnit.ReduceHP(reflected, this.mUnit);
             }
             FormatLog("OnHit: {0} --------> {1}  =  {2}", attacker.mInfo, this.mInfo,final_damage);
             #endregion

@@ -77,25 +77,25 @@ namespace HerosCommon.Plugins.Skills
         {
             // The innate is read first to keep stream order but applied only after the skills are
             // read.
-            int b_temp = input.GetS32();
+            int innate = input.GetS32();
 
             int count = input.GetS32();
             this.UnitSkills.Clear();
 
             for (int i = 0; i < count; i++)
             {
-                GameSkill temp_ui = new GameSkill();
-                temp_ui.SkillCatgoryID = input.GetS32();
-                temp_ui.SkillTemplateID = input.GetS32();
-                temp_ui.Level = input.GetS32();
-                UnitSkills.Add(temp_ui);
+                GameSkill skill = new GameSkill();
+                skill.SkillCatgoryID = input.GetS32();
+                skill.SkillTemplateID = input.GetS32();
+                skill.Level = input.GetS32();
+                UnitSkills.Add(skill);
             }            
 
             // An undefined innate value leaves CharacterInnate unchanged rather than storing an
             // out-of-range enum.
-            if (Enum.IsDefined(typeof(CareerInnate), b_temp))
+            if (Enum.IsDefined(typeof(CareerInnate), innate))
             {
-                this.CharacterInnate = (CareerInnate)b_temp;
+                this.CharacterInnate = (CareerInnate)innate;
             }
         }
 
