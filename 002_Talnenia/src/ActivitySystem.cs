@@ -125,25 +125,25 @@ public class ActivitySystem : GameSystemBase
         switch (data.TabId)
         {
             case 0:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502060);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_Activity);
                 break;
             case 1:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502061);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_EndlessDefence);
                 break;
             case 2:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502062);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_Murlocs);
                 break;
             case 3:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502063);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_PVP1V1);
                 break;
             case 4:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502064);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_ReplicaList);
                 break;
             case 5:
                 MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_EudemonsAbyssPanel);
                 break;
             case 6:
-                MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502059);
+                MFUIMgr.OpenUIPanel((uint)EUIID.UIID_HonorBattle);
                 break;
             case 7:
                 MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_LadderPanel);
@@ -162,7 +162,7 @@ public class ActivitySystem : GameSystemBase
         if (!activityOpen) {
             return;
         }
-        MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6502060, null);
+        MFUIMgr.OpenUIPanel((uint)EUIID.UIID_Activity, null);
         activityOpen = false;
     }
 
@@ -263,7 +263,7 @@ public class ActivitySystem : GameSystemBase
                         // Closes the battle panels before the result panel opens, so the result is
                         // not drawn under the battle view.
                         BattleResult();
-                        MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6512511, null);
+                        MFUIMgr.OpenUIPanel((uint)EUIID.UIID_MeleeBalance, null);
                         if (OnMurlocsResult != null) {
                             OnMurlocsResult(result.murlocsInfoList, result.itemInfoList);
                         }
@@ -271,7 +271,7 @@ public class ActivitySystem : GameSystemBase
                     }
                     else if (result.BattleLevelType == (int)BattleLevelType.eLadderFixed) {
                         BattleResult();
-                        MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6513522, null);
+                        MFUIMgr.OpenUIPanel((uint)EUIID.UIID_LadderFixedResult, null);
                         if (OnLadderFixedResult != null) {
                             // Result is narrowed to a byte, so only its low 8 bits reach the
                             // handler.
@@ -281,7 +281,7 @@ public class ActivitySystem : GameSystemBase
                     }
                     else if (result.BattleLevelType == (int)(BattleLevelType.eEuDemonstAdys)) {
                         BattleResult();
-                        MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6513473, null);
+                        MFUIMgr.OpenUIPanel((uint)EUIID.UIID_EudemonsAbyssResult, null);
                         if (OnEudemonsAbyssResult != null) {
                             OnEudemonsAbyssResult(result.eudemoAdyList, result.difficultyList, result.rewardList);
                         }
@@ -307,9 +307,9 @@ public class ActivitySystem : GameSystemBase
                     // Resets time scale, which the battle may have changed, so the result screen
                     // runs at normal speed.
                     Time.timeScale = 1;
-                    NGUIApi.CloseUIPanel((uint)EUIID.MFUIID6486480);
-                    MFUIMgr.CloseUIPanel((uint)EUIID.MFUIID3168455);
-                    MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6512959, null);
+                    NGUIApi.CloseUIPanel((uint)EUIID.UIID_IngameHud);
+                    MFUIMgr.CloseUIPanel((uint)EUIID.UIID_Stage);
+                    MFUIMgr.OpenUIPanel((uint)EUIID.UIID_LadderResult, null);
                     if (OnLadderResult != null) {
                         OnLadderResult(result.result, result.honor, result.infoList);
                     }
@@ -483,7 +483,7 @@ public class ActivitySystem : GameSystemBase
     private void BattleResult()
     {
         BattleAPI.BattleResult();
-        NGUIApi.CloseUIPanel((uint)EUIID.MFUIID6486480);
-        MFUIMgr.CloseUIPanel((uint)EUIID.MFUIID3168455);
+        NGUIApi.CloseUIPanel((uint)EUIID.UIID_IngameHud);
+        MFUIMgr.CloseUIPanel((uint)EUIID.UIID_Stage);
     }
 }

@@ -191,7 +191,7 @@ public class DivineSystem : GameSystemBase
     {
         // Always clears the error code, even when the panel fails to open.
         errorcode = string.Empty;
-        return MFUIMgr.OpenUIPanel((uint)EUIID.MFUIID6422472);// 占卜占卜界面ID
+        return MFUIMgr.OpenUIPanel((uint)EUIID.UIID_Divine);// 占卜占卜界面ID
     }
 
     public override uint GetSysID()
