@@ -385,15 +385,15 @@ public class MFUILadderPanel : MaskScreenUI
 		// entries past the fifth are never drawn.
 		for (int i = 0; i < 5; i++)
 		{
-			UECanvas uECanvas2 = uECanvas.GetUI("Cvs_paiming" + (i + 1)) as UECanvas;
-			uECanvas2.Visible = true;
+			UECanvas rowCvs = uECanvas.GetUI("Cvs_paiming" + (i + 1)) as UECanvas;
+			rowCvs.Visible = true;
 			if (i < infoList.Count)
 			{
-				this.SetRankingInfo(uECanvas2, infoList[i]);
+				this.SetRankingInfo(rowCvs, infoList[i]);
 			}
 			else
 			{
-				uECanvas2.Visible = false;
+				rowCvs.Visible = false;
 			}
 		}
 	}
@@ -401,7 +401,7 @@ public class MFUILadderPanel : MaskScreenUI
 	private void SetRankingInfo(UECanvas cvs, Talnenia.Net.LadderRankInfo info)
 	{
 		UEImageBox uEImageBox = cvs.GetUI("Img_bg") as UEImageBox;
-		UEImageBox uEImageBox2 = cvs.GetUI("Img_mingci") as UEImageBox;
+		UEImageBox medalImage = cvs.GetUI("Img_mingci") as UEImageBox;
 		UELabel uELabel = cvs.GetUI("Txt_mingcinum") as UELabel;
 		uELabel.Visible = false;
 		// Ranks 1 to 3 use their own background and medal icon. Higher ranks use the plain
@@ -410,15 +410,15 @@ public class MFUILadderPanel : MaskScreenUI
 		{
 			Image image = MFUICommon.CreateImage("img_selectedline_putong", "/dynamic/paihangbang/", ".png");
 			uEImageBox.SetImage(image, null);
-			uEImageBox2.Visible = false;
+			medalImage.Visible = false;
 			uELabel.Visible = true;
 			uELabel.Text = info.rank.ToString();
 		}
 		else
 		{
-			Image image2 = MFUICommon.CreateImage("img_selectedline_" + info.rank, "/dynamic/paihangbang/", ".png");
-			uEImageBox.SetImage(image2, null);
-			uEImageBox2.Visible = true;
+			Image rankBg = MFUICommon.CreateImage("img_selectedline_" + info.rank, "/dynamic/paihangbang/", ".png");
+			uEImageBox.SetImage(rankBg, null);
+			medalImage.Visible = true;
 			string text = "icon_first01";
 			switch (info.rank)
 			{
@@ -432,32 +432,32 @@ public class MFUILadderPanel : MaskScreenUI
 				text = "icon_third03";
 				break;
 			}
-			Image image3 = MFUICommon.CreateImage(text, "/dynamic/paihangbang/", ".png");
-			uEImageBox2.SetImage(image3, null);
+			Image medalIcon = MFUICommon.CreateImage(text, "/dynamic/paihangbang/", ".png");
+			medalImage.SetImage(medalIcon, null);
 		}
-		UEImageBox uEImageBox3 = cvs.GetUI("Img_wode") as UEImageBox;
-		UEImageBox uEImageBox4 = cvs.GetUI("Img_wo") as UEImageBox;
-		uEImageBox3.Visible = false;
-		uEImageBox4.Visible = false;
+		UEImageBox myMarker = cvs.GetUI("Img_wode") as UEImageBox;
+		UEImageBox meMarker = cvs.GetUI("Img_wo") as UEImageBox;
+		myMarker.Visible = false;
+		meMarker.Visible = false;
 		// The "me" markers show on the row whose roleId matches the local character.
 		if (info.roleId == RoleDataManager.getInstance().characterInfo.roleID)
 		{
-			uEImageBox3.Visible = true;
-			uEImageBox4.Visible = true;
+			myMarker.Visible = true;
+			meMarker.Visible = true;
 		}
-		UELabel uELabel2 = cvs.GetUI("Txt_name") as UELabel;
-		uELabel2.Text = info.roleName;
-		UELabel uELabel3 = cvs.GetUI("Txt_jifen") as UELabel;
-		uELabel3.Text = info.ladderScore.ToString();
+		UELabel nameLb = cvs.GetUI("Txt_name") as UELabel;
+		nameLb.Text = info.roleName;
+		UELabel scoreLb = cvs.GetUI("Txt_jifen") as UELabel;
+		scoreLb.Text = info.ladderScore.ToString();
 		this.SetLadderDaily(cvs, info.rank);
 	}
 
 	private void SetLadderDaily(UECanvas cvs, int curRank)
 	{
-		UECanvas uECanvas = cvs.GetUI("Cvs_reward1") as UECanvas;
-		uECanvas.Visible = false;
-		UECanvas uECanvas2 = cvs.GetUI("Cvs_reward2") as UECanvas;
-		uECanvas2.Visible = false;
+		UECanvas reward1Cvs = cvs.GetUI("Cvs_reward1") as UECanvas;
+		reward1Cvs.Visible = false;
+		UECanvas reward2Cvs = cvs.GetUI("Cvs_reward2") as UECanvas;
+		reward2Cvs.Visible = false;
 		// At most two reward slots exist. A third entry in the reward dictionary would leave the
 		// target canvas null and fail at the GetUI call.
 		int num = 0;
@@ -468,24 +468,24 @@ public class MFUILadderPanel : MaskScreenUI
 			{
 				KeyValuePair<string, string> current = enumerator.Current;
 				num++;
-				UECanvas uECanvas3 = null;
+				UECanvas slotCvs = null;
 				if (num == 1)
 				{
-					uECanvas.Visible = true;
-					uECanvas3 = uECanvas;
+					reward1Cvs.Visible = true;
+					slotCvs = reward1Cvs;
 				}
 				else if (num == 2)
 				{
-					uECanvas2.Visible = true;
-					uECanvas3 = uECanvas2;
+					reward2Cvs.Visible = true;
+					slotCvs = reward2Cvs;
 				}
-				UEImageBox uEImageBox = uECanvas3.GetUI("Img_icon" + num) as UEImageBox;
+				UEImageBox uEImageBox = slotCvs.GetUI("Img_icon" + num) as UEImageBox;
 				Image image = MFUICommon.CreateImage(current.Key, "/Icon/itemMiniIcon/", ".png");
 				if (image != null)
 				{
 					uEImageBox.SetImage(image, null);
 				}
-				UELabel uELabel = uECanvas3.GetUI("Txt_num" + num) as UELabel;
+				UELabel uELabel = slotCvs.GetUI("Txt_num" + num) as UELabel;
 				uELabel.Text = "x" + current.Value;
 			}
 		}
