@@ -219,16 +219,16 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 				((CommonUI.UI.UILabel)numLabels[num]).Text = "0";
 				resIcons[num] = (mRoot.GetUI(pName + (num + 1)) as UEImageBox);
 				((DisplayNode)resIcons[num]).Visible = true;
-				ItemBase item2 = ItemManager.getInstance.getItem(item.Key);
-				Image image = MFUICommon.CreateImage(item2.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+				ItemBase neededItem = ItemManager.getInstance.getItem(item.Key);
+				Image image = MFUICommon.CreateImage(neededItem.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
 				((CommonUI.UI.UICompment)resIcons[num]).SetImage(image, (Rectangle2D)null);
 				colorFrames[num] = (mRoot.GetUI(pName2 + (num + 1)) as UEImageBox);
 				((DisplayNode)colorFrames[num]).Visible = true;
-				int itemColor = item2.getItemColor();
+				int itemColor = neededItem.getItemColor();
 				// The frame name is built from the item color minus one, e.g. color 3 gives
 				// "img_ck_002".
-				Image image2 = MFUICommon.CreateImage("img_ck_00" + (itemColor - 1), "/Icon/", ".png");
-				((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image2, (Rectangle2D)null);
+				Image neededFrame = MFUICommon.CreateImage("img_ck_00" + (itemColor - 1), "/Icon/", ".png");
+				((CommonUI.UI.UICompment)colorFrames[num]).SetImage(neededFrame, (Rectangle2D)null);
 				num++;
 			}
 		}
@@ -239,10 +239,10 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			// Level-cost totals fill the count labels by position in dictionary order, not by item
 			// id, so they line up with the icons from getNeedItemMap only when both maps enumerate
 			// their items in the same order.
-			foreach (KeyValuePair<int, int> item3 in lvCost)
+			foreach (KeyValuePair<int, int> lvCostItem in lvCost)
 			{
 				numLabels[num] = (mRoot.GetUI(pName3 + (num + 1)) as UELabel);
-				((CommonUI.UI.UILabel)numLabels[num]).Text = item3.Value.ToString();
+				((CommonUI.UI.UILabel)numLabels[num]).Text = lvCostItem.Value.ToString();
 				num++;
 			}
 		}
@@ -262,14 +262,14 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			buttonIsEnable = true;
 		}
 		((CommonUI.UI.UILabel)numLabels[num]).Text = colorCost.ToString();
-		ItemBase item4 = ItemManager.getInstance.getItem(mMount.getSpallId());
-		Image image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		ItemBase spallItem = ItemManager.getInstance.getItem(mMount.getSpallId());
+		Image spallIcon = MFUICommon.CreateImage(spallItem.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(spallIcon, (Rectangle2D)null);
 		((DisplayNode)resIcons[num]).Visible = true;
 		((DisplayNode)colorFrames[num]).Visible = true;
-		int itemColor2 = item4.getItemColor();
-		Image image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
+		int fixedSlotColor = spallItem.getItemColor();
+		Image spallFrame = MFUICommon.CreateImage("img_ck_00" + (fixedSlotColor - 1), "/Icon/", ".png");
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(spallFrame, (Rectangle2D)null);
 		num = 3;
 		int starCost = getStarCost();
 		if (starCost > 0)
@@ -277,14 +277,14 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			buttonIsEnable = true;
 		}
 		((CommonUI.UI.UILabel)numLabels[num]).Text = starCost.ToString();
-		item4 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COMMONSPALLID);
-		image3 = MFUICommon.CreateImage(item4.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image3, (Rectangle2D)null);
+		spallItem = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COMMONSPALLID);
+		spallIcon = MFUICommon.CreateImage(spallItem.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(spallIcon, (Rectangle2D)null);
 		((DisplayNode)resIcons[num]).Visible = true;
 		((DisplayNode)colorFrames[num]).Visible = true;
-		itemColor2 = item4.getItemColor();
-		image4 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image4, (Rectangle2D)null);
+		fixedSlotColor = spallItem.getItemColor();
+		spallFrame = MFUICommon.CreateImage("img_ck_00" + (fixedSlotColor - 1), "/Icon/", ".png");
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(spallFrame, (Rectangle2D)null);
 		num = 4;
 		int skillCost = getSkillCost();
 		if (skillCost > 0)
@@ -292,14 +292,14 @@ public class MFUIMountReBirthPanel : MFUIFormBase
 			buttonIsEnable = true;
 		}
 		((CommonUI.UI.UILabel)numLabels[num]).Text = skillCost.ToString();
-		ItemBase item5 = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COIN);
-		Image image5 = MFUICommon.CreateImage(item5.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-		((CommonUI.UI.UICompment)resIcons[num]).SetImage(image5, (Rectangle2D)null);
+		ItemBase coinItem = ItemManager.getInstance.getItem((int)ItemBase.CurrencyCode.COIN);
+		Image coinIcon = MFUICommon.CreateImage(coinItem.getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+		((CommonUI.UI.UICompment)resIcons[num]).SetImage(coinIcon, (Rectangle2D)null);
 		((DisplayNode)resIcons[num]).Visible = true;
 		((DisplayNode)colorFrames[num]).Visible = true;
-		itemColor2 = item5.getItemColor();
-		Image image6 = MFUICommon.CreateImage("img_ck_00" + (itemColor2 - 1), "/Icon/", ".png");
-		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(image6, (Rectangle2D)null);
+		fixedSlotColor = coinItem.getItemColor();
+		Image coinFrame = MFUICommon.CreateImage("img_ck_00" + (fixedSlotColor - 1), "/Icon/", ".png");
+		((CommonUI.UI.UICompment)colorFrames[num]).SetImage(coinFrame, (Rectangle2D)null);
 		showButtonEnable();
 	}
 
