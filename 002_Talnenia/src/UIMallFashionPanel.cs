@@ -109,29 +109,29 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		mBtnLeft.OnTouchOut = OnTurnBtnTouchEnd;
 		mFashionCvsMap = new HashMap<byte, UECanvas>();
 		mFashionImgBorderMap = new HashMap<byte, UEImageBox>();
-		UECanvas uECanvas = mRoot.GetUI("Cvs_icon_wuqi") as UECanvas;
-		uECanvas.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
-		uECanvas.UserTag = 1;
-		mFashionCvsMap.Add(1, uECanvas);
-		uECanvas.OnTouchClick = OnEquipFashionClick;
+		UECanvas weaponCvs = mRoot.GetUI("Cvs_icon_wuqi") as UECanvas;
+		weaponCvs.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
+		weaponCvs.UserTag = 1;
+		mFashionCvsMap.Add(1, weaponCvs);
+		weaponCvs.OnTouchClick = OnEquipFashionClick;
 		mFashionImgBorderMap.Add(1, mRoot.GetUI("Img_icon_wuqi") as UEImageBox);
-		UECanvas uECanvas2 = mRoot.GetUI("Cvs_icon_toufa") as UECanvas;
-		uECanvas2.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
-		uECanvas2.UserTag = 2;
-		mFashionCvsMap.Add(2, uECanvas2);
-		uECanvas2.OnTouchClick = OnEquipFashionClick;
+		UECanvas headCvs = mRoot.GetUI("Cvs_icon_toufa") as UECanvas;
+		headCvs.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
+		headCvs.UserTag = 2;
+		mFashionCvsMap.Add(2, headCvs);
+		headCvs.OnTouchClick = OnEquipFashionClick;
 		mFashionImgBorderMap.Add(2, mRoot.GetUI("Img_icon_head") as UEImageBox);
-		UECanvas uECanvas3 = mRoot.GetUI("Cvs_icon_yifu") as UECanvas;
-		uECanvas3.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
-		uECanvas3.UserTag = 3;
-		mFashionCvsMap.Add(3, uECanvas3);
-		uECanvas3.OnTouchClick = OnEquipFashionClick;
+		UECanvas bodyCvs = mRoot.GetUI("Cvs_icon_yifu") as UECanvas;
+		bodyCvs.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
+		bodyCvs.UserTag = 3;
+		mFashionCvsMap.Add(3, bodyCvs);
+		bodyCvs.OnTouchClick = OnEquipFashionClick;
 		mFashionImgBorderMap.Add(3, mRoot.GetUI("Img_icon_body") as UEImageBox);
-		UECanvas uECanvas4 = mRoot.GetUI("Cvs_icon_chibang") as UECanvas;
-		uECanvas4.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
-		uECanvas4.UserTag = 4;
-		mFashionCvsMap.Add(4, uECanvas4);
-		uECanvas4.OnTouchClick = OnEquipFashionClick;
+		UECanvas wingCvs = mRoot.GetUI("Cvs_icon_chibang") as UECanvas;
+		wingCvs.Layout.Style = UILayoutStyle.Style.BOTTOM_RIGHT;
+		wingCvs.UserTag = 4;
+		mFashionCvsMap.Add(4, wingCvs);
+		wingCvs.OnTouchClick = OnEquipFashionClick;
 		mFashionImgBorderMap.Add(4, mRoot.GetUI("Img_icon_wing") as UEImageBox);
 		mImgArrowUp = mRoot.GetUI("img_up_remai") as UEImageBox;
 		mImgArrowUp.Visible = false;
@@ -266,9 +266,9 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		{
 			item.Value.Visible = false;
 		}
-		foreach (KeyValuePair<byte, UEImageBox> item2 in mFashionImgBorderMap)
+		foreach (KeyValuePair<byte, UEImageBox> border in mFashionImgBorderMap)
 		{
-			item2.Value.Visible = true;
+			border.Value.Visible = true;
 		}
 		for (int i = 0; i < dressData.Count; i++)
 		{
@@ -604,8 +604,8 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		if (mAssemblerMap != null)
 		{
 			int num = 0;
-			List<int> list = new List<int>();
-			List<byte> list2 = new List<byte>();
+			List<int> itemIdList = new List<int>();
+			List<byte> labelIdList = new List<byte>();
 			needItemList = new Dictionary<int, int>();
 			// Only the first price entry of each item counts. needItemList sums by currency code,
 			// but itemId keeps only the last item's currency for the confirm box.
@@ -614,14 +614,14 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 				itemId = item.Value.priceList[0].itemCode;
 				num += item.Value.priceList[0].priceNum;
 				AddItemNum(item.Value.priceList[0].itemCode, item.Value.priceList[0].priceNum);
-				list2.Add(item.Value.labelId);
-				list.Add(item.Value.itemid);
+				labelIdList.Add(item.Value.labelId);
+				itemIdList.Add(item.Value.itemid);
 			}
 			// Nothing is ordered when no preview exists or the total is zero.
-			if (num > 0 && list.Count > 0)
+			if (num > 0 && itemIdList.Count > 0)
 			{
 				mParent.needItemList = needItemList;
-				mParent.CreatePurchaseOrder(list2, list);
+				mParent.CreatePurchaseOrder(labelIdList, itemIdList);
 				mParent.ShowConfirmBox(itemId, num, 0);
 			}
 		}
@@ -636,7 +636,7 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 		if (mFashionItemListData != null)
 		{
 			int i = 0;
-			for (int count2 = mFashionItemListData.Count; i < count2; i++)
+			for (int itemCount = mFashionItemListData.Count; i < itemCount; i++)
 			{
 				if (mFashionItemListData[i].itemid == itemId)
 				{
