@@ -100,25 +100,25 @@ public class MFUIDivinePanel : MaskScreenUI
     this.drawoffFreeTimes = this.mDivineSystem.GetDrawoffFreeTimes();
     // In each cost map, index 0 is the item id used for the icon, and index 1 is the amount shown
     // as the price.
-    Image image1 = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffCoinCostMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-    Rectangle2D rectangle2D1 = new Rectangle2D(0.0f, 0.0f, (float) image1.Width, (float) image1.Height);
+    Image g1Icon = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffCoinCostMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+    Rectangle2D g1Rect = new Rectangle2D(0.0f, 0.0f, (float) g1Icon.Width, (float) g1Icon.Height);
     this.g1Image.Layout.Style = UILayoutStyle.Style.CENTER;
-    this.g1Image.SetImage(image1, rectangle2D1);
+    this.g1Image.SetImage(g1Icon, g1Rect);
     this.g1NumText.Text = this.mDivineSystem.drawoffCoinCostMap[1].ToString();
-    Image image2 = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffCoinCostTenMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-    Rectangle2D rectangle2D2 = new Rectangle2D(0.0f, 0.0f, (float) image2.Width, (float) image2.Height);
+    Image g10Icon = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffCoinCostTenMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+    Rectangle2D g10Rect = new Rectangle2D(0.0f, 0.0f, (float) g10Icon.Width, (float) g10Icon.Height);
     this.g10Image.Layout.Style = UILayoutStyle.Style.CENTER;
-    this.g10Image.SetImage(image2, rectangle2D2);
+    this.g10Image.SetImage(g10Icon, g10Rect);
     this.g10NumText.Text = this.mDivineSystem.drawoffCoinCostTenMap[1].ToString();
-    Image image3 = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffDiamondCostMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-    Rectangle2D rectangle2D3 = new Rectangle2D(0.0f, 0.0f, (float) image3.Width, (float) image3.Height);
+    Image d1Icon = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffDiamondCostMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+    Rectangle2D d1Rect = new Rectangle2D(0.0f, 0.0f, (float) d1Icon.Width, (float) d1Icon.Height);
     this.d1Image.Layout.Style = UILayoutStyle.Style.CENTER;
-    this.d1Image.SetImage(image3, rectangle2D3);
+    this.d1Image.SetImage(d1Icon, d1Rect);
     this.d1NumText.Text = this.mDivineSystem.drawoffDiamondCostMap[1].ToString();
-    Image image4 = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffDiamondCostTenMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
-    Rectangle2D rectangle2D4 = new Rectangle2D(0.0f, 0.0f, (float) image4.Width, (float) image4.Height);
+    Image d10Icon = MFUICommon.CreateImage(ItemManager.getInstance.getItem(this.mDivineSystem.drawoffDiamondCostTenMap[0]).getItemMiniIcon(), "/Icon/itemMiniIcon/", ".png");
+    Rectangle2D d10Rect = new Rectangle2D(0.0f, 0.0f, (float) d10Icon.Width, (float) d10Icon.Height);
     this.d10Image.Layout.Style = UILayoutStyle.Style.CENTER;
-    this.d10Image.SetImage(image4, rectangle2D4);
+    this.d10Image.SetImage(d10Icon, d10Rect);
     this.d10NumText.Text = this.mDivineSystem.drawoffDiamondCostTenMap[1].ToString();
   }
 
@@ -281,18 +281,18 @@ public class MFUIDivinePanel : MaskScreenUI
     // g1SurplusTime is an absolute deadline in whole seconds of Time.realtimeSinceStartup, and -1
     // means no countdown is running. For example, a CD of 90 received at 1000.4 gives a deadline
     // of 1090, and at 1050.7 the remaining time truncates to 39.
-    long num1 = (long) (this.g1SurplusTime - Time.realtimeSinceStartup);
+    long g1Remaining = (long) (this.g1SurplusTime - Time.realtimeSinceStartup);
     // This fires once per expiry. Setting the deadline to -1 stops later frames from taking this
     // branch again, and ShowFreeCount then restores the free-count text.
-    if (num1 <= 0L && this.g1SurplusTime > 0L)
+    if (g1Remaining <= 0L && this.g1SurplusTime > 0L)
     {
       this.g1SurplusTime = -1L;
       this.g1FreeTimes.Visible = false;
       this.ShowFreeCount();
     }
-    else if (num1 > 0L)
+    else if (g1Remaining > 0L)
     {
-      string desc = this.FormatTimes(num1);
+      string desc = this.FormatTimes(g1Remaining);
       this.g1FreeRthText.SetHtmlRichText(desc, string.Empty, string.Empty, string.Empty, false);
       this.g1FreeTimes.Visible = true;
       this.g1FreeText.Visible = false;
@@ -301,8 +301,8 @@ public class MFUIDivinePanel : MaskScreenUI
     }
     // This is the same deadline scheme as the coin timer, but the diamond side has no free-count
     // text. On expiry it shows the free label and hides the help button.
-    long num2 = (long) (this.d1SurplusTime - Time.realtimeSinceStartup);
-    if (num2 <= 0L && this.d1SurplusTime > 0L)
+    long d1Remaining = (long) (this.d1SurplusTime - Time.realtimeSinceStartup);
+    if (d1Remaining <= 0L && this.d1SurplusTime > 0L)
     {
       this.d1SurplusTime = -1L;
       this.d1FreeTimes.Visible = false;
@@ -315,10 +315,10 @@ public class MFUIDivinePanel : MaskScreenUI
     {
       // A deadline that is unset or already expired leaves the diamond widgets as ShowTime or the
       // expiry branch last set them.
-      if (num2 <= 0L)
+      if (d1Remaining <= 0L)
         return;
       this.d1FreeTimes.Visible = true;
-      string desc = this.FormatTimes(num2);
+      string desc = this.FormatTimes(d1Remaining);
       this.d1FreeRthText.SetHtmlRichText(desc, string.Empty, string.Empty, string.Empty, false);
       this.mHelpButton.Visible = true;
       this.d1FreeText.Visible = false;
