@@ -12,16 +12,16 @@ public class CellShow
 	/// </summary>
 	public static CellSkinProperty DecoCellProperty(GameObject root)
 	{
-		var list1 = root.GetComponentsInChildren<SkinnedMeshRenderer>(true);
-		foreach (SkinnedMeshRenderer mesh in list1) {
+		var skinnedRenderers = root.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+		foreach (SkinnedMeshRenderer mesh in skinnedRenderers) {
 			if(mesh.gameObject.GetComponent<CellSkinProperty>() == null)
 			{
 				return mesh.gameObject.AddComponent<CellSkinProperty>();
 			}
 		}
 
-		var list2 = root.GetComponentsInChildren<MeshRenderer>(true);
-		foreach (MeshRenderer mesh in list2)
+		var meshRenderers = root.GetComponentsInChildren<MeshRenderer>(true);
+		foreach (MeshRenderer mesh in meshRenderers)
 		{
 			if(mesh.gameObject.GetComponent<CellSkinProperty>() == null)
 			{

@@ -138,11 +138,11 @@ public class HonorSystem : GameSystemBase,IFeedBack
         // as a format string with param as its first argument.
         if (response.msgCode != 0)
         {
-            string str1 = HerosComAny.ComCode(response.msgCode);
+            string comCode = HerosComAny.ComCode(response.msgCode);
             if (string.IsNullOrEmpty(response.param))
-                MFUIAlertManager.Instance.ShowNotifyView(str1, 2f, null);
+                MFUIAlertManager.Instance.ShowNotifyView(comCode, 2f, null);
             else
-                MFUIAlertManager.Instance.ShowNotifyView(string.Format(str1, response.param), 2f, null);
+                MFUIAlertManager.Instance.ShowNotifyView(string.Format(comCode, response.param), 2f, null);
         }
     }
 

@@ -56,22 +56,22 @@ public class MFUIDecompositionPanel : MaskLayerUI
 		{
 			for (int i = 1; i <= 5; i++)
 			{
-				UEToggleButton uEToggleButton = mRoot.GetUI("Checked" + i) as UEToggleButton;
+				UEToggleButton gradeToggle = mRoot.GetUI("Checked" + i) as UEToggleButton;
 				if (i <= num)
 				{
-					uEToggleButton.IsSelect = true;
+					gradeToggle.IsSelect = true;
 				}
 				else
 				{
-					uEToggleButton.IsSelect = false;
+					gradeToggle.IsSelect = false;
 				}
 			}
 			return;
 		}
 		for (int j = 1; j <= 5; j++)
 		{
-			UEToggleButton uEToggleButton2 = mRoot.GetUI("Checked" + j) as UEToggleButton;
-			uEToggleButton2.IsSelect = equipDecomposeDict[j];
+			UEToggleButton gradeToggle = mRoot.GetUI("Checked" + j) as UEToggleButton;
+			gradeToggle.IsSelect = equipDecomposeDict[j];
 		}
 	}
 
