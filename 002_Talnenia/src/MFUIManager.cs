@@ -245,26 +245,26 @@ public class MFUIManager
 					// Ids are collected before closing because CloseUI mutates the dictionaries
 					// being walked.
 					System.Collections.Generic.List<uint> list = new System.Collections.Generic.List<uint>();
-					foreach (System.Collections.Generic.KeyValuePair<UILayer, System.Collections.Generic.Dictionary<uint, MFUIFormBase>> mUI2 in mUIList)
+					foreach (System.Collections.Generic.KeyValuePair<UILayer, System.Collections.Generic.Dictionary<uint, MFUIFormBase>> mUI in mUIList)
 					{
-						if (mUI2.Key == UILayer.HUD || mUI2.Key == UILayer.GongGao)
+						if (mUI.Key == UILayer.HUD || mUI.Key == UILayer.GongGao)
 						{
 							continue;
 						}
-						System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator enumerator3 = mUI2.Value.GetEnumerator();
-						while (enumerator3.MoveNext())
+						System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator panelEnumerator = mUI.Value.GetEnumerator();
+						while (panelEnumerator.MoveNext())
 						{
-							System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current3 = enumerator3.Current;
-							if (current3.Key != mFUIFormBase.GetID() && current3.Value.IsFullScreen())
+							System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current = panelEnumerator.Current;
+							if (current.Key != mFUIFormBase.GetID() && current.Value.IsFullScreen())
 							{
-								list.Add(current3.Key);
+								list.Add(current.Key);
 							}
 						}
 					}
-					System.Collections.Generic.List<uint>.Enumerator enumerator4 = list.GetEnumerator();
-					while (enumerator4.MoveNext())
+					System.Collections.Generic.List<uint>.Enumerator idEnumerator = list.GetEnumerator();
+					while (idEnumerator.MoveNext())
 					{
-						CloseUI(enumerator4.Current);
+						CloseUI(idEnumerator.Current);
 					}
 				}
 				return OpenUIResult.Sucess;
@@ -316,26 +316,26 @@ public class MFUIManager
 	{
 		foreach (System.Collections.Generic.KeyValuePair<UILayer, System.Collections.Generic.Dictionary<uint, MFUIFormBase>> mUI in mUIList)
 		{
-			uint num = 0u;
-			uint num2 = 0u;
-			System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator enumerator2 = mUI.Value.GetEnumerator();
-			while (enumerator2.MoveNext())
+			uint uiCount = 0u;
+			uint fullScreenCount = 0u;
+			System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator panelEnumerator = mUI.Value.GetEnumerator();
+			while (panelEnumerator.MoveNext())
 			{
-				System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current = enumerator2.Current;
+				System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current = panelEnumerator.Current;
 				if (current.Value != null && current.Value.Parent != null)
 				{
 					if (current.Value.IsFullScreen())
 					{
-						num2++;
+						fullScreenCount++;
 					}
 					else
 					{
-						num++;
+						uiCount++;
 					}
 				}
 			}
-			openUICount[mUI.Key].UICount = num;
-			openUICount[mUI.Key].FullScreenUICount = num2;
+			openUICount[mUI.Key].UICount = uiCount;
+			openUICount[mUI.Key].FullScreenUICount = fullScreenCount;
 		}
 	}
 
@@ -666,10 +666,10 @@ public class MFUIManager
 		}
 		// The counts are zeroed directly because the maps were cleared without going through
 		// RemoveUIFromStage.
-		foreach (System.Collections.Generic.KeyValuePair<UILayer, UICounter> item2 in openUICount)
+		foreach (System.Collections.Generic.KeyValuePair<UILayer, UICounter> counter in openUICount)
 		{
-			item2.Value.UICount = 0u;
-			item2.Value.FullScreenUICount = 0u;
+			counter.Value.UICount = 0u;
+			counter.Value.FullScreenUICount = 0u;
 		}
 	}
 
@@ -703,10 +703,10 @@ public class MFUIManager
 			{
 				continue;
 			}
-			System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator enumerator2 = mUI.Value.GetEnumerator();
-			while (enumerator2.MoveNext())
+			System.Collections.Generic.Dictionary<uint, MFUIFormBase>.Enumerator panelEnumerator = mUI.Value.GetEnumerator();
+			while (panelEnumerator.MoveNext())
 			{
-				System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current = enumerator2.Current;
+				System.Collections.Generic.KeyValuePair<uint, MFUIFormBase> current = panelEnumerator.Current;
 				MFUIFormBaseFun mFUIFormBaseFun = (MFUIFormBaseFun)current.Value;
 				xIsHideHUD |= mFUIFormBaseFun.IsHideHud();
 				xIsDisableHUD |= mFUIFormBaseFun.IsDisableHud();
