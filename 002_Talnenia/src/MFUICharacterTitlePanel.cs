@@ -192,12 +192,12 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 				uEScrollPan.ShowAt(0, i);
 			}
 			// Scans again because ShowAt may reassign which canvas holds which title.
-			foreach (UECanvas canvas2 in mScrollPanList.GetCanvasList())
+			foreach (UECanvas canvas in mScrollPanList.GetCanvasList())
 			{
-				TitleInfo titleInfo2;
-				if ((titleInfo2 = canvas2.UserData as TitleInfo) != null && titleInfo2.id == mTitleInfo[i].id)
+				TitleInfo titleInfo;
+				if ((titleInfo = canvas.UserData as TitleInfo) != null && titleInfo.id == mTitleInfo[i].id)
 				{
-					OnClickTitle(canvas2);
+					OnClickTitle(canvas);
 				}
 			}
 			return;
@@ -233,27 +233,27 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 
 	private void SetTitleInfo(UECanvas cvs, TitleInfo info)
 	{
-		UELabel uELabel = cvs.GetUI("Txt_chenghaomingcheng1") as UELabel;
-		uELabel.Text = info.name;
+		UELabel nameLabel = cvs.GetUI("Txt_chenghaomingcheng1") as UELabel;
+		nameLabel.Text = info.name;
 		// State 0 is not owned and gets a fixed grey-style color; owned titles use their quality
 		// color.
 		if (info.state != 0)
 		{
-			uELabel.SetTextColor(TextConstant.GetColorByItemLv((byte)info.color));
+			nameLabel.SetTextColor(TextConstant.GetColorByItemLv((byte)info.color));
 		}
 		else
 		{
 			uELabel.SetTextColor(2022281471u);
 		}
-		UEImageBox uEImageBox = cvs.GetUI("Img_ditu1") as UEImageBox;
-		UEImageBox uEImageBox2 = cvs.GetUI("Img_bg1") as UEImageBox;
-		UELabel uELabel2 = cvs.GetUI("Txt_chenghaozhuangtai") as UELabel;
-		UEImageBox uEImageBox3 = cvs.GetUI("Img_dangqianchenghao") as UEImageBox;
-		UEImageBox uEImageBox4 = cvs.GetUI("Img_new") as UEImageBox;
-		UEImageBox uEImageBox5 = cvs.GetUI("Img_high") as UEImageBox;
-		uEImageBox3.Visible = false;
-		uEImageBox4.Visible = false;
-		uEImageBox5.Visible = false;
+		UEImageBox frameImageBox = cvs.GetUI("Img_ditu1") as UEImageBox;
+		UEImageBox bgImageBox = cvs.GetUI("Img_bg1") as UEImageBox;
+		UELabel stateLabel = cvs.GetUI("Txt_chenghaozhuangtai") as UELabel;
+		UEImageBox currentTitleImageBox = cvs.GetUI("Img_dangqianchenghao") as UEImageBox;
+		UEImageBox newImageBox = cvs.GetUI("Img_new") as UEImageBox;
+		UEImageBox highImageBox = cvs.GetUI("Img_high") as UEImageBox;
+		currentTitleImageBox.Visible = false;
+		newImageBox.Visible = false;
+		highImageBox.Visible = false;
 		string orginal = "img_rankequipun";
 		string id = "butten_commonlist_00";
 		// States: 0 not owned, 1 owned, 2 worn. The status text keys 3, 2 and 1 in the
@@ -263,29 +263,29 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 		case 0:
 			id = "butten_unobtainframe";
 			orginal = "img_rankequipun";
-			uELabel2.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(3, "gameDictMap2");
+			stateLabel.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(3, "gameDictMap2");
 			break;
 		case 1:
 			orginal = "img_rankequipok";
-			uELabel2.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(2, "gameDictMap2");
+			stateLabel.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(2, "gameDictMap2");
 			break;
 		case 2:
 			orginal = "img_rankequip";
-			uELabel2.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(1, "gameDictMap2");
-			uEImageBox3.Visible = true;
+			stateLabel.Text = ItemManager.getInstance.gameDictMap.getValue("titleCondition", "gameDictMap1").getValue(1, "gameDictMap2");
+			currentTitleImageBox.Visible = true;
 			break;
 		}
-		Image image = MFUICommon.CreateImage(id, "/static/", ".png");
-		uEImageBox.SetImage(image);
-		Image image2 = MFUICommon.CreateImage(orginal, "/static/", ".png");
-		uEImageBox2.SetImage(image2);
+		Image frameImage = MFUICommon.CreateImage(id, "/static/", ".png");
+		frameImageBox.SetImage(frameImage);
+		Image bgImage = MFUICommon.CreateImage(orginal, "/static/", ".png");
+		bgImageBox.SetImage(bgImage);
 		if (info.isNew == 1)
 		{
-			uEImageBox4.Visible = true;
+			newImageBox.Visible = true;
 		}
 		if (info.isHight == 1)
 		{
-			uEImageBox5.Visible = true;
+			highImageBox.Visible = true;
 		}
 	}
 
@@ -366,17 +366,17 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 
 	private void SetPropertyText(string[] str)
 	{
-		int num = 40;
+		int lineHeight = 40;
 		// Centers the lines vertically at 40 px each: a 200 px high canvas with 3 lines starts at
 		// 100 - 60 = 40, giving 40, 80, 120.
-		int num2 = (int)(mProCvs.Bounds.height * 0.5f - str.Length * 0.5 * num);
+		int startY = (int)(mProCvs.Bounds.height * 0.5f - str.Length * 0.5 * lineHeight);
 		mProCvs.RemoveAllChildren(true);
 		for (int i = 0; i < str.Length; i++)
 		{
 			UELabel uELabel = mProText.Clone() as UELabel;
 			uELabel.Visible = true;
 			uELabel.X = mProCvs.Width * 0.5f - uELabel.Width * 0.5f;
-			uELabel.Y = num2 + num * i;
+			uELabel.Y = startY + lineHeight * i;
 			uELabel.Text = str[i];
 			mProCvs.AddChild(uELabel);
 		}
