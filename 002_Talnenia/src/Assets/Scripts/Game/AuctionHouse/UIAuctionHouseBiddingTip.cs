@@ -74,11 +74,11 @@ using CommonUI.Editor;
             this.lbItemNum.Text = item.getItemNum().ToString();
             // Equipment shows the profession and level group. Any other item shows the item-type
             // group instead.
-            EquipItem item2 = item as EquipItem;
-            if (item2 != null)
+            EquipItem equipItem = item as EquipItem;
+            if (equipItem != null)
             {
-                this.lbProf.Text = TextConstant.ConvertRoleName((byte) item2.getEquipProf());
-                this.lbLevel.Text = "Lv." + item2.getTips().level.ToString();
+                this.lbProf.Text = TextConstant.ConvertRoleName((byte) equipItem.getEquipProf());
+                this.lbLevel.Text = "Lv." + equipItem.getTips().level.ToString();
                 this.mCvsEquip.Visible = true;
                 this.mCvsOther.Visible = false;
             }
