@@ -370,8 +370,8 @@ public class EquipInfoCompmentNew : UICompment
             UETextBoxHtml htmlText = conciseHtml.Clone() as UETextBoxHtml;
             if (htmlText != null)
             {
-                RichTextHtml htmlText1 = new RichTextHtml(htmlText);
-                htmlText1.SetHtmlRichText(extraPList[j], string.Empty, string.Empty, string.Empty, false);
+                RichTextHtml richText = new RichTextHtml(htmlText);
+                richText.SetHtmlRichText(extraPList[j], string.Empty, string.Empty, string.Empty, false);
             }
 
             // Rows at or past the star-based limit are shown disabled. With a limit of 2 and four
