@@ -129,8 +129,8 @@ public class MFEconomy : DisplayNode
         // 20000 shows as 2.
         if (num > 9999)
         {
-            float num1 = float.Parse((num / 10000f).ToString("#0.0"));
-            text = num1 + TextConstant.GetValue(TextConstantName.THOUSAND);
+            float tenThousands = float.Parse((num / 10000f).ToString("#0.0"));
+            text = tenThousands + TextConstant.GetValue(TextConstantName.THOUSAND);
         }
         else
         {
