@@ -756,10 +756,10 @@ public class MFUICharacterPanelNew : MFUIFormBase
 
 	public void ShowUnlockConfirmBox(byte packLine, int packPrice)
 	{
-		string value1 = "'/static/Icon_diamond.png'";
-		string value2 = packPrice + "";
-		string value3 = packLine + "";
-		string mUnlockMsg = string.Format(TextConstant.GetValue(TextConstantName.INVENTORY_UNLOCK_SLOT_CONFIRM), value1, value2, value3);
+		string diamondIconPath = "'/static/Icon_diamond.png'";
+		string priceText = packPrice + "";
+		string lineText = packLine + "";
+		string mUnlockMsg = string.Format(TextConstant.GetValue(TextConstantName.INVENTORY_UNLOCK_SLOT_CONFIRM), diamondIconPath, priceText, lineText);
 		MFUIAlertManager.Instance.ShowHtmlAlert(string.Empty, mUnlockMsg, TextConstant.GetValue(TextConstantName.BTN_COMFIRM), (sender => { return; }), TextConstant.GetValue(TextConstantName.BTN_CANCEL), null, mRootCharacter);
 	}
 
