@@ -151,16 +151,16 @@ public class MFUIChipComposePanel : MaskLayerUI
 
 	private void SetStar(UECanvas cvsFrame, UECanvas starCvs, int star, int maxStar)
 	{
-		int num = 15;
+		int starSpacing = 15;
 		// Stars are 15 px apart and centered: 5 stars in a 100 px frame start at 50 - 37.5 = 12
 		// (truncated), giving 12, 27, 42, 57, 72.
-		int num2 = (int)(cvsFrame.Width * 0.5f - maxStar * 0.5 * num);
+		int startX = (int)(cvsFrame.Width * 0.5f - maxStar * 0.5 * starSpacing);
 		cvsFrame.RemoveAllChildren(false);
 		for (int i = 0; i < maxStar; i++)
 		{
 			UECanvas uECanvas = starCvs.Clone() as UECanvas;
 			uECanvas.Visible = true;
-			uECanvas.X = num2 + num * i;
+			uECanvas.X = startX + starSpacing * i;
 			if (star > i)
 			{
 				uECanvas.GetUI("Img_xing1").Visible = true;
