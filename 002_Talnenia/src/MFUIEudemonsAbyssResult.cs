@@ -263,9 +263,9 @@ public class MFUIEudemonsAbyssResult : MaskScreenUI
                         Image colorImg = MFUICommon.CreateImage("img_ck_00" + (item.getItemColor() - 1), "/Icon/", ".png");
                         ((UICompment)colorIe).SetImage(colorImg);
 
-                        UELabel num0 = ((UICompment)frame).GetUI("Txt_num" + num) as UELabel;
-                        num0.Text = "X" + itemInfo[i].itemNum;
-                        num0.Visible = true;
+                        UELabel slotNumLabel = ((UICompment)frame).GetUI("Txt_num" + num) as UELabel;
+                        slotNumLabel.Text = "X" + itemInfo[i].itemNum;
+                        slotNumLabel.Visible = true;
                     }
                     else 
                     {
