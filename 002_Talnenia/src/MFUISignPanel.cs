@@ -59,9 +59,9 @@ public class MFUISignPanel : MaskScreenUI
     {
         // GetRewardItem() is read as [item id, count]; a row with fewer than two entries would
         // throw here.
-        ItemBase item1 =  ItemManager.getInstance.getItem(signInCsv.GetRewardItem()[0]);
-        item1.setItemNum(signInCsv.GetRewardItem()[1]);
-        MFItem currentItem = new MFItem(item1);
+        ItemBase rewardItem =  ItemManager.getInstance.getItem(signInCsv.GetRewardItem()[0]);
+        rewardItem.setItemNum(signInCsv.GetRewardItem()[1]);
+        MFItem currentItem = new MFItem(rewardItem);
         currentItem.mSignDay = signInCsv.signSort;
         currentItem.OnTouchBegin = OnItemClick;
         UECanvas itemCanvas = canvas.GetUI("Cvs_item1") as UECanvas;
@@ -115,15 +115,15 @@ public class MFUISignPanel : MaskScreenUI
     {
         todayItem.Visible = true;
         mSignInCsv = signInCsv;
-        ItemBase item1 =  ItemManager.getInstance.getItem(signInCsv.GetRewardItem()[0]);
-        item1.setItemNum(signInCsv.GetRewardItem()[1]);
-        MFItem currentItem = new MFItem(item1);
+        ItemBase rewardItem =  ItemManager.getInstance.getItem(signInCsv.GetRewardItem()[0]);
+        rewardItem.setItemNum(signInCsv.GetRewardItem()[1]);
+        MFItem currentItem = new MFItem(rewardItem);
         currentItem.OnTouchBegin = OnItemClick;
         UECanvas itemCanvas = todayItem.GetUI("Cvs_item1") as UECanvas;
         itemCanvas.AddChild(currentItem);
         UELabel itemName = todayItem.GetUI("daojumingcheng1") as UELabel;
-        itemName.Text = item1.getItemNameLang();
-		itemName.SetTextColor(TextConstant.GetColorByItemLv((byte)item1.getItemColor()));
+        itemName.Text = rewardItem.getItemNameLang();
+		itemName.SetTextColor(TextConstant.GetColorByItemLv((byte)rewardItem.getItemColor()));
         //按钮状态
         if(baseStatus == 2)
         {
