@@ -108,14 +108,14 @@ public class SophisticationSystem : GameSystemBase, IFeedBack
 		}
 	
 		//获取背包格子数
-		int num1 = 80 - GameData.Instance.Data_Inventory.packNum; //剩余格子数
-		int num2 = GameData.Instance.Data_Inventory.packNum - GameData.Instance.Data_Inventory.packList.Count; //空背包格子数
+		int lockedSlotNum = 80 - GameData.Instance.Data_Inventory.packNum; //剩余格子数
+		int emptySlotNum = GameData.Instance.Data_Inventory.packNum - GameData.Instance.Data_Inventory.packList.Count; //空背包格子数
 
-		int num3 = equipList.Count; //可洗练装备数
+		int equipNum = equipList.Count; //可洗练装备数
 		// Sums qualifying equipment, empty unlocked slots and still-locked slots out of 80. With
 		// packNum 48, 40 carried items and 5 qualifying items: 32 + 8 + 5 = 45, rounded up to 48
 		// below. A sum above 80 is left unrounded.
-		totalPackNum = num3 + num2 + num1;
+		totalPackNum = equipNum + emptySlotNum + lockedSlotNum;
 
       
 		// Rounds the grid up to the next multiple of 16, from a minimum of 16 to a maximum of 80.
