@@ -451,8 +451,8 @@ public class MFUIRegistPanel : MFUIFormBase
 		CanDengLuKuang.AddChild(mYongHuMingShuRu);
 		((ComboBox)mYongHuMingShuRu).OnChangeCallback = delegate(int index)
 		{
-			string text = string.Empty;
-			string text2 = string.Empty;
+			string username = string.Empty;
+			string password = string.Empty;
 			// Indexes beyond the saved users take the combo box's typed value and an empty
 			// password. If LoadUserInfo returned null, array.Length throws here.
 			if (index < array.Length)
@@ -460,15 +460,15 @@ public class MFUIRegistPanel : MFUIFormBase
 				LocalUserInfo localUserInfo = array[index];
 				GameData.Instance.m_Data_LoginInfo.m_account = localUserInfo.username;
 				GameData.Instance.m_Data_LoginInfo.m_pwd = localUserInfo.password;
-				text = localUserInfo.username;
-				text2 = localUserInfo.password;
+				username = localUserInfo.username;
+				password = localUserInfo.password;
 			}
 			else
 			{
-				text = mYongHuMingShuRu.GetCurrentValue();
+				username = mYongHuMingShuRu.GetCurrentValue();
 			}
-			setUsername(text);
-			setPassword(text2);
+			setUsername(username);
+			setPassword(password);
 		};
 	}
 }

@@ -101,15 +101,15 @@ public class RegistScene: IScene
 
 			GameObject obj = GameObject.Find("GoLoginStartLogic");
 			// This throws if GoLoginStartLogic is not in the scene when it is entered.
-			LoginStartLogic obj1 = obj.GetComponent<LoginStartLogic>();
+			LoginStartLogic loginStartLogic = obj.GetComponent<LoginStartLogic>();
 
 			//直接进入选人界面
 			if (go != null)
-				obj1.StartCoroutine(obj1.StartLogic(2));
+				loginStartLogic.StartCoroutine(loginStartLogic.StartLogic(2));
 			else
-				obj1.StartCoroutine(obj1.StartLogic(0));
+				loginStartLogic.StartCoroutine(loginStartLogic.StartLogic(0));
 			go = null;
-			obj1 = null;
+			loginStartLogic = null;
 			obj = null;
 		}
 	}
