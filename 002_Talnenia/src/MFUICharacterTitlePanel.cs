@@ -243,7 +243,7 @@ public class MFUICharacterTitlePanel : MFUIFormBase
 		}
 		else
 		{
-			uELabel.SetTextColor(2022281471u);
+			nameLabel.SetTextColor(2022281471u);
 		}
 		UEImageBox frameImageBox = cvs.GetUI("Img_ditu1") as UEImageBox;
 		UEImageBox bgImageBox = cvs.GetUI("Img_bg1") as UEImageBox;
