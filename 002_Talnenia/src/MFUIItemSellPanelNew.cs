@@ -137,12 +137,11 @@ public class MFUIItemSellPanelNew: MaskLayerUI
         BtnClick = submitCallBack;
         mMaxNum = maxNum;
         mPrice = price;
+        SetPanelType(panelType, economicType);
         // Starts the amount at the largest quantity allowed, so the label and buttons show a real
         // total before the panel opens.
         OnBtnMaxNumClick(null);
 
-
-        SetPanelType(panelType, economicType);
 
         Show();
     }
