@@ -160,10 +160,12 @@ public class MFUIRuneCombining : MFUIRunePanel
     #region 宝石合成
     void SetGenNumData(int levelUpNum, int currentNum, GRuneItem item)
     {
-        // Each call adds fresh item icons to both canvases without clearing earlier children.
+        // Each call replaces the item icons on both canvases.
         MFItemNew beforItem = new MFItemNew(mRuneInfo);
+        mRuneIcon.RemoveAllChildren(true);
         mRuneIcon.AddChild(beforItem);
         MFItemNew afterItem = new MFItemNew(item);
+        mAfterRuneIcon.RemoveAllChildren(true);
         mAfterRuneIcon.AddChild(afterItem);
         mRuneName.Text = mRuneInfo.name;
         mAfterRuneName.Text = item.name;
