@@ -41,9 +41,6 @@ public class AuctionHouseSystem : GameSystemBase
 		    break;
 		//拍卖返回
         case MessageID.AuctionHouseAuctionResponse:
-            // The result option of this response is cleared before it is handled, so the success
-            // check below sees it as a success.
-            protocol.header.option = 0;
 		    HandleAuctionHouseAuctionResponse((AuctionHouseAuctionResponse)protocol);
 		    break;
 		//显示拍卖信息
