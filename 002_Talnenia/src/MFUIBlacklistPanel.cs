@@ -58,7 +58,7 @@ public class MFUIBlacklistPanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140603u;
+        return 40140604u;
     }
 
     public void Show1()

@@ -92,16 +92,13 @@ public class MFUIConstant
     public const uint UI_ID_DailyTaskPanel = 0x2036FFFF;
 
     /// <summary>
-    /// The social IDs share system 406 and use the last two digits as a tab, 00 to 03.
+    /// The social IDs share system 406 and use the last two digits as a tab, 01 to 04 in the order
+    /// of kSocialType (mail, friends, messages, blacklist), as openFun.csv's targets.
     /// </summary>
     public const uint UI_ID_SocialPanel = 40140600;
-    public const uint UI_ID_FriendPanel = 40140601;
-    public const uint UI_ID_FMessagePanel = 40140602;
-    public const uint UI_ID_BlacklistPanel = 40140603;
-    /// <summary>
-    /// Same value as UI_ID_FriendPanel, so the two cannot be told apart by ID, and UIIdToString
-    /// labels both as UI_ID_MailPanel.
-    /// </summary>
+    public const uint UI_ID_FriendPanel = 40140602;
+    public const uint UI_ID_FMessagePanel = 40140603;
+    public const uint UI_ID_BlacklistPanel = 40140604;
     public const uint UI_ID_MailPanel = 40140601;
     public const uint UI_ID_WriteMailPanel = 0x2042FFFF;
     public const uint UI_ID_MailListPanel = 0x2043FFFF;

@@ -88,7 +88,7 @@ public class MFUIFMessagePanel : MFUIFormBase
 
     public override uint GetID()
     {
-        return 40140602u;
+        return 40140603u;
     }
     // 界面显示
 
