@@ -5,6 +5,7 @@ using CommonUI.Display;
 using Talnenia.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Voice chat element. It holds the clip data and duration, and drives the upload, download and
@@ -125,14 +126,17 @@ public class ChatVoice : ChatBase
 
     /// <summary>
     /// Runs on a background thread. If the voice is still uploading after 5 seconds, it is marked
-    /// as failed.
+    /// as failed, under the lock that StateChange and GetAttr take on the UI thread.
     /// </summary>
     private void timerThread()
     {
         Thread.Sleep(5000);
-        if (status == VoiceStatus.Upload)
+        lock (this)
         {
-            this.StateChange(VoiceStatus.UploadFailed);
+            if (status == VoiceStatus.Upload)
+            {
+                this.StateChange(VoiceStatus.UploadFailed);
+            }
         }
     }
 
@@ -189,6 +193,7 @@ public class ChatVoice : ChatBase
     ///  （语音的）逻辑状态机
     /// </summary>
     /// <param name="newStatus"></param>
+    [MethodImpl(MethodImplOptions.Synchronized)]
     public void StateChange(VoiceStatus newStatus)
     {
         if (this.status == newStatus) return;
@@ -341,9 +346,10 @@ public class ChatVoice : ChatBase
 
 
     /// <summary>
-    /// 由子类实现 （非线程安全）
+    /// 由子类实现; takes the lock of StateChange, which the timeout thread calls.
     /// </summary>
     /// <returns></returns>
+    [MethodImpl(MethodImplOptions.Synchronized)]
     public override AttributedString GetAttr()
     {
         attr = new AttributedString();
