@@ -1,8 +1,7 @@
 namespace Assets.Scripts.Game.Guide.Action
 {
     /// <summary>
-    /// Command step that records the player's profession and marks itself mutex. It never sets
-    /// mExecuted or completes.
+    /// Reads the player's profession, then completes at once.
     /// </summary>
     public class PlayerProf : GuideAction
     {
@@ -15,6 +14,8 @@ namespace Assets.Scripts.Game.Guide.Action
         {
             prof = RoleDataManager.getInstance().characterInfo.prof;
             mMutex    = true;
+            mExecuted = true;
+            setComplete(gp);
         }
     }
 }
