@@ -116,12 +116,11 @@ public class RSceneData : IRegionData
     }
     
     /// <summary>
-    /// EnterDone is called twice, once in SceneLoadDone and again here.
+    /// EnterDone is called once, in SceneLoadDone.
     /// </summary>
     public void SceneLoad(SceneCsvCell RegionData)
     {
         SceneLoadDone();
-        mMgr.EnterDone();
     }
 
     private void SceneLoadDone()
