@@ -67,8 +67,9 @@ public class RegionMapMgr
         
     public void Update(float deltatime)
     {
-        // Stays false from the start of EnterMap until LoadData runs, and is cleared again by
-        // Dispose and LeaveMap, so no manager is ticked while it is half built or torn down.
+        // Stays false from the start of EnterMap until LoadData runs with the main city form, and is
+        // cleared again by Dispose and LeaveMap, so no manager is ticked while it is half built,
+        // formless or torn down.
         if (!bEnable)
             return;
 
@@ -137,8 +138,8 @@ public class RegionMapMgr
         LoadPlugins();
 
         // The main city form must be open before LoadCellMgr, because the cell managers receive it
-        // in their constructors. If opening fails they receive null, and the per-frame state
-        // checks dereference the form.
+        // in their constructors. If opening fails they receive null, and LoadData leaves ticking
+        // off, since the per-frame state checks dereference the form.
         if (MFUIMgr.OpenUIPanel(MFUIConstant.UI_ID_MainCityPanel))
         {
             mMFUIMainCityForm = (MFUIMainCityForm)MFUIMgr.GetMFUI(MFUIConstant.UI_ID_MainCityPanel);
@@ -433,8 +434,8 @@ public class RegionMapMgr
     public void LoadData()
     {
         // Set before creating the player so the managers are live by the time the first Update
-        // arrives.
-        bEnable = true;
+        // arrives; without the main city form they stay off.
+        bEnable = mMFUIMainCityForm != null;
 
         mRRegionPlayer.Create(RegionData);
         // The camera, sound anchor and sync manager all need the player that Create just built, so
