@@ -213,8 +213,13 @@ public class StoryPlayer : MonoBehaviour
         {
             while (engine._events.Count > 0)
             {
-                StoryAction item = engine._events[0];
-                engine._events.RemoveAt(0);
+                // The script thread adds under the same lock while this takes the first event.
+                StoryAction item;
+                lock (engine._events)
+                {
+                    item = engine._events[0];
+                    engine._events.RemoveAt(0);
+                }
                 if (item != null)
                 {
                     if (item is Wait)

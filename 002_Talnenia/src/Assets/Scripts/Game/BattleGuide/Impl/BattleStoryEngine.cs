@@ -60,7 +60,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             moveAction.time = time;
             // Every builder below only queues an action; nothing runs until the player processes
             // _events in order.
-            _events.Add(moveAction);
+            lock (_events) _events.Add(moveAction);
 			
 		}
 
@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             moveAction.x = x;
             moveAction.y = y;
             moveAction.time = time;
-            _events.Add(moveAction);
+            lock (_events) _events.Add(moveAction);
 		}
 
 		///增加npc
@@ -84,7 +84,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             addUnit.y = y;
             addUnit.direction = direction;
 			addUnit.templeteId = templeteId;
-            _events.Add(addUnit);
+            lock (_events) _events.Add(addUnit);
 		}
 
 		///删除npc
@@ -92,7 +92,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		{
 			RemoveUnit removeUnit = new RemoveUnit(mStory);
 			removeUnit.unitId = unitId;
-            _events.Add(removeUnit);
+            lock (_events) _events.Add(removeUnit);
 		}
 
 		/// <summary>
@@ -103,7 +103,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 			DoAction doAction = new DoAction(mStory);
 			doAction.unitId = unitId;
             doAction.action = action;
-            _events.Add(doAction);
+            lock (_events) _events.Add(doAction);
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             playEffect.x = x;
 			playEffect.y = y;
 			playEffect.direction = direction;
-            _events.Add(playEffect);
+            lock (_events) _events.Add(playEffect);
 		}
 
 
@@ -129,7 +129,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             // The single integer rate is used for all three axes.
             cameraShake.rate = new Vector3(rate, rate, rate);
             cameraShake.time = time;
-            _events.Add(cameraShake);
+            lock (_events) _events.Add(cameraShake);
 		}
 		
 		/// <summary>
@@ -140,7 +140,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 			CameraMove cameraMove = new CameraMove(mStory);
             cameraMove.target = new Vector3(x, y, z);
             cameraMove.time = time;
-            _events.Add(cameraMove);
+            lock (_events) _events.Add(cameraMove);
 		}
 
 		/// <summary>
@@ -153,7 +153,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 			CameraMove cameraMove = new CameraMove(mStory);
             cameraMove.name = npcName;
             cameraMove.time = time;
-            _events.Add(cameraMove);
+            lock (_events) _events.Add(cameraMove);
         }
 		
 		/// <summary>
@@ -162,7 +162,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		public override void cameraRestore()
 		{
             CameraRestore cameraRestore = new CameraRestore(mStory);
-            _events.Add(cameraRestore);
+            lock (_events) _events.Add(cameraRestore);
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
         {
             BattlePauseAction batPau = new BattlePauseAction();
             batPau.Pause = pause;
-            _events.Add(batPau);
+            lock (_events) _events.Add(batPau);
         }
 
 
@@ -189,7 +189,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
             battleSkillAction.skillId = skillId;
             battleSkillAction.index = index;
             battleSkillAction.isShow = isShow;
-            _events.Add(battleSkillAction);
+            lock (_events) _events.Add(battleSkillAction);
         }
 
 
@@ -201,7 +201,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
         {
             BattleDoSkill battleDoSkill = new BattleDoSkill();
             battleDoSkill.index = index;
-            _events.Add(battleDoSkill);
+            lock (_events) _events.Add(battleDoSkill);
         }
 
         /// <summary>
@@ -212,7 +212,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
         {
             AutoBattle autoBattle = new AutoBattle();
             autoBattle.flag = flag;
-            _events.Add(autoBattle);
+            lock (_events) _events.Add(autoBattle);
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
         {
             ShowAutoBattleButton autoBattleShowButton = new ShowAutoBattleButton(mStory);
             autoBattleShowButton.flag = flag;
-            _events.Add(autoBattleShowButton);
+            lock (_events) _events.Add(autoBattleShowButton);
         }
 
 
@@ -230,14 +230,14 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		public void beginGuide()
 		{
 			BeginGuideAction beginGuideAction = new BeginGuideAction();
-            _events.Add(beginGuideAction);
+            lock (_events) _events.Add(beginGuideAction);
 		}
 
 		///结束剧情指引
 		public void endGuide()
 		{
 			EndGuideAction endGuideAction = new EndGuideAction();
-            _events.Add(endGuideAction);
+            lock (_events) _events.Add(endGuideAction);
 		}
 
 
@@ -287,7 +287,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
                     drawAction.tutoialData.Add(tutorData);
                 }
             }
-			_events.Add(drawAction);
+			lock (_events) _events.Add(drawAction);
 		}
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
                     drawAction.tutoialData.Add(tutorData);
                 }
             }
-            _events.Add(drawAction);
+            lock (_events) _events.Add(drawAction);
         }
 
 		//开启UI面板
@@ -325,7 +325,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		{
 			OpenUIAction openUIAction = new OpenUIAction ();
 			openUIAction.uiid = uiid;
-            _events.Add(openUIAction);
+            lock (_events) _events.Add(openUIAction);
 		}
 
 		//隐藏UI面板
@@ -333,7 +333,7 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		{
 			CloseUIAction closeUIAction = new CloseUIAction ();
 			closeUIAction.uiid = uiid;
-            _events.Add(closeUIAction);
+            lock (_events) _events.Add(closeUIAction);
 		}
 
 		//显示战斗HUD
@@ -341,14 +341,14 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 		{
 			ShowBattleHUD showBattleHUD = new ShowBattleHUD ();
 			showBattleHUD.mShow = mShow;
-            _events.Add(showBattleHUD);
+            lock (_events) _events.Add(showBattleHUD);
 		}
 
 		//显示战斗失败面板
 		public void showBattleFailurePanel()
 		{
 			ShowBattleFailureAction showBattleFailureAction = new ShowBattleFailureAction ();
-            _events.Add(showBattleFailureAction);
+            lock (_events) _events.Add(showBattleFailureAction);
 		}
 
 		//显示战斗提示
@@ -359,14 +359,14 @@ namespace Assets.Scripts.Game.BattleGuide.Impl
 			BattleEffectAction battleEffectAction = new BattleEffectAction ();
 			battleEffectAction.type = type;
 			battleEffectAction.counts = counts;
-            _events.Add(battleEffectAction);
+            lock (_events) _events.Add(battleEffectAction);
 		}
 
 		public void showBattleFloating(string tips)
 		{
 			BattleFloating battleFloating = new BattleFloating ();
 			battleFloating.tips = tips;
-            _events.Add(battleFloating);
+            lock (_events) _events.Add(battleFloating);
 		}
 
 		/// <summary>

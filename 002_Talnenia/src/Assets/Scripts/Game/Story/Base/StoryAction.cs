@@ -95,13 +95,13 @@ namespace Assets.Scripts.Game.Story.Base
         public void hideBlackFrame()
         {
             HideBlackScreenAnimAction item = new HideBlackScreenAnimAction();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void hideTitle()
         {
             TalkTitleHide item = new TalkTitleHide();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public virtual void npcMove(int unitId, float x, float y, float time)
@@ -146,7 +146,7 @@ namespace Assets.Scripts.Game.Story.Base
         public void playSound(string fileName)
         {
             SoundPlay item = new SoundPlay(fileName);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         /// <summary>
@@ -156,14 +156,14 @@ namespace Assets.Scripts.Game.Story.Base
         public void storyStart()
         {
             TalkStart item = new TalkStart();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
             this._sp.start();
         }
 
         public void storyEnd()
         {
             TalkEnd item = new TalkEnd();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void debug(string log)
@@ -185,38 +185,38 @@ namespace Assets.Scripts.Game.Story.Base
                 type = (BlackScreenAnimType)animType;
             }
             ShowBlackScreenAnimAction item = new ShowBlackScreenAnimAction(type);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void showBlackScreen(string content)
         {
             BlackScreenTalkAction item = new BlackScreenTalkAction(content);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
 
         public void showTips(string tips)
         {
             TalkShowTips item = new TalkShowTips(tips);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void showTitle(string title)
         {
             TalkTitleShow item = new TalkTitleShow(title);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void talk(string name, string content)
         {
             Talk item = new Talk(name, content, 0, string.Empty, string.Empty);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void talk(string name, string content, int focusType, string head1, string head2)
         {
             Talk item = new Talk(name, content, focusType, head1, head2);
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void setTyperSpeed(float seconds)
@@ -245,17 +245,17 @@ namespace Assets.Scripts.Game.Story.Base
         /// </summary>
         public void wait(uint t)
         {
-            this._events.Add(new Wait(t, null, false));
+            lock (this._events) this._events.Add(new Wait(t, null, false));
         }
 
         public void waitAction(StoryAction action)
         {
-            this._events.Add(new Wait(0, action, false));
+            lock (this._events) this._events.Add(new Wait(0, action, false));
         }
 
         public void waitAll()
         {
-            this._events.Add(new Wait(0, null, true));
+            lock (this._events) this._events.Add(new Wait(0, null, true));
         }
     }
 

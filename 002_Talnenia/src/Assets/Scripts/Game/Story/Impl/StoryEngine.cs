@@ -29,13 +29,13 @@ namespace Assets.Scripts.Game.Story.Impl
         {
             OpenBattleNoticeAction item = new OpenBattleNoticeAction();
             item.background = background;
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void closeBattleNoticeUI()
         {
             CloseBattleNoticeAction item = new CloseBattleNoticeAction();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void drawNoticeFlashPoint(LuaTable table)
@@ -51,7 +51,7 @@ namespace Assets.Scripts.Game.Story.Impl
                 item.flashPoint[i - 1].x = Convert.ToInt32(row[1]);
                 item.flashPoint[i - 1].y = Convert.ToInt32(row[2]);
             }
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Assets.Scripts.Game.Story.Impl
         {
             EnterBattleSceneAction item = new EnterBattleSceneAction();
             item.scene = scene;
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public static StoryEngine Instance
@@ -87,13 +87,13 @@ namespace Assets.Scripts.Game.Story.Impl
         {
             StoryCameraMove item = new StoryCameraMove(x, y, z, time);
 
-            _events.Add(item);
+            lock (_events) _events.Add(item);
         }
 
         public override void cameraLookAt(string npcName, float time)
         {
             StoryCameraMove item = new StoryCameraMove(npcName, time);
-            _events.Add(item);
+            lock (_events) _events.Add(item);
         }
 
         public override void cameraShake(int rate, float time)
@@ -102,47 +102,47 @@ namespace Assets.Scripts.Game.Story.Impl
             // The single script rate is spread evenly over all three axes.
             item.rate = new UnityEngine.Vector3(rate, rate, rate);
             item.time = time;
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public override void cameraRestore()
         {
             StoryCameraRestore item = new StoryCameraRestore();
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void AddNpc(string name, string modelname, float x, float y, float z, float angle)// 添加npc
         {
             StoryAddNPC item = new StoryAddNPC(name, modelname, x, y, z, angle);
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void ActionNpc(string npcname, string animatename)//播放npc动画
         {
             PlayNpc item = new PlayNpc(npcname, animatename);
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void MoveNpc(string npcname, float x, float y, float z)
         {
             MoveNpc item = new MoveNpc(npcname, new UnityEngine.Vector3(x, y, z));
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void RemoveNpc(string name)
         {
             StoryRemoveNPC item = new StoryRemoveNPC(name);
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void PlayerMove(float x, float y, float z)
         {
             MovePlayer item = new MovePlayer(new Vector3(x, y, z));
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
 
         }
 
@@ -155,14 +155,14 @@ namespace Assets.Scripts.Game.Story.Impl
         {
             EffectAdd item = new EffectAdd(name, modelname, x, y, z, angle);
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public void EffectRemove(string name)
         {
             RemoveEffect item = new RemoveEffect(name);
 
-            this._events.Add(item);
+            lock (this._events) this._events.Add(item);
         }
 
         public override void Dispose()
