@@ -174,8 +174,8 @@ namespace Talnenia
 		
 		private void PathElementActionFinish(IActionCompment sender)
 		{
-            PlayPathListAnction();
             m_ActionIndex ++;
+            PlayPathListAnction();
 		}
     }
 

@@ -46,6 +46,32 @@ namespace Talnenia.Tests.Jobs
         }
 
         [Fact]
+        public void ChapterPathLightsEachMarkerOnceInTurn()
+        {
+            UECanvas template = new UECanvas();
+            template.AddChild(new UEImageBox { Name = "lujing1" });
+            template.AddChild(new UEImageBox { Name = "lujing2" });
+            DisplayStage stage = new DisplayStage();
+            UECanvas page = new UECanvas();
+            stage.AddChild(page);
+            try
+            {
+                MFUIFBPathElement path = new MFUIFBPathElement();
+                path.Init(page, template, new FBSmallItemInfo { state = 1, pathPoints = "10,20;30,40" }, 0);
+                path.SetPathListDisable();
+                path.PlayPathListAnction();
+                // The first marker's 0.2 s scale ends: it stays full size and the second lights up.
+                stage.OnUpdate(0.25f);
+                Assert.Equal(1f, page.GetUI("template00").ScaleX);
+                Assert.True(page.GetUI("template01").GetUI("lujing1").Visible);
+            }
+            finally
+            {
+                stage.Dispose();
+            }
+        }
+
+        [Fact]
         public void BountyRefreshAndDailyCountAreAsked()
         {
             TaskSystem sys = JobSystems.System<TaskSystem>();
