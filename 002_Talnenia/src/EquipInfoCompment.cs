@@ -622,7 +622,7 @@ public class EquipInfoCompment : UICompment
                 {
                     html.Y = height;
                     html.Visible = true;
-                    RichTextHtml rich = new RichTextHtml();
+                    RichTextHtml rich = new RichTextHtml(html);
                     rich.SetHtmlRichText(ml[i], "", "", "", false);
                     height += html.RichTextLayer.ContentHeight;
                 }
