@@ -1,12 +1,13 @@
 using CommonUI.Editor;
 using CommonUI.Editor.UI;
 using CommonUI.Node;
+using Game.Honor;
 using Talnenia.Net;
 using Xunit;
 
 namespace Talnenia.Tests.Jobs
 {
-    /// <summary>Rows 43-45 and 55: bounty, daily tasks, dungeon entry and sweep, honor rewards.</summary>
+    /// <summary>Rows 43-45 and 55: bounty, daily tasks, dungeon entry, sweep and chapter path, honor rewards and ranking.</summary>
     [Collection(JobSystems.Collection)]
     public class DungeonTaskTests
     {
@@ -86,6 +87,28 @@ namespace Talnenia.Tests.Jobs
         {
             JobSystems.System<HonorSystem>().requestHonorGetReward(20);
             Assert.Equal(20, JobSystems.Sent(12808).readShort());
+        }
+
+        [Fact]
+        public void LastSeasonRankTabOpensOnlyWhenThereIsOne()
+        {
+            UECanvas root = new UECanvas();
+            UECanvas row = new UECanvas { Name = "Cvs_list" };
+            row.AddChild(new UELabel { Name = "Txt_mingcheng" });
+            UEToggleButton last = new UEToggleButton { Name = "Btn_shangsaiji" };
+            foreach (DisplayNode node in new DisplayNode[] { row, new UEToggleButton { Name = "Btn_bensaiji" }, last,
+                new UELabel { Name = "Txt_zijipaiming" }, new UEScrollPan { Name = "Spn_paihangbang" } })
+            {
+                root.AddChild(node);
+            }
+            UIMilitaryRankPage page = new UIMilitaryRankPage(root);
+            // Rank, has a last-season rank (0: no, 1: yes), no rows.
+            JobSystems.Deliver(12803, fs => { fs.writeShort(0); fs.writeByte(0); fs.writeShort(0); });
+            page.refreshScrollPan();
+            Assert.True(last.Disable);
+            JobSystems.Deliver(12803, fs => { fs.writeShort(3); fs.writeByte(1); fs.writeShort(0); });
+            page.refreshScrollPan();
+            Assert.False(last.Disable);
         }
     }
 }

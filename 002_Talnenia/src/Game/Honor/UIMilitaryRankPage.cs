@@ -124,10 +124,10 @@ namespace Game.Honor
                     byte isHasPreSeasonRank = honorSystem.honorMilitaryRankResponse.isHasPreSeasonRank;
                     if (isHasPreSeasonRank == 0)
                     {
-                        btnLastRank.Disable = false;
+                        btnLastRank.Disable = true;
                     }
                     else {
-                       btnLastRank.Disable = true;
+                       btnLastRank.Disable = false;
             
                     }
                     break;
