@@ -11,14 +11,14 @@ public class GUIScale
 
     public static void Initialize()
     {
-        // If no such camera exists, the rect stays zero, yet initialized is still set, so it is
-        // never looked up again and ToPercent divides by zero.
+        // If no such camera exists yet, the rect stays zero and initialized stays unset, so the
+        // next conversion looks the camera up again.
         GameObject cameraObject = GameObject.Find("Camera");
         if (cameraObject != null)
         {
             cameraPixelRect = cameraObject.camera.pixelRect;
         }
-        initialized = true;
+        initialized = cameraObject != null;
     }
 
     public static Rect ConvertRectFromPercent(Rect percentRect)

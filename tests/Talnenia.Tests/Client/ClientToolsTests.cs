@@ -6,7 +6,7 @@ namespace Talnenia.Tests
 {
     /// <summary>
     /// Rules of the client's small tools: default texts and build settings, the sync cache, the
-    /// update list, the state machine and big-number conversion.
+    /// update list, the state machine, big-number conversion and the screen scale.
     /// </summary>
     public class ClientToolsTests
     {
@@ -109,6 +109,32 @@ namespace Talnenia.Tests
             Assert.Equal("-ff", new BigInteger("-255", 10).ToString(16));
             Assert.Equal("0", new BigInteger("000", 10).ToString(2));
             Assert.Throws<System.FormatException>(() => new BigInteger("12", 2));
+        }
+
+        [Fact]
+        public void ScaleLooksTheCameraUpAgainUntilItIsThere()
+        {
+            // Cameras made by other tests are put aside: the first conversion finds none.
+            List<UnityEngine.GameObject> aside = new List<UnityEngine.GameObject>();
+            UnityEngine.GameObject other;
+            while ((other = UnityEngine.GameObject.Find("Camera")) != null)
+            {
+                other.name = "Camera (aside)";
+                aside.Add(other);
+            }
+            UnityEngine.GameObject camera = null;
+            try
+            {
+                GUIScale.ConvertWidthFromPercent(0.5f);
+                camera = new UnityEngine.GameObject("Camera");
+                camera.AddComponent<UnityEngine.Camera>();
+                Assert.Equal(UnityEngine.Screen.width * 0.5f, GUIScale.ConvertWidthFromPercent(0.5f));
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(camera);
+                aside.ForEach(go => go.name = "Camera");
+            }
         }
     }
 }
