@@ -429,8 +429,8 @@ public class MFUIBattleCT : MFUIFormBase
 
     /// <summary>
     /// Rebuilds one gauge per layer from the "hp2" template. The first gauge gets image 1 and the
-    /// rest count up from 2, so colours repeat every few layers. The counter is hidden for a single
-    /// layer and shows "xN" otherwise.
+    /// rest cycle through images 2 to 5, so colours repeat every four layers. The counter is
+    /// hidden for a single layer and shows "xN" otherwise.
     /// </summary>
     public void InitGaugeList(int dan)
     {
@@ -461,7 +461,7 @@ public class MFUIBattleCT : MFUIFormBase
             {
                 index++;
                 InitGauge(gauge, index);
-                if (index > 5)
+                if (index >= 5)
                 {
                     index = 1;
                 }
