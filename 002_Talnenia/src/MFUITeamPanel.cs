@@ -71,6 +71,11 @@ public class MFUITeamPanel : MFUIFormBase
     {
         mTeamList = mRoot.GetUI("TeamList") as UECanvas;
         mTeamCanvas = mRoot.GetUI("Cvs_chengyuan") as UECanvas;
+        mTeamPrompt = mRoot.GetUI("Cvs_tishi") as UECanvas;
+        mInvite = mTeamPrompt.GetUI("Btn_yaoqing") as UETextButton;
+        mApply = mTeamPrompt.GetUI("Btn_shenqing") as UETextButton;
+        mInvite.OnTouchClick = OnClickPrompt;
+        mApply.OnTouchClick = OnClickPrompt;
 
         // The member canvas only serves as a template for AddTeam clones and is never shown
         // itself.

@@ -43,5 +43,20 @@ namespace Talnenia.Tests.Jobs
             mClient.Push(0x2817, 0, s => s.writeByte(0));
             Assert.Empty(team.teamInfo);
         }
+
+        [Fact]
+        public void InviteAndApplyNoticesShowTheirButtonAndCount()
+        {
+            MFUITeamPanel panel = new MFUITeamPanel();
+            panel.ShowApplyMark(3);
+            Assert.True(panel.mTeamPrompt.GetUI("Btn_shenqing").Visible);
+            Assert.False(panel.mTeamPrompt.GetUI("Btn_yaoqing").Visible);
+
+            panel.ShowApplyMark(1);
+            Assert.True(panel.mTeamPrompt.GetUI("Btn_yaoqing").Visible);
+            Assert.False(panel.mTeamPrompt.GetUI("Btn_shenqing").Visible);
+            Assert.Equal("2", (panel.mTeamPrompt.GetUI("shuliang") as CommonUI.Editor.UI.UELabel).Text);
+            panel.Dispose();
+        }
     }
 }
