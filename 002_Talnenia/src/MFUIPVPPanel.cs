@@ -180,10 +180,9 @@ public class MFUIPVPPanel : MaskScreenUI {
         mCurBuyNum = info.buyNum;
         mMaxBuyNum = info.maxBuyNum;
 
-        // The buy button starts hidden. SetDekaronNum makes it visible only when no attempts
-        // remain, but the line above shows it first, so this line hides it again even when
-        // attempts are at zero.
-        mBuyBtn.Visible = false;
+        // SetDekaronNum above shows the buy button when no attempts remain; it stays hidden
+        // otherwise.
+        mBuyBtn.Visible = info.curNum == 0;
 
         UELabel challengeNum = mRoot.GetUI("Txt_changci") as UELabel;
         challengeNum.Text = info.challengeTotalNum.ToString();

@@ -59,6 +59,34 @@ namespace Talnenia.Tests.Jobs
         }
 
         [Fact]
+        public void PvpInfoShowsTheBuyButtonOnlyWithNoAttemptsLeft()
+        {
+            MFUIPVPPanel panel = new MFUIPVPPanel();
+            try
+            {
+                // Open, 0 of 5 attempts left, price 10, 0 of 1 bought, 3 fights, 1 win.
+                JobSystems.Deliver(10009, fs =>
+                {
+                    fs.writeByte(1); fs.writeInt(0); fs.writeShort(5); fs.writeInt(10);
+                    fs.writeByte(0); fs.writeByte(1); fs.writeInt(3); fs.writeInt(1);
+                });
+                Assert.Equal("0/5", ((UELabel)panel.GetUI("Txt_totalnum")).Text);
+                Assert.True(panel.GetUI("Btn_buynum").Visible);
+
+                JobSystems.Deliver(10009, fs =>
+                {
+                    fs.writeByte(1); fs.writeInt(2); fs.writeShort(5); fs.writeInt(10);
+                    fs.writeByte(0); fs.writeByte(1); fs.writeInt(3); fs.writeInt(1);
+                });
+                Assert.False(panel.GetUI("Btn_buynum").Visible);
+            }
+            finally
+            {
+                panel.Dispose();
+            }
+        }
+
+        [Fact]
         public void SparInviteAndAnswerCarryTheStateOnlyWhenAccepting()
         {
             LearnSystem sys = JobSystems.System<LearnSystem>();
