@@ -340,14 +340,12 @@ public class UIMallFashionPanel : DisplayNode, IRefreshData
 	}
 
 	/// <summary>
-	/// Drops the worn dress from the working list, so that a later un-equip with no preview leaves
-	/// the slot empty instead of restoring it.
+	/// Keeps the worn dress in the working list, so that un-equipping the preview restores it.
 	/// </summary>
 	private void AddFashionEquip(byte loc, EquipDress dress)
 	{
 		if (mFashionCvsMap.ContainsKey(loc))
 		{
-			RemoveEquipDressByLoc(loc);
 			mFashionCvsMap[loc].Visible = true;
 			mFashionImgBorderMap[loc].Visible = false;
 			mFashionCvsMap[loc].SetImage(GetImage("Icon/", dress.getItemIcon()));
