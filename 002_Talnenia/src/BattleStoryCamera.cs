@@ -209,7 +209,8 @@ public class BattleStoryCamera
         mDefaultCallBack.Shake += new CameraCallBack.ShakeCall(ShakeCallBack);
         // The copy sits at the StoryObject origin, so moving or rotating StoryObject moves the
         // view.
-        copyCam = new GameObject("mStoryCamera", new Type[] { typeof(Camera) });
+        copyCam = (GameObject)UnityEngine.Object.Instantiate(mDefaultCamera.gameObject);
+        copyCam.name = "mStoryCamera";
         copyCam.transform.parent = mStoryObject.transform;
         copyCam.camera.CopyFrom(mDefaultCamera);
         mStoryCamera = copyCam.camera;

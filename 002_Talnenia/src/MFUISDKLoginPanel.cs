@@ -122,14 +122,14 @@ public class MFUISDKLoginPanel : MFUIFormBase
 	}
 
 	/// <summary>
-	/// Server state 3 blocks entry with a maintenance tip. With no server picked, the player goes
+	/// Server states 3 and 7 block entry with a maintenance tip. With no server picked, the player goes
 	/// to the server list instead.
 	/// </summary>
 	private void onLogin(DisplayNode sender)
 	{
 		if (serverInfo != null)
 		{
-			if (serverInfo.state == 3)
+			if (serverInfo.state == 3 || serverInfo.state == 7)
 			{
 				MFUIAlertManager.Instance.ShowFloatingTips(TextConstant.GetValue(TextConstantName.SERVER_MAINTENANCE));
 				return;

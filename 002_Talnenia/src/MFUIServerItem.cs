@@ -116,9 +116,9 @@ public class  MFUIServerItem
     /// </summary>
     private void onClick(CommonUI.Node.DisplayNode sender)
     {
-        // Only state 3 is refused with the maintenance tip. State 7 uses the same grey icon but is
-        // still allowed through.
-        if (m_ServerState == 3)
+        // States 3 and 7 (the grey icon, 7 with the new-server tag) are under maintenance and are
+        // refused with the tip.
+        if (m_ServerState == 3 || m_ServerState == 7)
         {
             MFUIAlertManager.Instance.ShowFloatingTips(TextConstant.GetValue(TextConstantName.SERVER_MAINTENANCE));
             return;

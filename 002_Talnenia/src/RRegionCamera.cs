@@ -74,12 +74,12 @@ public class RRegionCamera
     public bool Open(IRegionData begin, IRegionData end, CameraDlgCallBack call)
     {
         if (bDlg) return false;
-        bDlg = true;
         if (begin == null || end == null || call == null)
         {
             Debuger.LogError("RRegionCamera.Open  begin or end or call== null");
             return false;
         }
+        bDlg = true;
         mBegin = begin;
         mEnd = end;
         callIn = call;

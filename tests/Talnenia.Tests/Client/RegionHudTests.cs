@@ -41,5 +41,30 @@ namespace Talnenia.Tests.Client
 
             Assert.Equal(0, done);
         }
+
+        /// <summary>
+        /// A dialogue camera refused for a missing actor (an NPC not on the map) leaves no dialogue
+        /// open, so the next NPC talk is not refused as if one were.
+        /// </summary>
+        [Fact]
+        public void ADialogueRefusedForAMissingActorLeavesNoneOpen()
+        {
+            UnityEngine.GameObject root = new UnityEngine.GameObject("RegionCameraRoot");
+            UnityEngine.GameObject camera = new UnityEngine.GameObject("RegionCamera");
+            camera.AddComponent<UnityEngine.Camera>();
+            camera.transform.parent = root.transform;
+            RRegionCamera regionCamera = new RRegionCamera(null);
+            try
+            {
+                Assert.False(regionCamera.Open(null, null, () => { }));
+
+                Assert.False((bool)typeof(RRegionCamera).GetField("bDlg", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(regionCamera));
+            }
+            finally
+            {
+                UnityEngine.Object.DestroyImmediate(regionCamera.GetRegionCamera().gameObject);
+                UnityEngine.Object.DestroyImmediate(root);
+            }
+        }
     }
 }

@@ -161,5 +161,37 @@ namespace Talnenia.Tests.Jobs
             Assert.False(actor.IsDead);
             Assert.Equal(actor.MaxHP, actor.CurrentHP);
         }
+
+        /// <summary>
+        /// A skill's camera animation plays on the battle's cutscene camera, which is made as a copy
+        /// of the stage camera with its clips.
+        /// </summary>
+        [Fact]
+        public void TheCutsceneCameraPlaysTheStageCamerasClip()
+        {
+            JobSystems.Start();
+            UnityEngine.GameObject cam = new UnityEngine.GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<UnityEngine.Camera>();
+            UnityEngine.AnimationClip clip = new UnityEngine.AnimationClip();
+            clip.name = "cam_zoom";
+            // The first stage camera is Camera.main, this one or one an earlier battle left.
+            UnityEngine.Animation clips = UnityEngine.Camera.main.gameObject.AddComponent<UnityEngine.Animation>();
+            clips.AddClip(clip, clip.name);
+            BattleStoryCamera story = new BattleStoryCamera(null);
+            try
+            {
+                story.PlayAnimation(clip.name);
+
+                UnityEngine.Animation played = (UnityEngine.Animation)typeof(BattleStoryCamera).GetField("mStoryAnimation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(story);
+                Assert.True(played.IsPlaying(clip.name));
+            }
+            finally
+            {
+                story.Clear();
+                UnityEngine.Object.DestroyImmediate(clips);
+                UnityEngine.Object.DestroyImmediate(cam);
+            }
+        }
     }
 }
