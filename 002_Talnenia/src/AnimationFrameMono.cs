@@ -48,9 +48,8 @@ public class AnimationFrameMono : MonoBehaviour
 
     public int GetFrameCount(string name)
     {
-        // Reads AnimationName, not the name argument; the result is the clip length in
-        // milliseconds, for example 1.25 s gives 1250.
-        AnimationState state = Animations[AnimationName];
+        // The named clip's length in milliseconds, for example 1.25 s gives 1250.
+        AnimationState state = Animations[name];
         if (state == null)
             return 0;
 

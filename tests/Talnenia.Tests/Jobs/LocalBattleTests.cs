@@ -193,5 +193,27 @@ namespace Talnenia.Tests.Jobs
                 UnityEngine.Object.DestroyImmediate(cam);
             }
         }
+
+        /// <summary>
+        /// A knocked-down unit's sit-up is timed by the sit-up clip's length while the knock-down
+        /// clip plays, so that the sit-up ends when the damage time does.
+        /// </summary>
+        [Fact]
+        public void TheSitUpWaitReadsTheSitUpClipWhileTheKnockDownPlays()
+        {
+            UnityEngine.GameObject unit = new UnityEngine.GameObject("Unit");
+            UnityEngine.Animation clips = unit.AddComponent<UnityEngine.Animation>();
+            UnityEngine.AnimationClip fly = new UnityEngine.AnimationClip();
+            fly.length = 0.5f;
+            clips.AddClip(fly, "f_fly");
+            UnityEngine.AnimationClip situp = new UnityEngine.AnimationClip();
+            situp.length = 1.25f;
+            clips.AddClip(situp, "f_situp");
+            AnimationFrameMono frames = unit.AddComponent<AnimationFrameMono>();
+            frames.InitAnimation(clips, "f_fly");
+
+            Assert.Equal(1250, frames.GetFrameCount("f_situp"));
+            UnityEngine.Object.DestroyImmediate(unit);
+        }
     }
 }
